@@ -1,0 +1,111 @@
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using System;
+using System.Collections.Generic;
+
+namespace Dorbevo
+{
+    partial class winDotNetSourceCoreSDK : Window, _g2848
+    {
+
+        private string _newSDKName;
+        private string _newSDKFolder;
+        private readonly List<String> _existingSDKNames;
+
+        public Copyright_LorriVik_g2846 Copyright_LorriVik_g2846 { get; private set; } = Copyright_LorriVik_g2846.Cancel;
+
+        public winDotNetSourceCoreSDK()
+        {
+            this.InitializeComponent();
+        }
+
+        public winDotNetSourceCoreSDK(List<String> existingSDKNames) : this()
+        {
+            lblSDKFolder.Content = "SDK folder (in Program Files\\dotnet\\shared)";
+
+            if (Copyright_LorriVik_g2991._g1844.Length > 0)
+            {
+                foreach (var folder in System.IO.Directory.GetDirectories(Copyright_LorriVik_g2991._g1844))
+                {
+                    cboSDKFolders.Items.Add(folder);
+                }
+            }
+
+            _existingSDKNames = existingSDKNames;
+
+        }
+
+        protected override void OnOpened(EventArgs e)
+        {
+            base.OnOpened(e);
+            txtSDKName.Focus();
+        }
+
+        public String NewSDKName
+        {
+            get
+            {
+                return _newSDKName;
+            }
+        }
+
+        public String NewSDKFolder
+        {
+            get
+            {
+                return _newSDKFolder;
+            }
+        }
+
+        private void cmdCancel_Click(Object sender, RoutedEventArgs e)
+        {
+            _newSDKName = "";
+            _newSDKFolder = "";
+            Close();
+        }
+
+        private async void cmdOK_Click(Object sender, RoutedEventArgs e)
+        {
+            var _SDKName = txtSDKName.Text.Trim();
+
+            if (_SDKName.Length == 0)
+            {
+                await _g2597._g2603(this, "You have not entered a .NET Core SDK name.");
+                txtSDKName.Focus();
+                return;
+            }
+
+            if (_existingSDKNames.Contains(_SDKName))
+            {
+                await _g2597._g2603(this, "You already have a .NET Core SDK with this name.");
+                txtSDKName.Focus();
+                return;
+            }
+
+            if (cboSDKFolders.SelectedValue == null)
+            {
+                await _g2597._g2603(this, "You have not selected an SDK folder.");
+                cboSDKFolders.Focus();
+                return;
+            }
+
+            string _SDKFolder = cboSDKFolders.SelectedValue.ToString();
+
+            if (_SDKFolder.Length == 0)
+            {
+                await _g2597._g2603(this, "You have not entered a .NET Core SDK folder.");
+                cboSDKFolders.Focus();
+                return;
+            }
+
+            // set the output values
+            _newSDKName = _SDKName;
+            _newSDKFolder = _SDKFolder;
+            Copyright_LorriVik_g2846 = Copyright_LorriVik_g2846.OK;
+
+            Close();
+        }
+
+    }
+
+}

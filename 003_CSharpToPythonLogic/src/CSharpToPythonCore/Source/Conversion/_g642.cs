@@ -1,0 +1,188 @@
+public abstract class ProjectFileAnalyzer
+{
+    private string _sdkName = "";
+    public bool IsDotNetCore { get; private set; } = false;
+    public bool IsSdkStyle { get; private set; } = false;
+    public HashSet<string> KnownNames { get; } = new HashSet<string>();
+    public bool IsWpf { get; private set; } = false;
+    public bool IsWinForms { get; private set; } = false;
+    public bool IsUwp { get; private set; } = false;
+    public bool IsMarked { get; private set; } = false;
+    public List<string> DesignerFileNames { get; private set; } = new List<string>();
+
+    public void Mark()
+    {
+        IsMarked = true;
+    }
+
+    public virtual void Reset()
+    {
+        _g2257._g2258._g132();
+        IsDotNetCore = false;
+        IsSdkStyle = false;
+        _sdkName = "";
+        IsWpf = false;
+        IsWinForms = false;
+        IsUwp = false;
+        IsMarked = false;
+        DesignerFileNames = new List<string>();
+    }
+
+    public string GetAttributeValue(string text, string tag, int tagLocation)
+    {
+        int valueStartLocaion = text.IndexOf('=', tagLocation + tag.Length, 2);
+        if (valueStartLocaion > -1 && _g1960._g2015(text, valueStartLocaion + 1) == '"')
+        {
+            int open = text.IndexOf('"', valueStartLocaion + 1);
+            int close = text.IndexOf('"', open + 1);
+            if (close > -1)
+            {
+                string value = text.Substring(open + 1, close - open - 1).Trim();
+                if (_g832._g839(value, "$([MSBuild]::Escape('"))
+                {
+                    int open2 = value.IndexOf('\'');
+                    int close2 = value.IndexOf('\'', open2 + 1);
+                    if (close2 > -1)
+                        return value.Substring(open2 + 1, close2 - open2 - 1);
+                }
+                else
+                    return Unescape(value);
+            }
+        }
+        return "";
+    }
+
+    public string GetElementValue(string text, string tag, int tagLocation)
+    {
+        int startLocaion = tagLocation + tag.Length;
+        int stopLocaion = _g832._g843(text, tag.Replace("<", "</"), startLocaion);
+        if (stopLocaion > -1)
+            return text.Substring(startLocaion, stopLocaion - startLocaion).Trim();
+        return "";
+    }
+
+    //Directory path could have been escaped with % so we might need to revert.
+    public string Unescape(string value)
+    {
+        return value.Replace("%27", "'").Replace("%28", "(").Replace("%29", ")").Replace("%3b", ";").Replace("%40", "@").Replace("%24", "$").
+            Replace("%25", "%").Replace("%3F", "?").Replace("%2A", "*");
+    }
+
+    public void AnalyzeProjectFile(string text, out bool isLegacyProject)
+    {
+        if (_g832._g844(text, "<VisualStudioProject") > -1)
+        {
+            isLegacyProject = true;
+            return;
+        }
+        isLegacyProject = false;
+        int Project_Sdk_Location = _g832._g844(text, "<Project Sdk");
+        if (Project_Sdk_Location > -1)
+        {
+            IsSdkStyle = true;
+            _sdkName = GetAttributeValue(text, "<Project Sdk", Project_Sdk_Location);
+            int forwardSlashLocaion = _sdkName.IndexOf('/');
+            if (forwardSlashLocaion > -1)
+                _sdkName = _sdkName.Substring(0, forwardSlashLocaion);
+        }
+        else
+        {
+            int Sdk_Name_Location = _g832._g844(text, "<Sdk Name");
+            if (Sdk_Name_Location > -1)
+            {
+                IsSdkStyle = true;
+                _sdkName = GetAttributeValue(text, "<Sdk Name", Sdk_Name_Location);
+            }
+        }
+
+        IsDotNetCore = _sdkName.Length > 0 && _g832._g844(text, "netcoreapp") > -1;
+
+        if (!IsDotNetCore && _sdkName.Length > 0)
+        {
+            //This is needed for: <Sdk Name="Microsoft.NET.Sdk" Version="1.0.0">
+            int TargetFrameworkLocation = _g832._g844(text, "<TargetFramework");
+            if (TargetFrameworkLocation > -1)
+            {
+                int startTagEndBracketLocation = text.IndexOf('>', TargetFrameworkLocation);
+                if (startTagEndBracketLocation > -1)
+                {
+                    int endTagStartBracketLocation = text.IndexOf('<', startTagEndBracketLocation + 1);
+                    if (endTagStartBracketLocation > -1)
+                    {
+                        string TagValue = text.Substring(startTagEndBracketLocation + 1, endTagStartBracketLocation - startTagEndBracketLocation - 1);
+                        int netLocaion = _g832._g844(TagValue, "net");
+                        if (netLocaion == 0 || (netLocaion > 0 && TagValue[netLocaion - 1] == ';'))
+                        {
+                            if (netLocaion + 3 < TagValue.Length && char.IsDigit(TagValue[netLocaion + 3]) && netLocaion + 4 < TagValue.Length)
+                            {
+                                char fourthChar = TagValue[netLocaion + 4];
+                                if (fourthChar == '.')
+                                    IsDotNetCore = true;
+                                else if (char.IsDigit(fourthChar) && netLocaion + 5 < TagValue.Length && TagValue[netLocaion + 5] == '.')
+                                    IsDotNetCore = true;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        if (_g832._g844(text, "<MyType>WindowsForms</MyType>") > -1 || ((IsSdkStyle || IsDotNetCore) && (_g832._g844(text, "<UseWinForms>true") > -1) || ((IsSdkStyle || IsDotNetCore) && _g832._g844(text, "<UseWindowsForms>true") > -1)))
+            IsWinForms = true;
+        else if (_g832._g844(text, "60dc8134-eba5-43b8-bcc9-bb4bc16c2548") > -1 || ((IsSdkStyle || IsDotNetCore) && _g832._g844(text, "<UseWPF>true") > -1))
+            IsWpf = true;
+        else if (_g832._g844(text, "System.Windows.Forms") > -1)
+            IsWinForms = true;
+        else if (_g832._g844(text, "WindowsBase") > -1 || _g832._g844(text, "PresentationCore") > -1 || _g832._g844(text, "PresentationFramework") > -1)
+            IsWpf = true;
+
+        //WPF does not exist in UWP.
+        IsUwp = false;
+        if (!IsWpf && !IsWinForms)
+        {
+            if (IsSdkStyle)
+            {
+                if (_g832._g844(text, "<TargetFramework>uap") > -1 || _g832._g844(text, "<TargetFrameworks>uap") > -1)
+                    IsUwp = true;
+            }
+            else
+            {
+                if (_g832._g844(text, "<TargetPlatformIdentifier>UAP</TargetPlatformIdentifier>") > -1)
+                    IsUwp = true;
+                else if (_g832._g844(text, "A5A43C5B-DE2A-4C0C-9213-0A381AF9435A") > -1)
+                    IsUwp = true;
+            }
+        }
+    }
+
+    public bool IsGeneratedDesignerFile(string filePath)
+    {
+        if (_g73._g85)
+        {
+            if (_g832._g842(filePath, "\\Resources.Designer.vb") || _g832._g842(filePath, "/Resources.Designer.vb") || _g832._g842(filePath, "\\Settings.Designer.vb") || _g832._g842(filePath, "/Settings.Designer.vb")
+                || _g832._g842(filePath, "\\Application.Designer.vb") || _g832._g842(filePath, "/Application.Designer.vb"))
+            {
+                return true;
+            }
+        }
+        else if (_g73._g88)
+        {
+            if (_g832._g842(filePath, "\\Resources.Designer.cs") || _g832._g842(filePath, "/Resources.Designer.cs") || _g832._g842(filePath, "\\Settings.Designer.cs") || _g832._g842(filePath, "/Settings.Designer.cs"))
+            {
+                return true;
+            }
+        }
+
+        string extension = _g73._g102;
+        if (_g832._g842(filePath, ".Designer" + extension))
+        {
+            foreach (string fileName in DesignerFileNames)
+            {
+                if (_g832._g842(filePath, fileName + ".Designer" + extension))
+                    return true;
+            }
+        }
+
+        return false;
+    }
+}

@@ -1,0 +1,28 @@
+namespace Options
+{
+    public static class PythonConversionOptions
+    {
+        private const string RegionConversionKey = "region_conversion";
+        private const string GenerateMainFunctionKey = "generate_main_function_calling_original_main_method";
+
+        private static readonly System.Collections.Generic.IReadOnlyDictionary<string, _g2468> RegionConversionValues = new System.Collections.Generic.Dictionary<string, _g2468>
+        {
+            { "CommentRegion", _g2468.CommentRegion },
+            { "RemoveRegion", _g2468.RemoveRegion }
+        };
+
+        public static _g2468 RegionConversion
+        {
+            get => _g1819._g1858(RegionConversionKey, "CommentRegion", RegionConversionValues);
+
+            set => _g1819._g1862(RegionConversionKey, value);
+        }
+
+        public static bool GenerateMainFunctionCallingOriginalMain
+        {
+            get => _g1819.Copyright_LorriVik_g1856(GenerateMainFunctionKey, true);
+
+            set => _g1819._g1860(GenerateMainFunctionKey, value);
+        }
+    }
+}

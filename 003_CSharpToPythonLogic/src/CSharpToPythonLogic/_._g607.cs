@@ -1,0 +1,1973 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Contains conversion logic for calls to particular .NET classes.
+/// </summary>
+internal static class LibraryConversion
+{
+
+    private static readonly Dictionary<string, string> MathFunctionNames = new Dictionary<string, string>();
+
+    private static readonly Dictionary<string, string> CharMethodNames = new Dictionary<string, string>();
+
+    private static readonly IReadOnlyList<string> FloatingPointTypes = new List<string>() { "double", "System.Double", "Double", "float", "System.Single", "Single" };
+
+    private static readonly IReadOnlyList<string> DecimalTypes = new List<string>() { "decimal", "System.Decimal", "Decimal" };
+
+    private static readonly IReadOnlyList<string> SignedIntegerTypes = new List<string>() { "sbyte", "System.SByte", "SByte", "short", "System.Int16", "Int16", "int", "System.Int32", "Int32", "long", "System.Int64", "Int64" };
+
+    private static readonly IReadOnlyList<string> UnsignedIntegerTypes = new List<string>() { "byte", "System.Byte", "Byte", "ushort", "System.UInt16", "UInt16", "uint", "System.UInt32", "UInt32", "ulong", "System.UInt64", "UInt64" };
+
+    private static readonly IReadOnlyList<string> PowMethods = new List<string>() { "Math.Pow", "MathF.Pow", "double.Pow", "System.Double.Pow", "Double.Pow", "float.Pow", "System.Single.Pow", "Single.Pow" };
+
+    private static readonly IReadOnlyList<string> SignMethods = new List<string>() { "Math.Sign", "MathF.Sign", "double.Sign", "System.Double.Sign", "Double.Sign", "float.Sign", "System.Single.Sign", "Single.Sign", "decimal.Sign", "System.Decimal.Sign", "Decimal.Sign", "byte.Sign", "System.Byte.Sign", "Byte.Sign", "sbyte.Sign", "System.SByte.Sign", "SByte.Sign", "short.Sign", "System.Int16.Sign", "Int16.Sign", "ushort.Sign", "System.UInt16.Sign", "UInt16.Sign", "int.Sign", "System.Int32.Sign", "Int32.Sign", "uint.Sign", "System.UInt32.Sign", "UInt32.Sign", "long.Sign", "System.Int64.Sign", "Int64.Sign", "ulong.Sign", "System.UInt64.Sign", "UInt64.Sign" };
+
+    private static readonly IReadOnlyList<string> IntegerParseMethods = new List<string>() { "BigInteger.Parse", "System.Numerics.BigInteger.Parse", "Byte.Parse", "System.Byte.Parse", "byte.Parse", "SByte.Parse", "System.SByte.Parse", "sbyte.Parse", "Int16.Parse", "System.Int16.Parse", "short.Parse", "UInt16.Parse", "System.UInt16.Parse", "ushort.Parse", "Int32.Parse", "System.Int32.Parse", "int.Parse", "UInt32.Parse", "System.UInt32.Parse", "uint.Parse", "Int64.Parse", "System.Int64.Parse", "long.Parse", "UInt64.Parse", "System.UInt64.Parse", "ulong.Parse" };
+
+    static LibraryConversion()
+    {
+        MathFunctionNames.Add("Acos", "acos");
+        MathFunctionNames.Add("Asin", "asin");
+        MathFunctionNames.Add("Atan", "atan");
+        MathFunctionNames.Add("Atan2", "atan2");
+        MathFunctionNames.Add("Ceiling", "ceil");
+        MathFunctionNames.Add("CopySign", "copysign");
+        MathFunctionNames.Add("Cos", "cos");
+        MathFunctionNames.Add("Cosh", "cosh");
+        MathFunctionNames.Add("Exp", "exp");
+        MathFunctionNames.Add("Floor", "floor");
+        MathFunctionNames.Add("Log", "log");
+        MathFunctionNames.Add("Log2", "log2");
+        MathFunctionNames.Add("Log10", "log10");
+        MathFunctionNames.Add("Sin", "sin");
+        MathFunctionNames.Add("Sinh", "sinh");
+        MathFunctionNames.Add("Sqrt", "sqrt");
+        MathFunctionNames.Add("Tan", "tan");
+        MathFunctionNames.Add("Tanh", "tanh");
+
+        CharMethodNames.Add("IsDigit", "isdigit");
+        CharMethodNames.Add("IsLower", "islower");
+        CharMethodNames.Add("IsUpper", "isupper");
+        CharMethodNames.Add("IsWhiteSpace", "isspace");
+        CharMethodNames.Add("ToLower", "casefold");
+        CharMethodNames.Add("ToUpper", "upper");
+        CharMethodNames.Add("IsLetter", "isalpha");
+        CharMethodNames.Add("IsLetterOrDigit", "isalnum");
+    }
+
+    public static bool ContainsLinqQuery(string line)
+    {
+        return _g1960._g1999(line, ".Where(", 0, true) > -1 || _g1960._g1999(line, ".Distinct(", 0, true) > -1 || _g1960._g1999(line, ".OrderBy(", 0, true) > -1 || _g1960._g1999(line, ".OrderByDescending(", 0, true) > -1 || _g1960._g1999(line, ".ThenBy(", 0, true) > -1 || _g1960._g1999(line, ".ThenByDescending(", 0, true) > -1;
+    }
+
+    public static void ConvertArrayMember(ref string line, string name, ref int start, ref int end)
+    {
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".CopyTo(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+            if (arguments.Length > 0)
+            {
+                List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                if (argumentList.Count == 2 && argumentList[1].Trim() == "0")
+                {
+                    string assignment = $"{argumentList[0].Trim()} = {name}.copy()";
+                    line = _g832._g837(line, start, 1 + closeParen - start, assignment);
+
+                    start = _g832._g843(line, name, start);
+                    end = start + name.Length;
+                }
+            }
+
+            return;
+        }
+
+        if (_g1960.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
+        {
+            line = _g832._g837(line, start, name.Length + ".Length".Length, $"len({name})");
+
+            start = start + "len(".Length;
+            end = start + name.Length;
+            return;
+        }
+
+        if (_g1960.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
+        {
+            line = _g832._g837(line, start, name.Length + ".Count()".Length, $"len({name})");
+
+            start = start + "len(".Length;
+            end = start + name.Length;
+            return;
+        }
+
+        if (_g1960.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
+        {
+            line = _g832._g837(line, start, name.Length + ".Count".Length, $"len({name})");
+
+            start = start + "len(".Length;
+            end = start + name.Length;
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Clone", "copy", 0))
+        {
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".GetLength(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string dimension = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (dimension.Length > 0 && _g1960.Copyright_LorriVik_g1996(dimension, ',', false).Count == 1)
+                {
+                    if (dimension == "0")
+                    {
+                        line = _g832._g837(line, start, 1 + closeParen - start, $"len({name})");
+                        start = start + "len(".Length;
+                        end = start + name.Length;
+                        return;
+                    }
+                    else if (_g1492._g1495(dimension))
+                    {
+                        int rank = _g1492._g1519(dimension);
+                        if (rank > 0)
+                        {
+                            string emptyCheck = $"len({name}) == 0";
+                            for (int level = 1; level < rank; level++)
+                            {
+                                emptyCheck = emptyCheck + $" || len({name}" + _g1960.Copyright_LorriVik_g2021(level, "[0]") + ") == 0";
+                            }
+
+                            if (rank > 1)
+                            {
+                                emptyCheck = "(" + emptyCheck + ")";
+                            }
+
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"0 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ")");
+
+                            start = _g832._g843(line, name, start);
+                            end = start + name.Length;
+                        }
+                    }
+                }
+            }
+
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".GetUpperBound(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string dimension = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (dimension.Length > 0 && _g1960.Copyright_LorriVik_g1996(dimension, ',', false).Count == 1)
+                {
+                    if (dimension == "0")
+                    {
+                        line = _g832._g837(line, start, 1 + closeParen - start, $"len({name}) - 1");
+
+                        line = _g1960._g1993(line, " - 1 + 1", "", true, true);
+                        line = _g1960._g1993(line, " - 1 + 2", " + 1", true, true);
+
+                        start = start + "len(".Length;
+                        end = start + name.Length;
+                        return;
+                    }
+                    else if (_g1492._g1495(dimension))
+                    {
+                        int rank = _g1492._g1519(dimension);
+                        if (rank > 0)
+                        {
+                            string emptyCheck = $"len({name}) == 0";
+                            for (int level = 1; level < rank; level++)
+                            {
+                                emptyCheck = emptyCheck + $" || len({name}" + _g1960.Copyright_LorriVik_g2021(level, "[0]") + ") == 0";
+                            }
+
+                            if (rank > 1)
+                            {
+                                emptyCheck = "(" + emptyCheck + ")";
+                            }
+
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"-1 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + " - 1)");
+
+                            start = _g832._g843(line, name, start);
+                            end = start + name.Length;
+                        }
+                    }
+                }
+            }
+
+            return;
+        }
+    }
+
+    public static void ConvertStringStaticMethods(ref string line)
+    {
+        line = _g1960._g1995(line, "System.String.IsNullOrEmpty", "String.IsNullOrEmpty", true, true);
+        line = _g1960._g1995(line, "string.IsNullOrEmpty", "String.IsNullOrEmpty", true, true);
+        int nullOrEmptyIndex = -1;
+        while ((nullOrEmptyIndex = _g1960._g2002(line, "String.IsNullOrEmpty(", nullOrEmptyIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            int openParen = line.IndexOf('(', nullOrEmptyIndex);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string argument = Copyright_LorriVik_g316._g318(line, openParen);
+                if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                {
+                    if (_g1960._g2017(line, nullOrEmptyIndex - 1) == '!')
+                    {
+                        int notIndex = line.LastIndexOf('!', nullOrEmptyIndex - 1);
+                        line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{argument} is not None and len({argument}) > 0");
+                    }
+                    else
+                    {
+                        line = _g832._g837(line, nullOrEmptyIndex, 1 + closeParen - nullOrEmptyIndex, $"{argument} is None or len({argument}) == 0");
+                    }
+                }
+            }
+        }
+
+        line = _g1960._g1995(line, "System.String.CompareOrdinal", "String.CompareOrdinal", true, true);
+        line = _g1960._g1995(line, "string.CompareOrdinal", "String.CompareOrdinal", true, true);
+        int compareOrdinalIndex = -1;
+        while ((compareOrdinalIndex = _g1960._g2002(line, "String.CompareOrdinal(", compareOrdinalIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            int openParen = line.IndexOf('(', compareOrdinalIndex);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 2)
+                    {
+                        string comparisonOperator;
+                        if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "== 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "==0", true, true))
+                            comparisonOperator = "==";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "!= 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "!=0", true, true))
+                            comparisonOperator = "!=";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "> 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, ">0", true, true))
+                            comparisonOperator = ">";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, ">= 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, ">=0", true, true))
+                            comparisonOperator = ">=";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "< 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "<0", true, true))
+                            comparisonOperator = "<";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "<= 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "<=0", true, true))
+                            comparisonOperator = "<=";
+                        else
+                            return;
+
+                        int zeroIndex = line.IndexOf('0', closeParen + 1);
+                        line = _g832._g837(line, compareOrdinalIndex, 1 + zeroIndex - compareOrdinalIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
+                    }
+                }
+            }
+        }
+
+        line = _g1960._g1995(line, "System.String.Compare", "String.Compare", true, true);
+        line = _g1960._g1995(line, "string.Compare", "String.Compare", true, true);
+        int compareIndex = -1;
+        while ((compareIndex = _g1960._g2002(line, "String.Compare(", compareIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            int openParen = line.IndexOf('(', compareIndex);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 3)
+                    {
+                        string comparison = argumentList[2].Trim();
+                        bool isOrdinal = (comparison == "System.StringComparison.Ordinal") || (comparison == "StringComparison.Ordinal");
+                        bool isIgnoreCase = (comparison == "true") || (comparison == "System.StringComparison.OrdinalIgnoreCase") || (comparison == "StringComparison.OrdinalIgnoreCase");
+                        string comparisonOperator;
+                        if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "== 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "==0", true, true))
+                            comparisonOperator = "==";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "!= 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "!=0", true, true))
+                            comparisonOperator = "!=";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "> 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, ">0", true, true))
+                            comparisonOperator = ">";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, ">= 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, ">=0", true, true))
+                            comparisonOperator = ">=";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "< 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "<0", true, true))
+                            comparisonOperator = "<";
+                        else if (_g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "<= 0", true, true) || _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "<=0", true, true))
+                            comparisonOperator = "<=";
+                        else
+                            return;
+
+                        int zeroIndex = line.IndexOf('0', closeParen + 1);
+                        if (isOrdinal)
+                        {
+                            line = _g832._g837(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
+                        }
+                        else if (isIgnoreCase)
+                        {
+                            line = _g832._g837(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()}.upper() {comparisonOperator} {argumentList[1].Trim()}.upper()");
+                        }
+                    }
+                }
+            }
+        }
+
+        line = _g1960._g1995(line, "System.String.Format", "string.Format", true, true);
+        line = _g1960._g1995(line, "String.Format", "string.Format", true, true);
+        int formatIndex = -1;
+        while ((formatIndex = _g1960._g2002(line, "string.Format", formatIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            if (_g1960._g2015(line, formatIndex + "string.Format".Length) == '(')
+            {
+                int openParen = line.IndexOf('(', formatIndex);
+                int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+                if (closeParen == -1)
+                    return;
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (arguments.Length == 0)
+                    continue;
+                List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                if (argumentList.Count >= 2)
+                {
+                    string format = argumentList[0].Trim();
+                    if (_g832._g839(format, "\"") && _g832.Copyright_LorriVik_g841(format, "\"") && format.IndexOf('{') != -1 && format.IndexOf('}') != -1)
+                    {
+                        string pythonFormat = ConvertFormatString(format);
+
+                        string formatArguments = "";
+                        for (int argumentIndex = 1; argumentIndex < argumentList.Count; argumentIndex++)
+                        {
+                            if (argumentIndex > 1)
+                                formatArguments += ", ";
+                            formatArguments += argumentList[argumentIndex].Trim();
+                        }
+
+                        line = _g832._g837(line, formatIndex, 1 + closeParen - formatIndex, pythonFormat + ".format(" + formatArguments + ")");
+                    }
+                }
+                continue;
+            }
+        }
+    }
+
+    public static void ConvertCollectionTypeNames(ref string line)
+    {
+        line = _g1960._g1995(line, "List", "list", false, true);
+        line = _g1960._g1995(line, "System.Collections.Generic.List", "list", false, true);
+        line = _g1960._g1995(line, "IReadOnlyList", "list", false, true);
+        line = _g1960._g1995(line, "System.Collections.Generic.IReadOnlyList", "list", false, true);
+        line = _g1960._g1995(line, "IList", "list", false, true);
+        line = _g1960._g1995(line, "System.Collections.Generic.IList", "list", false, true);
+        line = _g1960._g1995(line, "ArrayList", "list", false, true);
+        line = _g1960._g1995(line, "System.Collections.ArrayList", "list", false, true);
+
+        line = _g1960._g1995(line, "Dictionary", "dict", false, true);
+        line = _g1960._g1995(line, "System.Collections.Generic.Dictionary", "dict", false, true);
+        line = _g1960._g1995(line, "IReadOnlyDictionary", "dict", false, true);
+        line = _g1960._g1995(line, "System.Collections.Generic.IReadOnlyDictionary", "dict", false, true);
+        line = _g1960._g1995(line, "Hashtable", "dict", false, true);
+        line = _g1960._g1995(line, "System.Collections.Hashtable", "dict", false, true);
+        line = _g1960._g1995(line, "IDictionary", "dict", false, true);
+        line = _g1960._g1995(line, "System.Collections.Generic.IDictionary", "dict", false, true);
+        line = _g1960._g1995(line, "ConcurrentDictionary", "dict", false, true);
+        line = _g1960._g1995(line, "System.Collections.Concurrent.ConcurrentDictionary", "dict", false, true);
+        line = _g1960._g1995(line, "SortedDictionary", "dict", false, true);
+        line = _g1960._g1995(line, "System.Collections.Generic.SortedDictionary", "dict", false, true);
+    }
+
+    public static void ConvertMathMethods(ref string line)
+    {
+        if (line.IndexOf('.') == -1)
+        {
+            return;
+        }
+
+        line = _g1960._g1995(line, "System.Math.", "Math.", true, true);
+        line = _g1960._g1995(line, "System.MathF.", "MathF.", true, true);
+
+        foreach (string type in SignedIntegerTypes)
+        {
+            line = _g1960._g1995(line, type + ".Abs", "abs", true, true);
+            line = _g1960._g1995(line, type + ".Max", "max", true, true);
+            line = _g1960._g1995(line, type + ".Min", "min", true, true);
+
+            line = _g1960._g1995(line, type + ".CopySign", "math.copysign", true, true);
+            line = _g1960._g1995(line, type + ".Log2", "math.log2", true, true);
+        }
+
+        foreach (string type in UnsignedIntegerTypes)
+        {
+            line = _g1960._g1995(line, type + ".Max", "max", true, true);
+            line = _g1960._g1995(line, type + ".Min", "min", true, true);
+
+            line = _g1960._g1995(line, type + ".Log2", "math.log2", true, true);
+        }
+
+        foreach (string type in DecimalTypes)
+        {
+            line = _g1960._g1995(line, type + ".Abs", "abs", true, true);
+            line = _g1960._g1995(line, type + ".Max", "max", true, true);
+            line = _g1960._g1995(line, type + ".Min", "min", true, true);
+            line = _g1960._g1995(line, type + ".Round", "round", true, true);
+
+            line = _g1960._g1995(line, type + ".Ceiling", "math.ceil", true, true);
+            line = _g1960._g1995(line, type + ".CopySign", "math.copysign", true, true);
+            line = _g1960._g1995(line, type + ".Floor", "math.floor", true, true);
+        }
+
+        foreach (string type in FloatingPointTypes)
+        {
+            line = _g1960._g1995(line, type + ".E", "math.e", true, true);
+            line = _g1960._g1995(line, type + ".Pi", "math.pi", true, true);
+            line = _g1960._g1995(line, type + ".NaN", "math.nan", true, true);
+            line = _g1960._g1995(line, type + ".IsNaN", "math.isnan", true, true);
+            line = _g1960._g1995(line, type + ".IsInfinity", "math.isinf", true, true);
+
+            line = _g1960._g1995(line, type + ".Abs", "abs", true, true);
+            line = _g1960._g1995(line, type + ".Max", "max", true, true);
+            line = _g1960._g1995(line, type + ".Min", "min", true, true);
+            line = _g1960._g1995(line, type + ".Round", "round", true, true);
+
+            if (_g1960._g2002(line, type + ".", 0, true) > -1)
+            {
+                foreach (string key in MathFunctionNames.Keys)
+                {
+                    line = _g1960._g1995(line, type + "." + key, "math." + MathFunctionNames[key], true, true);
+                }
+            }
+        }
+
+        if (_g1960._g2002(line, "Math.", 0, true) > -1)
+        {
+            line = _g1960._g1995(line, "Math.PI", "math.pi", true, true);
+            line = _g1960._g1995(line, "Math.E", "math.e", true, true);
+
+            line = _g1960._g1995(line, "Math.Abs", "abs", true, true);
+            line = _g1960._g1995(line, "Math.Max", "max", true, true);
+            line = _g1960._g1995(line, "Math.Min", "min", true, true);
+            line = _g1960._g1995(line, "Math.Round", "round", true, true);
+
+            foreach (string key in MathFunctionNames.Keys)
+            {
+                line = _g1960._g1995(line, "Math." + key, "math." + MathFunctionNames[key], true, true);
+            }
+        }
+
+        if (_g1960._g2002(line, "MathF.", 0, true) > -1)
+        {
+            line = _g1960._g1995(line, "MathF.PI", "math.pi", true, true);
+            line = _g1960._g1995(line, "MathF.E", "math.e", true, true);
+
+            line = _g1960._g1995(line, "MathF.Abs", "abs", true, true);
+            line = _g1960._g1995(line, "MathF.Max", "max", true, true);
+            line = _g1960._g1995(line, "MathF.Min", "min", true, true);
+            line = _g1960._g1995(line, "MathF.Round", "round", true, true);
+
+            foreach (string key in MathFunctionNames.Keys)
+            {
+                line = _g1960._g1995(line, "MathF." + key, "math." + MathFunctionNames[key], true, true);
+            }
+        }
+
+        if (line.Contains(".Pow("))
+        {
+            foreach (string method in PowMethods)
+            {
+                int callIndex = -1;
+                while ((callIndex = _g1960._g2002(line, method + "(", callIndex + 1, true)) > -1)
+                {
+                    line = _g832._g837(line, callIndex, method.Length, "math.pow");
+                }
+            }
+        }
+
+        if (line.Contains(".Sign("))
+        {
+            foreach (string method in SignMethods)
+            {
+                int callIndex = -1;
+                while ((callIndex = _g1960._g2002(line, method + "(", callIndex + 1, true)) > -1)
+                {
+                    if (AppCore._g63)
+                        return;
+                    int openParen = line.IndexOf('(', callIndex);
+                    int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+                    if (closeParen > -1)
+                    {
+                        string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                        if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                        {
+                            line = _g832._g837(line, callIndex, 1 + closeParen - callIndex, "math.copysign(1, " + argument + ")");
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    public static void ConvertCharMethods(ref string line)
+    {
+        if (line.IndexOf('.') == -1)
+        {
+            return;
+        }
+
+        line = _g1960._g1995(line, "System.Char", "char", true, true);
+        line = _g1960._g1995(line, "Char", "char", true, true);
+
+        if (_g1960._g2002(line, "char.", 0, true) > -1)
+        {
+            Copyright_LorriVik_g1471._g1488(ref line, "char.ToString", 1, true);
+
+            foreach (string key in CharMethodNames.Keys)
+            {
+                Copyright_LorriVik_g1471._g1480(ref line, "char." + key, CharMethodNames[key]);
+            }
+
+            if (_g1960._g2002(line, ".isalpha()", 0, true) > -1)
+            {
+                Copyright_LorriVik_g1416._g1438(_g393.DotNetIsLetterVsPythonIsAlpha);
+            }
+
+            if (_g1960._g2002(line, ".isalnum()", 0, true) > -1)
+            {
+                Copyright_LorriVik_g1416._g1438(_g393.DotNetIsLetterOrDigitVsPythonIsAlnum);
+            }
+        }
+    }
+
+    public static void ConvertConsoleMethods(ref string line)
+    {
+        line = _g1960._g1995(line, "Console.ReadLine()", "input()", true, true);
+        line = _g1960._g1995(line, "System.Console.ReadLine()", "input()", true, true);
+
+        line = _g1960._g1995(line, "Console.WriteLine", "python_print", true, true);
+        line = _g1960._g1995(line, "System.Console.WriteLine", "python_print", true, true);
+        line = _g1960._g1995(line, "System.Console.Write", "Console.Write", true, true);
+        if (_g832._g839(line.TrimStart(), "Console.Write("))
+        {
+            int openParen = line.IndexOf('(');
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+
+                if (arguments.Length == 0)
+                {
+                    return;
+                }
+
+                List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                int consoleIndex = _g832._g843(line, "Console");
+
+                if (argumentList.Count == 1)
+                {
+                    line = _g832._g837(line, consoleIndex, 1 + closeParen - consoleIndex, "python_print(" + arguments + ", end = \"\")");
+                    return;
+                }
+
+                string format = argumentList[0].Trim();
+                if (format.Length == 0)
+                    return;
+
+                if (!_g832._g839(format, "\""))
+                    return;
+
+                string pythonFormat = ConvertFormatString(format);
+
+                string printCall = "python_print(" + pythonFormat + ".format(";
+                for (int argumentIndex = 1; argumentIndex < argumentList.Count; argumentIndex++)
+                {
+                    if (argumentIndex > 1)
+                        printCall += ", ";
+                    printCall += argumentList[argumentIndex].Trim();
+                }
+
+                printCall += "), end = \"\")";
+                line = _g832._g837(line, consoleIndex, 1 + closeParen - consoleIndex, printCall);
+            }
+        }
+    }
+
+    public static void ConvertObjectMethods(ref string line, _g2324 options)
+    {
+        int equalsIndex = -1;
+        while ((equalsIndex = _g1960._g1999(line, ".Equals(", equalsIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            string instance = _g1384._g1394(line, equalsIndex + 1);
+            if (instance.Length > 0)
+            {
+                if (_g2038._g2083(instance))
+                {
+                    int openParen = line.IndexOf('(', equalsIndex);
+                    int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+                    if (closeParen > -1)
+                    {
+                        string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                        if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                        {
+                            int instanceStart = _g832._g848(line, instance, equalsIndex);
+                            if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
+                            {
+                                line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} != {argument}");
+                                int notIndex = line.LastIndexOf('!', instanceStart);
+                                line = line.Remove(notIndex, 1);
+                                _g1960._g2003(ref line);
+                            }
+                            else
+                            {
+                                line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    if (_g2500._g2258._g1719(instance + ".Equals", false) == null)
+                    {
+                        int openParen = line.IndexOf('(', equalsIndex);
+                        int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+                        if (closeParen > -1)
+                        {
+                            string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                            if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                            {
+                                int instanceStart = _g832._g848(line, instance, equalsIndex);
+                                string typeName;
+                                string genericArguments;
+                                string arraySuffix;
+                                if (_g2038._g164(instance, out typeName, out genericArguments, out arraySuffix, false, false))
+                                {
+                                    if (genericArguments.Length == 0 && arraySuffix.Length == 0 && _g2038._g2103(typeName))
+                                    {
+                                        if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
+                                        {
+                                            int notIndex = line.LastIndexOf('!', instanceStart - 1);
+                                            line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{instance} != {argument}");
+                                        }
+                                        else
+                                        {
+                                            line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
+                                        }
+                                    }
+                                    else if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
+                                    {
+                                        int notIndex = line.LastIndexOf('!', instanceStart - 1);
+                                        line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
+                                    }
+                                    else
+                                    {
+                                        line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
+                                    }
+                                }
+                                else
+                                {
+                                    if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
+                                    {
+                                        int notIndex = line.LastIndexOf('!', instanceStart - 1);
+                                        line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
+                                    }
+                                    else
+                                    {
+                                        line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        int toStringIndex = -1;
+        while ((toStringIndex = _g1960._g1999(line, ".ToString()", toStringIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            string instance = _g1384._g1394(line, toStringIndex + 1);
+            if (instance.Length > 0 && _g2500._g2258._g1719(instance + ".ToString()", true) == null)
+            {
+                int instanceStart = _g832._g848(line, instance, toStringIndex);
+                instance = _g1724._g1797(instance);
+                int callEnd = toStringIndex + ".ToString()".Length;
+                line = _g832._g837(line, instanceStart, callEnd - instanceStart, $"str({instance})");
+
+                int replacementStart = instanceStart;
+                int replacementEnd = instanceStart + $"str({instance})".Length;
+                _g2413 stringType = new _g2413("string", "", "", new _g732(), false);
+                int level = 0;
+                _g2413._g2455(stringType, ref line, false, ref replacementStart, ref replacementEnd, "", null, ref level, options);
+            }
+        }
+
+        int hashCodeIndex = -1;
+        while ((hashCodeIndex = _g1960._g1999(line, ".GetHashCode()", hashCodeIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            string instance = _g1384._g1394(line, hashCodeIndex + 1);
+            if (instance.Length > 0 && _g2500._g2258._g1719(instance + ".GetHashCode()", true) == null)
+            {
+                int instanceStart = _g832._g848(line, instance, hashCodeIndex);
+                int callEnd = hashCodeIndex + ".GetHashCode()".Length;
+                line = _g832._g837(line, instanceStart, callEnd - instanceStart, $"hash({instance})");
+            }
+        }
+
+        int getTypeIndex = -1;
+        while ((getTypeIndex = _g1960._g1999(line, "GetType()", getTypeIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            int callEnd = getTypeIndex + "GetType()".Length;
+            string instance = _g1384._g1394(line, getTypeIndex);
+            if (instance.Length > 0)
+            {
+                int instanceStart = _g832._g848(line, instance, getTypeIndex);
+                line = _g832._g837(line, instanceStart, callEnd - instanceStart, $"type({instance})");
+            }
+            else
+            {
+                line = _g832._g837(line, getTypeIndex, callEnd - getTypeIndex, "type(self)");
+            }
+        }
+
+        int referenceEqualsIndex = -1;
+        while ((referenceEqualsIndex = _g1960._g1999(line, "ReferenceEquals(", referenceEqualsIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            int openParen = line.IndexOf('(', referenceEqualsIndex);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 2)
+                    {
+                        string qualifier;
+                        if (_g1269._g1277(line, referenceEqualsIndex))
+                        {
+                            qualifier = _g1724.Copyright_LorriVik_g1786(line, referenceEqualsIndex - 1, _g1722.None);
+                        }
+                        else
+                        {
+                            // default to "this" for instances from the existing C# program
+
+                            qualifier = "this";
+                            line = line.Insert(referenceEqualsIndex, "this.");
+                            referenceEqualsIndex = referenceEqualsIndex + "this.".Length;
+                            openParen = openParen + "this.".Length;
+                            closeParen = closeParen + "this.".Length;
+                        }
+
+                        if (_g2500._g2258._g1719(qualifier + ".ReferenceEquals") == null)
+                        {
+                            int qualifierStart = _g832._g848(line, qualifier, referenceEqualsIndex);
+                            if (qualifierStart > 0 && _g1960._g2017(line, qualifierStart - 1) == '!')
+                            {
+                                int notIndex = line.LastIndexOf('!', qualifierStart - 1);
+                                line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} is not {argumentList[1].Trim()}");
+                            }
+                            else
+                            {
+                                line = _g832._g837(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} is {argumentList[1].Trim()}");
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        int staticEqualsIndex = -1;
+        while ((staticEqualsIndex = _g1960._g1999(line, "Equals(", staticEqualsIndex + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            int openParen = line.IndexOf('(', staticEqualsIndex);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 2)
+                    {
+                        // ignore calls to String.Equals like "Equals(ToUpper())" in "String.Equals(str, ToUpper())"
+                        if (!_g1960.Copyright_LorriVik_g1976(argumentList[1], 0, "StringComparison.", true, true))
+                        {
+                            if (!_g1960.Copyright_LorriVik_g1976(argumentList[1], 0, "System.StringComparison.", true, true))
+                            {
+                                string qualifier;
+                                if (_g1269._g1277(line, staticEqualsIndex))
+                                {
+                                    qualifier = _g1724.Copyright_LorriVik_g1786(line, staticEqualsIndex - 1, _g1722.None);
+                                }
+                                else
+                                {
+                                    // default to "this" for instances from the existing C# program
+
+                                    qualifier = "this";
+                                    line = line.Insert(staticEqualsIndex, "this.");
+                                    staticEqualsIndex = staticEqualsIndex + "this.".Length;
+                                    openParen = openParen + "this.".Length;
+                                    closeParen = closeParen + "this.".Length;
+                                }
+
+                                if (_g2038._g2109(qualifier) != Copyright_LorriVik_g361.String)
+                                {
+                                    if (_g2500._g2258._g1719(qualifier + ".Equals") == null)
+                                    {
+                                        int qualifierStart = _g832._g848(line, qualifier, staticEqualsIndex);
+                                        if (qualifierStart > 0 && _g1960._g2017(line, qualifierStart - 1) == '!')
+                                        {
+                                            int notIndex = line.LastIndexOf('!', qualifierStart - 1);
+                                            line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} != {argumentList[1].Trim()}");
+                                        }
+                                        else
+                                        {
+                                            line = _g832._g837(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} == {argumentList[1].Trim()}");
+                                        }
+                                    }
+
+                                }
+                            }
+
+                        }
+                    }
+
+                }
+
+            }
+
+        }
+
+    }
+
+    public static void ConvertParseMethods(ref string line)
+    {
+        if (line.IndexOf('.') == -1)
+        {
+            return;
+        }
+
+        Copyright_LorriVik_g1471._g1482(ref line, "Boolean.Parse", "bool", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Boolean.Parse", "bool", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "bool.Parse", "bool", 1);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "BigInteger.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Numerics.BigInteger.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "byte.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Byte.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Byte.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "sbyte.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "SByte.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.SByte.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Int16.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Int16.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "short.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Int32.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Int32.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "int.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Int64.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Int64.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "long.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "UInt16.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.UInt16.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "ushort.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "UInt32.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.UInt32.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "uint.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "UInt64.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.UInt64.Parse", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "ulong.Parse", "int", 1);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "Single.Parse", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Single.Parse", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "float.Parse", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "double.Parse", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Double.Parse", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Double.Parse", "float", 1);
+
+        foreach (string method in IntegerParseMethods)
+        {
+            int callIndex = -1;
+            while ((callIndex = _g1960._g2002(line, method + "(", callIndex + 1, true)) > -1)
+            {
+                if (AppCore._g63)
+                    return;
+                int openParen = line.IndexOf('(', callIndex);
+                int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+                if (closeParen > -1)
+                {
+                    string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                    if (arguments.Length > 0)
+                    {
+                        List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                        if (argumentList.Count == 2 && argumentList[1].Contains("NumberStyles"))
+                        {
+                            string numberStyle = argumentList[1].Trim();
+                            if (numberStyle == "System.Globalization.NumberStyles.HexNumber" || numberStyle == "NumberStyles.HexNumber")
+                            {
+                                line = _g832._g837(line, callIndex, 1 + closeParen - callIndex, $"int({argumentList[0].Trim()}, 16)");
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    public static void ConvertConvertMethods(ref string line)
+    {
+        if (line.IndexOf('.') == -1)
+        {
+            return;
+        }
+
+        Copyright_LorriVik_g1471._g1488(ref line, "System.Convert.ToDecimal", 1, true);
+        Copyright_LorriVik_g1471._g1488(ref line, "Convert.ToDecimal", 1, true);
+
+        Copyright_LorriVik_g1471._g1488(ref line, "System.Convert.ToChar", 1, true);
+        Copyright_LorriVik_g1471._g1488(ref line, "Convert.ToChar", 1, true);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToString", "str", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToString", "str", 1);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToBoolean", "bool", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToBoolean", "bool", 1);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToInt32", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToInt32", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToInt64", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToInt64", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToInt16", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToInt16", "int", 1);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToUInt32", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToUInt32", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToUInt64", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToUInt64", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToUInt16", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToUInt16", "int", 1);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToByte", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToByte", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToSByte", "int", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToSByte", "int", 1);
+
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToSingle", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToSingle", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "System.Convert.ToDouble", "float", 1);
+        Copyright_LorriVik_g1471._g1482(ref line, "Convert.ToDouble", "float", 1);
+    }
+
+    public static void ConvertDateTimeOffsetMethods(ref string line)
+    {
+        line = _g1960._g1995(line, "System.DateTimeOffset.Now.ToUnixTimeSeconds()", "int(time.time())", true, true);
+        line = _g1960._g1995(line, "DateTimeOffset.Now.ToUnixTimeSeconds()", "int(time.time())", true, true);
+    }
+
+    public static void ConvertArrayStaticMethods(ref string line)
+    {
+        line = _g1960._g1995(line, "System.Array.Copy", "Array.Copy", true, true);
+        if (_g832._g839(line.TrimStart(), "Array.Copy("))
+        {
+            int copyIndex = _g832._g843(line, "Array.Copy(");
+            int openParen = line.IndexOf('(', copyIndex);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 3)
+                    {
+                        string source = argumentList[0].Trim();
+                        string destination = argumentList[1].Trim();
+                        if (argumentList[2].Trim() == source + ".Length" || argumentList[2].Trim() == "len(" + source + ")")
+                        {
+                            line = _g832._g837(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
+                        }
+                    }
+                    else
+                    {
+                        if (argumentList.Count == 5 && argumentList[1].Trim() == "0" && argumentList[3].Trim() == "0")
+                        {
+                            string source = argumentList[0].Trim();
+                            string destination = argumentList[2].Trim();
+                            if (argumentList[4].Trim() == source + ".Length" || argumentList[4].Trim() == "len(" + source + ")")
+                            {
+                                line = _g832._g837(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        line = _g1960._g1995(line, "System.Array.Sort", "Array.Sort", true, true);
+        int sortIndex = -1;
+        while ((sortIndex = _g1960._g2002(line, "Array.Sort(", sortIndex + 1, true)) > -1)
+        {
+            int openParen = line.IndexOf('(', sortIndex);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 1)
+                    {
+                        line = _g832._g837(line, sortIndex, 1 + closeParen - sortIndex, $"{argumentList[0].Trim()}.sort()");
+                    }
+                }
+            }
+        }
+    }
+
+    public static void ConvertStringLiteralMembers(ref string line)
+    {
+        int quoteStart = -1;
+        int quoteEnd;
+        while ((quoteStart = _g1960._g1999(line, "\"", quoteStart + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            quoteEnd = _g1960.Copyright_LorriVik_g1991(line, quoteStart);
+            if (quoteEnd == -1)
+            {
+                return;
+            }
+
+            string expression = "";
+            int expressionStart = -1;
+            if (quoteEnd + 1 < line.Length)
+            {
+                if (line[quoteEnd + 1] == '.')
+                {
+                    expression = line.Substring(quoteStart, 1 + quoteEnd - quoteStart);
+                    expressionStart = quoteStart;
+                }
+                else if (_g1960._g2015(line, quoteEnd + 1) == '+' || (quoteStart > 0 && _g1960._g2017(line, quoteStart - 1) == '+'))
+                {
+                    if (Copyright_LorriVik_g316._g328(line, quoteStart, _g314.Round))
+                    {
+                        int openParen = Copyright_LorriVik_g316._g320(line, quoteStart, _g314.Round);
+                        if (openParen > 0 && _g1269.Copyright_LorriVik_g1271(_g1960._g2017(line, openParen - 1)))
+                        {
+                            expression = line.Substring(quoteStart, 1 + quoteEnd - quoteStart);
+                            expressionStart = quoteStart;
+                        }
+                        else
+                        {
+                            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+                            if (closeParen > -1 && closeParen + 1 < line.Length)
+                            {
+                                expression = line.Substring(openParen, 1 + closeParen - openParen);
+                                expressionStart = openParen;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        expression = line.Substring(quoteStart, 1 + quoteEnd - quoteStart);
+                        expressionStart = quoteStart;
+                    }
+                }
+            }
+
+            if (expression.Length > 0 && expressionStart > -1)
+            {
+                line = _g832._g837(line, expressionStart, expression.Length, "uniquetempvar");
+                int expressionEnd = expressionStart + "uniquetempvar".Length;
+
+                _g2413 stringType = new _g2413("string", "", "", new _g732(), false);
+                int level = 0;
+                _g2413._g2455(stringType, ref line, false, ref expressionStart, ref expressionEnd, "", null, ref level, null);
+
+                line = _g1960._g1995(line, "uniquetempvar", expression, true, true);
+            }
+
+            quoteStart = quoteEnd;
+        }
+    }
+
+    private static void ConvertChainedCall(ref string line, string typeName, ref int start, ref int end)
+    {
+        int openParen = line.IndexOf('(', end);
+        if (openParen > -1)
+        {
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                int afterCall = closeParen + 1;
+
+                if (afterCall == line.Length || line[afterCall] == ';' || line[afterCall] == ')')
+                {
+                    return;
+                }
+
+                string baseType;
+                string genericArguments;
+                string arraySuffix;
+                _g1724._g1765(typeName, out baseType, out genericArguments, out arraySuffix);
+
+                int originalStart = start;
+                _g2413 chainedType = new _g2413(baseType, genericArguments, arraySuffix, new _g732(), false);
+                int level = -1;
+                _g2413._g2455(chainedType, ref line, true, ref start, ref afterCall, "", null, ref level, null);
+
+                end = end + (start - originalStart);
+            }
+        }
+    }
+
+    private static void ConvertChainedIndexer(ref string line, string typeName, ref int start, ref int end)
+    {
+        int openBracket = line.IndexOf('[', end);
+        if (openBracket > -1)
+        {
+            int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openBracket);
+            if (closeBracket > -1)
+            {
+                int afterIndexer = closeBracket + 1;
+
+                if (afterIndexer == line.Length || line[afterIndexer] == ';' || line[afterIndexer] == ')')
+                {
+                    return;
+                }
+
+                string baseType;
+                string genericArguments;
+                string arraySuffix;
+                _g1724._g1765(typeName, out baseType, out genericArguments, out arraySuffix);
+
+                int originalStart = start;
+                _g2413 chainedType = new _g2413(baseType, genericArguments, arraySuffix, new _g732(), false);
+                int level = -1;
+                _g2413._g2455(chainedType, ref line, true, ref start, ref afterIndexer, "", null, ref level, null);
+
+                end = end + (start - originalStart);
+            }
+        }
+    }
+
+    public static void ConvertStringMember(ref string line, string name, ref int start, ref int end)
+    {
+        ConvertConcatenatedOperands(ref line, name, ref start, ref end);
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Split", "split", 1))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "ToLower", "casefold", 0))
+        {
+            ConvertChainedCall(ref line, "System.String", ref start, ref end);
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "ToUpper", "upper", 0))
+        {
+            ConvertChainedCall(ref line, "System.String", ref start, ref end);
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "EndsWith", "endswith", 1))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "StartsWith", "startswith", 1))
+        {
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".IndexOf(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 1)
+                    {
+                        line = _g832._g837(line, end, ".IndexOf".Length, ".find");
+                        return;
+                    }
+                    else if (argumentList.Count == 2)
+                    {
+                        if (argumentList[1].Contains("StringComparison.OrdinalIgnoreCase"))
+                        {
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper())");
+                            return;
+                        }
+                        else if (argumentList[1].Contains("StringComparison.Ordinal"))
+                        {
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()})");
+                            return;
+                        }
+
+                        line = _g832._g837(line, end, ".IndexOf".Length, ".find");
+                        return;
+                    }
+                    else
+                    {
+                        if (argumentList.Count == 3)
+                        {
+                            // There's no multi-string C# method overload with the start index first.
+                            if (_g2038.Copyright_LorriVik_g2086(argumentList[2].Trim()))
+                            {
+                                string findArguments = $"{argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()}";
+                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({findArguments})");
+                                return;
+                            }
+                            else if (argumentList[2].Contains("StringComparison.OrdinalIgnoreCase"))
+                            {
+                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
+                                return;
+                            }
+                            else if (argumentList[2].Contains("StringComparison.Ordinal"))
+                            {
+                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()})");
+                                return;
+                            }
+                        }
+                        else if (argumentList.Count == 4)
+                        {
+                            if (argumentList[3].Contains("StringComparison.OrdinalIgnoreCase"))
+                            {
+                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
+                                return;
+                            }
+                            else if (argumentList[3].Contains("StringComparison.Ordinal"))
+                            {
+                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
+                                return;
+                            }
+                        }
+                    }
+                }
+            }
+
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".LastIndexOf(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 1)
+                    {
+                        line = _g832._g837(line, end, ".LastIndexOf".Length, ".rfind");
+                        return;
+                    }
+                    else if (argumentList.Count == 2)
+                    {
+                        if (argumentList[1].Contains("StringComparison.OrdinalIgnoreCase"))
+                        {
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper())");
+                            return;
+                        }
+                        else if (argumentList[1].Contains("StringComparison.Ordinal"))
+                        {
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()})");
+                            return;
+                        }
+
+                        line = _g832._g837(line, end, ".LastIndexOf".Length, ".rfind");
+                        return;
+                    }
+                    else if (argumentList.Count == 3)
+                    {
+                        if (argumentList[2].Contains("StringComparison.OrdinalIgnoreCase"))
+                        {
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
+                            return;
+                        }
+                        else if (argumentList[2].Contains("StringComparison.Ordinal"))
+                        {
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()}, {argumentList[1].Trim()})");
+                            return;
+                        }
+                    }
+                }
+            }
+
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Contains(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                {
+                    line = _g832._g837(line, start, 1 + closeParen - start, $"{argument} in {name}");
+                }
+            }
+
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Replace", "replace", 2))
+        {
+            ConvertChainedCall(ref line, "System.String", ref start, ref end);
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Trim", "strip", 0))
+        {
+            ConvertChainedCall(ref line, "System.String", ref start, ref end);
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "TrimStart", "lstrip", 0))
+        {
+            ConvertChainedCall(ref line, "System.String", ref start, ref end);
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "TrimEnd", "rstrip", 0))
+        {
+            ConvertChainedCall(ref line, "System.String", ref start, ref end);
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
+        {
+            line = _g832._g837(line, start, name.Length + ".Length".Length, $"len({name})");
+            start = start + "len(".Length;
+            end = start + name.Length;
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Substring(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string arguments = Copyright_LorriVik_g316._g318(line, openParen);
+                if (arguments.Length > 0)
+                {
+                    List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
+                    if (argumentList.Count == 1)
+                    {
+                        line = _g832._g837(line, end, 1 + closeParen - end, $"[{arguments}:]");
+                    }
+                    else if (argumentList.Count == 2)
+                    {
+                        string sliceEnd = GetSubstringEnd(argumentList[0].Trim(), argumentList[1].Trim());
+                        line = _g832._g837(line, end, 1 + closeParen - end, $"[{argumentList[0].Trim()}:{sliceEnd}]");
+                    }
+
+                    ConvertChainedIndexer(ref line, "System.String", ref start, ref end);
+                }
+            }
+
+            return;
+        }
+    }
+
+    private static string GetSubstringEnd(string startIndex, string length)
+    {
+        if (startIndex == "0")
+        {
+            return length;
+        }
+
+        Copyright_LorriVik_g361 startType;
+        Copyright_LorriVik_g361 lengthType;
+        if (_g1492._g1497(startIndex, out startType) && startType == Copyright_LorriVik_g361.Int)
+        {
+            if (_g1492._g1497(length, out lengthType) && lengthType == Copyright_LorriVik_g361.Int)
+            {
+                return (_g1492._g1519(startIndex) + _g1492._g1519(length)).ToString();
+            }
+        }
+
+        length = _g1960._g1993(length, "-" + startIndex, " - " + startIndex, false, true);
+        length = _g1960._g1993(length, "  - " + startIndex, " - " + startIndex, false, true);
+
+        if (_g1960._g1999(length, " - " + startIndex, 0, true) > -1)
+        {
+            length = _g1960._g1993(length, " - " + startIndex, "", false, true);
+            return length;
+        }
+
+        return startIndex + " + " + length;
+    }
+
+    private static void ConvertConcatenatedOperands(ref string line, string name, ref int start, ref int end)
+    {
+        char nextChar;
+
+        if (end < line.Length)
+        {
+            nextChar = _g1960._g2015(line, end);
+            if (nextChar == '.')
+            {
+                return;
+            }
+        }
+        else
+        {
+            nextChar = '\0';
+        }
+
+        if (start > 0 && _g1960._g2017(line, start - 1) == '+')
+        {
+            char previousChar = '+';
+            int searchIndex = start - 1;
+            while (previousChar == '+')
+            {
+                if (AppCore._g63)
+                    return;
+
+                int plusIndex = line.LastIndexOf('+', searchIndex);
+                if (plusIndex == 0)
+                    break;
+
+                string operand = _g1724.Copyright_LorriVik_g1786(line, plusIndex, _g1722.Multiplicative).Trim();
+                if (operand.Length == 0 || operand.StartsWith('+'))
+                    break;
+
+                int operandStart = _g832._g848(line, operand, plusIndex);
+
+                if (!_g2038.Copyright_LorriVik_g2096(_g2038._g2109(operand)))
+                {
+                    break;
+                }
+
+                int operandLength = operand.Length;
+                operand = _g1724._g1797(operand);
+                line = _g832._g837(line, operandStart, operandLength, $"str({operand})");
+
+                start = _g832._g843(line, name, operandStart + $"str({operand})".Length);
+                end = start + name.Length;
+
+                if (operandStart == 0)
+                {
+                    break;
+                }
+
+                searchIndex = operandStart - 1;
+                previousChar = _g1960._g2017(line, searchIndex);
+            }
+        }
+
+        if (end < line.Length && !_g1960.Copyright_LorriVik_g1976(line, end, "+=", true, true))
+        {
+            int position = end;
+            while (nextChar == '+')
+            {
+                if (AppCore._g63)
+                    return;
+
+                int plusIndex = line.IndexOf('+', position);
+                if (plusIndex == line.Length - 1)
+                    break;
+
+                string operand = _g1724._g1787(line, plusIndex, _g1722.Multiplicative).Trim();
+                if (operand.Length == 0)
+                    break;
+
+                int operandStart = _g832._g843(line, operand, position);
+                int operandEnd = operandStart + operand.Length;
+
+                if (!_g2038.Copyright_LorriVik_g2096(_g2038._g2109(operand)))
+                {
+                    break;
+                }
+
+                int operandLength = operand.Length;
+                operand = _g1724._g1797(operand);
+                line = _g832._g837(line, operandStart, operandLength, $"str({operand})");
+
+                position = operandEnd + "str()".Length;
+                if (position == line.Length)
+                {
+                    break;
+                }
+
+                nextChar = _g1960._g2015(line, position);
+            }
+        }
+    }
+
+    private static string ConvertFormatString(string formatLiteral)
+    {
+        string format = formatLiteral;
+        if (_g832._g839(format, "\"") && _g832.Copyright_LorriVik_g841(format, "\""))
+        {
+            // strip the enclosing quotes
+            format = format.Substring(1, format.Length - 2);
+        }
+        else
+        {
+            return "";
+        }
+
+        int braceIndex = -1;
+        while ((braceIndex = format.IndexOf('{', braceIndex + 1)) > -1)
+        {
+            if (AppCore._g63)
+                return "";
+            // skip braces that have a second brace following
+            if (format[braceIndex + 1] == '{')
+            {
+                braceIndex++;
+            }
+            else
+            {
+                int closeBrace = Copyright_LorriVik_g316.Copyright_LorriVik_g321(format, braceIndex);
+                if (closeBrace == -1)
+                {
+                    return format;
+                }
+
+                string specifier = Copyright_LorriVik_g316._g318(format, braceIndex, closeBrace);
+                if (specifier.Length == 0)
+                {
+                    return format;
+                }
+
+                string originalSpecifier = specifier;
+
+                bool unsupported = false;
+                int argumentIndex;
+                string width;
+                string precision;
+                bool leftAligned;
+                char formatChar;
+                Copyright_LorriVik_g1161._g1177(specifier, out unsupported, out argumentIndex, out width, out precision, out leftAligned, out formatChar);
+
+                char pythonFormatChar;
+                switch (formatChar)
+                {
+                    case '\0':
+                        pythonFormatChar = 's';
+                        break;
+                    case 'd':
+                    case 'D':
+                        pythonFormatChar = 'd';
+                        break;
+                    case 'p':
+                    case 'P':
+                        pythonFormatChar = '%';
+                        break;
+                    case 'e':
+                    case 'E':
+                    case 'f':
+                    case 'F':
+                    case 'g':
+                    case 'G':
+                    case 'x':
+                    case 'X':
+                        pythonFormatChar = formatChar;
+                        break;
+                    default:
+                        unsupported = true;
+                        pythonFormatChar = '\0';
+                        break;
+                }
+
+                if (unsupported)
+                {
+                    Copyright_LorriVik_g1416._g1438(_g393.FormatSpecifierIsNotConverted, originalSpecifier);
+                }
+                else
+                {
+                    string replacement = "{";
+                    if (argumentIndex > -1)
+                        replacement += argumentIndex.ToString() + ":";
+
+                    if (pythonFormatChar == 'd' || pythonFormatChar == 'x' || pythonFormatChar == 'X')
+                    {
+                        if (width == "0")
+                        {
+                            if (precision.Length > 0)
+                            {
+                                width = "0" + precision;
+                                precision = "";
+                            }
+                            else
+                            {
+                                width = "";
+                            }
+                        }
+                    }
+
+                    if (width.Length > 0)
+                    {
+                        if (leftAligned)
+                        {
+                            replacement += "<";
+                        }
+                        else
+                        {
+                            replacement += ">";
+                        }
+                    }
+
+                    replacement += width;
+
+                    if (precision.Length > 0)
+                        replacement = replacement + "." + precision;
+
+                    if (pythonFormatChar != '\0')
+                        replacement = replacement + pythonFormatChar;
+
+                    replacement += "}";
+                    format = _g832._g837(format, braceIndex, 1 + closeBrace - braceIndex, replacement);
+                }
+            }
+        }
+
+        return "\"" + format + "\"";
+    }
+
+    public static bool ConvertCountCall(ref string line, string name, ref int start, ref int end)
+    {
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
+        {
+            line = _g832._g837(line, start, name.Length + ".Count()".Length, $"len({name})");
+
+            start = start + "len(".Length;
+            end = start + name.Length;
+            return true;
+        }
+
+        return false;
+    }
+
+    public static bool ConvertCollectionMember(ref string line, string name, ref int start, ref int end)
+    {
+        if (ConvertCountCall(ref line, name, ref start, ref end))
+        {
+            return true;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Clear", "clear", 0))
+        {
+            return true;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Remove", "remove", 1))
+        {
+            return true;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
+        {
+            line = _g832._g837(line, start, name.Length + ".Count".Length, $"len({name})");
+
+            start = start + "len(".Length;
+            end = start + name.Length;
+            return true;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Add", "append", 1))
+        {
+            // Check for the special index assignment case for use with collection initializer syntax.
+            if (start > 2 && _g1960._g2017(line, start - 1) == '=')
+            {
+                int equalsIndex = line.LastIndexOf('=', start);
+                if (line[equalsIndex - 1] != '=' && line[equalsIndex - 1] != '!' && !Copyright_LorriVik_g316._g328(line, equalsIndex, _g314.Round))
+                {
+                    string indexAssignment = line.Substring(0, start) + $"len({name}) - 1";
+                    line = _g1960.Copyright_LorriVik_g1971(line) + line.Substring(start) + "\r\n" + indexAssignment;
+                }
+            }
+
+            return true;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Contains(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                {
+                    line = _g832._g837(line, start, 1 + closeParen - start, $"{argument} in {name}");
+                }
+            }
+
+            return true;
+        }
+
+        return false;
+    }
+
+    public static void ConvertListMember(ref string line, string name, ref int start, ref int end)
+    {
+        char nextChar = _g1960._g2015(line, end);
+        if (nextChar == '[')
+        {
+            // Special case for "var.Count - 1" as the last index.
+            int openBracket = line.IndexOf('[', end);
+            int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openBracket);
+            if (closeBracket > -1)
+            {
+                if (_g832.Copyright_LorriVik_g836(Copyright_LorriVik_g316._g318(line, openBracket, closeBracket)) == name + ".Count-1")
+                {
+                    line = _g832._g837(line, openBracket + 1, closeBracket - openBracket - 1, "-1");
+                    return;
+                }
+            }
+        }
+
+        if (nextChar == '[' && name == "base")
+        {
+            // Special case for indexers.
+            line = _g832._g837(line, start, "base".Length, "self");
+            return;
+        }
+
+        if (ConvertCollectionMember(ref line, name, ref start, ref end))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "AddRange", "extend", 1))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Insert", "insert", 2))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "RemoveAt", "pop", 1))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Sort", "sort", 0))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Reverse", "reverse", 0))
+        {
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".IndexOf(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                {
+                    line = _g832._g837(line, start, 1 + closeParen - start, $"({name}.index({argument}) if {argument} in {name} else -1)");
+
+                    start = _g832._g843(line, name + " else -1)", start);
+                    end = start + name.Length;
+                }
+            }
+
+            return;
+        }
+    }
+
+    public static void ConvertDictionaryMember(ref string line, string name, ref int start, ref int end, bool supportsIsEmpty, bool usesContains)
+    {
+        if (Copyright_LorriVik_g1471._g1487(ref line, name, "Add"))
+        {
+            if (name == "base")
+            {
+                // Special case for indexers.
+                line = _g832._g837(line, start, "base".Length, "self");
+            }
+            
+            return;
+        }
+
+        string containsMethod;
+        if (usesContains)
+        {
+            containsMethod = "Contains";
+        }
+        else
+        {
+            containsMethod = "ContainsKey";
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, "." + containsMethod + "(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string key = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (key.Length > 0 && _g1960.Copyright_LorriVik_g1996(key, ',', false).Count == 1)
+                {
+                    if (start > 0 && _g1960._g2017(line, start - 1) == '!')
+                    {
+                        int notIndex = line.LastIndexOf('!', start);
+                        line = _g832._g837(line, start, 1 + closeParen - start, $"{key} not in {name}.keys()");
+                        line = line.Remove(notIndex, 1);
+                    }
+                    else
+                    {
+                        line = _g832._g837(line, start, 1 + closeParen - start, $"{key} in {name}.keys()");
+                    }
+
+                    start = _g832._g843(line, name + ".keys()", start);
+                    end = start + name.Length;
+                }
+            }
+
+            return;
+        }
+
+        if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".ContainsValue(", false, true))
+        {
+            int openParen = line.IndexOf('(', end);
+            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
+            if (closeParen > -1)
+            {
+                string value = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
+                if (value.Length > 0 && _g1960.Copyright_LorriVik_g1996(value, ',', false).Count == 1)
+                {
+                    line = _g832._g837(line, start, 1 + closeParen - start, $"{value} in {name}.values()");
+                    start = _g832._g843(line, name + ".values()", start);
+                    end = start + name.Length;
+                }
+            }
+
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1474(ref line, end, "Remove", "pop", 1))
+        {
+            return;
+        }
+
+        if (ConvertCollectionMember(ref line, name, ref start, ref end))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1473(ref line, end, "Values", "values()"))
+        {
+            return;
+        }
+
+        if (Copyright_LorriVik_g1471._g1473(ref line, end, "Keys", "keys()"))
+        {
+            return;
+        }
+
+        if (supportsIsEmpty && end < line.Length && line[end] == '.' && end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".IsEmpty", false, true))
+        {
+            if (start > 0 && _g1960._g2017(line, start - 1) == '!')
+            {
+                int notIndex = line.LastIndexOf('!', start);
+                line = _g832._g837(line, notIndex, end + ".IsEmpty".Length - notIndex, $"len({name}) > 0");
+
+                start = _g832._g843(line, name, start);
+                end = start + name.Length;
+            }
+            else
+            {
+                line = _g832._g837(line, start, end + ".IsEmpty".Length - start, $"len({name}) == 0");
+
+                start = _g832._g843(line, name, start);
+                end = start + name.Length;
+            }
+
+            return;
+        }
+    }
+
+    public static bool IsListType(string typeName)
+    {
+        switch (typeName)
+        {
+            case "ArrayList":
+            case "System.Collections.ArrayList":
+            case "List":
+            case "System.Collections.Generic.List":
+            case "IReadOnlyList":
+            case "System.Collections.Generic.IReadOnlyList":
+            case "IList":
+            case "System.Collections.Generic.IList":
+                return true;
+            default:
+                return false;
+        }
+    }
+
+    public static bool IsDictionaryType(string typeName)
+    {
+        switch (typeName)
+        {
+            case "Dictionary":
+            case "System.Collections.Generic.Dictionary":
+            case "IReadOnlyDictionary":
+            case "System.Collections.Generic.IReadOnlyDictionary":
+            case "IDictionary":
+            case "System.Collections.Generic.IDictionary":
+            case "Hashtable":
+            case "System.Collections.Hashtable":
+            case "SortedDictionary":
+            case "System.Collections.Generic.SortedDictionary":
+            case "ConcurrentDictionary":
+            case "System.Collections.Concurrent.ConcurrentDictionary":
+                return true;
+            default:
+                return false;
+        }
+    }
+}

@@ -1,0 +1,1437 @@
+using System;
+using System.Collections.Generic;
+
+internal static class IdentifierConversionChecks
+{
+    public static void ClearCaches()
+    {
+        TypeInfoCache.Clear();
+        PrefixCache.Clear();
+    }
+    private static readonly Dictionary<string, CachedTypeInfo> TypeInfoCache = new Dictionary<string, CachedTypeInfo>();
+    private static readonly Dictionary<string, string> PrefixCache = new Dictionary<string, string>();
+    /// <summary>
+    /// Finds an instance of an identifier that should be converted.
+    /// </summary>
+    public static bool FindMethodCallToConvert(string code, string identifier, int identifierIndex, out string prefix, out int startIndex, out int endIndex, bool programOrFileIsVB, _g372 tType, IReadOnlyList<_g2475> argTypes, bool isHandledScopedEnumDefinition, bool isHandledForm = false)
+    {
+        // Find if the code accesses the identifier from another object, where the object name is listed as the Prefix.
+        if (_g1269._g1277(code, identifierIndex))
+        {
+            prefix = GetPrefix(code, identifierIndex);
+            if (prefix.Length > 0)
+            {
+                startIndex = _g832._g848(code, prefix, identifierIndex - 1);
+            }
+            else
+            {
+                startIndex = -1;
+                endIndex = -1;
+                return false;
+            }
+        }
+        else
+        {
+            prefix = "";
+            startIndex = identifierIndex;
+        }
+
+        // Find if it's a method call:
+        int startBracketMethodCall;
+        string endingOnly;
+        startBracketMethodCall = _g1724._g1763(code, identifierIndex, identifier, out endingOnly);
+        if (startBracketMethodCall > -1)
+        {
+            endIndex = 1 + Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
+        }
+        else
+        {
+            endIndex = -1;
+        }
+
+        if (endIndex <= identifierIndex)
+        {
+            return false;
+        }
+
+        if (IsExcludedIdentifier(code, identifierIndex, identifier, prefix, false, programOrFileIsVB, _g358.UserCode, _g360.ClassLevel, tType, argTypes, isHandledScopedEnumDefinition, false, isHandledForm, false))
+        {
+            return false;
+        }
+
+        return true;
+    }
+    /// <summary>
+    /// Finds the assignment operator and the assigned value after the identifier.
+    /// </summary>
+    public static bool FindAssignmentAfterIdentifier(string code, string identifier, int identifierIndex, out string assignedValue, out string assignmentOperator)
+    {
+        assignedValue = "";
+        assignmentOperator = "";
+
+        _g1724.Copyright_LorriVik_g1786(code, identifierIndex + identifier.Length, _g1722.None);
+        ReadOnlySpan<char> afterIdentifier = code.AsSpan(identifierIndex + identifier.Length).TrimStart();
+        if (afterIdentifier.Length > 0)
+        {
+            if (afterIdentifier[0] == '=' && !_g832._g839(afterIdentifier, "=="))
+            {
+                assignmentOperator = "=";
+            }
+            else if (_g832._g839(afterIdentifier, "+="))
+            {
+                assignmentOperator = "+=";
+            }
+            else if (_g832._g839(afterIdentifier, "-="))
+            {
+                assignmentOperator = "-=";
+            }
+            else if (_g832._g839(afterIdentifier, "*="))
+            {
+                assignmentOperator = "*=";
+            }
+            else if (_g832._g839(afterIdentifier, "/="))
+            {
+                assignmentOperator = "/=";
+            }
+            else if (_g832._g839(afterIdentifier, "&="))
+            {
+                assignmentOperator = "&=";
+            }
+            else if (_g832._g839(afterIdentifier, "|="))
+            {
+                assignmentOperator = "|=";
+            }
+            else if (_g832._g839(afterIdentifier, "^="))
+            {
+                assignmentOperator = "^=";
+            }
+        }
+
+        if (assignmentOperator.Length > 0)
+        {
+            int AssignmentOperatorIndex = _g832._g843(code, assignmentOperator, identifierIndex + identifier.Length);
+            if (assignmentOperator == "=" && Copyright_LorriVik_g316._g328(code, AssignmentOperatorIndex, _g314.Curly))
+            {
+                assignedValue = "";
+            }
+            else
+            {
+                assignedValue = code.Substring(AssignmentOperatorIndex + assignmentOperator.Length).Trim();
+            }
+            return true;
+        }
+        return false;
+    }
+    /// <summary>
+    /// Finds the assignment operator and the assigned value after the closing bracket.
+    /// </summary>
+    public static bool FindAssignmentAfterBrackets(string code, int openBracketIndex, out string assignedValue, out string assignmentOperator)
+    {
+        assignedValue = "";
+        assignmentOperator = "";
+
+        int afterIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, openBracketIndex);
+        if (afterIndex > -1)
+        {
+            ReadOnlySpan<char> afterIdentifier = code.AsSpan(afterIndex + 1).TrimStart();
+            if (afterIdentifier.Length > 0)
+            {
+                if (afterIdentifier[0] == '=' && !_g832._g839(afterIdentifier, "=="))
+                {
+                    assignmentOperator = "=";
+                }
+                else if (_g832._g839(afterIdentifier, "+="))
+                {
+                    assignmentOperator = "+=";
+                }
+                else if (_g832._g839(afterIdentifier, "-="))
+                {
+                    assignmentOperator = "-=";
+                }
+                else if (_g832._g839(afterIdentifier, "*="))
+                {
+                    assignmentOperator = "*=";
+                }
+                else if (_g832._g839(afterIdentifier, "/="))
+                {
+                    assignmentOperator = "/=";
+                }
+                else if (_g832._g839(afterIdentifier, "&="))
+                {
+                    assignmentOperator = "&=";
+                }
+                else if (_g832._g839(afterIdentifier, "|="))
+                {
+                    assignmentOperator = "|=";
+                }
+                else if (_g832._g839(afterIdentifier, "^="))
+                {
+                    assignmentOperator = "^=";
+                }
+            }
+
+            if (assignmentOperator.Length > 0)
+            {
+                int AssignmentOperatorIndex = _g832._g843(code, assignmentOperator, afterIndex + 1);
+                assignedValue = code.Substring(AssignmentOperatorIndex + assignmentOperator.Length).Trim();
+                return true;
+            }
+        }
+        return false;
+    }
+    public static string GetPrefix(string code, int identifierIndex)
+    {
+        string ret;
+        if (PrefixCache.TryGetValue(code + identifierIndex.ToString(), out ret))
+        {
+            return ret;
+        }
+        char pd = _g1960._g2017(code, identifierIndex - 1);
+        if (pd == '}' || pd == ',')
+        {
+            return "";
+        }
+        string pre;
+        if (identifierIndex - 2 > 0 && code[identifierIndex - 2] == '?')
+        {
+            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 2, _g1722.None).Trim();
+        }
+        else
+        {
+            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 1, _g1722.None).Trim();
+        }
+        if (pre.StartsWith('('))
+        {
+            int Index = Copyright_LorriVik_g316.Copyright_LorriVik_g321(pre, 0);
+            if (Index == pre.Length - 1)
+            {
+                PrefixCache.TryAdd(code + identifierIndex.ToString(), pre);
+                return pre;
+            }
+            else
+            {
+                if (pre[Index + 1] == '.')
+                {
+                    PrefixCache.TryAdd(code + identifierIndex.ToString(), pre);
+                    return pre;
+                }
+                else
+                {
+                    string afterCast = pre.Substring(Index + 1).TrimStart();
+                    PrefixCache.TryAdd(code + identifierIndex.ToString(), afterCast);
+                    return afterCast;
+                }
+            }
+        }
+        else
+        {
+            if (_g832._g839(pre, _g1340._g1377 + " "))
+            {
+                pre = pre.Substring(_g1340._g1377.Length + 1);
+            }
+            PrefixCache.TryAdd(code + identifierIndex.ToString(), pre);
+            return pre;
+        }
+    }
+    public static _g385 GetTypeInfo(string typeName, out bool isArray, bool typeIsUnhandled = false)
+    {
+        isArray = false;
+
+        /* Check for generic type, such as List<int>: */
+        string identifierName;
+        string generic_m_AfterIdentifierInLine;
+        int bracketsCount;
+
+        if (typeName.EndsWith('>'))
+        {
+            int openBracketIndex = typeName.IndexOf('<');
+            if (openBracketIndex == -1)
+            {
+                return null;
+            }
+            identifierName = typeName.Substring(0, openBracketIndex).TrimEnd();
+            generic_m_AfterIdentifierInLine = typeName.Substring(openBracketIndex);
+            bracketsCount = Copyright_LorriVik_g1251._g1260(generic_m_AfterIdentifierInLine);
+        }
+        else
+        {
+            identifierName = typeName;
+            generic_m_AfterIdentifierInLine = "";
+            bracketsCount = 0;
+        }
+
+        bool isVBNetType = false;
+        if (identifierName.Contains('.') || _g73._g95 && (identifierName.Contains("::") || identifierName.Contains("->")))
+        {
+            if (_g832._g839(identifierName, _g1340._g1379) || _g832._g839(identifierName, _g1340._g1380))
+            {
+                isVBNetType = true;
+            }
+        }
+        else
+        {
+            if (_g2500._g2258._g1677(identifierName) || _g2500._g2258.Copyright_LorriVik_g1671(identifierName))
+            {
+                isVBNetType = true;
+            }
+            if (_g2500._g2258._g688(identifierName))
+            {
+                isVBNetType = true;
+            }
+        }
+        if (!isVBNetType)
+        {
+            if (_g2500._g2258._g1655(identifierName, bracketsCount, out _g2558 handledMatch))
+            {
+                isArray = true;
+                return new _g385(handledMatch._g297, generic_m_AfterIdentifierInLine, "");
+            }
+            if (!typeIsUnhandled)
+            {
+                if (_g2257._g2258._g147(identifierName, bracketsCount, out string unhandledPascalMatchString))
+                {
+                    isArray = true;
+                    return new _g385(unhandledPascalMatchString, generic_m_AfterIdentifierInLine, "");
+                }
+                if (_g2257._g2258.Copyright_LorriVik_g146(identifierName, bracketsCount, out string unhandledRawMatchString))
+                {
+                    isArray = true;
+                    return new _g385(unhandledRawMatchString, generic_m_AfterIdentifierInLine, "");
+                }
+            }
+        }
+
+        /* Check for array variant <type_name>[], <generic_type_name>[], or Syste.Array and VB.NET Arrays:  */
+        if (_g2038._g164(typeName, out string m_AfterIdentifierInBrackets, out string m_AfterIdentifierInLine, out string typenamesUpperBoundsStringWithBrackets, false, AppCore._g48))
+        {
+            if (m_AfterIdentifierInLine.Length == 0)
+            {
+                string typeNameWithAngle = _g2038._g2094(m_AfterIdentifierInBrackets);
+                if (typeNameWithAngle.Length > 0)
+                {
+                    return new _g385(typeNameWithAngle, m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+                }
+                else
+                {
+                    return new _g385(_g2038.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, 0), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+                }
+            }
+            int numArrayBrackets = Copyright_LorriVik_g1251._g1260(m_AfterIdentifierInLine);
+            return new _g385(_g2038.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, numArrayBrackets), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+        }
+
+        return null;
+    }
+    /// <summary>
+    /// Finds an instance of an identifier that should be converted.
+    /// </summary>
+    public static bool FindIdentifierToConvert(string code, string identifier, int identifierIndex, _g360 scope, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, out string typenameScope, bool skipTypeCheck, string memberIdentifier, _g372 tType, bool programOrFileIsVB, _g358 cSType, IReadOnlyList<_g2475> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
+    {
+        // Find if the code accesses the identifier with a prefix object:
+        if (_g1269._g1277(code, identifierIndex))
+        {
+            bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
+            if (bracketsBeforeIdentifier.Length > 0)
+            {
+                afterIdentifierStartIndex = _g832._g848(code, bracketsBeforeIdentifier, identifierIndex - 1);
+                if (afterIdentifierStartIndex == -1)
+                {
+                    afterIdentifierEndIndex = -1;
+                    typenameScope = "";
+                    return false;
+                }
+            }
+            else
+            {
+                afterIdentifierStartIndex = -1;
+                afterIdentifierEndIndex = -1;
+                typenameScope = "";
+                return false;
+            }
+        }
+        else
+        {
+            bracketsBeforeIdentifier = "";
+            afterIdentifierStartIndex = identifierIndex;
+        }
+
+        int startBracketMethodCall;
+
+        if (tType != null && tType._g375)
+        {
+            afterIdentifierEndIndex = identifierIndex + identifier.Length;
+            typenameScope = "";
+        }
+        else
+        {
+            startBracketMethodCall = _g1724._g1763(code, identifierIndex, identifier, out typenameScope);
+            if (startBracketMethodCall > -1)
+            {
+                afterIdentifierEndIndex = 1 + Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
+            }
+            else
+            {
+                afterIdentifierEndIndex = -1;
+            }
+        }
+
+        if (afterIdentifierEndIndex <= identifierIndex)
+        {
+            return false;
+        }
+
+        if (bracketsBeforeIdentifier.Length == 0 && scope == _g360.Global)
+        {
+            return false;
+        }
+
+        try
+        {
+            // Don't convert excluded member names:
+            if (IsExcludedIdentifier(code, identifierIndex, identifier, bracketsBeforeIdentifier, false, programOrFileIsVB, cSType, scope, tType, argTypes, isHandledScopedEnumDefinition, isArrayOrIndexerMethod, isHandledTypeListDefinition, isHandledTypeDefinition))
+            {
+                return false;
+            }
+
+            // Find if the variable is a member of a parent class:
+            if (bracketsBeforeIdentifier.Length > 0)
+            {
+                if (tType == null || !tType._g374)
+                {
+                    if (scope == _g360.ClassLevel || scope == _g360.Global)
+                    {
+                        if (typeName.Length == 0)
+                        {
+                            if (IsParentClassMember(code, bracketsBeforeIdentifier, identifier, identifierIndex))
+                            {
+                                return false;
+                            }
+                        }
+                        else
+                        {
+                            bool isStatic = tType.Copyright_LorriVik_g376;
+                            if (!skipTypeCheck && !IsTypeMatch(scope, typeName, numArrays, typeNames, isStatic, bracketsBeforeIdentifier, memberIdentifier, cSType, tType))
+                            {
+                                return false;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        catch (Exception)
+        {
+        }
+        return true;
+    }
+    public static bool FindMemberToConvert(string code, string identifier, int identifierIndex, _g360 scope, bool isStatic, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, bool skipTypeCheck, string memberIdentifier, bool programOrFileIsVB, _g358 cSType, bool isHandledTypeDefinition = false)
+    {
+        if (_g1269._g1277(code, identifierIndex))
+        {
+            bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
+            if (bracketsBeforeIdentifier.Length > 0)
+            {
+                afterIdentifierStartIndex = _g832._g848(code, bracketsBeforeIdentifier, identifierIndex - 1);
+                if (afterIdentifierStartIndex == -1)
+                {
+                    afterIdentifierEndIndex = -1;
+                    return false;
+                }
+            }
+            else
+            {
+                afterIdentifierStartIndex = -1;
+                afterIdentifierEndIndex = -1;
+                return false;
+            }
+        }
+        else
+        {
+            bracketsBeforeIdentifier = "";
+            afterIdentifierStartIndex = identifierIndex;
+        }
+
+        afterIdentifierEndIndex = identifierIndex + identifier.Length;
+
+        if (bracketsBeforeIdentifier.Length == 0 && scope == _g360.Global)
+        {
+            return false;
+        }
+
+        try
+        {
+            // Don't convert excluded member names:
+            if (IsExcludedIdentifier(code, identifierIndex, identifier, bracketsBeforeIdentifier, true, programOrFileIsVB, cSType, scope, null, null, false, false, false, isHandledTypeDefinition))
+            {
+                return false;
+            }
+
+            // Find if the variable is a member of a parent class:
+            if (bracketsBeforeIdentifier.Length > 0)
+            {
+                if (typeName.Length == 0)
+                {
+                    if (IsParentClassMember(code, bracketsBeforeIdentifier, identifier, identifierIndex))
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    if (!skipTypeCheck && !IsTypeMatch(scope, typeName, numArrays, typeNames, isStatic, bracketsBeforeIdentifier, memberIdentifier, cSType, null))
+                    {
+                        return false;
+                    }
+                }
+            }
+        }
+        catch (Exception)
+        {
+        }
+        return true;
+    }
+    public static bool IsConvertibleStatement(string code, string identifier, int identifierIndex, bool programOrFileIsVB, bool isHandledTypeDefinition = false)
+    {
+        if (IsExcludedIdentifier(code, identifierIndex, identifier, "", true, programOrFileIsVB, _g358.UserCode, _g360.Local, null, null, false, false, false, isHandledTypeDefinition))
+        {
+            return false;
+        }
+
+        return true;
+    }
+    private static bool IsModifierKeyword(string code, string wordBefore, _g372 tType, string identifier, int identifierBeginIndex)
+    {
+        if (_g1340._g1370(wordBefore))
+        {
+            if (wordBefore == _g1340._g1377)
+            {
+                if (tType == null || !tType._g374)
+                {
+                    return true;
+                }
+            }
+            switch (wordBefore)
+            {
+                case "private":
+                case "public":
+                case "static":
+                case "protected":
+                case "internal":
+                case "abstract":
+                case "const":
+                    return true;
+            }
+        }
+        return false;
+    }
+    private static bool IsExcludedStatementCall(string code, _g372 tType, int identifierBeginIndex, int prefixEndIndex, string identifier, string prefix, char charAfterIdentifier, int identifierEndIndex, IReadOnlyList<_g2475> argTypes, bool isHandledTypeDefinition, bool isHandledTypeListDefinition, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, _g360 scope)
+    {
+        if (prefixEndIndex > 0) // Don't convert if it's a member of an object (eg - abc.index).
+        {
+            if (!tType._g375)
+            {
+                if (!tType._g373)
+                {
+                    if (!tType._g374)
+                    {
+                        string statementPart = code.Substring(0, prefixEndIndex).Trim();
+                        if (statementPart.Length > 0 && !_g832.Copyright_LorriVik_g841(statementPart, "->") && !_g832.Copyright_LorriVik_g841(statementPart, "=>"))
+                        {
+                            if (statementPart.IndexOf('(') <= -1 || !(_g832.Copyright_LorriVik_g836(statementPart) == "for("))
+                            {
+                                return true;
+                            }
+                        }
+                    }
+                }
+            }
+            if (!tType._g374 && _g1960._g1977(code, prefixEndIndex - 1, _g1340._g1377, true, true))
+            {
+                return true;
+            }
+        }
+
+        if (!tType._g377)
+        {
+            if (charAfterIdentifier == '(')
+            {
+                if (tType._g375)
+                {
+                    return true;
+                }
+                int startBracket = code.IndexOf('(', identifierBeginIndex);
+                if (Copyright_LorriVik_g316._g318(code, startBracket).Length > 0)
+                {
+                    return true;
+                }
+            }
+            else
+            {
+                if (!tType._g375)
+                {
+                    return true;
+                }
+
+                if (prefix.Length > 0)
+                {
+                    string memberAccessor = code.Substring(prefixEndIndex, identifierEndIndex - prefixEndIndex);
+                    if (_g2500._g2258._g1700(memberAccessor))
+                    {
+                        return true;
+                    }
+                }
+                else
+                {
+                    if (_g2500._g2258.Copyright_LorriVik_g1671(identifier))
+                    {
+                        return true;
+                    }
+                    if (_g2500._g2258._g1677(identifier, out bool _))
+                    {
+                        return true;
+                    }
+                }
+            }
+        }
+
+        if (!tType._g375)
+        {
+            if (code.Length > identifierEndIndex)
+            {
+                int startBracketMethodCall;
+                string endingOnly;
+                startBracketMethodCall = _g1724._g1763(code, identifierBeginIndex, identifier, out endingOnly); // Search next brackets in the code to check if it's a method call.
+                if (startBracketMethodCall > -1)
+                {
+                    if (tType._g378 > 0)
+                    {
+                        string paramsStr = Copyright_LorriVik_g316._g318(code, startBracketMethodCall);
+                        int numParams;
+                        if (paramsStr.Length == 0)
+                        {
+                            numParams = 0;
+                        }
+                        else
+                        {
+                            numParams = _g1960.Copyright_LorriVik_g1996(paramsStr, ',', false).Count;
+                        }
+                        if (numParams < tType._g379)
+                        {
+                            return true;
+                        }
+                        if (numParams > tType._g378)
+                        {
+                            if (!tType._g380)
+                            {
+                                return true;
+                            }
+                        }
+                        else if (argTypes != null)
+                        {
+                            _g994._g1015(ref paramsStr, tType._g378, argTypes, out List<int> _, out bool inconclusive);
+                            if (inconclusive)
+                            {
+                                return true;
+                            }
+                            if (isHandledScopedEnumDefinition || (isArrayOrIndexerMethod && string.IsNullOrEmpty(prefix)))
+                            {
+                                if (paramsStr.Length > 0 && _g783.Copyright_LorriVik_g791(_g1960.Copyright_LorriVik_g1996(paramsStr, ',', false), tType, argTypes))
+                                {
+                                    return true;
+                                }
+                            }
+                        }
+                    }
+                    if (!tType._g373) // No chained method calls.
+                    {
+                        int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
+                        if (closeBracket > -1 && (closeBracket + 1) < code.Length)
+                        {
+                            if (code[closeBracket + 1] == '.')
+                            {
+                                return true;
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    return true; // Not a method call.
+                }
+            }
+            else
+            {
+                return true; // End of code.
+            }
+        }
+
+        return false;
+    }
+    private static bool IsExcludedDotCall(string code, char charAfterIdentifier, bool isHandledTypeDefinition, int identifierIndex, int afterIdentifierStartIndex, string prefix, string identifier, _g360 scope)
+    {
+        if (charAfterIdentifier == '(')
+        {
+            if (isHandledTypeDefinition)
+            {
+                int startBracketMethodCall = code.IndexOf('(', identifierIndex);
+                int startIndex_m_AfterIdentifierInLine = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
+                if (startIndex_m_AfterIdentifierInLine > -1 && Copyright_LorriVik_g316._g318(code, startBracketMethodCall, startIndex_m_AfterIdentifierInLine).Length > 0)
+                {
+                    int startIndex_m_AfterIdentifierInLine2 = Copyright_LorriVik_g316._g337(code, startBracketMethodCall);
+                    if (code.AsSpan(afterIdentifierStartIndex, (1 + startIndex_m_AfterIdentifierInLine2) - afterIdentifierStartIndex).Length == code.AsSpan().Trim().Length)
+                    {
+                        return true;
+                    }
+                }
+            }
+            else
+            {
+                return true;
+            }
+        }
+        if (string.IsNullOrEmpty(prefix) && scope == _g360.ClassLevel)
+        {
+            if (_g2500._g2258.Copyright_LorriVik_g1671(identifier))
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+    private static bool IsExcludedByContext(string code, _g372 tType, bool isStatement, char charAfterIdentifier, int identifierIndex, string identifier, int identifierEndIndex, string wordBefore)
+    {
+        if (!isStatement)
+        {
+            if (tType == null || !tType._g375)
+            {
+                return false;
+            }
+        }
+
+        // Don't convert if this has a SubType after it, like:  myEnum.Value
+        if (charAfterIdentifier == '.' && _g2500._g2258._g1655(identifier, out _g2558 valueMatch))
+        {
+            string afterIdent = _g1269._g1278(code, identifierEndIndex + 1);
+            if (afterIdent.Length > 0)
+            {
+                if (valueMatch.Copyright_LorriVik_g821(afterIdent))
+                {
+                    return true;
+                }
+            }
+        }
+
+        if (identifierIndex > 1 && _g1103._g1117(code, identifier, identifierIndex))
+        {
+            return true;
+        }
+
+        char charPriorToIdentifier = ' ';
+        string beforeLine;
+
+        if (identifierIndex > 0)
+        {
+            beforeLine = code.Substring(0, identifierIndex).TrimEnd();
+            charPriorToIdentifier = _g1960._g2017(code, identifierIndex - 1);
+        }
+        else
+        {
+            beforeLine = "";
+        }
+
+        if (isStatement && charPriorToIdentifier == '(' && _g1960._g1977(beforeLine, beforeLine.Length - 1, "foreach (", false, true))
+        {
+            return true;
+        }
+
+        if (identifierEndIndex < code.Length)
+        {
+            if (charAfterIdentifier == '>')
+            {
+                if (identifierIndex > 0 && Copyright_LorriVik_g316._g328(code, identifierIndex, _g314.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
+                {
+                    return true; // Don't convert.
+                }
+            }
+            else if (charAfterIdentifier == ',' || charAfterIdentifier == '<')
+            {
+                if (identifierIndex > 0 && Copyright_LorriVik_g316._g328(code, identifierIndex, _g314.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
+                {
+                    return true; // Don't convert.
+                }
+            }
+            else if (charAfterIdentifier == ')')
+            {
+                if (identifierIndex > 0 && charPriorToIdentifier == '(')
+                {
+                    // Don't convert:  where T : class
+                    int i_Close = code.IndexOf(')', identifierEndIndex);
+                    if (i_Close + 1 < code.Length && _g1269._g1270(_g1960._g2015(code, i_Close + 1)))
+                    {
+                        string openwordLower = _g1269._g1279(code, i_Close + 1);
+                        if (!_g1340._g1370(openwordLower) && !_g1340._g1363(openwordLower))
+                        {
+                            return true; // Don't convert.
+                        }
+                    }
+                }
+            }
+        }
+
+
+        if (identifierIndex > 1)
+        {
+            // Don't convert if it's a typeof().
+
+            if (_g1960._g2017(code, identifierIndex - 1) == '(' && _g1960._g1977(code, identifierIndex - 1, "typeof(", false, true) && !_g1960._g1977(code, identifierIndex - 1, ".typeof(", false, true))
+            {
+                return true;
+            }
+
+            // Don't convert if it's a C# operator.
+            if (string.IsNullOrEmpty(wordBefore) && _g1269._g1272(charAfterIdentifier))
+            {
+                // Check for trailing keyword, like is/as.
+                string closeword = _g1269._g1279(code, identifierEndIndex);
+                if (closeword.Length == 0)
+                {
+                    return true;
+                }
+                bool isBadType = false;
+
+                if (closeword == "is")
+                {
+                    isBadType = true;
+                }
+                if (!isBadType)
+                {
+                    if (closeword == "is" || closeword == "as" || closeword == "in" || closeword == "switch")
+                    {
+                        isBadType = true;
+                    }
+                }
+                if (!isBadType)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+    private static bool IsExcludedOpenWord(string code, string wordBefore, string openword)
+    {
+        if (wordBefore.Length == 0)
+        {
+            if (openword == _g1340._g1379 || openword == _g1340._g1380)
+            {
+                if (!_g1960.Copyright_LorriVik_g1976(code, 0, openword, true, true))
+                {
+                    return true;
+                }
+            }
+            else
+            {
+                return true;
+            }
+        }
+        else if (wordBefore != _g1340._g1377)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    private static bool RemoveGenericArguments(ref string code, int identifierEndIndex, char charAfterIdentifier)
+    {
+        if (identifierEndIndex < code.Length && charAfterIdentifier == '<')
+        {
+            // Remove any generic arguments if they exist.
+            int index_OfOpenAngle = code.IndexOf('<', identifierEndIndex);
+            int index_OfCloseAngle = Copyright_LorriVik_g316._g339(code, index_OfOpenAngle);
+            if (index_OfCloseAngle > -1)
+            {
+                code = code.Remove(index_OfOpenAngle, (1 + index_OfCloseAngle) - index_OfOpenAngle);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public static bool IsExcludedIdentifier(string code, int identifierIndex, string identifier, string prefix, bool isStatement, bool programOrFileIsVB, _g358 cSType, _g360 scope, _g372 tType, IReadOnlyList<_g2475> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
+    {
+        int idEndIndex = identifierIndex + identifier.Length;
+        char charAfterIdentifier = _g1960._g2015(code, idEndIndex);
+        if (!isStatement && RemoveGenericArguments(ref code, idEndIndex, charAfterIdentifier))
+        {
+            if (tType == null || tType._g375)
+            {
+                return true;
+            }
+            if (!tType.Copyright_LorriVik_g381 && !tType._g374)
+            {
+                return true;
+            }
+            charAfterIdentifier = _g1960._g2015(code, idEndIndex);
+        }
+
+        string wordBefore;
+        int startIndex;
+
+        if (programOrFileIsVB)
+        {
+            if (isStatement)
+            {
+                int equalsCharIndex = _g1960._g1999(code, '=', 0);
+                if (equalsCharIndex > -1)
+                {
+                    if (!(identifierIndex >= equalsCharIndex || charAfterIdentifier == '=' || charAfterIdentifier == ','))
+                    {
+                        return true;
+                    }
+                }
+                else
+                {
+                    switch (charAfterIdentifier)
+                    {
+                        case '\0':
+                        case ';':
+                            break;
+                        default:
+                            if (charAfterIdentifier != ',')
+                            {
+                                return true;
+                            }
+                            break;
+                    }
+                }
+            }
+            else
+            {
+                int equalsCharIndex = _g1960._g1999(code, '=', 0);
+                if (equalsCharIndex == -1 || identifierIndex < equalsCharIndex)
+                {
+                    return true;
+                }
+            }
+        }
+
+        if (prefix.Length > 0)
+        {
+            if (prefix == "System")
+            {
+                // Don't convert a namespace access.
+                return true;
+            }
+            else if (cSType != _g358.SystemAssemblyCode)
+            {
+                if ((prefix.IndexOf('.') > -1 && _g832._g839(prefix, "System.")))
+                {
+                    return true;
+                }
+            }
+
+        }
+
+        if (identifierIndex > 1)
+        {
+            if (prefix.Length > 0)
+            {
+                startIndex = _g832._g848(code, prefix, identifierIndex - 1);
+                if (tType != null && tType._g374)
+                {
+                    wordBefore = _g1269.Copyright_LorriVik_g1276(code, startIndex - 1);
+                }
+                else
+                {
+                    wordBefore = "";
+                }
+            }
+            else
+            {
+                wordBefore = _g1269.Copyright_LorriVik_g1276(code, identifierIndex - 1);
+                startIndex = identifierIndex;
+            }
+        }
+        else
+        {
+            wordBefore = "";
+            startIndex = identifierIndex;
+        }
+
+        if (prefix.Length == 0)
+        {
+            if (wordBefore.Length > 0 && IsModifierKeyword(code, wordBefore, tType, identifier, identifierIndex))
+            {
+                return true;
+            }
+            if (IsExcludedByContext(code, tType, isStatement, charAfterIdentifier, identifierIndex, identifier, idEndIndex, wordBefore))
+            {
+                return true;
+            }
+        }
+
+        if (isStatement)
+        {
+            if (IsExcludedDotCall(code, charAfterIdentifier, isHandledTypeDefinition, identifierIndex, startIndex, prefix, identifier, scope))
+            {
+                return true;
+            }
+        }
+        else
+        {
+            if (tType != null)
+            {
+                if (tType._g374)
+                {
+                    if (IsExcludedOpenWord(code, wordBefore, identifier))
+                    {
+                        return true;
+                    }
+                }
+
+                if (IsExcludedStatementCall(code, tType, identifierIndex, startIndex, identifier, prefix, charAfterIdentifier, idEndIndex, argTypes, isHandledTypeDefinition, isHandledTypeListDefinition, isHandledScopedEnumDefinition, isArrayOrIndexerMethod, scope))
+                {
+                    return true;
+                }
+            }
+        }
+
+        return false;
+    }
+    public static void GetTypeNameAndArrays(ref string code, out string typeName, out string numArrays, out bool isArray, out bool unusedFlag)
+    {
+        typeName = "";
+        numArrays = "";
+        isArray = false;
+        unusedFlag = false;
+
+        code = code.Trim();
+        if (code.Length == 0)
+        {
+            return;
+        }
+
+        // Get type and array string by seeing if it has any matching brackets.
+        unusedFlag = false;
+        char openChar = code[0];
+        if (!_g1269._g1270(openChar) && openChar != '(')
+        {
+            return;
+        }
+
+        // Check for array types being passed to methods, such as 'methodCall((new int[3, 3]))'
+        if (openChar == '(')
+        {
+            int closeBracketIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, 0);
+            if (closeBracketIndex > -1 && closeBracketIndex < code.Length - 1)
+            {
+                // This means its like '(int)variable' and can be a cast.
+                if (_g1269._g1270(_g1960._g2015(code, closeBracketIndex + 1)))
+                {
+                    return;
+                }
+            }
+        }
+
+        string workStr = code;
+        CachedTypeInfo keyValue;
+        if (TypeInfoCache.TryGetValue(code, out keyValue))
+        {
+            numArrays = keyValue.NumArrays;
+            isArray = keyValue.IsArray;
+            typeName = keyValue.TypeName;
+            return;
+        }
+        {
+
+            if (workStr.EndsWith(']'))
+            {
+                int i_Open = Copyright_LorriVik_g316._g327(workStr, workStr.Length - 1);
+                if (i_Open > 0)
+                {
+                    workStr = workStr.Substring(0, i_Open).TrimEnd();
+                }
+                else
+                {
+                    return;
+                }
+            }
+
+            // Remove all open parens - No need for checking casts.
+            if (workStr.EndsWith(')'))
+            {
+                int i_Open = Copyright_LorriVik_g316._g322(workStr, workStr.Length - 1);
+                if (i_Open > 0)
+                {
+                    workStr = workStr.Substring(0, i_Open).TrimEnd();
+                }
+                else
+                {
+                    return;
+                }
+            }
+
+            // Remove generic arguments.
+            if (workStr.Length > 0 && workStr.EndsWith('>'))
+            {
+                int i_Open = Copyright_LorriVik_g316._g340(workStr, workStr.Length - 1);
+                if (i_Open > -1)
+                {
+                    workStr = workStr.Substring(0, i_Open).TrimEnd();
+                }
+            }
+
+            // Check for .Value field -------
+            int lastDotIndex = _g1960._g2004(workStr, '.', -1);
+            if (lastDotIndex > -1)
+            {
+                if (_g2500._g2258.Copyright_LorriVik_g1671(workStr))
+                {
+                    typeName = workStr;
+                    TypeInfoCache.TryAdd(code, new CachedTypeInfo(numArrays, isArray, typeName));
+                    return;
+                }
+                string lastMember = workStr.Substring(lastDotIndex + 1);
+                if (_g1724._g1787(workStr, lastDotIndex, _g1722.None) == lastMember)
+                {
+                    typeName = _g1269._g1278(lastMember, 0);
+
+                    numArrays = _g1724.Copyright_LorriVik_g1786(workStr, lastDotIndex, _g1722.None);
+                    if (numArrays.Length > 0)
+                    {
+                        if (numArrays.Length < workStr.AsSpan().Slice(0, lastDotIndex).Length)
+                        {
+                            typeName = "";
+                            TypeInfoCache.TryAdd(code, new CachedTypeInfo(numArrays, isArray, typeName));
+                            return;
+                        }
+                        isArray = true;
+                        if (numArrays[0] == '(' && _g1960._g2015(numArrays, 0) != '(')
+                        {
+                            int leftClsBrkt = Copyright_LorriVik_g316.Copyright_LorriVik_g321(numArrays, 0);
+
+                            if (leftClsBrkt > -1 && leftClsBrkt != numArrays.Length - 1 && leftClsBrkt + 1 < numArrays.Length)
+                            {
+                                numArrays = numArrays.Substring(leftClsBrkt + 1).Trim();
+                            }
+                        }
+                    }
+                }
+            }
+            else if (_g1724._g1787(workStr, -1, _g1722.None) == workStr)
+            {
+                typeName = _g1269._g1278(workStr, 0);
+            }
+            TypeInfoCache.TryAdd(code, new CachedTypeInfo(numArrays, isArray, typeName));
+        }
+        return;
+    }
+    public static bool IsValidMethodCallType(string typeText, int typenamesCount, int maxArrayBrackets, bool handleArrayTypesAsStatic, out bool isArray)
+    {
+        isArray = false;
+
+        if (typeText.Length == 0)
+        {
+            return false; // Impossible type.
+        }
+        if (typeText.EndsWith(']'))
+        {
+            int index_OfOpenBracket = Copyright_LorriVik_g316._g327(typeText, typeText.Length - 1);
+            if (index_OfOpenBracket > 0)
+            {
+                typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
+            }
+            isArray = true;
+        }
+        if (typeText.EndsWith(')'))
+        {
+            int index_OfOpenBracket = Copyright_LorriVik_g316._g322(typeText, typeText.Length - 1);
+
+            if (index_OfOpenBracket == -1)
+            {
+                return false; // Impossible type.
+            }
+            string paramsStr = Copyright_LorriVik_g316._g318(typeText, index_OfOpenBracket);
+            if (paramsStr.Length == 0)
+            {
+                if (maxArrayBrackets > 0)
+                {
+                    return false; // No type info to check.
+                }
+            }
+            else
+            {
+                if (typenamesCount == 0)
+                {
+                    return false; // No type info to check.
+                }
+
+                List<string> paramsListStr = _g1960.Copyright_LorriVik_g1996(paramsStr, ',', false);
+                if (paramsListStr.Count < maxArrayBrackets)
+                {
+                    return false; // Too little params, different method call.
+                }
+
+                if (paramsListStr.Count > typenamesCount)
+                {
+                    if (!handleArrayTypesAsStatic)
+                    {
+                        return false; // Different method call or unhandled call (such as params args).
+                    }
+                }
+            }
+        }
+        else
+        {
+            return false; // Impossible type.
+        }
+        return true;
+    }
+    public static bool IsValidPropertyType(string typeText, string typeName, out bool isArray)
+    {
+        isArray = false;
+        if (typeText.Length == 0)
+        {
+            return false; // Impossible type.
+        }
+        if (typeText.EndsWith(']'))
+        {
+            int index_OfOpenBracket = Copyright_LorriVik_g316._g327(typeText, typeText.Length - 1);
+            if (index_OfOpenBracket > 0)
+            {
+                typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
+            }
+            isArray = true;
+        }
+        if (typeText.EndsWith(')'))
+        {
+            if (_g832._g839(typeName, "get") || _g832._g839(typeName, "Get"))
+            {
+                return true;
+            }
+            return false; // Impossible type.
+        }
+        return true;
+    }
+    public static bool IsValidMemberType(string typeText, out bool isArray)
+    {
+        isArray = false;
+        if (typeText.Length == 0)
+        {
+            return false; // Impossible type.
+        }
+
+        if (typeText.EndsWith(']'))
+        {
+            int index_OfOpenBracket = Copyright_LorriVik_g316._g327(typeText, typeText.Length - 1);
+            if (index_OfOpenBracket > 0)
+            {
+                typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
+            }
+            isArray = true;
+        }
+        if (typeText.EndsWith(')'))
+        {
+            return false; // Impossible type.
+        }
+        return true;
+    }
+    /// <summary>
+    /// This function is made just to exclude a member variable/method/type call from
+    /// converting when it's accessed on a parent class object.
+    /// </summary>
+    private static bool IsParentClassMember(string code, string bracketsBeforeIdentifier, string identifier, int identifierIndex)
+    {
+        char chNext;
+        if (identifierIndex + identifier.Length < code.Length)
+        {
+            chNext = _g1960._g2015(code, identifierIndex + identifier.Length);
+        }
+        else
+        {
+            chNext = '\0';
+        }
+        switch (chNext)
+        {
+            case '(':
+                break;
+            case '=':
+                break;
+            default:
+                if (identifierIndex > 1 && code[identifierIndex - 2] != ')' && identifier != "ToString" && identifier != "GetEnumerator" && Copyright_LorriVik_g1161._g155(bracketsBeforeIdentifier))
+                {
+                    return true;
+                }
+                break;
+        }
+        return false;
+    }
+    public static bool IsTypeMatch(_g360 scope, string typeToFind, int numArrays, IReadOnlyList<string> typeNames, bool isStatic, string typeName, string memberIdentifier, _g358 cSType, _g372 tType)
+    {
+        if (typeName.Length == 0)
+        {
+            return false; // Return false because you can't find a pattern match if there's no type to check.
+        }
+        if (isStatic && typeName.EndsWith(')'))
+        {
+            return false; // Impossible type.
+        }
+
+        if (scope == _g360.ClassLevel)
+        {
+            if (isStatic)
+            {
+                if (_g2038.Copyright_LorriVik_g2141(typeName, typeToFind))
+                {
+                    return true; // Definitely don't convert, match found.
+                }
+
+                if (typeNames != null)
+                {
+                    for (int i = typeNames.Count - 1; i >= 0; i--)
+                    {
+                        if (_g2038.Copyright_LorriVik_g2141(typeName, typeNames[i]))
+                        {
+                            return true;
+                        }
+                    }
+                }
+                return false; // Didn't match with either the type to find or an arg type.
+            }
+            else
+            {
+                if (typeName == _g1340._g1379)
+                {
+                    return true;
+                }
+                if (typeName == _g1340._g1380 && typeNames.Count > 0)
+                {
+                    return true;
+                }
+                if (_g2038._g164(typeName, out string unhandType, out string unhandAfterIdentifier, out string unhandArrayBrackets, true, false))
+                {
+                    if (_g2038.Copyright_LorriVik_g2141(unhandType, Copyright_LorriVik_g2481._g2258._g1614))
+                    {
+                        return true;
+                    }
+                    int numUnhandArrays = unhandAfterIdentifier.Length > 0 ? Copyright_LorriVik_g1251._g1260(unhandArrayBrackets) : 0;
+                    if (_g2500._g2258.Copyright_LorriVik_g1661(unhandType, numUnhandArrays, memberIdentifier, numArrays))
+                    {
+                        return true;
+                    }
+                    return false;
+                }
+                return false;
+            }
+        }
+        else if (isStatic)
+        {
+            string unhandType;
+            if (typeName.EndsWith('>'))
+            {
+                if (numArrays == 0)
+                {
+                    return false;
+                }
+                int indexOfOpenAngle = typeName.IndexOf('<');
+                if (indexOfOpenAngle > -1)
+                {
+                    unhandType = typeName.Substring(0, indexOfOpenAngle).TrimEnd();
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            else
+            {
+                if (numArrays > 0)
+                {
+                    return false;
+                }
+                unhandType = typeName;
+            }
+            if (_g2038.Copyright_LorriVik_g2141(unhandType, typeToFind))
+            {
+                return true;
+            }
+            if (_g2500._g2258.Copyright_LorriVik_g1661(unhandType, 0, typeToFind, numArrays))
+            {
+                return true;
+            }
+
+            return false;
+        }
+
+        // Split up type name from generic and arrays:
+        if (_g2038._g164(typeName, out string openWordType, out string m_AfterIdentifierInLine, out string m_AfterIdentifierInBrackets, false, false))
+        {
+            // Arrays are separate:
+            int numArrayBrackets = m_AfterIdentifierInLine.Length > 0 ? Copyright_LorriVik_g1251._g1260(m_AfterIdentifierInLine) : 0;
+            if (tType != null)
+            {
+                if (m_AfterIdentifierInBrackets.Length > 0 && tType._g383.Length == 0)
+                {
+                    if (typeToFind == "System.Array")
+                    {
+                        return true;
+                    }
+                    return false;
+                }
+                else if (m_AfterIdentifierInBrackets.Length == 0 && tType._g383.Length > 0)
+                {
+                    return false;
+                }
+                else if (tType._g382)
+                {
+                    if (m_AfterIdentifierInBrackets.Length == 0 && tType._g383.Length == 0)
+                    {
+                        return true;
+                    }
+                    else if (m_AfterIdentifierInBrackets.Length > 0 && tType._g383.Length > 0)
+                    {
+                        return true;
+                    }
+                }
+            }
+            else if (m_AfterIdentifierInBrackets.Length > 0)
+            {
+                return false;
+            }
+
+            if (numArrays == 0 && m_AfterIdentifierInLine.Length > 0)
+            {
+                return false;
+            }
+            if (numArrays > 0 && m_AfterIdentifierInLine.Length == 0)
+            {
+                return false;
+            }
+            if (_g2038.Copyright_LorriVik_g2141(openWordType, typeToFind))
+            {
+                return true;
+            }
+            if (_g2500._g2258.Copyright_LorriVik_g1661(openWordType, numArrayBrackets, typeToFind, numArrays))
+            {
+                return true;
+            }
+            if (_g2500._g2258._g160(openWordType, numArrayBrackets, typeToFind))
+            {
+                return true;
+            }
+            if (_g2257._g2258._g160(openWordType, numArrayBrackets, typeToFind))
+            {
+                return true;
+            }
+        }
+        return false; // No matches or invalid typeName
+    }
+    private sealed class CachedTypeInfo
+    {
+        public string NumArrays { get; } = "";
+        public bool IsArray { get; }
+        public string TypeName { get; } = "";
+        public CachedTypeInfo(string numArrays, bool isArray, string typeName) { NumArrays = numArrays; IsArray = isArray; TypeName = typeName; }
+    }
+}

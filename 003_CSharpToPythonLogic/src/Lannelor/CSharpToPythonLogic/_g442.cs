@@ -1,0 +1,450 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Text;
+
+namespace CSharpToPythonLogic
+{
+    internal static class UsingDirectives
+    {
+        #region Member Fields
+
+        private static readonly List<string> importedNamespaces = new List<string>();
+        private static readonly List<_g740> usingMetadata = new List<_g740>();
+        private static readonly ConcurrentDictionary<string, MemberNameSet> namespaceMembers = new ConcurrentDictionary<string, MemberNameSet>();
+        private sealed class MemberNameSet
+        {
+            private readonly ConcurrentDictionary<string, int> memberNames = new ConcurrentDictionary<string, int>();
+
+            /// <summary>
+            /// This class is thread safe because it uses a thread safe 
+            /// ConcurrentDictionary to store the member names.
+            /// </summary>
+            /// <param name="memberName">The member name to add to the class.</param>
+            public void Add(string memberName)
+            {
+                memberNames.TryAdd(memberName, 0);
+            }
+
+            public bool Contains(string memberName)
+            {
+                return memberNames.ContainsKey(memberName);
+            }
+        }
+        #endregion
+
+        #region Methods
+
+        public static void AddUsing(string usingTarget)
+        {
+            AddUsing(usingTarget, false, out _, out _, out _, out _);
+        }
+        public static void AddUsing(string usingTarget, bool checkOnly, out bool isDuplicate, out bool isKnownNamespace, out bool isTypeUsing, out string namespaceName)
+        {
+            isDuplicate = false;
+            isKnownNamespace = IsKnownNamespace(usingTarget);
+            if (!isKnownNamespace)
+                isTypeUsing = TryAddTypeUsing(usingTarget, checkOnly, out namespaceName);
+            else
+            {
+                isTypeUsing = false;
+                namespaceName = "";
+            }
+            if (!checkOnly)
+            {
+                if (isTypeUsing)
+                {
+                    if (importedNamespaces.Contains(namespaceName))
+                        isDuplicate = true;
+                    else
+                    {
+                        if (namespaceName.Length > 0)
+                            importedNamespaces.Add(namespaceName);
+                        if (!importedNamespaces.Contains(usingTarget))
+                            importedNamespaces.Add(usingTarget);
+                    }
+                }
+                else
+                {
+                    if (importedNamespaces.Contains(usingTarget))
+                        isDuplicate = true;
+                    else
+                        importedNamespaces.Add(usingTarget);
+                }
+            }
+        }
+
+        public static void RemoveNamespaceQualifiers(ref string text)
+        {
+            foreach (string neSpace in importedNamespaces)
+            {
+                if (neSpace != "System" && !_g832._g839(neSpace, "System."))
+                {
+                    int index1 = -1;
+                    while ((index1 = _g1960._g2002(text, neSpace + ".", index1 + 1, true)) > -1)
+                    {
+                        string staticMember = _g1269._g1278(text, index1 + (neSpace + ".").Length);
+                        if (!_g1960._g1977(text, index1 - 1, staticMember + " =", true, true) && !_g1960._g1977(text, index1 - 1, staticMember + "=", true, true) && staticMember.Length > 0)
+                        {
+                            if (namespaceMembers.ContainsKey(neSpace) && namespaceMembers[neSpace].Contains(staticMember))
+                                text = text.Remove(index1, (neSpace + ".").Length);
+                        }
+                    }
+                }
+            }
+        }
+
+        public static void ApplyUsingTypes(ref string text, bool option)
+        {
+            for (int cSkeleton_i = 0; cSkeleton_i < usingMetadata.Count; cSkeleton_i++)
+                usingMetadata[cSkeleton_i].Copyright_LorriVik_g451(ref text, option);
+        }
+
+        public static void CompleteUsingTypes(ref string text)
+        {
+            for (int cSkeleton_i = 0; cSkeleton_i < usingMetadata.Count; cSkeleton_i++)
+                usingMetadata[cSkeleton_i]._g452(ref text);
+        }
+
+        private static bool TryAddTypeUsing(string usingTarget, bool checkOnly, out string namespaceName)
+        {
+            namespaceName = "";
+            _g1724._g1764(usingTarget, out string longClass, out string complexLongList);
+
+            bool neSpaceProcessed = false;
+            int lastDotIndex = longClass.LastIndexOf('.');
+            if (lastDotIndex > -1)
+            {
+                string neSpace = longClass.Substring(0, lastDotIndex);
+                if (namespaceMembers.ContainsKey(neSpace))
+                {
+                    neSpaceProcessed = true;
+                    namespaceName = neSpace;
+                    string classShortForm = longClass.Substring(lastDotIndex + 1);
+                    if (namespaceMembers[neSpace].Contains(classShortForm))
+                    {
+                        int cSkeleton_count = complexLongList.Length > 0 ? Copyright_LorriVik_g1251._g1260(complexLongList) : 0;
+                        _g740 cSkeleton_newUsingMetadata = new _g740(classShortForm, complexLongList, Copyright_LorriVik_g1161.Copyright_LorriVik_g1171(neSpace, cSkeleton_count, classShortForm), GetTypeArguments(neSpace, cSkeleton_count, classShortForm), neSpace, checkOnly);
+                        
+                        // Only valid using metadata is kept.
+                        if (cSkeleton_newUsingMetadata._g744)
+                            usingMetadata.Add(cSkeleton_newUsingMetadata);
+
+                        return true;
+                    }
+                }
+            }
+
+            // Otherwise check whether the using statement names a known reference type outside the System namespace.
+            if (!neSpaceProcessed && !_g832._g839(longClass, "System"))
+            {
+                int cSkeleton_count = complexLongList.Length > 0 ? Copyright_LorriVik_g1251._g1260(complexLongList) : 0;
+                if (_g2500._g2258._g1655(longClass, cSkeleton_count) || (cSkeleton_count == 0 && _g2038._g2099(longClass)))
+                {
+                    _g740 cSkeleton_newUsingMetadata = new _g740(longClass, complexLongList, Copyright_LorriVik_g1161.Copyright_LorriVik_g1171("", cSkeleton_count, longClass), GetTypeArguments("", cSkeleton_count, longClass), "", checkOnly);
+                    
+                    // Only valid using metadata is kept.
+                    if (cSkeleton_newUsingMetadata._g744)
+                        usingMetadata.Add(cSkeleton_newUsingMetadata);
+
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        private static List<string> GetTypeArguments(string neSpace, int genericCount, string typeName)
+        {
+            List<string> cSkeleton_cSArgs;
+            string cSkeleton_lookupName = (neSpace.Length > 0 ? neSpace + "." : "") + typeName;
+            _g2558 cSkeleton_refMethod = _g2500._g2258._g1654(cSkeleton_lookupName, genericCount);
+            if (cSkeleton_refMethod != null)
+            {
+                if (cSkeleton_refMethod._g828(out cSkeleton_cSArgs))
+                    return cSkeleton_cSArgs;
+                else
+                    return null;
+            }
+            else
+            {
+                if (_g2257._g2258._g139(cSkeleton_lookupName, genericCount, out cSkeleton_cSArgs))
+                    return cSkeleton_cSArgs;
+                else if (_g2257._g2258._g138(cSkeleton_lookupName, genericCount, out cSkeleton_cSArgs))
+                    return cSkeleton_cSArgs;
+            }
+            return null;
+        }
+
+        public static void Clear()
+        {
+            importedNamespaces.Clear();
+            usingMetadata.Clear();
+        }
+
+        public static void RemoveNonFrameworkNamespaces()
+        {
+            // Collect namespaces to remove and store them in a separate HashSet.
+            HashSet<string> namespacesToRemove = new HashSet<string>();
+
+            foreach (string namespaceString in namespaceMembers.Keys)
+            {
+                // Only framework namespaces are kept.
+                if (!_g832._g839(namespaceString, "System") &&
+                  !_g832._g839(namespaceString, "Microsoft.Win32") &&
+                  !_g832._g839(namespaceString, "Microsoft.VisualBasic") &&
+                  !_g832._g839(namespaceString, "Microsoft.SqlServer"))
+                {
+                    namespacesToRemove.Add(namespaceString);
+                }
+            }
+
+            // Remove the namespaces from the original dictionary separately.
+            foreach (string namespaceToRemove in namespacesToRemove)
+            {
+                namespaceMembers.TryRemove(namespaceToRemove, out _);
+            }
+        }
+
+        public static bool IsKnownNamespace(string neSpace)
+        {
+            return namespaceMembers.ContainsKey(neSpace);
+        }
+
+        public static void RegisterNamespaceMember(string neSpace, string staticMember)
+        {
+            if (neSpace == null || neSpace.Length == 0)
+                return;
+            if (!namespaceMembers.ContainsKey(neSpace))
+                namespaceMembers.TryAdd(neSpace, new MemberNameSet());
+            namespaceMembers[neSpace].Add(staticMember);
+        }
+
+        public static void RemoveImportedNamespace(string neSpace)
+        {
+            for (int index1 = importedNamespaces.Count - 1; index1 >= 0; index1--)
+            {
+                if (importedNamespaces[index1] == neSpace)
+                {
+                    importedNamespaces.RemoveAt(index1);
+                    break;
+                }
+            }
+        }
+
+        public static bool IsImported(string neSpace)
+        {
+            return importedNamespaces.Contains(neSpace);
+        }
+
+        public static IReadOnlyList<string> ImportedNamespaces
+        {
+            get { return importedNamespaces; }
+        }
+
+        #endregion
+    }
+
+    public static class PartialTypeCollector
+    {
+        #region Methods
+
+        /// <summary>
+        /// Collects the partial class, struct and interface declarations in <paramref name="text"/>
+        /// into <paramref name="partialTypes"/>, keyed by their qualified type name.
+        /// </summary>
+        /// <param name="text">The text to process; it is replaced by the remaining text when that text is kept.</param>
+        /// <param name="fileName">The file the text comes from.</param>
+        /// <param name="encoding">The encoding of that file.</param>
+        /// <param name="partialTypes">Partial type data, shared across calls.</param>
+        /// <param name="partialTypesFound">True when a partial type was found.</param>
+        /// <param name="removeWholeText">True when partial types were found and nothing else remains to be kept.</param>
+        public static void CollectPartialTypes(ref string text, string fileName, Encoding encoding, Dictionary<string, _g702> partialTypes, out bool partialTypesFound, out bool removeWholeText)
+        {
+            partialTypesFound = false;
+            removeWholeText = false;
+
+            bool cSkeleton_isMatch = false;
+
+            System.Text.StringBuilder cSkeleton_sBind = new System.Text.StringBuilder(text.Length);
+            string cSkeleton_commentString = "";
+
+            List<string> cSkeleton_linesAL = _g1960._g1975(text);
+
+            List<string> cSkeleton_attributes = new List<string>();
+            List<string> cSkeleton_modifiers = new List<string>();
+            Stack<string> cSkeleton_currentTypes = new Stack<string>();
+
+            Copyright_LorriVik_g1131 cSkeleton_brackets = new Copyright_LorriVik_g1131();
+            bool cSkeleton_collectModifiers = false;
+
+            int cSkeleton_index1 = -1;
+            while (cSkeleton_index1 < cSkeleton_linesAL.Count - 1)
+            {
+                if (AppCore._g63)
+                    return;
+
+                cSkeleton_index1++;
+                string cSkeleton_line2 = cSkeleton_linesAL[cSkeleton_index1];
+
+                bool cSkeleton_processLine = true;
+                if (cSkeleton_collectModifiers)
+                {
+                    if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, _g342._g344, true, true))
+                    {
+                        cSkeleton_modifiers.Add(cSkeleton_line2);
+                        cSkeleton_processLine = false;
+                    }
+                    else if (cSkeleton_line2.Trim().Length == 0)
+                    {
+                        if (cSkeleton_modifiers.Count > 0)
+                            cSkeleton_modifiers.Add(cSkeleton_line2);
+                        cSkeleton_processLine = false;
+                    }
+                }
+                else if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, _g482._g533 + " ", true, true))
+                {
+                    cSkeleton_attributes.Add(cSkeleton_line2);
+                    cSkeleton_processLine = false;
+                }
+                else if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, _g342._g344, true, true))
+                {
+                    cSkeleton_attributes.Add(cSkeleton_line2);
+                    cSkeleton_processLine = false;
+                }
+                else if (cSkeleton_line2.Trim().Length == 0)
+                {
+                    cSkeleton_attributes.Add(cSkeleton_line2);
+                    cSkeleton_processLine = false;
+                }
+
+                if (cSkeleton_processLine)
+                {
+                    _g342.Copyright_LorriVik_g351(ref cSkeleton_line2, out cSkeleton_commentString);
+                    if (cSkeleton_line2.Trim() == "{")
+                        cSkeleton_brackets._g1137();
+                    else if (cSkeleton_line2.TrimStart().StartsWith('}'))
+                    {
+                        if (cSkeleton_currentTypes.Count > 0)
+                        {
+                            cSkeleton_brackets._g1138();
+                            if (cSkeleton_brackets._g1140 == 0)
+                            {
+                                cSkeleton_currentTypes.Pop();
+                                cSkeleton_brackets.Copyright_LorriVik_g1136();
+                            }
+                        }
+                    }
+                    else if (_g1023._g1045(cSkeleton_line2) || _g1023._g1043(cSkeleton_line2))
+                    {
+                        cSkeleton_isMatch = true;
+                        cSkeleton_collectModifiers = true;
+                    }
+                    else if (Copyright_LorriVik_g466.Copyright_LorriVik_g471(cSkeleton_line2, cSkeleton_linesAL, cSkeleton_index1))
+                    {
+                        if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, _g482._g510 + " ", true, true))
+                        {
+                            cSkeleton_currentTypes.Push(_g1023._g1077(cSkeleton_line2));
+                            cSkeleton_brackets._g1135();
+                            cSkeleton_collectModifiers = true;
+                        }
+                        else
+                        {
+                            bool cSkeleton_isClass = false;
+                            bool cSkeleton_isStruct = false;
+                            bool cSkeleton_isInterface = false;
+
+                            if (_g1023._g1039(cSkeleton_line2))
+                                cSkeleton_isClass = true;
+                            else if (_g1023._g1040(cSkeleton_line2))
+                                cSkeleton_isStruct = true;
+                            else if (_g1023._g1042(cSkeleton_line2))
+                                cSkeleton_isInterface = true;
+
+                            if (cSkeleton_isClass || cSkeleton_isStruct || cSkeleton_isInterface)
+                            {
+                                cSkeleton_collectModifiers = true;
+
+                                if (_g1960._g2002(cSkeleton_line2, "partial", 0, true) == -1)
+                                    cSkeleton_isMatch = true;
+                                else
+                                {
+                                    string cSkeleton_neSpacePrefix = _g1724._g1808(cSkeleton_currentTypes);
+                                    string cSkeleton_typeName;
+                                    _g362 cSkeleton_typeType;
+                                    if (cSkeleton_isClass)
+                                    {
+                                        cSkeleton_typeName = _g1023._g1063(cSkeleton_line2);
+                                        cSkeleton_typeType = _g362.ClassType;
+                                    }
+                                    else if (cSkeleton_isStruct)
+                                    {
+                                        cSkeleton_typeName = _g1023._g1064(cSkeleton_line2);
+                                        cSkeleton_typeType = _g362.DotNetStructType;
+                                    }
+                                    else
+                                    {
+                                        cSkeleton_typeName = _g1023._g1065(cSkeleton_line2);
+                                        cSkeleton_typeType = _g362.InterfaceType;
+                                    }
+
+                                    _g1023._g1080(cSkeleton_line2, out string attributes, out string complexGenericList, out string typesImplemented, out string genericContraints);
+
+                                    string cSkeleton_typeKey;
+                                    if (cSkeleton_neSpacePrefix.Length > 0)
+                                        cSkeleton_typeKey = cSkeleton_neSpacePrefix + "." + cSkeleton_typeName;
+                                    else
+                                        cSkeleton_typeKey = cSkeleton_typeName;
+
+                                    if (complexGenericList.Length > 0)
+                                    {
+                                        // The key tells generic types with the same name apart by their number of type parameters.
+                                        int cSkeleton_count = _g1960.Copyright_LorriVik_g1996(Copyright_LorriVik_g316._g317(complexGenericList, 0), ',', false).Count;
+                                        if (cSkeleton_count == 1)
+                                            cSkeleton_typeKey = cSkeleton_typeKey + " - generic";
+                                        else
+                                            cSkeleton_typeKey = cSkeleton_typeKey + " - generic " + cSkeleton_count.ToString();
+                                    }
+
+                                    int cSkeleton_lineIndex = Copyright_LorriVik_g466._g472(cSkeleton_linesAL, cSkeleton_index1 + 1);
+                                    List<string> cSkeleton_declaredMemberNames = new List<string>();
+                                    Copyright_LorriVik_g466._g480(cSkeleton_linesAL, cSkeleton_index1, cSkeleton_declaredMemberNames);
+
+                                    if (partialTypes.ContainsKey(cSkeleton_typeKey))
+                                        partialTypes[cSkeleton_typeKey]._g715(attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames);
+                                    else
+                                        partialTypes.Add(cSkeleton_typeKey, new _g702(cSkeleton_typeType, attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames, cSkeleton_currentTypes, fileName, encoding));
+                                    cSkeleton_modifiers.Clear();
+                                    cSkeleton_declaredMemberNames.Clear();
+                                    cSkeleton_index1 = cSkeleton_lineIndex;
+                                    partialTypesFound = true;
+                                    continue;
+                                }
+                            }
+                        }
+                    }
+                }
+
+                if (cSkeleton_index1 == 0)
+                    cSkeleton_sBind.Append(cSkeleton_line2);
+                else
+                    cSkeleton_sBind.Append("\r\n" + cSkeleton_line2);
+
+                if (cSkeleton_commentString.Length > 0)
+                {
+                    cSkeleton_sBind.Append(" " + _g342._g344 + cSkeleton_commentString);
+                    cSkeleton_commentString = "";
+                }
+            }
+
+            if (partialTypesFound)
+            {
+                if (cSkeleton_isMatch)
+                    text = cSkeleton_sBind.ToString();
+                else
+                    removeWholeText = true;
+            }
+        }
+        
+        #endregion
+    }
+}

@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+
+namespace CSharpToPythonLogic
+{
+    internal static class PropertyConversion
+    {
+        public static bool TryConvertAutoPropertyToField(ref string line, ref _g1022 cSkeleton_keepCSText, IReadOnlyList<string> usings)
+        {
+            int cSkeleton_index1 = line.IndexOf('{');
+            if (cSkeleton_index1 > -1)
+            {
+                string cSkeleton_propName = _g1269.Copyright_LorriVik_g1276(line.Substring(0, cSkeleton_index1).TrimEnd(), -1);
+                if (cSkeleton_propName.IndexOf('.') > -1)
+                    return false;
+                else
+                {
+                    if (usings != null && usings.Count > 0)
+                    {
+                        foreach (string cSkeleton_usingEntry in usings)
+                        {
+                            string cSkeleton_neSpace, cSkeleton_className;
+                            _g1724._g1764(cSkeleton_usingEntry, out cSkeleton_neSpace, out cSkeleton_className);
+                            IReadOnlyList<_g2537> cSkeleton_refTypeMembers = _g2500._g2258._g2529(cSkeleton_neSpace, Copyright_LorriVik_g1251._g1260(cSkeleton_className));
+                            if (cSkeleton_refTypeMembers != null)
+                            {
+                                foreach (_g2537 cSkeleton_refTypeMember in cSkeleton_refTypeMembers)
+                                {
+                                    if (cSkeleton_refTypeMember._g279._name == cSkeleton_propName)
+                                        return false;
+                                }
+                            }
+                        }
+                    }
+
+                    bool cSkeleton_readOnlyProp = _g832._g843(line, "set;") == -1;
+
+                    int cSkeleton_index2 = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, cSkeleton_index1);
+                    string cSkeleton_remainingAfterPropGetter;
+                    if (cSkeleton_index2 > -1)
+                    {
+                        if (cSkeleton_index2 < line.Length - 1)
+                            cSkeleton_remainingAfterPropGetter = line.Substring(cSkeleton_index2 + 1).TrimStart();
+                        else
+                            cSkeleton_remainingAfterPropGetter = "";
+                    }
+                    else
+                        return false;
+
+                    if (cSkeleton_remainingAfterPropGetter.Length > 0)
+                        line = line.Substring(0, cSkeleton_index1).TrimEnd() + " " + cSkeleton_remainingAfterPropGetter;
+                    else
+                        line = line.Substring(0, cSkeleton_index1).TrimEnd() + ";";
+
+                    cSkeleton_keepCSText = _g1022.FieldDeclaration;
+                    
+                    int m  = _g1960._g2002(line, "override ", 0, true);
+                    if (m > -1)
+                        line = line.Remove(m, "override ".Length);
+                    if (cSkeleton_readOnlyProp && _g832._g843(line, "readonly") == -1)
+                    {
+                        string cSkeleton_keyword = _g1023._g1058(line);
+                        if (cSkeleton_keyword.Length > 0)
+                            line = _g1960._g1995(line, cSkeleton_keyword, cSkeleton_keyword + " readonly", false, true);
+                        else
+                            line = _g1960.Copyright_LorriVik_g1971(line) + "private readonly " + line.TrimStart();
+                    }
+                    return true;
+                }
+            }
+            else
+                return false;
+        }
+
+        public static bool TrySplitDeclarationAssignment(ref string line, List<string> lines, int cSkeleton_i, ref int cSkeleton_i2, bool cSkeleton_isInterface)
+        {
+            if (!cSkeleton_isInterface && line.IndexOf('=') > -1 && !Copyright_LorriVik_g466.Copyright_LorriVik_g471(line, (IReadOnlyList<string>)lines, cSkeleton_i))
+            {
+                int cSkeleton_index1 = _g1960._g2004(line, '=', -1);
+                if (cSkeleton_index1 > -1)
+                {
+                    if (!Copyright_LorriVik_g316._g328(line, cSkeleton_index1, _g314.Curly))
+                    {
+                        char c = line[cSkeleton_index1 - 1];
+                        if (c != '=' && c != '!' && c != '<' && c != '>')
+                        {
+                            int eqIndex = _g1960._g2004(line, '=', cSkeleton_index1 - 1);
+                            if (eqIndex > -1)
+                            {
+                                if (!Copyright_LorriVik_g316._g328(line, eqIndex, _g314.Curly))
+                                {
+                                    char c2 = line[eqIndex - 1];
+                                    if (c2 != '=' && c2 != '!' && c2 != '<' && c2 != '>')
+                                    {
+                                        string dtString = _g1724.Copyright_LorriVik_g1786(line, cSkeleton_index1, _g1722.None).Trim();
+                                        if (dtString.Length > 0)
+                                        {
+                                            bool typeFound = false;
+                                            if (dtString.EndsWith(']'))
+                                            {
+                                                int cSkeleton_bracketIndex = Copyright_LorriVik_g316._g327(dtString, dtString.Length - 1);
+                                                string cSkeleton_arrBaseType;
+                                                if (cSkeleton_bracketIndex > -1)
+                                                    cSkeleton_arrBaseType = dtString.Substring(0, cSkeleton_bracketIndex).TrimEnd();
+                                                else
+                                                    cSkeleton_arrBaseType = dtString;
+                                                typeFound = _g2500._g2258._g162(cSkeleton_arrBaseType) || _g2500._g2258.Copyright_LorriVik_g2536(cSkeleton_arrBaseType);
+                                            }
+                                            else
+                                            {
+                                                if (Copyright_LorriVik_g1161._g1172(dtString, out bool cSkeleton_isCSType))
+                                                    typeFound = cSkeleton_isCSType;
+                                            }
+                                            if (typeFound)
+                                            {
+                                                cSkeleton_i2++;
+                                                lines.Insert(cSkeleton_i2, _g1960._g1974 + line.Substring(0, cSkeleton_index1).Trim() + ";");
+                                                line = _g1960.Copyright_LorriVik_g1971(line) + line.Substring(eqIndex + 1).TrimStart();
+                                                return true;
+                                            }
+                                        } 
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,305 @@
+internal abstract class MemberTracker : _g1635
+{
+    //Keys are function full names, values are the variable sets recorded for each function.
+    private readonly Dictionary<string, List<_g722>> _funcVariables = new Dictionary<string, List<_g722>>();
+
+    //Keys are member names, values are MemberData lists.
+    private readonly Dictionary<string, List<_g2537>> _globalMembers = new Dictionary<string, List<_g2537>>();
+
+    public override void Reset()
+    {
+        _funcVariables.Clear();
+        _globalMembers.Clear();
+        base.Reset();
+    }
+
+    public void AddGlobalMember(string memberName, _g2537 member)
+    {
+        List<_g2537> list;
+        if (_globalMembers.TryGetValue(memberName, out list))
+            list.Add(member);
+        else
+            _globalMembers.TryAdd(memberName, new List<_g2537>() { member });
+    }
+
+    public bool IsStructType(string typeName)
+    {
+        if (_g1269._g1274(typeName))
+        {
+            _g2558 typeData;
+            return _g1655(typeName, out typeData) && typeData._g294 == _g362.DotNetStructType;
+        }
+        return false;
+    }
+
+    public bool IsMarkedType(string name)
+    {
+        _g2572 typeData = _g1720(name, out bool isAmbiguous, out bool isHidden);
+        if (isAmbiguous | isHidden)
+            return false;
+        return typeData != null && typeData._g2575;
+    }
+
+    public bool IsFlaggedMember(string name)
+    {
+        _g2537 member = _g1688(name);
+        return member != null && member._g279._g375;
+    }
+
+    public bool IsFlaggedMember(string name, out _g2537 foundMember)
+    {
+        if (_g1688(name) is _g2537 member && member._g279._g375)
+        {
+            foundMember = member;
+            return true;
+        }
+        foundMember = null;
+        return false;
+    }
+
+    public bool IsFlaggedMemberInScope(string name)
+    {
+        _g2537 member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
+        if (isAmbiguous | isHidden)
+            return false;
+        return member != null && member._g279._g375;
+    }
+
+    public bool IsFlaggedMemberInScope(string name, out bool memberFlag)
+    {
+        memberFlag = false;
+        _g2537 member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
+        if (isAmbiguous | isHidden)
+            return false;
+        if (member != null && member._g279._g375)
+        {
+            memberFlag = member.Copyright_LorriVik_g2541;
+            return true;
+        }
+        return false;
+    }
+
+    public bool IsFlaggedMemberInScope(string name, out bool memberFlag, out string memberType)
+    {
+        memberFlag = false;
+        memberType = "";
+        _g2537 member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
+        if (isAmbiguous | isHidden)
+            return false;
+        if (member != null && member._g279._g375)
+        {
+            memberFlag = member.Copyright_LorriVik_g2541;
+            memberType = member._g2544._g365;
+            return true;
+        }
+        return false;
+    }
+
+    public void AddFunctionVariable(int startIndex, int endIndex, string name, string type, bool isMarked)
+    {
+        string currentFuncName = Copyright_LorriVik_g2481._g2258._g1605();
+        _g722 func = null;
+        if (_funcVariables.TryGetValue(currentFuncName, out List<_g722> funcVariables))
+        {
+            foreach (var tempFunc in funcVariables)
+            {
+                if (tempFunc.Copyright_LorriVik_g296 == Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596 &&
+                    tempFunc._g297 == Copyright_LorriVik_g2481._g2258._g1614)
+                {
+                    func = tempFunc;
+                    break;
+                }
+            }
+        }
+        else
+            _funcVariables.TryAdd(currentFuncName, new List<_g722>());
+
+        if (func == null)
+        {
+            func = new _g722(Copyright_LorriVik_g2481._g2258._g1614, Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596);
+            _funcVariables[currentFuncName].Add(func);
+        }
+        Copyright_LorriVik_g2481._g2258._g1593(type, "", out int typeArgIndex, out _);
+        func._g724(new FunctionVariable(name, startIndex, endIndex, type, typeArgIndex, isMarked, false));
+    }
+
+    public bool HasFunctionVariables(string code, string funcName, int location)
+    {
+        if (Copyright_LorriVik_g1161._g1167)
+            return false;
+
+        return _funcVariables.TryGetValue(funcName, out List<_g722> funcVariablesList) &&
+            _g2038._g2137(code, location, funcVariablesList) != null;
+    }
+
+    public IReadOnlyList<FunctionVariable> GetFunctionVariables(string code,
+        string funcName, int location)
+    {
+        if (Copyright_LorriVik_g1161._g1167)
+            return null;
+
+        if (_funcVariables.TryGetValue(funcName, out List<_g722> varList) &&
+            _g2038._g2137(code, location, varList) is _g722 funcVariables)
+        {
+            return funcVariables._g723;
+        }
+
+        return null;
+    }
+
+    public IReadOnlyList<FunctionVariable> GetCurrentFunctionVariables(string code, int location)
+    {
+        if (Copyright_LorriVik_g1161._g1167)
+            return null;
+
+        string currentFuncName = _g1269._g1275(code, -1);
+        if (_funcVariables.TryGetValue(currentFuncName, out List<_g722> varList) && _g2038._g2137(code, location, varList) is _g722 funcVariables)
+            return funcVariables._g723;
+
+        return null;
+    }
+
+    public void ImportMembers(string key, IReadOnlyList<string> parameters, string name, int location,
+        string containerName, string namespaceName)
+    {
+        int paramsCount = parameters == null ? 0 : parameters.Count;
+        if (!_g1655(key, paramsCount))
+            return;
+
+        string nonMemberKey = Copyright_LorriVik_g2481._g2258._g1614;
+        if (_g185.TryGetValue(key, out List<_g2572> members))
+        {
+            //Copy members with local modifiers from any other import file into current (code) file.
+            foreach (var member in members)
+            {
+                string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + (containerName.Length > 0 ? containerName + "." : "") + name;
+                _g2572 member2 = _g2572._g2578(member, name, location, fullName, key);
+                if (member._g2399)
+                {
+                    member2._g2557();
+                    if (_g185.TryGetValue(nonMemberKey, out List<_g2572> keyMembers))
+                    {
+                        if (!keyMembers.Contains(member2))
+                            keyMembers.Add(member2);
+                    }
+                    else
+                    {
+                        _g185.TryAdd(nonMemberKey, new List<_g2572>());
+                        _g185[nonMemberKey].Add(member2);
+                    }
+                }
+                else if (!member._g518)
+                {
+                    member2._g2557();
+                    _g185.TryAdd(nonMemberKey, new List<_g2572>());
+                    if (!_g185[nonMemberKey].Contains(member2))
+                        _g185[nonMemberKey].Add(member2);
+                }
+            }
+        }
+
+        List<_g2537> dictMembers = _g187.TryGetValue(nonMemberKey, out List<_g2537> members2) ? new List<_g2537>(members2) : null;
+        if (_g187.TryGetValue(key, out List<_g2537> members3))
+        {
+            //Copy members with local modifiers from any other import file into current (code) file.
+            foreach (var member in members3)
+            {
+                if (!member._g279._g374 && !member._g518 && !member._g278)
+                {
+                    if (dictMembers != null)
+                    {
+                        bool found = false;
+                        foreach (var existing in dictMembers)
+                        {
+                            if (existing._g279.Copyright_LorriVik_g376 == member._g279.Copyright_LorriVik_g376 &&
+                                existing._g279._name == member._g279._name &&
+                                _g1663(existing._g280, member._g280))
+                            {
+                                found = true;
+                                if (!existing._g2404.Contains(key))
+                                    existing._g2404.Add(key);
+                                break;
+                            }
+                        }
+                        if (found)
+                            continue;
+                    }
+
+                    string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + (containerName.Length > 0 ? containerName + "." : "") + name;
+                    _g2537 member2 = _g2537._g2550(member, name, location, fullName, key);
+                    if (member._g2399)
+                    {
+                        if (member2._g2548)
+                            member2._g2557();
+                        member2.Copyright_LorriVik_g2556();
+
+                        _g187.TryAdd(nonMemberKey, new List<_g2537>());
+                        if (!_g187[nonMemberKey].Contains(member2))
+                            _g187[nonMemberKey].Add(member2);
+                    }
+                    else if (!member._g518)
+                    {
+                        if (member2._g2548)
+                            member2._g2557();
+                        member2.Copyright_LorriVik_g2556();
+                        if (_g187.TryGetValue(nonMemberKey, out List<_g2537> targetMembers))
+                        {
+                            if (!targetMembers.Contains(member2))
+                                targetMembers.Add(member2);
+                        }
+                        else
+                        {
+                            _g187.TryAdd(nonMemberKey, new List<_g2537>());
+                            _g187[nonMemberKey].Add(member2);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    public void AddGlobalMemberArguments(ref string code, bool flag)
+    {
+        if (_globalMembers.Count == 0)
+            return;
+
+        int dotLocation = -1;
+        while ((dotLocation = _g1960._g1999(code, '.', dotLocation + 1)) > -1)
+        {
+            if (AppCore._g63) { return; }
+
+            int startLocaion = dotLocation + 1;
+            string memberName = _g1269._g1278(code, startLocaion);
+            if (memberName.Length > 0 && _globalMembers.TryGetValue(memberName, out List<_g2537> members))
+            {
+                foreach (var member in members)
+                {
+                    bool found = false;
+                    int i;
+                    string newInvocation, typeArgsText;
+                    if (_g1384.Copyright_LorriVik_g1396(code, member._g279._name, startLocaion, _g360.Global, member._g274,
+                        member._g275, member._g2404, out newInvocation, out i, out _, out typeArgsText, false,
+                        Copyright_LorriVik_g2481._g2258._g1605(), member._g279, flag, _g358.UserCode, member._g280,
+                        member._g283, member._g2543, false, false))
+                    {
+                        found = true;
+                        int parenLocation2 = code.IndexOf('(', startLocaion);
+                        if (parenLocation2 > -1)
+                        {
+                            string argsText = Copyright_LorriVik_g316._g318(code, parenLocation2);
+                            if (argsText.Length > 0)
+                                code = code.Insert(parenLocation2 + 1, newInvocation + ", ");
+                            else
+                                code = code.Insert(parenLocation2 + 1, newInvocation);
+
+                            code = _g832._g837(code, i, newInvocation.Length, member._g2547);
+                            dotLocation++;
+                        }
+                    }
+                    if (found)
+                        break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,413 @@
+using System;
+using System.Collections.Generic;
+
+namespace CSharpToPythonLogic.CodeConverters.CSharpLogic;
+
+internal sealed class TypeReferenceContext
+{
+    private readonly bool _isNested = false;
+    public bool IncludesInstanceMembers { get; }
+    public bool ConvertsThisToSelf { get; }
+    public bool HasClassMembers { get; }
+    public bool HasStructMembers { get; }
+    public string Modifiers { get; }
+    public bool GlobalSearch { get; }
+    public bool NestedGlobalSearch { get; }
+    public List<string> ParentNames { get; private set; } = new List<string>();
+    public string PreviousParentName { get; private set; } = "";
+    public _g372 TypeInfo { get; }
+    public IReadOnlyList<_g2475> TypeParameterConstraints { get; private set; }
+    public bool SearchCompleted { get; private set; } = false;
+    public bool MemberSearchAllowed { get; private set; } = false;
+    public _g2413 BaseType { get; private set; } = null;
+    public string Namespace { get; private set; } = "";
+
+    public string ParentName { get; private set; } = "";
+    public int ParentLevel { get; private set; } = 0;
+    public _g2499 ConversionType { get; private set; } = _g2499.None;
+    public string Replacement { get; private set; } = "";
+
+    public TypeReferenceContext(string name, string parentNamespace, string parentName, string baseUpper,
+        string baseLower, string baseType, bool isNested, bool globalSearch, bool nestedGlobalSearch,
+        bool classLevel, bool isMethod, bool isPartial, bool hasClassMembers, bool hasStructMembers, int indentation,
+        int indentationInMethod, IReadOnlyList<_g2475> typeParameterConstraints,
+        bool isInline, string replacement, _g2499 conversionType, bool includesInstanceMembers,
+        bool convertsThisToSelf, bool omitModifiers, bool includeBaseInstanceMembers,
+        bool convertMemberReferences)
+    {
+        TypeParameterConstraints = typeParameterConstraints;
+        TypeInfo = new _g372(name, isMethod, false, classLevel, indentation, indentationInMethod, isInline, isPartial,
+            convertMemberReferences);
+        Modifiers = omitModifiers ? "" : Copyright_LorriVik_g26._g29.Trim();
+        GlobalSearch = globalSearch;
+        NestedGlobalSearch = nestedGlobalSearch;
+        ParentLevel = Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596;
+        Namespace = parentNamespace;
+        ParentName = parentName;
+        if (classLevel)
+        {
+            HasStructMembers = hasStructMembers;
+            HasClassMembers = hasClassMembers;
+        }
+        _isNested = isNested;
+        ConversionType = conversionType;
+        Replacement = replacement;
+        IncludesInstanceMembers = includesInstanceMembers;
+        ConvertsThisToSelf = convertsThisToSelf;
+        if (baseUpper.Length > 0)
+        {
+            BaseType = new _g2413(baseUpper, baseLower, baseType, new _g732(baseUpper, baseLower),
+                includeBaseInstanceMembers);
+        }
+    }
+
+    public TypeReferenceContext Copy
+    {
+        get
+        {
+            TypeReferenceContext copy = (TypeReferenceContext)this.MemberwiseClone();
+            copy.TypeParameterConstraints = _g852._g412(TypeParameterConstraints, c => c._g412);
+            copy.ParentNames = _g852._g412(ParentNames, null);
+            return copy;
+        }
+    }
+
+    public bool HasBaseType => BaseType is not null;
+
+    public void CompleteSearch()
+    {
+        SearchCompleted = true;
+        MemberSearchAllowed = false;
+    }
+
+    public void AllowMemberSearch() => MemberSearchAllowed = true;
+
+    public static TypeReferenceContext CopyWith(TypeReferenceContext original, string parentNamespace, int parentLevel, string parentName, string addedParentName)
+    {
+        TypeReferenceContext copy = original.Copy;
+        copy.ParentNames.Add(addedParentName);
+        copy.Namespace = parentNamespace;
+        copy.ParentName = parentName;
+        copy.ParentLevel = parentLevel;
+        return copy;
+    }
+
+    public static TypeReferenceContext FromClass(_g2280 type, string parentNamespace, bool includeBaseInstanceMembers)
+    {
+        type._g288(out string baseUpper, out string baseLower, out string baseType, out bool skipBaseMembers);
+        if (skipBaseMembers)
+            includeBaseInstanceMembers = false;
+
+        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, Copyright_LorriVik_g2481._g2258._g1614, baseUpper, baseLower, baseType, false, false,
+            type.Copyright_LorriVik_g276, true, false, type._g272, type.Copyright_LorriVik_g281, type._g282, 0, 0, null, false, "", _g2499.None, false,
+            false, true, includeBaseInstanceMembers, false) { ParentNames = { type._g274 } };
+    }
+
+    public static TypeReferenceContext FromMember(_g2280 type, string parentNamespace, bool includeBaseInstanceMembers)
+    {
+        string baseUpper; string baseLower; string baseType; List<_g2475> constraints;
+        if (type._g279._g373)
+        {
+            type._g288(out baseUpper, out baseLower, out baseType, out var skipBaseMembers);
+            if (skipBaseMembers)
+                includeBaseInstanceMembers = false;
+        }
+        else
+        {
+            baseUpper = "";
+            baseLower = "";
+            baseType = "";
+        }
+        if (type._g280 is null)
+        {
+            constraints = null;
+        }
+        else
+        {
+            constraints = new List<_g2475>();
+            foreach (var constraint in type._g280)
+            {
+                var copy = constraint._g412;
+                constraints.Add(copy);
+                copy._g2479();
+            }
+        }
+        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, Copyright_LorriVik_g2481._g2258._g1614, baseUpper, baseLower, baseType, false, false,
+            type.Copyright_LorriVik_g276, false, type._g279._g373, type._g272, false, false, type._g279._g378, type._g279._g379, constraints, false, "", _g2499.None, false,
+            false, true, includeBaseInstanceMembers, type._g279.Copyright_LorriVik_g381)
+        { ParentNames = { type._g274 } };
+    }
+
+    public void SetParent(string parentName, string memberName, string parentText)
+    {
+        PreviousParentName = ParentName;
+        ParentName = parentName;
+        ParentLevel = Copyright_LorriVik_g1251._g1260(parentText);
+        TypeInfo._g384(parentName, memberName);
+    }
+
+    public void ConvertReferences(ref string code, string name, _g360 scope, string parent,
+         bool classNameExistsInGlobalMode, bool isMethodBody, System.Text.StringBuilder sb, List<string> lines, int indentation, ref int lineIndex, bool isDelegate,
+        _g2324 options)
+    {
+        if (_isNested)
+            return;
+        if (classNameExistsInGlobalMode && name == _g482._g534)
+            return;
+
+        int index = -1;
+        while ((index = _g1960._g1999(code, name, index + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            if (_g1384.Copyright_LorriVik_g1396(code, name, index, scope, ParentName, ParentLevel,
+                ParentNames, out string qualifier, out int startIndex, out int endIndex, out string foundParent, false, parent, TypeInfo, isMethodBody,
+                _g358.UserCode, TypeParameterConstraints, SearchCompleted, MemberSearchAllowed, false, false))
+            {
+                ConvertReference(ref code, name, ref qualifier,
+                    foundParent, sb, lines, ref lineIndex, ref startIndex, ref index, ref endIndex, isDelegate, options);
+                if (qualifier.Length == 0 && scope == _g360.ClassLevel && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+                    _g2500._g2258._g2520(ref code, index, parent, classNameExistsInGlobalMode, sb, lines, indentation, ref lineIndex, isMethodBody,
+                        options);
+            }
+        }
+    }
+
+    public bool ConvertReference(ref string code, string name, ref string qualifier, string parent,
+         System.Text.StringBuilder sb, List<string> lines, ref int lineIndex, ref int startIndex, ref int index, ref int endIndex, bool isDelegate,
+        _g2324 options)
+    {
+        if (qualifier.Length == 0 && options != null && options._g2339 && TypeInfo.Copyright_LorriVik_g376 && ParentName.Length > 0)
+        {
+            qualifier = ParentName;
+            var newText = ParentName + ".";
+            code = code.Insert(index, newText);
+            index += newText.Length;
+            endIndex += newText.Length;
+        }
+
+        if (TypeParameterConstraints is not null && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+        {
+            var listStart = _g1724._g1763(code, index, name, out string typeArguments);
+            if (listStart == -1)
+                return false;
+            var listEnd = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, listStart);
+            if (listEnd == -1)
+                return false;
+
+            var list = Copyright_LorriVik_g316._g317(code, listStart, listEnd);
+            if (list.Length > 0)
+            {
+                var listLength = list.Length;
+                var convertedList = _g2384._g2387(ref code, TypeInfo, TypeParameterConstraints, list, sb, lines, ref lineIndex,
+                    qualifier, parent, out var doConvertMemberReference, out var doConvertAttributes, out var skippedAttribute, options);
+                if (convertedList.Length == 0)
+                    return false;
+                if (skippedAttribute)
+                    return false;
+                if (doConvertMemberReference || doConvertAttributes)
+                {
+                    index = _g1960._g1999(code, name, 0, true);
+                    if (index == -1)
+                        return false;
+                    listStart = _g1724._g1763(code, index, name, out typeArguments);
+                    endIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, listStart) + 1;
+                }
+                code = _g832._g837(code, listStart + 1, listLength, convertedList);
+                endIndex += convertedList.Length - listLength;
+            }
+        }
+
+        if (BaseType is not null)
+        {
+            if (TypeInfo._g373 || TypeInfo._g375 && HasClassMembers)
+            {
+                if (index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+                {
+                    if (TypeInfo._g373 && parent.Length == 0 && TypeInfo._g378 > 0)
+                        parent = Copyright_LorriVik_g1251._g1254(code, index, endIndex, TypeParameterConstraints);
+
+                    var coFullUpper = BaseType._g365;
+                    var coFullLower = BaseType._g712;
+                    var coType = BaseType.Copyright_LorriVik_g386;
+
+                    _g2413 coTypeActual;
+                    if (Copyright_LorriVik_g1251._g1255(parent, BaseType._g2438, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
+                    {
+                        coTypeActual = new _g2413(coFullUpper, coFullLower, coType, new _g732(),
+                            false);
+                    }
+                    else
+                    {
+                        coTypeActual = BaseType;
+                    }
+
+                    var start = startIndex;
+                    _g2413._g2455(coTypeActual, ref code, TypeInfo._g373, ref startIndex, ref endIndex, parent,
+                        lines, ref lineIndex, options);
+
+                    index += startIndex - start;
+
+                    if (index < code.Length
+                        && !_g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+                    {
+                        return true;
+                    }
+                }
+            }
+        }
+        if (TypeInfo._g375 && !_isNested)
+        {
+            if (HasStructMembers)
+            {
+                _g2384._g2395(ref code, name, ref startIndex, ref index, ref endIndex, qualifier,
+                    !BaseType.Copyright_LorriVik_g2441, !BaseType._g2442, lines, ref lineIndex,
+                    sb, options);
+            }
+            if (!BaseType._g2434)
+            {
+                if (!BaseType._g2437 ||
+                    Copyright_LorriVik_g1161._g1170(code, name, index)
+                    )
+                {
+                    var classMemberUpper = HasClassMembers ? _g1282._g1300(name) : "";
+                    var structMemberUpper = HasStructMembers ? _g1282._g1303(name) :
+ "";
+                    Copyright_LorriVik_g1471._g1478(ref code, name, structMemberUpper, classMemberUpper, index);
+                    if (!TypeInfo.Copyright_LorriVik_g376 && qualifier.Length == 0 &&
+                       ((HasClassMembers && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, classMemberUpper, false, true))
+                           ||
+                       (HasStructMembers && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, structMemberUpper, false, true))))
+                    {
+                        qualifier = "this";
+                        var newText = "this.";
+                        code = code.Insert(index, newText);
+                        index += newText.Length;
+                        endIndex += newText.Length;
+                    }
+                }
+            }
+        }
+        if (isDelegate) // needed in order to explicitly convert delegates
+        {
+            if (_g832.Copyright_LorriVik_g841(name, ".Invoke"))
+            {
+                var j = _g832._g843(code, ".Invoke", index);
+                code = _g832._g837(code, j, ".Invoke".Length, ".invoke");
+            }
+            else
+            {
+                code = code.Insert(index + name.Length, ".invoke");
+            }
+        }
+        if (!TypeInfo._g375 && index < code.Length &&
+            _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+        {
+            var newParent = "";
+            if (Replacement.Length > 0)
+            {
+                if (qualifier.Length == 0 && !TypeInfo.Copyright_LorriVik_g376 && !isDelegate)
+                {
+                    newParent = _g482._g528;
+                }
+
+                code = _g832._g837(code, index, name.Length, Replacement);
+            }
+            else if (qualifier.Length == 0 && !TypeInfo.Copyright_LorriVik_g376 && !isDelegate)
+            {
+                newParent = _g482._g528;
+            }
+
+            if (newParent.Length > 0)
+            {
+                code = code.Insert(index, newParent + ".");
+                index += (newParent + ".").Length;
+            }
+        }
+
+        return true;
+    }
+
+    public bool ConvertTypeNameReference(ref string code, ref int index, System.Text.StringBuilder sb, string parent,
+         List<string> lines, ref int lineIndex, bool isMethodBody, _g2324 options)
+    {
+        if (TypeInfo._g374)
+            return false;
+
+        // convert the class name as a member reference.
+        if (!_isNested && Namespace.Length > 0 && _g1384.Copyright_LorriVik_g1396(code, TypeInfo._name, index, _g360.Global,
+            ParentName, ParentLevel, ParentNames, out string qualifier, out int startIndex, out int endIndex, out string foundParent, true, parent, TypeInfo, isMethodBody, _g358.UserCode,
+            TypeParameterConstraints, SearchCompleted, MemberSearchAllowed, false, false))
+        {
+            if (ConvertReference(ref code, TypeInfo._name, ref qualifier, foundParent,
+                sb, lines, ref lineIndex, ref startIndex, ref index, ref endIndex, false, options))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public void ConvertClassLevelReferences(ref string code, System.Text.StringBuilder sb, string parent, bool classNameExistsInGlobalMode,
+         List<string> lines, int indentation, ref int lineIndex, bool isMethodBody, _g2324 options)
+    {
+        if (TypeInfo._g374)
+            return;
+        if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
+        {
+            ConvertReferences(ref code, TypeInfo._name, _g360.ClassLevel, parent, classNameExistsInGlobalMode, isMethodBody,
+                sb, lines, indentation, ref lineIndex, false,
+                options);
+        }
+    }
+
+    public void ConvertScopedReferences(ref string code, System.Text.StringBuilder sb, string classParent,
+         string globalParent, bool classNameExistsInGlobalMode, List<string> lines, int indentation, ref int lineIndex,
+        bool isMethodBody, _g2324 options)
+    {
+        if (TypeInfo._g374)
+            return;
+        if (TypeInfo.Copyright_LorriVik_g376)
+        {
+            if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
+            {
+                ConvertReferences(ref code, TypeInfo._name, _g360.ClassLevel, classParent, classNameExistsInGlobalMode, isMethodBody,
+                    sb, lines, indentation, ref lineIndex,
+                    false, options);
+            }
+        }
+        else if (GlobalSearch || NestedGlobalSearch)
+        {
+            if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
+            {
+                ConvertReferences(ref code, TypeInfo._name, _g360.Global, globalParent, classNameExistsInGlobalMode,
+                    isMethodBody, sb, lines, indentation, ref lineIndex,
+                    false, options);
+            }
+        }
+    }
+
+    public void ResetConstraints()
+    {
+        if (TypeParameterConstraints == null || TypeParameterConstraints.Count == 0)
+            return;
+        for (int i = 0; i < TypeParameterConstraints.Count; i++)
+        {
+            TypeParameterConstraints[i]._g2479();
+        }
+    }
+
+    public void RefreshBaseType()
+    {
+        if (BaseType._g2438._g692 > -1)
+        {
+            var newName = Copyright_LorriVik_g2481._g2258._g814(BaseType._g2438._g692);
+            if (newName.Length > 0)
+            {
+                _g1724._g1765(newName, out var coFullUpper, out var coFullLower, out var coType);
+                BaseType = new _g2413(coFullUpper, coFullLower, coType, new _g732(),
+                    false);
+            }
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+
+namespace CSharpToPythonLogic.CodeConverters.CSharpLogic;
+
+internal sealed class ConvertedTypeDetails : _g825
+{
+    private static readonly HashSet<string> _globalInstanceFields = [];
+    private readonly HashSet<string> _instanceFields = new HashSet<string>();
+
+    private List<_g1223> _operators;
+
+    public int ReferenceCount { get; private set; } = 0;
+
+    public ConvertedTypeDetails(string nameArg, string parentNamespace, _g362 typeKind, IReadOnlyList<string> baseTypes) : base(
+        nameArg, parentNamespace, typeKind, baseTypes)
+    {
+    }
+
+    public static void Reset() => _globalInstanceFields.Clear();
+
+    public void IncrementReferenceCount() => ReferenceCount++;
+
+    public void InsertInstanceFields(List<string> lines, ref int lineIndex, string indent)
+    {
+        lineIndex++;
+        lines.Insert(lineIndex, indent + "// instance fields found by C# to Python Converter:");
+        foreach (string field in _instanceFields)
+        {
+            lineIndex++;
+            lines.Insert(lineIndex, indent + field);
+        }
+        lineIndex++;
+        lines.Insert(lineIndex, "");
+    }
+
+    public static void InsertGlobalInstanceFields(List<string> lines, ref int lineIndex, string indent)
+    {
+        lineIndex++;
+        lines.Insert(lineIndex, indent + "// instance fields found by C# to Python Converter:");
+        foreach (string field in _globalInstanceFields)
+        {
+            lineIndex++;
+            lines.Insert(lineIndex, indent + field);
+        }
+        lineIndex++;
+        lines.Insert(lineIndex, "");
+    }
+
+    public void AddInstanceField(string field) => _instanceFields.Add(field.Trim());
+
+    public static void AddGlobalInstanceField(string field) => _globalInstanceFields.Add(field.Trim());
+
+    public bool HasInstanceFields => _instanceFields.Count > 0;
+    public static bool HasGlobalInstanceFields => _globalInstanceFields.Count > 0;
+
+    public IReadOnlyList<_g1223> Operators => _g294 is _g362.ClassType or _g362.DotNetStructType ? _operators : null;
+
+    public void AddOperator(string line)
+    {
+        var about = _g1199._g1203(line);
+        if (about != _g1198.OpNotConverted)
+        {
+            _operators ??= new List<_g1223>();
+            if (about == _g1198.OpExplicitCast)
+            {
+                var type = _g1023._g1079(line);
+                _operators.Add(new _g1223(type));
+            }
+            else
+            {
+                _operators.Add(new _g1223(about));
+            }
+        }
+    }
+}
