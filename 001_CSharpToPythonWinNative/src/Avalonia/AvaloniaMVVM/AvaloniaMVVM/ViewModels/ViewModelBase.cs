@@ -2,7 +2,6 @@ using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Media;
 using Avalonia.Platform.Storage;
 using Avalonia.Controls;
-using AvaloniaMVVM.Views;
 
 namespace AvaloniaMVVM.ViewModels
 {
