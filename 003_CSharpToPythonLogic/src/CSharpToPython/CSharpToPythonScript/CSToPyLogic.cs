@@ -363,7 +363,7 @@ internal static class CSToPyLogic
         }
     }
 
-    public static void RemoveMemberModifiers(ref String vbCode, out bool isStaticFunction)
+    public static void RemoveMemberModifiers(ref string vbCode, out bool isStaticFunction)
     {
         if (CSLine.IndexOfWord(vbCode, "static", 0, true) > -1)
         {
