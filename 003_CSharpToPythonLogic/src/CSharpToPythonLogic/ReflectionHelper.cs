@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
-public static class ReflectionHelper
+public static partial class ReflectionHelper
     {
 #region private members
 

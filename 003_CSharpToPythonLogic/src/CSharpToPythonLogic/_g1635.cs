@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal abstract class SymbolTableBase
+internal abstract partial class SymbolTableBase
 {
     public void ClearLocalVariables()
     {

@@ -1,4 +1,4 @@
-internal sealed class _g2324
+internal sealed partial class _g2324
 {
     public const string _g2325 = "tempDorbevoPrivatePrefix";
     public bool _g2339 {get;private set;}

@@ -1,4 +1,4 @@
-internal static class AstConversionResources
+internal static partial class AstConversionResources
 {
     public static string Abstract { get; } = "abstract";
     public static string Auto { get; } = "auto";

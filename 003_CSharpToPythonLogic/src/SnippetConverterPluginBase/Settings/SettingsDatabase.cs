@@ -7,7 +7,7 @@ using System.Text;
 
 namespace CSharpToPythonLogic;
 
-public static class ConverterOptions
+public static partial class ConverterOptions
 {
     public const string NetSdk = "Microsoft.NET.Sdk";
     public const string WindowsFormsSdk = "Microsoft.NET.Sdk - WindowsForms";

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-internal sealed class PythonImports
+internal sealed partial class PythonImports
 {
     private bool _usesCallable;
     private bool _usesClassVar;

@@ -10,7 +10,7 @@ namespace CSharpToPythonLogic
     /// Symbol table for the interfaces, delegates, events, methods, constructors, fields and local variables
     /// declared in the code being converted.
     /// </summary>
-    internal sealed class UserSymbolTable : SymbolTableBase
+    internal sealed partial class UserSymbolTable : MemberTracker
     {
         //events, keyed by the full name of the declaring type:
         private readonly Dictionary<string, List<EventSymbol>> eventsByType = new Dictionary<string, List<EventSymbol>>();

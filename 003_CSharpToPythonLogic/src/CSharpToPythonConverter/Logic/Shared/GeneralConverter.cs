@@ -383,7 +383,7 @@ internal sealed class ProcessedFrameManager : global::CSharpToPythonLogic.FrameM
         }
     }
 
-    public System.Collections.Generic.IReadOnlyList<global::CSharpToPythonLogic.MemberDefinition> _frameMembers
+    public System.Collections.Generic.IReadOnlyList<global::MemberDefinition> _frameMembers
     {
         get
         {
@@ -407,7 +407,7 @@ internal sealed class ProcessedFrameManager : global::CSharpToPythonLogic.FrameM
         {
             get;
         }
-        public System.Collections.Generic.IReadOnlyList<global::CSharpToPythonLogic.MemberDefinition> _members { get; private set; }
+        public System.Collections.Generic.IReadOnlyList<global::MemberDefinition> _members { get; private set; }
         public System.Collections.Generic.List<global::CSharpToPythonLogic.DeferredStatement> _deferredStatements { get; private set; } = new System.Collections.Generic.List<global::CSharpToPythonLogic.DeferredStatement>();
 
         public ProcessedFrame(string key, System.Collections.Generic.IReadOnlyList<string> usings, global::CSharpToPythonLogic.FrameKind kind, int memberIndex, bool isAsync, bool isIterator, bool isStatic, System.Collections.Generic.IReadOnlyList<string> namespaces, System.Collections.Generic.IReadOnlyDictionary<string, System.Collections.Generic.List<string>> aliases) : base(key, usings, kind, namespaces, aliases)

@@ -184,7 +184,7 @@ public static class ProjectFileReferenceGatherer
         }
     }
 }
-public static class ConversionStatus
+public static partial class ConversionStatus
 {
     public static string StatusMessage;
     public static bool IsCancelled;
@@ -194,7 +194,7 @@ public static class ConversionStatus
     public static string TargetPath = "";
     public static bool ShowNotices = true;
 }
-public static class AppCore
+public static partial class AppCore
 {
     private const int DefaultConversionLimit = 250;
     public const string VersionNumber = "26.1.2608";
@@ -543,7 +543,7 @@ public static class AppCore
     private static readonly List<int> numberOfTimes = new List<int>();
     private static DateTime? helpFilesOpenedDate = null;
 }
-public static class ProductFileType
+public static partial class ProductFileType
 {
     public static bool IsInstantCSharp { get; }
     public static bool IsInstantVB { get; }

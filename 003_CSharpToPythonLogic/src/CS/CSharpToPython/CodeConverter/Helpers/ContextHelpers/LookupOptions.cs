@@ -1,0 +1,6 @@
+/// <summary>Options of a member lookup in a scope.</summary>
+[Flags]
+internal enum LookupOptions
+{
+    None = 0
+}

@@ -1,0 +1,73 @@
+/// <summary>
+/// Bracket matching for expression conversion (see <see cref="Copyright_LorriVik_g316"/>).
+/// </summary>
+internal static class Brackets
+{
+    internal static int FindClosing(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+
+    internal static int IndexOfClosing(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+
+    internal static int FindClosingBrace(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+
+    internal static int FindClosingAngle(string text, int openIndex) => Copyright_LorriVik_g316._g339(text, openIndex);
+
+    internal static int IndexOfClosingAngle(string text, int openIndex) => Copyright_LorriVik_g316._g339(text, openIndex);
+
+    internal static int IndexOfOpening(string text, int closeIndex) => Copyright_LorriVik_g316._g322(text, closeIndex);
+
+    internal static int FindEnclosingOpen(string text, int index, _g314 kind) => Copyright_LorriVik_g316._g320(text, index, kind);
+
+    internal static bool IsEnclosed(string text, int index, _g314 kind) => Copyright_LorriVik_g316._g328(text, index, kind);
+
+    internal static bool IsWithin(string text, int index, _g314 kind) => Copyright_LorriVik_g316._g328(text, index, kind);
+
+    internal static bool IsWithin(string text, int index, _g314 kind, out int closeIndex) => Copyright_LorriVik_g316._g328(text, index, kind, out closeIndex);
+
+    internal static int Depth(string text, int index) => Copyright_LorriVik_g316.NestingDepth(text, index);
+
+    internal static string GetContents(string text, int openIndex) => Copyright_LorriVik_g316._g317(text, openIndex);
+
+    internal static string GetContents(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g317(text, openIndex, closeIndex);
+
+    internal static string GetInner(string text, int openIndex) => Copyright_LorriVik_g316._g318(text, openIndex);
+
+    internal static string GetInner(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g318(text, openIndex, closeIndex);
+
+    internal static string Inner(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g318(text, openIndex, closeIndex);
+
+    /// <summary>
+    /// The end of an element access that starts with the '[' at <paramref name="openIndex"/>: the index lists that follow
+    /// one another ("[i][j]" or "[i, j]") are taken until <paramref name="rank"/> indexes are counted;
+    /// <paramref name="indexCount"/> is the number taken.
+    /// </summary>
+    internal static int FindArrayIndexEnd(string text, int openIndex, int rank, out int indexCount)
+    {
+        indexCount = 0;
+        int closeIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+        if (closeIndex == -1)
+            return -1;
+
+        while (true)
+        {
+            indexCount += Copyright_LorriVik_g316.SplitTopLevel(Copyright_LorriVik_g316._g317(text, openIndex, closeIndex), ',').Count;
+            if (indexCount >= rank)
+                break;
+
+            int nextOpen = closeIndex + 1;
+            while (nextOpen < text.Length && char.IsWhiteSpace(text[nextOpen]))
+                nextOpen++;
+
+            if (nextOpen == text.Length || text[nextOpen] != '[')
+                break;
+
+            int nextClose = Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, nextOpen);
+            if (nextClose == -1)
+                break;
+
+            openIndex = nextOpen;
+            closeIndex = nextClose;
+        }
+
+        return closeIndex;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>The collection kind of a variable whose initializer is converted.</summary>
+internal enum VariableType
+{
+    ArrayType,
+    ListType,
+    DictionaryType
+}

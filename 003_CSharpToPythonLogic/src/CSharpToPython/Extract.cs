@@ -1,0 +1,300 @@
+using System.Text;
+
+/// <summary>
+/// Operands of operators in a line being converted, and statements extracted from a line (e.g. an increment taken out of
+/// an expression) that are placed before or after it.
+/// </summary>
+internal static class Extract
+{
+    private static readonly string[] ConditionBoundaryWords = { "return", "yield", "lambda", "if", "else", "throw", "case", "when", "in" };
+
+    /// <summary>The operand that ends just before index (the operator), with the white space before the operator; "" if none.</summary>
+    public static string Before(string text, int index, Precedence precedence) => LogicalOperands.TraverseLeft(text, index, precedence);
+
+    /// <summary>The operand that begins just after index (the last character of the operator), with the white space after the operator; "" if none.</summary>
+    public static string After(string text, int index, Precedence precedence) => LogicalOperands.TraverseRight(text, index, precedence);
+
+    /// <summary>
+    /// The start of the operand that ends just before index. With wholeCondition, the operand is the whole condition of a
+    /// conditional operator: it takes in every operator that binds tighter than '?' ("&amp;&amp;", "||", "??", "and", "or",
+    /// "not", comparisons...) and stops at an assignment, a lambda arrow, an enclosing bracket, ',', ';', another '?' or ':',
+    /// or a word such as return or else. Otherwise it is one primary operand. start is index when there is no operand.
+    /// </summary>
+    public static void StartOfOperand(string text, int index, bool wholeCondition, out int start)
+    {
+        index = Math.Min(index, text.Length);
+        if (!wholeCondition)
+        {
+            start = index - LogicalOperands.TraverseLeft(text, index, Precedence.None).Length;
+            return;
+        }
+
+        bool[] literal = Copyright_LorriVik_g316.LiteralMask(text);
+        start = index;
+        int i = index - 1;
+        while (i >= 0)
+        {
+            char c = text[i];
+            if (literal[i])
+            {
+                start = i--;
+                continue;
+            }
+
+            if (char.IsWhiteSpace(c))
+            {
+                i--;
+                continue;
+            }
+
+            if (c == ')' || c == ']' || c == '}')
+            {
+                int open = Copyright_LorriVik_g316._g322(text, i);
+                if (open < 0)
+                    break;
+                start = open;
+                i = open - 1;
+                continue;
+            }
+
+            if (_g1269.Copyright_LorriVik_g1271(c))
+            {
+                string word = _g1269._g1275(text, i);
+                if (word.Length > 0)
+                {
+                    if (Array.IndexOf(ConditionBoundaryWords, word) > -1)
+                        break;
+                    start = i - word.Length + 1;
+                    i = start - 1;
+                    continue;
+                }
+            }
+            else if (EndsCondition(text, i))
+                break;
+
+            start = i--;
+        }
+    }
+
+    /// <summary>The local variable an operand names ("x", "this.x", "self.x" give "x"); "" when the operand is anything else.</summary>
+    public static string VariableName(string operand)
+    {
+        string name = operand.Trim();
+        if (StringExtensions.StartsWithOrdinal(name, "this."))
+            name = name.Substring("this.".Length);
+        else if (StringExtensions.StartsWithOrdinal(name, "self."))
+            name = name.Substring("self.".Length);
+
+        return _g1269._g1274(name) && name.IndexOf('.') == -1 ? name : "";
+    }
+
+    /// <summary>True if the whole text is one parenthesized group, e.g. "(a + b)" but not "(a) + (b)".</summary>
+    public static bool IsWrapped(string text)
+    {
+        return text.Length > 1 && text[0] == '(' && Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, 0) == text.Length - 1;
+    }
+
+    /// <summary>The text without the parentheses that enclose all of it, e.g. "((a + b))" gives "a + b".</summary>
+    public static string Unwrap(string text)
+    {
+        string result = text.Trim();
+        while (IsWrapped(result))
+            result = result.Substring(1, result.Length - 2).Trim();
+
+        return result;
+    }
+
+    /// <summary>True if the text is a numeric literal with an optional sign.</summary>
+    public static bool IsNumeric(string text) => CSNumber.IsNumericType(text);
+
+    /// <summary>Index of the first line at or after index that holds code (not blank, not a comment, not an ignored line); -1 if none.</summary>
+    public static int NextCodeLine(List<string> lines, int index) => BlockFinder.NextCodeLineIndex(lines, index, false);
+
+    /// <summary>Splits a type such as "List&lt;int&gt;[]" into its name ("List"), type arguments ("&lt;int&gt;") and array/nullable suffix ("[]").</summary>
+    public static void SplitType(string type, out string typeName, out string typeArguments, out string arraySuffix)
+    {
+        string text = type.Trim();
+        int suffixStart = text.Length;
+        while (suffixStart > 0)
+        {
+            char c = text[suffixStart - 1];
+            if (c == '?' || c == '*' || char.IsWhiteSpace(c))
+                suffixStart--;
+            else if (c == ']')
+            {
+                int open = text.LastIndexOf('[', suffixStart - 1);
+                if (open < 0)
+                    break;
+                suffixStart = open;
+            }
+            else
+                break;
+        }
+
+        arraySuffix = text.Substring(suffixStart).Trim();
+        string rest = text.Substring(0, suffixStart).TrimEnd();
+        int openAngle = rest.EndsWith('>') ? Copyright_LorriVik_g316._g340(rest, rest.Length - 1) : -1;
+        if (openAngle > 0)
+        {
+            typeArguments = rest.Substring(openAngle);
+            typeName = rest.Substring(0, openAngle).TrimEnd();
+        }
+        else
+        {
+            typeArguments = "";
+            typeName = rest;
+        }
+    }
+
+    /// <summary>The kind of statement the line begins, which says where a statement extracted from it can go.</summary>
+    public static BlockType DetectQualified(string line)
+    {
+        string text = line.Trim();
+        if (text.StartsWith('}'))
+        {
+            text = text.Substring(1).TrimStart();
+            return StartsWithKeyword(text, "while") ? BlockType.DoWhileBlock : BlockType.OtherBlock;
+        }
+
+        if (StartsWithKeyword(text, "if"))
+            return BlockType.IfBlock;
+        if (StartsWithKeyword(text, "while"))
+            return BlockType.WhileBlock;
+        if (StartsWithKeyword(text, "for"))
+            return BlockType.ForBlock;
+        if (StartsWithKeyword(text, "foreach"))
+            return BlockType.ForEachBlock;
+        if (StartsWithKeyword(text, "switch") || StartsWithKeyword(text, "match"))
+            return BlockType.SwitchBlock;
+        if (StartsWithKeyword(text, "using") && _g1960._g2015(text, "using".Length) == '(')
+            return BlockType.UsingBlock;
+        if (StartsWithKeyword(text, "lock"))
+            return BlockType.LockBlock;
+        if (StartsWithKeyword(text, "fixed"))
+            return BlockType.FixedBlock;
+        if (StartsWithKeyword(text, "else") || StartsWithKeyword(text, "elif") || StartsWithKeyword(text, "case") || StartsWithKeyword(text, "default")
+            || StartsWithKeyword(text, "catch") || StartsWithKeyword(text, "except") || StartsWithKeyword(text, "finally") || StartsWithKeyword(text, "do")
+            || StartsWithKeyword(text, "try") || text.StartsWith('{'))
+            return BlockType.OtherBlock;
+
+        return BlockType.None;
+    }
+
+    /// <summary>
+    /// Places statement (already in the target form) before the line: appended to builder, the converted output that the
+    /// line follows, or, when there is no builder or statements were already put in front of the line, into the line
+    /// itself before its last physical line (inserted is then true). Before a "} while (...)" it goes at the end of the
+    /// loop body. For a while or for header, loopStatement (if any) is also put at the end of the loop body in lines, so
+    /// that it runs again before each later test of the condition. Nothing can go before an else, case, catch, finally or
+    /// similar continuation (kind OtherBlock).
+    /// </summary>
+    public static void InsertStatementBefore(ref string line, BlockType kind, StringBuilder builder, string statement, List<string> lines, int lineIndex, out bool inserted, object context, string loopStatement, string variable)
+    {
+        inserted = false;
+        if (kind == BlockType.OtherBlock || string.IsNullOrEmpty(statement))
+            return;
+
+        int lastLineStart = line.LastIndexOf('\n') + 1;
+        string indentation = _g1960.Copyright_LorriVik_g1971(line.Substring(lastLineStart));
+        if (kind == BlockType.DoWhileBlock)
+            indentation += _g1960.IndentUnit;
+
+        if (builder == null || lastLineStart > 0)
+        {
+            line = line.Insert(lastLineStart, indentation + statement.TrimStart() + "\r\n");
+            inserted = true;
+        }
+        else
+            builder.Append("\r\n" + indentation + statement.TrimStart());
+
+        if ((kind == BlockType.WhileBlock || kind == BlockType.ForBlock) && !string.IsNullOrEmpty(loopStatement) && lines != null)
+        {
+            int openLine = BodyOpenLine(line, lines, lineIndex);
+            int closeLine = openLine > -1 ? BlockFinder.GetBlockEndIndex(lines, openLine) : -1;
+            if (closeLine > -1)
+                lines.Insert(closeLine, _g1960.Copyright_LorriVik_g1971(lines[closeLine]) + _g1960.IndentUnit + loopStatement.TrimStart());
+        }
+    }
+
+    /// <summary>
+    /// Places statement (a source statement, converted later) after the line in lines. With intoBody, a statement taken
+    /// from a block header (if, while, for, foreach, using, lock, fixed) goes first in the block's body, after the header
+    /// has been evaluated. Without lines, it is appended to the line itself and inserted becomes true. Nothing can go after
+    /// a "} while (...)", a switch header or a continuation such as else or case (the statement is then not placed).
+    /// </summary>
+    public static void InsertStatementAfter(ref string line, BlockType kind, List<string> lines, int lineIndex, string statement, ref bool inserted, bool intoBody)
+    {
+        if (kind == BlockType.DoWhileBlock || kind == BlockType.SwitchBlock || kind == BlockType.OtherBlock || string.IsNullOrEmpty(statement))
+            return;
+
+        string indentation = _g1960.Copyright_LorriVik_g1971(line.Substring(line.LastIndexOf('\n') + 1));
+        if (lines == null || lineIndex < 0 || lineIndex >= lines.Count)
+        {
+            line = line + "\r\n" + indentation + statement.TrimStart();
+            inserted = true;
+            return;
+        }
+
+        if (intoBody && kind != BlockType.None)
+        {
+            int openLine = BodyOpenLine(line, lines, lineIndex);
+            if (openLine > -1)
+            {
+                lines.Insert(openLine + 1, _g1960.Copyright_LorriVik_g1971(lines[openLine]) + _g1960.IndentUnit + statement.TrimStart());
+                return;
+            }
+        }
+
+        lines.Insert(lineIndex + 1, indentation + statement.TrimStart());
+    }
+
+    private static bool StartsWithKeyword(string text, string keyword)
+    {
+        return StringExtensions.StartsWithOrdinal(text, keyword) && (text.Length == keyword.Length || !_g1269.Copyright_LorriVik_g1271(text[keyword.Length]));
+    }
+
+    /// <summary>True if the character at i (not part of an identifier) ends the condition of a conditional operator read backwards.</summary>
+    private static bool EndsCondition(string text, int i)
+    {
+        char c = text[i];
+        char next = i + 1 < text.Length ? text[i + 1] : '\0';
+        char previous = i > 0 ? text[i - 1] : '\0';
+        switch (c)
+        {
+            case '(':
+            case '[':
+            case '{':
+            case ',':
+            case ';':
+                return true;
+            case '?':
+                return next != '?' && next != '.' && next != '[' && previous != '?';
+            case ':':
+                return next != ':' && previous != ':';
+            case '>':
+                return previous == '=';
+            case '=':
+                if (next == '=' || next == '>')
+                    return false;
+                if (previous == '=' || previous == '!' || previous == '<')
+                    return false;
+                if (previous == '>')
+                    return i > 1 && text[i - 2] == '>';
+                return true;
+            default:
+                return false;
+        }
+    }
+
+    /// <summary>The index of the line holding the '{' that opens the body of the block header at lineIndex (line is its current text); -1 if the body is not braced.</summary>
+    private static int BodyOpenLine(string line, List<string> lines, int lineIndex)
+    {
+        if (lines == null || lineIndex < 0 || lineIndex >= lines.Count)
+            return -1;
+
+        if (_g1960._g1999(line, '{', 0) > -1)
+            return lineIndex;
+
+        return BlockFinder.NextLineStartsBlock(line, lines, lineIndex, out int blockStart) ? blockStart : -1;
+    }
+}

@@ -1,0 +1,127 @@
+using System.Text;
+
+namespace CSharpToPythonLogic;
+
+/// <summary>Plain ordinal string operations on statements, plus code-aware word look-ups done by <see cref="_g1960"/>.</summary>
+internal static class TextHelper
+{
+    public static bool StartsWith(string text, string value) => StringExtensions.StartsWithOrdinal(text, value);
+
+    public static bool StartsWithText(string text, string value) => StringExtensions.StartsWithOrdinal(text, value);
+
+    public static bool EndsWith(string text, string value) => StringExtensions.EndsWithOrdinal(text, value);
+
+    public static bool EndsWith(ReadOnlySpan<char> text, string value) => StringExtensions.EndsWithOrdinal(text, value);
+
+    public static bool EndsWithText(string text, string value) => StringExtensions.EndsWithOrdinal(text, value);
+
+    public static bool Contains(string text, string value) => StringExtensions.IndexOfOrdinal(text, value) > -1;
+
+    public static int IndexOf(string text, string value) => StringExtensions.IndexOfOrdinal(text, value);
+
+    /// <summary>Ordinal index of value at or after startIndex; -1 if absent or if startIndex is past the end.</summary>
+    public static int IndexOf(string text, string value, int startIndex)
+    {
+        if (startIndex > text.Length)
+            return -1;
+
+        return StringExtensions.IndexOfOrdinal(text, value, Math.Max(startIndex, 0));
+    }
+
+    public static int LastIndexOf(string text, string value) => StringExtensions.LastIndexOfOrdinal(text, value);
+
+    /// <summary>Ordinal index of the last value lying within [0, startIndex]; -1 if absent or if startIndex is negative.</summary>
+    public static int LastIndexOf(string text, string value, int startIndex)
+    {
+        if (startIndex < 0 || text.Length == 0)
+            return -1;
+
+        return StringExtensions.LastIndexOfOrdinal(text, value, Math.Min(startIndex, text.Length - 1));
+    }
+
+    public static string ReplaceRange(string text, int index, int count, string replacement) => StringExtensions.ReplaceRange(text, index, count, replacement);
+
+    public static int CountOf(string text, char value) => _g1960.CountOccurrences(text, value.ToString());
+
+    public static string Repeat(int count, string text) => _g1960.Copyright_LorriVik_g2021(count, text);
+
+    public static bool IsWordAt(string text, int index, string word, bool skipWhiteSpace, bool caseSensitive) => _g1960.Copyright_LorriVik_g1976(text, index, word, skipWhiteSpace, caseSensitive);
+
+    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => _g1960._g2002(text, word, startIndex, caseSensitive);
+
+    public static int IndexOfWord(string text, int startIndex, string word) => _g1960._g2002(text, word, startIndex, true);
+
+    public static int IndexOfIdentifier(string text, string identifier, int startIndex) => _g1960._g2002(text, identifier, startIndex, true);
+
+    public static char GetCharBefore(string text, int index) => _g1960._g2017(text, index);
+
+    /// <summary>The first non-white-space character after index; '\0' if there is none.</summary>
+    public static char GetCharAfter(string text, int index) => _g1960._g2015(text, index + 1);
+
+    /// <summary>The statement on a line: without indentation, trailing white space or a trailing // comment.</summary>
+    public static string GetStatement(string line)
+    {
+        int comment = _g1960._g1999(line, "//", 0, true);
+        if (comment > -1)
+            line = line.Substring(0, comment);
+
+        return line.Trim();
+    }
+
+    /// <summary>The text with all white space outside literals removed ("{ get; } = 0" gives "{get;}=0").</summary>
+    public static string StripExtraSpacing(string text)
+    {
+        StringBuilder result = new StringBuilder(text.Length);
+        int i = 0;
+        while (i < text.Length)
+        {
+            char c = text[i];
+            if (c == '"' || c == '\'' || c == '@' || c == '$')
+            {
+                int end = _g1960.Copyright_LorriVik_g1991(text, i);
+                if (end > -1)
+                {
+                    result.Append(text, i, end - i + 1);
+                    i = end + 1;
+                    continue;
+                }
+
+                if (c == '"' || c == '\'')
+                {
+                    result.Append(text, i, text.Length - i);
+                    break;
+                }
+            }
+
+            if (!char.IsWhiteSpace(c))
+                result.Append(c);
+            i++;
+        }
+
+        return result.ToString();
+    }
+
+    /// <summary>
+    /// Splits an assembly-qualified type name ("Namespace.Type, Assembly, Version=...") into the simple type name,
+    /// the assembly name and the namespace; missing parts are "".
+    /// </summary>
+    public static void SplitQualifiedName(string qualifiedName, out string typeName, out string assemblyName, out string namespaceName)
+    {
+        List<string> parts = _g1960.Copyright_LorriVik_g1996(qualifiedName, ',', true);
+        string fullName = parts[0];
+        assemblyName = parts.Count > 1 ? parts[1] : "";
+
+        int genericStart = fullName.IndexOfAny(new[] { '<', '[', '`' });
+        int lastDot = genericStart < 0 ? fullName.LastIndexOf('.') : fullName.LastIndexOf('.', Math.Max(genericStart - 1, 0));
+        if (lastDot < 0)
+        {
+            typeName = fullName;
+            namespaceName = "";
+        }
+        else
+        {
+            typeName = fullName.Substring(lastDot + 1);
+            namespaceName = fullName.Substring(0, lastDot);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+internal static class Warnings
+{
+    public static void Add(IssueID issue) => ConversionNotes.Add(issue);
+}

@@ -1,0 +1,4 @@
+internal static class ErrorLog
+{
+    public static void ClearAll() => ConversionNotes.Clear();
+}

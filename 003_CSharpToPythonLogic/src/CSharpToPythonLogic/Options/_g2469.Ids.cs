@@ -1,0 +1,17 @@
+namespace Options;
+
+/// <summary><see cref="PythonConversionOptions"/> under the ids the main pass uses.</summary>
+internal static class _g2469
+{
+    public static _g2468 _g2472
+    {
+        get => PythonConversionOptions.RegionConversion;
+        set => PythonConversionOptions.RegionConversion = value;
+    }
+
+    public static bool _g2474
+    {
+        get => PythonConversionOptions.GenerateMainFunctionCallingOriginalMain;
+        set => PythonConversionOptions.GenerateMainFunctionCallingOriginalMain = value;
+    }
+}

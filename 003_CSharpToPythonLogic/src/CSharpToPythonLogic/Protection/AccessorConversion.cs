@@ -1,0 +1,31 @@
+/// <summary>
+/// Recognizes the names of converted properties where they are part of the Python accessor declarations ("def Name(self)",
+/// "@Name.setter", "Name = property(...)"): a qualifier must not be put before them.
+/// </summary>
+internal static class AccessorConversion
+{
+    private static readonly string[] DecoratorSuffixes = { ".setter", ".getter", ".deleter" };
+
+    /// <summary>True if <paramref name="name"/> at <paramref name="index"/> of <paramref name="code"/> is declared there as a converted accessor.</summary>
+    public static bool IsConvertedAccessor(string code, int index, string name, bool caseSensitive)
+    {
+        if (index < 0 || !_g1960.Copyright_LorriVik_g1976(code, index, name, false, caseSensitive))
+            return false;
+
+        int after = index + name.Length;
+        char previous = _g1960._g2017(code, index - 1);
+        if (previous == '@')
+        {
+            foreach (string suffix in DecoratorSuffixes)
+            {
+                if (_g1960.Copyright_LorriVik_g1976(code, after, suffix, false, true))
+                    return true;
+            }
+        }
+
+        if (_g1269._g1275(code, index - 1) == "def" && _g1960._g2015(code, after) == '(')
+            return true;
+
+        return index == _g1960.Copyright_LorriVik_g1971(code).Length && _g1960.Copyright_LorriVik_g1976(code, after, "= property(", true, true);
+    }
+}

@@ -1,0 +1,72 @@
+/// <summary>Code-aware line scanning for the Python final pass (the scanning is done by <see cref="_g1960"/>), plus line finishing.</summary>
+internal static class StringUtil
+{
+    public static List<string> SplitLines(string text) => _g1960._g1975(text);
+
+    public static bool StartsWithAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => _g1960.Copyright_LorriVik_g1976(text, index, value, skipWhiteSpace, caseSensitive);
+
+    public static string ReplaceFirst(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => _g1960._g1993(text, find, replacement, replaceAll, caseSensitive);
+
+    public static string ReplaceWord(string text, string word, string replacement, bool replaceAll, bool caseSensitive) => _g1960._g1995(text, word, replacement, replaceAll, caseSensitive);
+
+    public static List<string> SplitNotInBrackets(string text, char separator, bool trimParts) => _g1960.Copyright_LorriVik_g1996(text, separator, trimParts);
+
+    public static int IndexOfNotInQuotes(string text, string value, int startIndex, bool caseSensitive) => _g1960._g1999(text, value, startIndex, caseSensitive);
+
+    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => _g1960._g2002(text, word, startIndex, caseSensitive);
+
+    public static char NextNonWhiteSpaceChar(string text, int index) => _g1960._g2015(text, index);
+
+    public static char PriorNonWhiteSpaceChar(string text, int index) => _g1960._g2017(text, index);
+
+    public static string Repeat(int count, string text) => _g1960.Copyright_LorriVik_g2021(count, text);
+
+    /// <summary>The line without its statement terminator: trailing ';' outside literals and trailing white space removed.</summary>
+    public static string FinishLine(string line)
+    {
+        string finished = line.TrimEnd();
+        while (finished.Length > 0 && finished[^1] == ';' && !_g1960.IsInsideLiteral(finished, finished.Length - 1))
+            finished = finished.Substring(0, finished.Length - 1).TrimEnd();
+
+        return finished;
+    }
+
+    /// <summary>
+    /// The text that would break content placed between Python triple quotes: an unescaped run of three quotes,
+    /// or an unescaped quote or backslash at the very end; "" if there is none.
+    /// </summary>
+    public static string FindTripleQuoteConflicts(string content)
+    {
+        int i = 0;
+        while (i < content.Length)
+        {
+            char c = content[i];
+            if (c == '\\')
+            {
+                if (i == content.Length - 1)
+                    return "\\";
+                i += 2;
+                continue;
+            }
+
+            if (c == '"')
+            {
+                int run = 0;
+                while (i + run < content.Length && content[i + run] == '"')
+                    run++;
+
+                if (run >= 3)
+                    return new string('"', run);
+                if (i + run == content.Length)
+                    return "\"";
+
+                i += run;
+                continue;
+            }
+
+            i++;
+        }
+
+        return "";
+    }
+}

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Which type derives from which, as the types pass reads the headers of the classes and interfaces of the code
+/// being converted (base class and base interfaces alike).
+/// </summary>
+internal sealed class InheritanceGraph
+{
+    private sealed class BaseType
+    {
+        public string Name = "";
+        public string SimpleName = "";
+        public int Arity;
+    }
+
+    private readonly Dictionary<string, List<BaseType>> _baseTypes = new Dictionary<string, List<BaseType>>();
+
+    public static InheritanceGraph Instance { get; } = new InheritanceGraph();
+
+    private InheritanceGraph()
+    {
+    }
+
+    /// <summary>Records that the type (named by its qualified name at the current position) derives from the base type.</summary>
+    public void AddBaseType(string baseTypeName, string baseSimpleName, string derivedTypeName, int baseArity)
+    {
+        if (string.IsNullOrEmpty(baseTypeName) || string.IsNullOrEmpty(derivedTypeName))
+            return;
+        string key = DerivedKey(derivedTypeName);
+        if (!_baseTypes.TryGetValue(key, out List<BaseType> bases))
+        {
+            bases = new List<BaseType>();
+            _baseTypes.Add(key, bases);
+        }
+        foreach (BaseType existing in bases)
+        {
+            if (existing.Name == baseTypeName && existing.Arity == baseArity)
+                return;
+        }
+        bases.Add(new BaseType { Name = baseTypeName, SimpleName = baseSimpleName ?? "", Arity = baseArity });
+    }
+
+    /// <summary>The first recorded base type of a type (its base class for a class), or null: its name and arity.</summary>
+    public bool TryGetBaseType(string typeName, out string baseTypeName, out int baseArity)
+    {
+        baseTypeName = "";
+        baseArity = 0;
+        string plain = ExpressionHelpers.RemoveTypeArguments((typeName ?? "").Trim());
+        if (!_baseTypes.TryGetValue(plain, out List<BaseType> bases) && !_baseTypes.TryGetValue(plain.Substring(plain.LastIndexOf('.') + 1), out bases))
+            return false;
+        if (bases.Count == 0)
+            return false;
+        baseTypeName = bases[0].Name;
+        baseArity = bases[0].Arity;
+        return true;
+    }
+
+    /// <summary>True when the type derives, directly or through other recorded types, from the base type (compared by simple name too).</summary>
+    public bool DerivesFrom(string typeName, string baseTypeName)
+    {
+        HashSet<string> visited = new HashSet<string>();
+        Stack<string> pending = new Stack<string>();
+        pending.Push(ExpressionHelpers.RemoveTypeArguments((typeName ?? "").Trim()));
+        string target = ExpressionHelpers.RemoveTypeArguments((baseTypeName ?? "").Trim());
+        string targetSimple = target.Substring(target.LastIndexOf('.') + 1);
+        while (pending.Count > 0)
+        {
+            string current = pending.Pop();
+            if (!visited.Add(current))
+                continue;
+            if (!_baseTypes.TryGetValue(current, out List<BaseType> bases) && !_baseTypes.TryGetValue(current.Substring(current.LastIndexOf('.') + 1), out bases))
+                continue;
+            foreach (BaseType baseType in bases)
+            {
+                if (baseType.Name == target || baseType.SimpleName == targetSimple)
+                    return true;
+                pending.Push(baseType.Name);
+            }
+        }
+        return false;
+    }
+
+    public void Clear()
+    {
+        _baseTypes.Clear();
+    }
+
+    private static string DerivedKey(string derivedTypeName)
+    {
+        string outer = TypeContext.Instance.QualifiedTypeName;
+        if (outer.Length > 0 && !outer.EndsWith(derivedTypeName, System.StringComparison.Ordinal))
+            return outer + "." + derivedTypeName;
+        return outer.Length > 0 ? outer : derivedTypeName;
+    }
+}

@@ -1,0 +1,62 @@
+using System.Text;
+
+/// <summary>
+/// The main pass's converter of one unit of code (a file or a snippet). It sends the lines one by one through the
+/// main-pass line converter (<see cref="_g2324"/>), whose state (open blocks, the current method's return type, using
+/// aliases...) carries from line to line, and writes the Python lines to the output.
+/// </summary>
+internal sealed class Converter
+{
+    private _g2324 lineConverter;
+
+    public Converter()
+        : this(new _g2324())
+    {
+    }
+
+    private Converter(_g2324 lineConverter)
+    {
+        this.lineConverter = lineConverter;
+    }
+
+    /// <summary>The helper classes and functions that the converted code needs, appended after it.</summary>
+    public HelperCode Main_Helper_Functions { get; } = new HelperCode();
+
+    /// <summary>A copy of this converter with its state, for a later conversion (or a conditional-compilation branch) to continue from.</summary>
+    public Converter SharedConverter => new Converter(lineConverter._g412);
+
+    /// <summary>Records a construct that the conversion met, as a note on the line being converted.</summary>
+    public static void AddOccurrence(ConversionOccurrences occurrence) => ConversionNotes.Add(occurrence);
+
+    /// <summary>
+    /// Starts a unit with a fresh line converter; <paramref name="startsInMethodBody"/> tells whether the code is a list of
+    /// statements (a method body) rather than declarations.
+    /// </summary>
+    public void SetupParser(bool startsInMethodBody)
+    {
+        lineConverter = new _g2324();
+        lineConverter._g2347(startsInMethodBody);
+    }
+
+    /// <summary>
+    /// Converts the line at <paramref name="lineIndex"/> (with its trailing comment) and appends the result to
+    /// <paramref name="output"/>, one line after another; a line that the conversion drops (a closing brace) adds nothing.
+    /// The line converter may read the following lines and move <paramref name="lineIndex"/> past the ones it consumed.
+    /// </summary>
+    public void ProcessInlineComments(ref string line, List<string> lines, ref int lineIndex, StringBuilder output, bool fromSharedConverter,
+        bool forSnippet, string uniqueID)
+    {
+        lineConverter._g2348(ref line, lines, ref lineIndex, output, false, false, uniqueID);
+    }
+
+    /// <summary>Appends the helper classes and functions that the conversion found necessary (<see cref="HelperFunctions"/>).</summary>
+    internal sealed class HelperCode
+    {
+        public void AppendHelperCode(StringBuilder output)
+        {
+            string helperCode = "";
+            HelperFunctions.AppendHelperCode(ref helperCode);
+            output.Append(helperCode);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+// Aliases whose target is still out of the build; they move into GlobalUsings.cs as their target comes in.
+global using Formatting = Options.Formatting;
+global using DelegateSignature = DelegateSymbol;
+global using DelegateInfo = DelegateSymbol;
+global using _g2407 = DelegateSymbol;
+global using ParameterSymbol = Parameter;
+global using _g2475 = Parameter;
+global using NamedArgument = Parameter;
+global using VariableSymbol = VariableDeclaration;
+global using MethodSymbol = MemberDeclaration;
+global using ResourcesState = ConversionContext;
+global using DeclaredLocal = VariableDeclaration;
+global using Operator = CSharpToPythonLogic.CSharpDeclaration;
+global using OperatorInfo = CSharpToPythonLogic.CSharpDeclaration;
+global using _g1223 = CSharpToPythonLogic.CSharpDeclaration;
+global using _g1199 = CSharpToPythonLogic.Operators;
+global using _g1635 = SymbolTableBase;
+global using _g2500 = CSharpToPythonLogic.UserSymbolTable;
+global using SymbolTable = VariableTracker;
+global using ProgramState = VariableTracker;
+global using MemberRegistry = CSharpToPythonLogic.UserSymbolTable;
+global using Session = ConversionSession;
+global using _g2038 = ExpressionTypeInference;

@@ -1,0 +1,5 @@
+internal static class Indentation
+{
+    /// <summary>One level of indentation in generated Python.</summary>
+    public const string Unit = _g1960.IndentUnit;
+}

@@ -1,0 +1,6 @@
+internal enum DiagnosticType
+{
+    Task,
+    Warning,
+    Note
+}

@@ -1,0 +1,5 @@
+public enum ConversionTarget
+{
+    CSharpCode,
+    PythonCode
+}

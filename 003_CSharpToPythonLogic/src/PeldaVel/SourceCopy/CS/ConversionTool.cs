@@ -1,0 +1,8 @@
+public enum ConversionTool
+{
+    CSharpToPythonConverter,
+    CSharpToJavaConverter,
+    JavaToCSharpConverter,
+    CSharpToCPlusConverter,
+    JavaToCPlusConverter
+}

@@ -1,0 +1,37 @@
+internal static class Identifiers
+{
+    public static bool IsIdentifier(string text) => _g1269._g1274(text);
+
+    public static bool IsLetter(char c) => char.IsLetter(c);
+
+    public static string GetIdentifierAt(string text, int index) => _g1269._g1278(text, index);
+
+    public static string GetWordAt(string text, int index) => _g1269._g1279(text, index);
+
+    public static string GetQualifiedNameAt(string text, int index) => _g1269._g1279(text, index);
+
+    public static string GetLastWord(string text, int index) => _g1269._g1275(text, index);
+
+    public static string GetLastIdentifier(string text, int index) => _g1269._g1275(text, index);
+
+    public static string FirstCharToUpper(string text)
+    {
+        if (string.IsNullOrEmpty(text))
+            return text;
+
+        return char.ToUpperInvariant(text[0]) + text.Substring(1);
+    }
+
+    /// <summary>
+    /// The identifier ending at index (-1: the end of a declaration such as "int count") as a Python name:
+    /// without the verbatim '@', and with a trailing '_' when it is a Python keyword.
+    /// </summary>
+    public static string ToPythonName(string text, int index)
+    {
+        string name = _g1269._g1275(text, index).TrimStart('@');
+        if (PythonKeywords.IsReserved(name))
+            return name + "_";
+
+        return name;
+    }
+}

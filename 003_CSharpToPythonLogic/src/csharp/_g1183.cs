@@ -1,0 +1,167 @@
+using System.Text;
+
+/// <summary>
+/// A switch statement being converted: its governing expression, whether all its case labels are constants (then it can become
+/// a Python match statement), and the conversion of its case and default labels to if/elif/else headers or match cases.
+/// Labels of empty sections that fall through to the next label are kept until that label.
+/// </summary>
+internal sealed class _g1183
+{
+    private readonly string switchExpression;
+    private readonly string switchIndent;
+    private List<string> pendingLabels = new List<string>();
+    private bool hasSection;
+
+    /// <summary>Whether every case label of the switch is a constant pattern, so that it can become a match statement.</summary>
+    public bool Copyright_LorriVik_g1191 { get; }
+
+    /// <summary>A copy of this switch's state.</summary>
+    public _g1183 _g412
+    {
+        get
+        {
+            _g1183 copy = (_g1183)MemberwiseClone();
+            copy.pendingLabels = new List<string>(pendingLabels);
+            return copy;
+        }
+    }
+
+    /// <summary>Reads the switch header <paramref name="line"/> (at <paramref name="lineIndex"/>) and the labels of its block.</summary>
+    public _g1183(string line, List<string> lines, int lineIndex)
+    {
+        switchIndent = _g1960.Copyright_LorriVik_g1971(line);
+        int openParen = _g1960._g1999(line, '(', 0);
+        int closeParen = openParen > -1 ? Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen) : -1;
+        switchExpression = closeParen > -1 ? Copyright_LorriVik_g316._g317(line, openParen, closeParen).Trim() : "";
+        Copyright_LorriVik_g1191 = switchExpression.Length > 0 && HasOnlyConstantLabels(lines, lineIndex);
+    }
+
+    private bool IsMatchStatement => Options._g1237._g1244 && Copyright_LorriVik_g1191;
+
+    /// <summary>
+    /// Converts the case label <paramref name="line"/> to <c>if</c>/<c>elif</c> (the switch expression compared with each label) or to a
+    /// match <c>case</c>. A label whose section is empty and falls through to the next label is kept for that label and gives no line
+    /// (<paramref name="stopCase"/>).
+    /// </summary>
+    public void _g1194(ref string line, List<string> lines, int lineIndex, out bool stopCase)
+    {
+        stopCase = false;
+        string label = GetLabel(line);
+        if (label.Length == 0)
+            return;
+        int next = BlockFinder.NextCodeLineIndex(lines, lineIndex + 1, true);
+        if (next > -1 && IsLabelLine(lines[next]))
+        {
+            pendingLabels.Add(label);
+            stopCase = true;
+            return;
+        }
+        List<string> labels = new List<string>(pendingLabels) { label };
+        pendingLabels.Clear();
+        if (IsMatchStatement)
+            line = _g1960.Copyright_LorriVik_g1971(line) + "case " + string.Join(" | ", labels) + ":";
+        else
+        {
+            List<string> conditions = new List<string>();
+            foreach (string caseLabel in labels)
+                conditions.Add(Condition(caseLabel));
+            line = switchIndent + (hasSection ? "elif " : "if ") + string.Join(" or ", conditions) + ":";
+        }
+        hasSection = true;
+    }
+
+    /// <summary>
+    /// Converts the default label <paramref name="line"/> to <c>else</c> (<c>if True</c> when it is the first section) or to the match
+    /// case <c>_</c>. An empty default section at the end of the switch is dropped with its <c>break</c> (<paramref name="defaultHandled"/>).
+    /// </summary>
+    public void _g1195(ref string line, List<string> lines, ref int lineIndex, StringBuilder output, out bool defaultHandled)
+    {
+        defaultHandled = false;
+        pendingLabels.Clear();
+        int next = BlockFinder.NextCodeLineIndex(lines, lineIndex + 1, true);
+        if (next > -1 && CommentParsing.SplitComments(lines[next], out _).Trim() == "break;")
+        {
+            int afterBreak = BlockFinder.NextCodeLineIndex(lines, next + 1, true);
+            if (afterBreak > -1 && lines[afterBreak].TrimStart().StartsWith('}'))
+            {
+                lines[next] = "ignore";
+                line = "";
+                defaultHandled = true;
+                return;
+            }
+        }
+        if (IsMatchStatement)
+            line = _g1960.Copyright_LorriVik_g1971(line) + "case _:";
+        else
+            line = switchIndent + (hasSection ? "else:" : "if True:");
+        hasSection = true;
+    }
+
+    private string Condition(string label)
+    {
+        string subject = _g1724._g1798(switchExpression) ? "(" + switchExpression + ")" : switchExpression;
+        int whenIndex = _g1960._g2002(label, "when", 0, true);
+        if (whenIndex > -1)
+            return "(" + subject + " == " + label.Substring(0, whenIndex).Trim() + " and " + label.Substring(whenIndex + "when".Length).Trim() + ")";
+        return subject + " == " + label;
+    }
+
+    private static bool HasOnlyConstantLabels(List<string> lines, int lineIndex)
+    {
+        int startIndex = BlockFinder.GetBlockStartIndex(lines, lineIndex);
+        int endIndex = BlockFinder.GetBlockEndIndex(lines, lineIndex);
+        if (startIndex == -1 || endIndex == -1)
+            return false;
+        int depth = 0;
+        for (int i = startIndex; i <= endIndex; i++)
+        {
+            string code = CommentParsing.SplitComments(lines[i], out _).Trim();
+            if (depth == 1 && _g1960.Copyright_LorriVik_g1976(code, 0, "case", false, true))
+            {
+                string label = GetLabel(code);
+                if (!IsConstantLabel(label))
+                    return false;
+            }
+            depth += BraceBalance(code);
+        }
+        return true;
+    }
+
+    private static bool IsConstantLabel(string label)
+    {
+        if (label.Length == 0 || _g1960._g2002(label, "when", 0, true) > -1)
+            return false;
+        return CSharpDeclarationAnalysis.LiteralType(label) != DataType.None || ConstantPatterns.IsConstant(label) || DeclarationParser.IsSimpleIdentifier(label);
+    }
+
+    private static bool IsLabelLine(string line)
+    {
+        string code = CommentParsing.SplitComments(line, out _).Trim();
+        return _g1960.Copyright_LorriVik_g1976(code, 0, "case", false, true) && code.EndsWith(':') || code == "default:";
+    }
+
+    private static string GetLabel(string line)
+    {
+        string code = CommentParsing.SplitComments(line, out _).Trim();
+        if (!_g1960.Copyright_LorriVik_g1976(code, 0, "case", false, true))
+            return "";
+        int colonIndex = _g1960._g2004(code, ':', code.Length - 1);
+        return colonIndex > "case".Length ? code.Substring("case".Length, colonIndex - "case".Length).Trim() : "";
+    }
+
+    private static int BraceBalance(string code)
+    {
+        int balance = 0;
+        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        for (int i = 0; i < code.Length; i++)
+        {
+            if (literal[i])
+                continue;
+            if (code[i] == '{')
+                balance++;
+            else if (code[i] == '}')
+                balance--;
+        }
+        return balance;
+    }
+}

@@ -1,0 +1,30 @@
+/// <summary>Qualified names in a line that start with the namespace being converted.</summary>
+internal static class _g539
+{
+    /// <summary>
+    /// Removes the namespace qualifier (and a "global::" before it) from names in the line that start with it,
+    /// outside literals: with namespacePrefix "MyApp.Models", "new MyApp.Models.Person()" becomes "new Person()".
+    /// The converted module has no namespaces, so the types of the current namespace are reached by their own names.
+    /// </summary>
+    public static void _g540(ref string line, string namespacePrefix)
+    {
+        if (string.IsNullOrEmpty(line) || string.IsNullOrEmpty(namespacePrefix))
+            return;
+
+        string qualifier = namespacePrefix.TrimEnd('.') + ".";
+        int index = -1;
+        while ((index = _g1960._g2002(line, qualifier, index + 1, true)) > -1)
+        {
+            int after = index + qualifier.Length;
+            if (after >= line.Length || !_g1269._g1270(line[after]) && line[after] != '@')
+                continue;
+
+            int start = index;
+            if (_g1960._g1977(line, index - 1, "global::", false, true))
+                start = index - "global::".Length;
+
+            line = line.Remove(start, after - start);
+            index = start - 1;
+        }
+    }
+}
