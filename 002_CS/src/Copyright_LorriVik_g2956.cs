@@ -1,4 +1,4 @@
-namespace CSharptoPythonConsole;
+namespace CSharpToPythonConsole;
 
 using CSharpToPythonLogic;
 using System.Reflection;
@@ -60,7 +60,7 @@ internal static class ProjectConverter
 		int errorCount = 0;
 		ConversionCounts.GetCounts(ref fileCount, ref lineCount, ref errorCount);
 
-		ConversionEnvironment.WriteCountsToUserPreferences(projectFilePath, targetFolder, fileCount, lineCount, errorCount);
+		ElnoRio.WriteCountsToUserPreferences(projectFilePath, targetFolder, fileCount, lineCount, errorCount);
 
 		return true;
 	}
@@ -110,7 +110,7 @@ internal static class ProjectConverter
 
 			if (sourceCodeFiles.Count > 0)
 			{
-				var conversionLogic = new ConversionLogic(sourceCodeFiles, projectFolder, targetFolder, sourceCodeRelativeFolders, false);
+				var conversionLogic = new ConversionProcess(sourceCodeFiles, projectFolder, targetFolder, sourceCodeRelativeFolders, false);
 
 				conversionLogic.SetProgress(new Progress<string>(ConsoleCommon.SetPass));
 
@@ -125,7 +125,7 @@ internal static class ProjectConverter
 
 				foreach (var copyDirectory in GeneratedFiles.Files)
 				{
-					conversionLogic.FileCopies.Add(new ConversionFileCopy(copyDirectory.Contents, new UTF8Encoding(ConversionEnvironment.WriteByteOrderMark), Path.Combine(targetFolder, copyDirectory.RelativePath)));
+					conversionLogic.FileCopies.Add(new ConversionFileCopy(copyDirectory.Contents, new UTF8Encoding(ElnoRio.IncludeUtf8Bom), Path.Combine(targetFolder, copyDirectory.RelativePath)));
 				}
 
 				ConversionOutput.WriteResults(conversionLogic);
@@ -1014,11 +1014,11 @@ internal static class ProjectConverter
 	{
 		get
 		{
-			return ConversionEnvironment.GetPreference(LastAssemblyResolutionFolderKey, "");
+			return ElnoRio.GetSetting(LastAssemblyResolutionFolderKey, "");
 		}
 		set
 		{
-			ConversionEnvironment.SetPreference(LastAssemblyResolutionFolderKey, value);
+			ElnoRio.SetSetting(LastAssemblyResolutionFolderKey, value);
 		}
 	}
 

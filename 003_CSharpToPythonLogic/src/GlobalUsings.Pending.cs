@@ -1,4 +1,17 @@
 // Aliases whose target is still out of the build; they move into GlobalUsings.cs as their target comes in.
+global using _g2257 = LibraryTypes;
+global using LibrarySymbolTable = LibraryTypes;
+global using ReferenceSymbols = LibraryTypes;
+global using SolutionTypes = ProjectTypes;
+global using _g2253 = PythonTypeLookup;
+global using DotNetLibraryTypes = PythonTypeLookup;
+global using GenericTypeUtilities = CSharpToPythonLogic.CSharpToPythonUtilities;
+global using GenericHelper = CSharpToPythonLogic.CSharpToPythonUtilities;
+global using _g1023 = CSharpToPythonConvert.LogicHeaders;
+global using DeclarationsProcessor = _g2324;
+global using _g1282 = NamingConventions;
+global using MetaInfo = ProjectTypes;
+global using Copyright_LorriVik_g746 = common;
 global using Formatting = Options.Formatting;
 global using DelegateSignature = DelegateSymbol;
 global using DelegateInfo = DelegateSymbol;

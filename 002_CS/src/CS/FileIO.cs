@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
-namespace CSharptoPythonConsole
+namespace CSharpToPythonConsole
 {
-    static class ApplicationConsoleCommon
+    static partial class ApplicationConsoleCommon
     {
         static string companyFolder;
         static string productFolder;
@@ -537,7 +537,7 @@ namespace CSharptoPythonConsole
         #endregion
     }
 
-    class ConversionResultMessages
+    partial class ConversionResultMessages
     {
         public string ResultPath { get; }
         public string OriginalPath { get; }
@@ -549,7 +549,7 @@ namespace CSharptoPythonConsole
         }
     }
 
-    class ConversionResultMessagesDateGrouped
+    partial class ConversionResultMessagesDateGrouped
     {
         public string ResultPath { get; }
         public string OriginalPath { get; }

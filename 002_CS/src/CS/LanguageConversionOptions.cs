@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-namespace CSharptoPythonConsole
+namespace CSharpToPythonConsole
 {
-    sealed class FileConversionsNeededMessage
+    sealed partial class FileConversionsNeededMessage
     {
         readonly string assemblyName;
         readonly string projectAssemblyName;

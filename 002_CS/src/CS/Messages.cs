@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace CSharptoPythonConsole
+namespace CSharpToPythonConsole
 {
     static class ConversionMessages
     {

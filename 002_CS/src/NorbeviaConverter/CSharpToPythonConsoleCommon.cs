@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace CSharpToPythonConsole;
 
-internal sealed class ConversionProcess {
+internal sealed partial class ConversionProcess {
 
 	private IProgress<string>? _progress;
 
@@ -398,7 +398,7 @@ internal static class ConsoleCommon {
 	}
 
 	public static async Task<bool> InitializeConsoleApp(string[] _p0) {
-		DebugTimer.Log("+ InitializeConsoleApp");
+		Logger.Write("+ InitializeConsoleApp");
 
 		AppCore.SetConversionUIType(UIType.HeadlessCLI);
 
@@ -422,28 +422,28 @@ internal static class ConsoleCommon {
 
 		Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 		ConversionScripts.Initialize();
-		ConversionOptions.LoadDefaults();
+		ApplicationOptions.InitializeOptions();
 		((ConsoleServiceHost)ServiceHost._current)._scriptManager.SetScriptSource((ScriptManager.ScriptSource)ConversionScripts._scriptSource);
 
 		if (_p0.Length > 1) {
-			if (TextHelper.EndsWithOrdinal(_p0[_p0.Length - 1].ToLower(), ".dat")) {
+			if (StringExtensions.EndsWithOrdinal(_p0[_p0.Length - 1].ToLower(), ".dat")) {
 				Console.WriteLine("Command line conversion now only accepts the options file ('.opt' extension). You can generate this from the UI version of the converter via the File menu.");
 				return false;
 			}
 
-			if (TextHelper.EndsWithOrdinal(_p0[_p0.Length - 1].ToLower(), ".opt")) {
+			if (StringExtensions.EndsWithOrdinal(_p0[_p0.Length - 1].ToLower(), ".opt")) {
 				_importedOptions = true;
 
 				string command = Path.GetFullPath(_p0[_p0.Length - 1].Trim());
 
-				if (!ConversionOptions.ImportCurrent(command)) {
+				if (!ApplicationOptions.ImportOptions(command)) {
 					Console.WriteLine("The file " + command + " was not found.");
 					return false;
 				}
 			}
 		}
 
-		DebugTimer.Log("- InitializeConsoleApp");
+		Logger.Write("- InitializeConsoleApp");
 
 		return true;
 	}
@@ -454,7 +454,7 @@ internal static class ConsoleCommon {
 			string command = Console.ReadLine();
 
 			if (command == null)
-				continue;
+				break;
 
 			if ((command == "h") || (command == "help")) {
 				Console.WriteLine("Available commands:");

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-static class ElnoRio
+static partial class ElnoRio
 {
     const string UserSettingsFileExtension = ".usr";
     const string LastUsedKey = "lastused";
@@ -22,12 +22,12 @@ static class ElnoRio
     static ElnoRio()
     {
         Copyright_LorriVik_g1141._g1153("+ ElnoRio constructor");   
-        userSettingsFilePath = _g2665._g2670 + Path.DirectorySeparatorChar + AppCore.CurrentProductName.Replace('/',' ') + UserSettingsFileExtension;
+        userSettingsFilePath = ApplicationConsoleCommon.ProductFolder + Path.DirectorySeparatorChar + AppCore.CurrentProductName.Replace('/',' ') + UserSettingsFileExtension;
         if (File.Exists(userSettingsFilePath))
         {
             MakeUserSettingsBackup();
             string contents;
-            _g2665._g2673(userSettingsFilePath, out contents);
+            ApplicationConsoleCommon.ReadFileAsUtf8(userSettingsFilePath, out contents);
             ImportFromXml(contents);
         }
         Copyright_LorriVik_g1141._g1150(RecordConversionProcess, RecordLastLinesParsed);
@@ -35,7 +35,7 @@ static class ElnoRio
     }
     public static void Save()
     {
-        _g2665._g2675(userSettingsFilePath, UserSettingsXml, Encoding.UTF8);
+        ApplicationConsoleCommon.WriteFile(userSettingsFilePath, UserSettingsXml, Encoding.UTF8);
     }
     static void ImportFromXml(string content)
     {

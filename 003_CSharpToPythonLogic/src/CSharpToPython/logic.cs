@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-internal static class common
+internal static partial class common
 {
     private static readonly HashSet<char> EqualsFixCommonEnd = new HashSet<char>() { '+', '-', '!', '~', '*', '/', '%', '<', '>' };
     private static readonly IReadOnlyList<string> UnequalOptions = ["==", "!=", "<=", ">=", "<", ">"];

@@ -2,7 +2,7 @@ using System.Text;
 
 namespace LorriVik
 {
-    internal sealed class ConditionalBlock
+    internal sealed partial class ConditionalBlock
     {
         public string HeaderText { get; }
 

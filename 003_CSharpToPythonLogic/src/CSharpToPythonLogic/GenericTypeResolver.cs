@@ -70,7 +70,7 @@ internal static class GenericTypeResolver
                 continue;
             }
             string argument = StripModifier(arguments[i].Trim());
-            if (TypeInference.TryInferType(argument, out string argumentName, out string argumentTypeArguments, out string argumentSuffix, false, false))
+            if (TypeInference.TryInferValueType(argument, out string argumentName, out string argumentTypeArguments, out string argumentSuffix))
             {
                 Unify(parameterType, argumentName + argumentTypeArguments + argumentSuffix, map);
             }

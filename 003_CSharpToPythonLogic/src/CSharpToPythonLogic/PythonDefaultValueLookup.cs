@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal static class PythonTypeLookup {
+internal static partial class PythonTypeLookup {
   /// <summary>
   /// Gets the Python default value for the specified object type.
   /// </summary>

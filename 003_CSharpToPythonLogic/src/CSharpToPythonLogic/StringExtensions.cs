@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace CSharpToPythonLogic;
 
-public static class StringExtensions
+public static partial class StringExtensions
 {
     [DebuggerStepThrough]
     public static int IndexOfSlash(this string text, int startIndex = 0) { if (text.IndexOf('/') > -1) return text.IndexOf('/', startIndex); return text.IndexOf('\\', startIndex); }
@@ -157,7 +157,7 @@ public static class StringExtensions
         return values.Contains(text, StringComparer.FromComparison(StringComparison.OrdinalIgnoreCase)); }
 }
 
-internal static class CloneExtensions
+internal static partial class CloneExtensions
 {
     public static Stack<T>? Clone<T>(this Stack<T>? source, Func<T, T>? copyItem)  
     { 

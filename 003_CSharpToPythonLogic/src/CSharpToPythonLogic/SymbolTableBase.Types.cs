@@ -276,4 +276,172 @@ internal abstract partial class SymbolTableBase
     private static string TypeKey(string fullName, int typeParameterCount) => fullName + "`" + typeParameterCount;
 
     #endregion
+
+    /// <summary>
+    /// True when the method whose header was read last has a Python name other than its C# name: the new name
+    /// and the reason.
+    /// </summary>
+    public bool TryGetCurrentMethodRename(out string newName, out RenameReason reason)
+    {
+        newName = "";
+        reason = RenameReason.None;
+        TypeContext position = TypeContext.Instance;
+        string header = position.InMethod ? position.OpenScopes[position.OpenScopes.Count - 1] : "";
+        if (header.Length == 0)
+            return false;
+        string methodName = DeclarationParser.GetMethodName(header, out _, out _);
+        if (methodName.Length == 0 || !methodsByType.TryGetValue(ConversionState.Instance.CurrentTypeName, out List<MethodSymbol> methods))
+            return false;
+        foreach (MethodSymbol method in methods)
+        {
+            if (method.Name == methodName && method.PythonName.Length > 0 && method.PythonName != method.Name)
+            {
+                newName = method.PythonName;
+                reason = method.RenameReason;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>True when the two parameter lists have the same types in the same order (with ref/out alike).</summary>
+    public static bool ParameterTypesMatch(IReadOnlyList<Parameter> left, IReadOnlyList<Parameter> right)
+    {
+        int leftCount = left == null ? 0 : left.Count;
+        int rightCount = right == null ? 0 : right.Count;
+        if (leftCount != rightCount)
+            return false;
+        for (int i = 0; i < leftCount; i++)
+        {
+            if (left[i].TypeName != right[i].TypeName || left[i].TypeArguments != right[i].TypeArguments ||
+                left[i].ArraySuffix != right[i].ArraySuffix || left[i].Modifier != right[i].Modifier)
+                return false;
+        }
+        return true;
+    }
+
+    #region Tracked members
+
+    /// <summary>
+    /// The tracked member that an expression ("Name", "this.Name", "qualifier.Name", optionally called) refers
+    /// to, looked up under the current type (and under every key with <paramref name="searchAllKeys"/>).
+    /// <paramref name="isAmbiguous"/>: members of that name were recorded under several keys;
+    /// <paramref name="isHidden"/>: a local variable of that name hides the member.
+    /// </summary>
+    public _g2537 FindTrackedMember(string expression, bool searchAllKeys, out bool isAmbiguous, out bool isHidden)
+    {
+        isAmbiguous = false;
+        isHidden = false;
+        string name = (expression ?? "").Trim();
+        if (name.EndsWith(')'))
+        {
+            int open = name.IndexOf('(');
+            if (open > -1)
+                name = name.Substring(0, open).TrimEnd();
+        }
+        string qualifier = "";
+        int dot = name.LastIndexOf('.');
+        if (dot > -1)
+        {
+            qualifier = name.Substring(0, dot).Trim();
+            name = name.Substring(dot + 1).Trim();
+        }
+        if (name.Length == 0)
+            return null;
+
+        List<string> keys = new List<string>();
+        if (qualifier.Length == 0 || qualifier == Keywords.This || qualifier == Keywords.Base)
+            keys.Add(TypeContext.Instance.QualifiedTypeName);
+        else
+        {
+            keys.Add(qualifier);
+            string qualifierType = GetExpressionType(qualifier);
+            if (qualifierType.Length > 0)
+                keys.Add(ExpressionHelpers.RemoveTypeArguments(qualifierType));
+        }
+        if (searchAllKeys)
+        {
+            foreach (string key in _g187.Keys)
+            {
+                if (!keys.Contains(key))
+                    keys.Add(key);
+            }
+        }
+
+        _g2537 found = null;
+        foreach (string key in keys)
+        {
+            if (!_g187.TryGetValue(key, out List<_g2537> members))
+                continue;
+            foreach (_g2537 member in members)
+            {
+                if (member._g279._name != name)
+                    continue;
+                if (found == null)
+                    found = member;
+                else if (!ReferenceEquals(found, member))
+                    isAmbiguous = true;
+                break;
+            }
+        }
+        if (found != null && qualifier.Length == 0)
+            isHidden = IsLocalVariable(name);
+        return found;
+    }
+
+    /// <summary>The tracked item of the given name, under whichever key it was recorded (see <see cref="FindTrackedMember"/>).</summary>
+    public _g2572 FindTrackedItem(string name, out bool isAmbiguous, out bool isHidden)
+    {
+        isAmbiguous = false;
+        isHidden = false;
+        _g2572 found = null;
+        foreach (KeyValuePair<string, List<_g2572>> entry in _g185)
+        {
+            foreach (_g2572 item in entry.Value)
+            {
+                if (item.Name != name)
+                    continue;
+                if (found == null)
+                    found = item;
+                else if (!ReferenceEquals(found, item))
+                    isAmbiguous = true;
+                break;
+            }
+        }
+        if (found != null)
+            isHidden = IsLocalVariable(name);
+        return found;
+    }
+
+    #endregion
+
+    #region Obfuscated names
+
+    public _g2558 Copyright_LorriVik_g1651
+    {
+        get
+        {
+            TypeContext position = TypeContext.Instance;
+            return FindTypeDetails(position.QualifiedTypeName, position.TypeParameterCount);
+        }
+    }
+
+    public _g2558 _g1654(string typeName, int typeParameterCount) => FindTypeDetails(typeName, typeParameterCount);
+    public bool _g1655(string typeName, int typeParameterCount) => FindTypeDetails(typeName, typeParameterCount) != null;
+    public bool _g1655(string typeName, out _g2558 details) => (details = FindTypeDetails(typeName)) != null;
+    public bool _g1655(string typeName, int typeParameterCount, out _g2558 details) => (details = FindTypeDetails(typeName, typeParameterCount)) != null;
+    public bool Copyright_LorriVik_g1661(string typeName, int arrayRank, string targetTypeName, int targetArrayRank) => IsAssignableTo(typeName, arrayRank, targetTypeName, targetArrayRank);
+    public bool _g1663(IReadOnlyList<Parameter> left, IReadOnlyList<Parameter> right) => ParameterTypesMatch(left, right);
+    public bool _g1684(out string newName) => TryGetCurrentMethodRename(out newName, out _);
+    public bool _g1684(out string newName, out RenameReason reason) => TryGetCurrentMethodRename(out newName, out reason);
+    public int _g1687(string methodName) => CountMethods(methodName);
+    public _g2537 _g1688(string name) => FindTrackedMember(name, false, out _, out _);
+    public bool _g1700(string memberAccess) => IsMember(memberAccess);
+    public bool Copyright_LorriVik_g1701(string expression) => IsMethod(expression);
+    public bool _g1707(string variable, out string typeName, out string typeArguments, out string arraySuffix) => GetExpressionTypeParts(variable, out typeName, out typeArguments, out arraySuffix);
+    public _g2537 _g1719(string expression) => FindTrackedMember(expression, false, out _, out _);
+    public _g2537 _g1719(string expression, bool searchAllKeys) => FindTrackedMember(expression, searchAllKeys, out _, out _);
+    public _g2537 _g1719(string expression, bool searchAllKeys, out bool isAmbiguous, out bool isHidden) => FindTrackedMember(expression, searchAllKeys, out isAmbiguous, out isHidden);
+    public _g2572 _g1720(string name, out bool isAmbiguous, out bool isHidden) => FindTrackedItem(name, out isAmbiguous, out isHidden);
+    #endregion
 }

@@ -1,6 +1,6 @@
 /// <summary>
-/// The Python name of a C# type name: the type replacement of the options, else the Python type of a mapped .NET
-/// library type, else the name itself (a System type loses its namespace). Results are cached until <see cref="Reset"/>.
+/// The Python name of a C# type name: the type replacement of the options, else the built-in Python type of a mapped
+/// .NET library type, else the name itself (a System type loses its namespace). Results are cached until <see cref="Reset"/>.
 /// </summary>
 internal static class TypeNameMapper
 {
@@ -36,7 +36,7 @@ internal static class TypeNameMapper
             string standardName = name;
             TypeHelper.StandardizeType(ref standardName);
             TypeMapping mapping = PythonTypeMappings.Instance.GetTypeMapping(standardName, TypeReference.CountTypeArguments(typeArguments));
-            if (mapping != null)
+            if (mapping != null && mapping._pythonModule.Length == 0)
             {
                 result = mapping._pythonName;
             }

@@ -20,7 +20,7 @@ internal static class TypeResolver
             return true;
         }
         if (access.HasOwner && access.Owner != "base" &&
-            TypeInference.TryInferType(access.Owner, out _, out string ownerTypeArguments, out string ownerSuffix, false, false) &&
+            TypeInference.TryInferValueType(access.Owner, out _, out string ownerTypeArguments, out string ownerSuffix) &&
             ownerTypeArguments.Length > 0 && ownerSuffix.Length == 0)
         {
             return GenericTypeResolver.TryResolveByConvention(ownerTypeArguments, ref typeName, ref typeArguments, ref arraySuffix, allowPartial);
@@ -37,9 +37,21 @@ internal static class TypeResolver
     {
         bool resolved = ResolveType(type, expr, out typeName, out typeArguments, out arraySuffix, allowPartial);
         MemberAccessParser.MemberAccess access = MemberAccessParser.Parse(expr);
-        if (access.IsInvoked && type.IsDelegate && !type.TypeName.EndsWith("Action", StringComparison.Ordinal))
+        if (access.IsInvoked && type.ArraySuffix.Length == 0 && type.TryGetDelegateSignature(out DelegateSignature signature) && signature.HasReturnValue)
         {
-            string result = TypeArgumentHelper.GetLast(typeArguments);
+            string result;
+            switch (TypeNameParser.GetNonGenericName(typeName))
+            {
+                case "Predicate":
+                    result = "bool";
+                    break;
+                case "Comparison":
+                    result = "int";
+                    break;
+                default:
+                    result = TypeArgumentHelper.GetLast(typeArguments);
+                    break;
+            }
             if (result.Length > 0)
             {
                 TypeNameParser.SplitTypeName(result, out typeName, out typeArguments, out arraySuffix);
@@ -57,10 +69,11 @@ internal static class TypeResolver
     }
 
     /// <summary>
-    /// The type of an expression in a converted line ("self.items", "builder"), or null when it isn't known.
-    /// handled tells that the type came from a declared variable or member rather than from the text of the expression.
+    /// The type of an expression in a converted line ("self.items", "builder", or a type name such as "Math"), or null
+    /// when it isn't known; with <paramref name="asTypeName"/> the expression is taken as a type name. handled tells
+    /// that the type came from a declared variable or member rather than from the text of the expression.
     /// </summary>
-    public static TypeLookupData ResolveType(string expr, out bool handled, bool keepNullableMark)
+    public static TypeLookupData ResolveType(string expr, out bool handled, bool asTypeName)
     {
         handled = false;
         string text = expr.Trim();
@@ -68,7 +81,16 @@ internal static class TypeResolver
         {
             text = text.Substring(Keywords.Self.Length + 1);
         }
-        if (!TypeInference.TryInferType(text, out string typeName, out string typeArguments, out string arraySuffix, false, keepNullableMark))
+        string typeName = "", typeArguments = "", arraySuffix = "";
+        bool found = !asTypeName && TypeInference.TryInferValueType(text, out typeName, out typeArguments, out arraySuffix);
+        if (!found)
+        {
+            // a type named by the expression itself (a static access such as "Math")
+            string lastName = TypeNameParser.GetNonGenericName(text);
+            found = (asTypeName || (lastName.Length > 0 && char.IsUpper(lastName[0]))) &&
+                ExpressionTypeInference.TryInferType(text, out typeName, out typeArguments, out arraySuffix, true, false);
+        }
+        if (!found)
         {
             return null;
         }

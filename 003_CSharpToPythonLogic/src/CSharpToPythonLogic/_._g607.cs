@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 /// <summary>
 /// Contains conversion logic for calls to particular .NET classes.
 /// </summary>
-internal static class LibraryConversion
+internal static partial class LibraryConversion
 {
 
     private static readonly Dictionary<string, string> MathFunctionNames = new Dictionary<string, string>();

@@ -37,16 +37,7 @@ internal static class Copyright_LorriVik_g466
                 if (code.Length > 0)
                     AddDeclaredNames(code, lines, i, names);
             }
-            bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
-            for (int j = 0; j < code.Length; j++)
-            {
-                if (literal[j])
-                    continue;
-                if (code[j] == '{')
-                    depth++;
-                else if (code[j] == '}')
-                    depth--;
-            }
+            depth += BlockFinder.BraceBalance(code);
         }
     }
 

@@ -122,7 +122,7 @@ internal sealed class _g1183
                 if (!IsConstantLabel(label))
                     return false;
             }
-            depth += BraceBalance(code);
+            depth += BlockFinder.BraceBalance(code);
         }
         return true;
     }
@@ -147,21 +147,5 @@ internal sealed class _g1183
             return "";
         int colonIndex = _g1960._g2004(code, ':', code.Length - 1);
         return colonIndex > "case".Length ? code.Substring("case".Length, colonIndex - "case".Length).Trim() : "";
-    }
-
-    private static int BraceBalance(string code)
-    {
-        int balance = 0;
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
-        for (int i = 0; i < code.Length; i++)
-        {
-            if (literal[i])
-                continue;
-            if (code[i] == '{')
-                balance++;
-            else if (code[i] == '}')
-                balance--;
-        }
-        return balance;
     }
 }

@@ -3,7 +3,7 @@
 using System;
 using System.Text;
 using System.Diagnostics;
-using LorriVik_Tool_Support;
+using CSharpToPythonConsole;
 using CSharpToPythonLogic;
 
 internal static class ApplicationLicense

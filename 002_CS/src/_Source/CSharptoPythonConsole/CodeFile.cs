@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Runtime.CompilerServices;
 using System.IO;
-using LorriVik_Tool_Support;
+using CSharpToPythonConsole;
 using CSharpToPythonLogic;
 using System.Threading.Tasks;
 
@@ -139,7 +139,7 @@ internal static class FolderConversion
     }
 }
 
-internal sealed class CodeFile
+internal sealed partial class CodeFile
 {
     private readonly string tempPath;
     private bool hasTempCode = false;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonConvert
 {
-    internal static class LogicHeaders
+    internal static partial class LogicHeaders
     {
         public static string GetPrivateName(string declaration)
         {

@@ -1,6 +1,7 @@
 /// <summary>
 /// Writes the name of an expression's type where the expression names the type itself (a static member or enum
-/// value access, a construction): a type nested in the owner type qualified by it, a .NET type by its Python name.
+/// value access, a construction): a type nested in the owner type qualified by it, and, where asked, a .NET type
+/// by its built-in Python name.
 /// </summary>
 internal sealed class TypeNameReplacer
 {
@@ -38,7 +39,7 @@ internal sealed class TypeNameReplacer
         {
             return;
         }
-        string pythonName = PythonName(ownerName, true, true);
+        string pythonName = PythonName(ownerName, true, false);
         if (pythonName == _name)
         {
             return;
@@ -52,7 +53,7 @@ internal sealed class TypeNameReplacer
     /// true when the argument changed.
     /// </summary>
     /// <param name="qualifyNestedType">A type nested in the owner is qualified by the owner's name.</param>
-    /// <param name="mapLibraryType">A .NET type is written as its Python type.</param>
+    /// <param name="mapLibraryType">A .NET type that has a built-in Python type is written as that type.</param>
     public bool ReplaceInArgument(ref string argument, string ownerName, bool qualifyNestedType, bool mapLibraryType)
     {
         if (_name.Length == 0 || _arraySuffix.Length > 0)

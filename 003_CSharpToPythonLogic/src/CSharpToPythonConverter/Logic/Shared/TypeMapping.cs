@@ -3,19 +3,12 @@ namespace CSharpToPythonLogic;
 /// <summary>A .NET library type and the Python type (and module) that the conversion writes for it.</summary>
 public sealed class TypeMapping
 {
-    public TypeMapping(string name, int typeArgumentCount, string fullName, string pythonName, string pythonModule)
+    public TypeMapping(string fullName, string pythonName, string pythonModule)
     {
-        _name = name ?? "";
-        _typeArgumentCount = typeArgumentCount;
         _fullName = fullName ?? "";
         _pythonName = pythonName ?? "";
         _pythonModule = pythonModule ?? "";
     }
-
-    /// <summary>The name without namespace ("StringBuilder").</summary>
-    public string _name { get; }
-
-    public int _typeArgumentCount { get; }
 
     /// <summary>The .NET name with its namespace ("System.Text.StringBuilder").</summary>
     public string _fullName { get; }

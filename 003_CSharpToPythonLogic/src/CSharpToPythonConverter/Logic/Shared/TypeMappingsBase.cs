@@ -50,6 +50,14 @@ public abstract class TypeMappingsBase
             Add("System", "Action", count, "Callable", "typing");
         for (int count = 1; count <= 17; count++)
             Add("System", "Func", count, "Callable", "typing");
+        Add("System.IO", "Stream", 0, "IOBase", "io");
+        Add("System.IO", "MemoryStream", 0, "BytesIO", "io");
+        Add("System.IO", "TextReader", 0, "TextIOBase", "io");
+        Add("System.IO", "TextWriter", 0, "TextIOBase", "io");
+        Add("System.IO", "StringReader", 0, "StringIO", "io");
+        Add("System.IO", "StringWriter", 0, "StringIO", "io");
+        Add("System.IO", "StreamReader", 0, "TextIOWrapper", "io");
+        Add("System.IO", "StreamWriter", 0, "TextIOWrapper", "io");
         Add("System", "Exception", 0, "Exception", "");
         Add("System", "SystemException", 0, "Exception", "");
         Add("System", "ArgumentException", 0, "ValueError", "");
@@ -75,7 +83,7 @@ public abstract class TypeMappingsBase
     /// <summary>Adds a mapping, found by its name and by its full name.</summary>
     protected void Add(string namespaceName, string name, int typeArgumentCount, string pythonName, string pythonModule)
     {
-        var mapping = new TypeMapping(name, typeArgumentCount, namespaceName + "." + name, pythonName, pythonModule);
+        var mapping = new TypeMapping(namespaceName + "." + name, pythonName, pythonModule);
         _mappings[Key(name, typeArgumentCount)] = mapping;
         _mappings[Key(mapping._fullName, typeArgumentCount)] = mapping;
     }

@@ -204,6 +204,23 @@ internal static class BlockFinder
     /// <summary>Comments out a statement with a block lambda that cannot be converted, with the lambda's block.</summary>
     public static void MarkBlockLambda(ref string line, List<string> lines, int lineIndex) => CommentOutBlock(ref line, lines, lineIndex);
 
+    /// <summary>The number of '{' minus the number of '}' in the code (literals skipped).</summary>
+    internal static int BraceBalance(string code)
+    {
+        int balance = 0;
+        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        for (int i = 0; i < code.Length; i++)
+        {
+            if (literal[i])
+                continue;
+            if (code[i] == '{')
+                balance++;
+            else if (code[i] == '}')
+                balance--;
+        }
+        return balance;
+    }
+
     private static bool ContainsText(string code, string text, bool ignoreCase)
     {
         bool isWord = text.Length > 0 && _g1269.Copyright_LorriVik_g1271(text[0]) && _g1269.Copyright_LorriVik_g1271(text[text.Length - 1]);

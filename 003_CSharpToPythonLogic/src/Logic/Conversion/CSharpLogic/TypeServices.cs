@@ -19,7 +19,7 @@ internal static class TypeServices
         string resolvingArguments = methodTypeArguments ?? "";
         if (resolvingArguments.Length == 0 && !string.IsNullOrEmpty(qualifier) && qualifier != Keywords.Self && qualifier != "this")
         {
-            if (!TypeInference.TryInferType(qualifier, out _, out resolvingArguments, out string qualifierSuffix, false, false) || qualifierSuffix.Length > 0)
+            if (!TypeInference.TryInferValueType(qualifier, out _, out resolvingArguments, out string qualifierSuffix) || qualifierSuffix.Length > 0)
             {
                 return false;
             }

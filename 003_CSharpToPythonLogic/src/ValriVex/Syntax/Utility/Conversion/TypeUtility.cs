@@ -62,6 +62,6 @@ internal static class TypeUtility
     public static DataType GetDataType(string typeName) => DataType.FromTypeName(typeName);
 
     /// <summary>The type of an argument expression split into name, type arguments and array suffix; all "" when it isn't known.</summary>
-    public static void ParseTypeExpression(string expression, out string typeName, out string typeArguments, out string arraySuffix, bool typeTextOnly, bool keepNullableMark)
-        => TypeInference.TryInferType(expression, out typeName, out typeArguments, out arraySuffix, typeTextOnly, keepNullableMark);
+    public static void ParseTypeExpression(string expression, out string typeName, out string typeArguments, out string arraySuffix, bool asTypeName, bool visualBasicArrays)
+        => ExpressionTypeInference.TryInferType(expression, out typeName, out typeArguments, out arraySuffix, asTypeName, visualBasicArrays);
 }

@@ -1,0 +1,9 @@
+namespace CSharpToPythonConsole;
+
+/// <summary>
+/// The services of the console program that the conversion jobs reach through ServiceHost._current.
+/// </summary>
+internal sealed class ConsoleServiceHost : ServiceHost {
+
+	public ScriptManager _scriptManager { get; } = new ScriptManager(LibraryTypes.Instance.Assemblies);
+}

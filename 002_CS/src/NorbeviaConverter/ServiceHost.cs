@@ -1,0 +1,9 @@
+namespace CSharpToPythonConsole;
+
+/// <summary>
+/// The host of the program's services, set once at start (Program.Main sets the console's).
+/// </summary>
+internal abstract class ServiceHost {
+
+	public static ServiceHost _current { get; set; }
+}

@@ -1,0 +1,14 @@
+/// <summary>Identifiers in a snippet.</summary>
+internal static class CSIdentifier
+{
+    /// <summary>
+    /// Whether the name at <paramref name="index"/> is qualified: a member of something (after '.' or "::"), or, with
+    /// <paramref name="qualifierCounts"/>, the qualifier of a following member ('.' after it).
+    /// </summary>
+    public static bool IsQualifiedName(string code, int index, string name, bool qualifierCounts)
+    {
+        if (_g1269._g1277(code, index) || _g1960._g2017(code, index - 1) == ':' && index > 1 && _g1960._g1977(code, index - 1, "::", true, true))
+            return true;
+        return qualifierCounts && _g1960._g2015(code, index + name.Length) == '.';
+    }
+}

@@ -1,0 +1,10 @@
+namespace CSharpToPythonLogic;
+
+/// <summary>What a frame of the frame manager stands for.</summary>
+internal enum FrameKind
+{
+    Namespace,
+    Type,
+    Member,
+    Lambda
+}
