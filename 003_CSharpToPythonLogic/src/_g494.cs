@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal static class MemberHeaderConverter
+internal static partial class MemberHeaderConverter
 {
     public static void ConvertHeader(ref string header, string memberName, string containingTypeName, bool isOperator, bool isInterfaceMember, bool isAbstractMember, bool isAutoProperty, bool isExternMember, out BlockType blockType, System.Text.StringBuilder notesOutput, System.Collections.Generic.List<string> lines, int lineIndex, bool trackVariables, out ReturnTypeInfo returnTypeInfo, bool forcePublicAccessors, ConversionContext context, bool isConstructor)
     {

@@ -7,6 +7,7 @@ public static partial class StringExtensions
     internal static string _g837(this string text, int index, int count, string replacement) => ReplaceRange(text, index, count, replacement);
     internal static string _g838(this string text, int index, char replacement) => ReplaceAt(text, index, replacement);
     internal static bool _g839(this string text, string value) => StartsWithOrdinal(text, value);
+    internal static bool _g839(this ReadOnlySpan<char> text, string value) => StartsWithOrdinal(text, value);
     internal static bool Copyright_LorriVik_g841(this string text, string value) => EndsWithOrdinal(text, value);
     internal static bool _g842(this string text, string value) => EndsWithIgnoreCase(text, value);
     internal static int _g843(this string text, string value) => IndexOfOrdinal(text, value);

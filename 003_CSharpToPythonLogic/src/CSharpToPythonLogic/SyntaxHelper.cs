@@ -87,7 +87,7 @@ internal static class SyntaxHelper
         if (OpenBracketCount(code) > 0)
             return false;
 
-        string joined = _g1960.Copyright_LorriVik_g1971(line) + code + " " + nextCode;
+        string joined = _g1960.Copyright_LorriVik_g1971(line) + code + (nextCode.StartsWith('.') ? "" : " ") + nextCode;
         if (comment.Length > 0)
         {
             if (CommentsConverter.IndexOfLineComment(nextCode) == -1)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-internal static class IdentifierConversionChecks
+internal static partial class IdentifierConversionChecks
 {
     public static void ClearCaches()
     {

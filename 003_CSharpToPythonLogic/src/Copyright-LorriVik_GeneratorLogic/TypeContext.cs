@@ -177,16 +177,16 @@ internal sealed class TypeContext
         }
     }
 
-    /// <summary>The qualified type name with the namespace before it.</summary>
+    /// <summary>The qualified type name with the namespace before it ("" outside types).</summary>
     public string FullTypeName
     {
         get
         {
             string ns = NamespaceName;
             string type = QualifiedTypeName;
-            if (ns.Length == 0)
+            if (ns.Length == 0 || type.Length == 0)
                 return type;
-            return type.Length == 0 ? ns : ns + "." + type;
+            return ns + "." + type;
         }
     }
 

@@ -12,6 +12,9 @@ internal sealed class TypeRegistry
     private readonly Dictionary<string, string> _baseTypeSymbols = new Dictionary<string, string>();
     private RegisteredType _lastAdded;
     private string _lastAddedPosition = "";
+    private string _lastAddedLine = "";
+    private string _lastMissedName = "";
+    private int _lastMissedArity;
     private int _conversionDepth;
 
     public static TypeRegistry Instance { get; } = new TypeRegistry();
@@ -23,13 +26,27 @@ internal sealed class TypeRegistry
     #region Types
 
     /// <summary>
-    /// Records a type: under its name, with the type parameter count of the declaration being read when it is the
-    /// current type, and in the user symbol table.
+    /// Records a type under its name, and in the user symbol table. Its number of type parameters is that of the
+    /// declaration being read when it is the current type, else the one the pass has just looked it up with.
     /// </summary>
     public void AddType(string name, TypeInfo type)
     {
         TypeContext position = TypeContext.Instance;
-        int typeParameterCount = position.GetTypeName() == name ? position.TypeParameterCount : 0;
+        int typeParameterCount = 0;
+        List<string> typeParameters = null;
+        if (position.GetTypeName() == name)
+        {
+            typeParameterCount = position.TypeParameterCount;
+            typeParameters = position.TypeParameters != null ? new List<string>(position.TypeParameters) : null;
+        }
+        else if (_lastMissedName == type.QualifiedName || _lastMissedName == name)
+            typeParameterCount = _lastMissedArity;
+        AddType(name, type, typeParameterCount, typeParameters);
+    }
+
+    private void AddType(string name, TypeInfo type, int typeParameterCount, List<string> typeParameters)
+    {
+        TypeContext position = TypeContext.Instance;
         string typeNamespace = position.NamespaceName;
         string fullName = typeNamespace.Length > 0 ? typeNamespace + "." + type.QualifiedName : type.QualifiedName;
         string key = ExpressionHelpers.RemoveTypeArguments(name);
@@ -51,28 +68,56 @@ internal sealed class TypeRegistry
         {
             registered = new RegisteredType(type, fullName, typeParameterCount);
             types.Add(registered);
-            List<string> typeParameters = position.GetTypeName() == name && position.TypeParameters != null ? new List<string>(position.TypeParameters) : null;
-            CSharpToPythonLogic.UserSymbolTable.Instance.RegisterType(key, fullName, type.Kind, typeParameters);
+            CSharpToPythonLogic.UserSymbolTable.Instance.RegisterType(key, fullName, type.Kind, typeParameters, typeParameterCount);
         }
         _lastAdded = registered;
         _lastAddedPosition = position.QualifiedTypeName;
+        _lastAddedLine = ConversionStatus.CurrentSourceLine;
     }
 
     /// <summary>
-    /// The type being read: the one just added at the current position, else the registered type of the innermost
-    /// open declaration.
+    /// The type being read: the one added for the declaration on the current source line, or the type that the
+    /// current source line declares before its declaration is begun (null while it is not registered), else the
+    /// registered type of the innermost open declaration.
     /// </summary>
     public TypeInfo CurrentType
     {
         get
         {
             TypeContext position = TypeContext.Instance;
-            if (_lastAdded != null && _lastAddedPosition == position.QualifiedTypeName)
+            string line = ConversionStatus.CurrentSourceLine;
+            if (_lastAdded != null && _lastAddedPosition == position.QualifiedTypeName && _lastAddedLine == line)
                 return _lastAdded.Info;
+            string declaredName = DeclaredTypeName(line);
+            if (declaredName.Length > 0 && declaredName != position.GetTypeName())
+            {
+                string qualifiedName = position.QualifiedTypeName.Length > 0 ? position.QualifiedTypeName + "." + declaredName : declaredName;
+                foreach (RegisteredType candidate in Candidates(declaredName))
+                {
+                    if (candidate.QualifiedName == qualifiedName)
+                        return candidate.Info;
+                }
+                return null;
+            }
             if (position.NestingLevel == 0)
                 return null;
             return FindTypeExact(position.QualifiedTypeName, position.TypeParameterCount)?.Info;
         }
+    }
+
+    /// <summary>The name of the type that a declaration line declares ("" when the line declares none).</summary>
+    private static string DeclaredTypeName(string line)
+    {
+        foreach (string keyword in new[] { "class", "struct", "interface", "enum", "record" })
+        {
+            int index = _g1960._g2002(line ?? "", keyword, 0, true);
+            if (index < 0)
+                continue;
+            string name = _g1269._g1278(line, index + keyword.Length);
+            if (name.Length > 0)
+                return name;
+        }
+        return "";
     }
 
     /// <summary>
@@ -102,6 +147,11 @@ internal sealed class TypeRegistry
         }
         if (best != null)
             foundName = best.QualifiedName;
+        else
+        {
+            _lastMissedName = plain;
+            _lastMissedArity = typeParameterCount;
+        }
         return best;
     }
 
@@ -225,10 +275,7 @@ internal sealed class TypeRegistry
     {
         CSharpToPythonLogic.UserSymbolTable.Instance.AddInterface(name, qualifiedName, typeParameterCount, typeParameters);
         if (FindTypeExact(qualifiedName, typeParameterCount) == null)
-        {
-            TypeInfo info = new TypeInfo(name, qualifiedName, TypeCategory.InterfaceType, "");
-            AddType(name, info);
-        }
+            AddType(name, new TypeInfo(name, qualifiedName, TypeCategory.InterfaceType, ""), typeParameterCount, typeParameters);
     }
 
     public void AddEvent(string name, string delegateTypeName, string declaringTypeName, bool isStatic, bool isPublic, bool isProtected)
@@ -292,6 +339,7 @@ internal sealed class TypeRegistry
             _conversionDepth--;
         _lastAdded = null;
         _lastAddedPosition = "";
+        _lastAddedLine = "";
     }
 
     /// <summary>Releases what the last run recorded.</summary>
@@ -308,6 +356,7 @@ internal sealed class TypeRegistry
         _baseTypeSymbols.Clear();
         _lastAdded = null;
         _lastAddedPosition = "";
+        _lastAddedLine = "";
     }
 
     #endregion

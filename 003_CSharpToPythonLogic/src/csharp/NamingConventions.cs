@@ -3,14 +3,18 @@ using System.Text;
 
 /// <summary>
 /// The names that the naming options give the declarations of the code being converted: Python keywords escaped,
-/// enum members and members in the Python conventions, and the marking of private members.
+/// and enum members and members in the Python conventions.
 /// </summary>
 internal static class NamingConventions
 {
     private static CSharpToPythonLogic.UserSymbolTable Symbols => CSharpToPythonLogic.UserSymbolTable.Instance;
 
-    /// <summary>The option for marking private member names.</summary>
-    public static PrivateMemberStyle PrivateMemberStyle => PythonNames.PrivateMemberStyle;
+    /// <summary>
+    /// Which declarations get other names in Python: all of them under the Python naming conventions, otherwise
+    /// those whose names are Python keywords.
+    /// </summary>
+    public static Copyright_LorriVik_g1281 RenamedDeclarations
+        => PythonNames.UsesPythonConventions ? Copyright_LorriVik_g1281.PythonConventions : Copyright_LorriVik_g1281.ReservedWords;
 
     /// <summary>A type name that is a Python keyword gets a trailing '_'; true when the name changes.</summary>
     public static bool TryRenameType(string typeName, out string renamed)
@@ -130,7 +134,7 @@ internal static class NamingConventions
 
     public static string _g1300(string name) => GetClassMemberName(name);
     public static string _g1303(string name) => GetStructMemberName(name);
-    public static PrivateMemberStyle Copyright_LorriVik_g1316 => PrivateMemberStyle;
+    public static Copyright_LorriVik_g1281 Copyright_LorriVik_g1316 => RenamedDeclarations;
     public static bool _g1322(string typeName, out string renamed) => TryRenameType(typeName, out renamed);
     public static bool _g1332(string memberName, out string renamed) => TryRenameEnumMember(memberName, out renamed);
     public static void _g1339(ref string line) => EscapeDeclaredKeywordNames(ref line);

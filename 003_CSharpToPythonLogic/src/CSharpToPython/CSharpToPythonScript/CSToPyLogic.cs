@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 
-internal static class CSToPyLogic
+internal static partial class CSToPyLogic
 {
     public static void ConvertStandardFieldDeclaration(string typeName, System.Collections.Generic.List<string> outputLines, int patternIndex, StringBuilder sb)
     {

@@ -1,6 +1,6 @@
 namespace CSharpToPythonLogic;
 
-internal sealed class ElementGroup(string name, int position) : ConversionEntry
+internal sealed partial class ElementGroup(string name, int position) : ConversionEntry
 {
     public int Position { get; } = position;
     public string Name { get; } = name;

@@ -1,7 +1,7 @@
 namespace CSharpToPythonLogic;
 
 // This class holds where a pattern was found within a string or within a string within a string.
-internal sealed class NestedPatternMatch
+internal sealed partial class NestedPatternMatch
 {
     public int StringStart { get; private set; } = -1;
     public int StringEnd { get; private set; } = -1;

@@ -1,7 +1,7 @@
 namespace CSharpToPythonLogic;
 
 // This class contains information regarding an identifier and allows the converter to be smarter when replacing names.
-internal sealed class IdentifierInfo(string typeName, string typeSuffix, List<EnumValueInfo> enumValues, List<string> memberNames, string scope, bool isExcluded)
+internal sealed partial class IdentifierInfo(string typeName, string typeSuffix, List<EnumValueInfo> enumValues, List<string> memberNames, string scope, bool isExcluded)
 {
     private readonly string _typeName = typeName;
     private readonly string _typeSuffix = typeSuffix;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 namespace CSharpToPythonLogic;
-internal sealed class CommentStar
+internal sealed partial class CommentStar
 {
 
     private readonly Stack<StarData> commentStarStack = new Stack<StarData>();

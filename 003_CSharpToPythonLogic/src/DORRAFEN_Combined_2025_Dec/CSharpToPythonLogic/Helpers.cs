@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace CSharpToPythonLogic;
 
-public static class HelperMethodsDeclAndRef
+public static partial class HelperMethodsDeclAndRef
 {
     public static HashSet<string> kDictionaryDecl { get; private set; } =
     [

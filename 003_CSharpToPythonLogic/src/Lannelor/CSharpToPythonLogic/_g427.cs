@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace CSharpToPythonLogic
 {
-    public static class MethodSignatureLookup
+    public static partial class MethodSignatureLookup
     {
         public const string InstanceKeyword = "instance";
         public const string NameManglePostfix = "ConverterNameManglePostfix";

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace CSharpToPythonLogic
 {
-    internal static class UsingDirectives
+    internal static partial class UsingDirectives
     {
         #region Member Fields
 

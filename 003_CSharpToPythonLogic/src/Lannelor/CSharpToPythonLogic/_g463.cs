@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonLogic
 {
-    internal static class PropertyConversion
+    internal static partial class PropertyConversion
     {
         public static bool TryConvertAutoPropertyToField(ref string line, ref _g1022 cSkeleton_keepCSText, IReadOnlyList<string> usings)
         {

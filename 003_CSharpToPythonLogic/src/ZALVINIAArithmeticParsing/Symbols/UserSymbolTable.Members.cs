@@ -11,9 +11,18 @@ namespace CSharpToPythonLogic
     {
         public static UserSymbolTable _g2258 => Instance;
 
-        /// <summary>Records a type that the analysis passes found (if it is not recorded yet).</summary>
-        public void RegisterType(string name, string fullName, TypeCategory category, List<string> typeParameters)
+        /// <summary>
+        /// Records a type that the analysis passes found (if it is not recorded yet); without the names of its type
+        /// parameters they are numbered T1, T2...
+        /// </summary>
+        public void RegisterType(string name, string fullName, TypeCategory category, List<string> typeParameters, int typeParameterCount)
         {
+            if (typeParameters == null && typeParameterCount > 0)
+            {
+                typeParameters = new List<string>();
+                for (int i = 1; i <= typeParameterCount; i++)
+                    typeParameters.Add("T" + i);
+            }
             if (FindType(fullName, typeParameters == null ? 0 : typeParameters.Count) == null)
                 AddType(name, new TypeSymbol(name, fullName, category, typeParameters));
         }

@@ -1,4 +1,4 @@
-internal sealed class ExpressionTypeInfo
+internal sealed partial class ExpressionTypeInfo
 {
 	private readonly TypeNameReplacer typeNameReplacer;
 	private readonly bool isDelegate;

@@ -1,6 +1,6 @@
 /// <summary>
 /// Interpolated strings in the first pass. They become format calls (<c>$"Sum: {a + b}"</c> becomes
-/// <c>String.Format("Sum: {0}", a + b)</c>), so that the expressions in the holes are converted as code by the later
+/// <c>string.Format("Sum: {0}", a + b)</c>), so that the expressions in the holes are converted as code by the later
 /// passes, which then turn the call into Python's <c>"Sum: {0}".format(a + b)</c>.
 /// </summary>
 internal static class InterpolatedStringConverter

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace CSharpToPythonLogic;
 
-internal static class SubstitutionRules
+internal static partial class SubstitutionRules
 {
     // 1) ======================================================================================
     public static void ConvertClassDeclaration(ref string declaration, ResourcesState? resources, List<string> typeParameters,

@@ -1,6 +1,6 @@
 using System.Text;
 
-public sealed class CombinedSourceFile
+public sealed partial class CombinedSourceFile
 {
     private readonly List<string> _importLines;
     private readonly List<string> _innerImportLines;

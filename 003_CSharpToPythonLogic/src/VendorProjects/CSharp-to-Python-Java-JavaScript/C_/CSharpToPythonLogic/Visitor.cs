@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 
-internal static class Visitor
+internal static partial class Visitor
 {
     public const string RefTempPrefix = "temp_ref_";
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonLogic.CodeConverters.CSharpLogic;
 
-internal sealed class TypeReferenceContext
+internal sealed partial class TypeReferenceContext
 {
     private readonly bool _isNested = false;
     public bool IncludesInstanceMembers { get; }

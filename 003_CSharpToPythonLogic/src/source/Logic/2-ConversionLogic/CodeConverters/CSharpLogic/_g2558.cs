@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonLogic.CodeConverters.CSharpLogic;
 
-internal sealed class ConvertedTypeDetails : _g825
+internal sealed partial class ConvertedTypeDetails : _g825
 {
     private static readonly HashSet<string> _globalInstanceFields = [];
     private readonly HashSet<string> _instanceFields = new HashSet<string>();

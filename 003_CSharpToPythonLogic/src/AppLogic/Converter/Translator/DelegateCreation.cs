@@ -1,0 +1,86 @@
+/// <summary>Reads a delegate creation expression: <c>new EventHandler(OnClick)</c>, <c>new Func&lt;int, int&gt;(x =&gt; x * 2)</c>.</summary>
+internal static class DelegateCreation
+{
+    /// <summary>
+    /// Reads the delegate creation at <paramref name="newIndex"/> (the index of its "new").
+    /// When its argument is a method, <paramref name="targetMethod"/> is that method as written ("OnClick",
+    /// "this.OnClick", "handlers[0].Run"), and <paramref name="isMethodGroup"/> tells whether it is a plain (possibly
+    /// qualified) method name rather than a member of a computed object. When its argument is a lambda,
+    /// <paramref name="isLambda"/> is true, <paramref name="argumentsIndex"/> is the index where the lambda starts and
+    /// <paramref name="bodyIndex"/> the index where its body starts (-1 if it has none before the closing parenthesis).
+    /// <paramref name="delegateTypeName"/> is the delegate type with its type arguments. Where the text is no delegate
+    /// creation, the names are "", the flags false and the indexes -1.
+    /// </summary>
+    public static void Parse(string expression, int newIndex, out string targetMethod, out bool isMethodGroup, out string delegateTypeName, out int argumentsIndex, out int bodyIndex, out bool isLambda)
+    {
+        targetMethod = "";
+        isMethodGroup = false;
+        delegateTypeName = "";
+        argumentsIndex = -1;
+        bodyIndex = -1;
+        isLambda = false;
+
+        if (newIndex < 0 || !_g1960.Copyright_LorriVik_g1976(expression, newIndex, "new", false, true))
+            return;
+
+        int typeStart = newIndex + "new".Length;
+        string typeName = _g1269._g1279(expression, typeStart);
+        if (typeName.Length == 0)
+            return;
+
+        int position = expression.IndexOf(typeName, typeStart, StringComparison.Ordinal) + typeName.Length;
+        string typeArguments = "";
+        if (_g1960._g2015(expression, position) == '<')
+        {
+            int openAngle = expression.IndexOf('<', position);
+            int closeAngle = Copyright_LorriVik_g316._g339(expression, openAngle);
+            if (closeAngle == -1)
+                return;
+            typeArguments = expression.Substring(openAngle, 1 + closeAngle - openAngle);
+            position = closeAngle + 1;
+        }
+
+        if (_g1960._g2015(expression, position) != '(')
+            return;
+
+        int openParen = expression.IndexOf('(', position);
+        int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(expression, openParen);
+        if (closeParen == -1)
+            return;
+
+        delegateTypeName = typeName + typeArguments;
+
+        string argument = Copyright_LorriVik_g316._g318(expression, openParen, closeParen);
+        if (argument.Length == 0)
+            return;
+
+        argumentsIndex = openParen + 1;
+        while (argumentsIndex < closeParen && char.IsWhiteSpace(expression[argumentsIndex]))
+            argumentsIndex++;
+
+        int arrowIndex = _g1960.Copyright_LorriVik_g2001(expression, "=>", argumentsIndex, true);
+        if (arrowIndex > -1 && arrowIndex < closeParen && Copyright_LorriVik_g316.NestingDepth(expression, arrowIndex) == Copyright_LorriVik_g316.NestingDepth(expression, argumentsIndex))
+        {
+            isLambda = true;
+            int bodyStart = arrowIndex + "=>".Length;
+            while (bodyStart < closeParen && char.IsWhiteSpace(expression[bodyStart]))
+                bodyStart++;
+            bodyIndex = bodyStart < closeParen ? bodyStart : -1;
+            return;
+        }
+
+        if (_g1269._g1274(argument))
+        {
+            targetMethod = argument;
+            isMethodGroup = true;
+            return;
+        }
+
+        string lastName = _g1269._g1275(argument, -1);
+        if (lastName.Length > 0 && argument.EndsWith(lastName, StringComparison.Ordinal) && _g1269._g1277(argument, argument.Length - lastName.Length)
+            && LogicalOperands.TraverseLeft(argument, argument.Length, Precedence.None).Trim() == argument)
+        {
+            targetMethod = argument;
+        }
+    }
+}
