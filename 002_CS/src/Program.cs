@@ -76,7 +76,7 @@ internal static class Program
 			}
 		}
 
-		AppCore.IsCancelled = false;
+		Dependency.Reset();
 		conversionRunning = true;
 		try
 		{

@@ -5,7 +5,7 @@ using Avalonia.Data;
 
 namespace Dorbevo
 {
-    internal static class winMainSettings
+    internal static partial class winMainSettings
     {
         const string main_window_state = "main_window_state";
         const string maximized_before_minimized = "maximized_before_minimized";
@@ -105,7 +105,7 @@ namespace Dorbevo
         #endregion
     }
 
-    internal static class folderSettings
+    internal static partial class folderSettings
     {
         const string last_save_snippet_dir = "last_save_snippet_dir";
         const string last_insert_file_dir = "last_insert_file_dir";

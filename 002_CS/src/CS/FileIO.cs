@@ -7,73 +7,6 @@ namespace CSharpToPythonConsole
 {
     static partial class ApplicationConsoleCommon
     {
-        static string companyFolder;
-        static string productFolder;
-        public static string CompanyFolder {
-            get {
-                if (companyFolder != null) {
-                    return companyFolder;
-                }
-                string companyName = AppCore.CompanyName + " Inc";
-                bool unableToDetermineFolderPath= false;
-                try {
-                    // Similar to "%appdata%" in Windows.
-                    string userAppDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create);
-                    if (string.IsNullOrEmpty(userAppDataFolderPath)) {
-                        unableToDetermineFolderPath = true;
-                    } else {
-                        companyFolder = Path.Combine(userAppDataFolderPath, companyName);
-                    }
-                } catch {
-                    unableToDetermineFolderPath = true;
-                }
-                if (unableToDetermineFolderPath) {
-                    // try a different folder path...
-                    bool unableToDetermineFolderPath2 = false;
-                    try {
-                        // Similar to "%localappdata%" in Windows.
-                        string localAppDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
-                        if (string.IsNullOrEmpty(localAppDataFolderPath)) {
-                            unableToDetermineFolderPath2 = true;
-                        } else {
-                            companyFolder = Path.Combine(localAppDataFolderPath, companyName);
-                        }
-                    } catch {
-                        unableToDetermineFolderPath2 = true;
-                    }
-                    if (unableToDetermineFolderPath2) {
-                        // try a different folder path...
-                        try {
-                            // Similar to "%allusersprofile%" in Windows.
-                            string commonAppDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData, Environment.SpecialFolderOption.Create);
-                            if (!string.IsNullOrEmpty(commonAppDataFolderPath)) {
-                                companyFolder = Path.Combine(commonAppDataFolderPath, companyName);
-                            }
-                        } catch { }
-                    }
-                }
-                // create the directory if not already there...
-                if (!string.IsNullOrEmpty(companyFolder) && !Directory.Exists(companyFolder)) {
-                    Directory.CreateDirectory(companyFolder);
-                }
-                return companyFolder;
-            }
-        }
-
-        public static string ProductFolder {
-            get {
-                if (productFolder != null) {
-                    return productFolder;
-                }
-                productFolder = Path.Combine(CompanyFolder, AppCore.CurrentProductName);
-                // create the directory if not already there...
-                if (!string.IsNullOrEmpty(productFolder) && !Directory.Exists(productFolder)) {
-                    Directory.CreateDirectory(productFolder);
-                }
-                return productFolder;
-            }
-        }
-
         public static bool ValidateTargetFolder(string targetFolder, string sourceFolder, out string errorMessage) {
             errorMessage = "";
             if (targetFolder.Length == 0) {
@@ -120,12 +53,6 @@ namespace CSharpToPythonConsole
             }
         }
         #region Read file methods
-
-        public static void ReadFileAsUtf8(string path, out string content) {
-            using (StreamReader sr = new StreamReader(path, Encoding.UTF8, true)) {
-                content = sr.ReadToEnd();
-            }
-        }
 
         public static void ReadFile(string path, out string content, out Encoding encoding) {
             using (StreamReader sr = new StreamReader(path, Encoding.GetEncoding(ProgrammingLanguageAppSettings.DefaultCodePage), true)) {
@@ -535,29 +462,5 @@ namespace CSharpToPythonConsole
         }
 
         #endregion
-    }
-
-    partial class ConversionResultMessages
-    {
-        public string ResultPath { get; }
-        public string OriginalPath { get; }
-        public DateTime ConvertedDateTime { get; }
-        public ConversionResultMessages(string resultPath, string origPath, DateTime convertedDateTime) {
-            ResultPath = resultPath;
-            OriginalPath = origPath;
-            ConvertedDateTime = convertedDateTime;
-        }
-    }
-
-    partial class ConversionResultMessagesDateGrouped
-    {
-        public string ResultPath { get; }
-        public string OriginalPath { get; }
-        public DateTime ConvertedDateTime { get; }
-        public ConversionResultMessagesDateGrouped(string resultPath, string origPath, DateTime convertedDateTime) {
-            ResultPath = resultPath;
-            OriginalPath = origPath;
-            ConvertedDateTime = convertedDateTime;
-        }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonConsole
 {
-    static class ConversionMessages
+    static partial class ConversionMessages
     {
         public static string ConvertingMessage {
             get { return "Code is being converted - please wait ..."; }

@@ -6,4 +6,7 @@ namespace CSharpToPythonConsole;
 internal sealed class ConsoleServiceHost : ServiceHost {
 
 	public ScriptManager _scriptManager { get; } = new ScriptManager(LibraryTypes.Instance.Assemblies);
+
+	/// <summary>The script manager as the folder conversion reaches it: it reads the .NET types a conversion needs.</summary>
+	public ScriptManager Detector => _scriptManager;
 }

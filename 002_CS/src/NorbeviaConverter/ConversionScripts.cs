@@ -19,4 +19,7 @@ internal static class ConversionScripts {
 
 	/// <summary>The assemblies the last reading could not read; empty when it read all.</summary>
 	public static string _scriptsNeededForConversionsMessage { get; set; } = "";
+
+	/// <summary>The report of the last reading, as the folder conversion prints it (ConsoleHelper.StatusMessage).</summary>
+	public static string StatusMessage => _scriptsNeededForConversionsMessage;
 }

@@ -60,4 +60,10 @@ internal sealed class ScriptManager {
 
 		ConversionScripts._scriptsNeededForConversionsMessage = unreadAssemblies.Count > 0 ? ConsoleText.UnreadAssemblies(unreadAssemblies) : "";
 	}
+
+	public void Refresh() => GetConversionScriptsNeeded();
+
+	public bool IsEnabled => _scriptsNeeded;
+
+	public Task RunAsync() => SituateScriptsAsync();
 }

@@ -6,4 +6,7 @@ namespace CSharpToPythonConsole;
 internal abstract class ServiceHost {
 
 	public static ServiceHost _current { get; set; }
+
+	/// <summary>The host as the folder conversion reaches it (AppServices.Host).</summary>
+	public static ServiceHost Host => _current;
 }

@@ -16,4 +16,25 @@ internal static class StringTools {
 
 		return parts;
 	}
+
+	/// <summary>
+	/// The text with find replaced by replacement: its first occurrence, or all when replaceAll; matched ordinally,
+	/// ignoring case unless caseSensitive. Plain text: literals and comments are not skipped (paths, whole files).
+	/// </summary>
+	public static string ReplaceText(string text, string find, string replacement, bool replaceAll, bool caseSensitive) {
+		if (find.Length == 0) {
+			return text;
+		}
+
+		StringComparison comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+		if (replaceAll) {
+			return text.Replace(find, replacement, comparison);
+		}
+
+		int index = text.IndexOf(find, comparison);
+		return index == -1 ? text : text.Substring(0, index) + replacement + text.Substring(index + find.Length);
+	}
+
+	/// <summary>The path with the first occurrence of one folder (a prefix of it) replaced by another (ReplaceText).</summary>
+	public static string GetCaseInsensitiveReplacement(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => ReplaceText(text, find, replacement, replaceAll, caseSensitive);
 }

@@ -187,6 +187,15 @@ internal static class ConversionNotes
         return SeverityLabel(info.Severity) + " " + description;
     }
 
+    /// <summary>
+    /// Whether the notes of a severity are written: the conversion message options (show_task_messages,
+    /// show_warning_messages, show_note_messages) keep each one on unless it is switched off.
+    /// </summary>
+    private static bool IsActive(DiagnosticType severity)
+    {
+        return ConverterOptions.GetOption("show_" + severity.ToString().ToLowerInvariant() + "_messages", true);
+    }
+
     private static List<string> TakeNoteLines(string commentMarker, string originalLine)
     {
         List<string> noteLines = new List<string>();
@@ -201,6 +210,10 @@ internal static class ConversionNotes
 
         foreach (KeyValuePair<IssueID, string> entry in pendingIssues)
         {
+            if (!IsActive(Describe(entry.Key).Severity))
+            {
+                continue;
+            }
             noteLines.Add(indent + commentMarker + " " + NoteText(entry.Key, entry.Value));
             quoteOriginalLine |= Describe(entry.Key).ShowsOriginalLine;
         }

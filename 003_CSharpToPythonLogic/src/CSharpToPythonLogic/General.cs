@@ -244,7 +244,7 @@ internal abstract class TypeInfoBase : SymbolBase
     }
 }
 
-internal abstract class ClassInfoBase : TypeInfoBase
+internal abstract partial class ClassInfoBase : TypeInfoBase
 {
     public List<TypeReference>? Interfaces { get; private set; }
     public TypeReference? BaseType { get; private set; }
@@ -295,7 +295,7 @@ internal abstract class ClassInfoBase : TypeInfoBase
         }
     }
 }
-public static class GlobalState
+public static partial class GlobalState
 {
     public static void Reset()
     {

@@ -3,6 +3,7 @@ namespace CSharpToPythonLogic;
 /// <summary>The members of <see cref="StringExtensions"/> under the ids the converter passes use (_g832).</summary>
 public static partial class StringExtensions
 {
+    internal static int _g834(this string text, int startIndex) => LastIndexOfSlash(text, startIndex);
     internal static string Copyright_LorriVik_g836(this string text) => RemoveSpaces(text);
     internal static string _g837(this string text, int index, int count, string replacement) => ReplaceRange(text, index, count, replacement);
     internal static string _g838(this string text, int index, char replacement) => ReplaceAt(text, index, replacement);

@@ -15,6 +15,10 @@ internal static class StringUtilities
 
     public static int IndexOfText(string text, string value) => StringExtensions.IndexOfOrdinal(text, value);
 
+    public static int IndexOfIgnoreCase(string text, string value, int startIndex) => StringExtensions.IndexOfIgnoreCase(text, value, startIndex);
+
+    public static int index_of(string text, string value) => StringExtensions.IndexOfIgnoreCase(text, value);
+
     /// <summary>
     /// Index of the first call or creation of name (as a whole word, optionally with type arguments) that passes
     /// argumentCount arguments; -1 if there is none.

@@ -1,11 +1,11 @@
 /// <summary>A type split for conversion: its name, type argument list and array suffix.</summary>
 internal sealed class _g385
 {
-    public _g385(string typeName, string arraySuffix, string typeArguments)
+    public _g385(string typeName, string typeArguments, string arraySuffix)
     {
         _g365 = typeName ?? "";
-        Copyright_LorriVik_g386 = arraySuffix ?? "";
         Copyright_LorriVik_g366 = typeArguments ?? "";
+        Copyright_LorriVik_g386 = arraySuffix ?? "";
     }
 
     /// <summary>The type name.</summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public sealed class AssemblyManager
+public sealed partial class AssemblyManager
 {
     public const string SystemPrivateCoreLibName = "System.Private.CoreLib";
     public const string MscorlibName = "mscorlib";

@@ -6,7 +6,7 @@ namespace CSharpToPythonLogic;
 /// <summary>
 /// Methods that are helpful for converting operators.
 /// </summary>
-internal static class Operators
+internal static partial class Operators
 {
 	/// <summary>
 	/// This returns the precedence level for the given logical operation type.

@@ -35,7 +35,7 @@ internal static class Copyright_LorriVik_g1251
     /// arguments become the parent's. With <paramref name="replaceConcreteArguments"/> concrete type arguments are replaced too.
     /// True if the base type changed.
     /// </summary>
-    public static bool _g1255(string parent, NestedPatternMatch options, string qualifier, ref string typeName, ref string typeArguments, ref string arraySuffix, bool replaceConcreteArguments)
+    public static bool _g1255(string parent, TypeOptions options, string qualifier, ref string typeName, ref string typeArguments, ref string arraySuffix, bool replaceConcreteArguments)
     {
         System.Collections.Generic.List<string> parentArguments = TypeNameParser.SplitTypeArguments(parent);
         System.Collections.Generic.List<string> baseArguments = TypeNameParser.SplitTypeArguments(typeArguments);

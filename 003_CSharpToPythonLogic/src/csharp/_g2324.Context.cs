@@ -12,4 +12,7 @@ internal sealed partial class _g2324 : ConversionContext
     public override PythonImports Imports => _g2338;
 
     public override IReadOnlyDictionary<string, string> UsingAliases => usingAliases;
+
+    /// <summary>The converter's state at the line it converts, as the helpers that indent and split its lines read it.</summary>
+    public static implicit operator LocalMethodInfo(_g2324 converter) => LocalMethodInfo.FromBlocks(converter._g2337);
 }

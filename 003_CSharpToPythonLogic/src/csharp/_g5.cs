@@ -13,6 +13,12 @@ internal static class _g5
         }
     }
 
+    /// <summary>Forgets the anonymous type class written last (a new method or type starts).</summary>
+    public static void _g9()
+    {
+        lastClassName = "";
+    }
+
     /// <summary>Records variableName, assigned the last anonymous object, as a local of that anonymous type class.</summary>
     public static void _g10(string variableName)
     {

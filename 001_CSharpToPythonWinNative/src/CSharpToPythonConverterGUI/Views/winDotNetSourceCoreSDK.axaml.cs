@@ -10,7 +10,7 @@ namespace Dorbevo
 
         private string _newSDKName;
         private string _newSDKFolder;
-        private readonly List<String> _existingSDKNames;
+        private readonly List<string> _existingSDKNames;
 
         public Copyright_LorriVik_g2846 Copyright_LorriVik_g2846 { get; private set; } = Copyright_LorriVik_g2846.Cancel;
 
@@ -19,7 +19,7 @@ namespace Dorbevo
             this.InitializeComponent();
         }
 
-        public winDotNetSourceCoreSDK(List<String> existingSDKNames) : this()
+        public winDotNetSourceCoreSDK(List<string> existingSDKNames) : this()
         {
             lblSDKFolder.Content = "SDK folder (in Program Files\\dotnet\\shared)";
 
@@ -41,7 +41,7 @@ namespace Dorbevo
             txtSDKName.Focus();
         }
 
-        public String NewSDKName
+        public string NewSDKName
         {
             get
             {
@@ -49,7 +49,7 @@ namespace Dorbevo
             }
         }
 
-        public String NewSDKFolder
+        public string NewSDKFolder
         {
             get
             {

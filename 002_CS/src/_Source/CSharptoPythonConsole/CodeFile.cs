@@ -9,7 +9,7 @@ using CSharpToPythonConsole;
 using CSharpToPythonLogic;
 using System.Threading.Tasks;
 
-public sealed class CodeInfo
+public sealed partial class CodeInfo
 {
     public string FilePath
     {

@@ -7,10 +7,10 @@ internal static class CSSnippet
     public static void SplitTypeName(string type, out string typeName, out string extraChars, out string genericPart) => Extract.SplitType(type, out typeName, out genericPart, out extraChars);
 
     /// <summary>The expression that ends just before <paramref name="index"/>.</summary>
-    public static string GetExpressionLeftSideFromIndex(string code, int index, NestedPatternMatch options) => Extract.Before(code, index, Precedence.None);
+    public static string GetExpressionLeftSideFromIndex(string code, int index, TypeOptions options) => Extract.Before(code, index, Precedence.None);
 
     /// <summary>The type that starts at <paramref name="index"/>.</summary>
-    public static string GetTypeFromIndex(string code, int index, NestedPatternMatch options) => TypeNameParser.GetTypeAt(code, index);
+    public static string GetTypeFromIndex(string code, int index, TypeOptions options) => TypeNameParser.GetTypeAt(code, index);
 
     /// <summary>The last name of a (qualified) expression, without type arguments: <c>Name</c> in <c>this.Item.Name</c>.</summary>
     public static string GetLastTermInExpression(string expression)

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 internal sealed class CurrentProjectTokenValues
 {
-    /// <summary>A class of the project with the conversions of its object initializers.</summary>
+    /// <summary>A type of the project with the values that code importing it ("using static") names without it.</summary>
     public sealed class BuiltType
     {
         public BuiltType(string fullName, List<ObjectCreationConversion> objectCreationConverters)
@@ -17,7 +17,7 @@ internal sealed class CurrentProjectTokenValues
 
         public string FullName { get; }
 
-        /// <summary>How an object initializer sets each settable member (fields and properties with a setter).</summary>
+        /// <summary>Its static fields, constants and enum members, which Python reaches through the type.</summary>
         public List<ObjectCreationConversion> ObjectCreationConverters { get; }
     }
 
@@ -74,11 +74,12 @@ internal sealed class CurrentProjectTokenValues
 
     #region Members
 
-    /// <summary>The class of the project with that name, with the conversions of its object initializers; null if none.</summary>
+    /// <summary>The class, struct or enum of the project with that name, with the values a "using static" imports; null if none.</summary>
     public BuiltType GetBuiltMemberByKey(string fullName, int nameStart)
     {
         RegisteredType registered = Find(fullName);
-        if (registered == null || registered.Info.Kind != TypeCategory.ClassType && registered.Info.Kind != TypeCategory.DotNetStructType)
+        if (registered == null || registered.Info.Kind != TypeCategory.ClassType && registered.Info.Kind != TypeCategory.DotNetStructType &&
+            registered.Info.Kind != TypeCategory.EnumType)
             return null;
         List<ObjectCreationConversion> converters = new List<ObjectCreationConversion>();
         IReadOnlyList<VariableDeclaration> fields = Symbols.GetFields(registered.FullName);
@@ -86,17 +87,8 @@ internal sealed class CurrentProjectTokenValues
         {
             foreach (VariableDeclaration field in fields)
             {
-                if (!field.IsStatic && !field.IsConstant && !field.IsReadOnly)
-                    converters.Add(new ObjectCreationConversion(field.Name, false));
-            }
-        }
-        IReadOnlyList<MemberDeclaration> methods = Symbols.GetMethods(registered.FullName);
-        if (methods != null)
-        {
-            foreach (MemberDeclaration method in methods)
-            {
-                if (method.Signature.IsProperty && !method.Signature.IsStatic && method.HasSetter)
-                    converters.Add(new ObjectCreationConversion(method.Name, true));
+                if (field.IsStatic || field.IsConstant)
+                    converters.Add(new ObjectCreationConversion(field.Name));
             }
         }
         return new BuiltType(registered.FullName, converters);

@@ -4,6 +4,32 @@ internal static class TextUtilities
 
     public static string Repeat(int count, string text) => _g1960.Copyright_LorriVik_g2021(count, text);
 
+    /// <summary>
+    /// Index of word at or after startIndex as a whole word (where word begins or ends with a letter, digit or '_', no
+    /// such character next to it); with codeOnly, outside string literals as _g1960._g2002 finds it. -1 if absent.
+    /// </summary>
+    public static int IndexOfWholeWord(string text, string word, int startIndex, bool codeOnly, bool caseSensitive)
+    {
+        if (codeOnly)
+            return _g1960._g2002(text, word, startIndex, caseSensitive);
+        if (word.Length == 0)
+            return -1;
+
+        StringComparison comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+        for (int index = text.IndexOf(word, startIndex, comparison); index > -1; index = text.IndexOf(word, index + 1, comparison))
+        {
+            int after = index + word.Length;
+            bool boundaryBefore = !IsWordChar(word[0]) || index == 0 || !IsWordChar(text[index - 1]);
+            bool boundaryAfter = !IsWordChar(word[^1]) || after == text.Length || !IsWordChar(text[after]);
+            if (boundaryBefore && boundaryAfter)
+                return index;
+        }
+
+        return -1;
+    }
+
+    private static bool IsWordChar(char c) => char.IsLetterOrDigit(c) || c == '_';
+
     /// <summary>True if text is not empty and every character of it is one of characters.</summary>
     public static bool ConsistsOnlyOf(string text, string characters)
     {

@@ -62,7 +62,7 @@ internal sealed class UserDefinedTokenValues
 
     #region Members
 
-    /// <summary>The conversions of the object initializers of a class of a referenced assembly.</summary>
+    /// <summary>The values (static fields, constants, enum members) that a "using static" of a type of a referenced assembly imports.</summary>
     public bool TryGetUserClassObjectCreationConverters(string fullName, int nameStart, out List<ObjectCreationConversion> converters)
     {
         converters = null;
@@ -74,8 +74,8 @@ internal sealed class UserDefinedTokenValues
     }
 
     /// <summary>
-    /// For a class of the project that derives from a class of a referenced assembly: the conversions of the object
-    /// initializers of the members it inherits from there.
+    /// For a class of the project that derives from a class of a referenced assembly: the values that a "using static"
+    /// of it imports from there.
     /// </summary>
     public bool TryGetBaseClassObjectCreationConverters(string fullName, int nameStart, out List<ObjectCreationConversion> converters)
     {
@@ -136,15 +136,10 @@ internal sealed class UserDefinedTokenValues
     private static List<ObjectCreationConversion> ObjectCreationConverters(System.Type type)
     {
         List<ObjectCreationConversion> converters = new List<ObjectCreationConversion>();
-        foreach (FieldInfo field in type.GetFields(PublicInstance))
+        foreach (FieldInfo field in type.GetFields(PublicStatic))
         {
-            if (!field.IsInitOnly && !field.IsLiteral)
-                converters.Add(new ObjectCreationConversion(field.Name, false));
-        }
-        foreach (PropertyInfo property in type.GetProperties(PublicInstance))
-        {
-            if (property.SetMethod != null && property.SetMethod.IsPublic && property.GetIndexParameters().Length == 0)
-                converters.Add(new ObjectCreationConversion(property.Name, true));
+            if (!field.IsSpecialName)
+                converters.Add(new ObjectCreationConversion(field.Name));
         }
         return converters;
     }

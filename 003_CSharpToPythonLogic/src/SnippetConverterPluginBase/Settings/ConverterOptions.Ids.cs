@@ -13,6 +13,8 @@ public static partial class ConverterOptions
 
     public static void _g1862<T>(string name, T value) => PutOption(name, value);
 
+    public static IReadOnlyDictionary<string, List<MemberReplacement>> _g1882 => MemberReplacements;
+
     public static DotnetCoreSdkData _g1920 => OptionalSdk;
 
     public static void Copyright_LorriVik_g1921(string name) => SetOptionalSdkName(name);

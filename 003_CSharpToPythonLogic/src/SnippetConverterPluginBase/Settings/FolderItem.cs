@@ -4,6 +4,9 @@ public sealed class FolderItem
     public string SourceProject { get; }
     public string TargetFolder { get; }
 
+    /// <summary><see cref="SourceProject"/> as the desktop program names it.</summary>
+    public string SourceProjectName => SourceProject;
+
     public FolderItem(string sourceProject, string targetFolder)
     {
         SourceProject = sourceProject;

@@ -41,23 +41,7 @@ internal sealed class DelegateSymbol
 
     public bool IsFunction => HasReturnValue;
 
-    public bool HasParams => HasParameter(p => p.IsParamArray);
-
-    public bool HasRefParams => HasParameter(p => p.IsRef);
-
-    public bool HasOutParams => HasParameter(p => p.IsOut);
-
     public string _g2409 => ParameterList;
 
     public string _g2410 => ArgumentList;
-
-    private bool HasParameter(Func<Parameter, bool> test)
-    {
-        foreach (Parameter parameter in Parameters)
-        {
-            if (test(parameter))
-                return true;
-        }
-        return false;
-    }
 }

@@ -414,6 +414,8 @@ internal sealed class LibraryTypes
         _delegates.Clear();
     }
 
+    public AssemblyManager Copyright_LorriVik_g136 => Assemblies;
+
     public bool _g138(string name, int typeParameterCount, out List<string> typeParameterNames) => TryGetTypeParameterNames(name, typeParameterCount, TypeCategory.DotNetStructType, out typeParameterNames);
     public bool _g139(string name, int typeParameterCount, out List<string> typeParameterNames) => TryGetTypeParameterNames(name, typeParameterCount, TypeCategory.ClassType, out typeParameterNames);
 

@@ -46,8 +46,8 @@ internal sealed class ManageCommentsState
 
         if (MemberType.TryGetDelegateSignature(out DelegateSignature signature))
             _delegateVariable = new CommentsState(_name, scope, className, typeName, typeArguments, arraySuffix, false, isProperty,
-                isEvent, false, signature.IsFunction, false, false, false, signature.HasParams, signature.HasRefParams,
-                signature.HasOutParams, false, replacement, ConstructorType.None, false, false, false,
+                isEvent, false, signature.IsFunction, false, false, false, signature.ParameterCount, signature.RequiredParameterCount,
+                null, false, replacement, ConstructorType.None, false, false, false,
                 isNullable, signature.ParameterCount > 0);
     }
 

@@ -1,6 +1,6 @@
 /// <summary>
-/// The names the program's files call the settings store by (SettingsStore, ProgrammingLanguageAppSettings,
-/// EncodingSettings, the project converter's preferences).
+/// The names the programs' files call the settings store by (SettingsStore, ProgrammingLanguageAppSettings,
+/// EncodingSettings, the project converter's preferences; the desktop program's settings and UserSettings).
 /// </summary>
 static partial class ElnoRio
 {
@@ -17,6 +17,17 @@ static partial class ElnoRio
     public static bool WriteUtf8Bom => IncludeUtf8Bom;
     public static bool EmitUtf8Bom => IncludeUtf8Bom;
     public static bool _writeUtf8Bom => IncludeUtf8Bom;
+
+    // The desktop program's names (settings, UserSettings).
+    public static string get_string(string key, string defaultValue) => GetSetting(key, defaultValue);
+    public static void set_string(string key, string value) => SetSetting(key, value);
+    public static int get_int(string key, int defaultValue) => GetIntSetting(key, defaultValue);
+    public static void set_int(string key, int value) => SetIntSetting(key, value);
+    public static bool get_bool(string key, bool defaultValue) => GetBoolSetting(key, defaultValue);
+    public static void set_bool(string key, bool value) => SetBoolSetting(key, value);
+    public static float GetFloat(string key, float defaultValue) => GetFloatSetting(key, defaultValue);
+    public static void SetFloat(string key, float value) => SetFloatSetting(key, value);
+    public static void RecordAssemblyCustomPath(string sourceFolder, string assemblyName, string path) => AddResolvedAssembly(sourceFolder, assemblyName, path);
 
     /// <summary>
     /// Records a folder conversion: its counts in the history, the folders among the recent ones.

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 
 /// <summary>
 /// The program's diagnostic log, written through the engine's Logger to the trace listeners. The settings store

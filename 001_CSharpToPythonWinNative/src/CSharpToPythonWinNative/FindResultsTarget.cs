@@ -1,0 +1,9 @@
+namespace Dorbevo
+{
+    /// <summary>The code pane a find searches.</summary>
+    internal enum FindResultsTarget
+    {
+        OriginalCode,
+        ConvertedCode
+    }
+}

@@ -1,0 +1,28 @@
+namespace CSharpToPythonConsole
+{
+    /// <summary>
+    /// The names and file extensions of the product's languages (ProductFileType), as the console's texts and file
+    /// handling use them; SourceLanguage and FileExtensions are other names of this class.
+    /// </summary>
+    static class LanguageStringData
+    {
+        /// <summary>The source language ("C#").</summary>
+        public static string Name => ProductFileType.Source;
+
+        /// <summary>The extension of the source files (".cs").</summary>
+        public static string Extension => ProductFileType.SourceCodeExtension;
+
+        /// <summary>The source files or folder as texts name them ("C# source").</summary>
+        public static string SourceDescription => ProductFileType.Source + " source";
+
+        public static string TargetLanguageName => ProductFileType.Target;
+
+        public static string ProjectFileExtension => ProductFileType.ProjectExtension;
+
+        public static bool IsVisualBasicSource => ProductFileType.SourceIsVB;
+
+        public static string _csharpFilenameExtension => ProductFileType.SourceCodeExtension;
+
+        public static string _pythonFilenameExtension => ProductFileType.TargetFileExtension;
+    }
+}

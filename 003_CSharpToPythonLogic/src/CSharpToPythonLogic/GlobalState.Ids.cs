@@ -1,0 +1,29 @@
+namespace CSharpToPythonLogic;
+
+/// <summary>
+/// The state that the main pass restarts as it moves through the code (Copyright_LorriVik_g851): before each statement, where a
+/// class or struct begins or ends, and where a method ends.
+/// </summary>
+public static partial class GlobalState
+{
+    /// <summary>A statement begins: the locals that the last statement recorded for itself alone (attached to no scope) are dropped.</summary>
+    internal static void BeginStatement() => UserSymbolTable.Instance.RemoveUnscopedLocals();
+
+    /// <summary>A class or struct begins or ends: no method is open, so no local is left, and the anonymous types start again.</summary>
+    internal static void BeginOrEndType()
+    {
+        UserSymbolTable.Instance.ClearLocalVariables();
+        _g5._g9();
+    }
+
+    /// <summary>A method ends: the anonymous type written last in it is forgotten.</summary>
+    internal static void EndMethod() => _g5._g9();
+
+    #region Obfuscated names
+
+    internal static void _g9() => EndMethod();
+    internal static void _g133() => BeginOrEndType();
+    internal static void _g134() => BeginStatement();
+
+    #endregion
+}

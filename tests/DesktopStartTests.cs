@@ -1,0 +1,27 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Headless;
+using Dorbevo;
+using Xunit;
+
+namespace CSharpToPython.Tests;
+
+public class DesktopStartTests
+{
+    [Fact]
+    public void TheAppOpensWinMainWithItsMenus()
+    {
+        var lifetime = new ClassicDesktopStyleApplicationLifetime();
+        AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions()).SetupWithLifetime(lifetime);
+
+        var main = Assert.IsType<winMain>(lifetime.MainWindow);
+        Assert.Same(main, MainUI.winmain_instance);
+        var menus = main.FindControl<Menu>("mnuMain")!.Items.Cast<MenuItem>().ToList();
+        Assert.Equal(new[] { "_File", "_Edit", "_Options" }, menus.Select(m => m.Header));
+        Assert.Equal(new[] { "Convert _Folder...", "Convert _Project...", "Convert Project _Group", "_Compare...", "E_xit" },
+            menus[0].Items.OfType<MenuItem>().Select(m => m.Header));
+        Assert.Equal(new[] { "Find in _Original...", "Find in _Converted...", "Find _Next" }, menus[1].Items.OfType<MenuItem>().Select(m => m.Header));
+        Assert.Equal(OptionCategories.Categories.Count(OptionCategories.IsApplicable), menus[2].Items.Count);
+    }
+}
