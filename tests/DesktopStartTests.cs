@@ -1,7 +1,4 @@
-using Avalonia;
 using Avalonia.Controls;
-using Avalonia.Controls.ApplicationLifetimes;
-using Avalonia.Headless;
 using Dorbevo;
 using Xunit;
 
@@ -10,12 +7,9 @@ namespace CSharpToPython.Tests;
 public class DesktopStartTests
 {
     [Fact]
-    public void TheAppOpensWinMainWithItsMenus()
+    public Task TheAppOpensWinMainWithItsMenus() => DesktopSession.Run(() =>
     {
-        var lifetime = new ClassicDesktopStyleApplicationLifetime();
-        AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions()).SetupWithLifetime(lifetime);
-
-        var main = Assert.IsType<winMain>(lifetime.MainWindow);
+        var main = Assert.IsType<winMain>(DesktopSession.Lifetime.MainWindow);
         Assert.Same(main, MainUI.winmain_instance);
         var menus = main.FindControl<Menu>("mnuMain")!.Items.Cast<MenuItem>().ToList();
         Assert.Equal(new[] { "_File", "_Edit", "_Options" }, menus.Select(m => m.Header));
@@ -23,5 +17,5 @@ public class DesktopStartTests
             menus[0].Items.OfType<MenuItem>().Select(m => m.Header));
         Assert.Equal(new[] { "Find in _Original...", "Find in _Converted...", "Find _Next" }, menus[1].Items.OfType<MenuItem>().Select(m => m.Header));
         Assert.Equal(OptionCategories.Categories.Count(OptionCategories.IsApplicable), menus[2].Items.Count);
-    }
+    });
 }

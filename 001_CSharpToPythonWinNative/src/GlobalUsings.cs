@@ -32,3 +32,5 @@ global using _g832 = CSharpToPythonLogic.StringExtensions;
 global using string_utilities = StringUtilities;
 global using _g2257 = LibraryTypes;
 global using _g119 = LibraryTypes;
+global using AnalysisPass = PassKind;
+global using StatusInfo = ConversionStatus;

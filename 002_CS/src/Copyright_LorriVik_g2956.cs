@@ -71,7 +71,7 @@ internal static class ProjectConverter
 
 		ConversionCancellation.Reset();
 
-		((ProjectState)ProjectStateProvider.Instance).ClearProjectState();
+		((ProjectState)ProjectStateProvider.Instance).ClearProjectState(projectFilePath);
 
 		var sourceCodeFiles = new List<string>();
 		var sourceCodeRelativeFolders = new List<string>();
@@ -128,14 +128,14 @@ internal static class ProjectConverter
 					conversionLogic.FileCopies.Add(new ConversionFileCopy(copyDirectory.Contents, new UTF8Encoding(ElnoRio.IncludeUtf8Bom), Path.Combine(targetFolder, copyDirectory.RelativePath)));
 				}
 
-				ConversionOutput.WriteResults(conversionLogic);
+				FolderConversion.WriteOutputFiles(conversionLogic);
 			}
 			else
 			{
 				System.Console.WriteLine("No " + LanguageSettings.SourceFileExtension + " code files were found for the project (" + Path.GetFileName(projectFilePath) + ").");
 			}
 
-			if (Options.Conversion.CopyNonCodeFiles)
+			if (global::Options.Conversion.CopyNonCodeFiles)
 			{
 				ProjectParsing.CopyOtherProjectFiles(projectFolder, targetFolder, sourceCodeFiles);
 			}
@@ -258,6 +258,8 @@ internal static class ProjectConverter
 			{
 				PromptUserForMissingFullReferences(notFoundFullReferencePaths);
 			}
+
+			result = true;
 		}
 		finally
 		{
@@ -306,7 +308,7 @@ internal static class ProjectConverter
 		{
 			if (nuGetPackagesFolder == null)
 			{
-				nuGetPackagesFolder = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\.nuget\\packages";
+				nuGetPackagesFolder = ConversionEnvironment.NuGetPackagesFolder;
 			}
 			return nuGetPackagesFolder;
 		}
@@ -425,7 +427,7 @@ internal static class ProjectConverter
 									pathTagValue = pathTagValue.Trim();
 									if (pathTagValue.StartsWith('"') && pathTagValue.EndsWith('"'))
 									{
-										string localPathFolder = pathTagValue.Substring(1, pathTagValue.Length - 2).Replace("/", @"\");
+										string localPathFolder = pathTagValue.Substring(1, pathTagValue.Length - 2).Replace('/', Path.DirectorySeparatorChar);
 
 										int filesTagIndex = TextSearch.IndexOfOrdinal(assetsFileContents, "\"files\":", packageTagIndex);
 										if (filesTagIndex > -1)
@@ -446,7 +448,7 @@ internal static class ProjectConverter
 														{
 															string localPathSubString = filesTagValue.Substring(fileStart + 1, fileEnd - fileStart - 1);
 															string fullLocalPath = NuGetPackagesFolder + Path.DirectorySeparatorChar + localPathFolder + Path.DirectorySeparatorChar + localPathSubString;
-															fullLocalPath = fullLocalPath.Replace("/", "\\");
+															fullLocalPath = fullLocalPath.Replace('/', Path.DirectorySeparatorChar);
 
 															if (File.Exists(fullLocalPath) && AssemblyMappings.IsManagedAssembly(fullLocalPath))
 															{
@@ -1188,7 +1190,7 @@ internal static class ProjectConverter
 					break;
 				}
 
-				string projectsToImport = projectFileContents.Substring(conditionTagStart + 1, conditionTagEnd - conditionTagStart - 1);
+				string projectsToImport = projectFileContents.Substring(conditionTagStart + 1, conditionTagEnd - conditionTagStart - 1).Replace('\\', Path.DirectorySeparatorChar);
 				string folderNamePrefix;
 				string fullSourceFolder;
 				string fileNamePattern;
@@ -1279,7 +1281,7 @@ internal static class ProjectConverter
 
 						foreach (string oldSubInclude in allIncludesArray)
 						{
-							string include = oldSubInclude.Trim();
+							string include = oldSubInclude.Trim().Replace('\\', Path.DirectorySeparatorChar);
 							if (TextSearch.StartsWithOrdinal(include, @"$(MSBuildThisFileDirectory)"))
 							{
 								include = include.Substring(@"$(MSBuildThisFileDirectory)".Length);
@@ -1322,7 +1324,7 @@ internal static class ProjectConverter
 							else if (TextSearch.EndsWithOrdinal(includeFolder, @"\*")
 							|| TextSearch.EndsWithOrdinal(includeFolder, "/*"))
 							{
-								string[] allFoldersPaths = Directory.GetDirectories(includeFolder[..^@"\*".Length]);
+								string[] allFoldersPaths = Directory.Exists(includeFolder[..^@"\*".Length]) ? Directory.GetDirectories(includeFolder[..^@"\*".Length]) : [];
 								foreach (string includeFolderPath in allFoldersPaths)
 								{
 									string[] includeFiles = Directory.GetFiles(includeFolderPath, includePattern);
@@ -1340,7 +1342,7 @@ internal static class ProjectConverter
 							}
 							else if (includePattern.IndexOf('*') > -1)
 							{
-								string[] files = Directory.GetFiles(includeFolder, includePattern);
+								string[] files = Directory.Exists(includeFolder) ? Directory.GetFiles(includeFolder, includePattern) : [];
 								foundIncludeFiles.AddRange(files);
 
 								for (int i = 0; i < foundIncludeFiles.Count; i++)

@@ -10,6 +10,8 @@ internal static class Program
 
 	private static volatile bool conversionRunning;
 
+	private static bool optionsLoaded;
+
 	private static async Task<int> Main(string[] args)
 	{
 		ServiceHost._current = new ConsoleServiceHost();
@@ -21,6 +23,8 @@ internal static class Program
 			{
 				return 1;
 			}
+
+			optionsLoaded = true;
 
 			ApplicationLicense.LoadLicense(out string rejectedCode);
 			if (rejectedCode.Length > 0)
@@ -81,6 +85,11 @@ internal static class Program
 		try
 		{
 			return await ConvertArguments(arguments[0], arguments.Count > 1 ? arguments[1] : "");
+		}
+		catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
+		{
+			Console.WriteLine(ConsoleText.ConversionStopped(exception.Message));
+			return false;
 		}
 		finally
 		{
@@ -198,9 +207,17 @@ internal static class Program
 		SaveSettings();
 	}
 
+	/// <summary>
+	/// Keeps the settings store and the options for the next run; options that an options file of the command line
+	/// set stay out of the options file of the data folder (they were for this run only).
+	/// </summary>
 	private static void SaveSettings()
 	{
 		ElnoRio.SetLongSetting(SettingKeys.LastRun(), DateTime.Now.Ticks);
 		ElnoRio.Save();
+		if (optionsLoaded && !ConsoleCommon._importedOptions)
+		{
+			ApplicationOptions.SaveOptions();
+		}
 	}
 }

@@ -80,7 +80,6 @@ global using DotNetLibraryTypes = PythonTypeLookup;
 global using CollectionTypes = LibraryConversion;
 global using GenericTypeUtilities = CSharpToPythonLogic.CSharpToPythonUtilities;
 global using GenericHelper = CSharpToPythonLogic.CSharpToPythonUtilities;
-global using _g1022 = LogicalLineType;
 global using LineKind = LogicalLineType;
 global using _g2290 = BlockType;
 global using _g1723 = BlockType;

@@ -9,7 +9,7 @@ using CSharpToPythonLogic;
 
 namespace Dorbevo
 {
-    // The commands of winMain that convert (the snippet, a folder, a project, a project group) and compare.
+    // The commands of winMain that convert a folder, a project or a project group, and compare.
     internal partial class winMain
     {
         private string _lastOriginal = "";
@@ -17,28 +17,11 @@ namespace Dorbevo
 
         partial void AttachConversionCommands()
         {
-            cmdConvert.Click += cmdConvert_Click;
             mnuConvertFolder.Click += mnuConvertFolder_Click;
             mnuConvertProject.Click += mnuConvertProject_Click;
             mnuFile.SubmenuOpened += mnuFile_SubmenuOpened;
             mnuCompare.Click += mnuCompare_Click;
-            cmdConvert.IsEnabled = mnuConvertFolder.IsEnabled = mnuConvertProject.IsEnabled = mnuCompare.IsEnabled = true;
-        }
-
-        private async void cmdConvert_Click(object? sender, RoutedEventArgs e)
-        {
-            string code = txtOriginal.Text ?? "";
-            if (code.Trim().Length == 0)
-            {
-                await MainUI.show_message_box_static_async(this, "There is no original code to convert.");
-                txtOriginal.Focus();
-                return;
-            }
-            await MainUI.showWaitForMetadataRefThreadDialog();
-            AppCore.IsCancelled = false;
-            SnippetConverter converter = new SnippetConverter(code, false, "");
-            await new winWait("Converting the snippet...", "", true, () => Task.Run(converter.Convert)).ShowDialog(this);
-            txtConverted.Text = converter.ConvertedCode;
+            mnuConvertFolder.IsEnabled = mnuConvertProject.IsEnabled = mnuCompare.IsEnabled = true;
         }
 
         private async void mnuConvertFolder_Click(object? sender, RoutedEventArgs e)

@@ -9,6 +9,8 @@ namespace CSharpToPythonConsole
     {
         private const string UnixLineEndingsKey = "unix_line_endings";
 
+        private const string CopyNonCodeFilesKey = "copy_non_code_files";
+
         extension(StringExtensions)
         {
             public static bool Includes(string text, string value) => StringExtensions.IndexOfOrdinal(text, value) > -1;
@@ -65,6 +67,37 @@ namespace CSharpToPythonConsole
             {
                 get => ConverterOptions.GetOption(UnixLineEndingsKey, false);
                 set => ConverterOptions.PutOption(UnixLineEndingsKey, value);
+            }
+        }
+
+        extension(global::Options.Conversion)
+        {
+            /// <summary>A project conversion copies the project's other files (all but its C# files and IDE files) into the target folder.</summary>
+            public static bool CopyNonCodeFiles
+            {
+                get => ConverterOptions.GetOption(CopyNonCodeFilesKey, false);
+                set => ConverterOptions.PutOption(CopyNonCodeFilesKey, value);
+            }
+        }
+
+        extension(FolderItem item)
+        {
+            /// <summary>The project of a project group's item (ProjectGroupParser.GetProjects).</summary>
+            public string ProjectFilePath => item.SourceProject;
+        }
+
+        extension(SourceFileEntry assembly)
+        {
+            /// <summary>The assembly file of a project reference (PackageAssemblyInfo).</summary>
+            public string Path => assembly._filePath;
+
+            public string AssemblyName => assembly._filenameNoExtension;
+
+            /// <summary>An assembly of that name is already among the trusted platform assemblies, so it is not read again.</summary>
+            public bool IsAlreadyTrusted
+            {
+                get => assembly._isProcessed;
+                set => assembly._isProcessed = value;
             }
         }
 

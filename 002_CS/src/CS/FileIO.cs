@@ -305,8 +305,11 @@ namespace CSharpToPythonConsole
 
         public static string ResolveRelativePath(string basePath, string relativePath) {
             basePath = basePath.Replace('/', Path.DirectorySeparatorChar);
-            relativePath = relativePath.Replace('/', Path.DirectorySeparatorChar);
-            string fullPath = "";
+            relativePath = relativePath.Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar);
+            if (Path.IsPathRooted(relativePath)) {
+                return relativePath;
+            }
+            string fullPath = basePath;
             while (StringHelper.IndexOfIgnoreCase(relativePath, ".." + Path.DirectorySeparatorChar, 0) > -1) {
                 if (relativePath == "..") {
                     relativePath = ""; // strip the '..' portion from the path

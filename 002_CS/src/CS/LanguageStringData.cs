@@ -15,6 +15,22 @@ namespace CSharpToPythonConsole
         /// <summary>The source files or folder as texts name them ("C# source").</summary>
         public static string SourceDescription => ProductFileType.Source + " source";
 
+        public static string SourceLanguageName => Name;
+
+        public static string SourceFileExtension => Extension;
+
+        /// <summary>A Visual Basic "My Project" folder becomes "Properties" in the converted project (VB to C#): not for Python.</summary>
+        public static bool RenameMyProjectFolder => ProductFileType.SourceIsVB && !ProductFileType.TargetIsVB;
+
+        /// <summary>A C# "Properties" folder becomes "My Project" in the converted project (to VB): not for Python.</summary>
+        public static bool RenamePropertiesFolder => !ProductFileType.SourceIsVB && ProductFileType.TargetIsVB;
+
+        /// <summary>
+        /// Every .Designer file with a .resx beside it is taken for a form's designer code and left out of the
+        /// conversion; otherwise only resource designers are (Python has no designer files).
+        /// </summary>
+        public static bool TreatDesignerFilesAsForms => false;
+
         public static string TargetLanguageName => ProductFileType.Target;
 
         public static string ProjectFileExtension => ProductFileType.ProjectExtension;

@@ -9,4 +9,10 @@ internal sealed class ConsoleServiceHost : ServiceHost {
 
 	/// <summary>The script manager as the folder conversion reaches it: it reads the .NET types a conversion needs.</summary>
 	public ScriptManager Detector => _scriptManager;
+
+	/// <summary>The .NET assemblies the next conversion reads before its files are converted.</summary>
+	public ConversionAssemblies Conversion { get; } = new ConversionAssemblies();
+
+	/// <summary>The names of the assemblies a project conversion took from its references (packages, projects).</summary>
+	public ReferencedProjectSet ReferencedProjects { get; } = new ReferencedProjectSet();
 }

@@ -7,7 +7,11 @@ internal sealed partial class ConversionProcess {
 
 	public void SetProgress(IProgress<string> _p) => _SetProgress(_p);
 
-	public Task ConvertAsync() => PerformConversion();
+	/// <summary>Reads the .NET assemblies the conversion needs (ConsoleServiceHost.Conversion), then converts the files.</summary>
+	public async Task ConvertAsync() {
+		await ((ConsoleServiceHost)ServiceHost._current).Conversion.ReadAsync();
+		await PerformConversion();
+	}
 
 	public List<ConversionLogicResultConsole> OutputFiles => _convertResults;
 

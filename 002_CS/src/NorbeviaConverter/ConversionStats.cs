@@ -33,6 +33,8 @@ internal static class ConversionStats {
 		taskCount = 0;
 	}
 
+	public static void ResetCounts() => Reset();
+
 	public static void AddLines(int count) {
 		lineCount += count;
 	}

@@ -9,4 +9,7 @@ internal abstract class ServiceHost {
 
 	/// <summary>The host as the folder conversion reaches it (AppServices.Host).</summary>
 	public static ServiceHost Host => _current;
+
+	/// <summary>The host as the project conversion reaches it (ConversionHostProvider.Instance).</summary>
+	public static ServiceHost Instance => _current;
 }

@@ -17,6 +17,24 @@ internal static class StringTools {
 		return parts;
 	}
 
+	public static List<string> SplitToList(string text, char separator, bool trimParts) => SplitTextIfNeeded(text, separator, trimParts);
+
+	/// <summary>The number of occurrences of value in text, matched ordinally, none overlapping.</summary>
+	public static int CountOccurrences(string text, string value) {
+		if (value.Length == 0) {
+			return 0;
+		}
+
+		int count = 0;
+		int index = text.IndexOf(value, StringComparison.Ordinal);
+		while (index > -1) {
+			count++;
+			index = text.IndexOf(value, index + value.Length, StringComparison.Ordinal);
+		}
+
+		return count;
+	}
+
 	/// <summary>
 	/// The text with find replaced by replacement: its first occurrence, or all when replaceAll; matched ordinally,
 	/// ignoring case unless caseSensitive. Plain text: literals and comments are not skipped (paths, whole files).

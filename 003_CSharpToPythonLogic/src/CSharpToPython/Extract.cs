@@ -11,8 +11,24 @@ internal static class Extract
     /// <summary>The operand that ends just before index (the operator), with the white space before the operator; "" if none.</summary>
     public static string Before(string text, int index, Precedence precedence) => LogicalOperands.TraverseLeft(text, index, precedence);
 
-    /// <summary>The operand that begins just after index (the last character of the operator), with the white space after the operator; "" if none.</summary>
-    public static string After(string text, int index, Precedence precedence) => LogicalOperands.TraverseRight(text, index, precedence);
+    /// <summary>
+    /// The operand that begins just after index (the last character of the operator), with the white space after the operator; "" if none.
+    /// After the keyword new it is the created type with its arguments and its initializer ("List&lt;int&gt; { 1, 2 }").
+    /// </summary>
+    public static string After(string text, int index, Precedence precedence)
+    {
+        int newIndex = _g1960._g2004(text, "new", index, true);
+        int afterNew = newIndex + "new".Length;
+        if (newIndex > -1 && afterNew <= index + 1 && string.IsNullOrWhiteSpace(text.Substring(afterNew, index + 1 - afterNew)))
+        {
+            string creation = LogicalOperands.TraverseRight(text, newIndex - 1, precedence);
+            int typeOffset = index + 1 - newIndex;
+            if (creation.Length > typeOffset)
+                return creation.Substring(typeOffset);
+        }
+
+        return LogicalOperands.TraverseRight(text, index, precedence);
+    }
 
     /// <summary>
     /// The start of the operand that ends just before index. With wholeCondition, the operand is the whole condition of a

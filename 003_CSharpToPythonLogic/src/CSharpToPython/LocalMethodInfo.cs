@@ -13,8 +13,9 @@ internal sealed class LocalMethodInfo
 
     /// <summary>
     /// The state of the main pass's converter at the line it converts, from its open blocks (innermost first, as its
-    /// stack gives them). A block that Python has no block for (bare braces, fixed, lock, checked and unchecked blocks,
-    /// whose header is dropped or commented out) opens no scope; a namespace does, as it becomes a class. Every open
+    /// stack gives them). A block that Python has no block for (bare braces in a member body, fixed, lock, checked and
+    /// unchecked blocks, whose header is dropped or commented out) opens no scope; a namespace does, as it becomes a class,
+    /// and so do the braces around the body that a bodiless member (abstract, interface or extern) is given. Every open
     /// statement block is a tracked block; a for statement becomes a single Python loop and a try block keeps its body
     /// one level in, so neither is marked for an indentation of its own.
     /// </summary>
@@ -23,12 +24,24 @@ internal sealed class LocalMethodInfo
         LocalMethodInfo info = new LocalMethodInfo();
         List<ConditionalBlock> outermostFirst = new List<ConditionalBlock>(openBlocks);
         outermostFirst.Reverse();
+        bool inMemberBody = false;
         foreach (ConditionalBlock block in outermostFirst)
         {
             switch (block.Kind)
             {
-                case BlockType.None:
                 case BlockType.UnknownBlock:
+                    if (!inMemberBody)
+                    {
+                        info.OpenScopes.Push(block.Kind.ToString());
+                        inMemberBody = true;
+                    }
+                    continue;
+                case BlockType.MethodBlock:
+                case BlockType.ConstructorBlock:
+                case BlockType.OperatorBlock:
+                case BlockType.PropertyBlock:
+                    inMemberBody = true;
+                    break;
                 case BlockType.FixedBlock:
                 case BlockType.LockBlock:
                 case BlockType.CheckedBlock:

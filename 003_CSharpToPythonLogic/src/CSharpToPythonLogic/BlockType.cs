@@ -1,5 +1,6 @@
 /// <summary>
-/// The kind of block that a block header opens, as the block stack of the conversion records it.
+/// The kind of block that a block header opens, as the block stack of the conversion records it. A brace that no header
+/// claims opens a block of no kind (<see cref="UnknownBlock"/>), such as the braces of a case section.
 /// </summary>
 public enum BlockType
 {
@@ -30,5 +31,5 @@ public enum BlockType
     CheckedBlock,
     UncheckedBlock,
     OtherBlock,
-    UnknownBlock
+    UnknownBlock = None
 }

@@ -10,9 +10,9 @@ internal static class OutputFinalizer
 
     /// <summary>
     /// Finishes the converted code: the imports that the session's global usings stand for go first (those the code
-    /// has not already), a block header whose block is empty gets "pass", trailing white space goes, no more than two
-    /// blank lines stand together, and the code neither starts nor ends with blank lines. The lines of a multi-line
-    /// (triple-quoted) string are left as they are.
+    /// has not already), the console output calls the main pass marked become print calls, a block header whose block
+    /// is empty gets "pass", trailing white space goes, no more than two blank lines stand together, and the code
+    /// neither starts nor ends with blank lines. The lines of a multi-line (triple-quoted) string are left as they are.
     /// </summary>
     public static void Finish(ref string result)
     {
@@ -26,6 +26,8 @@ internal static class OutputFinalizer
         {
             bool startsInString = i > 0 && endsInString[i - 1];
             string line = endsInString[i] ? lines[i] : lines[i].TrimEnd();
+            if (!startsInString)
+                common.ConvertConsoleOutput(ref line);
             finished.Add(line);
             isText.Add(startsInString);
 

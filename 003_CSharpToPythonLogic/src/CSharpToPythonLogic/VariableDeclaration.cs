@@ -97,14 +97,18 @@ internal sealed class VariableDeclaration
     }
 
     /// <summary>
-    /// Rewrites the unqualified references (and "this." references) to the field in the statement as references
-    /// through self (instance fields) or the declaring type (static fields). Instance fields are left alone where
-    /// there is no instance: in static code and at the top level.
+    /// Converts what the references to the field in the statement do with the field's type (see
+    /// <see cref="ConvertTypedReferences"/>), then rewrites the unqualified references (and "this." references) as
+    /// references through self (instance fields) or the declaring type (static fields). Instance fields are left
+    /// unqualified where there is no instance: in static code and at the top level.
     /// </summary>
     public void ConvertReferences(ref string statement, bool isStaticContext, string instanceName, StringBuilder prefix, List<string> lines, int lineIndex,
         ref int insertedLines, bool isTopLevel, StatementContext context)
     {
-        if (!IsMember || (!IsStatic && !IsConstant && (isStaticContext || isTopLevel) && instanceName.Length == 0))
+        if (!IsMember)
+            return;
+        ConvertTypedReferences(ref statement, _name, NamespaceCategory.ClassLevel, isStaticContext, lines, ref insertedLines);
+        if (!IsStatic && !IsConstant && (isStaticContext || isTopLevel) && instanceName.Length == 0)
             return;
         SymbolReferences.ReplaceUnqualified(ref statement, _name, QualifiedPythonName(instanceName), IsCallable ? null : false);
     }
@@ -118,13 +122,44 @@ internal sealed class VariableDeclaration
         SymbolReferences.ReplaceUnqualified(ref statement, _name, ShortName(outerTypeName) + "." + PythonName, IsCallable ? null : false);
     }
 
-    /// <summary>Renames the references to a local variable whose Python name differs from its C# name.</summary>
+    /// <summary>
+    /// Renames the references to a local variable whose Python name differs from its C# name, and converts what they
+    /// do with the variable's type (see <see cref="ConvertTypedReferences"/>).
+    /// </summary>
     public void ConvertLocalReferences(ref string statement, bool isStaticContext, string instanceName, StringBuilder prefix, List<string> lines, int lineIndex,
         ref int insertedLines, bool isTopLevel, StatementContext context)
     {
-        if (IsMember || PythonName == _name)
+        if (IsMember)
             return;
-        SymbolReferences.ReplaceUnqualified(ref statement, _name, PythonName, null);
+        if (PythonName != _name)
+            SymbolReferences.ReplaceUnqualified(ref statement, _name, PythonName, null);
+        ConvertTypedReferences(ref statement, PythonName, NamespaceCategory.Local, isStaticContext, lines, ref insertedLines);
+    }
+
+    /// <summary>
+    /// Converts the members, indexers and calls that the references to the variable (named <paramref name="name"/> in the
+    /// statement) use by the variable's type: "list.Add(x)" becomes "list.append(x)", "text.Length" becomes "len(text)".
+    /// </summary>
+    private void ConvertTypedReferences(ref string statement, string name, NamespaceCategory category, bool isStaticContext, List<string> lines,
+        ref int insertedLines)
+    {
+        if (Type.TypeName.Length == 0)
+            return;
+
+        string className = _g1269._g1275(ShortName(DeclaringTypeName), -1);
+        int index = -1;
+        while ((index = _g1960.Copyright_LorriVik_g2001(statement, name, index + 1, true)) > -1)
+        {
+            if (AppCore._g63)
+                return;
+            if (!CallsTools.IsMemberReference(statement, name, index, category, IsStatic, className, 0, null, out _, out int start, out int end,
+                false, "", isStaticContext, EntityCategory.UserCode, false))
+                continue;
+
+            int nameOffset = index - start;
+            TypeInfo.ConvertReference(Type, ref statement, false, ref start, ref end, "", lines, ref insertedLines, null);
+            index = start + nameOffset;
+        }
     }
 
     /// <summary>Renames the field where it is the member (at the given index) of a qualified access; true when it was.</summary>

@@ -10,9 +10,12 @@ internal static class CacheInfo
 
     public static string CachedOutput { get; private set; } = "";
 
+    /// <summary>Keeps the converter of a complete main pass and its output; the imports its conversion needs join the run's.</summary>
     public static void ConverterCache(Converter converter, StringBuilder convertedLines)
     {
         CachedConverter = converter;
         CachedOutput = convertedLines.ToString();
+        if (converter != null)
+            ConversionState.Instance.TypingImports.Add(converter.Imports);
     }
 }

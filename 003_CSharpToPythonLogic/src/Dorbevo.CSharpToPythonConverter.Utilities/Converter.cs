@@ -22,6 +22,9 @@ internal sealed class Converter
     /// <summary>The helper classes and functions that the converted code needs, appended after it.</summary>
     public HelperCode Main_Helper_Functions { get; } = new HelperCode();
 
+    /// <summary>The Python imports (math, enum, typing...) that the converted lines need.</summary>
+    public PythonImports Imports => lineConverter._g2338;
+
     /// <summary>A copy of this converter with its state, for a later conversion (or a conditional-compilation branch) to continue from.</summary>
     public Converter SharedConverter => new Converter(lineConverter._g412);
 

@@ -4528,7 +4528,7 @@ internal sealed partial class _g2324
             {
                 _g2290 blockType = blocks[index]._g2294;
                 
-                if (blockType == _g2290.FixedBlock || blockType == _g2290.LockBlock || blockType == _g2290.UsingBlock || blockType == _g2290.NamespaceBlock)
+                if (blockType == _g2290.ForBlock || blockType == _g2290.ForEachBlock || blockType == _g2290.WhileBlock || blockType == _g2290.DoWhileBlock)
                 {
                     return blocks[index];
                 }

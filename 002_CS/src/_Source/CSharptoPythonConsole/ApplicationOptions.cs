@@ -22,7 +22,7 @@ internal static class ApplicationOptions
         optionsPath = FileHelper.DataFolder + Path.DirectorySeparatorChar + optFilename;
         tempOptionsPath = FileHelper.DataFolder + Path.DirectorySeparatorChar + "temp.opt";
 
-        string sharedFolder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\dotnet\\shared";
+        string sharedFolder = RuntimeInfo.SharedFolder;
 
         string netRuntimeFolder = sharedFolder + Path.DirectorySeparatorChar + "Microsoft.NETCore.App";
 

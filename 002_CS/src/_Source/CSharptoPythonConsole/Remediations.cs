@@ -19,6 +19,9 @@ internal static class Remediations {
 		}
 	}
 
+	/// <summary>The helper files as the project conversion adds them to its output (GeneratedFiles.Files).</summary>
+	public static IReadOnlyList<Remediation> Files => All;
+
 	internal sealed class Remediation {
 
 		public Remediation(string fileName, string content) {
@@ -31,5 +34,10 @@ internal static class Remediations {
 
 		/// <summary>The Python code of the helper class or function.</summary>
 		public string Content { get; }
+
+		public string Contents => Content;
+
+		/// <summary>Where the file goes, relative to the target folder.</summary>
+		public string RelativePath => FileName;
 	}
 }

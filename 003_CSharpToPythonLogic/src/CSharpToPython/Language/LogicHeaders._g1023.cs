@@ -22,9 +22,13 @@ namespace CSharpToPythonConvert
         public static void Copyright_LorriVik_g1036(string statement, bool bracesOnly, out bool isBlockKeyword, out bool isTry, out bool isCatch, out bool isFinally, out bool isElse, out bool isDo, out bool isChecked, out bool isUnchecked, out bool isUnsafe, out bool isOpenBrace, out bool isCloseBrace, out bool isBreak, out bool isContinue)
             => ParseBlockKeyword(statement, bracesOnly, out isBlockKeyword, out isTry, out isCatch, out isFinally, out isElse, out isDo, out isChecked, out isUnchecked, out isUnsafe, out isOpenBrace, out isCloseBrace, out isBreak, out isContinue);
 
-        public static LogicalLineType _g1037(string statement, bool hasBlock, string className, bool isInsideType, out bool hasTupleType) => GetLineType(statement, hasBlock, className, isInsideType, out hasTupleType);
+        public static _g1022 _g1037(string statement, bool hasBlock, string className, bool isInsideType, out bool hasTupleType)
+        {
+            LogicalLineType lineType = GetLineType(statement, hasBlock, className, isInsideType, out hasTupleType);
+            return lineType == LogicalLineType.MethodLogic ? _g1022.MethodLogic : (_g1022)lineType;
+        }
 
-        public static bool _g1038(LogicalLineType lineType) => IsMethodHeaderType(lineType);
+        public static bool _g1038(_g1022 lineType) => IsMethodHeaderType((LogicalLineType)lineType);
 
         public static bool _g1039(string statement) => IsClassHeader(statement);
 

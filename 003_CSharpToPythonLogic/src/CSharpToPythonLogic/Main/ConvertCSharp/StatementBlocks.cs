@@ -115,10 +115,51 @@ internal static class StatementBlocks
         int statementIndex = BlockFinder.NextCodeLineIndex(lines, headerIndex + 1, false);
         if (statementIndex == -1 || lines[statementIndex].TrimStart().StartsWith('{'))
             return;
-        int endIndex = GetStatementEnd(lines, statementIndex);
         string indent = _g1960.Copyright_LorriVik_g1971(header);
+        SplitAfterFirstStatement(lines, statementIndex, indent);
+        int endIndex = GetStatementEnd(lines, statementIndex);
         lines.Insert(endIndex + 1, indent + "}");
         lines.Insert(statementIndex, indent + "{");
+    }
+
+    /// <summary>
+    /// Moves what follows the first statement of the line at <paramref name="lineIndex"/> to a line of its own when the line
+    /// starts with a simple statement ("x = 1; else x = 2;"), so that the statement alone is the embedded statement; the moved
+    /// code is indented with <paramref name="restIndent"/>.
+    /// </summary>
+    private static void SplitAfterFirstStatement(List<string> lines, int lineIndex, string restIndent)
+    {
+        string code = CommentParsing.SplitComments(lines[lineIndex], out List<string> comments).TrimEnd();
+        string trimmed = code.Trim();
+        if (StartsWithWord(trimmed, "else") || StartsWithWord(trimmed, "do"))
+            return;
+        foreach (string keyword in HeaderKeywords)
+        {
+            if (StartsWithWord(trimmed, keyword))
+                return;
+        }
+
+        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        int depth = 0;
+        for (int i = 0; i < code.Length - 1; i++)
+        {
+            if (literal[i])
+                continue;
+            char c = code[i];
+            if (c == '(' || c == '[' || c == '{')
+                depth++;
+            else if (c == ')' || c == ']' || c == '}')
+                depth--;
+            else if (c == ';' && depth == 0)
+            {
+                string rest = code.Substring(i + 1).Trim();
+                if (rest.Length == 0)
+                    return;
+                lines[lineIndex] = code.Substring(0, i + 1);
+                lines.Insert(lineIndex + 1, restIndent + rest + (comments.Count > 0 ? " " + CommentParsing.LINE_COMMENT + string.Join(" ", comments) : ""));
+                return;
+            }
+        }
     }
 
     /// <summary>The index of the last line of the statement that starts at <paramref name="lineIndex"/>, with its block or embedded statement and any else, catch or finally part.</summary>

@@ -295,6 +295,12 @@ internal static class CallsTools
             case "when":
             case "goto":
             case "params":
+            case "if":
+            case "elif":
+            case "while":
+            case "raise":
+            case "assert":
+            case "del":
                 return true;
             default:
                 return false;

@@ -11,12 +11,12 @@ internal static class TypeResolution
 
     /// <summary>
     /// Splits a type declaration header ("class Box&lt;T&gt; : Base, IFace where T : new()") into the header without
-    /// type parameters ("class Box"), the type parameter list ("&lt;T&gt;"), the base list ("Base, IFace") and the
+    /// type parameters ("class Box", indented as the declaration), the type parameter list ("&lt;T&gt;"), the base list ("Base, IFace") and the
     /// constraints ("where T : new()"); the parts that are missing are "".
     /// </summary>
     public static void SplitDeclaration(string declaration, out string header, out string typeParameterList, out string baseList, out string constraints)
     {
-        string text = declaration.Trim();
+        string text = declaration.TrimEnd();
         while (text.EndsWith('{') || text.EndsWith(';'))
         {
             text = text.Substring(0, text.Length - 1).TrimEnd();

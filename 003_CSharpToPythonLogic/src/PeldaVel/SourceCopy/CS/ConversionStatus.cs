@@ -9,4 +9,14 @@ public static partial class ConversionStatus
     /// The source line a pass is working on, as it was read.
     /// </summary>
     public static string CurrentSourceLine = "";
+
+    /// <summary>
+    /// True while a front end runs a conversion (a snippet or a set of files).
+    /// </summary>
+    public static bool IsConverting;
+
+    /// <summary>
+    /// The name of the file a front end is converting, for its progress display; null between conversions.
+    /// </summary>
+    public static string CurrentFile;
 }

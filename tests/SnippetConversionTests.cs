@@ -1,0 +1,49 @@
+using Dorbevo;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace CSharpToPython.Tests;
+
+public class SnippetConversionTests
+{
+    private readonly ITestOutputHelper output;
+
+    public SnippetConversionTests(ITestOutputHelper output) => this.output = output;
+
+    private const string Counter = """
+        public class Counter
+        {
+            private int count;
+
+            public void Add(int amount)
+            {
+                count += amount;
+            }
+
+            public int Total()
+            {
+                return count;
+            }
+        }
+        """;
+
+    /// <summary>Converts as winMain's Convert does: after the assemblies are read, off the calling thread.</summary>
+    private static async Task<string> ConvertAsWinMain(string code)
+    {
+        await MetadataReferenceExtensions.WaitForThreadFinishTaskAsync();
+        SnippetConverter converter = winMain.NewSnippetConverter(code);
+        await Task.Run(converter.Convert);
+        return converter.ConvertedCode;
+    }
+
+    [Fact]
+    public async Task AClassComesOutAsAPythonClassWithMethods()
+    {
+        string python = await ConvertAsWinMain(Counter);
+        output.WriteLine(python);
+
+        Assert.Matches(@"(?m)^class Counter\b.*:", python);
+        Assert.Matches(@"(?m)^\s+def \w+\(self\b", python);
+        Assert.DoesNotContain("public ", python);
+    }
+}
