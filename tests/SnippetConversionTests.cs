@@ -46,4 +46,14 @@ public class SnippetConversionTests
         Assert.Matches(@"(?m)^\s+def \w+\(self\b", python);
         Assert.DoesNotContain("public ", python);
     }
+
+    [Fact]
+    public async Task ASnippetOverTheFreeEditionLimitIsCutAndMarked()
+    {
+        string body = string.Concat(Enumerable.Range(0, 300).Select(i => "        total += " + i + ";\n"));
+        string python = await ConvertAsWinMain("public class Sum\n{\n    private int total;\n    public void Run()\n    {\n" + body + "    }\n}\n");
+
+        Assert.Contains("# " + AppCore.ConversionLimitMessage, python);
+        Assert.DoesNotContain("total += 299", python);
+    }
 }

@@ -17,8 +17,11 @@ namespace Dorbevo
 
         protected static bool lastDirectionForward { get; private set; } = true;
 
+        /// <summary>Starts a new search; a bad regular expression throws ArgumentException and leaves the last search as it was.</summary>
         protected static void setStateVars(string findText, bool wholeWord, bool directionForward, bool regex)
         {
+            if (regex)
+                _ = new Regex(findText, RegexOptions.IgnoreCase);
             lastDirectionForward = directionForward;
             SetSearch(findText, false, wholeWord, regex);
         }

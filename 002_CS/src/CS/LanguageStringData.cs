@@ -26,8 +26,8 @@ namespace CSharpToPythonConsole
         public static bool RenamePropertiesFolder => !ProductFileType.SourceIsVB && ProductFileType.TargetIsVB;
 
         /// <summary>
-        /// Every .Designer file with a .resx beside it is taken for a form's designer code and left out of the
-        /// conversion; otherwise only resource designers are (Python has no designer files).
+        /// Every .Designer file with a .resx beside it is taken for a form's designer code and left out of a project
+        /// conversion. Not for Python: only resource designers are left out, a form's designer code is converted.
         /// </summary>
         public static bool TreatDesignerFilesAsForms => false;
 

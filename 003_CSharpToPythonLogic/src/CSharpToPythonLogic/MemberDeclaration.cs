@@ -114,34 +114,41 @@ internal sealed class MemberDeclaration
             descriptor.HasParamsArray, member.Name, RenameReason.None, false, false, false, false, false);
     }
 
-    /// <summary>The Python form of an unqualified use of the member from code of its own type.</summary>
-    private string QualifiedPythonName(string typeName, string instanceName)
+    /// <summary>The Python form of an unqualified use of the member from code of its own type: through the type (<paramref name="typeName"/>) when it is static, through self else.</summary>
+    private string QualifiedPythonName(string typeName)
     {
         if (Signature.IsStatic)
             return VariableDeclaration.ShortName(typeName) + "." + PythonName;
-        return (instanceName.Length > 0 ? instanceName : Keywords.Self) + "." + PythonName;
+        return Keywords.Self + "." + PythonName;
     }
 
     /// <summary>
     /// Rewrites the unqualified calls (and "this." calls) of the method in the statement as calls through self or
-    /// the declaring type; a property's uses are rewritten the same way. Instance members are left alone where
-    /// there is no instance.
+    /// the class (<paramref name="className"/>, the name the main pass gives the current class; the containing type
+    /// when it gives none); a property's uses are rewritten the same way. Instance members are left alone where
+    /// there is no class; where a local variable or parameter of the same name hides the member, only its "this."
+    /// uses are rewritten.
     /// </summary>
-    public void ConvertCalls(ref string statement, StringBuilder prefix, string instanceName, bool isStaticContext, List<string> lines, int lineIndex,
+    public void ConvertCalls(ref string statement, StringBuilder prefix, string className, bool isStaticContext, List<string> lines, int lineIndex,
         ref int insertedLines, bool isTopLevel, StatementContext context)
     {
-        if (Signature.IsIndexer || (!Signature.IsStatic && (isStaticContext || isTopLevel) && instanceName.Length == 0))
+        if (Signature.IsIndexer || (!Signature.IsStatic && (isStaticContext || isTopLevel) && className.Length == 0))
             return;
-        SymbolReferences.ReplaceUnqualified(ref statement, Signature._name, QualifiedPythonName(ContainingTypeName, instanceName), Signature.IsProperty ? false : true);
+        bool isInherited = context != null && ContainingTypeName.Length > 0 && ContainingTypeName != context.TypeName;
+        string qualifiedName = QualifiedPythonName(className.Length == 0 || isInherited ? VariableDeclaration.ClassName(ContainingTypeName) : className);
+        if (CSharpToPythonLogic.UserSymbolTable.Instance.IsLocalVariable(Signature._name))
+            SymbolReferences.ReplaceThisQualified(ref statement, Signature._name, qualifiedName, Signature.IsProperty ? false : true);
+        else
+            SymbolReferences.ReplaceUnqualified(ref statement, Signature._name, qualifiedName, Signature.IsProperty ? false : true);
     }
 
     /// <summary>Rewrites the unqualified calls, in a nested type, of a static method of the enclosing type.</summary>
-    public void ConvertOuterTypeCalls(ref string statement, StringBuilder prefix, string outerTypeName, string instanceName, bool isStaticContext,
+    public void ConvertOuterTypeCalls(ref string statement, StringBuilder prefix, string outerTypeName, string className, bool isStaticContext,
         List<string> lines, int lineIndex, ref int insertedLines, bool isTopLevel, StatementContext context)
     {
         if (!Signature.IsStatic || Signature.IsIndexer)
             return;
-        SymbolReferences.ReplaceUnqualified(ref statement, Signature._name, QualifiedPythonName(outerTypeName, instanceName), Signature.IsProperty ? false : true);
+        SymbolReferences.ReplaceUnqualified(ref statement, Signature._name, QualifiedPythonName(outerTypeName), Signature.IsProperty ? false : true);
     }
 
     /// <summary>Renames the method where it is the member (at the given index) of a qualified call; true when it was.</summary>

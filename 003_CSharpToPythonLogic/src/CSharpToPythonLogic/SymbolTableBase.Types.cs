@@ -422,7 +422,7 @@ internal abstract partial class SymbolTableBase
         get
         {
             TypeContext position = TypeContext.Instance;
-            return FindTypeDetails(position.QualifiedTypeName, position.TypeParameterCount);
+            return FindTypeDetails(position.FullTypeName, position.TypeParameterCount);
         }
     }
 

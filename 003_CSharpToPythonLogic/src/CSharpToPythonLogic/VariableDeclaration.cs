@@ -88,29 +88,40 @@ internal sealed class VariableDeclaration
             type.IsNullable, false, 0, false, member.Name, RenameReason.None);
     }
 
-    /// <summary>The Python form of an unqualified reference to the field from code of its own type.</summary>
-    private string QualifiedPythonName(string instanceName)
+    /// <summary>
+    /// The Python form of an unqualified reference to the field from code of a type that declares or inherits it:
+    /// through the class for a static field or constant (the class name the main pass gives, or the declaring class
+    /// when the field is inherited), through self else.
+    /// </summary>
+    private string QualifiedPythonName(string className, StatementContext context)
     {
         if (IsStatic || IsConstant)
-            return ShortName(DeclaringTypeName) + "." + PythonName;
-        return (instanceName.Length > 0 ? instanceName : Keywords.Self) + "." + PythonName;
+        {
+            bool isInherited = context != null && DeclaringTypeName.Length > 0 && DeclaringTypeName != context.TypeName;
+            return (className.Length == 0 || isInherited ? ClassName(DeclaringTypeName) : ShortName(className)) + "." + PythonName;
+        }
+        return Keywords.Self + "." + PythonName;
     }
 
     /// <summary>
     /// Converts what the references to the field in the statement do with the field's type (see
     /// <see cref="ConvertTypedReferences"/>), then rewrites the unqualified references (and "this." references) as
-    /// references through self (instance fields) or the declaring type (static fields). Instance fields are left
-    /// unqualified where there is no instance: in static code and at the top level.
+    /// references through self (instance fields) or the class (static fields, <paramref name="className"/>). Instance
+    /// fields are left unqualified where there is no class: in static code and at the top level. Where a local variable
+    /// or parameter of the same name hides the field, only its "this." references are rewritten.
     /// </summary>
-    public void ConvertReferences(ref string statement, bool isStaticContext, string instanceName, StringBuilder prefix, List<string> lines, int lineIndex,
+    public void ConvertReferences(ref string statement, bool isStaticContext, string className, StringBuilder prefix, List<string> lines, int lineIndex,
         ref int insertedLines, bool isTopLevel, StatementContext context)
     {
         if (!IsMember)
             return;
         ConvertTypedReferences(ref statement, _name, NamespaceCategory.ClassLevel, isStaticContext, lines, ref insertedLines);
-        if (!IsStatic && !IsConstant && (isStaticContext || isTopLevel) && instanceName.Length == 0)
+        if (!IsStatic && !IsConstant && (isStaticContext || isTopLevel) && className.Length == 0)
             return;
-        SymbolReferences.ReplaceUnqualified(ref statement, _name, QualifiedPythonName(instanceName), IsCallable ? null : false);
+        if (CSharpToPythonLogic.UserSymbolTable.Instance.IsLocalVariable(_name))
+            SymbolReferences.ReplaceThisQualified(ref statement, _name, QualifiedPythonName(className, context), IsCallable ? null : false);
+        else
+            SymbolReferences.ReplaceUnqualified(ref statement, _name, QualifiedPythonName(className, context), IsCallable ? null : false);
     }
 
     /// <summary>Rewrites the unqualified references to a static field of the type that encloses the current nested type.</summary>
@@ -170,6 +181,13 @@ internal sealed class VariableDeclaration
     /// <summary>The Python reference to a type: its (nested) name without type arguments.</summary>
     internal static string ShortName(string typeName)
         => ExpressionHelpers.RemoveTypeArguments(typeName);
+
+    /// <summary>The name of the class a type becomes (without namespace, outer types and type arguments), as the main pass names the current class.</summary>
+    internal static string ClassName(string typeName)
+    {
+        string name = ShortName(typeName);
+        return name.Substring(name.LastIndexOf('.') + 1);
+    }
 
     public override string ToString() => (DeclaredType.Length > 0 ? DeclaredType + " " : "") + _name;
 }

@@ -12,7 +12,10 @@ internal static class BaseClassResolver
         "System.ComponentModel.", "System.Threading.", "System.Threading.Tasks."
     };
 
-    /// <summary>Makes the type and each declared type along its base chain inherit the members of its base, the base-most first.</summary>
+    /// <summary>
+    /// Makes the type and each declared type along its base chain inherit the members of its base, the base-most first;
+    /// the user symbol table records the inherited fields, methods and properties under the type being declared too.
+    /// </summary>
     public static void LoadUserBaseMembers(TypeInfo type)
     {
         var chain = new List<TypeInfo>();
@@ -26,6 +29,29 @@ internal static class BaseClassResolver
         {
             chain[i].InheritBaseMembers();
         }
+        InheritSymbols(TypeRegistry.Instance.FindTypeExact(TypeContext.Instance.FullTypeName, TypeContext.Instance.TypeParameterCount), new List<RegisteredType>());
+    }
+
+    /// <summary>Records the members of the declared base types along the type's chain under the type, the base-most first.</summary>
+    private static void InheritSymbols(RegisteredType type, List<RegisteredType> visited)
+    {
+        if (type == null || visited.Contains(type))
+        {
+            return;
+        }
+        visited.Add(type);
+        type.GetBaseType(out string baseName, out string baseTypeArguments);
+        if (baseName.Length == 0)
+        {
+            return;
+        }
+        RegisteredType baseType = TypeRegistry.Instance.FindType(baseName, TypeReference.CountTypeArguments(baseTypeArguments));
+        if (baseType == null)
+        {
+            return;
+        }
+        InheritSymbols(baseType, visited);
+        CSharpToPythonLogic.UserSymbolTable.Instance.InheritMembers(baseType.FullName, type.FullName);
     }
 
     /// <summary>

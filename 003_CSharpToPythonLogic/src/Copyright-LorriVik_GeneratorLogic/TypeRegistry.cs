@@ -269,7 +269,15 @@ internal sealed class TypeRegistry
     public void AddDelegate(string declaration, string delegateName, List<string> lines, int lineIndex)
         => CSharpToPythonLogic.UserSymbolTable.Instance.AddDelegate(declaration, delegateName, lines, lineIndex);
 
-    public void AddConstructor(string declaration) => CSharpToPythonLogic.UserSymbolTable.Instance.AddConstructor(declaration);
+    /// <summary>
+    /// Records an instance constructor of the current type, and counts it in the type's conversion details (the main
+    /// pass puts the instance field assignments into the one constructor, or into a method that several call).
+    /// </summary>
+    public void AddConstructor(string declaration)
+    {
+        CSharpToPythonLogic.UserSymbolTable.Instance.AddConstructor(declaration);
+        CSharpToPythonLogic.UserSymbolTable.Instance.Copyright_LorriVik_g1651?.IncrementReferenceCount();
+    }
 
     public void AddInterface(string name, string qualifiedName, int typeParameterCount, List<string> typeParameters)
     {

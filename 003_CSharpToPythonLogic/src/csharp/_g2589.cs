@@ -29,10 +29,11 @@ internal static class _g2589
     }
 
     /// <summary>
-    /// Reads a field declaration. With <paramref name="recordOnly"/> (the analysis passes) its fields are recorded in the symbol table.
-    /// Otherwise it is converted: a static field or constant becomes a class attribute (<c>x = 1</c>, one declarator a line); an instance
-    /// field becomes an assignment (<c>this.x = 1;</c>) that the constructors of its type begin with, and the line itself is dropped
-    /// (<paramref name="stopProcessing"/>).
+    /// Reads a field declaration. With <paramref name="recordOnly"/> (the analysis passes) its fields are recorded in the symbol table,
+    /// and an instance field as an assignment (<c>this.x = 1;</c>) that the constructors of its type begin with (the main pass puts these
+    /// in when it meets the type's header or constructor, whether the field is declared before or after them). Otherwise it is converted:
+    /// a static field or constant becomes a class attribute (<c>x = 1</c>, one declarator a line); the line of an instance field of a
+    /// recorded type is dropped (<paramref name="stopProcessing"/>).
     /// </summary>
     public static void Copyright_LorriVik_g2591(ref string line, bool recordOnly, System.Collections.Generic.List<string> lines, ref int lineIndex, _g2324 converter, out bool stopProcessing, out string typeHint)
     {
@@ -51,14 +52,22 @@ internal static class _g2589
             bool isReadOnly = _g1960._g2002(modifiers, "readonly", 0, true) > -1;
             foreach (string name in names)
                 UserSymbolTable.Instance.AddField(name, accessModifier.Length > 0 ? accessModifier : "private", isStatic ? Keywords.Static : "", typeName, isReadOnly, typeArguments, arraySuffix.IndexOf('?') > -1, declaredType, isConstant);
+            bool isDeclaredStatic = isStatic || (lines != null && lineIndex >= 0 && lineIndex < lines.Count && DeclarationParser.HasStaticModifier(lines[lineIndex]));
+            var recordedType = isDeclaredStatic ? null : _g2500._g2258.Copyright_LorriVik_g1651;
+            if (recordedType != null)
+            {
+                for (int i = 0; i < names.Count; i++)
+                {
+                    string value = values[i].Length > 0 || names.Count > 1 ? values[i] : AutoPropertyInitializer(lines, lineIndex);
+                    recordedType.AddInstanceField("this." + names[i] + " = " + ValueOf(value, typeName, typeArguments, arraySuffix) + ";");
+                }
+            }
             return;
         }
 
         var typeDetails = isStatic ? null : _g2500._g2258.Copyright_LorriVik_g1651;
         if (typeDetails != null)
         {
-            for (int i = 0; i < names.Count; i++)
-                typeDetails.AddInstanceField("this." + names[i] + " = " + ValueOf(values[i], typeName, typeArguments, arraySuffix) + ";");
             stopProcessing = true;
             return;
         }
@@ -120,6 +129,25 @@ internal static class _g2589
             values.Add(equalsIndex > -1 ? declarator.Substring(equalsIndex + 1).Trim() : "");
         }
         return names.Count > 0;
+    }
+
+    /// <summary>
+    /// The value that the auto-property declared at the line (whose backing field the analysis passes record) is
+    /// initialized with: the "= value;" after its accessor block; "" for none, or when the line declares a field.
+    /// </summary>
+    private static string AutoPropertyInitializer(System.Collections.Generic.List<string> lines, int lineIndex)
+    {
+        if (lines == null || lineIndex < 0 || lineIndex >= lines.Count || CommentParsing.SplitComments(lines[lineIndex], out _).Trim().EndsWith(';') && !lines[lineIndex].Contains('{'))
+            return "";
+        if (!DeclarationParser.TryGetAutoPropertyBounds(lines, lineIndex, out _, out int endLine, out int bodyLine))
+            return "";
+        string text = CommentParsing.SplitComments(lines[endLine], out _);
+        int openBrace = endLine == bodyLine ? _g1960._g1999(text, '{', 0) : -1;
+        int closeBrace = openBrace > -1 ? Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openBrace) : _g1960._g1999(text, '}', 0);
+        if (closeBrace < 0)
+            return "";
+        string initializer = text.Substring(closeBrace + 1).Trim().TrimEnd(';').TrimEnd();
+        return initializer.StartsWith('=') ? initializer.Substring(1).Trim() : "";
     }
 
     private static void InsertOtherDeclarators(System.Collections.Generic.List<string> lines, int lineIndex, string indent, string modifiers, string declaredType, System.Collections.Generic.List<string> names, System.Collections.Generic.List<string> values)

@@ -3,11 +3,31 @@ internal static class Utilities
     /// <summary>The identifier that starts at index (after any white space); "" if none.</summary>
     public static string GetFirstIdentifierToken(string text, int index) => _g1269._g1278(text, index);
 
-    /// <summary>Resets the engine-wide structures set up by earlier runs: registries, name mappers, imports, output and settings.</summary>
-    public static void ClearAllSetupStructures() => GlobalState.Reset();
+    /// <summary>
+    /// Resets what the main pass sets up for the file it converts (run flags, name mappers, import answers, helper
+    /// code and notes, settings); the type and member registries that the analysis passes filled are kept.
+    /// </summary>
+    public static void ClearAllSetupStructures()
+    {
+        AppCore.Reset();
+        TypeNameMapper.Reset();
+        KeywordMapper.Reset();
+        TypeEntry.Reset();
+        ImportTracker.Reset();
+        OutputWriter.Reset();
+        Settings.Reset();
+    }
 
-    /// <summary>Forgets the symbol tables and registries that earlier conversions filled.</summary>
-    public static void ClearSymbolTables() => ConversionState.SafeClearLists();
+    /// <summary>
+    /// Forgets what the main pass records in the symbol tables as it converts (local variables and cached lookups);
+    /// the types and members that the analysis passes recorded are kept.
+    /// </summary>
+    public static void ClearSymbolTables()
+    {
+        CSharpToPythonLogic.UserSymbolTable.Instance.ClearLocalVariables();
+        CSharpToPythonLogic.UserSymbolTable.Instance.ClearFieldAndMethodCaches();
+        CSharpToPythonLogic.UserSymbolTable.Instance.ClearLookupCaches();
+    }
 
     /// <summary>Starts a conversion with no file, type or line current.</summary>
     public static void ClearConversionState() => ConversionState.Reset();

@@ -17,6 +17,14 @@ internal static class SymbolReferences
         return Replace(ref statement, Keywords.This + "." + name, replacement, calls) + Replace(ref statement, name, replacement, calls);
     }
 
+    /// <summary>Replaces only the uses of the name through "this." (see <see cref="ReplaceUnqualified"/>).</summary>
+    public static int ReplaceThisQualified(ref string statement, string name, string replacement, bool? calls)
+    {
+        if (name.Length == 0)
+            return 0;
+        return Replace(ref statement, Keywords.This + "." + name, replacement, calls);
+    }
+
     private static int Replace(ref string statement, string word, string replacement, bool? calls)
     {
         int count = 0;
@@ -27,7 +35,7 @@ internal static class SymbolReferences
             if (calls.HasValue && IsCallAt(statement, after) != calls.Value)
                 continue;
             int next = SkipSpaces(statement, after);
-            if (next < statement.Length && statement[next] == ':' && (next + 1 >= statement.Length || statement[next + 1] != ':') && !IsConditionalBranch(statement, index))
+            if (next < statement.Length && statement[next] == ':' && (next + 1 >= statement.Length || statement[next + 1] != ':') && !IsConditionalBranch(statement, index) && !IsBlockColon(statement, next))
                 continue;
             if (next < statement.Length && statement[next] == '=' && next + 1 < statement.Length && statement[next + 1] == '>')
                 continue;
@@ -90,6 +98,10 @@ internal static class SymbolReferences
         int question = _g1960._g2004(statement, '?', index);
         return question > -1 && (question + 1 >= statement.Length || (statement[question + 1] != '.' && statement[question + 1] != '['));
     }
+
+    /// <summary>True for the ':' that ends a Python block header ("if total > limit:"), which no value follows.</summary>
+    private static bool IsBlockColon(string statement, int colonIndex)
+        => SkipSpaces(statement, colonIndex + 1) >= statement.Length;
 
     private static int SkipSpaces(string text, int index)
     {

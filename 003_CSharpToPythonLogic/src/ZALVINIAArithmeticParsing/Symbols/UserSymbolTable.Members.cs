@@ -27,6 +27,33 @@ namespace CSharpToPythonLogic
                 AddType(name, new TypeSymbol(name, fullName, category, typeParameters));
         }
 
+        /// <summary>
+        /// Gives a type the fields (other than private ones) and the methods and properties of its base type that it
+        /// doesn't declare itself, so that the main pass finds them under the type; they keep their declaring type.
+        /// </summary>
+        public void InheritMembers(string baseTypeName, string typeName)
+        {
+            if (baseTypeName == typeName)
+                return;
+            if (fieldsByType.TryGetValue(baseTypeName, out List<VariableSymbol> baseFields))
+            {
+                fieldsByType.TryAdd(typeName, new List<VariableSymbol>());
+                List<VariableSymbol> fields = fieldsByType[typeName];
+                foreach (VariableSymbol field in baseFields)
+                {
+                    if (field.AccessModifier != Keywords.Private && !fields.Exists(own => own.Name == field.Name))
+                        fields.Add(field);
+                }
+            }
+            if (methodsByType.TryGetValue(baseTypeName, out List<MethodSymbol> baseMethods))
+            {
+                methodsByType.TryAdd(typeName, new List<MethodSymbol>());
+                List<MethodSymbol> methods = methodsByType[typeName];
+                List<MethodSymbol> inherited = baseMethods.FindAll(method => !methods.Exists(own => own.Name == method.Name));
+                methods.AddRange(inherited);
+            }
+        }
+
         /// <summary>Adds the names of the methods and properties of all recorded types.</summary>
         public void CollectMemberNames(HashSet<string> names)
         {
@@ -86,9 +113,15 @@ namespace CSharpToPythonLogic
 
         public void _g2502() => RemoveUnscopedLocals();
         public void _g2505(ref string statement, StringBuilder prefix, string instanceName, bool isStaticContext, List<string> lines, int lineIndex, ref int insertedLines, bool isTopLevel, ConversionContext context)
-            => ConvertMethodCalls(ref statement, prefix, instanceName, isStaticContext, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        {
+            if (!IsAtClassLevel(context))
+                ConvertMethodCalls(ref statement, prefix, instanceName, isStaticContext, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        }
         public void Copyright_LorriVik_g2506(ref string statement, StringBuilder prefix, string instanceName, bool isStaticContext, List<string> lines, int lineIndex, ref int insertedLines, bool isTopLevel, ConversionContext context)
-            => ConvertOuterTypeMethodCalls(ref statement, prefix, instanceName, isStaticContext, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        {
+            if (!IsAtClassLevel(context))
+                ConvertOuterTypeMethodCalls(ref statement, prefix, instanceName, isStaticContext, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        }
         public void _g2507(ref string statement, StringBuilder prefix, List<string> lines, ref int insertedLines, bool isTopLevel, ConversionContext context)
             => ConvertConstructorCalls(ref statement, prefix, lines, ref insertedLines, isTopLevel, StatementContextOf(false));
         public void _g2508(ref string statement, StringBuilder prefix, string instanceName, List<string> lines, ref int insertedLines, bool isTopLevel, ConversionContext context)
@@ -102,11 +135,17 @@ namespace CSharpToPythonLogic
 
         public void _g2518(ref string statement, string nestedTypeName) => ConvertNestedTypeFieldReferences(ref statement, nestedTypeName);
         public void _g2519(ref string statement, bool isStaticContext, string instanceName, StringBuilder prefix, List<string> lines, int lineIndex, ref int insertedLines, bool isTopLevel, ConversionContext context)
-            => ConvertFieldReferences(ref statement, isStaticContext, instanceName, prefix, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        {
+            if (!IsAtClassLevel(context))
+                ConvertFieldReferences(ref statement, isStaticContext, instanceName, prefix, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        }
         public void _g2520(ref string statement, int index, string instanceName, bool isStaticContext, StringBuilder prefix, List<string> lines, int lineIndex, ref int insertedLines, bool isTopLevel, ConversionContext context)
             => ConvertThisReference(ref statement, index, instanceName, isStaticContext, prefix, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
         public void Copyright_LorriVik_g2521(ref string statement, bool isStaticContext, string instanceName, StringBuilder prefix, List<string> lines, int lineIndex, ref int insertedLines, bool isTopLevel, ConversionContext context)
-            => ConvertOuterTypeFieldReferences(ref statement, isStaticContext, instanceName, prefix, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        {
+            if (!IsAtClassLevel(context))
+                ConvertOuterTypeFieldReferences(ref statement, isStaticContext, instanceName, prefix, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
+        }
         public void _g2522(ref string statement, bool isStaticContext, string instanceName, StringBuilder prefix, List<string> lines, int lineIndex, ref int insertedLines, bool isTopLevel, ConversionContext context)
             => ConvertLocalVariableReferences(ref statement, isStaticContext, instanceName, prefix, lines, lineIndex, ref insertedLines, isTopLevel, StatementContextOf(isStaticContext));
         public void _g2523(ref string statement, bool ignoreLengthMember, string instanceName, StringBuilder prefix, List<string> lines, ref int insertedLines, bool isTopLevel, ConversionContext context)
@@ -124,6 +163,12 @@ namespace CSharpToPythonLogic
         public void _g2530(string name, RenameReason reason) => OnRename(name, reason);
         public DelegateSymbol _g2534(string name, int typeParameterCount) => FindDelegate(name, typeParameterCount);
         public bool Copyright_LorriVik_g2536(string typeName) => IsDelegateType(typeName);
+
+        /// <summary>
+        /// True when the main pass converts a line outside any member body (a field declaration of a class): Python
+        /// reads the class's other attributes there unqualified, and there is no self.
+        /// </summary>
+        private static bool IsAtClassLevel(ConversionContext context) => context is _g2324 converter && !converter._g2339;
 
         private static StatementContext StatementContextOf(bool isStaticContext)
             => new StatementContext(ConversionState.Instance.CurrentTypeName, TypeContext.Instance.CurrentMethodKey, isStaticContext || TypeContext.Instance.IsStaticType);

@@ -1,0 +1,137 @@
+using CSharpToPythonConsole;
+using Xunit;
+
+namespace CSharpToPython.Tests;
+
+public class EngineTests
+{
+    private static string Convert(string code)
+    {
+        var conversion = new ConversionParams(code, false, "Sample");
+        conversion.PerformConversion();
+        return conversion._pythonConversionResult;
+    }
+
+    [Fact]
+    public void AClassGoesThroughThePassesIntoPython()
+    {
+        string python = Convert("""
+            using System;
+            using System.Collections.Generic;
+
+            public class Counter
+            {
+                private int total = 0;
+
+                public string Name { get; set; }
+
+                public Counter(string name)
+                {
+                    Name = name;
+                }
+
+                // Adds the positive numbers.
+                public int Add(List<int> numbers)
+                {
+                    foreach (int n in numbers)
+                    {
+                        if (n > 0)
+                        {
+                            total += n;
+                        }
+                    }
+                    Console.WriteLine($"Total for {Name}: {total}");
+                    return total;
+                }
+            }
+            """);
+
+        Assert.Contains("class Counter:", python);
+        Assert.Contains("def __init__(self, name", python);
+        Assert.Contains("def Add(self, numbers", python);
+        Assert.Contains("for n in numbers:", python);
+        Assert.Contains("print(\"Total for {0", python);
+        Assert.Contains(".format(", python);
+        Assert.Contains("# Adds the positive numbers.", python);
+    }
+
+    [Fact]
+    public void StatementsBecomePythonBlocksAndCalls()
+    {
+        string python = Convert("""
+            class R
+            {
+                static int Pick(int a, List<int> xs, string s)
+                {
+                    int i = 0;
+                    while (i < 3)
+                    {
+                        i++;
+                    }
+                    if (a > 1)
+                    {
+                        a = 2;
+                    }
+                    else if (a < 0)
+                    {
+                        a = 0;
+                    }
+                    else
+                    {
+                        a = 1;
+                    }
+                    switch (a)
+                    {
+                        case 1:
+                            a = 5;
+                            break;
+                        default:
+                            a = 6;
+                            break;
+                    }
+                    xs.Add(Math.Max(a, 10));
+                    bool ok = a == 1 && s != null || !(xs.Count > 0);
+                    return s.Length + xs.Count;
+                }
+            }
+            """);
+
+        string expected = """
+                @staticmethod
+                def Pick(a: int, xs: Optional[List[int]], s: Optional[str]) -> int:
+                    i: int = 0
+                    while i < 3:
+                        i += 1
+                    if a > 1:
+                        a = 2
+                    elif a < 0:
+                        a = 0
+                    else:
+                        a = 1
+                    if a == 1:
+                        a = 5
+                    else:
+                        a = 6
+                    xs.append(max(a, 10))
+                    ok: bool = a == 1 and s is not None or not (len(xs) > 0)
+                    return len(s) + len(xs)
+            """;
+        Assert.Contains(expected.Replace("\r\n", "\n"), python.Replace("\r\n", "\n"));
+    }
+
+    [Fact]
+    public void TheFreeEditionCutsALongFileAndSaysSo()
+    {
+        var code = new System.Text.StringBuilder("public class Big\n{\n");
+        for (int i = 0; i < 300; i++)
+            code.Append("    public int F").Append(i).Append("() { return ").Append(i).Append("; }\n");
+        code.Append("}\n");
+
+        string python = Convert(code.ToString());
+
+        Assert.Contains("Produced by the Free Edition", python);
+        Assert.Contains("limited to 250 lines of code per conversion, so the output was truncated", python);
+        Assert.Contains("def F10(", python);
+        Assert.DoesNotContain("def F299(", python);
+    }
+}
