@@ -49,9 +49,10 @@ public class EngineTests
         Assert.Contains("class Counter:", python);
         Assert.Contains("def __init__(self, name", python);
         Assert.Contains("def Add(self, numbers", python);
+        Assert.Contains("self.Name = name", python);
         Assert.Contains("for n in numbers:", python);
-        Assert.Contains("print(\"Total for {0", python);
-        Assert.Contains(".format(", python);
+        Assert.Contains("self.total += n", python);
+        Assert.Contains("print(\"Total for {0:}: {1:}\".format(self.Name, self.total))", python);
         Assert.Contains("# Adds the positive numbers.", python);
     }
 

@@ -1589,7 +1589,7 @@ internal static partial class LibraryConversion
                 switch (formatChar)
                 {
                     case '\0':
-                        pythonFormatChar = 's';
+                        pythonFormatChar = '\0';
                         break;
                     case 'd':
                     case 'D':
