@@ -209,4 +209,22 @@ public class ConsoleTests
         Run("", source);
         Assert.Contains("def Greet(self, name", File.ReadAllText(Path.Combine(folder, "Greeter.py")));
     }
+
+    [Fact]
+    public void TheFreeEditionCutsALongFileAndSaysSo()
+    {
+        string folder = TestSetup.NewFolder("long");
+        var code = new System.Text.StringBuilder("public class Big\n{\n");
+        for (int i = 0; i < 300; i++)
+            code.Append("    public int F").Append(i).Append("() { return ").Append(i).Append("; }\n");
+        File.WriteAllText(Path.Combine(folder, "Big.cs"), code.Append("}\n").ToString());
+
+        Run("", Path.Combine(folder, "Big.cs"));
+
+        string python = File.ReadAllText(Path.Combine(folder, "Big.py"));
+        Assert.Contains("Produced by the Free Edition", python);
+        Assert.Contains("limited to 250 lines of code per conversion, so the output was truncated", python);
+        Assert.Contains("def F10(", python);
+        Assert.DoesNotContain("def F299(", python);
+    }
 }

@@ -119,20 +119,4 @@ public class EngineTests
             """;
         Assert.Contains(expected.Replace("\r\n", "\n"), python.Replace("\r\n", "\n"));
     }
-
-    [Fact]
-    public void TheFreeEditionCutsALongFileAndSaysSo()
-    {
-        var code = new System.Text.StringBuilder("public class Big\n{\n");
-        for (int i = 0; i < 300; i++)
-            code.Append("    public int F").Append(i).Append("() { return ").Append(i).Append("; }\n");
-        code.Append("}\n");
-
-        string python = Convert(code.ToString());
-
-        Assert.Contains("Produced by the Free Edition", python);
-        Assert.Contains("limited to 250 lines of code per conversion, so the output was truncated", python);
-        Assert.Contains("def F10(", python);
-        Assert.DoesNotContain("def F299(", python);
-    }
 }

@@ -1,4 +1,4 @@
-using Dorbevo;
+using CSharpToPythonLogic.ConvertProject;
 using Xunit;
 
 namespace CSharpToPython.Tests;

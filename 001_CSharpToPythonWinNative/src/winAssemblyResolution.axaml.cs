@@ -17,6 +17,7 @@ namespace Dorbevo;
 internal partial class winAssemblyResolution : Window
 {
     bool _chosenToIgnoreAllAndContinue;
+    bool _closeConfirmed;
     readonly string _sourceFolder;
 
     public winAssemblyResolution()
@@ -96,19 +97,22 @@ internal partial class winAssemblyResolution : Window
     protected override async void OnClosing(WindowClosingEventArgs e)
     {
         base.OnClosing(e);
+        if (_closeConfirmed)
+        {
+            return;
+        }
         if (lsbUnresolved.Items.Count > 0)
         {
             if (_chosenToIgnoreAllAndContinue)
             {
                 _proceedWithConversion = true;
             }
-            else if (await Dialogs.YesOrNoDialog(this, "Some assemblies have not been resolved. Continue with the conversion anyway?"))
-            {
-                _proceedWithConversion = true;
-            }
             else
             {
-                _proceedWithConversion = false;
+                e.Cancel = true;
+                _proceedWithConversion = await Dialogs.YesOrNoDialog(this, "Some assemblies have not been resolved. Continue with the conversion anyway?");
+                _closeConfirmed = true;
+                Close();
             }
         }
         else

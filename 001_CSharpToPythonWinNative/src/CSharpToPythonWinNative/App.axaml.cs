@@ -16,11 +16,15 @@ namespace Dorbevo
         {
             if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
             {
-                ConverterOptions.SetDefaults();
+                ApplicationOptions.InitializeOptions();
                 MetadataReferenceExtensions.StartLoading();
                 MainUI.winmain_instance = new winMain();
                 desktop.MainWindow = MainUI.winmain_instance;
-                desktop.Exit += (sender, e) => ElnoRio.Save();
+                desktop.Exit += (sender, e) =>
+                {
+                    ApplicationOptions.SaveOptions();
+                    ElnoRio.Save();
+                };
             }
             base.OnFrameworkInitializationCompleted();
         }

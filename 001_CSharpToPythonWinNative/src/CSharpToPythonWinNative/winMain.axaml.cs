@@ -29,10 +29,14 @@ namespace Dorbevo
                 if (!OptionCategories.IsApplicable(category))
                     continue;
                 MenuItem item = new MenuItem { Header = category + "..." };
-                item.Click += async (sender, e) => await MainUI.getInstance(category).ShowDialog(this);
+                item.Click += async (sender, e) =>
+                {
+                    await MainUI.getInstance(category).ShowDialog(this);
+                    ApplicationOptions.SaveOptions();
+                };
                 mnuOptions.Items.Add(item);
             }
-            SetCodeFonts();
+            SetCodeFonts(txtOriginal, txtConverted);
             _findOriginal = new FindEngine(txtOriginal, this);
             _findConverted = new FindEngine(txtConverted, this);
             _normalSizeWidth = (int)Width;
@@ -44,14 +48,15 @@ namespace Dorbevo
         /// <summary>Wires the conversion and compare commands (winMain.Conversion.cs) and enables them.</summary>
         partial void AttachConversionCommands();
 
-        private void SetCodeFonts()
+        /// <summary>The code fonts of the options on a pair of original and converted code panes.</summary>
+        internal static void SetCodeFonts(TextBox original, TextBox converted)
         {
             CodeFontSettings.GetSnippetSourceFont(out string sourceFamily, out float sourceSize);
-            txtOriginal.FontFamily = new FontFamily(sourceFamily);
-            txtOriginal.FontSize = sourceSize;
+            original.FontFamily = new FontFamily(sourceFamily);
+            original.FontSize = sourceSize;
             CodeFontSettings.GetSnippetTargetFont(out string targetFamily, out float targetSize);
-            txtConverted.FontFamily = new FontFamily(targetFamily);
-            txtConverted.FontSize = targetSize;
+            converted.FontFamily = new FontFamily(targetFamily);
+            converted.FontSize = targetSize;
         }
 
         protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)

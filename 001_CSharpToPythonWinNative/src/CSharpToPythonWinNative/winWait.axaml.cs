@@ -2,11 +2,12 @@ using System;
 using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
+using Avalonia.Threading;
 
 namespace Dorbevo
 {
-    // Shows a message while it runs a task, and closes when the task ends. A cancellable wait sets the conversion's
-    // cancel flag (AppCore.IsCancelled) for the task to stop at.
+    // Shows a message while it runs a task, and the file a conversion is at (StatusInfo.CurrentFile), and closes when
+    // the task ends. A cancellable wait sets the conversion's cancel flag (AppCore.IsCancelled) for the task to stop at.
     internal partial class winWait : Window
     {
         private readonly Func<Task> _work;
@@ -30,6 +31,8 @@ namespace Dorbevo
             base.OnOpened(e);
             if (Design.IsDesignMode)
                 return;
+            DispatcherTimer progress = new DispatcherTimer(TimeSpan.FromMilliseconds(100), DispatcherPriority.Background, (sender, args) => lblProgress.Text = StatusInfo.CurrentFile ?? "");
+            progress.Start();
             try
             {
                 await _work();
@@ -38,6 +41,7 @@ namespace Dorbevo
             {
                 await MainUI.show_message_box_static_error_async(this, exception, "");
             }
+            progress.Stop();
             _finished = true;
             Close();
         }

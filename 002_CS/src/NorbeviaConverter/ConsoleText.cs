@@ -59,8 +59,4 @@ internal static class ConsoleText {
 	public static string ConversionStopped(string reason) {
 		return "The conversion stopped: " + reason;
 	}
-
-	public static string UnreadAssemblies(IReadOnlyList<string> assemblyNames) {
-		return "The .NET types of these assemblies could not be read, so conversion does without them: " + string.Join(", ", assemblyNames) + ".";
-	}
 }

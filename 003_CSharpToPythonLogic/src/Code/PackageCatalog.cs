@@ -93,6 +93,26 @@ public static class PackageCatalog
     /// <summary>The folder of the running .NET's core framework (…/shared/Microsoft.NETCore.App/VERSION).</summary>
     internal static string RuntimeFolder => RuntimeEnvironment.GetRuntimeDirectory().TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
+    /// <summary>
+    /// The folder of the .NET shared frameworks (Microsoft.NETCore.App, Microsoft.WindowsDesktop.App...): on Windows
+    /// Program Files\dotnet\shared where it exists, otherwise the "shared" folder of the running .NET.
+    /// </summary>
+    public static string SharedFolder
+    {
+        get
+        {
+            if (OperatingSystem.IsWindows())
+            {
+                string programFilesShared = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\dotnet\\shared";
+                if (Directory.Exists(programFilesShared))
+                {
+                    return programFilesShared;
+                }
+            }
+            return Path.GetDirectoryName(Path.GetDirectoryName(RuntimeFolder)) ?? "";
+        }
+    }
+
     /// <summary>The folder holding a framework's assemblies; empty when it can't be found.</summary>
     internal static string ResolveFolder(string folderName)
     {

@@ -1,4 +1,3 @@
-using System.IO;
 using CSharpToPythonLogic;
 
 namespace CSharpToPythonCodeConverter
@@ -6,15 +5,7 @@ namespace CSharpToPythonCodeConverter
     /// <summary>Where the shared frameworks of the .NET SDKs are.</summary>
     internal static class Copyright_LorriVik_g2991
     {
-        /// <summary>The "shared" folder of the dotnet folder the options name, else of the running .NET; "" when there is none.</summary>
-        public static string _g1844
-        {
-            get
-            {
-                string userFolder = ConverterOptions.UserDotNetSdkFolderPath;
-                string folder = userFolder.Length > 0 ? Path.Combine(userFolder, "shared") : Path.GetDirectoryName(Path.GetDirectoryName(PackageCatalog.RuntimeFolder));
-                return Directory.Exists(folder) ? folder : "";
-            }
-        }
+        /// <summary>The .NET "shared" folder the options found at start (ApplicationOptions.InitializeOptions); "" when there is none.</summary>
+        public static string _g1844 => ConverterOptions.UserDotNetSdkFolderPath;
     }
 }

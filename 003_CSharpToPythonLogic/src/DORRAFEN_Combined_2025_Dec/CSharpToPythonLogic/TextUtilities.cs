@@ -4,6 +4,9 @@ internal static class TextUtilities
 
     public static string Repeat(int count, string text) => _g1960.Copyright_LorriVik_g2021(count, text);
 
+    /// <summary>The path with its first occurrence of sourceRoot replaced by outputRoot (the same file in the mirrored folder), as the project reading's StringTools does it.</summary>
+    public static string GetMirroredPath(string path, string sourceRoot, string outputRoot, bool replaceAll, bool caseSensitive) => CSharpToPythonLogic.ConvertProject.StringTools.GetCaseInsensitiveReplacement(path, sourceRoot, outputRoot, replaceAll, caseSensitive);
+
     /// <summary>
     /// Index of word at or after startIndex as a whole word (where word begins or ends with a letter, digit or '_', no
     /// such character next to it); with codeOnly, outside string literals as _g1960._g2002 finds it. -1 if absent.

@@ -81,5 +81,12 @@ namespace CSharpToPythonLogic
         }
 
         public static void WriteFile(string path, string content, Encoding encoding) => File.WriteAllText(path, content, encoding);
+
+        // The names the options file code (ApplicationOptions) calls them by (FileHelper).
+        public static string DataFolder => ProductFolder;
+
+        public static void LoadText(string path, out string content) => ReadFileAsUtf8(path, out content);
+
+        public static void WriteText(string path, string content, Encoding encoding) => WriteFile(path, content, encoding);
     }
 }
