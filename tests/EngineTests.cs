@@ -119,4 +119,27 @@ public class EngineTests
             """;
         Assert.Contains(expected.Replace("\r\n", "\n"), python.Replace("\r\n", "\n"));
     }
+
+    [Fact]
+    public void PropertiesBecomeGettersAndNumbersAreMadeTextWhereJoinedToText()
+    {
+        string python = Convert("""
+            public class Tally
+            {
+                private int count;
+                private List<string> names = new List<string>();
+
+                public int Count => count;
+
+                public string Describe()
+                {
+                    return "Tally of " + names.Count + " names: " + count;
+                }
+            }
+            """);
+
+        Assert.Contains("def getCount(self) -> int:", python);
+        Assert.Contains("return self.count", python);
+        Assert.Contains("return \"Tally of \" + str(len(self.names)) + \" names: \" + str(self.count)", python);
+    }
 }

@@ -80,15 +80,16 @@ internal class ConversionContext
     /// <summary>The number of open type declarations.</summary>
     public int NestingLevel => TypeContext.Instance.NestingLevel;
 
-    /// <summary>The qualified name of the class being converted ("Outer.Inner").</summary>
-    public string CurrentClass => TypeContext.Instance.QualifiedTypeName;
+    /// <summary>The full name of the class being converted ("Space.Outer.Inner"), the key of its members in the symbol tables.</summary>
+    public string CurrentClass => TypeContext.Instance.FullTypeName;
 
     public string GetCurrentClassName() => TypeContext.Instance.GetClassName();
 
-    /// <summary>The qualified name of the class that encloses the current (nested) class.</summary>
-    public string OuterClass => TypeContext.Instance.OuterTypeName;
+    /// <summary>The full name of the class that encloses the current (nested) class ("" for a top-level class).</summary>
+    public string OuterClass => TypeContext.Instance.OuterTypeName.Length == 0 || CurrentNamespace.Length == 0 ? TypeContext.Instance.OuterTypeName : CurrentNamespace + "." + TypeContext.Instance.OuterTypeName;
 
-    public string ContainingClass => OuterClass;
+    /// <summary>The qualified name of the class that encloses the current (nested) class, without the namespace ("Outer").</summary>
+    public string ContainingClass => TypeContext.Instance.OuterTypeName;
 
     public string BaseClass => TypeContext.Instance.BaseClassName;
 

@@ -35,11 +35,17 @@ internal static class ExpressionTypeInference
                 return false;
             if (TryInferFromForm(text, out typeName, out typeArguments, out arraySuffix, visualBasicArrays))
                 return true;
-            if (CSharpToPythonLogic.UserSymbolTable.Instance.GetExpressionTypeParts(text, out string name, out string arguments, out string suffix) && name.Length > 0)
+            string symbolText = text.StartsWith(Keywords.Self + ".", System.StringComparison.Ordinal) ? Keywords.This + text.Substring(Keywords.Self.Length) : text;
+            if (CSharpToPythonLogic.UserSymbolTable.Instance.GetExpressionTypeParts(symbolText, out string name, out string arguments, out string suffix) && name.Length > 0)
             {
                 typeName = name;
                 typeArguments = arguments;
                 arraySuffix = suffix;
+                return true;
+            }
+            if (IsPythonLengthCall(text))
+            {
+                typeName = "int";
                 return true;
             }
             if (text.EndsWith(']') && TryInferElementType(text, out typeName, out typeArguments, out arraySuffix))
@@ -360,6 +366,10 @@ internal static class ExpressionTypeInference
         }
         return false;
     }
+
+    /// <summary>True for a call of Python's len() that the conversion wrote for a Count or Length ("len(self.items)").</summary>
+    private static bool IsPythonLengthCall(string text)
+        => text.StartsWith("len(", System.StringComparison.Ordinal) && Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, "len".Length) == text.Length - 1;
 
     private static bool TryInferElementType(string text, out string typeName, out string typeArguments, out string arraySuffix)
     {

@@ -51,7 +51,7 @@ internal static class _g2589
             string accessModifier = CSharpToPythonConvert.LogicHeaders.GetAccessModifier(modifiers);
             bool isReadOnly = _g1960._g2002(modifiers, "readonly", 0, true) > -1;
             foreach (string name in names)
-                UserSymbolTable.Instance.AddField(name, accessModifier.Length > 0 ? accessModifier : "private", isStatic ? Keywords.Static : "", typeName, isReadOnly, typeArguments, arraySuffix.IndexOf('?') > -1, declaredType, isConstant);
+                UserSymbolTable.Instance.AddField(name, accessModifier.Length > 0 ? accessModifier : "private", isStatic ? Keywords.Static : "", typeName + arraySuffix, isReadOnly, typeArguments, arraySuffix.IndexOf('?') > -1, declaredType, isConstant);
             bool isDeclaredStatic = isStatic || (lines != null && lineIndex >= 0 && lineIndex < lines.Count && DeclarationParser.HasStaticModifier(lines[lineIndex]));
             var recordedType = isDeclaredStatic ? null : _g2500._g2258.Copyright_LorriVik_g1651;
             if (recordedType != null)

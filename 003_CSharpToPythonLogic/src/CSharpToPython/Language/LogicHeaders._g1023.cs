@@ -28,7 +28,7 @@ namespace CSharpToPythonConvert
             return lineType == LogicalLineType.MethodLogic ? _g1022.MethodLogic : (_g1022)lineType;
         }
 
-        public static bool _g1038(_g1022 lineType) => IsMethodHeaderType((LogicalLineType)lineType);
+        public static bool _g1038(_g1022 lineType) => lineType != _g1022.PropertyMethodHeader && IsMethodHeaderType((LogicalLineType)lineType);
 
         public static bool _g1039(string statement) => IsClassHeader(statement);
 

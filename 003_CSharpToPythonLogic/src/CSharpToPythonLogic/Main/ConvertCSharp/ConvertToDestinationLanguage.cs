@@ -13,6 +13,8 @@ internal static class ConvertToDestinationLanguage
         "goto", "using", "const", "static", "readonly", "this", "base", "params", "when", "where", "select", "let"
     };
 
+    private static readonly HashSet<string> AccessorWords = new HashSet<string>(StringComparer.Ordinal) { "get", "set", "init", "add", "remove" };
+
     public static string GetLeftOperand(string line, int operatorIndex, SmartBoundaryOptions options) => LogicalOperands.TraverseLeft(line, operatorIndex, options);
 
     public static string GetRightOperand(string line, int operatorEnd, SmartBoundaryOptions options) => LogicalOperands.TraverseRight(line, operatorEnd, options);
@@ -186,7 +188,7 @@ internal static class ConvertToDestinationLanguage
                 parameters = parameters.Substring(modifier.Length).TrimStart();
         }
 
-        bool isParameterList = _g1269._g1274(parameters) && parameters.IndexOf('.') == -1
+        bool isParameterList = _g1269._g1274(parameters) && parameters.IndexOf('.') == -1 && !AccessorWords.Contains(parameters)
             || parameters.StartsWith('(') && Copyright_LorriVik_g316.Copyright_LorriVik_g321(parameters, 0) == parameters.Length - 1;
         if (!isParameterList)
             return false;

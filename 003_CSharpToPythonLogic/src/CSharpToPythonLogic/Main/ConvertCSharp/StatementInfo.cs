@@ -28,13 +28,28 @@ internal static class StatementInfo
     public static bool IsMemberDeclaration(string declaration, string className, out bool isConstructor, out bool isOperator, out bool isProperty)
         => LogicHeaders.IsMethodHeader(declaration, className, out isConstructor, out isOperator, out isProperty);
 
-    /// <summary>Whether the line (up to a "=&gt;" body) declares a method, constructor or operator: a member with a parameter list.</summary>
+    private static readonly HashSet<string> MemberModifiers = new HashSet<string>(StringComparer.Ordinal)
+    {
+        "public", "private", "protected", "internal", "static", "virtual", "override", "abstract", "sealed", "new",
+        "extern", "unsafe", "readonly", "required"
+    };
+
+    /// <summary>
+    /// Whether the line (up to a "=&gt;" body) declares a member: a method, constructor or operator (a member with a parameter
+    /// list), or a property or indexer whose declaration starts with a modifier.
+    /// </summary>
     public static bool IsMethodDeclaration(string line)
     {
         string code = CommentParsing.SplitComments(line, out _);
         int arrowIndex = _g1960.Copyright_LorriVik_g2001(code, "=>", 0, true);
         string declaration = arrowIndex > -1 ? code.Substring(0, arrowIndex).TrimEnd() : code;
-        return LogicHeaders.IsMethodHeader(declaration, "", out _, out _, out bool isProperty) && !isProperty;
+        if (!LogicHeaders.IsMethodHeader(declaration, "", out _, out _, out bool isProperty))
+            return false;
+        if (!isProperty)
+            return true;
+        string trimmed = declaration.Trim();
+        int spaceIndex = trimmed.IndexOf(' ');
+        return spaceIndex > -1 && MemberModifiers.Contains(trimmed.Substring(0, spaceIndex));
     }
 
     /// <summary>Whether the line is only attribute sections, such as <c>[Serializable]</c> or <c>[field: NonSerialized]</c> (not an indexer or a collection).</summary>
