@@ -144,8 +144,6 @@ internal sealed class TypeContext
 
     public bool InStructure => Current != null && Current.Kind == TypeKind.DotNetStructType;
 
-    public bool InInterface => Current != null && Current.Kind == TypeKind.InterfaceType;
-
     public bool IsStaticType => Current != null && Current.IsStatic;
 
     /// <summary>The name of the innermost open type, as declared ("" outside any type).</summary>

@@ -136,12 +136,6 @@ internal abstract class TypeProviderBase
 
 	public bool TryGetDelegate(string mappedName, out DelegateDefinition delegateDefinition) => delegates.TryGetValue(mappedName, out delegateDefinition);
 
-	/// <summary>The non-abstract members a type declares or inherits, by the type's .NET name.</summary>
-	public bool TryGetMembers(string baseName, out List<FeatureCandidate> members) => membersByBase.TryGetValue(baseName, out members);
-
-	/// <summary>The public members of this name, of all types read.</summary>
-	public bool TryGetAccessibleMembers(string memberName, out List<FeatureCandidate> members) => accessibleMembers.TryGetValue(memberName, out members);
-
 	private void ReadAssembly(Assembly assembly)
 	{
 		Type[] types;

@@ -18,7 +18,6 @@ internal sealed class UsageTracker
 
         public bool IsFrameworkMember { get; }
         public int Count => _count;
-        public ICollection<string> Contexts => _contexts.Keys;
 
         public void Add(string context)
         {
@@ -56,12 +55,6 @@ internal sealed class UsageTracker
     public void RecordConstantUse(ConstantInfo constant)
     {
         Record(constant.OwnerName + "." + constant._name, "", false);
-    }
-
-    /// <summary>The recorded uses of a member ("Type.Member"); null when it was never used.</summary>
-    public MemberUses GetUses(string memberName)
-    {
-        return _uses.TryGetValue(memberName, out MemberUses uses) ? uses : null;
     }
 
     private void Record(string memberName, string context, bool isFrameworkLibrary)

@@ -9,6 +9,4 @@ internal sealed class ProcessedState
 
     /// <summary>Records that the key was applied at the index; false when it already was.</summary>
     public bool MarkProcessed(string key, int index) => _processedKeys.Add(key + "@" + index);
-
-    public bool IsProcessed(string key, int index) => _processedKeys.Contains(key + "@" + index);
 }
