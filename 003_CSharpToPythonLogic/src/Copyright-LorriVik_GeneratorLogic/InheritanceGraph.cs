@@ -55,31 +55,6 @@ internal sealed class InheritanceGraph
         return true;
     }
 
-    /// <summary>True when the type derives, directly or through other recorded types, from the base type (compared by simple name too).</summary>
-    public bool DerivesFrom(string typeName, string baseTypeName)
-    {
-        HashSet<string> visited = new HashSet<string>();
-        Stack<string> pending = new Stack<string>();
-        pending.Push(ExpressionHelpers.RemoveTypeArguments((typeName ?? "").Trim()));
-        string target = ExpressionHelpers.RemoveTypeArguments((baseTypeName ?? "").Trim());
-        string targetSimple = target.Substring(target.LastIndexOf('.') + 1);
-        while (pending.Count > 0)
-        {
-            string current = pending.Pop();
-            if (!visited.Add(current))
-                continue;
-            if (!_baseTypes.TryGetValue(current, out List<BaseType> bases) && !_baseTypes.TryGetValue(current.Substring(current.LastIndexOf('.') + 1), out bases))
-                continue;
-            foreach (BaseType baseType in bases)
-            {
-                if (baseType.Name == target || baseType.SimpleName == targetSimple)
-                    return true;
-                pending.Push(baseType.Name);
-            }
-        }
-        return false;
-    }
-
     public void Clear()
     {
         _baseTypes.Clear();

@@ -259,13 +259,9 @@ internal sealed class TypeContext
             Current.ImplementedTypes.AddRange(implementedTypes);
     }
 
-    public string BaseTypeName => Current == null ? "" : Current.BaseTypeText;
-
     public string BaseTypeArguments => Current == null ? "" : Current.BaseTypeArguments;
 
     public string BaseClassName => Current == null ? "" : (Current.BaseClassName.Length > 0 ? Current.BaseClassName : Current.BaseTypeText);
-
-    public int BaseClassArity => Current == null ? 0 : Current.BaseClassArity;
 
     public IReadOnlyList<string> ImplementedTypes => Current == null ? (IReadOnlyList<string>)System.Array.Empty<string>() : Current.ImplementedTypes;
 

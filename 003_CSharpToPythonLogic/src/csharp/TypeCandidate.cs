@@ -34,8 +34,6 @@ internal sealed class TypeCandidate
 		numOfGenericTypeParameters = typeArguments.Length;
 	}
 
-	public IReadOnlyList<Member> Members => members;
-
 	public void AddNestedType(string nestedTypeName)
 	{
 		lock (nestedTypes)

@@ -130,12 +130,6 @@ internal abstract class TypeProviderBase
 		accessibleMembers.AddValue(member.name, member);
 	}
 
-	public bool IsEnum(string name) => enums.ContainsKey(name);
-
-	public bool IsStruct(string name) => structs.ContainsKey(name);
-
-	public bool TryGetDelegate(string mappedName, out DelegateDefinition delegateDefinition) => delegates.TryGetValue(mappedName, out delegateDefinition);
-
 	private void ReadAssembly(Assembly assembly)
 	{
 		Type[] types;

@@ -17,7 +17,6 @@ internal sealed class UsageTracker
         }
 
         public bool IsFrameworkMember { get; }
-        public int Count => _count;
 
         public void Add(string context)
         {

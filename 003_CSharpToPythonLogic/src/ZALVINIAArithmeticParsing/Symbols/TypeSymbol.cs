@@ -24,7 +24,6 @@ internal sealed class TypeSymbol
     public string FullName { get; }
     public TypeCategory Category { get; }
     public IReadOnlyList<TypeParameter> TypeParameters { get; }
-    public IReadOnlyList<MemberDeclaration> Members => _members;
 
     /// <summary>True once a constructor of the type was recorded.</summary>
     public bool HasConstructor { get; private set; }
