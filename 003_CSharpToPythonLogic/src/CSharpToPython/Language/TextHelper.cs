@@ -19,25 +19,11 @@ internal static class TextHelper
 
     public static int IndexOf(string text, string value) => StringExtensions.IndexOfOrdinal(text, value);
 
-    /// <summary>Ordinal index of value at or after startIndex; -1 if absent or if startIndex is past the end.</summary>
-    public static int IndexOf(string text, string value, int startIndex)
-    {
-        if (startIndex > text.Length)
-            return -1;
-
-        return StringExtensions.IndexOfOrdinal(text, value, Math.Max(startIndex, 0));
-    }
+    public static int IndexOf(string text, string value, int startIndex) => StringBuilderCSharp.IndexOf(text, value, startIndex);
 
     public static int LastIndexOf(string text, string value) => StringExtensions.LastIndexOfOrdinal(text, value);
 
-    /// <summary>Ordinal index of the last value lying within [0, startIndex]; -1 if absent or if startIndex is negative.</summary>
-    public static int LastIndexOf(string text, string value, int startIndex)
-    {
-        if (startIndex < 0 || text.Length == 0)
-            return -1;
-
-        return StringExtensions.LastIndexOfOrdinal(text, value, Math.Min(startIndex, text.Length - 1));
-    }
+    public static int LastIndexOf(string text, string value, int startIndex) => StringBuilderCSharp.LastIndexOf(text, value, startIndex);
 
     public static string ReplaceRange(string text, int index, int count, string replacement) => StringExtensions.ReplaceRange(text, index, count, replacement);
 
