@@ -124,9 +124,10 @@ internal sealed class MemberDeclaration
 
     /// <summary>
     /// Rewrites the unqualified calls (and "this." calls) of the method in the statement as calls through self or
-    /// the class (<paramref name="className"/>, the name the main pass gives the current class; the containing type
-    /// when it gives none); a property's uses are rewritten the same way. Instance members are left alone where
-    /// there is no class; where a local variable or parameter of the same name hides the member, only its "this."
+    /// the class (by the full name of the current type, or of the containing type when the member is inherited: the
+    /// path of the nested classes that its namespace and outer types become; the containing type's class when the main
+    /// pass gives no <paramref name="className"/>); a property's uses are rewritten the same way. Instance members are
+    /// left alone where there is no class; where a local variable or parameter of the same name hides the member, only its "this."
     /// uses are rewritten.
     /// </summary>
     public void ConvertCalls(ref string statement, StringBuilder prefix, string className, bool isStaticContext, List<string> lines, int lineIndex,
@@ -135,7 +136,7 @@ internal sealed class MemberDeclaration
         if (Signature.IsIndexer || (!Signature.IsStatic && (isStaticContext || isTopLevel) && className.Length == 0))
             return;
         bool isInherited = context != null && ContainingTypeName.Length > 0 && ContainingTypeName != context.TypeName;
-        string qualifiedName = QualifiedPythonName(className.Length == 0 || isInherited ? VariableDeclaration.ClassName(ContainingTypeName) : className);
+        string qualifiedName = QualifiedPythonName(className.Length == 0 ? VariableDeclaration.ClassName(ContainingTypeName) : isInherited ? ContainingTypeName : context?.TypeName ?? className);
         if (CSharpToPythonLogic.UserSymbolTable.Instance.IsLocalVariable(Signature._name))
             SymbolReferences.ReplaceThisQualified(ref statement, Signature._name, qualifiedName, Signature.IsProperty ? false : true);
         else

@@ -90,15 +90,15 @@ internal sealed class VariableDeclaration
 
     /// <summary>
     /// The Python form of an unqualified reference to the field from code of a type that declares or inherits it:
-    /// through the class for a static field or constant (the class name the main pass gives, or the declaring class
-    /// when the field is inherited), through self else.
+    /// through the class for a static field or constant (by the full name of the current type, or of the declaring type
+    /// when the field is inherited: the path of the nested classes that its namespace and outer types become), through self else.
     /// </summary>
     private string QualifiedPythonName(string className, StatementContext context)
     {
         if (IsStatic || IsConstant)
         {
             bool isInherited = context != null && DeclaringTypeName.Length > 0 && DeclaringTypeName != context.TypeName;
-            return (className.Length == 0 || isInherited ? ClassName(DeclaringTypeName) : ShortName(className)) + "." + PythonName;
+            return (className.Length == 0 ? ClassName(DeclaringTypeName) : ShortName(isInherited ? DeclaringTypeName : context?.TypeName ?? className)) + "." + PythonName;
         }
         return Keywords.Self + "." + PythonName;
     }

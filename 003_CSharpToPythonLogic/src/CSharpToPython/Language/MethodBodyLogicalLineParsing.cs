@@ -13,7 +13,24 @@ internal static class MethodBodyLogicalLineParsing
 
     public static string GetNextPhrase(string text, int index) => _g1269._g1279(text, index);
 
-    public static string GetTerminalPhrase(string text, int endIndex) => _g1269._g1275(text, endIndex);
+    /// <summary>The name that ends at a position; a type-argument list ending there is passed over ("First" in "First&lt;T&gt;").</summary>
+    public static string GetTerminalPhrase(string text, int endIndex) => _g1269._g1275(text, IndexBeforeTypeArguments(text, endIndex));
 
-    public static string GetQualifiedTerminalPhrase(string text, int endIndex) => _g1269.Copyright_LorriVik_g1276(text, endIndex);
+    public static string GetQualifiedTerminalPhrase(string text, int endIndex) => _g1269.Copyright_LorriVik_g1276(text, IndexBeforeTypeArguments(text, endIndex));
+
+    private static int IndexBeforeTypeArguments(string text, int endIndex)
+    {
+        if (string.IsNullOrEmpty(text))
+            return endIndex;
+
+        int i = endIndex < 0 || endIndex >= text.Length ? text.Length - 1 : endIndex;
+        while (i >= 0 && char.IsWhiteSpace(text[i]))
+            i--;
+
+        if (i < 0 || text[i] != '>')
+            return endIndex;
+
+        int lessThanIndex = BracketParsing.FindMatchingOpen(text, i);
+        return lessThanIndex > 0 ? lessThanIndex - 1 : endIndex;
+    }
 }
