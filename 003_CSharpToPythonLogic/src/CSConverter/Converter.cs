@@ -24,10 +24,10 @@ public static class HelperFunctions
 		HelpersList.Clear(); // Clear for unit testing repeatability.
 
 		HelpersList.TryAdd(HelperNames.DisposableInterface, new HelperClass(HelperClasses.DisposableInterfaceClassName, "dorbevo_disposable" + Constants.Helper_File_Extension, HelperClasses.DisposableInterfaceClassText));
-		HelpersList.TryAdd(HelperNames.MainFunction, new HelperClass("", "", ""));
 		HelpersList.TryAdd(HelperNames.OutObject, new HelperClass(HelperClasses.OutObjectClassName, "dorbevo_out_object" + Constants.Helper_File_Extension, HelperClasses.OutObjectText));
 		HelpersList.TryAdd(HelperNames.RefObject, new HelperClass(HelperClasses.RefObjectClassName, "dorbevo_ref_object" + Constants.Helper_File_Extension, HelperClasses.RefObjectText));
 		HelpersList.TryAdd(HelperNames.TryParseHelper, new HelperClass(HelperClasses.TryParseHelperClassName, "dorbevo_try_parse" + Constants.Helper_File_Extension, HelperClasses.TryParseHelperText));
+		HelpersList.TryAdd(HelperNames.MainFunction, new HelperClass("", "", ""));
 	}
 
 	internal static void DetermineIfHelperTextNeeded(HelperNames helperName)

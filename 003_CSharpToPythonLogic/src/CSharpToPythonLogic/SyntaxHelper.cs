@@ -73,7 +73,7 @@ internal static class SyntaxHelper
     public static bool HandleMultiLineStatement(string line, List<string> lines, ref int currentLineIndex, string comment)
     {
         string code = line.Trim();
-        if (code.Length == 0 || code.EndsWith(':') || code.EndsWith('\\') || CommentParsing.IsCommentLine(code))
+        if (code.Length == 0 || code.EndsWith(':') || code.EndsWith('\\') || CommentParsing.IsCommentLine(code) || code.StartsWith('#'))
             return false;
 
         int nextIndex = BlockFinder.NextCodeLineIndex(lines, currentLineIndex + 1, true);

@@ -27,6 +27,9 @@ internal static class TypeCheckConverter
     /// <summary>Converts the <c>is</c> tests and <c>typeof</c> expressions of the line (a code line without its comment).</summary>
     public static void Convert(ref string line)
     {
+        if (line.TrimStart().StartsWith('#'))
+            return;
+
         ConvertTypeOf(ref line);
 
         int isIndex = -1;

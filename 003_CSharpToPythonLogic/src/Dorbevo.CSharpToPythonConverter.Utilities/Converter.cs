@@ -59,7 +59,7 @@ internal sealed class Converter
         {
             string helperCode = "";
             HelperFunctions.AppendHelperCode(ref helperCode);
-            output.Append(helperCode);
+            output.Append(helperCode.ReplaceLineEndings("\r\n"));
         }
     }
 }

@@ -11,7 +11,7 @@ internal static class Remediations {
 			List<Remediation> files = new List<Remediation>();
 			foreach (HelperFunctions.HelperClass helper in HelperFunctions.NeededHelperClasses) {
 				if (helper.HelperClassName.Length > 0) {
-					files.Add(new Remediation(helper.HelperClassName, helper.HelperText));
+					files.Add(new Remediation(helper.HelperClassName, helper.HelperText.ReplaceLineEndings("\r\n")));
 				}
 			}
 

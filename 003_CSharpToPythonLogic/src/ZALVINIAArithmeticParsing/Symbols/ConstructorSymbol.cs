@@ -8,11 +8,11 @@ internal sealed class ConstructorSymbol
     {
         DeclaringTypeName = declaringTypeName ?? "";
         Parameters = parameters;
-        Descriptor = new MethodSignature(ExpressionHelpers.RemoveTypeArguments(typeName ?? ""), false, false, false, parameterCount, requiredParameterCount,
+        Descriptor = new MethodSignature(VariableDeclaration.ClassName(typeName ?? ""), false, false, false, parameterCount, requiredParameterCount,
             hasParamsArray, isStatic, false);
     }
 
-    /// <summary>The constructor's name (the type name without type arguments) and call shape.</summary>
+    /// <summary>The constructor's name (the type's own name, without namespace, outer types and type arguments) and call shape.</summary>
     public MethodSignature Descriptor { get; }
     public string DeclaringTypeName { get; }
     public IReadOnlyList<Parameter> Parameters { get; }
@@ -36,7 +36,8 @@ internal sealed class ConstructorSymbol
 
     /// <summary>
     /// Rewrites the object creation "new Name(...)" whose type name starts at the given index (just after "new")
-    /// as the Python call "Name(...)"; true when it was.
+    /// as the Python call of the class by its full name: the path of the nested classes that its namespace and outer
+    /// types become ("Demo.Name(...)"); true when it was.
     /// </summary>
     public bool ConvertObjectCreation(ref string statement, string shortName, int typeIndex, StringBuilder prefix, List<string> lines,
         ref int insertedLines, bool isTopLevel, StatementContext context)
@@ -58,7 +59,8 @@ internal sealed class ConstructorSymbol
         int newIndex = typeIndex - Keywords.NewOperator.Length;
         if (newIndex < 0 || string.CompareOrdinal(statement, newIndex, Keywords.NewOperator, 0, Keywords.NewOperator.Length) != 0)
             return false;
-        statement = statement.Substring(0, newIndex) + statement.Substring(nameIndex, nameEnd - nameIndex) + statement.Substring(open);
+        string pythonName = DeclaringTypeName.Length > 0 ? VariableDeclaration.ShortName(DeclaringTypeName) : statement.Substring(nameIndex, nameEnd - nameIndex);
+        statement = statement.Substring(0, newIndex) + pythonName + statement.Substring(open);
         return true;
     }
 
