@@ -52,6 +52,15 @@ internal sealed class VariableTracker
     public void AnalyzeArgument(string argument, out bool isExpression, out bool isIndexer, out bool isProperty)
     {
         string text = (argument ?? "").Trim();
+        foreach (string keyword in new[] { Keyword.Ref, Keyword.Out, "in" })
+        {
+            if (StringExtensions.StartsWithOrdinal(text, keyword + " "))
+            {
+                List<string> parts = StringHelper.SplitOutsideBrackets(text.Substring(keyword.Length + 1).Trim(), ' ', false);
+                text = parts[parts.Count - 1].Trim();
+                break;
+            }
+        }
         isExpression = text.Length > 0 && !Identifiers.IsIdentifier(text);
         isIndexer = false;
         isProperty = false;
@@ -61,6 +70,7 @@ internal sealed class VariableTracker
         if (variable != null)
         {
             isIndexer = isIndexed;
+            isExpression = isExpression && !(isIndexed && !isInvoked);
             return;
         }
         isProperty = Symbols.IsPlainProperty(text);

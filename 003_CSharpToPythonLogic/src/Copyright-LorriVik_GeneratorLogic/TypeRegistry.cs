@@ -254,6 +254,8 @@ internal sealed class TypeRegistry
             TypeCategory category = position.InStructure ? TypeCategory.DotNetStructType : TypeCategory.ClassType;
             AddType(name, new TypeInfo(name, position.QualifiedTypeName, category, staticModifier));
         }
+        if (kind == SymbolKind.Type)
+            CSharpToPythonLogic.UserSymbolTable.Instance.AddImplicitConstructor(name);
     }
 
     /// <summary>The base type that <see cref="AddSymbol"/> recorded for a type ("" if none).</summary>
@@ -275,6 +277,7 @@ internal sealed class TypeRegistry
     /// </summary>
     public void AddConstructor(string declaration)
     {
+        CSharpToPythonLogic.UserSymbolTable.Instance.RemoveImplicitConstructor();
         CSharpToPythonLogic.UserSymbolTable.Instance.AddConstructor(declaration);
         CSharpToPythonLogic.UserSymbolTable.Instance.Copyright_LorriVik_g1651?.IncrementReferenceCount();
     }

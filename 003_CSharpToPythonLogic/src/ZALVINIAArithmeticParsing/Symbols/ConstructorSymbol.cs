@@ -18,6 +18,9 @@ internal sealed class ConstructorSymbol
     public IReadOnlyList<Parameter> Parameters { get; }
     public bool IsStatic => Descriptor.IsStatic;
 
+    /// <summary>True for the public parameterless constructor that C# gives a class or struct declaring no instance constructor.</summary>
+    public bool IsImplicit { get; init; }
+
     /// <summary>Rewrites the constructor initializer "this(...)" at the given index as "self.__init__(...)"; true when it was.</summary>
     public bool ConvertThisCall(ref string statement, int thisCallIndex, StringBuilder prefix, List<string> lines, ref int insertedLines,
         bool isTopLevel, StatementContext context)

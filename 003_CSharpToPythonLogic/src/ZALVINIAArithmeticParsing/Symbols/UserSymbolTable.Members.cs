@@ -28,6 +28,21 @@ namespace CSharpToPythonLogic
         }
 
         /// <summary>
+        /// Records the implicit public parameterless constructor of the current class or struct, which stands until
+        /// the type declares an instance constructor of its own.
+        /// </summary>
+        public void AddImplicitConstructor(string name)
+        {
+            string typeName = ConversionState.Instance.CurrentTypeName;
+            if (typeName.Length > 0 && !constructorsByType.ContainsKey(typeName))
+                constructorsByType.Add(typeName, [new ConstructorSymbol(name, typeName, false, 0, 0, new List<ParameterSymbol>(), false) { IsImplicit = true }]);
+        }
+
+        /// <summary>Drops the implicit constructor of the current type, which declares an instance constructor.</summary>
+        public void RemoveImplicitConstructor()
+            => constructorsByType.GetValueOrDefault(ConversionState.Instance.CurrentTypeName)?.RemoveAll(constructor => constructor.IsImplicit);
+
+        /// <summary>
         /// Gives a type the fields (other than private ones) and the methods and properties of its base type that it
         /// doesn't declare itself, so that the main pass finds them under the type; they keep their declaring type.
         /// </summary>
