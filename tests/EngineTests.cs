@@ -142,4 +142,40 @@ public class EngineTests
         Assert.Contains("return self.count", python);
         Assert.Contains("return \"Tally of \" + str(len(self.names)) + \" names: \" + str(self.count)", python);
     }
+
+    [Fact]
+    public void TypesInANamespaceAreReachedByTheirPathAndOutArgumentsAreCopiedBack()
+    {
+        string python = Convert("""
+            namespace Demo
+            {
+                public class Zoo
+                {
+                    public static int Made;
+
+                    public int Size()
+                    {
+                        Made++;
+                        return 3;
+                    }
+                }
+
+                public class Keeper
+                {
+                    public int Count(string text)
+                    {
+                        int k;
+                        int.TryParse(text, out k);
+                        Zoo z = new Zoo();
+                        return k + z.Size();
+                    }
+                }
+            }
+            """);
+
+        Assert.Contains("Demo.Zoo.Made += 1", python);
+        Assert.Contains("TryParseHelper.try_parse_int(text, temp_out_k)\n            k = temp_out_k.arg_value", python.Replace("\r\n", "\n"));
+        Assert.Contains("z: Optional[Zoo] = Demo.Zoo()", python);
+        Assert.Contains("class OutObject:", python);
+    }
 }
