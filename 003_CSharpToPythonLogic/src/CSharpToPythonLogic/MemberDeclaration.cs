@@ -141,6 +141,7 @@ internal sealed class MemberDeclaration
             SymbolReferences.ReplaceThisQualified(ref statement, Signature._name, qualifiedName, Signature.IsProperty ? false : true);
         else
             SymbolReferences.ReplaceUnqualified(ref statement, Signature._name, qualifiedName, Signature.IsProperty ? false : true);
+        ConvertAccessorUses(ref statement, qualifiedName);
     }
 
     /// <summary>Rewrites the unqualified calls, in a nested type, of a static method of the enclosing type.</summary>
@@ -150,6 +151,7 @@ internal sealed class MemberDeclaration
         if (!Signature.IsStatic || Signature.IsIndexer)
             return;
         SymbolReferences.ReplaceUnqualified(ref statement, Signature._name, QualifiedPythonName(outerTypeName), Signature.IsProperty ? false : true);
+        ConvertAccessorUses(ref statement, QualifiedPythonName(outerTypeName));
     }
 
     /// <summary>Renames the method where it is the member (at the given index) of a qualified call; true when it was.</summary>
@@ -159,7 +161,36 @@ internal sealed class MemberDeclaration
         int argumentList = SymbolReferences.ArgumentListAt(statement, memberIndex + Signature._name.Length);
         if (!Signature.IsProperty && argumentList > -1 && !Signature.AcceptsArgumentCount(SymbolReferences.CountArguments(statement, argumentList)))
             return false;
-        return SymbolReferences.ReplaceMemberAt(ref statement, ref memberIndex, Signature._name, PythonName, Signature.IsProperty ? false : true);
+        if (!SymbolReferences.ReplaceMemberAt(ref statement, ref memberIndex, Signature._name, PythonName, Signature.IsProperty ? false : true))
+            return false;
+        if (IsAccessedThroughMethods)
+        {
+            int nameIndex = memberIndex - PythonName.Length;
+            int startIndex = nameIndex;
+            int lineOffset = 0;
+            CallSiteConverter.ConvertPropertyAccess(ref statement, PythonName, ref startIndex, ref nameIndex, ref memberIndex, Signature._name, HasSetter, HasGetter, null, ref lineOffset, null, null);
+        }
+        return true;
+    }
+
+    /// <summary>A property (not an indexer) declared with accessors: its uses become calls of its get and set methods.</summary>
+    private bool IsAccessedThroughMethods => Signature.IsProperty && !Signature.IsIndexer && (HasGetter || HasSetter) && !CSharpToPythonLogic.UserSymbolTable.Instance.HasField(OwnerTypeName, Signature._name);
+
+    /// <summary>Turns the uses of the property through <paramref name="qualifiedName"/> (self.Name or Class.Name) into calls of its get and set methods.</summary>
+    private void ConvertAccessorUses(ref string statement, string qualifiedName)
+    {
+        if (!IsAccessedThroughMethods)
+            return;
+        int index = -1;
+        while ((index = _g1960._g2002(statement, qualifiedName, index + 1, true)) > -1)
+        {
+            int nameIndex = index + qualifiedName.Length - PythonName.Length;
+            int startIndex = nameIndex;
+            int endIndex = index + qualifiedName.Length;
+            int lineOffset = 0;
+            CallSiteConverter.ConvertPropertyAccess(ref statement, PythonName, ref startIndex, ref nameIndex, ref endIndex, Signature._name, HasSetter, HasGetter, null, ref lineOffset, null, null);
+            index = endIndex - 1;
+        }
     }
 
     public override string ToString() => (ContainingTypeName.Length > 0 ? ContainingTypeName + "." : "") + Signature._name;

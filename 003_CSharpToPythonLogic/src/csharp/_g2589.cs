@@ -22,6 +22,12 @@ internal static class _g2589
             return;
         string declaredType = typeName + typeArguments + arraySuffix;
         InsertOtherDeclarators(lines, lineIndex, indent, modifiers, declaredType, names, values);
+        if (isVar && values[0].Length > 0 && _g2038._g164(values[0], out string inferredType, out string inferredTypeArguments, out string inferredArraySuffix, false, false))
+        {
+            typeName = inferredType;
+            typeArguments = inferredTypeArguments;
+            arraySuffix = inferredArraySuffix;
+        }
         bool isConstant = _g1960._g2002(modifiers, "const", 0, true) > -1;
         _g2500._g2258._g2513(names[0], typeArguments, arraySuffix, false, typeName, isConstant, converter == null ? 0 : converter._g2337.Count);
         line = indent + names[0] + " = " + ValueOf(values[0], typeName, typeArguments, arraySuffix);

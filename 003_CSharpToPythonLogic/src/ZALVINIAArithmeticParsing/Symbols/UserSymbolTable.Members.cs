@@ -42,6 +42,20 @@ namespace CSharpToPythonLogic
         public void RemoveImplicitConstructor()
             => constructorsByType.GetValueOrDefault(ConversionState.Instance.CurrentTypeName)?.RemoveAll(constructor => constructor.IsImplicit);
 
+        /// <summary>Whether the type has a field of this name (an auto-property is recorded with one: its Python attribute).</summary>
+        public bool HasField(string typeName, string name)
+        {
+            if (fieldsByType.TryGetValue(typeName, out List<VariableSymbol> fields))
+            {
+                foreach (VariableSymbol field in fields)
+                {
+                    if (field.Name == name)
+                        return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Gives a type the fields (other than private ones) and the methods and properties of its base type that it
         /// doesn't declare itself, so that the main pass finds them under the type; they keep their declaring type.
