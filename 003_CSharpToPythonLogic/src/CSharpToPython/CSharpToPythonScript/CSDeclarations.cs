@@ -4,39 +4,18 @@ internal static class CSDeclarations
     public static string GetAccessModifier(string code) => CSharpToPythonConvert.LogicHeaders.GetAccessModifier(code);
 
     /// <summary>
-    /// Finds the property around the line <paramref name="patternIndex"/> (a line of its accessors): <paramref name="declarationStartIndex"/> is its
-    /// declaration, <paramref name="patternEndIndex"/> the line with its closing brace, and <paramref name="scopeEndIndex"/> the line of a
-    /// <c>get;</c> accessor without a body (-1 if there is none). False if the line is not inside such a block.
+    /// Finds the block of the property declared at the line <paramref name="patternIndex"/> (its header): <paramref name="declarationStartIndex"/>
+    /// is its declaration, <paramref name="patternEndIndex"/> the line with its closing brace, and <paramref name="scopeEndIndex"/> the line of a
+    /// <c>get;</c> accessor without a body (-1 if there is none). False if the declaration has no block.
     /// </summary>
     public static bool FindDeclarationPattern(List<string> lines, int patternIndex, out int declarationStartIndex, out int patternEndIndex, out int scopeEndIndex)
     {
         declarationStartIndex = -1;
         patternEndIndex = -1;
         scopeEndIndex = -1;
-        int depth = 0;
-        int openIndex = -1;
-        for (int i = Math.Min(patternIndex, lines.Count - 1); i >= 0 && openIndex == -1; i--)
-        {
-            string code = CommentParsing.SplitComments(lines[i], out _);
-            bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
-            for (int j = code.Length - 1; j >= 0; j--)
-            {
-                if (literal[j] || (i == patternIndex && code[j] == '{'))
-                    continue;
-                if (code[j] == '}')
-                    depth++;
-                else if (code[j] == '{' && --depth < 0)
-                {
-                    openIndex = i;
-                    break;
-                }
-            }
-        }
-        if (openIndex == -1)
+        if (patternIndex < 0 || patternIndex >= lines.Count)
             return false;
-        declarationStartIndex = lines[openIndex].TrimStart().StartsWith('{') ? PreviousCodeLineIndex(lines, openIndex - 1) : openIndex;
-        if (declarationStartIndex == -1)
-            return false;
+        declarationStartIndex = patternIndex;
         patternEndIndex = BlockFinder.GetBlockEndIndex(lines, declarationStartIndex);
         if (patternEndIndex == -1)
             return false;
@@ -86,17 +65,6 @@ internal static class CSDeclarations
                 else if (code[j] == '}' && --depth < 0)
                     return i - 1;
             }
-        }
-        return -1;
-    }
-
-    private static int PreviousCodeLineIndex(List<string> lines, int startIndex)
-    {
-        for (int i = startIndex; i >= 0; i--)
-        {
-            string trimmed = lines[i].Trim();
-            if (trimmed.Length > 0 && trimmed != "ignore" && !CommentParsing.IsCommentLine(trimmed))
-                return i;
         }
         return -1;
     }
