@@ -101,6 +101,25 @@ public class ConsoleTests
     }
 
     [Fact]
+    public void EachFileOfAFolderStartsWithItsOwnImports()
+    {
+        string source = TestSetup.NewFolder("imports");
+        File.WriteAllText(Path.Combine(source, "Greeter.cs"), "using Demo.Models;\n\n" + Greeter);
+        File.WriteAllText(Path.Combine(source, "Root.cs"), "public class Root\n{\n    public static double Of(double x)\n    {\n        return Math.Sqrt(x);\n    }\n}\n");
+        string target = Path.Combine(TestSetup.NewFolder("imports-out"), "py");
+
+        Run("", source, target);
+
+        string greeter = File.ReadAllText(Path.Combine(target, "Greeter.py"));
+        string root = File.ReadAllText(Path.Combine(target, "Root.py"));
+        Assert.Contains("from typing import Optional\r\n", greeter);
+        Assert.Matches(@"(?m)^from Demo\.Models import \*\r?$", greeter);
+        Assert.DoesNotContain("import math", greeter);
+        Assert.Contains("import math\r\n", root);
+        Assert.DoesNotContain("from typing", root);
+    }
+
+    [Fact]
     public void ATargetInsideTheSourceIsRefused()
     {
         string source = TestSetup.NewFolder("inside");

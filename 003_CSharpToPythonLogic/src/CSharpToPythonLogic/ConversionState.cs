@@ -79,12 +79,22 @@ internal sealed class ConversionState
         UserDefinedTokenValues.Instance.Clear();
     }
 
-    /// <summary>Puts the Python imports that the type hints of the converted code need before it.</summary>
+    /// <summary>Puts the Python imports that the converted code needs before it.</summary>
     public static void FinishOutput(ref string output)
     {
         StringBuilder code = new StringBuilder(output ?? "");
-        Instance.TypingImports.InsertImports(code);
+        FinishOutput(code);
         output = code.ToString();
+    }
+
+    /// <summary>
+    /// Puts the Python imports collected since the last call before the converted code of one file, so that the next
+    /// file collects its own.
+    /// </summary>
+    public static void FinishOutput(StringBuilder code)
+    {
+        Instance.TypingImports.InsertImports(code);
+        Instance.TypingImports = new PythonImports();
     }
 
     #endregion

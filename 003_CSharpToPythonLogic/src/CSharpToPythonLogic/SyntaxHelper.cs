@@ -73,7 +73,8 @@ internal static class SyntaxHelper
     public static bool HandleMultiLineStatement(string line, List<string> lines, ref int currentLineIndex, string comment)
     {
         string code = line.Trim();
-        if (code.Length == 0 || code.EndsWith(':') || code.EndsWith('\\') || CommentParsing.IsCommentLine(code) || code.StartsWith('#'))
+        if (code.Length == 0 || code.EndsWith(':') || code.EndsWith('\\') || CommentParsing.IsCommentLine(code) || code.StartsWith('#')
+                || code.StartsWith("from ", StringComparison.Ordinal) || code.StartsWith("import ", StringComparison.Ordinal))
             return false;
 
         int nextIndex = BlockFinder.NextCodeLineIndex(lines, currentLineIndex + 1, true);

@@ -52,7 +52,10 @@ internal sealed class Converter
         lineConverter._g2348(ref line, lines, ref lineIndex, output, false, false, uniqueID);
     }
 
-    /// <summary>Appends the helper classes and functions that the conversion found necessary (<see cref="HelperFunctions"/>).</summary>
+    /// <summary>
+    /// Appends the helper classes and functions that the conversion found necessary (<see cref="HelperFunctions"/>) and
+    /// puts the imports that the file's code needs before it.
+    /// </summary>
     internal sealed class HelperCode
     {
         public void AppendHelperCode(StringBuilder output)
@@ -60,6 +63,7 @@ internal sealed class Converter
             string helperCode = "";
             HelperFunctions.AppendHelperCode(ref helperCode);
             output.Append(helperCode.ReplaceLineEndings("\r\n"));
+            ConversionState.FinishOutput(output);
         }
     }
 }

@@ -438,6 +438,7 @@ internal static partial class Visitor
                         objectRef = reference + " = " + HelperClasses.OutObjectClassName + "();";
                     }
 
+                    HelperFunctions.DetermineIfHelperTextNeeded(isRef ? HelperNames.RefObject : HelperNames.OutObject);
                     objectRef = StatementFormatter.Format(objectRef, true, null, false);
 
                     CodeHelper.InsertStatementBefore(ref line, scope, builder, objectRef, lines, lineIndex, out performOut, declarations, "", "");
