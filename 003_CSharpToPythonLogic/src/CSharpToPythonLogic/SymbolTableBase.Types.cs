@@ -190,17 +190,23 @@ internal abstract partial class SymbolTableBase
     }
 
     /// <summary>True when the name (optionally with type arguments) is a type recorded in this table.</summary>
-    public bool IsTypeName(string name)
+    public bool IsTypeName(string name) => FindFullTypeName(name) != null;
+
+    /// <summary>
+    /// The full name (namespace and outer types included, no type arguments) of the recorded type that the name
+    /// refers to, as the symbol tables key their members; null when no recorded type has that name.
+    /// </summary>
+    public string FindFullTypeName(string name)
     {
         if (string.IsNullOrEmpty(name))
-            return false;
+            return null;
         string plain = ExpressionHelpers.RemoveTypeArguments(name.Trim());
         foreach (TypeSymbol type in CandidateTypes(plain))
         {
             if (type.FullName == plain || type.Name == plain || type.FullName.EndsWith("." + plain, System.StringComparison.Ordinal))
-                return true;
+                return type.FullName;
         }
-        return false;
+        return null;
     }
 
     /// <summary>True when the name is a type of the given category recorded in this table.</summary>

@@ -1703,6 +1703,13 @@ internal abstract partial class SymbolTableBase
             return;
         }
 
+        ResolvedType variableType = ExpressionTypes.ResolveType(ownerExpr, out bool isTypeReference, true);
+        if (variableType != null && !isTypeReference)
+        {
+            className = variableType.TypeName;
+            return;
+        }
+
         if (TypeHelpers.SplitTypeName(ownerExpr, out className, out typeArguments, out arraySuffix, false, false))
         {
             int count = Helpers.CountTypeArguments(typeArguments);
@@ -1838,7 +1845,7 @@ internal abstract partial class SymbolTableBase
                             continue;
                     }
 
-                    if (isInvoked && candidate.HasReturnValue && !candidate.Type.IsCallable)
+                    if (isInvoked && candidate.HasReturnValue && candidate.Signature.IsProperty && !candidate.Type.IsCallable)
                         continue;
 
                     if (isIndexed && candidate.HasReturnValue && !candidate.Type.IsIndexable)
@@ -1895,7 +1902,7 @@ internal abstract partial class SymbolTableBase
                 if (staticAccess != member.Signature.IsStatic)
                     continue;
 
-                if (isInvoked && member.HasReturnValue && !member.Type.IsCallable)
+                if (isInvoked && member.HasReturnValue && member.Signature.IsProperty && !member.Type.IsCallable)
                     continue;
 
                 bool nameMatches = memberName == member.Signature._name;

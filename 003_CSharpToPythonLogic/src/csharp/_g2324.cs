@@ -2531,11 +2531,11 @@ internal sealed partial class _g2324
                     
                 }
                 
-                line = _g1960.Copyright_LorriVik_g1971(line) + "except " + typeName + " as " + variableName + ":";
+                line = _g1960.Copyright_LorriVik_g1971(line) + "except " + _g2500._g2258.PythonTypeReference(typeName) + " as " + variableName + ":";
                 return;
             }
             
-            line = _g1960.Copyright_LorriVik_g1971(line) + "except " + exceptionDeclaration + ":";
+            line = _g1960.Copyright_LorriVik_g1971(line) + "except " + _g2500._g2258.PythonTypeReference(exceptionDeclaration) + ":";
         }
         
     }
@@ -3818,7 +3818,7 @@ internal sealed partial class _g2324
                             typeEnd = typeEnd + "!(".Length;
                         }
                         
-                        line = _g832._g837(line, expressionStart, typeEnd - expressionStart, "isinstance(" + expression.Trim() + ", " + typeName + ")");
+                        line = _g832._g837(line, expressionStart, typeEnd - expressionStart, "isinstance(" + expression.Trim() + ", " + _g2500._g2258.PythonTypeReference(typeName) + ")");
                     }
                     
                 }

@@ -4,11 +4,12 @@ internal static class _g539
     /// <summary>
     /// Removes the namespace qualifier (and a "global::" before it) from names in the line that start with it,
     /// outside literals: with namespacePrefix "MyApp.Models", "new MyApp.Models.Person()" becomes "new Person()".
-    /// The converted module has no namespaces, so the types of the current namespace are reached by their own names.
+    /// The types of the code are given their Python paths by the steps after it; an except clause, converted before,
+    /// names its type by its Python path already and is left as it is.
     /// </summary>
     public static void _g540(ref string line, string namespacePrefix)
     {
-        if (string.IsNullOrEmpty(line) || string.IsNullOrEmpty(namespacePrefix))
+        if (string.IsNullOrEmpty(line) || string.IsNullOrEmpty(namespacePrefix) || line.TrimStart().StartsWith("except ", System.StringComparison.Ordinal))
             return;
 
         string qualifier = namespacePrefix.TrimEnd('.') + ".";

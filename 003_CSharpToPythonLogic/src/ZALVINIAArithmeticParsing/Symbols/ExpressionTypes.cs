@@ -4,7 +4,8 @@ internal static class ExpressionTypes
     /// <summary>
     /// Returns the type of the qualifier: "this" and "base" give the current and base type, a type name gives that
     /// type (isTypeReference true), and with includeVariables a local variable or field gives its type (the element
-    /// type when it is indexed). Returns null when the qualifier can't be resolved.
+    /// type when it is indexed); a type of the code is given by its full name. Returns null when the qualifier can't
+    /// be resolved.
     /// </summary>
     public static ResolvedType ResolveType(string qualifier, out bool isTypeReference, bool includeVariables)
     {
@@ -18,8 +19,8 @@ internal static class ExpressionTypes
         if (text == Keywords.Base)
             return ConversionState.Instance.BaseTypeName.Length > 0 ? new ResolvedType(ConversionState.Instance.BaseTypeName, "") : null;
 
-        string typeName = ExpressionHelpers.RemoveTypeArguments(text);
-        if (CSharpDeclarationAnalysis.IsTypeText(text) && UserSymbolTable.Instance.IsTypeName(typeName))
+        string typeName = UserSymbolTable.Instance.FindFullTypeName(ExpressionHelpers.RemoveTypeArguments(text));
+        if (CSharpDeclarationAnalysis.IsTypeText(text) && typeName != null)
         {
             isTypeReference = true;
             return new ResolvedType(typeName, "");
@@ -33,6 +34,6 @@ internal static class ExpressionTypes
         TypeInfo variableType = isIndexed ? variable.Type.ElementType : variable.Type;
         if (variableType == null || variableType.TypeName.Length == 0)
             return null;
-        return new ResolvedType(variableType.TypeName, "");
+        return new ResolvedType(UserSymbolTable.Instance.FindFullTypeName(variableType.TypeName) ?? variableType.TypeName, "");
     }
 }

@@ -9,7 +9,7 @@ internal sealed class ResolvedType
         Name = plain.Substring(plain.LastIndexOf('.') + 1);
     }
 
-    /// <summary>The type name as the symbol tables key it (outer types included, no namespace).</summary>
+    /// <summary>The type name as the symbol tables key it (namespace and outer types included).</summary>
     public string TypeName { get; }
     public string Name { get; }
     public string Namespace { get; }

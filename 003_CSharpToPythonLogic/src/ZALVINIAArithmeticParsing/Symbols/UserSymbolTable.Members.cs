@@ -126,6 +126,34 @@ namespace CSharpToPythonLogic
             return IsTypeOfCategory(name, TypeCategory.InterfaceType) || IsDelegateType(name);
         }
 
+        /// <summary>
+        /// The Python reference to a type named in a method body: a type of the code by the path of the nested classes
+        /// that its namespace and outer types become, any other type by its name.
+        /// </summary>
+        public string PythonTypeReference(string typeName)
+        {
+            string fullName = FindFullTypeName(typeName);
+            return fullName == null ? typeName : VariableDeclaration.ShortName(fullName);
+        }
+
+        /// <summary>
+        /// Writes a qualifier that names a type of the code (the text just before the dot at <paramref name="dotIndex"/>)
+        /// as the path of the nested classes that the type's namespace and outer types become, as object creations and
+        /// the type's own statics are written; the indexes move with the text.
+        /// </summary>
+        private void QualifyTypeReference(ref string statement, ref int dotIndex, ref int memberIndex, string qualifier, ResolvedType qualifierType, bool isTypeReference)
+        {
+            if (!isTypeReference || qualifierType == null)
+                return;
+            string pythonName = PythonTypeReference(qualifierType.TypeName);
+            int start = dotIndex - qualifier.Length;
+            if (pythonName == qualifier || start < 0 || string.CompareOrdinal(statement, start, qualifier, 0, qualifier.Length) != 0)
+                return;
+            statement = statement.Substring(0, start) + pythonName + statement.Substring(dotIndex);
+            dotIndex += pythonName.Length - qualifier.Length;
+            memberIndex = dotIndex + 1;
+        }
+
         #region Obfuscated names
 
         public bool _g160(string typeName, int arrayRank, string targetTypeName) => IsAssignableTo(typeName, arrayRank, targetTypeName, 0);

@@ -205,7 +205,7 @@ namespace CSharpToPythonLogic
                                     {
                                         shortName = TypeNames.RemoveTypeArguments(createdTypeName);
                                     }
-                                    if (shortName == constructor.Descriptor.Name)
+                                    if (VariableDeclaration.ClassName(shortName) == constructor.Descriptor.Name)
                                     {
                                         if (!isSameType.HasValue)
                                         {
@@ -256,6 +256,7 @@ namespace CSharpToPythonLogic
                 }
                 bool isTypeReference;
                 ResolvedType qualifierType = ExpressionTypes.ResolveType(qualifier, out isTypeReference, true);
+                QualifyTypeReference(ref statement, ref dotIndex, ref memberIndex, qualifier, qualifierType, isTypeReference);
                 List<MethodSymbol> methods;
                 if (qualifierType != null && qualifierType.TypeName != ConversionState.Instance.CurrentTypeName && methodsByType.TryGetValue(qualifierType.TypeName, out methods))
                 {
@@ -838,6 +839,7 @@ namespace CSharpToPythonLogic
                 }
                 bool isTypeReference;
                 ResolvedType qualifierType = ExpressionTypes.ResolveType(qualifier, out isTypeReference, true);
+                QualifyTypeReference(ref statement, ref dotIndex, ref memberIndex, qualifier, qualifierType, isTypeReference);
                 List<VariableSymbol> fields;
                 if (qualifierType != null && qualifierType.TypeName != ConversionState.Instance.CurrentTypeName && fieldsByType.TryGetValue(qualifierType.TypeName, out fields))
                 {
