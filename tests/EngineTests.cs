@@ -1,3 +1,4 @@
+using CSharpToPythonLogic;
 using CSharpToPythonConsole;
 using Xunit;
 
@@ -177,5 +178,74 @@ public class EngineTests
         Assert.Contains("TryParseHelper.try_parse_int(text, temp_out_k)\n            k = temp_out_k.arg_value", python.Replace("\r\n", "\n"));
         Assert.Contains("z: Optional[Zoo] = Demo.Zoo()", python);
         Assert.Contains("class OutObject:", python);
+    }
+
+    private const string Shop = """
+        namespace Shop
+        {
+            public enum Size { Small, Large }
+
+            public class Item
+            {
+                private string name;
+                public string Name { get { return name; } set { name = value; } }
+                public Size Kind;
+
+                public int Total(int count)
+                {
+                    return 2 * count;
+                }
+            }
+
+            public static class Rules
+            {
+                public static bool Allowed(int n)
+                {
+                    return n < 10;
+                }
+            }
+
+            public class Program
+            {
+                public static void Main()
+                {
+                    Item item = new Item();
+                    item.Name = "pen";
+                    item.Kind = Size.Small;
+                    Console.WriteLine(item.Name + " " + Rules.Allowed(5));
+                    Console.WriteLine("Total " + item.Total(2));
+                }
+            }
+        }
+        """;
+
+    [Fact]
+    public void CodeInANamespaceReachesItsOwnTypesPropertiesAndMethodResults()
+    {
+        string python = Convert(Shop);
+
+        Assert.Contains("item.setName(\"pen\")", python);
+        Assert.Contains("item.Kind = Shop.Size.Small", python);
+        Assert.Contains("item.getName() + \" \" + str(Shop.Rules.Allowed(5))", python);
+        Assert.Contains("print(\"Total \" + str(item.Total(2)))", python);
+    }
+
+    [Fact]
+    public void ATypeReplacementLeavesATypeTheCodeDeclares()
+    {
+        Dictionary<string, string> replacements = ConverterOptions.CopyTypeReplacements;
+        try
+        {
+            ConverterOptions.SetTypeReplacements(new Dictionary<string, string> { ["Item"] = "Article", ["Exception"] = "Error" });
+            string python = Convert(Shop + "\nclass Failure : Exception { }\n");
+
+            Assert.Contains("class Item:", python);
+            Assert.Contains("item.setName(\"pen\")", python);
+            Assert.Contains("class Failure(Error):", python);
+        }
+        finally
+        {
+            ConverterOptions.SetTypeReplacements(replacements);
+        }
     }
 }

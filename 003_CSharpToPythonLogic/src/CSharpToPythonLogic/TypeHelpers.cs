@@ -84,9 +84,12 @@ internal static class TypeHelpers
     /// <summary>The types that the options replace.</summary>
     public static IEnumerable<string> OriginalTypes => ConverterOptions.TypeReplacements.Keys;
 
-    /// <summary>The type that the options put in place of the original type; "" when it has no replacement.</summary>
+    /// <summary>
+    /// The type that the options put in place of the original type; "" when it has no replacement or when the code
+    /// declares a type of that name (a replacement is for the library type).
+    /// </summary>
     public static string ReplacementType(string originalType)
-        => ConverterOptions.TypeReplacements.TryGetValue(originalType, out string replacement) ? replacement : "";
+        => ConverterOptions.TypeReplacements.TryGetValue(originalType, out string replacement) && !CSharpToPythonLogic.UserSymbolTable.Instance.IsTypeName(originalType) ? replacement : "";
 
     /// <summary>The number of type parameters of a declared type, delegate or type reference.</summary>
     internal static int TypeParameterCountOf(object item)

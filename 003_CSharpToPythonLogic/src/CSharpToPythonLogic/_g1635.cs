@@ -1703,10 +1703,11 @@ internal abstract partial class SymbolTableBase
             return;
         }
 
-        ResolvedType variableType = ExpressionTypes.ResolveType(ownerExpr, out bool isTypeReference, true);
-        if (variableType != null && !isTypeReference)
+        ResolvedType ownerType = ExpressionTypes.ResolveType(ownerExpr, out bool isTypeReference, true);
+        if (ownerType != null)
         {
-            className = variableType.TypeName;
+            className = ownerType.TypeName;
+            isStaticAccess = isTypeReference;
             return;
         }
 

@@ -19,13 +19,8 @@ internal static class _g2158
         string code = commentIndex > -1 ? line.Substring(0, commentIndex) : line;
         foreach (KeyValuePair<string, string> replacement in ConverterOptions.TypeReplacements)
         {
-            if (replacement.Key.Length == 0 || replacement.Value.Length == 0 || replacement.Key == replacement.Value)
-            {
-                continue;
-            }
-            // a type the code declares under the same name is the code's own type
-            TypeInfo declared = TypeInfo.FindDeclaredType(replacement.Key);
-            if (declared != null && declared.IsDeclared)
+            if (replacement.Key.Length == 0 || replacement.Value.Length == 0 || replacement.Key == replacement.Value
+                || TypeHelpers.ReplacementType(replacement.Key).Length == 0)
             {
                 continue;
             }
