@@ -189,6 +189,7 @@ public class EngineTests
             {
                 private string name;
                 public string Name { get { return name; } set { name = value; } }
+                public int Price { get { return 4; } }
                 public Size Kind;
 
                 public int Total(int count)
@@ -213,7 +214,7 @@ public class EngineTests
                     item.Name = "pen";
                     item.Kind = Size.Small;
                     Console.WriteLine(item.Name + " " + Rules.Allowed(5));
-                    Console.WriteLine("Total " + item.Total(2));
+                    Console.WriteLine("Total " + item.Total(2) + " at " + item.Price);
                 }
             }
         }
@@ -227,7 +228,7 @@ public class EngineTests
         Assert.Contains("item.setName(\"pen\")", python);
         Assert.Contains("item.Kind = Shop.Size.Small", python);
         Assert.Contains("item.getName() + \" \" + str(Shop.Rules.Allowed(5))", python);
-        Assert.Contains("print(\"Total \" + str(item.Total(2)))", python);
+        Assert.Contains("print(\"Total \" + str(item.Total(2)) + \" at \" + str(item.getPrice()))", python);
     }
 
     [Fact]

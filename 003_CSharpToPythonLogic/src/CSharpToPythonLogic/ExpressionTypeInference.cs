@@ -48,6 +48,14 @@ internal static class ExpressionTypeInference
                 typeName = "int";
                 return true;
             }
+            MemberDeclaration property = CSharpToPythonLogic.UserSymbolTable.Instance.FindMember(PropertyUse(symbolText));
+            if (property != null && property.Signature.IsProperty)
+            {
+                typeName = property.Type.TypeName;
+                typeArguments = property.Type.TypeArguments;
+                arraySuffix = property.Type.ArraySuffix;
+                return typeName.Length > 0;
+            }
             if (text.EndsWith(']') && TryInferElementType(text, out typeName, out typeArguments, out arraySuffix))
                 return true;
         }
@@ -365,6 +373,17 @@ internal static class ExpressionTypeInference
             }
         }
         return false;
+    }
+
+    /// <summary>The use of a property that the text is, or whose getter it calls as the conversion writes it ("c.getCount()" is "c.Count").</summary>
+    private static string PropertyUse(string text)
+    {
+        int dotIndex = text.LastIndexOf('.');
+        string member = text.Substring(dotIndex + 1);
+        if (!member.StartsWith(AstConversionResources.Get, System.StringComparison.Ordinal) || !member.EndsWith("()", System.StringComparison.Ordinal) ||
+            member.Length <= AstConversionResources.Get.Length + 2 || !char.IsUpper(member[AstConversionResources.Get.Length]))
+            return text;
+        return text.Substring(0, dotIndex + 1) + member.Substring(AstConversionResources.Get.Length, member.Length - AstConversionResources.Get.Length - 2);
     }
 
     /// <summary>True for a call of Python's len() that the conversion wrote for a Count or Length ("len(self.items)").</summary>

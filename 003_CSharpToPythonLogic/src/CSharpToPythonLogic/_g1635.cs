@@ -1846,7 +1846,7 @@ internal abstract partial class SymbolTableBase
                             continue;
                     }
 
-                    if (isInvoked && candidate.HasReturnValue && candidate.Signature.IsProperty && !candidate.Type.IsCallable)
+                    if (isInvoked && candidate.Signature.IsProperty && !candidate.Type.IsCallable)
                         continue;
 
                     if (isIndexed && candidate.HasReturnValue && !candidate.Type.IsIndexable)
@@ -1903,7 +1903,7 @@ internal abstract partial class SymbolTableBase
                 if (staticAccess != member.Signature.IsStatic)
                     continue;
 
-                if (isInvoked && member.HasReturnValue && member.Signature.IsProperty && !member.Type.IsCallable)
+                if (isInvoked && member.Signature.IsProperty && !member.Type.IsCallable)
                     continue;
 
                 bool nameMatches = memberName == member.Signature._name;
