@@ -249,4 +249,81 @@ public class EngineTests
             ConverterOptions.SetTypeReplacements(replacements);
         }
     }
+
+    [Fact]
+    public void AToStringOverrideBecomesStrAndAnOverloadKeepsItsName()
+    {
+        string python = Convert("""
+            public class Money
+            {
+                private int cents = 250;
+
+                public string ToString(string unit)
+                {
+                    return cents + unit;
+                }
+
+                public override string ToString()
+                {
+                    return ToString("c");
+                }
+            }
+            """);
+
+        Assert.Contains("def __str__(self)", python);
+        Assert.Contains("def ToString(self, unit", python);
+        Assert.Contains("return self.ToString(\"c\")", python);
+    }
+
+    [Fact]
+    public void TheTypeParametersThatHintsNameAreDeclaredAsTypeVars()
+    {
+        string python = Convert("""
+            public class Box<T>
+            {
+                private T item;
+
+                public U Pick<U>(U other)
+                {
+                    return other;
+                }
+            }
+            """).Replace("\r\n", "\n");
+
+        Assert.Matches(@"(?m)^from typing import .*\bTypeVar\b", python);
+        Assert.Contains("U = TypeVar(\"U\")\nT = TypeVar(\"T\")\n", python);
+        Assert.True(python.IndexOf("T = TypeVar", StringComparison.Ordinal) < python.IndexOf("class Box(Generic[T]):", StringComparison.Ordinal));
+        Assert.Contains("def Pick(self, other: Optional[U]) -> Optional[U]:", python);
+    }
+
+    [Fact]
+    public void LibraryExceptionsAreRaisedAndCaughtAsPythons()
+    {
+        string python = Convert("""
+            public class Guard
+            {
+                public static int Half(int n)
+                {
+                    try
+                    {
+                        if (n < 0)
+                            throw new ArgumentException("negative");
+                        return 10 / n;
+                    }
+                    catch (DivideByZeroException)
+                    {
+                        return 0;
+                    }
+                    catch (InvalidOperationException e)
+                    {
+                        return -1;
+                    }
+                }
+            }
+            """);
+
+        Assert.Contains("raise ValueError(\"negative\")", python);
+        Assert.Contains("except ZeroDivisionError:", python);
+        Assert.Contains("except RuntimeError as e:", python);
+    }
 }

@@ -58,6 +58,9 @@ internal class ConversionContext
     /// <summary>The Python modules that the converted code needs imported.</summary>
     public virtual PythonImports Imports => _imports;
 
+    /// <summary>The type parameters of the generic types and methods whose type hints name them, each declared once as a TypeVar.</summary>
+    public HashSet<string> TypeVarNames { get; } = new HashSet<string>();
+
     /// <summary>References to static members get the class name before them (Python has no implicit class scope).</summary>
     public bool QualifyStatics { get; set; } = true;
 

@@ -284,8 +284,8 @@ internal abstract partial class SymbolTableBase
     #endregion
 
     /// <summary>
-    /// True when the method whose header was read last has a Python name other than its C# name: the new name
-    /// and the reason.
+    /// True when the method whose header was read last (of that name and number of parameters) has a Python name other
+    /// than its C# name: the new name and the reason.
     /// </summary>
     public bool TryGetCurrentMethodRename(out string newName, out RenameReason reason)
     {
@@ -298,9 +298,12 @@ internal abstract partial class SymbolTableBase
         string methodName = DeclarationParser.GetMethodName(header, out _, out _);
         if (methodName.Length == 0 || !methodsByType.TryGetValue(ConversionState.Instance.CurrentTypeName, out List<MethodSymbol> methods))
             return false;
+        int parameterListIndex = header.IndexOf('(', header.IndexOf(methodName, System.StringComparison.Ordinal));
+        int parameterCount = parameterListIndex > -1 ? SymbolReferences.CountArguments(header, parameterListIndex) : -1;
         foreach (MethodSymbol method in methods)
         {
-            if (method.Name == methodName && method.PythonName.Length > 0 && method.PythonName != method.Name)
+            if (method.Name == methodName && (parameterCount < 0 || method.Signature.ParameterCount == parameterCount) &&
+                method.PythonName.Length > 0 && method.PythonName != method.Name)
             {
                 newName = method.PythonName;
                 reason = method.RenameReason;

@@ -20,7 +20,7 @@ internal sealed class Converter
     }
 
     /// <summary>The helper classes and functions that the converted code needs, appended after it.</summary>
-    public HelperCode Main_Helper_Functions { get; } = new HelperCode();
+    public HelperCode Main_Helper_Functions => new HelperCode(this);
 
     /// <summary>The Python imports (math, enum, typing...) that the converted lines need.</summary>
     public PythonImports Imports => lineConverter._g2338;
@@ -54,15 +54,26 @@ internal sealed class Converter
 
     /// <summary>
     /// Appends the helper classes and functions that the conversion found necessary (<see cref="HelperFunctions"/>) and
-    /// puts the imports that the file's code needs before it.
+    /// puts the TypeVars that the file's type hints name and the imports that its code needs before it.
     /// </summary>
     internal sealed class HelperCode
     {
+        private readonly Converter converter;
+
+        public HelperCode(Converter converter)
+        {
+            this.converter = converter;
+        }
+
         public void AppendHelperCode(StringBuilder output)
         {
             string helperCode = "";
             HelperFunctions.AppendHelperCode(ref helperCode);
             output.Append(helperCode.ReplaceLineEndings("\r\n"));
+            LocalMethodInfo info = converter.lineConverter;
+            common.InsertTypeVars(info, output);
+            if (info.TypeVars.Count > 0 && Options.Current.IncludeTypeHints)
+                ConversionState.Instance.TypingImports.RequireTypeVar();
             ConversionState.FinishOutput(output);
         }
     }

@@ -13,6 +13,14 @@ internal sealed partial class _g2324 : ConversionContext
 
     public override IReadOnlyDictionary<string, string> UsingAliases => usingAliases;
 
-    /// <summary>The converter's state at the line it converts, as the helpers that indent and split its lines read it.</summary>
-    public static implicit operator LocalMethodInfo(_g2324 converter) => LocalMethodInfo.FromBlocks(converter._g2337);
+    /// <summary>
+    /// The converter's state at the line it converts, as the helpers that indent and split its lines read it, with the
+    /// TypeVars that its type hints need.
+    /// </summary>
+    public static implicit operator LocalMethodInfo(_g2324 converter)
+    {
+        LocalMethodInfo info = LocalMethodInfo.FromBlocks(converter._g2337);
+        info.TypeVars.AddRange(converter.TypeVarNames);
+        return info;
+    }
 }

@@ -1811,6 +1811,8 @@ internal sealed partial class _g2324
             
         }
         
+        common.AddTypeHintsFromLocalMethods(TypeVarNames);
+        
         if (! isMainMethod && blockType != _g2290.PropertyBlock && _g2500._g2258._g1684(out string newName, out _g2499 renameKind))
         {
             if (renameKind != _g2499.None)
@@ -3616,6 +3618,17 @@ internal sealed partial class _g2324
                                     line = line.Remove(genericOpen, 1 + genericClose - genericOpen);
                                 }
                                 
+                            }
+                            
+                        }
+                        
+                        if (_g1960.Copyright_LorriVik_g1976(line, 0, "throw ", true, true))
+                        {
+                            int thrownTypeIndex = _g832._g843(line, constructedType, typeStart);
+                            
+                            if (thrownTypeIndex > -1)
+                            {
+                                line = _g832._g837(line, thrownTypeIndex, constructedType.Length, _g2500._g2258.PythonTypeReference(constructedType));
                             }
                             
                         }

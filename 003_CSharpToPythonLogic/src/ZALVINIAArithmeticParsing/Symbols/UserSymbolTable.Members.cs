@@ -128,12 +128,12 @@ namespace CSharpToPythonLogic
 
         /// <summary>
         /// The Python reference to a type named in a method body: a type of the code by the path of the nested classes
-        /// that its namespace and outer types become, any other type by its name.
+        /// that its namespace and outer types become, a library type by its Python name (<see cref="TypeNameMapper"/>).
         /// </summary>
         public string PythonTypeReference(string typeName)
         {
             string fullName = FindFullTypeName(typeName);
-            return fullName == null ? typeName : VariableDeclaration.ShortName(fullName);
+            return fullName == null ? TypeNameMapper.ToPythonName(typeName) : VariableDeclaration.ShortName(fullName);
         }
 
         /// <summary>

@@ -637,7 +637,11 @@ namespace CSharpToPythonLogic
                         pythonName = "dispose";
                     }
                 }
-                if (!isDispose)
+                if (!isDispose && !isStatic && parameterCount == 0 && methodName == "ToString" && CodeScanner.IndexOfWord(declaration, Keywords.Override, 0, true) > -1)
+                {
+                    pythonName = "__str__";
+                }
+                else if (!isDispose)
                 {
                     string candidate = PythonNames.GetMethodName(methodName, isStatic);
                     pythonName = Options.Naming.GetMethodName(methodName, candidate, isStatic, renameReason != RenameReason.None);

@@ -189,6 +189,7 @@ internal static partial class SubstitutionRules
             bases += "]";
 
             resources.Imports.RequireGeneric();
+            common.AddTypeHintsFromList(resources.TypeVarNames, typeParameters);
         }
 
         if (bases.Length > 0)
