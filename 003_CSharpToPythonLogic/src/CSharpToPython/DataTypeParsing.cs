@@ -178,9 +178,9 @@ internal static class DataTypeParsing
                     char c = line[j];
                     if (c == '/' && j + 1 < line.Length && line[j + 1] == '/')
                         break;
-                    if (c == '"' || c == '\'' || LogicalOperands.IsStringPrefixAt(line, j))
+                    if (_g1960.IsLiteralStart(line, j))
                     {
-                        int literalEnd = LogicalOperands.SkipLiteral(line, j);
+                        int literalEnd = _g1960.Copyright_LorriVik_g1991(line, j);
                         if (literalEnd < 0)
                             break;
                         j = literalEnd;

@@ -45,7 +45,7 @@ internal static class Extract
             return;
         }
 
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         start = index;
         int i = index - 1;
         while (i >= 0)

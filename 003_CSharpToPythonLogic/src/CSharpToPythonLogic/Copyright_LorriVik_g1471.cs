@@ -285,7 +285,7 @@ internal static class Copyright_LorriVik_g1471
         if (expression.Length == 0)
             return true;
 
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(expression);
+        bool[] literal = _g1960.LiteralMask(expression);
         int i = 0;
         while (i < expression.Length)
         {

@@ -41,7 +41,7 @@ internal static class Copyright_LorriVik_g316
         if (string.IsNullOrEmpty(text) || index <= 0)
             return -1;
 
-        return EnclosingOpen(text, Math.Min(index, text.Length), kind, LiteralMask(text));
+        return EnclosingOpen(text, Math.Min(index, text.Length), kind, _g1960.LiteralMask(text));
     }
 
     /// <summary>The bracket that closes the one at <paramref name="openIndex"/> ( '(', '[', '{' or a type-argument '&lt;' ).</summary>
@@ -50,7 +50,7 @@ internal static class Copyright_LorriVik_g316
         if (!IsIndexIn(text, openIndex))
             return -1;
 
-        return MatchClose(text, openIndex, LiteralMask(text));
+        return MatchClose(text, openIndex, _g1960.LiteralMask(text));
     }
 
     /// <summary>The bracket that opens the one at <paramref name="closeIndex"/> ( ')', ']', '}' or a type-argument '&gt;' ).</summary>
@@ -59,7 +59,7 @@ internal static class Copyright_LorriVik_g316
         if (!IsIndexIn(text, closeIndex))
             return -1;
 
-        return MatchOpen(text, closeIndex, LiteralMask(text));
+        return MatchOpen(text, closeIndex, _g1960.LiteralMask(text));
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ internal static class Copyright_LorriVik_g316
         if (!IsIndexIn(text, closeIndex))
             return -1;
 
-        bool[] literal = LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int openIndex = MatchOpen(text, closeIndex, literal);
         while (openIndex > 0)
         {
@@ -105,7 +105,7 @@ internal static class Copyright_LorriVik_g316
         if (string.IsNullOrEmpty(text) || index <= 0)
             return false;
 
-        bool[] literal = LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int openIndex = EnclosingOpen(text, Math.Min(index, text.Length), kind, literal);
         if (openIndex == -1)
             return false;
@@ -123,7 +123,7 @@ internal static class Copyright_LorriVik_g316
         if (!IsIndexIn(text, openIndex))
             return -1;
 
-        bool[] literal = LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int closeIndex = MatchClose(text, openIndex, literal);
         while (closeIndex > -1)
         {
@@ -150,7 +150,7 @@ internal static class Copyright_LorriVik_g316
         if (!IsIndexIn(text, openIndex) || text[openIndex] != '<')
             return -1;
 
-        return CloseAngle(text, openIndex, LiteralMask(text));
+        return CloseAngle(text, openIndex, _g1960.LiteralMask(text));
     }
 
     /// <summary>The '&lt;' that opens the type-argument list closed by the '&gt;' at <paramref name="closeIndex"/>.</summary>
@@ -159,7 +159,7 @@ internal static class Copyright_LorriVik_g316
         if (!IsIndexIn(text, closeIndex) || text[closeIndex] != '>')
             return -1;
 
-        return OpenAngle(text, closeIndex, LiteralMask(text));
+        return OpenAngle(text, closeIndex, _g1960.LiteralMask(text));
     }
 
     /// <summary>How many round, square and curly brackets are open at <paramref name="index"/>.</summary>
@@ -168,7 +168,7 @@ internal static class Copyright_LorriVik_g316
         if (string.IsNullOrEmpty(text) || index <= 0)
             return 0;
 
-        bool[] literal = LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int end = Math.Min(index, text.Length);
         int depth = 0;
         for (int i = 0; i < end; i++)
@@ -202,7 +202,7 @@ internal static class Copyright_LorriVik_g316
     internal static List<string> SplitTopLevel(string text, char separator)
     {
         List<string> parts = new List<string>();
-        bool[] literal = LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int depth = 0;
         int start = 0;
         for (int i = 0; i < text.Length; i++)
@@ -233,15 +233,6 @@ internal static class Copyright_LorriVik_g316
 
         parts.Add(text.Substring(start));
         return parts;
-    }
-
-    /// <summary>For each character of <paramref name="text"/>, whether it belongs to a string or char literal.</summary>
-    internal static bool[] LiteralMask(string text)
-    {
-        bool[] literal = new bool[text.Length];
-        int index = 0;
-        ScanCode(text, ref index, literal, false);
-        return literal;
     }
 
     private static bool IsIndexIn(string text, int index)
@@ -513,169 +504,5 @@ internal static class Copyright_LorriVik_g316
             default:
                 return false;
         }
-    }
-
-    /// <summary>Marks the literals in code from <paramref name="index"/>; in an interpolation hole, stops at the '}' that ends it.</summary>
-    private static void ScanCode(string text, ref int index, bool[] literal, bool inHole)
-    {
-        int braces = 0;
-        while (index < text.Length)
-        {
-            char c = text[index];
-            if (c == '"' || c == '\'' || ((c == '@' || c == '$') && StartsPrefixedString(text, index)))
-            {
-                SkipLiteral(text, ref index, literal);
-                continue;
-            }
-
-            if (inHole)
-            {
-                if (c == '{')
-                    braces++;
-                else if (c == '}')
-                {
-                    if (braces == 0)
-                        return;
-                    braces--;
-                }
-            }
-
-            index++;
-        }
-    }
-
-    private static bool StartsPrefixedString(string text, int index)
-    {
-        int i = index;
-        while (i < text.Length && (text[i] == '@' || text[i] == '$'))
-            i++;
-
-        return i < text.Length && text[i] == '"';
-    }
-
-    private static void SkipLiteral(string text, ref int index, bool[] literal)
-    {
-        int start = index;
-        bool verbatim = false;
-        bool interpolated = false;
-        while (text[index] == '@' || text[index] == '$')
-        {
-            if (text[index] == '@')
-                verbatim = true;
-            else
-                interpolated = true;
-            index++;
-        }
-
-        if (text[index] == '\'')
-        {
-            int end = QuoteEnd(text, index);
-            if (end == -1)
-            {
-                index++;
-                return;
-            }
-
-            Mark(literal, start, end);
-            index = end + 1;
-            return;
-        }
-
-        int quotes = 0;
-        while (index + quotes < text.Length && text[index + quotes] == '"')
-            quotes++;
-
-        if (quotes >= 3)
-        {
-            int end = text.IndexOf(new string('"', quotes), index + quotes, StringComparison.Ordinal);
-            int last = end == -1 ? text.Length - 1 : end + quotes - 1;
-            Mark(literal, start, last);
-            index = last + 1;
-            return;
-        }
-
-        Mark(literal, start, index);
-        index++;
-        while (index < text.Length)
-        {
-            char c = text[index];
-            if (verbatim)
-            {
-                if (c == '"')
-                {
-                    if (index + 1 < text.Length && text[index + 1] == '"')
-                    {
-                        Mark(literal, index, index + 1);
-                        index += 2;
-                        continue;
-                    }
-
-                    literal[index] = true;
-                    index++;
-                    return;
-                }
-            }
-            else
-            {
-                if (c == '\\' && index + 1 < text.Length)
-                {
-                    Mark(literal, index, index + 1);
-                    index += 2;
-                    continue;
-                }
-
-                if (c == '"')
-                {
-                    literal[index] = true;
-                    index++;
-                    return;
-                }
-
-                if (c == '\n')
-                    return;
-            }
-
-            if (interpolated && c == '{')
-            {
-                if (index + 1 < text.Length && text[index + 1] == '{')
-                {
-                    Mark(literal, index, index + 1);
-                    index += 2;
-                    continue;
-                }
-
-                index++;
-                ScanCode(text, ref index, literal, true);
-                if (index < text.Length)
-                    index++;
-                continue;
-            }
-
-            literal[index] = true;
-            index++;
-        }
-    }
-
-    /// <summary>The closing quote of the single-quoted literal at <paramref name="index"/> on the same line; -1 for a lone apostrophe.</summary>
-    private static int QuoteEnd(string text, int index)
-    {
-        for (int i = index + 1; i < text.Length; i++)
-        {
-            char c = text[i];
-            if (c == '\\')
-                i++;
-            else if (c == '\'')
-                return i;
-            else if (c == '\n')
-                return -1;
-        }
-
-        return -1;
-    }
-
-    private static void Mark(bool[] literal, int first, int last)
-    {
-        for (int i = first; i <= last && i < literal.Length; i++)
-            literal[i] = true;
     }
 }

@@ -13,7 +13,7 @@ internal static class LiteralConverter
         if (line.Length == 0)
             return;
 
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(line);
+        bool[] literal = _g1960.LiteralMask(line);
         StringBuilder result = new StringBuilder(line.Length);
         bool changed = false;
         int i = 0;

@@ -176,7 +176,7 @@ internal static class MemberAccessParser
     /// <summary>The index of the last '.' that is outside brackets and literals and not part of a number; -1 if none.</summary>
     internal static int LastTopLevelDot(string text)
     {
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int depth = 0;
         int result = -1;
         for (int i = 0; i < text.Length; i++)

@@ -103,7 +103,7 @@ internal static class OutputFinalizer
             return false;
 
         int colonIndex = text.Length - 1;
-        return !Copyright_LorriVik_g316.LiteralMask(text)[colonIndex] && Copyright_LorriVik_g316.NestingDepth(text, colonIndex) == 0;
+        return !_g1960.LiteralMask(text)[colonIndex] && Copyright_LorriVik_g316.NestingDepth(text, colonIndex) == 0;
     }
 
     /// <summary>For each line, whether it ends inside a triple-quoted string (so that the next line is the string's text).</summary>

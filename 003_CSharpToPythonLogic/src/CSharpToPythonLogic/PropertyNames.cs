@@ -19,7 +19,7 @@ internal static class PropertyNames
         if (line.IndexOf("et_", StringComparison.Ordinal) == -1)
             return;
 
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(line);
+        bool[] literal = _g1960.LiteralMask(line);
         StringBuilder result = new StringBuilder(line.Length);
         int i = 0;
         while (i < line.Length)

@@ -40,12 +40,9 @@ internal static class PythonNameHelpers
             }
             else if (c == '"')
             {
-                index = index > 0 ? line.LastIndexOf('"', index - 1) : -1;
-                if (index < 0)
+                index = _g1960.LiteralStartIndex(line, index) - 1;
+                if (index < -1)
                     return "";
-                index--;
-                if (index > -1 && (line[index] == '@' || line[index] == '$'))
-                    index--;
             }
             else if (char.IsLetterOrDigit(c) || c == '_' || c == '@')
             {

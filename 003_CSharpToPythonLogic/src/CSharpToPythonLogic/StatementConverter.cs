@@ -160,7 +160,7 @@ internal sealed class StatementConverter
         if (line.IndexOf('&') == -1 && line.IndexOf('|') == -1 && line.IndexOf('!') == -1)
             return;
 
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(line);
+        bool[] literal = _g1960.LiteralMask(line);
         StringBuilder result = new StringBuilder(line.Length + 8);
         bool changed = false;
         int i = 0;

@@ -148,7 +148,7 @@ internal static class SyntaxHelper
 
     private static int OpenBracketCount(string code)
     {
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        bool[] literal = _g1960.LiteralMask(code);
         int depth = 0;
         for (int i = 0; i < code.Length; i++)
         {

@@ -330,7 +330,7 @@ internal static class DeclarationParser
         hasGetter = false;
         hasSetter = false;
         string text = accessorList.Trim();
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int depth = text.StartsWith('{') ? 0 : 1;
         for (int i = 0; i < text.Length; i++)
         {

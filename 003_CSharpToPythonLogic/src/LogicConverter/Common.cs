@@ -12,7 +12,7 @@ internal static class Common
     internal static int GetFirstMatch(string code, int startIndex, IReadOnlyList<string> symbols, out string symbol)
     {
         symbol = "";
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        bool[] literal = _g1960.LiteralMask(code);
         for (int i = System.Math.Max(startIndex, 0); i < code.Length; i++)
         {
             if (literal[i])

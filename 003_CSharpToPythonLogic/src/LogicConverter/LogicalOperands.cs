@@ -119,9 +119,9 @@ internal static class LogicalOperands
             return false;
 
         char c = code[i];
-        if (c == '"' || c == '\'' || ((c == '@' || c == '$') && IsStringPrefixAt(code, i)))
+        if (_g1960.IsLiteralStart(code, i))
         {
-            int close = SkipLiteral(code, i);
+            int close = _g1960.Copyright_LorriVik_g1991(code, i);
             if (close < 0)
                 return false;
             i = close + 1;
@@ -341,7 +341,7 @@ internal static class LogicalOperands
 
             if (c == '"' || c == '\'')
             {
-                int open = FindLiteralStart(code, i);
+                int open = _g1960.LiteralStartIndex(code, i);
                 if (open < 0)
                     break;
                 i = open - 1;
@@ -634,9 +634,9 @@ internal static class LogicalOperands
         for (int i = open; i < code.Length; i++)
         {
             char c = code[i];
-            if (c == '"' || c == '\'' || ((c == '@' || c == '$') && IsStringPrefixAt(code, i)))
+            if (_g1960.IsLiteralStart(code, i))
             {
-                int end = SkipLiteral(code, i);
+                int end = _g1960.Copyright_LorriVik_g1991(code, i);
                 if (end < 0)
                     return -1;
                 i = end;
@@ -662,7 +662,7 @@ internal static class LogicalOperands
             char c = code[i];
             if (c == '"' || c == '\'')
             {
-                int start = FindLiteralStart(code, i);
+                int start = _g1960.LiteralStartIndex(code, i);
                 if (start < 0)
                     return -1;
                 i = start;
@@ -675,69 +675,6 @@ internal static class LogicalOperands
                 if (depth == 0)
                     return i;
             }
-        }
-        return -1;
-    }
-
-    internal static bool IsStringPrefixAt(string code, int i)
-    {
-        int j = i;
-        while (j < code.Length && (code[j] == '@' || code[j] == '$'))
-            j++;
-        return j > i && j < code.Length && code[j] == '"';
-    }
-
-    /// <summary>The index of the closing quote of the string or character literal that starts at the given index (at its
-    /// quote or its @ / $ prefix); -1 if it is not closed.</summary>
-    internal static int SkipLiteral(string code, int i)
-    {
-        bool verbatim = false;
-        while (i < code.Length && (code[i] == '@' || code[i] == '$'))
-        {
-            if (code[i] == '@')
-                verbatim = true;
-            i++;
-        }
-        if (i >= code.Length)
-            return -1;
-        char quote = code[i];
-        for (int j = i + 1; j < code.Length; j++)
-        {
-            if (!verbatim && code[j] == '\\')
-                j++;
-            else if (code[j] == quote)
-            {
-                if (verbatim && j + 1 < code.Length && code[j + 1] == quote)
-                    j++;
-                else
-                    return j;
-            }
-        }
-        return -1;
-    }
-
-    /// <summary>The index of the first character (prefix included) of the literal whose closing quote is at the given index.</summary>
-    private static int FindLiteralStart(string code, int close)
-    {
-        char quote = code[close];
-        for (int j = close - 1; j >= 0; j--)
-        {
-            if (code[j] != quote)
-                continue;
-            int backslashes = 0;
-            for (int k = j - 1; k >= 0 && code[k] == '\\'; k--)
-                backslashes++;
-            if (backslashes % 2 == 1)
-                continue;
-            if (quote == '"' && j > 0 && code[j - 1] == '"')
-            {
-                j--;
-                continue;
-            }
-            int start = j;
-            while (start > 0 && (code[start - 1] == '@' || code[start - 1] == '$'))
-                start--;
-            return start;
         }
         return -1;
     }

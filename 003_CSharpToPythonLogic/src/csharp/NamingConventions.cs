@@ -43,7 +43,8 @@ internal static class NamingConventions
             char c = line[index];
             if (c == '"' || c == '\'')
             {
-                int end = LiteralEnd(line, index);
+                int close = _g1960.Copyright_LorriVik_g1991(line, index);
+                int end = close < 0 ? line.Length : close + 1;
                 result.Append(line, index, end - index);
                 index = end;
                 continue;
@@ -105,30 +106,6 @@ internal static class NamingConventions
     }
 
     private static bool IsDeclaredName(string word) => Symbols.IsVariable(word) || Symbols.FindMember(word) != null || Symbols.IsTypeName(word);
-
-    private static int LiteralEnd(string line, int start)
-    {
-        char quote = line[start];
-        bool verbatim = start > 0 && line[start - 1] == '@';
-        for (int i = start + 1; i < line.Length; i++)
-        {
-            if (line[i] == '\\' && !verbatim)
-            {
-                i++;
-                continue;
-            }
-            if (line[i] == quote)
-            {
-                if (verbatim && i + 1 < line.Length && line[i + 1] == quote)
-                {
-                    i++;
-                    continue;
-                }
-                return i + 1;
-            }
-        }
-        return line.Length;
-    }
 
     #region Obfuscated names
 

@@ -294,6 +294,23 @@ internal static class _g1960
         return !CodeMask(text, false)[index];
     }
 
+    /// <summary>True if a string or character literal starts at index (its prefix or its opening quote).</summary>
+    internal static bool IsLiteralStart(string text, int index)
+    {
+        return index > -1 && index < text.Length && LiteralOpeningLength(text, index) > 0;
+    }
+
+    /// <summary>
+    /// For each character of text, whether it belongs to a string or char literal, prefix and quotes included; the code
+    /// in an interpolation hole, with its braces, does not. An unclosed literal runs to the end.
+    /// </summary>
+    internal static bool[] LiteralMask(string text)
+    {
+        bool[] literal = new bool[text.Length];
+        MarkLiterals(text, 0, text.Length, literal);
+        return literal;
+    }
+
     /// <summary>Start (prefix included) of the literal whose closing delimiter is at closeIndex; -1 if none closes there.</summary>
     internal static int LiteralStartIndex(string text, int closeIndex)
     {
@@ -514,6 +531,31 @@ internal static class _g1960
         return code;
     }
 
+    private static void MarkLiterals(string text, int start, int end, bool[] literal)
+    {
+        int i = start;
+        while (i < end)
+        {
+            if (LiteralOpeningLength(text, i) == 0)
+            {
+                i++;
+                continue;
+            }
+
+            List<int> holes = new List<int>();
+            int close = LiteralEnd(text, i, holes);
+            int last = close < 0 ? end - 1 : close;
+            Array.Fill(literal, true, i, last - i + 1);
+            for (int h = 0; h < holes.Count; h += 2)
+            {
+                Array.Fill(literal, false, holes[h], holes[h + 1] - holes[h] + 1);
+                MarkLiterals(text, holes[h] + 1, holes[h + 1], literal);
+            }
+
+            i = last + 1;
+        }
+    }
+
     /// <summary>Length of the prefix and opening quotes of a literal starting at index; 0 if none starts there.</summary>
     private static int LiteralOpeningLength(string text, int index)
     {
@@ -537,8 +579,11 @@ internal static class _g1960
         return !verbatim && quotes >= 3 ? prefix + quotes : prefix + 1;
     }
 
-    /// <summary>Index of the closing delimiter of the literal starting at start (prefix or opening quote); -1 if unclosed.</summary>
-    private static int LiteralEnd(string text, int start)
+    /// <summary>
+    /// Index of the closing delimiter of the literal starting at start (prefix or opening quote); -1 if unclosed. The
+    /// braces of its interpolation holes are added to holes, opening and closing one in turn.
+    /// </summary>
+    private static int LiteralEnd(string text, int start, List<int>? holes = null)
     {
         if (text[start] == '\'')
             return CharLiteralEnd(text, start);
@@ -597,9 +642,12 @@ internal static class _g1960
                     continue;
                 }
 
+                int open = i;
                 i = InterpolationHoleEnd(text, i);
                 if (i < 0)
                     return -1;
+                holes?.Add(open);
+                holes?.Add(i);
             }
 
             i++;

@@ -55,7 +55,7 @@ internal static class CSDeclarations
         for (int i = lineIndex + 1; i < lines.Count; i++)
         {
             string code = CommentParsing.SplitComments(lines[i], out _);
-            bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+            bool[] literal = _g1960.LiteralMask(code);
             for (int j = 0; j < code.Length; j++)
             {
                 if (literal[j])

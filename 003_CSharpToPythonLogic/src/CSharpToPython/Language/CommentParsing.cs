@@ -85,7 +85,7 @@ internal static class CommentParsing
     /// <summary>The index of a "/*" on the line that is not closed on it (outside literals, before any "//"); -1 if none.</summary>
     internal static int UnclosedBlockCommentStart(string line)
     {
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(line);
+        bool[] literal = _g1960.LiteralMask(line);
         int open = -1;
         for (int i = 0; i + 1 < line.Length; i++)
         {

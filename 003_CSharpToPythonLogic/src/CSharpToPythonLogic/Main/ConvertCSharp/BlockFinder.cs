@@ -75,7 +75,7 @@ internal static class BlockFinder
             string code = CommentParsing.SplitComments(line, out _);
             if (!opened && i > startIndex && !code.TrimStart().StartsWith('{') && !code.TrimStart().StartsWith('#'))
                 return -1;
-            bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+            bool[] literal = _g1960.LiteralMask(code);
             for (int j = 0; j < code.Length; j++)
             {
                 if (literal[j])
@@ -152,7 +152,7 @@ internal static class BlockFinder
             }
             if (!opened && !code.StartsWith('{'))
                 return false;
-            bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+            bool[] literal = _g1960.LiteralMask(code);
             for (int j = 0; j < code.Length; j++)
             {
                 if (literal[j])
@@ -208,7 +208,7 @@ internal static class BlockFinder
     internal static int BraceBalance(string code)
     {
         int balance = 0;
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        bool[] literal = _g1960.LiteralMask(code);
         for (int i = 0; i < code.Length; i++)
         {
             if (literal[i])

@@ -75,7 +75,7 @@ internal static class ConvertToDestinationLanguage
         if (next == '\0' || next == ')' || next == ']' || next == '>' || next == ',' || next == ';' || next == ':' || next == '.' || next == '?')
             return -1;
 
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(line);
+        bool[] literal = _g1960.LiteralMask(line);
         int depth = 0;
         int nestedConditionals = 0;
         for (int i = questionIndex + 1; i < line.Length; i++)
@@ -288,7 +288,7 @@ internal static class ConvertToDestinationLanguage
 
     private static bool AreBracketsBalanced(string code)
     {
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        bool[] literal = _g1960.LiteralMask(code);
         int depth = 0;
         for (int i = 0; i < code.Length; i++)
         {

@@ -139,7 +139,7 @@ internal static class StatementBlocks
                 return;
         }
 
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(code);
+        bool[] literal = _g1960.LiteralMask(code);
         int depth = 0;
         for (int i = 0; i < code.Length - 1; i++)
         {

@@ -84,7 +84,7 @@ internal static class CSharpDeclarationAnalysis
     {
         if (Conditional.IsCharacterLiteral(text))
             return DataType.Char;
-        if (text.EndsWith('"') && (text.StartsWith('"') || text.StartsWith('@') || text.StartsWith('$')) && LogicalOperands.SkipLiteral(text, 0) == text.Length - 1)
+        if (text.EndsWith('"') && (text.StartsWith('"') || text.StartsWith('@') || text.StartsWith('$')) && _g1960.Copyright_LorriVik_g1991(text, 0) == text.Length - 1)
             return DataType.String;
         if (!Conditional.IsNumericLiteral(text))
             return DataType.None;

@@ -20,7 +20,7 @@ internal static class CharClassCore
 
         string indentation = _g1960.Copyright_LorriVik_g1971(declaration);
         string header = declaration.Substring(indentation.Length);
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(header);
+        bool[] literal = _g1960.LiteralMask(header);
         StringBuilder result = new StringBuilder(header.Length);
         for (int i = 0; i < header.Length; i++)
         {

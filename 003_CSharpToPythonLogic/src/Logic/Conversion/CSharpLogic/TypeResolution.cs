@@ -118,7 +118,7 @@ internal static class TypeResolution
     /// <summary>The index of the ':' that starts the base list (not '::', not inside brackets); -1 if none.</summary>
     private static int TopLevelColon(string text)
     {
-        bool[] literal = Copyright_LorriVik_g316.LiteralMask(text);
+        bool[] literal = _g1960.LiteralMask(text);
         int depth = 0;
         for (int i = 0; i < text.Length; i++)
         {
