@@ -165,34 +165,13 @@ internal static class Copyright_LorriVik_g316
     /// <summary>How many round, square and curly brackets are open at <paramref name="index"/>.</summary>
     internal static int NestingDepth(string text, int index)
     {
-        if (string.IsNullOrEmpty(text) || index <= 0)
-            return 0;
+        return Depth(text, index, true);
+    }
 
-        bool[] literal = _g1960.LiteralMask(text);
-        int end = Math.Min(index, text.Length);
-        int depth = 0;
-        for (int i = 0; i < end; i++)
-        {
-            if (literal[i])
-                continue;
-
-            switch (text[i])
-            {
-                case '(':
-                case '[':
-                case '{':
-                    depth++;
-                    break;
-                case ')':
-                case ']':
-                case '}':
-                    if (depth > 0)
-                        depth--;
-                    break;
-            }
-        }
-
-        return depth;
+    /// <summary>Whether as many round, square and curly brackets close in <paramref name="text"/> as open.</summary>
+    internal static bool AreBracketsBalanced(string text)
+    {
+        return Depth(text, text.Length, false) == 0;
     }
 
     /// <summary>
@@ -233,6 +212,39 @@ internal static class Copyright_LorriVik_g316
 
         parts.Add(text.Substring(start));
         return parts;
+    }
+
+    /// <summary>Brackets opened minus brackets closed before <paramref name="index"/>; with <paramref name="openOnly"/>, a closing bracket with none open is not counted.</summary>
+    private static int Depth(string text, int index, bool openOnly)
+    {
+        if (string.IsNullOrEmpty(text) || index <= 0)
+            return 0;
+
+        bool[] literal = _g1960.LiteralMask(text);
+        int end = Math.Min(index, text.Length);
+        int depth = 0;
+        for (int i = 0; i < end; i++)
+        {
+            if (literal[i])
+                continue;
+
+            switch (text[i])
+            {
+                case '(':
+                case '[':
+                case '{':
+                    depth++;
+                    break;
+                case ')':
+                case ']':
+                case '}':
+                    if (depth > 0 || !openOnly)
+                        depth--;
+                    break;
+            }
+        }
+
+        return depth;
     }
 
     private static bool IsIndexIn(string text, int index)

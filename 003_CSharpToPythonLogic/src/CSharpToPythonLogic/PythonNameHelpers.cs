@@ -32,7 +32,7 @@ internal static class PythonNameHelpers
 
             if (c == ')' || c == ']' || c == '>')
             {
-                index = MatchingOpen(line, index);
+                index = Copyright_LorriVik_g316._g322(line, index);
                 if (index < 0)
                     return "";
                 index--;
@@ -99,7 +99,7 @@ internal static class PythonNameHelpers
                 continue;
             }
 
-            int open = text[end - 1] == ']' ? MatchingOpen(text, end - 1) : -1;
+            int open = text[end - 1] == ']' ? Copyright_LorriVik_g316._g322(text, end - 1) : -1;
             if (open < 0)
                 break;
             end = open;
@@ -110,7 +110,7 @@ internal static class PythonNameHelpers
 
         if (text.EndsWith('>'))
         {
-            int open = MatchingOpen(text, text.Length - 1);
+            int open = Copyright_LorriVik_g316._g322(text, text.Length - 1);
             if (open > 0)
             {
                 genericSuffix = text.Substring(open);
@@ -121,22 +121,5 @@ internal static class PythonNameHelpers
 
         genericSuffix = "";
         name = text;
-    }
-
-    private static int MatchingOpen(string text, int closeIndex)
-    {
-        char close = text[closeIndex];
-        char open = close == ')' ? '(' : close == ']' ? '[' : '<';
-        int depth = 0;
-
-        for (int i = closeIndex; i > -1; i--)
-        {
-            if (text[i] == close)
-                depth++;
-            else if (text[i] == open && --depth == 0)
-                return i;
-        }
-
-        return -1;
     }
 }

@@ -85,7 +85,7 @@ internal static class SyntaxHelper
         if (!EndsWithOperator(code) && !StartsWithOperator(nextCode))
             return false;
 
-        if (OpenBracketCount(code) > 0)
+        if (Copyright_LorriVik_g316.NestingDepth(code, code.Length) > 0)
             return false;
 
         string joined = _g1960.Copyright_LorriVik_g1971(line) + code + (nextCode.StartsWith('.') ? "" : " ") + nextCode;
@@ -144,23 +144,5 @@ internal static class SyntaxHelper
         }
 
         return false;
-    }
-
-    private static int OpenBracketCount(string code)
-    {
-        bool[] literal = _g1960.LiteralMask(code);
-        int depth = 0;
-        for (int i = 0; i < code.Length; i++)
-        {
-            if (literal[i])
-                continue;
-
-            if (code[i] == '(' || code[i] == '[' || code[i] == '{')
-                depth++;
-            else if ((code[i] == ')' || code[i] == ']' || code[i] == '}') && depth > 0)
-                depth--;
-        }
-
-        return depth;
     }
 }

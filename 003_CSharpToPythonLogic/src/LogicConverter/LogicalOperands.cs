@@ -297,7 +297,7 @@ internal static class LogicalOperands
             char c = code[i];
             if (c == ')' || c == ']')
             {
-                int open = FindOpening(code, i, c == ')' ? '(' : '[', c);
+                int open = Copyright_LorriVik_g316._g322(code, i);
                 if (open < 0)
                     break;
                 i = open - 1;
@@ -433,7 +433,7 @@ internal static class LogicalOperands
             }
             else if (c == ')')
             {
-                int open = FindOpening(code, k, '(', ')');
+                int open = Copyright_LorriVik_g316._g322(code, k);
                 if (open < 0 || !IsCastAt(code, open, out _) || !IsUnaryPosition(code, open - 1))
                     return;
                 i = open - 1;
@@ -644,32 +644,6 @@ internal static class LogicalOperands
             else if (c == openChar)
                 depth++;
             else if (c == closeChar)
-            {
-                depth--;
-                if (depth == 0)
-                    return i;
-            }
-        }
-        return -1;
-    }
-
-    /// <summary>The index of the bracket that opens the one at the given index, skipping literals; -1 if none.</summary>
-    private static int FindOpening(string code, int close, char openChar, char closeChar)
-    {
-        int depth = 0;
-        for (int i = close; i >= 0; i--)
-        {
-            char c = code[i];
-            if (c == '"' || c == '\'')
-            {
-                int start = _g1960.LiteralStartIndex(code, i);
-                if (start < 0)
-                    return -1;
-                i = start;
-            }
-            else if (c == closeChar)
-                depth++;
-            else if (c == openChar)
             {
                 depth--;
                 if (depth == 0)

@@ -194,7 +194,7 @@ internal static class ConvertToDestinationLanguage
             return false;
 
         string body = code.Substring(arrow + "=>".Length).Trim();
-        if (body.Length == 0 || body.StartsWith('{') || !AreBracketsBalanced(code))
+        if (body.Length == 0 || body.StartsWith('{') || !Copyright_LorriVik_g316.AreBracketsBalanced(code))
             return false;
 
         if (!code.EndsWith(';'))
@@ -284,24 +284,6 @@ internal static class ConvertToDestinationLanguage
     {
         char previous = equalsIndex > 0 ? line[equalsIndex - 1] : '\0';
         return previous == '=' || previous == '!' || previous == '<' || previous == '>';
-    }
-
-    private static bool AreBracketsBalanced(string code)
-    {
-        bool[] literal = _g1960.LiteralMask(code);
-        int depth = 0;
-        for (int i = 0; i < code.Length; i++)
-        {
-            if (literal[i])
-                continue;
-
-            if (code[i] == '(' || code[i] == '[' || code[i] == '{')
-                depth++;
-            else if (code[i] == ')' || code[i] == ']' || code[i] == '}')
-                depth--;
-        }
-
-        return depth == 0;
     }
 
     private static int SkipSpaces(string text, int index)

@@ -160,7 +160,7 @@ internal static class CallsTools
             }
             else if (character == ')' || character == ']' || character == '>')
             {
-                position = MatchingOpenIndex(code, position) - 1;
+                position = Copyright_LorriVik_g316._g322(code, position) - 1;
                 if (position < -1)
                 {
                     return "";
@@ -227,7 +227,7 @@ internal static class CallsTools
         char character = code[previous];
         if (character == '>' || character == ']')
         {
-            int open = MatchingOpenIndex(code, previous);
+            int open = Copyright_LorriVik_g316._g322(code, previous);
             if (open < 1 || (character == '>' && !IsIdentifierChar(code[open - 1])))
             {
                 return false;
@@ -305,29 +305,6 @@ internal static class CallsTools
             default:
                 return false;
         }
-    }
-
-    private static int MatchingOpenIndex(string code, int closeIndex)
-    {
-        char close = code[closeIndex];
-        char open = close == ')' ? '(' : close == ']' ? '[' : '<';
-        int depth = 0;
-        for (int i = closeIndex; i >= 0; i--)
-        {
-            if (code[i] == close)
-            {
-                depth++;
-            }
-            else if (code[i] == open)
-            {
-                depth--;
-                if (depth == 0)
-                {
-                    return i;
-                }
-            }
-        }
-        return -1;
     }
 
     private static int SkipSpaces(string code, int index)
