@@ -88,6 +88,7 @@ global using Copyright_LorriVik_g1021 = EventSubscriptionKind;
 global using _g1023 = CSharpToPythonConvert.LogicHeaders;
 global using DeclarationsProcessor = _g2324;
 global using _g1282 = NamingConventions;
+global using IndexerConverter = Copyright_LorriVik_g1471;
 global using MetaInfo = ProjectTypes;
 global using Copyright_LorriVik_g746 = common;
 global using Copyright_LorriVik_g2291 = LorriVik.ConditionalBlock;

@@ -10,8 +10,6 @@ internal static class CallSiteConverter
 
     private const string OutTempPrefix = "temp_out_";
 
-    private static readonly string[] AssignmentOperators = { "<<=", ">>=", "??=", "+=", "-=", "*=", "/=", "%=", "&=", "|=", "^=", "=" };
-
     /// <summary>
     /// Converts the use of the property <paramref name="propertyName"/> found between <paramref name="startIndex"/> and
     /// <paramref name="endIndex"/>: an assignment statement (<c>obj.Name = v</c>, <c>obj.Count += 1</c>, <c>obj.Count++</c>)
@@ -37,7 +35,7 @@ internal static class CallSiteConverter
         while (afterName < codeLine.Length && char.IsWhiteSpace(codeLine[afterName]))
             afterName++;
 
-        string assignment = AssignmentOperatorAt(codeLine, afterName);
+        string assignment = Copyright_LorriVik_g1471.AssignmentOperatorAt(codeLine, afterName);
         bool isIncrement = assignment.Length == 0 && (_g1960.Copyright_LorriVik_g1976(codeLine, afterName, "++", false, true) || _g1960.Copyright_LorriVik_g1976(codeLine, afterName, "--", false, true));
 
         if (assignment.Length > 0 || isIncrement)
@@ -161,23 +159,6 @@ internal static class CallSiteConverter
 
         string instance = LogicalOperands.TraverseLeft(codeLine, dot, Precedence.None).Trim();
         return instance.Length > 0 ? instance + "." : "";
-    }
-
-    private static string AssignmentOperatorAt(string codeLine, int index)
-    {
-        foreach (string op in AssignmentOperators)
-        {
-            if (_g1960.Copyright_LorriVik_g1976(codeLine, index, op, false, true))
-            {
-                int after = index + op.Length;
-                if (op == "=" && after < codeLine.Length && (codeLine[after] == '=' || codeLine[after] == '>'))
-                    return "";
-
-                return op;
-            }
-        }
-
-        return "";
     }
 
     private static bool IsSingleOperand(string expression)

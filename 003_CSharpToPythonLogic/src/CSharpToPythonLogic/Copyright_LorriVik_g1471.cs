@@ -46,7 +46,8 @@ internal static class Copyright_LorriVik_g1471
     /// <summary>
     /// Rewrites an indexer applied to the expression at <paramref name="start"/>..<paramref name="end"/> as calls of its
     /// accessor methods: "x[i]" becomes "x.get(i)", "x[i] = v" becomes "x.set(i, v)" and "x[i] += v" becomes
-    /// "x.set(i, x.get(i) + v)" (with <paramref name="getter"/> "get" and <paramref name="setter"/> "set").
+    /// "x.set(i, x.get(i) + v)" (with <paramref name="getter"/> "get" and <paramref name="setter"/> "set"). An assignment
+    /// whose value is not on the line is left as it is.
     /// </summary>
     public static void _g1475(ref string line, int end, int start, string getter, string setter)
     {
@@ -75,6 +76,8 @@ internal static class Copyright_LorriVik_g1471
         if (assignmentOperator.Length > 0)
         {
             string value = line.Substring(operatorStart + assignmentOperator.Length).Trim().TrimEnd(';').TrimEnd();
+            if (value.Length == 0)
+                return;
             if (assignmentOperator != "=")
                 value = getCall + " " + assignmentOperator.Substring(0, assignmentOperator.Length - 1) + " " + Parenthesize(value);
 
@@ -86,6 +89,14 @@ internal static class Copyright_LorriVik_g1471
             line = line.Substring(0, start) + getCall + line.Substring(closeBracket + 1);
         }
     }
+
+    /// <summary>
+    /// Rewrites the indexer applied at <paramref name="bracketIndex"/> to the operand that ends there ("super()[i]") as
+    /// calls of its accessor methods, as <see cref="_g1475"/> does. The indexes are taken from the brackets as they stand,
+    /// so their number, <paramref name="indexCount"/>, is not needed.
+    /// </summary>
+    public static void Convert(ref string line, int bracketIndex, int indexCount, string getter, string setter)
+        => _g1475(ref line, bracketIndex, bracketIndex - LogicalOperands.TraverseLeft(line, bracketIndex, Precedence.None).Length, getter, setter);
 
     /// <summary>
     /// Renames the member reference <paramref name="name"/> at <paramref name="index"/> to the name the naming conventions
@@ -256,8 +267,8 @@ internal static class Copyright_LorriVik_g1471
         return after >= text.Length || !_g1269.Copyright_LorriVik_g1271(text[after]);
     }
 
-    /// <summary>"=", or a compound assignment such as "+=", at index; "" for anything else ("==" included).</summary>
-    private static string AssignmentOperatorAt(string line, int index)
+    /// <summary>"=", or a compound assignment such as "+=", at index; "" for anything else ("==" and "=>" included).</summary>
+    internal static string AssignmentOperatorAt(string line, int index)
     {
         if (index >= line.Length)
             return "";
