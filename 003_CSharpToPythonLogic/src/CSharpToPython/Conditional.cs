@@ -119,47 +119,6 @@ internal static class Conditional
         return inner[0] == '\\' && _g1960.Copyright_LorriVik_g1991(s, 0) == s.Length - 1;
     }
 
-    /// <summary>True for an integer or real literal (with . exponent, digit separators and f/d/m suffixes).</summary>
-    public static bool IsNumericLiteral(string text)
-    {
-        string s = text.Trim();
-        if (IsIntegerLiteral(s))
-            return true;
-        if (s.Length == 0)
-            return false;
-        int i = 0;
-        int digits = 0;
-        while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '_'))
-        {
-            digits++;
-            i++;
-        }
-        if (i < s.Length && s[i] == '.')
-        {
-            i++;
-            while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '_'))
-            {
-                digits++;
-                i++;
-            }
-        }
-        if (digits == 0)
-            return false;
-        if (i < s.Length && (s[i] == 'e' || s[i] == 'E'))
-        {
-            i++;
-            if (i < s.Length && (s[i] == '+' || s[i] == '-'))
-                i++;
-            int exponentDigits = 0;
-            while (i < s.Length && char.IsDigit(s[i]))
-            {
-                exponentDigits++;
-                i++;
-            }
-            if (exponentDigits == 0)
-                return false;
-        }
-        string realSuffix = s.Substring(i).ToLowerInvariant();
-        return realSuffix.Length == 0 || realSuffix == "f" || realSuffix == "d" || realSuffix == "m";
-    }
+    /// <summary>True for a C# numeric literal, as <see cref="CSNumber.IsNumericLiteral"/> reads it.</summary>
+    public static bool IsNumericLiteral(string text) => CSNumber.IsNumericLiteral(text);
 }

@@ -1,12 +1,6 @@
-using System.Text.RegularExpressions;
-
 /// <summary>Code-aware scanning of statements for line classification; the scanning is done by <see cref="_g1960"/>.</summary>
 internal static class LanguageTextParser
 {
-    private static readonly Regex NumericLiteral = new Regex(
-        @"^[+-]?(0[xX][0-9a-fA-F_]+|0[bB][01_]+|(\d[\d_]*(\.\d[\d_]*)?|\.\d[\d_]*)([eE][+-]?\d+)?)([uU][lL]?|[lL][uU]?|[fFdDmM])?$",
-        RegexOptions.CultureInvariant);
-
     public static string GetIndentation(string line) => _g1960.Copyright_LorriVik_g1971(line);
 
     public static bool BeginsAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => _g1960.Copyright_LorriVik_g1976(text, index, value, skipWhiteSpace, caseSensitive);
@@ -34,7 +28,7 @@ internal static class LanguageTextParser
     public static int CharCount(string text, char value) => _g1960.CountOccurrences(text, value.ToString());
 
     /// <summary>True if text is a C# numeric literal, optionally signed (hex, binary, real, with a type suffix).</summary>
-    public static bool IsNumericLiteral(string text) => NumericLiteral.IsMatch(text.Trim());
+    public static bool IsNumericLiteral(string text) => CSNumber.IsNumericType(text);
 
     /// <summary>True if text is exactly one string literal (regular, verbatim, interpolated or raw).</summary>
     public static bool IsStringLiteral(string text)

@@ -86,7 +86,7 @@ internal static class CSharpDeclarationAnalysis
             return DataType.Char;
         if (text.EndsWith('"') && (text.StartsWith('"') || text.StartsWith('@') || text.StartsWith('$')) && _g1960.Copyright_LorriVik_g1991(text, 0) == text.Length - 1)
             return DataType.String;
-        if (!Conditional.IsNumericLiteral(text))
+        if (!CSNumber.IsNumericLiteral(text))
             return DataType.None;
 
         string lower = text.ToLowerInvariant().Replace("_", "");
