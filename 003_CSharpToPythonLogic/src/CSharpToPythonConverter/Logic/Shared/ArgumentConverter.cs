@@ -108,7 +108,8 @@ internal static class ArgumentConverter
         return null;
     }
 
-    private static bool TrySplitNamedArgument(string argument, out string name, out string value)
+    /// <summary>Splits a named argument ("name: value") into its name and value; false for any other argument.</summary>
+    internal static bool TrySplitNamedArgument(string argument, out string name, out string value)
     {
         name = _g1269._g1278(argument, 0);
         value = "";

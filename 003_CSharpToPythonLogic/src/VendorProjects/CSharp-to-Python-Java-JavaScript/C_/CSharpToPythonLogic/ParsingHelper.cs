@@ -16,7 +16,7 @@ internal static class ParsingHelper
         List<string> parts = _g1960.Copyright_LorriVik_g1996(arguments, ',', true);
         bool hasNamedArgument = false;
         foreach (string part in parts)
-            hasNamedArgument |= TrySplitNamedArgument(part, out _, out _);
+            hasNamedArgument |= ArgumentConverter.TrySplitNamedArgument(part, out _, out _);
         if (!hasNamedArgument)
         {
             for (int i = 0; i < parts.Count; i++)
@@ -35,7 +35,7 @@ internal static class ParsingHelper
         {
             int index;
             string value;
-            if (TrySplitNamedArgument(part, out string name, out value))
+            if (ArgumentConverter.TrySplitNamedArgument(part, out string name, out value))
             {
                 index = -1;
                 for (int i = 0; i < parameters.Count && index == -1; i++)
@@ -88,20 +88,5 @@ internal static class ParsingHelper
     public static void ExtractComments(ref string line, out List<string> comments)
     {
         line = CommentParsing.SplitComments(line, out comments);
-    }
-
-    private static bool TrySplitNamedArgument(string argument, out string name, out string value)
-    {
-        name = _g1269._g1278(argument, 0);
-        value = "";
-        if (name.Length == 0)
-            return false;
-        int colonIndex = argument.IndexOf(name, StringComparison.Ordinal) + name.Length;
-        while (colonIndex < argument.Length && char.IsWhiteSpace(argument[colonIndex]))
-            colonIndex++;
-        if (colonIndex >= argument.Length || argument[colonIndex] != ':' || (colonIndex + 1 < argument.Length && argument[colonIndex + 1] == ':'))
-            return false;
-        value = argument.Substring(colonIndex + 1).Trim();
-        return true;
     }
 }
