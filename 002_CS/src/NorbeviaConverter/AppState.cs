@@ -5,8 +5,8 @@ namespace CSharpToPythonConsole;
 /// </summary>
 internal static class AppState {
 
-	/// <summary>The Free Edition's limits apply; only a valid licence (ApplicationLicense.LoadLicense) lifts them.</summary>
-	public static bool LimitedMode { get; set; } = true;
+	/// <summary>The Free Edition's limits apply (the engine's ConversionState.IsLimitedEdition); only a valid licence (ApplicationLicense.LoadLicense) lifts them.</summary>
+	public static bool LimitedMode { get => ConversionState.IsLimitedEdition; set => ConversionState.IsLimitedEdition = value; }
 
 	/// <summary>A conversion keeps its temporary files (ConverterTemp_*.tmp beside the output) until it ends.</summary>
 	public static bool _protectTempFiles { get; set; }

@@ -17,14 +17,15 @@ internal sealed class ConversionState
     #region Run
 
     /// <summary>
-    /// Always true: this build holds no licence, so the final pass limits and marks every output as the Free Edition.
-    /// No key, setting or date turns it off.
+    /// The final pass limits and marks the output as the Free Edition. True unless the console's stored licence is valid
+    /// and unexpired (ApplicationLicense.LoadLicense sets AppState.LimitedMode, which is this switch); no setting, date
+    /// or option changes it.
     /// </summary>
-    public static bool IsLimitedEdition => true;
+    public static bool IsLimitedEdition { get; set; } = true;
 
     /// <summary>
-    /// Set by the engine while the final pass converts code that goes into output already carrying the Free Edition
-    /// notice, so that the notice is not put twice. It does not lift the line limit.
+    /// When true, the final pass leaves the Free Edition notice off the head of its output; the line limit still applies.
+    /// False by default and after each reset.
     /// </summary>
     internal static bool LimitNoticeSuppressed { get; set; }
 
