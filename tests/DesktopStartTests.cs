@@ -16,6 +16,12 @@ public class DesktopStartTests
         Assert.Equal(new[] { "Convert _Folder...", "Convert _Project...", "Convert Project _Group", "_Compare...", "E_xit" },
             menus[0].Items.OfType<MenuItem>().Select(m => m.Header));
         Assert.Equal(new[] { "Find in _Original...", "Find in _Converted...", "Find _Next" }, menus[1].Items.OfType<MenuItem>().Select(m => m.Header));
-        Assert.Equal(OptionCategories.Categories.Count(OptionCategories.IsApplicable), menus[2].Items.Count);
+        Assert.Equal(new[]
+        {
+            "Additions and Omissions...", "Assumed Imported Namespaces for Snippets...", "Conversion Message Options...",
+            "Custom String Replacements...", "Ignored Assemblies for Project Conversion...", "Miscellaneous Options...",
+            "Naming Conventions...", "Project Conversion Groups...", "Snippet and Folder Conversion Assemblies...",
+            "Type and Member Replacements...", "White Space Formatting Options..."
+        }, menus[2].Items.OfType<MenuItem>().Select(m => m.Header));
     });
 }

@@ -150,11 +150,18 @@ namespace Dorbevo
         /// <summary>The assembly-resolution dialog for the references of a project that were not resolved; false when the user stops the conversion.</summary>
         private async Task<bool> ResolveAssembliesAsync(string projectFile, List<UnresolvedAssembly> unresolvedAssemblies)
         {
-            winAssemblyResolution resolution = new winAssemblyResolution(Path.GetDirectoryName(projectFile) ?? "", Path.GetFileName(projectFile), unresolvedAssemblies, out bool nothingToResolve);
-            if (nothingToResolve)
+            if (unresolvedAssemblies.TrueForAll(IsIgnoredAssembly))
                 return true;
+            winAssemblyResolution resolution = new winAssemblyResolution(Path.GetDirectoryName(projectFile) ?? "", Path.GetFileName(projectFile), unresolvedAssemblies, out _);
             await resolution.ShowDialog(this);
             return resolution.ContinueWithConversion;
+        }
+
+        /// <summary>Whether the options ignore the unresolved assembly, so that the assembly-resolution dialog does not list it.</summary>
+        private static bool IsIgnoredAssembly(UnresolvedAssembly assembly)
+        {
+            assembly.ExtractValuesToDerivedClass(out string fullName, out _, out _);
+            return CSharpLanguage.IsIgnoredAssembly(fullName);
         }
 
         /// <summary>The target folder (asked for when ""), checked as the console checks it; "" when there is none.</summary>
