@@ -1,4 +1,4 @@
-/// <summary>A dialog whose opener reads how it was left (also named IDialogWindow, IDialogOutcomeWindow, IDialogResultWindow).</summary>
+/// <summary>A marker interface with no members that dialog windows declare (also named IDialogWindow, IDialogOutcomeWindow, IDialogResultWindow).</summary>
 internal interface _g2848
 {
 }

@@ -1,8 +1,8 @@
 namespace CSharpToPythonLogic;
 
-/// <summary>The members of <see cref="StringExtensions"/> under the other names that first-commit callers use.</summary>
+/// <summary>Members of <see cref="StringExtensions"/> under other names.</summary>
 public static partial class StringExtensions
 {
-    /// <summary>Replaces count characters at index (ReplaceRange under the name IdentifierInfo and the interpolation converter call).</summary>
+    /// <summary>Replaces count characters at index, as ReplaceRange does.</summary>
     public static string ReplaceAt(this string text, int index, int count, string replacement) => ReplaceRange(text, index, count, replacement);
 }
