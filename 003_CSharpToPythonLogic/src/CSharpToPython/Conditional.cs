@@ -23,9 +23,9 @@ internal static class Conditional
             i++;
 
         char first = text[i];
-        if (first == '"' || first == '\'' || LogicalOperands.IsStringPrefixAt(text, i))
+        if (_g1960.IsLiteralStart(text, i))
         {
-            int close = LogicalOperands.SkipLiteral(text, i);
+            int close = _g1960.Copyright_LorriVik_g1991(text, i);
             if (close < 0)
                 return false;
             i = close + 1;
@@ -116,50 +116,9 @@ internal static class Conditional
         string inner = s.Substring(1, s.Length - 2);
         if (inner.Length == 1)
             return inner[0] != '\'' && inner[0] != '\\';
-        return inner[0] == '\\' && LogicalOperands.SkipLiteral(s, 0) == s.Length - 1;
+        return inner[0] == '\\' && _g1960.Copyright_LorriVik_g1991(s, 0) == s.Length - 1;
     }
 
-    /// <summary>True for an integer or real literal (with . exponent, digit separators and f/d/m suffixes).</summary>
-    public static bool IsNumericLiteral(string text)
-    {
-        string s = text.Trim();
-        if (IsIntegerLiteral(s))
-            return true;
-        if (s.Length == 0)
-            return false;
-        int i = 0;
-        int digits = 0;
-        while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '_'))
-        {
-            digits++;
-            i++;
-        }
-        if (i < s.Length && s[i] == '.')
-        {
-            i++;
-            while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '_'))
-            {
-                digits++;
-                i++;
-            }
-        }
-        if (digits == 0)
-            return false;
-        if (i < s.Length && (s[i] == 'e' || s[i] == 'E'))
-        {
-            i++;
-            if (i < s.Length && (s[i] == '+' || s[i] == '-'))
-                i++;
-            int exponentDigits = 0;
-            while (i < s.Length && char.IsDigit(s[i]))
-            {
-                exponentDigits++;
-                i++;
-            }
-            if (exponentDigits == 0)
-                return false;
-        }
-        string realSuffix = s.Substring(i).ToLowerInvariant();
-        return realSuffix.Length == 0 || realSuffix == "f" || realSuffix == "d" || realSuffix == "m";
-    }
+    /// <summary>True for a C# numeric literal, as <see cref="CSNumber.IsNumericLiteral"/> reads it.</summary>
+    public static bool IsNumericLiteral(string text) => CSNumber.IsNumericLiteral(text);
 }
