@@ -326,4 +326,32 @@ public class EngineTests
         Assert.Contains("except ZeroDivisionError:", python);
         Assert.Contains("except RuntimeError as e:", python);
     }
+
+    [Fact]
+    public void TextJoinedToAConditionalConvertsAndEndsAndAMembershipTestStaysInItsCondition()
+    {
+        string python = "";
+        bool ended = Task.Run(() => python = Convert("""
+            using System.Collections.Generic;
+
+            public class Join
+            {
+                private Dictionary<string, int> counts = new Dictionary<string, int>();
+
+                static string Label(string a, string b, bool f)
+                {
+                    return (a ?? b) + "." + (f ? 1 : 2);
+                }
+
+                int Count(string key)
+                {
+                    return counts.ContainsKey(key) ? counts[key] : 0;
+                }
+            }
+            """)).Wait(TimeSpan.FromSeconds(60));
+
+        Assert.True(ended);
+        Assert.Contains("return (a if a is not None else b) + \".\" + str(1 if f else 2)", python);
+        Assert.Contains("return self.counts[key] if key in self.counts.keys() else 0", python);
+    }
 }

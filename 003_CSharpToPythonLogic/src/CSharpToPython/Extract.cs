@@ -78,7 +78,7 @@ internal static class Extract
                 string word = _g1269._g1275(text, i);
                 if (word.Length > 0)
                 {
-                    if (Array.IndexOf(ConditionBoundaryWords, word) > -1)
+                    if (Array.IndexOf(ConditionBoundaryWords, word) > -1 && (word != "in" || FollowsLoopTarget(text, i - word.Length + 1)))
                         break;
                     start = i - word.Length + 1;
                     i = start - 1;
@@ -90,6 +90,20 @@ internal static class Extract
 
             start = i--;
         }
+    }
+
+    /// <summary>
+    /// True when the word "in" at inIndex follows the target of a loop ("for x in", "foreach (var x in"), so that a
+    /// collection follows it; any other "in" tests membership and belongs to its condition.
+    /// </summary>
+    private static bool FollowsLoopTarget(string text, int inIndex)
+    {
+        int forIndex = Math.Max(_g1960._g2004(text, "for", inIndex, true), _g1960._g2004(text, "foreach", inIndex, true));
+        if (forIndex < 0)
+            return false;
+        int targetStart = forIndex + (text.Substring(forIndex).StartsWith("foreach", StringComparison.Ordinal) ? "foreach" : "for").Length;
+        string target = text.Substring(targetStart, inIndex - targetStart);
+        return target.Trim().Length > 0 && _g1960._g2002(target, "in", 0, true) < 0 && target.All(c => char.IsLetterOrDigit(c) || char.IsWhiteSpace(c) || "_,.()[]<>?".IndexOf(c) > -1);
     }
 
     /// <summary>The local variable an operand names ("x", "this.x", "self.x" give "x"); "" when the operand is anything else.</summary>

@@ -341,6 +341,14 @@ internal static class ExpressionTypeInference
             }
         }
 
+        if (text.StartsWith("str(", System.StringComparison.Ordinal) && Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, "str".Length) == text.Length - 1)
+        {
+            typeName = "string";
+            return true;
+        }
+        if (TrySplitConditional(text, out string whenTrue, out string whenFalse))
+            return TryInferBranchesType(whenTrue, whenFalse, out typeName, out typeArguments, out arraySuffix, visualBasicArrays);
+
         int asIndex = _g1960._g2002(text, "as", 0, true);
         if (asIndex > 0 && char.IsWhiteSpace(text[asIndex - 1]))
             return TrySplitTypeName(text.Substring(asIndex + 2).Trim(), out typeName, out typeArguments, out arraySuffix, visualBasicArrays);
@@ -374,6 +382,39 @@ internal static class ExpressionTypeInference
         }
         return false;
     }
+
+    /// <summary>The two values of a conditional expression as the conversion writes it ("x if c else y"), outside brackets.</summary>
+    private static bool TrySplitConditional(string text, out string whenTrue, out string whenFalse)
+    {
+        whenTrue = "";
+        whenFalse = "";
+        int ifIndex = -1;
+        while ((ifIndex = _g1960._g2002(text, "if", ifIndex + 1, true)) > 0 && Copyright_LorriVik_g316.NestingDepth(text, ifIndex) > 0)
+        {
+        }
+        int elseIndex = ifIndex;
+        while (elseIndex > 0 && (elseIndex = _g1960._g2002(text, "else", elseIndex + 1, true)) > 0 && Copyright_LorriVik_g316.NestingDepth(text, elseIndex) > 0)
+        {
+        }
+        if (ifIndex < 1 || elseIndex < 1)
+            return false;
+        whenTrue = text.Substring(0, ifIndex).Trim();
+        whenFalse = text.Substring(elseIndex + "else".Length).Trim();
+        return true;
+    }
+
+    /// <summary>The type of both values of a conditional expression; a null value takes the other's type.</summary>
+    private static bool TryInferBranchesType(string whenTrue, string whenFalse, out string typeName, out string typeArguments, out string arraySuffix, bool visualBasicArrays)
+    {
+        if (IsNullValue(whenTrue))
+            return TryInferType(whenFalse, out typeName, out typeArguments, out arraySuffix, false, visualBasicArrays);
+        if (!TryInferType(whenTrue, out typeName, out typeArguments, out arraySuffix, false, visualBasicArrays) || IsNullValue(whenFalse))
+            return typeName.Length > 0;
+        return TryInferType(whenFalse, out string otherName, out string otherArguments, out string otherSuffix, false, visualBasicArrays) &&
+            TypeNamesMatch(typeName, otherName) && typeArguments == otherArguments && arraySuffix == otherSuffix;
+    }
+
+    private static bool IsNullValue(string text) => text == Keywords.Null || text == "None";
 
     /// <summary>The use of a property that the text is, or whose getter it calls as the conversion writes it ("c.getCount()" is "c.Count").</summary>
     private static string PropertyUse(string text)

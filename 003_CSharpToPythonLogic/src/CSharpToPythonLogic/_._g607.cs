@@ -1527,7 +1527,7 @@ internal static partial class LibraryConversion
                 operand = _g1724._g1797(operand);
                 line = _g832._g837(line, operandStart, operandLength, $"str({operand})");
 
-                position = operandEnd + "str()".Length;
+                position = operandEnd + $"str({operand})".Length - operandLength;
                 if (position == line.Length)
                 {
                     break;
