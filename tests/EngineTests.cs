@@ -354,4 +354,46 @@ public class EngineTests
         Assert.Contains("return (a if a is not None else b) + \".\" + str(1 if f else 2)", python);
         Assert.Contains("return self.counts[key] if key in self.counts.keys() else 0", python);
     }
+
+    [Fact]
+    public void DelegatesAreCallablesOrTheCodesOwnClassesAndAsNamesTheTypeByItsPath()
+    {
+        string python = Convert("""
+            namespace Calls
+            {
+                public delegate void Say(string s);
+
+                public class Shape { }
+
+                public class Program
+                {
+                    private Func<int, int> op;
+
+                    public Program(Func<int, int> f)
+                    {
+                        op = f;
+                    }
+
+                    static void Loud(string s)
+                    {
+                        Console.WriteLine(s);
+                    }
+
+                    public static void Main()
+                    {
+                        Say a = Loud;
+                        a("hi");
+                        object o = new Shape();
+                        Shape sh = o as Shape;
+                    }
+                }
+            }
+            """);
+
+        Assert.Contains("self.op = None", python);
+        Assert.Contains("self.op = f", python);
+        Assert.Contains(" = Calls.Say(Calls.Program.Loud, None)", python);
+        Assert.Contains("a.invoke(\"hi\")", python);
+        Assert.Contains(" = o if isinstance(o, Calls.Shape) else None", python);
+    }
 }

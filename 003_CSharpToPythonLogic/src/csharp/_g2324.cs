@@ -2870,6 +2870,8 @@ internal sealed partial class _g2324
             
             string after = line.Substring(typeIndex + typeName.Length).Trim();
             
+            typeName = _g2500._g2258.PythonTypeReference(typeName);
+            
             if (after.Length > 0)
             {
                 if (_g832._g839(after, "!= null"))

@@ -5,7 +5,8 @@ internal static class _g539
     /// Removes the namespace qualifier (and a "global::" before it) from names in the line that start with it,
     /// outside literals: with namespacePrefix "MyApp.Models", "new MyApp.Models.Person()" becomes "new Person()".
     /// The types of the code are given their Python paths by the steps after it; an except clause, converted before,
-    /// names its type by its Python path already and is left as it is.
+    /// names its type by its Python path already and is left as it is, as is the type of an isinstance() test that the
+    /// "as" conversion wrote.
     /// </summary>
     public static void _g540(ref string line, string namespacePrefix)
     {
@@ -20,6 +21,9 @@ internal static class _g539
             if (after >= line.Length || !_g1269._g1270(line[after]) && line[after] != '@')
                 continue;
 
+            if (IsInstanceTestType(line, index))
+                continue;
+
             int start = index;
             if (_g1960._g1977(line, index - 1, "global::", false, true))
                 start = index - "global::".Length;
@@ -27,5 +31,12 @@ internal static class _g539
             line = line.Remove(start, after - start);
             index = start - 1;
         }
+    }
+
+    /// <summary>True when the name at <paramref name="index"/> is the type argument of an isinstance() call.</summary>
+    private static bool IsInstanceTestType(string line, int index)
+    {
+        int open = Copyright_LorriVik_g316._g320(line, index, _g314.Round);
+        return open > 0 && _g1960._g1977(line, open - 1, "isinstance", false, true) && _g1960._g2017(line, index - 1) == ',';
     }
 }

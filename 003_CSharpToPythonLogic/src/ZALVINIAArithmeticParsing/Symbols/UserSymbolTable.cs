@@ -422,7 +422,7 @@ namespace CSharpToPythonLogic
                 }
             }
 
-            string currentTypeName = ConversionState.Instance.CurrentTypeName;
+            string currentTypeName = ConversionState.Instance.CurrentTypeName.Length > 0 ? ConversionState.Instance.CurrentTypeName : ConversionState.Instance.CurrentNamespace;
             string fullName;
             if (currentTypeName.Length > 0)
             {

@@ -247,7 +247,7 @@ internal sealed partial class ExpressionTypeInfo
 		{
 			string systemName = BuiltInTypes.GetSystemName(typeName);
 
-			if (systemName.Length > 0)
+			if (systemName != typeName)
 			{
 				libraryClassName = systemName;
 				libraryType = LibraryTypes.Instance.GetClass(libraryClassName, typeArgumentCount);
@@ -751,6 +751,12 @@ internal sealed partial class ExpressionTypeInfo
 								return;
 							}
 
+							if (type.projectDelegate != null && end < expression.Length && TextUtils.NextNonSpace(expression, end) == '(')
+							{
+								expression = expression.Insert(end, ".invoke");
+								return;
+							}
+
 							continue;
 						}
 					}
@@ -993,9 +999,10 @@ internal sealed partial class ExpressionTypeInfo
 					}
 				}
 
-				if (arrowIndex == -1 && StringHelpers.EndsWith(expression[(1 + equalsIndex)..].TrimEnd(" ;".ToCharArray()), word))
+				if (arrowIndex == -1 && global::DeclarationRegistry.Instance.ContainsMethod(word) && StringHelpers.EndsWith(expression[(1 + equalsIndex)..].TrimEnd(" ;".ToCharArray()), word))
 				{
 					targetMethod = word;
+					isMethodGroup = true;
 					isDelegateCreation = true;
 				}
 			}
@@ -1034,7 +1041,7 @@ internal sealed partial class ExpressionTypeInfo
 					{    
 						if (currentClassName.Length > 0 && Identifiers.IsIdentifier(targetMethod))
 						{
-							targetMethod = currentClassName + "." + targetMethod;
+							targetMethod = CSharpToPythonLogic.UserSymbolTable.Instance.PythonTypeReference(currentClassName) + "." + targetMethod;
 						}
 					}
 					else if (StringHelpers.StartsWith(targetMethod, "this."))
