@@ -702,11 +702,11 @@ internal sealed partial class _g2324
                                             
                                             output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + "if self._instance is None:");
                                             
-                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + "self._method(" + callArguments + ")");
+                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(" + callArguments + ")");
                                             
                                             output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + "else:");
                                             
-                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + "self._method(self._instance, " + callArguments + ")");
+                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(self._instance, " + callArguments + ")");
                                         }
                                         else
                                         {
@@ -714,11 +714,11 @@ internal sealed partial class _g2324
                                             
                                             output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + "if self._instance is None:");
                                             
-                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + "self._method()");
+                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method()");
                                             
                                             output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + "else:");
                                             
-                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + "self._method(self._instance)");
+                                            output.Append("\r\n" + delegateIndent + _g2179._g2194 + _g2179._g2194 + _g2179._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(self._instance)");
                                         }
                                         
                                         return;

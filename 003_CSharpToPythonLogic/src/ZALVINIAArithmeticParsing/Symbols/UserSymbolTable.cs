@@ -410,14 +410,16 @@ namespace CSharpToPythonLogic
                     {
                         argumentList += ", ";
                     }
-                    int equalsIndex = items[i].IndexOf('=');
+                    int annotationIndex = items[i].IndexOf(':');
+                    string parameter = annotationIndex > -1 ? items[i].Substring(0, annotationIndex) : items[i];
+                    int equalsIndex = parameter.IndexOf('=');
                     if (equalsIndex > -1)
                     {
-                        argumentList += Identifiers.GetLastWord(items[i].Substring(0, equalsIndex).Trim(), -1);
+                        argumentList += Identifiers.GetLastWord(parameter.Substring(0, equalsIndex).Trim(), -1);
                     }
                     else
                     {
-                        argumentList += Identifiers.GetLastWord(items[i].Trim(), -1);
+                        argumentList += Identifiers.GetLastWord(parameter.Trim(), -1);
                     }
                 }
             }
