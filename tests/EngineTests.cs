@@ -394,6 +394,7 @@ public class EngineTests
         Assert.Contains("self.op = f", python);
         Assert.Contains(" = Calls.Say(Calls.Program.Loud, None)", python);
         Assert.Contains("a.invoke(\"hi\")", python);
+        Assert.Contains("self._method(s)", python);
         Assert.Contains(" = o if isinstance(o, Calls.Shape) else None", python);
     }
 }
