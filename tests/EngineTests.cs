@@ -383,6 +383,7 @@ public class EngineTests
                     {
                         Say a = Loud;
                         a("hi");
+                        Func<int, int, int> add = (x, y) => x + y;
                         object o = new Shape();
                         Shape sh = o as Shape;
                     }
@@ -395,6 +396,7 @@ public class EngineTests
         Assert.Contains(" = Calls.Say(Calls.Program.Loud, None)", python);
         Assert.Contains("a.invoke(\"hi\")", python);
         Assert.Contains("self._method(s)", python);
+        Assert.Contains(" = lambda x, y : x + y", python);
         Assert.Contains(" = o if isinstance(o, Calls.Shape) else None", python);
     }
 }

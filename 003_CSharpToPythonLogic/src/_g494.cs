@@ -620,7 +620,7 @@ internal static partial class MemberHeaderConverter
             else
                 statementsConvertedParameters = statementsConvertedParameters + ", " + convertedParameter;
 
-            if (Options.Current.AddTypeHints)
+            if (Options.Current.AddTypeHints && !convertingPropertyToMethod) // a lambda's parameters (the main pass converts them so) take no annotation in Python
             {
                 string typeCommentText;
 
