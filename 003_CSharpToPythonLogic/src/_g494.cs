@@ -620,7 +620,7 @@ internal static partial class MemberHeaderConverter
             else
                 statementsConvertedParameters = statementsConvertedParameters + ", " + convertedParameter;
 
-            if (Options.Current.AddTypeHints && !convertingPropertyToMethod) // a lambda's parameters (the main pass converts them so) take no annotation in Python
+            if (Options.Current.AddTypeHints && !convertingPropertyToMethod) // the main pass converts a lambda's parameters with convertingPropertyToMethod; Python lambdas take no annotations
             {
                 string typeCommentText;
 

@@ -101,7 +101,7 @@ internal static class Extract
         int forIndex = Math.Max(_g1960._g2004(text, "for", inIndex, true), _g1960._g2004(text, "foreach", inIndex, true));
         if (forIndex < 0)
             return false;
-        int targetStart = forIndex + (text.Substring(forIndex).StartsWith("foreach", StringComparison.Ordinal) ? "foreach" : "for").Length;
+        int targetStart = forIndex + _g1269._g1278(text, forIndex).Length;
         string target = text.Substring(targetStart, inIndex - targetStart);
         return target.Trim().Length > 0 && _g1960._g2002(target, "in", 0, true) < 0 && target.All(c => char.IsLetterOrDigit(c) || char.IsWhiteSpace(c) || "_,.()[]<>?".IndexOf(c) > -1);
     }

@@ -388,14 +388,8 @@ internal static class ExpressionTypeInference
     {
         whenTrue = "";
         whenFalse = "";
-        int ifIndex = -1;
-        while ((ifIndex = _g1960._g2002(text, "if", ifIndex + 1, true)) > 0 && Copyright_LorriVik_g316.NestingDepth(text, ifIndex) > 0)
-        {
-        }
-        int elseIndex = ifIndex;
-        while (elseIndex > 0 && (elseIndex = _g1960._g2002(text, "else", elseIndex + 1, true)) > 0 && Copyright_LorriVik_g316.NestingDepth(text, elseIndex) > 0)
-        {
-        }
+        int ifIndex = TopLevelWord(text, "if", 0);
+        int elseIndex = ifIndex > 0 ? TopLevelWord(text, "else", ifIndex) : -1;
         if (ifIndex < 1 || elseIndex < 1)
             return false;
         whenTrue = text.Substring(0, ifIndex).Trim();
@@ -403,13 +397,26 @@ internal static class ExpressionTypeInference
         return true;
     }
 
+    /// <summary>Index of the word at or after startIndex outside literals and brackets; -1 if absent.</summary>
+    private static int TopLevelWord(string text, string word, int startIndex)
+    {
+        for (int index = _g1960._g2002(text, word, startIndex, true); index > -1; index = _g1960._g2002(text, word, index + 1, true))
+        {
+            if (Copyright_LorriVik_g316.NestingDepth(text, index) == 0)
+                return index;
+        }
+        return -1;
+    }
+
     /// <summary>The type of both values of a conditional expression; a null value takes the other's type.</summary>
     private static bool TryInferBranchesType(string whenTrue, string whenFalse, out string typeName, out string typeArguments, out string arraySuffix, bool visualBasicArrays)
     {
         if (IsNullValue(whenTrue))
             return TryInferType(whenFalse, out typeName, out typeArguments, out arraySuffix, false, visualBasicArrays);
-        if (!TryInferType(whenTrue, out typeName, out typeArguments, out arraySuffix, false, visualBasicArrays) || IsNullValue(whenFalse))
-            return typeName.Length > 0;
+        if (!TryInferType(whenTrue, out typeName, out typeArguments, out arraySuffix, false, visualBasicArrays))
+            return false;
+        if (IsNullValue(whenFalse))
+            return true;
         return TryInferType(whenFalse, out string otherName, out string otherArguments, out string otherSuffix, false, visualBasicArrays) &&
             TypeNamesMatch(typeName, otherName) && typeArguments == otherArguments && arraySuffix == otherSuffix;
     }
