@@ -174,15 +174,15 @@ namespace Dorbevo
 			{
 				string _sourceProjectFile = ((ListBoxItem)lsbProjects.SelectedItem!).Content!.ToString()!;
 
-				if (!_projectsToDelete.Contains(_sourceProjectFile))
+				if (!_projectsToAdd.Remove(_sourceProjectFile) && !_projectsToDelete.Contains(_sourceProjectFile))
 				{
 					_projectsToDelete.Add(_sourceProjectFile);
-
-					this.lsbProjects.Items.RemoveAt(lsbProjects.SelectedIndex);
-
-					this.cmdDelete.IsEnabled = false;
-					this.cmdView.IsEnabled = false;
 				}
+
+				this.lsbProjects.Items.RemoveAt(lsbProjects.SelectedIndex);
+
+				this.cmdDelete.IsEnabled = false;
+				this.cmdView.IsEnabled = false;
 			}
 			else
 			{
