@@ -46,6 +46,11 @@ internal static class ProjectConverter
 			return result;
 		}
 
+		if (!addFileResults.Succeeded)
+		{
+			return result;
+		}
+
 		if (AppCore.ShowProgress)
 		{
 			System.Console.WriteLine(ConsoleMessages.Separator);
