@@ -406,9 +406,9 @@ public abstract class ParentDispatch
 
     internal bool isVariableReferenceInScope(string Node)
     {
-        if (verboseReverse.TryGetValue(Node, out bool cachedResult))
+        if (verboseReverse.TryGetValue(Node, out bool cachedResult) && !cachedResult)
         {
-            return cachedResult;
+            return false;
         }
 
         string regexStr = CSharpSignature.regexStr(Node);
