@@ -304,7 +304,7 @@ internal static partial class CSToPyLogic
                     continue;
 
                 string parenthesizedArgument = CSCharacter.GetBlockContent(csCode, openRoundBracketIndex);
-                if (CSLine.SplitTerms(parenthesizedArgument, ',', false).Count != functionParameterInfo.Length)
+                if (CSLine.SplitTerms(parenthesizedArgument, ',', false).Count > functionParameterInfo.Length)
                     continue;
 
                 List<NamedArgument> namedArguments = new System.Collections.Generic.List<NamedArgument>();
