@@ -190,7 +190,7 @@ internal static class DataTypeParsing
                         depth++;
                         opened = true;
                     }
-                    else if (c == '}')
+                    else if (c == '}' && opened)
                     {
                         depth--;
                         if (opened && depth == 0)
