@@ -1288,7 +1288,7 @@ namespace CSharpToPythonConvert
                     requiredParameterCount = 1;
                     return;
                 }
-                if (LanguageTextParser.Contains(parameters, ","))
+                if (!string.IsNullOrWhiteSpace(parameters))
                 {
                     List<string> parameterParts = LanguageTextParser.SplitExpression(parameters, ',', false);
                     parameterCount = parameterParts.Count;
@@ -1650,7 +1650,7 @@ namespace CSharpToPythonConvert
                 if (typeParameterIndex > -1 && typeArguments.Length == 0)
                     return "T" + typeParameterIndex.ToString() + suffix;
                 if (typeArgumentParameterIndex > -1 && typeArguments.Length > 0)
-                    return typeName + "<T" + typeParameterIndex.ToString() + ">" + suffix;
+                    return typeName + "<T" + typeArgumentParameterIndex.ToString() + ">" + suffix;
             }
             string result = ToFrameworkTypeName(typeName);
             if (typeArguments.Length > 0)
