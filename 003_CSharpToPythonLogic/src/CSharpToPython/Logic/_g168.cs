@@ -386,7 +386,7 @@ internal abstract class ReferencedAssemblyBase
     private ReferencedType AddType(Type type, string fullName, string name, System.Type[]? genericArguments, System.Type? baseType, TypeCategory category)
     {
         SpecialType specialType = SpecialType.NothinSpecial;
-        if (category == TypeCategory.None)
+        if (category == TypeCategory.ClassType)
         {
             if (_systemStringFound == false)
             {
@@ -444,11 +444,10 @@ internal abstract class ReferencedAssemblyBase
         {
             Type[] baseGenericArguments = ReflectionHelper.GetGenericArguments(baseType);
             ReflectionHelper.GetTypeNames(baseType, out string baseName, out string baseFullName);
-            if (baseFullName.Length == 0)
+            if (baseFullName.Length != 0)
             {
-                return referencedType;
+                referencedType.SetBaseType(type, baseFullName, baseName, baseGenericArguments);
             }
-            referencedType.SetBaseType(type, baseFullName, baseName, baseGenericArguments);
         }
         string typeFullName = fullName;
         int genericCount = referencedType.GenericParameterCount;
