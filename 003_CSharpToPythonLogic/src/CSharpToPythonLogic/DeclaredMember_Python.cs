@@ -176,6 +176,7 @@ namespace LorriVik
 
             var argumentText = ParenthesisHelper.ContentsBetween(codeLine, openParenthesisIndex);
             var originalLength = argumentText.Length;
+            var originalLineLength = codeLine.Length;
             List<int> argumentPositions;
             bool reorderFailed;
             NamedArgumentConverter.Reorder(ref argumentText, Signature.MaxParameterCount, Parameters, out argumentPositions, out reorderFailed);
@@ -307,14 +308,7 @@ namespace LorriVik
                 var newArgumentText = string.Join(", ", arguments);
 
                 if (lineShifted || codeInserted)
-                {
-                    index = StringUtil.IndexOfNotInQuotes(codeLine, memberName, 0, true);
-
-                    if (index == -1)
-                        return false;
-
-                    openParenthesisIndex = SyntaxHelper.FindArgumentListStart(codeLine, index, memberName);
-                }
+                    openParenthesisIndex += codeLine.Length - originalLineLength;
 
                 codeLine = StringHelper.ReplaceAt(codeLine, openParenthesisIndex + 1, originalLength, newArgumentText);
             }
