@@ -46,7 +46,7 @@ internal sealed class DotNetLibraryIssueSolver : IssueSolver
         }
         if (typeName.TrimEnd().EndsWith('?'))
         {
-            return true;
+            return !IsKnownReferenceType(typeName, null);
         }
         Type type = FindType(typeName, -1);
         return type != null && type.IsValueType;
