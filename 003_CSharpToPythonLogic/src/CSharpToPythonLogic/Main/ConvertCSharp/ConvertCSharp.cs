@@ -194,7 +194,7 @@ public static class ConvertCSharp
 
 				while ((idx = text.IndexOf('{', idx + 1)) > -1)
 				{
-					if (Utility.StartsWithAt(text, idx, openDelimiter, false, true) && text[idx + openDelimiter.Length] != '{')
+					if (Utility.StartsWithAt(text, idx, openDelimiter, false, true) && (idx + openDelimiter.Length == text.Length || text[idx + openDelimiter.Length] != '{'))
 					{
 						int closeIndex = StringBuilderCSharp.IndexOf(text, closeDelimiter, idx + 1);
 						if (closeIndex > -1)
@@ -311,7 +311,7 @@ public static class ConvertCSharp
 							int idx = -1;
 							while ((idx = line.IndexOf('{', idx + 1)) > -1)
 							{
-								if (line[idx + 1] == '{')
+								if (idx + 1 < line.Length && line[idx + 1] == '{')
 									idx++;
 								else if (InterpolatedStringConverter.GetInterpolationEndIndex(line, idx) == -1)
 								{
