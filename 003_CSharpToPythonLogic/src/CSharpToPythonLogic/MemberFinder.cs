@@ -6,7 +6,7 @@ internal static class MemberFinder
 {
     private static readonly HashSet<string> KeywordsBeforeExpression = new HashSet<string>
     {
-        "return", "await", "throw", "yield", "in", "case", "else", "do", "is", "as", "when", "not", "and", "or"
+        "return", "await", "throw", "yield", "in", "case", "else", "do", "is", "as", "when", "not", "and", "or", "ref", "out"
     };
 
     /// <summary>
@@ -277,7 +277,8 @@ internal static class MemberFinder
             }
             else
             {
-                typeBefore = c == '>' || c == ']' || c == '?';
+                typeBefore = (c == '>' && Copyright_LorriVik_g316._g322(code, i) >= 0) || c == ']'
+                    || (c == '?' && i > 0 && (IsIdentifierChar(code[i - 1]) || code[i - 1] == '>' || code[i - 1] == ']'));
             }
         }
         return mode == MemberMatchMode.Declaration ? typeBefore : !typeBefore;
