@@ -80,7 +80,7 @@ internal static class StringInterpolationConverter
                     }
                     else
                     {
-                        expression = expressionParts[0].Trim();
+                        expression = CodeSearch.SplitTopLevel(expressionParts[0], ',')[0].Trim();
                         number = numberToStore + interpolationContents[expression.Length..].TrimStart();
                     }
 
