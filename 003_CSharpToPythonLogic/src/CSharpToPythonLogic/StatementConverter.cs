@@ -401,10 +401,40 @@ internal sealed class StatementConverter
             return statement;
 
         string variable = loop.Substring(0, inIndex).Trim();
-        if (variable.IndexOf(' ') > -1 && variable[variable.Length - 1] != ')')
+        if (variable.Length > 0 && variable[variable.Length - 1] == ')' && variable.IndexOf('(') > -1)
+            variable = DeconstructionTargets(variable);
+        else if (variable.IndexOf(' ') > -1)
             variable = variable.Substring(variable.LastIndexOf(' ') + 1);
 
         return "for " + variable + " in " + loop.Substring(inIndex + 2).Trim() + ":";
+    }
+
+    /// <summary>Reduces a deconstruction ("var (a, b)", "(int a, string b)") to its target names ("(a, b)").</summary>
+    internal static string DeconstructionTargets(string variable)
+    {
+        int open = variable.IndexOf('(');
+        string inner = variable.Substring(open + 1, variable.Length - open - 2);
+        List<string> names = new List<string>();
+        int depth = 0;
+        int start = 0;
+        for (int i = 0; i <= inner.Length; i++)
+        {
+            char c = i < inner.Length ? inner[i] : ',';
+            if (c == '(' || c == '<')
+                depth++;
+            else if (c == ')' || c == '>')
+                depth--;
+            else if (c == ',' && depth <= 0)
+            {
+                string element = inner.Substring(start, i - start).Trim();
+                names.Add(element.EndsWith(")") && element.IndexOf('(') > -1
+                    ? DeconstructionTargets(element)
+                    : element.Substring(element.LastIndexOf(' ') + 1));
+                start = i + 1;
+            }
+        }
+
+        return "(" + string.Join(", ", names) + ")";
     }
 
     private static string ConvertConditionHeader(string statement, string keyword)

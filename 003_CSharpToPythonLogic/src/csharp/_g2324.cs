@@ -3051,6 +3051,8 @@ internal sealed partial class _g2324
         
         if (_g1023._g1035(declaration + "=foo;"))
         {
+            line = line.Substring(0, openParen + 1) + StatementConverter.DeconstructionTargets(declaration) + " " + line.Substring(inIndex);
+            closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
             line = line.Remove(closeParen, 1);
             line = line.Remove(openParen, 1);
             line = _g1960._g1993(line, _g482._g503, _g482._g502, false, true);
