@@ -87,6 +87,9 @@ internal static class TypeCheckConverter
             }
         }
 
+        if (patternIndex >= line.Length)
+            return false;
+
         char first = line[patternIndex];
         if (first == '{' || first == '(' || first == '[' || _g1960.Copyright_LorriVik_g1976(line, patternIndex, "var ", false, true))
         {

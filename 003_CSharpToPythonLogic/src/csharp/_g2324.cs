@@ -3671,7 +3671,7 @@ internal sealed partial class _g2324
                 isNegated = false;
             }
             
-            if (line[afterIs] != ' ')
+            if (afterIs == line.Length || line[afterIs] != ' ')
             {
                 line = line.Insert(afterIs, " ");
             }

@@ -132,7 +132,7 @@ internal static partial class CSToPyLogic
             else
                 isInvertedVariant = false;
 
-            if (csCode[nextCharacterIndex] != ' ')
+            if (nextCharacterIndex == csCode.Length || csCode[nextCharacterIndex] != ' ')
                 csCode = csCode.Insert(nextCharacterIndex, " ");
 
             string typeString = CSSnippet.GetTypeFromIndex(csCode, nextCharacterIndex, TypeOptions.None);
