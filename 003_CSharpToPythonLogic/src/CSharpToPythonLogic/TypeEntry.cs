@@ -38,7 +38,9 @@ internal sealed class TypeEntry
         int tick = name.IndexOf('`');
         if (tick > -1)
             name = name.Substring(0, tick);
-        string qualifiedName = (type.Namespace != null ? type.Namespace + "." : "") + name;
+        string qualifiedName = type.DeclaringType != null
+            ? FromRuntimeType(type.DeclaringType).QualifiedName + "." + name
+            : (type.Namespace != null ? type.Namespace + "." : "") + name;
         int typeArgumentCount = type.IsGenericType ? type.GetGenericArguments().Length : 0;
 
         TypeReference baseType = null;
