@@ -73,10 +73,12 @@ internal static class TypeNameParser
     /// <summary>The element type of a type argument list (its first argument) or of an array type; "" when there is none.</summary>
     public static string GetElementTypeName(string typeText)
     {
+        SplitTypeName(typeText, out string name, out string typeArguments, out string arraySuffix);
+        if (name.Length > 0 && arraySuffix.StartsWith('['))
+            return name + typeArguments;
         List<string> arguments = SplitTypeArguments(typeText);
         if (arguments.Count > 0)
             return arguments[0];
-        SplitTypeName(typeText, out string name, out string typeArguments, out string arraySuffix);
         return arraySuffix.StartsWith('[') ? name + typeArguments : "";
     }
 
@@ -285,7 +287,7 @@ internal static class TypeNameParser
             if (text[i] == '?' || text[i] == '*')
             {
                 int next = SkipSpaces(text, i + 1);
-                if (text[i] == '?' && next < text.Length && (text[next] == '.' || text[next] == '?' || text[next] == '['))
+                if (text[i] == '?' && next < text.Length && (text[next] == '.' || text[next] == '?' || (text[next] == '[' && !IsEmptyRankSpecifier(text, next))))
                     break;
                 i++;
             }
@@ -364,6 +366,12 @@ internal static class TypeNameParser
         }
         separatorLength = 0;
         return -1;
+    }
+
+    private static bool IsEmptyRankSpecifier(string text, int openIndex)
+    {
+        int close = MatchForward(text, openIndex);
+        return close != -1 && text.Substring(openIndex + 1, close - openIndex - 1).Trim(',', ' ').Length == 0;
     }
 
     private static int SkipSpaces(string text, int index)
