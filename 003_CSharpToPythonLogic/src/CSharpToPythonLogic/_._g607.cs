@@ -200,7 +200,7 @@ internal static partial class LibraryConversion
                                 emptyCheck = "(" + emptyCheck + ")";
                             }
 
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"-1 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + " - 1)");
+                            line = _g832._g837(line, start, 1 + closeParen - start, $"(-1 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ") - 1)");
 
                             start = _g832._g843(line, name, start);
                             end = start + name.Length;
@@ -519,7 +519,7 @@ internal static partial class LibraryConversion
                         string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                         if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                         {
-                            line = _g832._g837(line, callIndex, 1 + closeParen - callIndex, "math.copysign(1, " + argument + ")");
+                            line = _g832._g837(line, callIndex, 1 + closeParen - callIndex, "(lambda value: (value > 0) - (value < 0))(" + argument + ")");
                         }
                     }
                 }
