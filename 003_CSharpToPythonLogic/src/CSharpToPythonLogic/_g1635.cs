@@ -507,6 +507,8 @@ internal abstract partial class SymbolTableBase
                 if (!TypeHelpers.IsShortNameOf(leftValue, rightValue))
                     return false;
             }
+            else
+                return false;
         }
 
         return true;
@@ -1766,7 +1768,9 @@ internal abstract partial class SymbolTableBase
         if (expr.Length == 0)
             return null;
 
-        if (_memberCache.TryGetValue(expr, out MemberLookup cached))
+        string cacheKey = (checkArguments ? "1:" : "0:") + expr;
+
+        if (_memberCache.TryGetValue(cacheKey, out MemberLookup cached))
         {
             isInvoked = cached.IsInvoked;
             isIndexed = cached.IsIndexed;
@@ -1776,8 +1780,6 @@ internal abstract partial class SymbolTableBase
 
         if (IsSystemName(expr))
             return null;
-
-        string originalExpr = expr;
 
         MemberAccessParser.SplitMemberAccess(ref expr, out string memberName, out string ownerExpr, out bool hasOwner, out isInvoked);
         if (memberName.Length == 0)
@@ -1884,7 +1886,7 @@ internal abstract partial class SymbolTableBase
                         }
                     }
 
-                    _memberCache.TryAdd(originalExpr, new MemberLookup(candidate, isInvoked, isIndexed));
+                    _memberCache.TryAdd(cacheKey, new MemberLookup(candidate, isInvoked, isIndexed));
 
                     return candidate;
                 }
@@ -1957,7 +1959,7 @@ internal abstract partial class SymbolTableBase
                     }
                 }
 
-                _memberCache.TryAdd(originalExpr, new MemberLookup(member, isInvoked, isIndexed));
+                _memberCache.TryAdd(cacheKey, new MemberLookup(member, isInvoked, isIndexed));
 
                 return member;
             }
