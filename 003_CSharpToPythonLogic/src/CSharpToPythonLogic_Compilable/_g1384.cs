@@ -409,7 +409,7 @@ internal static partial class IdentifierConversionChecks
                         }
                         else
                         {
-                            bool isStatic = tType.Copyright_LorriVik_g376;
+                            bool isStatic = tType != null && tType.Copyright_LorriVik_g376;
                             if (!skipTypeCheck && !IsTypeMatch(scope, typeName, numArrays, typeNames, isStatic, bracketsBeforeIdentifier, memberIdentifier, cSType, tType))
                             {
                                 return false;
