@@ -403,6 +403,7 @@ public sealed partial class AssemblyManager
         catch (Exception exception)
         {
             string message = exception.Message;
+            Logger.Write(message);
             return;
         }
         finally
