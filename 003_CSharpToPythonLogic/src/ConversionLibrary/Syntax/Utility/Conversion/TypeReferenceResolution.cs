@@ -204,7 +204,7 @@ internal static class TypeReferenceResolution
 
             if (acknowledged_generic_indicators.Count > 0)
             {
-                global::System.Collections.Generic.IReadOnlyList<global::MemberDefinition> acknowledged_generic_indicator_members = null;
+                global::System.Collections.Generic.List<global::MemberDefinition> acknowledged_generic_indicator_members = new global::System.Collections.Generic.List<global::MemberDefinition>();
                 foreach (string acknowledged_generic_identifier in acknowledged_generic_indicators)
                 {
                     if (acknowledged_generic_identifier.EndsWith('>'))
@@ -215,16 +215,16 @@ internal static class TypeReferenceResolution
                             string actual_member_identifier = acknowledged_generic_identifier.Substring(0, open_index).TrimEnd();
                             string actual_other_info = acknowledged_generic_identifier.Substring(open_index);
 
-                            acknowledged_generic_indicator_members = global::MemberLookup.Find(actual_member_identifier, actual_other_info, referencing_parent);
+                            acknowledged_generic_indicator_members.AddRange(global::MemberLookup.Find(actual_member_identifier, actual_other_info, referencing_parent) ?? global::System.Array.Empty<global::MemberDefinition>());
                         }
                     }
                     else
                     {
-                        acknowledged_generic_indicator_members = global::MemberLookup.Find(acknowledged_generic_identifier, "", referencing_parent);
+                        acknowledged_generic_indicator_members.AddRange(global::MemberLookup.Find(acknowledged_generic_identifier, "", referencing_parent) ?? global::System.Array.Empty<global::MemberDefinition>());
                     }
                 }
 
-                return acknowledged_generic_indicator_members;
+                return acknowledged_generic_indicator_members.Count > 0 ? acknowledged_generic_indicator_members : null;
             }
 
             return global::MemberLookup.Find(member_identifier, other_info, referencing_parent);
