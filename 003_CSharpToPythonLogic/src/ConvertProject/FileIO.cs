@@ -335,7 +335,7 @@ namespace CSharpToPythonLogic.ConvertProject
         public static string GetFileExtension(string path) {
             int index = StringHelper.LastIndexOfPeriod(path, -1);
             if (index == -1) {
-                return path; // no file ext
+                return ""; // no file ext
             } else {
                 return path.Substring(index + 1);
             }
@@ -430,6 +430,9 @@ namespace CSharpToPythonLogic.ConvertProject
             int comparesToIndexNext = StringHelper.IndexOfWhitespace(comparesToPortion, comparesToDelimIndex + 1);
             if (sourceIndexNext == -1 && comparesToIndexNext == -1) {
                 return true;
+            }
+            if (sourceIndexNext == -1 || comparesToIndexNext == -1) {
+                return false;
             }
             string sourcePath1 = sourcePortion.Substring(0, sourceIndexNext).Trim();
             string comparesToPath1 = comparesToPortion.Substring(0, comparesToIndexNext).Trim();
