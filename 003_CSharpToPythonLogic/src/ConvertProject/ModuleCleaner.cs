@@ -522,7 +522,7 @@ internal static class ModuleCleaner {
 			quotes++;
 		}
 
-		if (quotes >= 3) {
+		if (quotes >= 3 && !verbatim) {
 			string delimiter = new string('"', quotes);
 			int close = code.IndexOf(delimiter, i + quotes, StringComparison.Ordinal);
 			return close == -1 ? code.Length : close + quotes;
