@@ -93,6 +93,7 @@ if (memberValue.Length > 0) {memberValue = CodeAnalysis.EvaluateConstant(memberV
 } else {enumMemberName = member;
 memberValue = null;
 }
+TypeRegistry.Instance.AddEnumMember(enumMemberName, enumName, qualifiedEnumName);
 } else {int equalsPos = member.IndexOf('=');
 if (equalsPos > -1) {enumMemberName = member.Substring(0, equalsPos).Trim();
 } else {enumMemberName = member;
