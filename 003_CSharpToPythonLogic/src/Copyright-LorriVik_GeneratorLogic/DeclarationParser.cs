@@ -104,15 +104,18 @@ internal static class DeclarationParser
         string text = CommentParsing.SplitComments(header, out _).Trim();
         if (text.StartsWith('['))
             CSToPyLogic.RemoveAttributes(ref text, out _);
+        int keywordIndex = -1;
         foreach (string keyword in TypeKeywords)
         {
-            int keywordIndex = _g1960._g2002(text, keyword, 0, true);
-            if (keywordIndex > -1)
-            {
-                string modifiers = text.Substring(0, keywordIndex);
-                _g1960._g2003(ref modifiers);
-                return modifiers.Trim();
-            }
+            int index = _g1960._g2002(text, keyword, 0, true);
+            if (index > -1 && (keywordIndex == -1 || index < keywordIndex))
+                keywordIndex = index;
+        }
+        if (keywordIndex > -1)
+        {
+            string modifiers = text.Substring(0, keywordIndex);
+            _g1960._g2003(ref modifiers);
+            return modifiers.Trim();
         }
         return "";
     }
