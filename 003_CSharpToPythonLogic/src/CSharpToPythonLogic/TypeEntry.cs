@@ -6,10 +6,11 @@ internal sealed class TypeEntry
 {
     private static readonly Dictionary<System.Type, TypeEntry> LoadedTypes = new Dictionary<System.Type, TypeEntry>();
 
-    public TypeEntry(string name, string qualifiedName, int typeArgumentCount, TypeReference baseType, List<string> interfaces, System.Type runtimeType)
+    public TypeEntry(string name, string qualifiedName, int typeArgumentCount, TypeReference baseType, List<string> interfaces, System.Type runtimeType, string fullName = null)
     {
         Name = name ?? "";
         QualifiedName = string.IsNullOrEmpty(qualifiedName) ? Name : qualifiedName;
+        FullName = fullName ?? QualifiedName;
         TypeArgumentCount = typeArgumentCount;
         BaseType = baseType;
         Interfaces = interfaces ?? new List<string>();
@@ -18,7 +19,7 @@ internal sealed class TypeEntry
 
     public string Name { get; }
     public string QualifiedName { get; }
-    public string FullName => QualifiedName;
+    public string FullName { get; }
     public int TypeArgumentCount { get; }
     public TypeReference BaseType { get; }
 

@@ -73,7 +73,7 @@ internal sealed class RegisteredType
         TypeReference baseType = baseName.Length > 0
             ? new TypeReference(baseName.Substring(baseName.LastIndexOf('.') + 1), baseName, TypeRegistry.Instance.FindType(baseName, TypeReference.CountTypeArguments(baseTypeArguments))?.QualifiedName ?? baseName, baseTypeArguments)
             : null;
-        return new TypeEntry(type.Name, type.QualifiedName, type.TypeParameterCount, baseType, type.InterfaceNames, null);
+        return new TypeEntry(type.Name, type.QualifiedName, type.TypeParameterCount, baseType, type.InterfaceNames, null, type.FullName);
     }
 
     public static implicit operator TypeDefinition(RegisteredType type)

@@ -193,7 +193,7 @@ internal sealed class TypeRegistry
         List<TypeEntry> duplicates = new List<TypeEntry>();
         foreach (RegisteredType candidate in Candidates(type.Name))
         {
-            if (candidate.Name == type.Name && candidate.QualifiedName != type.QualifiedName)
+            if (candidate.Name == type.Name && (candidate.QualifiedName != type.QualifiedName || candidate.FullName != type.FullName))
                 duplicates.Add(candidate);
         }
         return duplicates;
