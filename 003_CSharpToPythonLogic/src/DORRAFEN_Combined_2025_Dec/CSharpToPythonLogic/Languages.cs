@@ -88,7 +88,7 @@ internal sealed class Languages
                 }
             }
 
-            if (c == '/' && next == '/')
+            if ((c == '/' && next == '/') || (c == '\'' && IsSourceVB))
             {
                 int end = code.IndexOf('\n', i);
                 i = end == -1 ? code.Length : end;
