@@ -83,7 +83,7 @@ internal sealed class CSharpDeclaration
                 return false;
             }
             
-            int extensionPosition = OmniString.PositionOfTextEndingAt(value, name, identifierPosition);
+            int extensionPosition = OmniString.PositionOfTextEndingAt(value, name, identifierPosition - 1);
                 if (IsOperator)
                 {
                     value = OmniString.ReplaceRange(value, extensionPosition, lastIndex - extensionPosition, typeName + "." + Operator + "(" + operand + ")");
@@ -120,7 +120,7 @@ internal sealed class CSharpDeclaration
                         int afterValuePosition = kwPosition + name.Length;
                         if (IsOperator)
                         {
-                            value = OmniString.ReplaceRange(value, identifierPosition, afterValuePosition - identifierPosition, typeName + "." + Operator + "(" + operand + ");");
+                            value = OmniString.ReplaceRange(value, identifierPosition, afterValuePosition - identifierPosition, typeName + "." + Operator + "(" + operand + ")");
                         }
                         else
                         {
@@ -204,7 +204,7 @@ internal sealed class CSharpDeclaration
                             }
                         }
 
-                        int kwPosition = OmniString.PositionOfTextEndingAt(value, toConvertName, identifierPosition);
+                        int kwPosition = OmniString.PositionOfTextEndingAt(value, toConvertName, position - 1);
                         int toConvertNameLast = identifierPosition + operand.Length;
                         
                         string converted;
