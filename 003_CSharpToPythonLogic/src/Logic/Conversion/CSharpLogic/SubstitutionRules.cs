@@ -163,6 +163,12 @@ internal static partial class SubstitutionRules
 
                     string baseName = StripTypeArguments(items[i].Trim());
 
+                    if (baseName == "System.IDisposable" || baseName == "IDisposable")
+                    {
+                        baseName = "Disposable";
+                        FeatureUsage.Register(Feature.DisposableInterface);
+                    }
+
                     bases += baseName;
                 }
 
