@@ -203,7 +203,9 @@ internal sealed class TypeInfo
         string argumentList = "";
         for (int i = 0; i < parameterCount; i++)
         {
-            string parameterType = i < typeArguments.Count ? typeArguments[i] : "object";
+            string parameterType = StripSystem(TypeName) == "EventHandler" && typeArguments.Count > 0 ? (i == 0 ? "object" : typeArguments[0])
+                : StripSystem(TypeName) == "Comparison" && typeArguments.Count > 0 ? typeArguments[0]
+                : i < typeArguments.Count ? typeArguments[i] : "object";
             ExpressionHelpers.SplitTypeExpression(parameterType, out string name, out string parameterTypeArguments, out string suffix);
             string parameterName = "arg" + (i + 1);
             parameters.Add(new Parameter(parameterName, name, suffix, parameterTypeArguments, "", false, false, new TypeReference(name, parameterTypeArguments), false));
