@@ -137,7 +137,6 @@ internal static class ParameterCompatibility
         }
         else if (global::StringUtility.StartsWith(arg_expression, "in "))
         {
-            arg_expression_is_out = true;
             arg_expression = arg_expression.Substring("in ".Length);
         }
 
