@@ -669,7 +669,7 @@ namespace CSharpToPythonLogic
                 List<ParameterSymbol> remainingParameters = new List<ParameterSymbol>();
                 remainingParameters.AddRange(parameters);
                 remainingParameters.RemoveAt(0);
-                MethodSymbol extension = new MethodSymbol(methodName, parameters[0].TypeName, ConversionState.Instance.CurrentTypeName, returnTypeName, returnArraySuffix, returnTypeArguments, isIndexer, isStatic, isOpenOverride, isProperty, hasReturnValue, false, hasGetter, hasSetter, parameterCount - 1, requiredParameterCount - 1, remainingParameters, false, pythonName, renameReason, false, false, false, false, isAsync);
+                MethodSymbol extension = new MethodSymbol(methodName, parameters[0].TypeName, ConversionState.Instance.CurrentTypeName, returnTypeName, returnArraySuffix, returnTypeArguments, isIndexer, isStatic, isOpenOverride, isProperty, hasReturnValue, false, hasGetter, hasSetter, parameterCount - 1, requiredParameterCount - 1, remainingParameters, hasParamsArray, pythonName, renameReason, false, false, false, false, isAsync);
                 extension.SetExtendedType(parameters[0].TypeName, parameters[0].GenericArguments, parameters[0].ArrayRank);
                 AddExtensionMethod(methodName, extension);
             }
