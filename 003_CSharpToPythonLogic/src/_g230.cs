@@ -48,7 +48,7 @@ internal sealed class BlockScopeTracker
         else if (LineHelper.StartsWithKeyword(line, "#if"))
         {
             _conditionalDepth++;
-            _activeBranches.Push(true);
+            _activeBranches.Push(_activeBranches.Count == 0 || _activeBranches.Peek());
             return;
         }
         else if (LineHelper.StartsWithKeyword(line, "#elif") || LineHelper.StartsWithKeyword(line, "#else"))
