@@ -582,7 +582,7 @@ internal static partial class MemberHeaderConverter
                 convertedParameter = convertedParameter + (modifiers.Length > 0 ? modifiers + " " : "") + name;
 
                 if (defaultValue.Length > 0)                
-                    convertedParameter = convertedParameter + "=" + defaultValue;
+                    convertedParameter = convertedParameter + (Options.Current.AddTypeHints && !convertingPropertyToMethod ? "" : "=" + defaultValue);
 
                 if (referenceParameter || outParameter)
                 {
@@ -631,7 +631,7 @@ internal static partial class MemberHeaderConverter
                 else
                     typeCommentText = ": " + TypeHintWriter.Write(parameterType, fullParameterType, parameterTypeArgs, context, false);
                 
-                statementsConvertedParameters += typeCommentText;
+                statementsConvertedParameters += typeCommentText + (defaultValue.Length > 0 && !isGeneratorParameter ? "=" + defaultValue : "");
             }                        
         }
 
