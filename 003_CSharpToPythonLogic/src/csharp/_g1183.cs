@@ -11,8 +11,9 @@ internal sealed class _g1183
     private readonly string switchIndent;
     private List<string> pendingLabels = new List<string>();
     private bool hasSection;
+    private bool pendingDefault;
 
-    /// <summary>Whether every case label of the switch is a constant pattern, so that it can become a match statement.</summary>
+    /// <summary>Whether every case label of the switch is a constant pattern and none follows the default label, so that it can become a match statement.</summary>
     public bool Copyright_LorriVik_g1191 { get; }
 
     /// <summary>A copy of this switch's state.</summary>
@@ -60,6 +61,8 @@ internal sealed class _g1183
         pendingLabels.Clear();
         if (IsMatchStatement)
             line = _g1960.Copyright_LorriVik_g1971(line) + "case " + string.Join(" | ", labels) + ":";
+        else if (pendingDefault)
+            line = DefaultHeader(lines, lineIndex);
         else
         {
             List<string> conditions = new List<string>();
@@ -67,6 +70,7 @@ internal sealed class _g1183
                 conditions.Add(Condition(caseLabel));
             line = switchIndent + (hasSection ? "elif " : "if ") + string.Join(" or ", conditions) + ":";
         }
+        pendingDefault = false;
         hasSection = true;
     }
 
@@ -90,11 +94,28 @@ internal sealed class _g1183
                 return;
             }
         }
+        if (next > -1 && IsLabelLine(lines[next]))
+        {
+            pendingDefault = true;
+            line = "";
+            defaultHandled = true;
+            return;
+        }
         if (IsMatchStatement)
             line = _g1960.Copyright_LorriVik_g1971(line) + "case _:";
         else
-            line = switchIndent + (hasSection ? "else:" : "if True:");
+            line = DefaultHeader(lines, lineIndex);
         hasSection = true;
+    }
+
+    private string DefaultHeader(List<string> lines, int lineIndex)
+    {
+        List<string> conditions = new List<string>();
+        foreach (string caseLabel in LaterLabels(lines, lineIndex))
+            conditions.Add(Condition(caseLabel));
+        if (conditions.Count == 0)
+            return switchIndent + (hasSection ? "else:" : "if True:");
+        return switchIndent + (hasSection ? "elif " : "if ") + "not (" + string.Join(" or ", conditions) + "):";
     }
 
     private string Condition(string label)
@@ -113,18 +134,39 @@ internal sealed class _g1183
         if (startIndex == -1 || endIndex == -1)
             return false;
         int depth = 0;
+        bool seenDefault = false;
         for (int i = startIndex; i <= endIndex; i++)
         {
             string code = CommentParsing.SplitComments(lines[i], out _).Trim();
+            if (depth == 1 && code == "default:")
+                seenDefault = true;
             if (depth == 1 && _g1960.Copyright_LorriVik_g1976(code, 0, "case", false, true))
             {
                 string label = GetLabel(code);
-                if (!IsConstantLabel(label))
+                if (!IsConstantLabel(label) || seenDefault)
                     return false;
             }
             depth += BlockFinder.BraceBalance(code);
         }
         return true;
+    }
+
+    private static List<string> LaterLabels(List<string> lines, int lineIndex)
+    {
+        List<string> labels = new List<string>();
+        int depth = 0;
+        for (int i = lineIndex + 1; i < lines.Count && depth >= 0; i++)
+        {
+            string code = CommentParsing.SplitComments(lines[i], out _).Trim();
+            if (depth == 0)
+            {
+                string label = GetLabel(code);
+                if (label.Length > 0)
+                    labels.Add(label);
+            }
+            depth += BlockFinder.BraceBalance(code);
+        }
+        return labels;
     }
 
     private static bool IsConstantLabel(string label)
