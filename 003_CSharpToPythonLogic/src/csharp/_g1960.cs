@@ -443,6 +443,8 @@ internal static class _g1960
             return false;
         if (token == "=" && after == '>')
             return false;
+        if (token.Length == 1 && "&|+-<".IndexOf(first) > -1 && (before == first || after == first))
+            return false;
         if (first == '?' && before == '?')
             return false;
         if (last == '?' && (after == '?' || after == '.' || after == '['))
