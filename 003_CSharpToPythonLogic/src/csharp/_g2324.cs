@@ -4443,9 +4443,9 @@ internal sealed partial class _g2324
                 }
                 else if (hasExplicitValues)
                 {
-                    lastEnumValue = "0";
+                    lastEnumValue = _g1492.Copyright_LorriVik_g1531(lastEnumValue);
                     
-                    memberLine = memberName + " = 0";
+                    memberLine = memberName + " = " + lastEnumValue;
                 }
                 else if (lastEnumValue.Length > 0)
                 {
