@@ -261,12 +261,12 @@ internal sealed partial class TypeReferenceContext
             if (HasStructMembers)
             {
                 _g2384._g2395(ref code, name, ref startIndex, ref index, ref endIndex, qualifier,
-                    !BaseType.Copyright_LorriVik_g2441, !BaseType._g2442, lines, ref lineIndex,
+                    BaseType?.Copyright_LorriVik_g2441 != true, BaseType?._g2442 != true, lines, ref lineIndex,
                     sb, options);
             }
-            if (!BaseType._g2434)
+            if (BaseType?._g2434 != true)
             {
-                if (!BaseType._g2437 ||
+                if (BaseType?._g2437 != true ||
                     Copyright_LorriVik_g1161._g1170(code, name, index)
                     )
                 {
