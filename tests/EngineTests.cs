@@ -399,4 +399,68 @@ public class EngineTests
         Assert.Contains(" = lambda x, y : x + y", python);
         Assert.Contains(" = o if isinstance(o, Calls.Shape) else None", python);
     }
+
+    [Fact]
+    public void DefaultValuesFollowTheirHintsAndEnumMembersCountOn()
+    {
+        string python = Convert("""
+            using System;
+
+            enum Level { Low = 5, Mid, High }
+
+            class Calc
+            {
+                static int Add(int a, int b = 5, string s = "x")
+                {
+                    return a + b;
+                }
+            }
+            """);
+
+        Assert.Contains("def Add(a: int, b: int=5, s: Optional[str]=\"x\") -> int:", python);
+        Assert.Contains("Mid = 6", python);
+        Assert.Contains("High = 7", python);
+    }
+
+    [Fact]
+    public void ALaterCaseADeconstructingLoopBoundsSignsAlignmentAndAnOpenHoleAtALineEndConvert()
+    {
+        string python = Convert("""
+            class Flow
+            {
+                static string Name(int n)
+                {
+                    switch (n)
+                    {
+                        case 1:
+                            return "one";
+                        default:
+                            return "many";
+                        case 2:
+                            return "two";
+                    }
+                }
+
+                static void Show(List<(int, string)> pairs, int[,] grid, double d, int @is)
+                {
+                    foreach (var (n, s) in pairs)
+                        Console.WriteLine(s);
+                    for (int j = 0; j <= grid.GetUpperBound(1); j++)
+                        Console.WriteLine(j);
+                    Console.WriteLine(Math.Sign(d));
+                    Console.WriteLine($"[{d,8:F2}]");
+                    string text = $@"Value: {
+            d} end";
+                    int z = @is;
+                }
+            }
+            """);
+
+        Assert.Contains("elif not (n == 2):\n            return \"many\"\n        elif n == 2:", python.Replace("\r\n", "\n"));
+        Assert.Contains("for (n, s) in pairs:", python);
+        Assert.Contains("while j <= (-1 if len(grid) == 0 else len(grid[0]) - 1):", python);
+        Assert.Contains("print((lambda value: (value > 0) - (value < 0))(d))", python);
+        Assert.Contains("print(\"[{0:>8.2F}]\".format(d))", python);
+        Assert.Contains("z: int = is_", python);
+    }
 }

@@ -56,4 +56,20 @@ public class SnippetConversionTests
         Assert.Contains("# " + AppCore.ConversionLimitMessage, python);
         Assert.DoesNotContain("total += 299", python);
     }
+
+    [Fact]
+    public async Task NamedArgumentsOfALibraryMethodComeInItsOrderWithTheDefaultsOfThoseLeftOut()
+    {
+        string python = await ConvertAsWinMain("""
+            public class Check
+            {
+                public bool Recent()
+                {
+                    return OperatingSystem.IsWindowsVersionAtLeast(major: 10, build: 5);
+                }
+            }
+            """);
+
+        Assert.Contains("IsWindowsVersionAtLeast(10, 0, 5, 0)", python);
+    }
 }
