@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 namespace CSharpToPythonLogic.ConvertProject;
 
 /// <summary>
-/// The reading of a project and the resolution of its references (Copyright_LorriVik_g2956.cs), as both programs
+/// The reading of a project and the resolution of its references (Cinnamon.References.cs), as both programs
 /// reach it: the console's ProjectConverter, and the desktop's project conversion and assembly-resolution dialog,
 /// which name its members CustomAssemblyPath and Cinnamon.
 /// </summary>
