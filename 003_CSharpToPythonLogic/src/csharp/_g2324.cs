@@ -15,7 +15,7 @@ internal sealed partial class _g2324
     private bool isInInitializeComponent = false;
     private bool hasStaticInitializer = false;
     public _g658 _g2338 {get;private set;} = new _g658();
-    public System.Collections.Generic.Stack<_g1183> _g2340 {get;private set;} = new System.Collections.Generic.Stack<_g1183>();
+    public System.Collections.Generic.Stack<SwitchConversion> Switches {get;private set;} = new System.Collections.Generic.Stack<SwitchConversion>();
     public System.Collections.Generic.HashSet<string> Copyright_LorriVik_g2341 {get;private set;} = new System.Collections.Generic.HashSet<string>();
     public System.Collections.Generic.Dictionary<string, int> _g2342 {get;private set;} = new System.Collections.Generic.Dictionary<string, int>();
     public System.Collections.Generic.Dictionary<string, int> _g2343 {get;private set;} = new System.Collections.Generic.Dictionary<string, int>();
@@ -40,7 +40,7 @@ internal sealed partial class _g2324
         v.Copyright_LorriVik_g2341 = _g852._g412<string>(Copyright_LorriVik_g2341, null);
         v._g2343 = _g852._g412(_g2343);
         v._g2342 = _g852._g412(_g2342);
-        v._g2340 = _g852._g412(_g2340, (_g1183 switchInfo) => switchInfo._g412);
+        v.Switches = _g852._g412(Switches, (SwitchConversion switchInfo) => switchInfo.Copy);
         v.droppedUsingAliases = _g852._g412(droppedUsingAliases);
         return v;
     }
@@ -1250,11 +1250,11 @@ internal sealed partial class _g2324
                                     
                                     _g2337.Push(switchBlock);
                                     
-                                    _g1183 switchInfo = new _g1183(line, lines, lineIndex);
+                                    SwitchConversion switchInfo = new SwitchConversion(line, lines, lineIndex);
                                     
-                                    _g2340.Push(switchInfo);
+                                    Switches.Push(switchInfo);
                                     
-                                    if (Options._g1237._g1244 && switchInfo.Copyright_LorriVik_g1191)
+                                    if (Options._g1237._g1244 && switchInfo.CanBeMatchStatement)
                                     {
                                         Copyright_LorriVik_g746._g754(ref line);
                                     }
@@ -1282,9 +1282,9 @@ internal sealed partial class _g2324
                                         Copyright_LorriVik_g1416._g1438(_g393.CaseWhenKeyword);
                                     }
                                     
-                                    if (line.EndsWith(':') && _g2340.Count > 0)
+                                    if (line.EndsWith(':') && Switches.Count > 0)
                                     {
-                                        _g2340.Peek()._g1194(ref line, lines, lineIndex, out bool stopCase);
+                                        Switches.Peek().ConvertCaseLabel(ref line, lines, lineIndex, out bool stopCase);
                                         
                                         if (stopCase)
                                         {
@@ -1297,9 +1297,9 @@ internal sealed partial class _g2324
                                 {
                                     _g2339 = true;
                                     
-                                    if (_g2340.Count > 0)
+                                    if (Switches.Count > 0)
                                     {
-                                        _g2340.Peek()._g1195(ref line, lines, ref lineIndex, output, out bool defaultHandled);
+                                        Switches.Peek().ConvertDefaultLabel(ref line, lines, ref lineIndex, output, out bool defaultHandled);
                                         
                                         if (! defaultHandled)
                                         {
@@ -2110,9 +2110,9 @@ internal sealed partial class _g2324
             {
                 if (_g2337.Count > 0)
                 {
-                    if (_g2337.Peek()._g2294 == _g2290.SwitchBlock && _g2340.Count > 0)
+                    if (_g2337.Peek()._g2294 == _g2290.SwitchBlock && Switches.Count > 0)
                     {
-                        _g2340.Pop();
+                        Switches.Pop();
                     }
                     
                     Copyright_LorriVik_g2291 closedBlock = PopBlock(lines, lineIndex, true, out bool isClass, out bool isStruct, out bool isMethod, out bool isEnum, out bool isInterface, out bool isNamespace);

@@ -5,7 +5,7 @@ using System.Text;
 /// a Python match statement), and the conversion of its case and default labels to if/elif/else headers or match cases.
 /// Labels of empty sections that fall through to the next label are kept until that label.
 /// </summary>
-internal sealed class _g1183
+internal sealed class SwitchConversion
 {
     private readonly string switchExpression;
     private readonly string switchIndent;
@@ -14,37 +14,37 @@ internal sealed class _g1183
     private bool pendingDefault;
 
     /// <summary>Whether every case label of the switch is a constant pattern and none follows the default label, so that it can become a match statement.</summary>
-    public bool Copyright_LorriVik_g1191 { get; }
+    public bool CanBeMatchStatement { get; }
 
     /// <summary>A copy of this switch's state.</summary>
-    public _g1183 _g412
+    public SwitchConversion Copy
     {
         get
         {
-            _g1183 copy = (_g1183)MemberwiseClone();
+            SwitchConversion copy = (SwitchConversion)MemberwiseClone();
             copy.pendingLabels = new List<string>(pendingLabels);
             return copy;
         }
     }
 
     /// <summary>Reads the switch header <paramref name="line"/> (at <paramref name="lineIndex"/>) and the labels of its block.</summary>
-    public _g1183(string line, List<string> lines, int lineIndex)
+    public SwitchConversion(string line, List<string> lines, int lineIndex)
     {
         switchIndent = _g1960.Copyright_LorriVik_g1971(line);
         int openParen = _g1960._g1999(line, '(', 0);
         int closeParen = openParen > -1 ? Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen) : -1;
         switchExpression = closeParen > -1 ? Copyright_LorriVik_g316._g317(line, openParen, closeParen).Trim() : "";
-        Copyright_LorriVik_g1191 = switchExpression.Length > 0 && HasOnlyConstantLabels(lines, lineIndex);
+        CanBeMatchStatement = switchExpression.Length > 0 && HasOnlyConstantLabels(lines, lineIndex);
     }
 
-    private bool IsMatchStatement => Options._g1237._g1244 && Copyright_LorriVik_g1191;
+    private bool IsMatchStatement => Options._g1237._g1244 && CanBeMatchStatement;
 
     /// <summary>
     /// Converts the case label <paramref name="line"/> to <c>if</c>/<c>elif</c> (the switch expression compared with each label) or to a
     /// match <c>case</c>. A label whose section is empty and falls through to the next label is kept for that label and gives no line
     /// (<paramref name="stopCase"/>).
     /// </summary>
-    public void _g1194(ref string line, List<string> lines, int lineIndex, out bool stopCase)
+    public void ConvertCaseLabel(ref string line, List<string> lines, int lineIndex, out bool stopCase)
     {
         stopCase = false;
         string label = GetLabel(line);
@@ -78,7 +78,7 @@ internal sealed class _g1183
     /// Converts the default label <paramref name="line"/> to <c>else</c> (<c>if True</c> when it is the first section) or to the match
     /// case <c>_</c>. An empty default section at the end of the switch is dropped with its <c>break</c> (<paramref name="defaultHandled"/>).
     /// </summary>
-    public void _g1195(ref string line, List<string> lines, ref int lineIndex, StringBuilder output, out bool defaultHandled)
+    public void ConvertDefaultLabel(ref string line, List<string> lines, ref int lineIndex, StringBuilder output, out bool defaultHandled)
     {
         defaultHandled = false;
         pendingLabels.Clear();
