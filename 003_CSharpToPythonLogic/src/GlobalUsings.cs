@@ -2,7 +2,7 @@ global using System;
 global using System.Collections.Generic;
 global using CSharpToPythonLogic;
 global using _g832 = CSharpToPythonLogic.StringExtensions;
-global using _g852 = CSharpToPythonLogic.CloneExtensions;
+global using CloneExtensions = CSharpToPythonLogic.CloneExtensions;
 global using BracketType = _g314;
 global using BracketKind = _g314;
 global using ScopeType = _g314;

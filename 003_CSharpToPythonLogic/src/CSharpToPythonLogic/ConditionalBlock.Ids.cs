@@ -5,8 +5,6 @@ namespace LorriVik
     /// <summary>The members of <see cref="ConditionalBlock"/> under the ids the main pass uses (Copyright_LorriVik_g2291).</summary>
     internal sealed partial class ConditionalBlock
     {
-        public ConditionalBlock _g412 => Copy;
-
         public string _g2293 => Prefix;
 
         public BlockType _g2294 => Kind;

@@ -26,7 +26,7 @@ internal sealed class Converter
     public PythonImports Imports => lineConverter._g2338;
 
     /// <summary>A copy of this converter with its state, for a later conversion (or a conditional-compilation branch) to continue from.</summary>
-    public Converter SharedConverter => new Converter(lineConverter._g412);
+    public Converter SharedConverter => new Converter(lineConverter.Copy);
 
     /// <summary>Records a construct that the conversion met, as a note on the line being converted.</summary>
     public static void AddOccurrence(ConversionOccurrences occurrence) => ConversionNotes.Add(occurrence);

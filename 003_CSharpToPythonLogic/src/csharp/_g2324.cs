@@ -27,21 +27,21 @@ internal sealed partial class _g2324
     {
         _g2339 = value;
     }
-    public _g2324 _g412
+    public _g2324 Copy
     {
     get
     {
         var v = (_g2324)MemberwiseClone();
-        v.Copyright_LorriVik_g2346 = _g852._g412<string>(Copyright_LorriVik_g2346, null);
-        v._g2337 = _g852._g412(_g2337, (Copyright_LorriVik_g2291 block) => block._g412);
-        v.usingAliases = _g852._g412(usingAliases);
-        v._g2345 = _g852._g412<string>(_g2345, null);
-        v._g2344 = _g852._g412<string>(_g2344, null);
-        v.Copyright_LorriVik_g2341 = _g852._g412<string>(Copyright_LorriVik_g2341, null);
-        v._g2343 = _g852._g412(_g2343);
-        v._g2342 = _g852._g412(_g2342);
-        v.Switches = _g852._g412(Switches, (SwitchConversion switchInfo) => switchInfo.Copy);
-        v.droppedUsingAliases = _g852._g412(droppedUsingAliases);
+        v.Copyright_LorriVik_g2346 = CloneExtensions.Clone<string>(Copyright_LorriVik_g2346, null);
+        v._g2337 = CloneExtensions.Clone(_g2337, (Copyright_LorriVik_g2291 block) => block.Copy);
+        v.usingAliases = CloneExtensions.Clone(usingAliases);
+        v._g2345 = CloneExtensions.Clone<string>(_g2345, null);
+        v._g2344 = CloneExtensions.Clone<string>(_g2344, null);
+        v.Copyright_LorriVik_g2341 = CloneExtensions.Clone<string>(Copyright_LorriVik_g2341, null);
+        v._g2343 = CloneExtensions.Clone(_g2343);
+        v._g2342 = CloneExtensions.Clone(_g2342);
+        v.Switches = CloneExtensions.Clone(Switches, (SwitchConversion switchInfo) => switchInfo.Copy);
+        v.droppedUsingAliases = CloneExtensions.Clone(droppedUsingAliases);
         return v;
     }
 }

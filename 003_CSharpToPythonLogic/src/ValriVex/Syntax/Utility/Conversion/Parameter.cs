@@ -92,8 +92,6 @@ internal sealed class Parameter
         }
     }
 
-    public Parameter _g412 => Clone;
-
     /// <summary>Gives the parameter back its declared type name.</summary>
     public void Reset()
     {

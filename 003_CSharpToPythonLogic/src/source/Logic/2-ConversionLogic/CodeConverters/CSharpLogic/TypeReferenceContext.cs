@@ -66,8 +66,8 @@ internal sealed partial class TypeReferenceContext
         get
         {
             TypeReferenceContext copy = (TypeReferenceContext)this.MemberwiseClone();
-            copy.TypeParameterConstraints = _g852._g412(TypeParameterConstraints, c => c._g412);
-            copy.ParentNames = _g852._g412(ParentNames, null);
+            copy.TypeParameterConstraints = CloneExtensions.Clone(TypeParameterConstraints, c => c.Clone);
+            copy.ParentNames = CloneExtensions.Clone(ParentNames, null);
             return copy;
         }
     }
@@ -127,7 +127,7 @@ internal sealed partial class TypeReferenceContext
             constraints = new List<_g2475>();
             foreach (var constraint in type._g280)
             {
-                var copy = constraint._g412;
+                var copy = constraint.Clone;
                 constraints.Add(copy);
                 copy._g2479();
             }
