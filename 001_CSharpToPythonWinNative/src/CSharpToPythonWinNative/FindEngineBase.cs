@@ -4,8 +4,8 @@ namespace Dorbevo
 {
     /// <summary>
     /// The search state of the find dialogs (the term, whole word, regular expression, direction) over TextSearch,
-    /// under the names FindEngine uses. Searches ignore case. Searching up finds the last match before the start
-    /// index; from index 0 it finds the last match in the text.
+    /// under the names FindEngine uses. Searches ignore case. Searching up finds the last match that starts before
+    /// startIndex - 1 (FindEngine passes the selection's start plus one); from index 0 it finds the last match in the text.
     /// </summary>
     internal class FindEngineBase : CSharpToPython.TextSearch
     {

@@ -402,8 +402,7 @@ public sealed partial class AssemblyManager
         }
         catch (Exception exception)
         {
-            string message = exception.Message;
-            Logger.Write(message);
+            Logger.Write(exception.Message);
             return;
         }
         finally
