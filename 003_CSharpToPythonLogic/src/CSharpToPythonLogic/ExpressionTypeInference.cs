@@ -151,7 +151,7 @@ internal static class ExpressionTypeInference
             return null;
         foreach (_g722 variableSet in variableSets)
         {
-            foreach (FunctionVariable variable in variableSet._g723)
+            foreach (FunctionVariable variable in variableSet.Elements)
             {
                 if (variable.EndIndex >= location)
                     return variableSet;

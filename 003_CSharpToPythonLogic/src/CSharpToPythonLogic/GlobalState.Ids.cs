@@ -34,8 +34,6 @@ public static partial class GlobalState
     #region Obfuscated names
 
     internal static void _g9() => EndMethod();
-    internal static void _g133() => BeginOrEndType();
-    internal static void _g134() => BeginStatement();
 
     #endregion
 }

@@ -78,7 +78,7 @@ internal static partial class LibraryConversion
                 if (argumentList.Count == 2 && argumentList[1].Trim() == "0")
                 {
                     string assignment = $"{argumentList[0].Trim()} = {name}.copy()";
-                    line = _g832._g837(line, start, 1 + closeParen - start, assignment);
+                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, assignment);
 
                     start = _g832._g843(line, name, start);
                     end = start + name.Length;
@@ -90,7 +90,7 @@ internal static partial class LibraryConversion
 
         if (_g1960.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
         {
-            line = _g832._g837(line, start, name.Length + ".Length".Length, $"len({name})");
+            line = _g832.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -99,7 +99,7 @@ internal static partial class LibraryConversion
 
         if (_g1960.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
         {
-            line = _g832._g837(line, start, name.Length + ".Count()".Length, $"len({name})");
+            line = _g832.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -108,7 +108,7 @@ internal static partial class LibraryConversion
 
         if (_g1960.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
         {
-            line = _g832._g837(line, start, name.Length + ".Count".Length, $"len({name})");
+            line = _g832.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -131,7 +131,7 @@ internal static partial class LibraryConversion
                 {
                     if (dimension == "0")
                     {
-                        line = _g832._g837(line, start, 1 + closeParen - start, $"len({name})");
+                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"len({name})");
                         start = start + "len(".Length;
                         end = start + name.Length;
                         return;
@@ -152,7 +152,7 @@ internal static partial class LibraryConversion
                                 emptyCheck = "(" + emptyCheck + ")";
                             }
 
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"0 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ")");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"0 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ")");
 
                             start = _g832._g843(line, name, start);
                             end = start + name.Length;
@@ -175,7 +175,7 @@ internal static partial class LibraryConversion
                 {
                     if (dimension == "0")
                     {
-                        line = _g832._g837(line, start, 1 + closeParen - start, $"len({name}) - 1");
+                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"len({name}) - 1");
 
                         line = _g1960._g1993(line, " - 1 + 1", "", true, true);
                         line = _g1960._g1993(line, " - 1 + 2", " + 1", true, true);
@@ -200,7 +200,7 @@ internal static partial class LibraryConversion
                                 emptyCheck = "(" + emptyCheck + ")";
                             }
 
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"(-1 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ") - 1)");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"(-1 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ") - 1)");
 
                             start = _g832._g843(line, name, start);
                             end = start + name.Length;
@@ -232,11 +232,11 @@ internal static partial class LibraryConversion
                     if (_g1960._g2017(line, nullOrEmptyIndex - 1) == '!')
                     {
                         int notIndex = line.LastIndexOf('!', nullOrEmptyIndex - 1);
-                        line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{argument} is not None and len({argument}) > 0");
+                        line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argument} is not None and len({argument}) > 0");
                     }
                     else
                     {
-                        line = _g832._g837(line, nullOrEmptyIndex, 1 + closeParen - nullOrEmptyIndex, $"{argument} is None or len({argument}) == 0");
+                        line = _g832.ReplaceRange(line, nullOrEmptyIndex, 1 + closeParen - nullOrEmptyIndex, $"{argument} is None or len({argument}) == 0");
                     }
                 }
             }
@@ -276,7 +276,7 @@ internal static partial class LibraryConversion
                             return;
 
                         int zeroIndex = line.IndexOf('0', closeParen + 1);
-                        line = _g832._g837(line, compareOrdinalIndex, 1 + zeroIndex - compareOrdinalIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
+                        line = _g832.ReplaceRange(line, compareOrdinalIndex, 1 + zeroIndex - compareOrdinalIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
                     }
                 }
             }
@@ -321,11 +321,11 @@ internal static partial class LibraryConversion
                         int zeroIndex = line.IndexOf('0', closeParen + 1);
                         if (isOrdinal)
                         {
-                            line = _g832._g837(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
+                            line = _g832.ReplaceRange(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
                         }
                         else if (isIgnoreCase)
                         {
-                            line = _g832._g837(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()}.upper() {comparisonOperator} {argumentList[1].Trim()}.upper()");
+                            line = _g832.ReplaceRange(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()}.upper() {comparisonOperator} {argumentList[1].Trim()}.upper()");
                         }
                     }
                 }
@@ -352,7 +352,7 @@ internal static partial class LibraryConversion
                 if (argumentList.Count >= 2)
                 {
                     string format = argumentList[0].Trim();
-                    if (_g832._g839(format, "\"") && _g832.Copyright_LorriVik_g841(format, "\"") && format.IndexOf('{') != -1 && format.IndexOf('}') != -1)
+                    if (_g832._g839(format, "\"") && _g832.EndsWithOrdinal(format, "\"") && format.IndexOf('{') != -1 && format.IndexOf('}') != -1)
                     {
                         string pythonFormat = ConvertFormatString(format);
 
@@ -364,7 +364,7 @@ internal static partial class LibraryConversion
                             formatArguments += argumentList[argumentIndex].Trim();
                         }
 
-                        line = _g832._g837(line, formatIndex, 1 + closeParen - formatIndex, pythonFormat + ".format(" + formatArguments + ")");
+                        line = _g832.ReplaceRange(line, formatIndex, 1 + closeParen - formatIndex, pythonFormat + ".format(" + formatArguments + ")");
                     }
                 }
                 continue;
@@ -498,7 +498,7 @@ internal static partial class LibraryConversion
                 int callIndex = -1;
                 while ((callIndex = _g1960._g2002(line, method + "(", callIndex + 1, true)) > -1)
                 {
-                    line = _g832._g837(line, callIndex, method.Length, "math.pow");
+                    line = _g832.ReplaceRange(line, callIndex, method.Length, "math.pow");
                 }
             }
         }
@@ -519,7 +519,7 @@ internal static partial class LibraryConversion
                         string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                         if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                         {
-                            line = _g832._g837(line, callIndex, 1 + closeParen - callIndex, "(lambda value: (value > 0) - (value < 0))(" + argument + ")");
+                            line = _g832.ReplaceRange(line, callIndex, 1 + closeParen - callIndex, "(lambda value: (value > 0) - (value < 0))(" + argument + ")");
                         }
                     }
                 }
@@ -584,7 +584,7 @@ internal static partial class LibraryConversion
 
                 if (argumentList.Count == 1)
                 {
-                    line = _g832._g837(line, consoleIndex, 1 + closeParen - consoleIndex, "python_print(" + arguments + ", end = \"\")");
+                    line = _g832.ReplaceRange(line, consoleIndex, 1 + closeParen - consoleIndex, "python_print(" + arguments + ", end = \"\")");
                     return;
                 }
 
@@ -606,7 +606,7 @@ internal static partial class LibraryConversion
                 }
 
                 printCall += "), end = \"\")";
-                line = _g832._g837(line, consoleIndex, 1 + closeParen - consoleIndex, printCall);
+                line = _g832.ReplaceRange(line, consoleIndex, 1 + closeParen - consoleIndex, printCall);
             }
         }
     }
@@ -618,7 +618,7 @@ internal static partial class LibraryConversion
         {
             if (AppCore._g63)
                 return;
-            string instance = _g1384._g1394(line, equalsIndex + 1);
+            string instance = _g1384.GetPrefix(line, equalsIndex + 1);
             if (instance.Length > 0)
             {
                 if (_g2038._g2083(instance))
@@ -630,17 +630,17 @@ internal static partial class LibraryConversion
                         string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                         if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                         {
-                            int instanceStart = _g832._g848(line, instance, equalsIndex);
+                            int instanceStart = _g832.LastIndexOfOrdinal(line, instance, equalsIndex);
                             if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                             {
-                                line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} != {argument}");
+                                line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} != {argument}");
                                 int notIndex = line.LastIndexOf('!', instanceStart);
                                 line = line.Remove(notIndex, 1);
                                 _g1960._g2003(ref line);
                             }
                             else
                             {
-                                line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
+                                line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
                             }
                         }
                     }
@@ -656,7 +656,7 @@ internal static partial class LibraryConversion
                             string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                             if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                             {
-                                int instanceStart = _g832._g848(line, instance, equalsIndex);
+                                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, equalsIndex);
                                 string typeName;
                                 string genericArguments;
                                 string arraySuffix;
@@ -667,21 +667,21 @@ internal static partial class LibraryConversion
                                         if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                                         {
                                             int notIndex = line.LastIndexOf('!', instanceStart - 1);
-                                            line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{instance} != {argument}");
+                                            line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} != {argument}");
                                         }
                                         else
                                         {
-                                            line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
+                                            line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
                                         }
                                     }
                                     else if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                                     {
                                         int notIndex = line.LastIndexOf('!', instanceStart - 1);
-                                        line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
+                                        line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
                                     }
                                     else
                                     {
-                                        line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
+                                        line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
                                     }
                                 }
                                 else
@@ -689,11 +689,11 @@ internal static partial class LibraryConversion
                                     if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                                     {
                                         int notIndex = line.LastIndexOf('!', instanceStart - 1);
-                                        line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
+                                        line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
                                     }
                                     else
                                     {
-                                        line = _g832._g837(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
+                                        line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
                                     }
                                 }
                             }
@@ -708,13 +708,13 @@ internal static partial class LibraryConversion
         {
             if (AppCore._g63)
                 return;
-            string instance = _g1384._g1394(line, toStringIndex + 1);
+            string instance = _g1384.GetPrefix(line, toStringIndex + 1);
             if (instance.Length > 0 && _g2500._g2258._g1719(instance + ".ToString()", true) == null)
             {
-                int instanceStart = _g832._g848(line, instance, toStringIndex);
+                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, toStringIndex);
                 instance = _g1724._g1797(instance);
                 int callEnd = toStringIndex + ".ToString()".Length;
-                line = _g832._g837(line, instanceStart, callEnd - instanceStart, $"str({instance})");
+                line = _g832.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"str({instance})");
 
                 int replacementStart = instanceStart;
                 int replacementEnd = instanceStart + $"str({instance})".Length;
@@ -729,12 +729,12 @@ internal static partial class LibraryConversion
         {
             if (AppCore._g63)
                 return;
-            string instance = _g1384._g1394(line, hashCodeIndex + 1);
+            string instance = _g1384.GetPrefix(line, hashCodeIndex + 1);
             if (instance.Length > 0 && _g2500._g2258._g1719(instance + ".GetHashCode()", true) == null)
             {
-                int instanceStart = _g832._g848(line, instance, hashCodeIndex);
+                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, hashCodeIndex);
                 int callEnd = hashCodeIndex + ".GetHashCode()".Length;
-                line = _g832._g837(line, instanceStart, callEnd - instanceStart, $"hash({instance})");
+                line = _g832.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"hash({instance})");
             }
         }
 
@@ -744,15 +744,15 @@ internal static partial class LibraryConversion
             if (AppCore._g63)
                 return;
             int callEnd = getTypeIndex + "GetType()".Length;
-            string instance = _g1384._g1394(line, getTypeIndex);
+            string instance = _g1384.GetPrefix(line, getTypeIndex);
             if (instance.Length > 0)
             {
-                int instanceStart = _g832._g848(line, instance, getTypeIndex);
-                line = _g832._g837(line, instanceStart, callEnd - instanceStart, $"type({instance})");
+                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, getTypeIndex);
+                line = _g832.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"type({instance})");
             }
             else
             {
-                line = _g832._g837(line, getTypeIndex, callEnd - getTypeIndex, "type(self)");
+                line = _g832.ReplaceRange(line, getTypeIndex, callEnd - getTypeIndex, "type(self)");
             }
         }
 
@@ -789,15 +789,15 @@ internal static partial class LibraryConversion
 
                         if (_g2500._g2258._g1719(qualifier + ".ReferenceEquals") == null)
                         {
-                            int qualifierStart = _g832._g848(line, qualifier, referenceEqualsIndex);
+                            int qualifierStart = _g832.LastIndexOfOrdinal(line, qualifier, referenceEqualsIndex);
                             if (qualifierStart > 0 && _g1960._g2017(line, qualifierStart - 1) == '!')
                             {
                                 int notIndex = line.LastIndexOf('!', qualifierStart - 1);
-                                line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} is not {argumentList[1].Trim()}");
+                                line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} is not {argumentList[1].Trim()}");
                             }
                             else
                             {
-                                line = _g832._g837(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} is {argumentList[1].Trim()}");
+                                line = _g832.ReplaceRange(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} is {argumentList[1].Trim()}");
                             }
                         }
                     }
@@ -845,15 +845,15 @@ internal static partial class LibraryConversion
                                 {
                                     if (_g2500._g2258._g1719(qualifier + ".Equals") == null)
                                     {
-                                        int qualifierStart = _g832._g848(line, qualifier, staticEqualsIndex);
+                                        int qualifierStart = _g832.LastIndexOfOrdinal(line, qualifier, staticEqualsIndex);
                                         if (qualifierStart > 0 && _g1960._g2017(line, qualifierStart - 1) == '!')
                                         {
                                             int notIndex = line.LastIndexOf('!', qualifierStart - 1);
-                                            line = _g832._g837(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} != {argumentList[1].Trim()}");
+                                            line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} != {argumentList[1].Trim()}");
                                         }
                                         else
                                         {
-                                            line = _g832._g837(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} == {argumentList[1].Trim()}");
+                                            line = _g832.ReplaceRange(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} == {argumentList[1].Trim()}");
                                         }
                                     }
 
@@ -936,7 +936,7 @@ internal static partial class LibraryConversion
                             string numberStyle = argumentList[1].Trim();
                             if (numberStyle == "System.Globalization.NumberStyles.HexNumber" || numberStyle == "NumberStyles.HexNumber")
                             {
-                                line = _g832._g837(line, callIndex, 1 + closeParen - callIndex, $"int({argumentList[0].Trim()}, 16)");
+                                line = _g832.ReplaceRange(line, callIndex, 1 + closeParen - callIndex, $"int({argumentList[0].Trim()}, 16)");
                             }
                         }
                     }
@@ -1015,7 +1015,7 @@ internal static partial class LibraryConversion
                         string destination = argumentList[1].Trim();
                         if (argumentList[2].Trim() == source + ".Length" || argumentList[2].Trim() == "len(" + source + ")")
                         {
-                            line = _g832._g837(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
+                            line = _g832.ReplaceRange(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
                         }
                     }
                     else
@@ -1026,7 +1026,7 @@ internal static partial class LibraryConversion
                             string destination = argumentList[2].Trim();
                             if (argumentList[4].Trim() == source + ".Length" || argumentList[4].Trim() == "len(" + source + ")")
                             {
-                                line = _g832._g837(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
+                                line = _g832.ReplaceRange(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
                             }
                         }
                     }
@@ -1048,7 +1048,7 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832._g837(line, sortIndex, 1 + closeParen - sortIndex, $"{argumentList[0].Trim()}.sort()");
+                        line = _g832.ReplaceRange(line, sortIndex, 1 + closeParen - sortIndex, $"{argumentList[0].Trim()}.sort()");
                     }
                 }
             }
@@ -1108,7 +1108,7 @@ internal static partial class LibraryConversion
 
             if (expression.Length > 0 && expressionStart > -1)
             {
-                line = _g832._g837(line, expressionStart, expression.Length, "uniquetempvar");
+                line = _g832.ReplaceRange(line, expressionStart, expression.Length, "uniquetempvar");
                 int expressionEnd = expressionStart + "uniquetempvar".Length;
 
                 _g2413 stringType = new _g2413("string", "", "", new _g732(), false);
@@ -1225,23 +1225,23 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832._g837(line, end, ".IndexOf".Length, ".find");
+                        line = _g832.ReplaceRange(line, end, ".IndexOf".Length, ".find");
                         return;
                     }
                     else if (argumentList.Count == 2)
                     {
                         if (argumentList[1].Contains("StringComparison.OrdinalIgnoreCase"))
                         {
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper())");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper())");
                             return;
                         }
                         else if (argumentList[1].Contains("StringComparison.Ordinal"))
                         {
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()})");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()})");
                             return;
                         }
 
-                        line = _g832._g837(line, end, ".IndexOf".Length, ".find");
+                        line = _g832.ReplaceRange(line, end, ".IndexOf".Length, ".find");
                         return;
                     }
                     else
@@ -1252,17 +1252,17 @@ internal static partial class LibraryConversion
                             if (_g2038.Copyright_LorriVik_g2086(argumentList[2].Trim()))
                             {
                                 string findArguments = $"{argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()}";
-                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({findArguments})");
+                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({findArguments})");
                                 return;
                             }
                             else if (argumentList[2].Contains("StringComparison.OrdinalIgnoreCase"))
                             {
-                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
+                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
                                 return;
                             }
                             else if (argumentList[2].Contains("StringComparison.Ordinal"))
                             {
-                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()})");
+                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()})");
                                 return;
                             }
                         }
@@ -1270,12 +1270,12 @@ internal static partial class LibraryConversion
                         {
                             if (argumentList[3].Contains("StringComparison.OrdinalIgnoreCase"))
                             {
-                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
+                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
                                 return;
                             }
                             else if (argumentList[3].Contains("StringComparison.Ordinal"))
                             {
-                                line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
+                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
                                 return;
                             }
                         }
@@ -1298,35 +1298,35 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832._g837(line, end, ".LastIndexOf".Length, ".rfind");
+                        line = _g832.ReplaceRange(line, end, ".LastIndexOf".Length, ".rfind");
                         return;
                     }
                     else if (argumentList.Count == 2)
                     {
                         if (argumentList[1].Contains("StringComparison.OrdinalIgnoreCase"))
                         {
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper())");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper())");
                             return;
                         }
                         else if (argumentList[1].Contains("StringComparison.Ordinal"))
                         {
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()})");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()})");
                             return;
                         }
 
-                        line = _g832._g837(line, end, ".LastIndexOf".Length, ".rfind");
+                        line = _g832.ReplaceRange(line, end, ".LastIndexOf".Length, ".rfind");
                         return;
                     }
                     else if (argumentList.Count == 3)
                     {
                         if (argumentList[2].Contains("StringComparison.OrdinalIgnoreCase"))
                         {
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
                             return;
                         }
                         else if (argumentList[2].Contains("StringComparison.Ordinal"))
                         {
-                            line = _g832._g837(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()}, {argumentList[1].Trim()})");
+                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()}, {argumentList[1].Trim()})");
                             return;
                         }
                     }
@@ -1345,7 +1345,7 @@ internal static partial class LibraryConversion
                 string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                 {
-                    line = _g832._g837(line, start, 1 + closeParen - start, $"{argument} in {name}");
+                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
                 }
             }
 
@@ -1378,7 +1378,7 @@ internal static partial class LibraryConversion
 
         if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
         {
-            line = _g832._g837(line, start, name.Length + ".Length".Length, $"len({name})");
+            line = _g832.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
             start = start + "len(".Length;
             end = start + name.Length;
             return;
@@ -1396,12 +1396,12 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832._g837(line, end, 1 + closeParen - end, $"[{arguments}:]");
+                        line = _g832.ReplaceRange(line, end, 1 + closeParen - end, $"[{arguments}:]");
                     }
                     else if (argumentList.Count == 2)
                     {
                         string sliceEnd = GetSubstringEnd(argumentList[0].Trim(), argumentList[1].Trim());
-                        line = _g832._g837(line, end, 1 + closeParen - end, $"[{argumentList[0].Trim()}:{sliceEnd}]");
+                        line = _g832.ReplaceRange(line, end, 1 + closeParen - end, $"[{argumentList[0].Trim()}:{sliceEnd}]");
                     }
 
                     ConvertChainedIndexer(ref line, "System.String", ref start, ref end);
@@ -1475,7 +1475,7 @@ internal static partial class LibraryConversion
                 if (operand.Length == 0 || operand.StartsWith('+'))
                     break;
 
-                int operandStart = _g832._g848(line, operand, plusIndex);
+                int operandStart = _g832.LastIndexOfOrdinal(line, operand, plusIndex);
 
                 if (!_g2038.Copyright_LorriVik_g2096(_g2038._g2109(operand)))
                 {
@@ -1484,7 +1484,7 @@ internal static partial class LibraryConversion
 
                 int operandLength = operand.Length;
                 operand = _g1724._g1797(operand);
-                line = _g832._g837(line, operandStart, operandLength, $"str({operand})");
+                line = _g832.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
 
                 start = _g832._g843(line, name, operandStart + $"str({operand})".Length);
                 end = start + name.Length;
@@ -1525,7 +1525,7 @@ internal static partial class LibraryConversion
 
                 int operandLength = operand.Length;
                 operand = _g1724._g1797(operand);
-                line = _g832._g837(line, operandStart, operandLength, $"str({operand})");
+                line = _g832.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
 
                 position = operandEnd + $"str({operand})".Length - operandLength;
                 if (position == line.Length)
@@ -1541,7 +1541,7 @@ internal static partial class LibraryConversion
     private static string ConvertFormatString(string formatLiteral)
     {
         string format = formatLiteral;
-        if (_g832._g839(format, "\"") && _g832.Copyright_LorriVik_g841(format, "\""))
+        if (_g832._g839(format, "\"") && _g832.EndsWithOrdinal(format, "\""))
         {
             // strip the enclosing quotes
             format = format.Substring(1, format.Length - 2);
@@ -1662,7 +1662,7 @@ internal static partial class LibraryConversion
                         replacement = replacement + pythonFormatChar;
 
                     replacement += "}";
-                    format = _g832._g837(format, braceIndex, 1 + closeBrace - braceIndex, replacement);
+                    format = _g832.ReplaceRange(format, braceIndex, 1 + closeBrace - braceIndex, replacement);
                 }
             }
         }
@@ -1674,7 +1674,7 @@ internal static partial class LibraryConversion
     {
         if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
         {
-            line = _g832._g837(line, start, name.Length + ".Count()".Length, $"len({name})");
+            line = _g832.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -1703,7 +1703,7 @@ internal static partial class LibraryConversion
 
         if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
         {
-            line = _g832._g837(line, start, name.Length + ".Count".Length, $"len({name})");
+            line = _g832.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -1735,7 +1735,7 @@ internal static partial class LibraryConversion
                 string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                 {
-                    line = _g832._g837(line, start, 1 + closeParen - start, $"{argument} in {name}");
+                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
                 }
             }
 
@@ -1755,9 +1755,9 @@ internal static partial class LibraryConversion
             int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openBracket);
             if (closeBracket > -1)
             {
-                if (_g832.Copyright_LorriVik_g836(Copyright_LorriVik_g316._g318(line, openBracket, closeBracket)) == name + ".Count-1")
+                if (_g832.RemoveSpaces(Copyright_LorriVik_g316._g318(line, openBracket, closeBracket)) == name + ".Count-1")
                 {
-                    line = _g832._g837(line, openBracket + 1, closeBracket - openBracket - 1, "-1");
+                    line = _g832.ReplaceRange(line, openBracket + 1, closeBracket - openBracket - 1, "-1");
                     return;
                 }
             }
@@ -1766,7 +1766,7 @@ internal static partial class LibraryConversion
         if (nextChar == '[' && name == "base")
         {
             // Special case for indexers.
-            line = _g832._g837(line, start, "base".Length, "self");
+            line = _g832.ReplaceRange(line, start, "base".Length, "self");
             return;
         }
 
@@ -1809,7 +1809,7 @@ internal static partial class LibraryConversion
                 string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                 {
-                    line = _g832._g837(line, start, 1 + closeParen - start, $"({name}.index({argument}) if {argument} in {name} else -1)");
+                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"({name}.index({argument}) if {argument} in {name} else -1)");
 
                     start = _g832._g843(line, name + " else -1)", start);
                     end = start + name.Length;
@@ -1827,7 +1827,7 @@ internal static partial class LibraryConversion
             if (name == "base")
             {
                 // Special case for indexers.
-                line = _g832._g837(line, start, "base".Length, "self");
+                line = _g832.ReplaceRange(line, start, "base".Length, "self");
             }
             
             return;
@@ -1855,12 +1855,12 @@ internal static partial class LibraryConversion
                     if (start > 0 && _g1960._g2017(line, start - 1) == '!')
                     {
                         int notIndex = line.LastIndexOf('!', start);
-                        line = _g832._g837(line, start, 1 + closeParen - start, $"{key} not in {name}.keys()");
+                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{key} not in {name}.keys()");
                         line = line.Remove(notIndex, 1);
                     }
                     else
                     {
-                        line = _g832._g837(line, start, 1 + closeParen - start, $"{key} in {name}.keys()");
+                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{key} in {name}.keys()");
                     }
 
                     start = _g832._g843(line, name + ".keys()", start);
@@ -1880,7 +1880,7 @@ internal static partial class LibraryConversion
                 string value = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (value.Length > 0 && _g1960.Copyright_LorriVik_g1996(value, ',', false).Count == 1)
                 {
-                    line = _g832._g837(line, start, 1 + closeParen - start, $"{value} in {name}.values()");
+                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{value} in {name}.values()");
                     start = _g832._g843(line, name + ".values()", start);
                     end = start + name.Length;
                 }
@@ -1914,14 +1914,14 @@ internal static partial class LibraryConversion
             if (start > 0 && _g1960._g2017(line, start - 1) == '!')
             {
                 int notIndex = line.LastIndexOf('!', start);
-                line = _g832._g837(line, notIndex, end + ".IsEmpty".Length - notIndex, $"len({name}) > 0");
+                line = _g832.ReplaceRange(line, notIndex, end + ".IsEmpty".Length - notIndex, $"len({name}) > 0");
 
                 start = _g832._g843(line, name, start);
                 end = start + name.Length;
             }
             else
             {
-                line = _g832._g837(line, start, end + ".IsEmpty".Length - start, $"len({name}) == 0");
+                line = _g832.ReplaceRange(line, start, end + ".IsEmpty".Length - start, $"len({name}) == 0");
 
                 start = _g832._g843(line, name, start);
                 end = start + name.Length;

@@ -21,7 +21,7 @@ internal static partial class IdentifierConversionChecks
             prefix = GetPrefix(code, identifierIndex);
             if (prefix.Length > 0)
             {
-                startIndex = _g832._g848(code, prefix, identifierIndex - 1);
+                startIndex = _g832.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
             }
             else
             {
@@ -261,7 +261,7 @@ internal static partial class IdentifierConversionChecks
         }
 
         bool isVBNetType = false;
-        if (identifierName.Contains('.') || _g73._g95 && (identifierName.Contains("::") || identifierName.Contains("->")))
+        if (identifierName.Contains('.') || _g73.ProductIsCPlus && (identifierName.Contains("::") || identifierName.Contains("->")))
         {
             if (_g832._g839(identifierName, _g1340._g1379) || _g832._g839(identifierName, _g1340._g1380))
             {
@@ -333,7 +333,7 @@ internal static partial class IdentifierConversionChecks
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
             {
-                afterIdentifierStartIndex = _g832._g848(code, bracketsBeforeIdentifier, identifierIndex - 1);
+                afterIdentifierStartIndex = _g832.LastIndexOfOrdinal(code, bracketsBeforeIdentifier, identifierIndex - 1);
                 if (afterIdentifierStartIndex == -1)
                 {
                     afterIdentifierEndIndex = -1;
@@ -431,7 +431,7 @@ internal static partial class IdentifierConversionChecks
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
             {
-                afterIdentifierStartIndex = _g832._g848(code, bracketsBeforeIdentifier, identifierIndex - 1);
+                afterIdentifierStartIndex = _g832.LastIndexOfOrdinal(code, bracketsBeforeIdentifier, identifierIndex - 1);
                 if (afterIdentifierStartIndex == -1)
                 {
                     afterIdentifierEndIndex = -1;
@@ -535,9 +535,9 @@ internal static partial class IdentifierConversionChecks
                     if (!tType._g374)
                     {
                         string statementPart = code.Substring(0, prefixEndIndex).Trim();
-                        if (statementPart.Length > 0 && !_g832.Copyright_LorriVik_g841(statementPart, "->") && !_g832.Copyright_LorriVik_g841(statementPart, "=>"))
+                        if (statementPart.Length > 0 && !_g832.EndsWithOrdinal(statementPart, "->") && !_g832.EndsWithOrdinal(statementPart, "=>"))
                         {
-                            if (statementPart.IndexOf('(') <= -1 || !(_g832.Copyright_LorriVik_g836(statementPart) == "for("))
+                            if (statementPart.IndexOf('(') <= -1 || !(_g832.RemoveSpaces(statementPart) == "for("))
                             {
                                 return true;
                             }
@@ -937,7 +937,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (prefix.Length > 0)
             {
-                startIndex = _g832._g848(code, prefix, identifierIndex - 1);
+                startIndex = _g832.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
                 if (tType != null && tType._g374)
                 {
                     wordBefore = _g1269.Copyright_LorriVik_g1276(code, startIndex - 1);
@@ -1259,7 +1259,7 @@ internal static partial class IdentifierConversionChecks
             case '=':
                 break;
             default:
-                if (identifierIndex > 1 && code[identifierIndex - 2] != ')' && identifier != "ToString" && identifier != "GetEnumerator" && Copyright_LorriVik_g1161._g155(bracketsBeforeIdentifier))
+                if (identifierIndex > 1 && code[identifierIndex - 2] != ')' && identifier != "ToString" && identifier != "GetEnumerator" && Copyright_LorriVik_g1161.IsDefinedType(bracketsBeforeIdentifier))
                 {
                     return true;
                 }

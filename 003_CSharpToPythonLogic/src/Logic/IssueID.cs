@@ -97,5 +97,5 @@ internal enum IssueID
     NoUncheckedBlocks,
     InvalidSyntax,
     LineCouldNotBeConverted,
-    _g1053 = RefReturnMethod
+    IsRefDeclaration = RefReturnMethod
 }

@@ -74,7 +74,7 @@ internal sealed partial class _g2324
         {
             if (!isNested && ! string.IsNullOrWhiteSpace(line) && ! _g1960.Copyright_LorriVik_g1976(line, 0, '#', true) && ! Copyright_LorriVik_g1416._g1425(line))
             {
-                line = Copyright_LorriVik_g746._g755(line, this) + line.TrimStart();
+                line = Copyright_LorriVik_g746.GetIndentationLevel(line, this) + line.TrimStart();
             }
             
             if (line.TrimStart() == "pass" || _g1960.Copyright_LorriVik_g1976(line, 0, _g342._g344, true, true))
@@ -92,7 +92,7 @@ internal sealed partial class _g2324
             }
             else if (! string.IsNullOrWhiteSpace(line))
             {
-                if (_g832._g839(_g832.Copyright_LorriVik_g836(line), "fixed("))
+                if (_g832._g839(_g832.RemoveSpaces(line), "fixed("))
                 {
                     _g2339 = true;
                     
@@ -106,7 +106,7 @@ internal sealed partial class _g2324
                 else
                 {
                     
-                    Copyright_LorriVik_g851._g134();
+                    Copyright_LorriVik_g851.BeginStatement();
                     _g342.Copyright_LorriVik_g351(ref line, out trailingComment);
                     
                     if (trailingComment.Length > 0 && Options._g1237.Copyright_LorriVik_g1246 && _g832._g839(trailingComment, "Dorbevo type hint: "))
@@ -120,12 +120,12 @@ internal sealed partial class _g2324
                     
                     if (!_g1960.Copyright_LorriVik_g1976(line, 0, "using ", true, true) || line.IndexOf('(') != -1)
                     {
-                        _g427._g437(ref line, lines, lineIndex);
-                        _g427.Copyright_LorriVik_g436(ref line);
+                        _g427.ApplyMemberSignatures(ref line, lines, lineIndex);
+                        _g427.ApplyTypeSignatures(ref line);
                         _g2158.Copyright_LorriVik_g2166(ref line);
                     }
                     
-                    _g994._g1012(ref line, lines, lineIndex, ref trailingComment);
+                    _g994.CollapseAutoProperty(ref line, lines, lineIndex, ref trailingComment);
                     
                     if (! _g2339)
                     {
@@ -141,7 +141,7 @@ internal sealed partial class _g2324
                             Copyright_LorriVik_g26._g28 = line;
                         }
                         
-                        _g2384.Copyright_LorriVik_g2391(ref line, out attributes);
+                        _g2384.ExtractComments(ref line, out attributes);
                         
                         if (attributes.Length > 0)
                         {
@@ -160,7 +160,7 @@ internal sealed partial class _g2324
                         Copyright_LorriVik_g26._g28 = line;
                     }
                     
-                    _g994.Copyright_LorriVik_g1011(ref line);
+                    _g994.ConvertNullableReferenceTypes(ref line);
                     
                     ConvertBlockStatement(ref line, out bool handled, out bool finished, isNested, output, lines, lineIndex, ref trailingComment);
                     
@@ -213,24 +213,24 @@ internal sealed partial class _g2324
                                         goto L14;
                                     }
                                     
-                                    _g994._g1007(ref line);
+                                    _g994.ConvertConstantDeclaration(ref line);
                                     
                                     _g2589.Copyright_LorriVik_g2591(ref line, false, lines, ref currentIndex, this, out bool stopInterfaceField, out typeHint);
                                 }
                                 else
                                 {
-                                    if (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader && !_g1023._g1057(line))
+                                    if (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader && !_g1023.IsAutoPropertyDeclaration(line))
                                     {
-                                        if (!_g1023.Copyright_LorriVik_g1046(line))
+                                        if (!_g1023.IsAbstractMethodDeclaration(line))
                                         {
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             else
                                             {
-                                                if (_g1023._g1058(line).Length == 0)
+                                                if (_g1023.GetAccessModifier(line).Length == 0)
                                                 {
                                                     line = _g1960.Copyright_LorriVik_g1971(line) + _g482._g519 + " " + line.TrimStart();
                                                 }
@@ -254,12 +254,12 @@ internal sealed partial class _g2324
                                         }
                                     }
                                     
-                                    if (_g1023._g1088(line))
+                                    if (_g1023.IsUnsafe(line))
                                     {
                                         line = _g342._g353(line);
                                         goto L14;
                                     }
-                                    else if (_g1023._g1044(line))
+                                    else if (_g1023.IsEventDeclaration(line))
                                     {
                                         line = _g342._g353(line);
                                         Copyright_LorriVik_g1416._g1438(_g393.EventCannotBeConvertedToPython);
@@ -268,7 +268,7 @@ internal sealed partial class _g2324
                                     else if (!_g1023._g1038(lineType))
                                     {
                                         
-                                        if (_g1023._g1052(line))
+                                        if (_g1023.IsParameterListAfterFirstParentheses(line))
                                         {
                                             Copyright_LorriVik_g1416._g1438(_g393.TupleReturningMethod);
                                             
@@ -276,9 +276,9 @@ internal sealed partial class _g2324
                                             goto L14;
                                         }
                                         
-                                        if (_g1023._g1053(line))
+                                        if (_g1023.IsRefDeclaration(line))
                                         {
-                                            Copyright_LorriVik_g1416._g1438(_g393._g1053);
+                                            Copyright_LorriVik_g1416._g1438(_g393.IsRefDeclaration);
                                             
                                             line = _g342._g353(line);
                                             goto L14;
@@ -286,11 +286,11 @@ internal sealed partial class _g2324
                                         
                                         Copyright_LorriVik_g2481._g2258._g1618(line);
                                         
-                                        Copyright_LorriVik_g746.Copyright_LorriVik_g751(Copyright_LorriVik_g2341);
+                                        Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
                                         
                                         string interfaceMethodName = _g1023._g1079(line);
                                         
-                                        _g994._g1002(ref line, out bool skipInterfaceMethod);
+                                        _g994.RemoveMemberModifiers(ref line, out bool skipInterfaceMethod);
                                         
                                         if (skipInterfaceMethod)
                                         {
@@ -339,7 +339,7 @@ internal sealed partial class _g2324
                             {
                                 line = line.TrimEnd();
                                 
-                                _g994._g1003(ref line);
+                                _g994.RemoveLambdaAttributes(ref line);
                                 
                                 ConvertLambdaParameters(ref line);
                                 
@@ -356,11 +356,11 @@ internal sealed partial class _g2324
                                     
                                     lineType = _g1023._g1037(line, hasBody, Copyright_LorriVik_g2481._g2258._g1605(), false, out bool isTuple);
                                     
-                                    bool isAbstract = (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader) && _g1023.Copyright_LorriVik_g1046(line);
+                                    bool isAbstract = (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader) && _g1023.IsAbstractMethodDeclaration(line);
                                     
-                                    bool isAutoProperty = lineType == _g1022.PropertyMethodHeader && !isAbstract && Copyright_LorriVik_g2481._g2258._g1598 != _g362.InterfaceType && _g1023._g1057(line);
+                                    bool isAutoProperty = lineType == _g1022.PropertyMethodHeader && !isAbstract && Copyright_LorriVik_g2481._g2258._g1598 != _g362.InterfaceType && _g1023.IsAutoPropertyDeclaration(line);
                                     
-                                    if (isAutoProperty && _g463._g464(ref line, ref lineType, Copyright_LorriVik_g2481._g2258._g804))
+                                    if (isAutoProperty && _g463.TryConvertAutoPropertyToField(ref line, ref lineType, Copyright_LorriVik_g2481._g2258._g804))
                                     {
                                         isAutoProperty = false;
                                     }
@@ -378,21 +378,21 @@ internal sealed partial class _g2324
                                         goto L14;
                                     case _g1022.ClassHeader:
                                         {
-                                            Copyright_LorriVik_g851._g133();
+                                            Copyright_LorriVik_g851.BeginOrEndType();
                                             
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
-                                            string className = _g1023._g1063(line);
+                                            string className = _g1023.GetClassName(line);
                                             
-                                            _g1023._g1029(line, className);
+                                            _g1023.CheckForPrimaryConstructor(line, className);
                                             
                                             _g1023.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> classTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> classConstraints);
                                             
-                                            Copyright_LorriVik_g746._g752(Copyright_LorriVik_g2341, classTypeParameters);
+                                            Copyright_LorriVik_g746.AddTypeHintsFromList(Copyright_LorriVik_g2341, classTypeParameters);
                                             
                                             bool isStaticClass = _g1960._g2002(line, _g482.Copyright_LorriVik_g376, 0, true) > -1;
                                             
@@ -461,7 +461,7 @@ internal sealed partial class _g2324
                                                 Copyright_LorriVik_g1416._g1438(_g393.PartialConstructors);
                                             }
                                             
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
@@ -478,14 +478,14 @@ internal sealed partial class _g2324
                                         }
                                     case _g1022.OperatorMethodHeader:
                                         {
-                                            if (_g1023.Copyright_LorriVik_g1026(line))
+                                            if (_g1023.IsCompoundAssignmentOperatorDeclaration(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(_g393.CompoundAssignmentOperator);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023._g1025(line))
+                                            if (_g1023.IsIncrementOperatorDeclaration(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(_g393.NonStaticIncrementOrDecrementOperator);
@@ -499,21 +499,21 @@ internal sealed partial class _g2324
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023._g1052(line))
+                                            if (_g1023.IsParameterListAfterFirstParentheses(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(_g393.TupleReturningMethod);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023._g1053(line))
+                                            if (_g1023.IsRefDeclaration(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(_g393._g1053);
+                                                Copyright_LorriVik_g1416._g1438(_g393.IsRefDeclaration);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
@@ -528,10 +528,10 @@ internal sealed partial class _g2324
                                         {
                                             if (lineType == _g1022.PropertyMethodHeader)
                                             {
-                                                _g994._g995(line, lines, lineIndex, output);
+                                                _g994.ConvertStandardFieldDeclaration(line, lines, lineIndex, output);
                                             }
                                             
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 if (hasBody)
                                                 {
@@ -553,7 +553,7 @@ internal sealed partial class _g2324
                                                 return;
                                             }
                                             
-                                            if (_g1023._g1049(line, hasBody))
+                                            if (_g1023.IsPartialMethodDefinition(line, hasBody))
                                             {
                                                 Copyright_LorriVik_g1416._g1438(_g393.PartialMethods);
                                                 
@@ -561,7 +561,7 @@ internal sealed partial class _g2324
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023._g1052(line))
+                                            if (_g1023.IsParameterListAfterFirstParentheses(line))
                                             {
                                                 if (hasBody)
                                                 {
@@ -576,7 +576,7 @@ internal sealed partial class _g2324
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023._g1053(line))
+                                            if (_g1023.IsRefDeclaration(line))
                                             {
                                                 if (hasBody)
                                                 {
@@ -587,15 +587,15 @@ internal sealed partial class _g2324
                                                     line = _g342._g353(line);
                                                 }
                                                 
-                                                Copyright_LorriVik_g1416._g1438(_g393._g1053);
+                                                Copyright_LorriVik_g1416._g1438(_g393.IsRefDeclaration);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.Copyright_LorriVik_g1046(line))
+                                            if (_g1023.IsAbstractMethodDeclaration(line))
                                             {
                                                 Copyright_LorriVik_g2481._g2258._g1618(line);
                                                 
-                                                Copyright_LorriVik_g746.Copyright_LorriVik_g751(Copyright_LorriVik_g2341);
+                                                Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
                                                 
                                                 string abstractMethodName = _g1023._g1079(line);
                                                 
@@ -663,15 +663,15 @@ internal sealed partial class _g2324
                                             break;
                                         }
                                     case _g1022.DelegateDeclaration:
-                                        if (_g1023._g1088(line))
+                                        if (_g1023.IsUnsafe(line))
                                         {
                                             line = _g342._g353(line);
                                             goto L14;
                                         }
                                         
-                                        string delegateName = _g1023._g1067(line);
+                                        string delegateName = _g1023.GetMethodNameBeforeLastParameterList(line);
                                         
-                                        string delegateTypeParameters = _g1023._g1068(line);
+                                        string delegateTypeParameters = _g1023.GetTypeParametersBeforeLastParameterList(line);
                                         
                                         _g2407 delegateInfo = _g2500._g2258._g2534(delegateName, Copyright_LorriVik_g1251._g1260(delegateTypeParameters));
                                         
@@ -726,21 +726,21 @@ internal sealed partial class _g2324
                                         
                                     case _g1022.StructureHeader:
                                         {
-                                            Copyright_LorriVik_g851._g133();
+                                            Copyright_LorriVik_g851.BeginOrEndType();
                                             
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
-                                            string structName = _g1023._g1064(line);
+                                            string structName = _g1023.GetStructName(line);
                                             
-                                            _g1023._g1029(line, structName);
+                                            _g1023.CheckForPrimaryConstructor(line, structName);
                                             
                                             _g1023.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> structTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> structConstraints);
                                             
-                                            Copyright_LorriVik_g746._g752(Copyright_LorriVik_g2341, structTypeParameters);
+                                            Copyright_LorriVik_g746.AddTypeHintsFromList(Copyright_LorriVik_g2341, structTypeParameters);
                                             
                                             _g2583._g2585(ref line, this, structTypeParameters, out bool structFlag, out System.Collections.Generic.List<string> structImplementedTypes);
                                             
@@ -765,7 +765,7 @@ internal sealed partial class _g2324
                                         }
                                     case _g1022.InterfaceHeader:
                                         {
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
@@ -773,9 +773,9 @@ internal sealed partial class _g2324
                                             
                                             _g1023.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> interfaceTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> interfaceConstraints);
                                             
-                                            Copyright_LorriVik_g746._g752(Copyright_LorriVik_g2341, interfaceTypeParameters);
+                                            Copyright_LorriVik_g746.AddTypeHintsFromList(Copyright_LorriVik_g2341, interfaceTypeParameters);
                                             
-                                            string interfaceName = _g1023._g1065(line);
+                                            string interfaceName = _g1023.GetInterfaceName(line);
                                             
                                             _g2583.Copyright_LorriVik_g2586(ref line, this, interfaceTypeParameters, out System.Collections.Generic.List<string> baseInterfaces);
                                             
@@ -803,7 +803,7 @@ internal sealed partial class _g2324
                                         goto L14;
                                     case _g1022.EnumHeader:
                                         isInEnum = true;
-                                        _g2338._g675();
+                                        _g2338.RequireEnum();
                                         ConvertEnumHeader(ref line);
                                         break;
                                     case _g1022.EventDeclaration:
@@ -816,7 +816,7 @@ internal sealed partial class _g2324
                                         goto L14;
                                     case _g1022.FieldDeclaration:
                                         {
-                                            if (_g1023._g1088(line))
+                                            if (_g1023.IsUnsafe(line))
                                             {
                                                 line = _g342._g353(line);
                                                 goto L14;
@@ -834,7 +834,7 @@ internal sealed partial class _g2324
                                                 goto L14;
                                             }
                                             
-                                            _g994._g1013(ref line, out bool unusedFieldFlag);
+                                            _g994.RemoveCheckedExpressions(ref line, out bool unusedFieldFlag);
                                             
                                             isDeclaration = true;
                                             
@@ -847,14 +847,14 @@ internal sealed partial class _g2324
                                             
                                             if (Options._g1237.Copyright_LorriVik_g1246)
                                             {
-                                                _g2338.Copyright_LorriVik_g671();
+                                                _g2338.RequireClassVar();
                                             }
                                             
                                             break;
                                         }
                                     case _g1022.UsingDirective:
                                         {
-                                            _g2384._g2389(ref line, out string usedNamespace, out string alias, out bool isKeptAlias, out bool stopUsing);
+                                            _g2384.ConvertUsingDirective(ref line, out string usedNamespace, out string alias, out bool isKeptAlias, out bool stopUsing);
                                             
                                             if (stopUsing)
                                             {
@@ -884,7 +884,7 @@ internal sealed partial class _g2324
                                         }
                                     case _g1022.NamespaceStatement:
                                         {
-                                            string namespaceName = _g1023._g1077(line);
+                                            string namespaceName = _g1023.GetNamespaceName(line);
                                             
                                             if (namespaceName.IndexOf('.') > -1)
                                             {
@@ -957,9 +957,9 @@ internal sealed partial class _g2324
                             
                             if (lineType == _g1022.None || lineType == _g1022.FieldDeclaration)
                             {
-                                _g994._g1005(ref line);
+                                _g994.ConvertNameOf(ref line);
                                 
-                                _g2384.Copyright_LorriVik_g2396(ref line);
+                                _g2384.ConvertMultidimensionalIndexers(ref line);
                                 
                                 int sizeofIndex = -1;
                                 
@@ -976,13 +976,13 @@ internal sealed partial class _g2324
                                     Copyright_LorriVik_g1416._g1438(_g393.NoEquivalentToSizeOf);
                                 }
                                 
-                                Copyright_LorriVik_g746.Copyright_LorriVik_g761(ref line);
+                                Copyright_LorriVik_g746.ConvertIdentityComparisons(ref line);
                                 
                             }
                             
                             if (lineType == _g1022.None)
                             {
-                                _g994.Copyright_LorriVik_g1016(ref line);
+                                _g994.RemoveRefKeywords(ref line);
                                 
                                 if (_g1960._g2002(line, "with {", 0, true) > -1 || _g1960._g2002(line, "with{", 0, true) > -1)
                                 {
@@ -998,7 +998,7 @@ internal sealed partial class _g2324
                                 
                                 _g2500._g2258._g690(ref line, isLocalDeclaration);
                                 
-                                _g994._g1013(ref line, out bool unusedLocalFlag);
+                                _g994.RemoveCheckedExpressions(ref line, out bool unusedLocalFlag);
                                 
                                 if (isLocalDeclaration)
                                 {
@@ -1015,7 +1015,7 @@ internal sealed partial class _g2324
                                 {
                                     _g2339 = true;
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
-                                    Copyright_LorriVik_g746._g774(ref line);
+                                    Copyright_LorriVik_g746.RemoveExtraParen(ref line);
                                     line = line + ":";
                                     Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     _g2337.Push(new Copyright_LorriVik_g2291(_g2290.IfBlock, _g1960.Copyright_LorriVik_g1971(line)));
@@ -1024,7 +1024,7 @@ internal sealed partial class _g2324
                                 {
                                     _g2339 = true;
                                     line = _g1960._g1993(line, "else if", "elif", false, true);
-                                    Copyright_LorriVik_g746._g774(ref line);
+                                    Copyright_LorriVik_g746.RemoveExtraParen(ref line);
                                     line = line + ":";
                                     Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     _g2337.Push(new Copyright_LorriVik_g2291(_g2290.ElseIfBlock, _g1960.Copyright_LorriVik_g1971(line)));
@@ -1040,7 +1040,7 @@ internal sealed partial class _g2324
                                     {
                                         string loopSuffix;
                                         
-                                        Copyright_LorriVik_g746._g782(ref line, output, _g2337.Count, out loopSuffix);
+                                        Copyright_LorriVik_g746.ConvertForToWhile(ref line, output, _g2337.Count, out loopSuffix);
                                         
                                         Copyright_LorriVik_g2291 whileBlock = new Copyright_LorriVik_g2291(_g2290.WhileBlock, _g1960.Copyright_LorriVik_g1971(line), loopSuffix);
                                         
@@ -1077,7 +1077,7 @@ internal sealed partial class _g2324
                                         }
                                         
                                         
-                                        if (loopCollection.Length > 0 && loopStep == "+1" && loopStart == "0" && _g832.Copyright_LorriVik_g841(loopLimit, ".Count"))
+                                        if (loopCollection.Length > 0 && loopStep == "+1" && loopStart == "0" && _g832.EndsWithOrdinal(loopLimit, ".Count"))
                                         {
                                             line = _g1960.Copyright_LorriVik_g1971(line) + "for " + loopVariable + ", _ in enumerate(" + loopCollection + "):";
                                         }
@@ -1099,7 +1099,7 @@ internal sealed partial class _g2324
                                     }
                                     
                                 }
-                                else if (_g1023._g1089(line, out bool isAwaitForEach))
+                                else if (_g1023.IsForEachStatement(line, out bool isAwaitForEach))
                                 {
                                     _g2339 = true;
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
@@ -1136,13 +1136,13 @@ internal sealed partial class _g2324
                                         
                                         _g2337.Push(new Copyright_LorriVik_g2291(_g2290.WhileBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                         
-                                        Copyright_LorriVik_g746._g774(ref line);
+                                        Copyright_LorriVik_g746.RemoveExtraParen(ref line);
                                         
                                         line = line + ":";
                                         
                                         Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     }
-                                    else if (isDoWhileTail && _g2337.Count > 0 && _g2337.Peek()._g2294 == _g2290.DoWhileBlock)
+                                    else if (isDoWhileTail && _g2337.Count > 0 && _g2337.Peek().Kind == _g2290.DoWhileBlock)
                                     {
                                         closeDoWhile = true;
                                         
@@ -1233,7 +1233,7 @@ internal sealed partial class _g2324
                                     
                                     if (! Options._g1237._g1244)
                                     {
-                                        if (_g832.Copyright_LorriVik_g841(switchExpression, "()") || _g2500._g2258.Copyright_LorriVik_g1701(switchExpression))
+                                        if (_g832.EndsWithOrdinal(switchExpression, "()") || _g2500._g2258.Copyright_LorriVik_g1701(switchExpression))
                                         {
                                             string switchTempName = _g2179._g2207;
                                             
@@ -1256,7 +1256,7 @@ internal sealed partial class _g2324
                                     
                                     if (Options._g1237._g1244 && switchInfo.CanBeMatchStatement)
                                     {
-                                        Copyright_LorriVik_g746._g754(ref line);
+                                        Copyright_LorriVik_g746.ConvertMatchStatement(ref line);
                                     }
                                     else
                                     {
@@ -1267,7 +1267,7 @@ internal sealed partial class _g2324
                                 {
                                     _g2339 = true;
                                     
-                                    _g1023._g1033(line, out bool isPatternVariable, out bool isPositionalPattern);
+                                    _g1023.ParseCaseLabel(line, out bool isPatternVariable, out bool isPositionalPattern);
                                     
                                     if (isPatternVariable)
                                     {
@@ -1293,7 +1293,7 @@ internal sealed partial class _g2324
                                     }
                                     
                                 }
-                                else if (_g832.Copyright_LorriVik_g836(line) == _g482._g492 + ":")
+                                else if (_g832.RemoveSpaces(line) == _g482._g492 + ":")
                                 {
                                     _g2339 = true;
                                     
@@ -1329,7 +1329,7 @@ internal sealed partial class _g2324
                                 {
                                     _g2339 = true;
                                     
-                                    _g994._g1010(ref line, lines, lineIndex);
+                                    _g994.ConvertUsingDeclaration(ref line, lines, lineIndex);
                                     
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
                                     
@@ -1338,7 +1338,7 @@ internal sealed partial class _g2324
                                     int usingOpenIndex;
                                     int usingCloseIndex;
                                     
-                                    if (_g832.Copyright_LorriVik_g836(line) == "using(null)")
+                                    if (_g832.RemoveSpaces(line) == "using(null)")
                                     {
                                         if (usingHasBody)
                                         {
@@ -1367,7 +1367,7 @@ internal sealed partial class _g2324
                                     
                                     _g2337.Push(usingBlock);
                                 }
-                                else if (_g2337.Count > 0 && _g2337.Peek()._g2294 != _g2290.None && Copyright_LorriVik_g466.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex) && _g1023.Copyright_LorriVik_g1051(line, "", out bool localFlag1, out bool localFlag2, out bool localFlag3))
+                                else if (_g2337.Count > 0 && _g2337.Peek().Kind != _g2290.None && Copyright_LorriVik_g466.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex) && _g1023.IsMethodHeader(line, "", out bool localFlag1, out bool localFlag2, out bool localFlag3))
                                 {
                                     Copyright_LorriVik_g1416._g1438(_g393.LocalFunction);
                                     
@@ -1378,7 +1378,7 @@ internal sealed partial class _g2324
                                     goto L14;
                                 }
                                 
-                                if (_g1023._g1035(line))
+                                if (_g1023.IsDeconstruction(line))
                                 {
                                     goto L14;
                                 }
@@ -1390,7 +1390,7 @@ internal sealed partial class _g2324
                                     _g539._g540(ref line, qualifierPrefix);
                                 }
                                 
-                                if (IsLinqQuery(line) || _g607._g610(line))
+                                if (IsLinqQuery(line) || _g607.ContainsLinqQuery(line))
                                 {
                                     Copyright_LorriVik_g1416._g1438(_g393.NoEquivalentToLINQQueries);
                                 }
@@ -1402,7 +1402,7 @@ internal sealed partial class _g2324
                                     goto L14;
                                 }
                                 
-                                if (_g1023._g1034(line, Copyright_LorriVik_g1021.AddHandlerStatement, isInInitializeComponent) || _g1023._g1034(line, Copyright_LorriVik_g1021.RemoveHandlerStatement, isInInitializeComponent))
+                                if (_g1023.IsEventSubscription(line, Copyright_LorriVik_g1021.AddHandlerStatement, isInInitializeComponent) || _g1023.IsEventSubscription(line, Copyright_LorriVik_g1021.RemoveHandlerStatement, isInInitializeComponent))
                                 {
                                     Copyright_LorriVik_g1416._g1438(_g393.EventWireups);
                                     goto L14;
@@ -1435,7 +1435,7 @@ internal sealed partial class _g2324
                             {
                                 CheckUnsignedRightShift(ref line);
                                 
-                                _g1023._g1054(line);
+                                _g1023.CheckForThrowExpression(line);
                             }
                             
                             if (lineType == _g1022.None || lineType == _g1022.FieldDeclaration)
@@ -1459,9 +1459,9 @@ internal sealed partial class _g2324
                                         
                                         if (defaultTypeName.Length > 0 && _g1960.Copyright_LorriVik_g1996(defaultTypeName, ',', false).Count == 1)
                                         {
-                                            string defaultValue = _g2253._g2254(defaultTypeName, "", false);
+                                            string defaultValue = _g2253.DefaultValueFor(defaultTypeName, "", false);
                                             
-                                            line = _g832._g837(line, defaultIndex, 1 + defaultCloseParen - defaultIndex, defaultValue);
+                                            line = _g832.ReplaceRange(line, defaultIndex, 1 + defaultCloseParen - defaultIndex, defaultValue);
                                         }
                                         
                                     }
@@ -1475,9 +1475,9 @@ internal sealed partial class _g2324
                                 
                                 ConvertIsOperator(ref line, output, lines, lineIndex);
                                 
-                                _g1199._g1217(ref line, lines, ref currentIndex);
+                                _g1199.ManuallyConvertLogicalExpressions(ref line, lines, ref currentIndex);
                                 
-                                _g994._g1017(ref line);
+                                _g994.ConvertArrayInitializers(ref line);
                                 
                                 string currentClassName = Copyright_LorriVik_g2481._g2258._g1605();
                                 
@@ -1494,7 +1494,7 @@ internal sealed partial class _g2324
                                     Copyright_LorriVik_g1416._g1438(_g393.StackAlloc);
                                 }
                                 
-                                _g994._g1000(ref line, out bool skipMemberCalls);
+                                _g994.ConvertNamedArguments(ref line, out bool skipMemberCalls);
                                 
                                 ConvertNullCoalescing(ref line, output, lines, lineIndex, out bool linesInserted);
                                 
@@ -1534,21 +1534,21 @@ internal sealed partial class _g2324
                                     
                                 }
                                 
-                                Copyright_LorriVik_g746._g758(ref line, isDeclaration);
+                                Copyright_LorriVik_g746.ConvertEmbeddedAssignments(ref line, isDeclaration);
                                 
-                                _g607._g628(ref line);
+                                _g607.ConvertArrayStaticMethods(ref line);
                                 
-                                _g607._g612(ref line);
+                                _g607.ConvertStringStaticMethods(ref line);
                                 
-                                _g607._g627(ref line);
+                                _g607.ConvertDateTimeOffsetMethods(ref line);
                                 
-                                _g607.Copyright_LorriVik_g626(ref line);
+                                _g607.ConvertConvertMethods(ref line);
                                 
-                                Copyright_LorriVik_g746._g775(ref line);
+                                Copyright_LorriVik_g746.TernaryCorrection(ref line);
                                 
                                 AddImplicitArrayType(ref line);
                                 
-                                _g607._g625(ref line);
+                                _g607.ConvertParseMethods(ref line);
                                 
                             }
                             
@@ -1566,13 +1566,13 @@ internal sealed partial class _g2324
                                     _g2500._g2258._g2502();
                                 }
                                 
-                                Copyright_LorriVik_g746._g765(ref line);
+                                Copyright_LorriVik_g746.FloatingPointIntegerDivisionConversions(ref line);
                                 
-                                Copyright_LorriVik_g746._g767(ref line);
+                                Copyright_LorriVik_g746.ConvertModulusOperatorToPython(ref line);
                                 
-                                _g607._g623(ref line, this);
+                                _g607.ConvertObjectMethods(ref line, this);
                                 
-                                _g607._g629(ref line);
+                                _g607.ConvertStringLiteralMembers(ref line);
                                 
                                 ConvertOutVariableDeclarations(ref line);
                                 
@@ -1583,19 +1583,19 @@ internal sealed partial class _g2324
                             
                             if (lineType == _g1022.None || lineType == _g1022.FieldDeclaration)
                             {
-                                Copyright_LorriVik_g746._g760(ref line);
+                                Copyright_LorriVik_g746.ConvertCastsAndParentheses(ref line);
                                 
                                 ConvertObjectCreation(ref line);
                                 
-                                Copyright_LorriVik_g746.Copyright_LorriVik_g756(ref line);
+                                Copyright_LorriVik_g746.FixAngledBrackets(ref line);
                                 
                             }
                             
                             if (lineType == _g1022.None)
                             {
-                                _g994.Copyright_LorriVik_g996(ref line);
+                                _g994.ConvertRangeAndIndexOperators(ref line);
                                 
-                                _g607._g620(ref line);
+                                _g607.ConvertMathMethods(ref line);
                                 
                                 int mathIndex = -1;
                                 
@@ -1603,16 +1603,16 @@ internal sealed partial class _g2324
                                 {
                                     if (! _g1960.Copyright_LorriVik_g1976(line, mathIndex, "math.pow(", false, true))
                                     {
-                                        _g2338._g678();
+                                        _g2338.RequireMath();
                                         
                                         break;
                                     }
                                     
                                 }
                                 
-                                _g607.Copyright_LorriVik_g621(ref line);
+                                _g607.ConvertCharMethods(ref line);
                                 
-                                _g607._g622(ref line);
+                                _g607.ConvertConsoleMethods(ref line);
                                 
                             }
                             
@@ -1730,7 +1730,7 @@ internal sealed partial class _g2324
         
         Copyright_LorriVik_g2481._g2258._g1618(line);
         
-        Copyright_LorriVik_g746.Copyright_LorriVik_g751(Copyright_LorriVik_g2341);
+        Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
         
         _g2380.Copyright_LorriVik_g2381(ref line, methodName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, false, false, false, out blockType, output, lines, lineIndex, true, out _g385 returnType, methodFlag, this, false);
         
@@ -1886,7 +1886,7 @@ internal sealed partial class _g2324
         
         currentReturnType = null;
         
-        string constructorName = _g1023._g1078(line);
+        string constructorName = _g1023.GetNameBeforeParentheses(line);
         
         int parameterCount;
         int unusedCount;
@@ -1896,7 +1896,7 @@ internal sealed partial class _g2324
         
         Copyright_LorriVik_g2481._g2258._g1618(line);
         
-        Copyright_LorriVik_g746.Copyright_LorriVik_g751(Copyright_LorriVik_g2341);
+        Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
         
         string className = Copyright_LorriVik_g2481._g2258._g1605();
         
@@ -1941,13 +1941,13 @@ internal sealed partial class _g2324
             
             _g2558 constructors = _g2500._g2258.Copyright_LorriVik_g1651;
             
-            if (constructors != null && constructors._g2568)
+            if (constructors != null && constructors.HasInstanceFields)
             {
-                if (constructors._g2562 == 1)
+                if (constructors.ReferenceCount == 1)
                 {
-                    constructors._g2564(lines, ref braceIndex, indent);
+                    constructors.InsertConstructorInstanceFields(lines, ref braceIndex, indent);
                 }
-                else if (constructors._g2562 > 1)
+                else if (constructors.ReferenceCount > 1)
                 {
                     braceIndex++;
                     lines.Insert(braceIndex, indent + "this." + _g2179._g2199 + "();");
@@ -1967,7 +1967,7 @@ internal sealed partial class _g2324
             {
                 _g2558 classConstructors = _g2500._g2258.Copyright_LorriVik_g1651;
                 
-                if (classConstructors != null && classConstructors._g2562 > 1)
+                if (classConstructors != null && classConstructors.ReferenceCount > 1)
                 {
                     Copyright_LorriVik_g1416._g1438(_g393.MultipleConstructors);
                 }
@@ -2094,13 +2094,13 @@ internal sealed partial class _g2324
                     topBlock = new Copyright_LorriVik_g2291(_g2290.UnknownBlock, "");
                 }
                 
-                if (_g2337.Count == 0 || topBlock._g2295 != _g1102.WaitingForBlockType)
+                if (_g2337.Count == 0 || topBlock.State != _g1102.WaitingForBlockType)
                 {
                     _g2337.Push(new Copyright_LorriVik_g2291(_g2290.UnknownBlock, _g1102.WaitingForClosingBrace, _g1960.Copyright_LorriVik_g1971(line)));
                 }
-                else if (topBlock._g2295 == _g1102.WaitingForBlockType)
+                else if (topBlock.State == _g1102.WaitingForBlockType)
                 {
-                    topBlock.Copyright_LorriVik_g2296();
+                    topBlock.WaitForClosingBrace();
                 }
                 
                 finished = true;
@@ -2110,7 +2110,7 @@ internal sealed partial class _g2324
             {
                 if (_g2337.Count > 0)
                 {
-                    if (_g2337.Peek()._g2294 == _g2290.SwitchBlock && Switches.Count > 0)
+                    if (_g2337.Peek().Kind == _g2290.SwitchBlock && Switches.Count > 0)
                     {
                         Switches.Pop();
                     }
@@ -2135,7 +2135,7 @@ internal sealed partial class _g2324
                     }
                     else if (isClass || isStruct)
                     {
-                        Copyright_LorriVik_g851._g133();
+                        Copyright_LorriVik_g851.BeginOrEndType();
                     }
                     
                     if (isClass || isStruct || isInterface)
@@ -2150,7 +2150,7 @@ internal sealed partial class _g2324
                     
                     if (closedBlock != null)
                     {
-                        closedBlock._g2298(line, output, _g2339, ref trailingComment);
+                        closedBlock.AppendLine(line, output, _g2339, ref trailingComment);
                     }
                     
                     _g2500._g2258._g467(_g2337.Count + 1);
@@ -2181,11 +2181,11 @@ internal sealed partial class _g2324
                 
                 bool isInSwitch;
                 
-                if (blocks.Length >= 1 && blocks[0]._g2294 == _g2290.SwitchBlock)
+                if (blocks.Length >= 1 && blocks[0].Kind == _g2290.SwitchBlock)
                 {
                     isInSwitch = true;
                 }
-                else if (blocks.Length >= 2 && blocks[1]._g2294 == _g2290.SwitchBlock && blocks[0]._g2294 == _g2290.None)
+                else if (blocks.Length >= 2 && blocks[1].Kind == _g2290.SwitchBlock && blocks[0].Kind == _g2290.None)
                 {
                     isInSwitch = true;
                 }
@@ -2205,9 +2205,9 @@ internal sealed partial class _g2324
             {
                 Copyright_LorriVik_g2291 suffixBlock = FindResourceBlock();
 
-                if (suffixBlock != null && suffixBlock._g2293.Length > 0)
+                if (suffixBlock != null && suffixBlock.Prefix.Length > 0)
                 {
-                    output.Append("\r\n" + _g1960.Copyright_LorriVik_g1971(line) + suffixBlock._g2293.TrimStart());
+                    output.Append("\r\n" + _g1960.Copyright_LorriVik_g1971(line) + suffixBlock.Prefix.TrimStart());
                     return;
                 }
                 
@@ -2322,7 +2322,7 @@ internal sealed partial class _g2324
                 {
                     string parameters = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                     
-                    if (parameters.Length > 0 && ! _g832.Copyright_LorriVik_g841(line, "=>"))
+                    if (parameters.Length > 0 && ! _g832.EndsWithOrdinal(line, "=>"))
                     {
                         System.Collections.Generic.List<string> refParameters = new System.Collections.Generic.List<string>();
                         
@@ -2347,7 +2347,7 @@ internal sealed partial class _g2324
                             line = line.Substring(0, arrowIndex) + "=>" + body;
                         }
                         
-                        line = _g832._g837(line, openParen + 1, closeParen - openParen - 1, converted);
+                        line = _g832.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, converted);
                         
                         arrowIndex = arrowIndex + converted.Length - parameters.Length;
                     }
@@ -2422,7 +2422,7 @@ internal sealed partial class _g2324
     {
         _g2558 constructors = _g2500._g2258.Copyright_LorriVik_g1651;
         
-        if (constructors != null && constructors._g2568)
+        if (constructors != null && constructors.HasInstanceFields)
         {
             int braceIndex = _g1724.Copyright_LorriVik_g1776(lines, lineIndex + 1);
             
@@ -2435,7 +2435,7 @@ internal sealed partial class _g2324
                     indent = indent.Substring(_g2179._g2194.Length);
                 }
                 
-                if (constructors._g2562 == 0)
+                if (constructors.ReferenceCount == 0)
                 //default constructor
                 {
                     braceIndex++;
@@ -2447,12 +2447,12 @@ internal sealed partial class _g2324
                     braceIndex++;
                     lines.Insert(braceIndex, indent + "{");
                     
-                    constructors._g2564(lines, ref braceIndex, indent);
+                    constructors.InsertConstructorInstanceFields(lines, ref braceIndex, indent);
                     
                     braceIndex++;
                     lines.Insert(braceIndex, indent + "}");
                 }
-                else if (constructors._g2562 > 1)
+                else if (constructors.ReferenceCount > 1)
                 {
                     braceIndex++;
                     lines.Insert(braceIndex, "");
@@ -2463,7 +2463,7 @@ internal sealed partial class _g2324
                     braceIndex++;
                     lines.Insert(braceIndex, indent + "{");
                     
-                    constructors._g2564(lines, ref braceIndex, indent);
+                    constructors.InsertConstructorInstanceFields(lines, ref braceIndex, indent);
                     
                     braceIndex++;
                     lines.Insert(braceIndex, indent + "}");
@@ -2605,11 +2605,11 @@ internal sealed partial class _g2324
                                                 
                                                 string variable = _g1269._g1279(expression, 0);
                                                 
-                                                if (isRef && _g832.Copyright_LorriVik_g841(variable, "." + HelperClasses.RefArgValueFieldName))
+                                                if (isRef && _g832.EndsWithOrdinal(variable, "." + HelperClasses.RefArgValueFieldName))
                                                 {
                                                     variable = variable.Substring(0, variable.Length - (".".Length + HelperClasses.RefArgValueFieldName.Length));
                                                 }
-                                                else if (isOut && _g832.Copyright_LorriVik_g841(variable, "." + HelperClasses.OutArgValueFieldName))
+                                                else if (isOut && _g832.EndsWithOrdinal(variable, "." + HelperClasses.OutArgValueFieldName))
                                                 {
                                                     variable = variable.Substring(0, variable.Length - (".".Length + HelperClasses.OutArgValueFieldName.Length));
                                                 }
@@ -2653,7 +2653,7 @@ internal sealed partial class _g2324
                                             
                                         }
                                         
-                                        line = _g832._g837(line, openParen + 1, closeParen - openParen - 1, result);
+                                        line = _g832.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, result);
                                     }
                                     
                                 }
@@ -2729,7 +2729,7 @@ internal sealed partial class _g2324
                     string arraySuffix;
                     if (! _g2038._g164(_g1960.Copyright_LorriVik_g1996(initializer, ',', false)[0].Trim(), out typeName, out typeArguments, out arraySuffix, false, false))
                     {
-                        if (_g832.Copyright_LorriVik_g841(_g832.Copyright_LorriVik_g836(line.Substring(0, newIndex)), ">("))
+                        if (_g832.EndsWithOrdinal(_g832.RemoveSpaces(line.Substring(0, newIndex)), ">("))
                         {
                             int closeAngle = line.LastIndexOf('>', newIndex);
                             
@@ -2815,7 +2815,7 @@ internal sealed partial class _g2324
                             
                             int depth;
                             
-                            if (_g1023._g1069(line))
+                            if (_g1023.IsControlStatement(line))
                             {
                                 depth = _g2337.Count - 1;
                             }
@@ -2842,7 +2842,7 @@ internal sealed partial class _g2324
                 
                 if (changed)
                 {
-                    line = _g832._g837(line, openParen + 1, closeParen - openParen - 1, result);
+                    line = _g832.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, result);
                 }
             }
         }
@@ -2862,7 +2862,7 @@ internal sealed partial class _g2324
             
             string typeName = _g1724._g1787(line, asIndex + 2, _g1722.None).Trim();
             
-            int expressionStart = _g832._g848(line, expression, asIndex);
+            int expressionStart = _g832.LastIndexOfOrdinal(line, expression, asIndex);
             
             int typeIndex = _g832._g843(line, typeName, asIndex + "as".Length);
             
@@ -2978,7 +2978,7 @@ internal sealed partial class _g2324
                     continue;
                 }
                 
-                if (_g832._g839(_g832.Copyright_LorriVik_g836(declaration), identifier + "="))
+                if (_g832._g839(_g832.RemoveSpaces(declaration), identifier + "="))
                 {
                     string name = identifier;
                     
@@ -3047,9 +3047,9 @@ internal sealed partial class _g2324
         
         int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
         
-        string declaration = _g1023._g1087(line, openParen, out int inIndex);
+        string declaration = _g1023.GetForEachVariablePart(line, openParen, out int inIndex);
         
-        if (_g1023._g1035(declaration + "=foo;"))
+        if (_g1023.IsDeconstruction(declaration + "=foo;"))
         {
             line = line.Substring(0, openParen + 1) + StatementConverter.DeconstructionTargets(declaration) + " " + line.Substring(inIndex);
             closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
@@ -3100,7 +3100,7 @@ internal sealed partial class _g2324
                     
                     line = _g1960._g1995(line, "var", elementType + elementTypeArguments + elementArraySuffix, false, true);
                 }
-                else if (inferredTypeArguments.Length > 0 && Copyright_LorriVik_g1161._g1162.Contains(inferredType))
+                else if (inferredTypeArguments.Length > 0 && Copyright_LorriVik_g1161.kDictionaryDecl.Contains(inferredType))
                 {
                     typeName = "KeyValuePair";
                     
@@ -3200,7 +3200,7 @@ internal sealed partial class _g2324
                         leftExpression = left;
                     }
                     
-                    int leftStart = _g832._g848(line, left, operatorIndex);
+                    int leftStart = _g832.LastIndexOfOrdinal(line, left, operatorIndex);
                     
                     _g1723 enclosingBlock = _g1724._g1805(line);
                     
@@ -3255,7 +3255,7 @@ internal sealed partial class _g2324
                         
                         string assignment = tempName + " = " + left + ";";
                         
-                        string leftTypeName = _g1023._g1094(left);
+                        string leftTypeName = _g1023.GetResolvedTypeName(left);
                         
                         string declaration;
                         if (leftTypeName.Length > 0)
@@ -3366,16 +3366,16 @@ internal sealed partial class _g2324
                                         
                                         if (nestedClose > -1)
                                         {
-                                            initializer = _g832._g838(initializer, nestedBrace, '[');
+                                            initializer = _g832.ReplaceAt(initializer, nestedBrace, '[');
                                             
-                                            initializer = _g832._g838(initializer, nestedClose, ']');
+                                            initializer = _g832.ReplaceAt(initializer, nestedClose, ']');
                                         }
                                         
                                     }
                                     
                                 }
                                 
-                                line = _g832._g837(line, openBrace, 1 + closeBrace - openBrace, "[" + initializer.Trim() + "]");
+                                line = _g832.ReplaceRange(line, openBrace, 1 + closeBrace - openBrace, "[" + initializer.Trim() + "]");
                             }
                             else
                             {
@@ -3383,11 +3383,11 @@ internal sealed partial class _g2324
                                 
                                 string arrayRank = line.Substring(openBracket, 1 + closeBracket - openBracket);
                                 
-                                _g2384.Copyright_LorriVik_g2396(ref arrayRank);
+                                _g2384.ConvertMultidimensionalIndexers(ref arrayRank);
                                 
-                                emptyArray = Copyright_LorriVik_g746._g777(arrayRank, _g2253._g2254(typeName, "", false));
+                                emptyArray = Copyright_LorriVik_g746.BuildArrayInitializer(arrayRank, _g2253.DefaultValueFor(typeName, "", false));
                                 
-                                line = _g832._g837(line, openBrace, 1 + closeBrace - openBrace, emptyArray);
+                                line = _g832.ReplaceRange(line, openBrace, 1 + closeBrace - openBrace, emptyArray);
                             }
                             
                         }
@@ -3402,7 +3402,7 @@ internal sealed partial class _g2324
                             
                             if (listClose > -1)
                             {
-                                int listIndex = _g832._g848(line, "list", newIndex);
+                                int listIndex = _g832.LastIndexOfOrdinal(line, "list", newIndex);
                                 
                                 line = line.Remove(listClose, 1);
                                 
@@ -3422,11 +3422,11 @@ internal sealed partial class _g2324
                         
                         string bracketText = line.Substring(openBracket, 1 + closeBracket - openBracket);
                         
-                        _g2384.Copyright_LorriVik_g2396(ref bracketText);
+                        _g2384.ConvertMultidimensionalIndexers(ref bracketText);
                         
-                        arrayCreation = Copyright_LorriVik_g746._g777(bracketText, _g2253._g2254(typeName, "", false));
+                        arrayCreation = Copyright_LorriVik_g746.BuildArrayInitializer(bracketText, _g2253.DefaultValueFor(typeName, "", false));
                         
-                        line = _g832._g837(line, newIndex, 1 + closeBracket - newIndex, arrayCreation);
+                        line = _g832.ReplaceRange(line, newIndex, 1 + closeBracket - newIndex, arrayCreation);
                     }
                     
                 }
@@ -3493,15 +3493,15 @@ internal sealed partial class _g2324
                                     
                                     if (stringArguments.Count == 2)
                                     {
-                                        line = _g832._g837(line, creationIndex, creation.Length, stringArguments[0].Trim() + " * " + stringArguments[1].Trim());
+                                        line = _g832.ReplaceRange(line, creationIndex, creation.Length, stringArguments[0].Trim() + " * " + stringArguments[1].Trim());
                                     }
                                     else
                                     {
-                                        line = _g832._g837(line, creationIndex, constructedType.Length, "str");
+                                        line = _g832.ReplaceRange(line, creationIndex, constructedType.Length, "str");
                                     }
                                     
                                 }
-                                else if (_g607._g640(constructedType))
+                                else if (_g607.IsListType(constructedType))
                                 {
                                     if (creation == constructedType + "()")
                                     {
@@ -3520,21 +3520,21 @@ internal sealed partial class _g2324
                                             
                                             string listLiteral = "[" + line.Substring(listBrace + 1, listBraceEnd - listBrace - 1).Trim() + "]";
                                             
-                                            line = _g832._g837(line, newIndex, 1 + listBraceEnd - newIndex, listLiteral);
+                                            line = _g832.ReplaceRange(line, newIndex, 1 + listBraceEnd - newIndex, listLiteral);
                                         }
                                         else
                                         {
-                                            line = _g832._g837(line, newIndex, creationEnd - newIndex, "[]");
+                                            line = _g832.ReplaceRange(line, newIndex, creationEnd - newIndex, "[]");
                                         }
                                         
                                     }
                                     else
                                     {
-                                        line = _g832._g837(line, creationIndex, constructedType.Length, "list");
+                                        line = _g832.ReplaceRange(line, creationIndex, constructedType.Length, "list");
                                     }
                                     
                                 }
-                                else if (_g607.Copyright_LorriVik_g641(constructedType))
+                                else if (_g607.IsDictionaryType(constructedType))
                                 {
                                     if (creation == constructedType + "()")
                                     {
@@ -3578,17 +3578,17 @@ internal sealed partial class _g2324
                                             
                                             dictionaryLiteral = dictionaryLiteral + " }";
                                             
-                                            line = _g832._g837(line, newIndex, 1 + dictionaryBraceEnd - newIndex, dictionaryLiteral);
+                                            line = _g832.ReplaceRange(line, newIndex, 1 + dictionaryBraceEnd - newIndex, dictionaryLiteral);
                                         }
                                         else
                                         {
-                                            line = _g832._g837(line, newIndex, creationEnd - newIndex, "{}");
+                                            line = _g832.ReplaceRange(line, newIndex, creationEnd - newIndex, "{}");
                                         }
                                         
                                     }
                                     else
                                     {
-                                        line = _g832._g837(line, creationIndex, constructedType.Length, "dict");
+                                        line = _g832.ReplaceRange(line, creationIndex, constructedType.Length, "dict");
                                     }
                                     
                                 }
@@ -3632,7 +3632,7 @@ internal sealed partial class _g2324
                             
                             if (thrownTypeIndex > -1)
                             {
-                                line = _g832._g837(line, thrownTypeIndex, constructedType.Length, _g2500._g2258.PythonTypeReference(constructedType));
+                                line = _g832.ReplaceRange(line, thrownTypeIndex, constructedType.Length, _g2500._g2258.PythonTypeReference(constructedType));
                             }
                             
                         }
@@ -3645,7 +3645,7 @@ internal sealed partial class _g2324
     }
     private void ConvertIsOperator(ref string line, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, int lineIndex)
     {
-        _g994._g997(ref line);
+        _g994.ConvertIsPatterns(ref line);
         
         int isIndex = line.Length;
         
@@ -3685,9 +3685,9 @@ internal sealed partial class _g2324
                     line = line.Insert(afterIs, " not");
                 }
             }
-            else if (! _g994._g998(ref line, isIndex, pattern, isNegated))
+            else if (! _g994.ConvertSimpleIsPattern(ref line, isIndex, pattern, isNegated))
             {
-                if (_g1023._g1032(pattern))
+                if (_g1023.IsUnsupportedPattern(pattern))
                 {
                     if (isNegated)
                     {
@@ -3707,11 +3707,11 @@ internal sealed partial class _g2324
                     {
                         if (isNegated)
                         {
-                            line = _g832._g837(line, isIndex, "is".Length, "is not");
+                            line = _g832.ReplaceRange(line, isIndex, "is".Length, "is not");
                         }
                         else
                         {
-                            line = _g832._g837(line, isIndex, "is".Length, "==");
+                            line = _g832.ReplaceRange(line, isIndex, "is".Length, "==");
                         }
                         
                     }
@@ -3790,13 +3790,13 @@ internal sealed partial class _g2324
                                             
                                             _g1724.Copyright_LorriVik_g1806(ref line, enclosingBlock, output, assignment, lines, lineIndex, out inserted, this, "", "");
                                             
-                                            expressionStart = _g832._g848(line, expression.Trim(), isIndex);
+                                            expressionStart = _g832.LastIndexOfOrdinal(line, expression.Trim(), isIndex);
                                             
                                             variableIndex = _g832._g843(line, patternVariable, typeEnd);
                                             
                                             variableEnd = variableIndex + patternVariable.Length;
                                             
-                                            line = _g832._g837(line, expressionStart, variableEnd - expressionStart, tempName);
+                                            line = _g832.ReplaceRange(line, expressionStart, variableEnd - expressionStart, tempName);
                                             
                                             string variableType;
                                             string variableTypeArguments;
@@ -3820,7 +3820,7 @@ internal sealed partial class _g2324
                             
                         }
                         
-                        expressionStart = _g832._g848(line, expression, isIndex);
+                        expressionStart = _g832.LastIndexOfOrdinal(line, expression, isIndex);
                         
                         if (isNegated)
                         {
@@ -3835,7 +3835,7 @@ internal sealed partial class _g2324
                             typeEnd = typeEnd + "!(".Length;
                         }
                         
-                        line = _g832._g837(line, expressionStart, typeEnd - expressionStart, "isinstance(" + expression.Trim() + ", " + _g2500._g2258.PythonTypeReference(typeName) + ")");
+                        line = _g832.ReplaceRange(line, expressionStart, typeEnd - expressionStart, "isinstance(" + expression.Trim() + ", " + _g2500._g2258.PythonTypeReference(typeName) + ")");
                     }
                     
                 }
@@ -4122,7 +4122,7 @@ internal sealed partial class _g2324
                         _g5._g10(targetName);
                     }
                     
-                    line = _g832._g837(line, newIndex, 1 + closeBrace - newIndex, anonymousClassName + "(" + argumentList + ")");
+                    line = _g832.ReplaceRange(line, newIndex, 1 + closeBrace - newIndex, anonymousClassName + "(" + argumentList + ")");
                     continue;
                 }
                 
@@ -4230,7 +4230,7 @@ internal sealed partial class _g2324
                 
                 if (! isAssignment)
                 {
-                    originalLine = _g832._g837(originalLine, originalIndex, 1 + closeBrace - originalIndex, tempName);
+                    originalLine = _g832.ReplaceRange(originalLine, originalIndex, 1 + closeBrace - originalIndex, tempName);
                     
                     if (originalLine.Trim().TrimEnd(new char[] {';',' '}) == tempName)
                     {
@@ -4345,7 +4345,7 @@ internal sealed partial class _g2324
     }
     private void ConvertEnumHeader(ref string line)
     {
-        currentEnumName = _g1023.Copyright_LorriVik_g1066(line);
+        currentEnumName = _g1023.GetNameBeforeColon(line);
         
         lastEnumValue = "-1";
         
@@ -4358,7 +4358,7 @@ internal sealed partial class _g2324
             line = line.Substring(0, colonIndex);
         }
         
-        _g2384._g2390(ref line);
+        _g2384.RemoveNewModifier(ref line);
         
         _g2248._g2250(ref line);
         
@@ -4404,9 +4404,9 @@ internal sealed partial class _g2324
             
             bool unusedFlag;
             
-            _g994._g1013(ref line, out unusedFlag);
+            _g994.RemoveCheckedExpressions(ref line, out unusedFlag);
             
-            Copyright_LorriVik_g746._g760(ref line);
+            Copyright_LorriVik_g746.ConvertCastsAndParentheses(ref line);
             
             System.Collections.Generic.List<string> members = _g1960.Copyright_LorriVik_g1996(line, ',', false);
             
@@ -4422,7 +4422,7 @@ internal sealed partial class _g2324
                 if (member.StartsWith('['))
                 {
                     string unusedAttributes;
-                    _g2384.Copyright_LorriVik_g2391(ref member, out unusedAttributes);
+                    _g2384.ExtractComments(ref member, out unusedAttributes);
                 }
                 
                 string memberName = _g1269._g1278(member, 0);
@@ -4504,12 +4504,12 @@ internal sealed partial class _g2324
         
         Copyright_LorriVik_g2291 block = _g2337.Pop();
         
-        if (requireClosingBrace && block._g2295 != _g1102.WaitingForClosingBrace)
+        if (requireClosingBrace && block.State != _g1102.WaitingForClosingBrace)
         {
             return null;
         }
         
-        switch (block._g2294)
+        switch (block.Kind)
         {
             case _g2290.MethodBlock:
             case _g2290.ConstructorBlock:
@@ -4543,7 +4543,7 @@ internal sealed partial class _g2324
             
             for (int index = 0; index < blocks.Length; index++)
             {
-                _g2290 blockType = blocks[index]._g2294;
+                _g2290 blockType = blocks[index].Kind;
                 
                 if (blockType == _g2290.ForBlock || blockType == _g2290.ForEachBlock || blockType == _g2290.WhileBlock || blockType == _g2290.DoWhileBlock)
                 {

@@ -42,9 +42,9 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
         if (Design.IsDesignMode)
             return;
         Title = "Snippet and Folder Conversion Assemblies";
-        _sdks = _g1819.Copyright_LorriVik_g1926;
-        if (_g1819._g1920 != null)
-            _lastSelectedOptionalNetCoreSDKName = _g1819._g1920.Copyright_LorriVik_g1816;
+        _sdks = _g1819.DotnetCoreSdks;
+        if (_g1819.OptionalSdk != null)
+            _lastSelectedOptionalNetCoreSDKName = _g1819.OptionalSdk.Copyright_LorriVik_g1816;
         else
             _lastSelectedOptionalNetCoreSDKName = "";
         if (Copyright_LorriVik_g2991._g1844.Length > 0)
@@ -89,10 +89,10 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
       {
         _g1819._g1927(_sdks);
         if (cboOptionalDotNetCoreProjectSDKs.SelectedItem == null || ((ComboBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Content.ToString() == "None")
-            _g1819.Copyright_LorriVik_g1921("");
+            _g1819.SetOptionalSdkName("");
         else
-            _g1819.Copyright_LorriVik_g1921(((ComboBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Tag.ToString());
-        ((_g119)_g2257._g2258).Copyright_LorriVik_g136._g262();
+            _g1819.SetOptionalSdkName(((ComboBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Tag.ToString());
+        ((_g119)_g2257._g2258).Copyright_LorriVik_g136.RefreshCoreAssemblies();
         Copyright_LorriVik_g2846 = global::Copyright_LorriVik_g2846.OK;
         Close();
       }
@@ -136,7 +136,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
           {
             string newSDKName = dialog.NewSDKName;
             string newSDKFolder = dialog.NewSDKFolder;
-            int ndx = _g832._g834(newSDKFolder, -1);
+            int ndx = _g832.LastIndexOfSlash(newSDKFolder, -1);
             if (ndx > -1)
                 newSDKFolder = newSDKFolder[(ndx + 1)..];
             int ndx2 = newSDKName.IndexOf('/');

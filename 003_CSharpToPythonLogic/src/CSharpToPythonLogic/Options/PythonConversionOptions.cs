@@ -15,14 +15,14 @@ namespace Options
         {
             get => _g1819._g1858(RegionConversionKey, "CommentRegion", RegionConversionValues);
 
-            set => _g1819._g1862(RegionConversionKey, value);
+            set => _g1819.PutOption(RegionConversionKey, value);
         }
 
         public static bool GenerateMainFunctionCallingOriginalMain
         {
-            get => _g1819.Copyright_LorriVik_g1856(GenerateMainFunctionKey, true);
+            get => _g1819.GetOption(GenerateMainFunctionKey, true);
 
-            set => _g1819._g1860(GenerateMainFunctionKey, value);
+            set => _g1819.PutOption(GenerateMainFunctionKey, value);
         }
     }
 }

@@ -7,5 +7,4 @@ internal sealed partial class IdentifierInfo
     public bool _g744 => HasEnumValues || HasMemberNames;
 
     public void Copyright_LorriVik_g451(ref string code, bool force) => QualifyMembers(ref code, force);
-    public void _g452(ref string code) => UnqualifyMembers(ref code);
 }

@@ -5,13 +5,8 @@ namespace CSharpToPythonLogic;
 /// <summary>The members of <see cref="HelperMethodsDeclAndRef"/> under the ids the converter passes use (Copyright_LorriVik_g1161).</summary>
 public static partial class HelperMethodsDeclAndRef
 {
-    internal static bool _g155(string typeText) => IsDefinedType(typeText);
-    internal static HashSet<string> _g1162 => kDictionaryDecl;
-    internal static bool _g1167 => CanReturnTempDictionaryReplacement;
-    internal static bool _g1170(string sourceString, string currentName, int currentNameStart) => RemapNameCondition(sourceString, currentName, currentNameStart);
     internal static List<ObjectCreationConversion>? Copyright_LorriVik_g1171(string methodContainingClass, int definedInClassNameStart, string definedInClassName)
         => GetLocalUCObjInitConverters(methodContainingClass, definedInClassNameStart, definedInClassName);
-    internal static bool _g1172(string typeText, out bool isReadOnlyValue) => HasPropertyValue(typeText, out isReadOnlyValue);
     internal static void _g1177(string formatItem, out bool isZeroFormat, out int argumentIndex, out string alignment, out string precision, out bool isLeftAligned, out char formatSpecifier)
         => ParseFormatItem(formatItem, out isZeroFormat, out argumentIndex, out alignment, out precision, out isLeftAligned, out formatSpecifier);
 }

@@ -32,13 +32,13 @@ namespace CSharpToPythonLogic
         }
         public static _g398 FindSignature(string typeName, int argumentCount, string memberName)
         {
-            if (_g1819._g1882 != null)
+            if (_g1819.MemberReplacements != null)
             {
-                foreach (string cSkeleton_typeName in _g1819._g1882.Keys)
+                foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
                 {
                     if (cSkeleton_typeName == typeName)
                     {
-                        foreach (_g398 cSkeleton_sig in _g1819._g1882[cSkeleton_typeName])
+                        foreach (_g398 cSkeleton_sig in _g1819.MemberReplacements[cSkeleton_typeName])
                         {
                             if (cSkeleton_sig.Copyright_LorriVik_g401 && !cSkeleton_sig._g400 && cSkeleton_sig._g403 == argumentCount && cSkeleton_sig._g399 == memberName)
                             {
@@ -66,7 +66,7 @@ namespace CSharpToPythonLogic
             {
                 cSkeleton_callTypeArgs = null;
             }
-            foreach (string cSkeleton_typeName in _g1819._g1882.Keys)
+            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
@@ -111,7 +111,7 @@ namespace CSharpToPythonLogic
 
                     if (!cSkeleton_mismatch)
                     {
-                        return _g1819._g1882[cSkeleton_typeName];
+                        return _g1819.MemberReplacements[cSkeleton_typeName];
                     }
                 }
                 
@@ -155,7 +155,7 @@ namespace CSharpToPythonLogic
 
                     if (!cSkeleton_mismatchTypeArgs)
                     {
-                        return _g1819._g1882[cSkeleton_typeName];
+                        return _g1819.MemberReplacements[cSkeleton_typeName];
                     }
                 }
             }
@@ -165,7 +165,7 @@ namespace CSharpToPythonLogic
         internal static IReadOnlyList<_g398> FindSignaturesForObjects(string typeName, string argumentTypes, IReadOnlyList<_g387> genericObjects)
         {
             List<string> cSkeleton_callArgTypes = _g2158._g2167(argumentTypes);
-            foreach (string cSkeleton_typeName in _g1819._g1882.Keys)
+            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
@@ -210,7 +210,7 @@ namespace CSharpToPythonLogic
 
                     if (!cSkeleton_mismatch)
                     {
-                        return _g1819._g1882[cSkeleton_typeName];
+                        return _g1819.MemberReplacements[cSkeleton_typeName];
                     }
                 }
 
@@ -259,7 +259,7 @@ namespace CSharpToPythonLogic
 
                             if (!cSkeleton_mismatchTypeArgs)
                             {
-                                return _g1819._g1882[cSkeleton_typeName];
+                                return _g1819.MemberReplacements[cSkeleton_typeName];
                             }
                         }
                     }
@@ -289,9 +289,9 @@ namespace CSharpToPythonLogic
         }
         public static void ApplyTypeSignatures(ref string text)
         {
-            foreach (string cSkeleton_typeName in _g1819._g1882.Keys)
+            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
             {
-                foreach (_g398 cSkeleton_signature in _g1819._g1882[cSkeleton_typeName])
+                foreach (_g398 cSkeleton_signature in _g1819.MemberReplacements[cSkeleton_typeName])
                 {
                     if (cSkeleton_signature._g402)
                     {
@@ -312,12 +312,12 @@ namespace CSharpToPythonLogic
 
         public static void ApplyMemberSignatures(ref string text, List<string> lines, int lineIndex)
         {
-            if (_g1819._g1882 == null || _g1819._g1882.Count == 0)
+            if (_g1819.MemberReplacements == null || _g1819.MemberReplacements.Count == 0)
             {
                 return;
             }
 
-            foreach (string cSkeleton_typeName in _g1819._g1882.Keys)
+            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
             {
                 _g358 cSkeleton_appliesTo = _g358.Project;
                 
@@ -327,7 +327,7 @@ namespace CSharpToPythonLogic
                     cSkeleton_appliesTo = _g358.DotNet;
                 }
 
-                foreach (_g398 cSkeleton_signature in _g1819._g1882[cSkeleton_typeName])
+                foreach (_g398 cSkeleton_signature in _g1819.MemberReplacements[cSkeleton_typeName])
                 {
                     if (!cSkeleton_signature._g400 && !cSkeleton_signature._g402)
                     {

@@ -58,7 +58,7 @@ namespace CSharpToPythonLogic
                         line = line.Remove(m, "override ".Length);
                     if (cSkeleton_readOnlyProp && _g832._g843(line, "readonly") == -1)
                     {
-                        string cSkeleton_keyword = _g1023._g1058(line);
+                        string cSkeleton_keyword = _g1023.GetAccessModifier(line);
                         if (cSkeleton_keyword.Length > 0)
                             line = _g1960._g1995(line, cSkeleton_keyword, cSkeleton_keyword + " readonly", false, true);
                         else
@@ -107,7 +107,7 @@ namespace CSharpToPythonLogic
                                             }
                                             else
                                             {
-                                                if (Copyright_LorriVik_g1161._g1172(dtString, out bool cSkeleton_isCSType))
+                                                if (Copyright_LorriVik_g1161.HasPropertyValue(dtString, out bool cSkeleton_isCSType))
                                                     typeFound = cSkeleton_isCSType;
                                             }
                                             if (typeFound)

@@ -102,7 +102,7 @@ namespace CSharpToPythonLogic
         public static void CompleteUsingTypes(ref string text)
         {
             for (int cSkeleton_i = 0; cSkeleton_i < usingMetadata.Count; cSkeleton_i++)
-                usingMetadata[cSkeleton_i]._g452(ref text);
+                usingMetadata[cSkeleton_i].UnqualifyMembers(ref text);
         }
 
         private static bool TryAddTypeUsing(string usingTarget, bool checkOnly, out string namespaceName)
@@ -321,20 +321,20 @@ namespace CSharpToPythonLogic
                 {
                     _g342.Copyright_LorriVik_g351(ref cSkeleton_line2, out cSkeleton_commentString);
                     if (cSkeleton_line2.Trim() == "{")
-                        cSkeleton_brackets._g1137();
+                        cSkeleton_brackets.LastStarSlashFound();
                     else if (cSkeleton_line2.TrimStart().StartsWith('}'))
                     {
                         if (cSkeleton_currentTypes.Count > 0)
                         {
-                            cSkeleton_brackets._g1138();
-                            if (cSkeleton_brackets._g1140 == 0)
+                            cSkeleton_brackets.SlashStarFound();
+                            if (cSkeleton_brackets.CurrentStarCount == 0)
                             {
                                 cSkeleton_currentTypes.Pop();
-                                cSkeleton_brackets.Copyright_LorriVik_g1136();
+                                cSkeleton_brackets.Pop();
                             }
                         }
                     }
-                    else if (_g1023._g1045(cSkeleton_line2) || _g1023._g1043(cSkeleton_line2))
+                    else if (_g1023.IsDelegateDeclaration(cSkeleton_line2) || _g1023.IsEnumHeader(cSkeleton_line2))
                     {
                         cSkeleton_isMatch = true;
                         cSkeleton_collectModifiers = true;
@@ -343,8 +343,8 @@ namespace CSharpToPythonLogic
                     {
                         if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, _g482._g510 + " ", true, true))
                         {
-                            cSkeleton_currentTypes.Push(_g1023._g1077(cSkeleton_line2));
-                            cSkeleton_brackets._g1135();
+                            cSkeleton_currentTypes.Push(_g1023.GetNamespaceName(cSkeleton_line2));
+                            cSkeleton_brackets.Push();
                             cSkeleton_collectModifiers = true;
                         }
                         else
@@ -353,11 +353,11 @@ namespace CSharpToPythonLogic
                             bool cSkeleton_isStruct = false;
                             bool cSkeleton_isInterface = false;
 
-                            if (_g1023._g1039(cSkeleton_line2))
+                            if (_g1023.IsClassHeader(cSkeleton_line2))
                                 cSkeleton_isClass = true;
-                            else if (_g1023._g1040(cSkeleton_line2))
+                            else if (_g1023.IsStructureHeader(cSkeleton_line2))
                                 cSkeleton_isStruct = true;
-                            else if (_g1023._g1042(cSkeleton_line2))
+                            else if (_g1023.IsInterfaceHeader(cSkeleton_line2))
                                 cSkeleton_isInterface = true;
 
                             if (cSkeleton_isClass || cSkeleton_isStruct || cSkeleton_isInterface)
@@ -373,21 +373,21 @@ namespace CSharpToPythonLogic
                                     _g362 cSkeleton_typeType;
                                     if (cSkeleton_isClass)
                                     {
-                                        cSkeleton_typeName = _g1023._g1063(cSkeleton_line2);
+                                        cSkeleton_typeName = _g1023.GetClassName(cSkeleton_line2);
                                         cSkeleton_typeType = _g362.ClassType;
                                     }
                                     else if (cSkeleton_isStruct)
                                     {
-                                        cSkeleton_typeName = _g1023._g1064(cSkeleton_line2);
+                                        cSkeleton_typeName = _g1023.GetStructName(cSkeleton_line2);
                                         cSkeleton_typeType = _g362.DotNetStructType;
                                     }
                                     else
                                     {
-                                        cSkeleton_typeName = _g1023._g1065(cSkeleton_line2);
+                                        cSkeleton_typeName = _g1023.GetInterfaceName(cSkeleton_line2);
                                         cSkeleton_typeType = _g362.InterfaceType;
                                     }
 
-                                    _g1023._g1080(cSkeleton_line2, out string attributes, out string complexGenericList, out string typesImplemented, out string genericContraints);
+                                    _g1023.SplitTypeHeader(cSkeleton_line2, out string attributes, out string complexGenericList, out string typesImplemented, out string genericContraints);
 
                                     string cSkeleton_typeKey;
                                     if (cSkeleton_neSpacePrefix.Length > 0)

@@ -151,9 +151,9 @@ static partial class ElnoRio
     {
         get
         {
-            if (_g73.Copyright_LorriVik_g91)
+            if (_g73.TargetIsJava)
                 return GetBoolSetting(IncludeUtf8BomKey, false);
-            else if (_g73._g77)
+            else if (_g73.IsCSharpToJava)
                 return GetBoolSetting(IncludeUtf8BomKey, false);
             return GetBoolSetting(IncludeUtf8BomKey, true); 
         }
@@ -392,7 +392,7 @@ static partial class ElnoRio
             int fileCount = 0;
             foreach (var sourceName in settings.History.Keys)
             {
-                if (_g832._g842(sourceName, ".sln") || _g832._g842(sourceName, ".csproj") || _g832._g842(sourceName, ".vbproj"))
+                if (_g832.EndsWithIgnoreCase(sourceName, ".sln") || _g832.EndsWithIgnoreCase(sourceName, ".csproj") || _g832.EndsWithIgnoreCase(sourceName, ".vbproj"))
                 {
                     foreach (var x in settings.History[sourceName])
                     {
@@ -494,7 +494,7 @@ static partial class ElnoRio
             int folderCount = 0;
             foreach (var sourceName in settings.History.Keys)
             {
-                if (!_g832._g842(sourceName, ".sln") && !_g832._g842(sourceName, ".csproj") && !_g832._g842(sourceName, ".vbproj"))
+                if (!_g832.EndsWithIgnoreCase(sourceName, ".sln") && !_g832.EndsWithIgnoreCase(sourceName, ".csproj") && !_g832.EndsWithIgnoreCase(sourceName, ".vbproj"))
                 {
                     foreach (var x in settings.History[sourceName])
                     {

@@ -2,13 +2,7 @@
 internal sealed partial class ExpressionTypeInfo
 {
 	public string _g365 => Name;
-	public string _g712 => TypeArguments;
 	public string Copyright_LorriVik_g386 => ArraySuffix;
-	public bool _g2434 => IsFullyQualified;
-	public bool _g2437 => IsEnum;
-	public TypeOptions _g2438 => Options;
-	public bool Copyright_LorriVik_g2441 => HasIncrementOperator;
-	public bool _g2442 => HasDecrementOperator;
 
 	/// <summary>
 	/// ConvertExpression as the main pass calls it, with its converter (or null) for the state: the conversion state is the

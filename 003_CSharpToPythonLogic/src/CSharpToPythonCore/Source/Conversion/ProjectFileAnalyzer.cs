@@ -70,13 +70,13 @@ public abstract class ProjectFileAnalyzer
 
     public void AnalyzeProjectFile(string text, out bool isLegacyProject)
     {
-        if (_g832._g844(text, "<VisualStudioProject") > -1)
+        if (_g832.IndexOfIgnoreCase(text, "<VisualStudioProject") > -1)
         {
             isLegacyProject = true;
             return;
         }
         isLegacyProject = false;
-        int Project_Sdk_Location = _g832._g844(text, "<Project Sdk");
+        int Project_Sdk_Location = _g832.IndexOfIgnoreCase(text, "<Project Sdk");
         if (Project_Sdk_Location > -1)
         {
             IsSdkStyle = true;
@@ -87,7 +87,7 @@ public abstract class ProjectFileAnalyzer
         }
         else
         {
-            int Sdk_Name_Location = _g832._g844(text, "<Sdk Name");
+            int Sdk_Name_Location = _g832.IndexOfIgnoreCase(text, "<Sdk Name");
             if (Sdk_Name_Location > -1)
             {
                 IsSdkStyle = true;
@@ -95,12 +95,12 @@ public abstract class ProjectFileAnalyzer
             }
         }
 
-        IsDotNetCore = _sdkName.Length > 0 && _g832._g844(text, "netcoreapp") > -1;
+        IsDotNetCore = _sdkName.Length > 0 && _g832.IndexOfIgnoreCase(text, "netcoreapp") > -1;
 
         if (!IsDotNetCore && _sdkName.Length > 0)
         {
             //This is needed for: <Sdk Name="Microsoft.NET.Sdk" Version="1.0.0">
-            int TargetFrameworkLocation = _g832._g844(text, "<TargetFramework");
+            int TargetFrameworkLocation = _g832.IndexOfIgnoreCase(text, "<TargetFramework");
             if (TargetFrameworkLocation > -1)
             {
                 int startTagEndBracketLocation = text.IndexOf('>', TargetFrameworkLocation);
@@ -110,7 +110,7 @@ public abstract class ProjectFileAnalyzer
                     if (endTagStartBracketLocation > -1)
                     {
                         string TagValue = text.Substring(startTagEndBracketLocation + 1, endTagStartBracketLocation - startTagEndBracketLocation - 1);
-                        int netLocaion = _g832._g844(TagValue, "net");
+                        int netLocaion = _g832.IndexOfIgnoreCase(TagValue, "net");
                         if (netLocaion == 0 || (netLocaion > 0 && TagValue[netLocaion - 1] == ';'))
                         {
                             if (netLocaion + 3 < TagValue.Length && char.IsDigit(TagValue[netLocaion + 3]) && netLocaion + 4 < TagValue.Length)
@@ -127,13 +127,13 @@ public abstract class ProjectFileAnalyzer
             }
         }
 
-        if (_g832._g844(text, "<MyType>WindowsForms</MyType>") > -1 || ((IsSdkStyle || IsDotNetCore) && (_g832._g844(text, "<UseWinForms>true") > -1) || ((IsSdkStyle || IsDotNetCore) && _g832._g844(text, "<UseWindowsForms>true") > -1)))
+        if (_g832.IndexOfIgnoreCase(text, "<MyType>WindowsForms</MyType>") > -1 || ((IsSdkStyle || IsDotNetCore) && (_g832.IndexOfIgnoreCase(text, "<UseWinForms>true") > -1) || ((IsSdkStyle || IsDotNetCore) && _g832.IndexOfIgnoreCase(text, "<UseWindowsForms>true") > -1)))
             IsWinForms = true;
-        else if (_g832._g844(text, "60dc8134-eba5-43b8-bcc9-bb4bc16c2548") > -1 || ((IsSdkStyle || IsDotNetCore) && _g832._g844(text, "<UseWPF>true") > -1))
+        else if (_g832.IndexOfIgnoreCase(text, "60dc8134-eba5-43b8-bcc9-bb4bc16c2548") > -1 || ((IsSdkStyle || IsDotNetCore) && _g832.IndexOfIgnoreCase(text, "<UseWPF>true") > -1))
             IsWpf = true;
-        else if (_g832._g844(text, "System.Windows.Forms") > -1)
+        else if (_g832.IndexOfIgnoreCase(text, "System.Windows.Forms") > -1)
             IsWinForms = true;
-        else if (_g832._g844(text, "WindowsBase") > -1 || _g832._g844(text, "PresentationCore") > -1 || _g832._g844(text, "PresentationFramework") > -1)
+        else if (_g832.IndexOfIgnoreCase(text, "WindowsBase") > -1 || _g832.IndexOfIgnoreCase(text, "PresentationCore") > -1 || _g832.IndexOfIgnoreCase(text, "PresentationFramework") > -1)
             IsWpf = true;
 
         //WPF does not exist in UWP.
@@ -142,14 +142,14 @@ public abstract class ProjectFileAnalyzer
         {
             if (IsSdkStyle)
             {
-                if (_g832._g844(text, "<TargetFramework>uap") > -1 || _g832._g844(text, "<TargetFrameworks>uap") > -1)
+                if (_g832.IndexOfIgnoreCase(text, "<TargetFramework>uap") > -1 || _g832.IndexOfIgnoreCase(text, "<TargetFrameworks>uap") > -1)
                     IsUwp = true;
             }
             else
             {
-                if (_g832._g844(text, "<TargetPlatformIdentifier>UAP</TargetPlatformIdentifier>") > -1)
+                if (_g832.IndexOfIgnoreCase(text, "<TargetPlatformIdentifier>UAP</TargetPlatformIdentifier>") > -1)
                     IsUwp = true;
-                else if (_g832._g844(text, "A5A43C5B-DE2A-4C0C-9213-0A381AF9435A") > -1)
+                else if (_g832.IndexOfIgnoreCase(text, "A5A43C5B-DE2A-4C0C-9213-0A381AF9435A") > -1)
                     IsUwp = true;
             }
         }
@@ -157,28 +157,28 @@ public abstract class ProjectFileAnalyzer
 
     public bool IsGeneratedDesignerFile(string filePath)
     {
-        if (_g73._g85)
+        if (_g73.SourceIsVB)
         {
-            if (_g832._g842(filePath, "\\Resources.Designer.vb") || _g832._g842(filePath, "/Resources.Designer.vb") || _g832._g842(filePath, "\\Settings.Designer.vb") || _g832._g842(filePath, "/Settings.Designer.vb")
-                || _g832._g842(filePath, "\\Application.Designer.vb") || _g832._g842(filePath, "/Application.Designer.vb"))
+            if (_g832.EndsWithIgnoreCase(filePath, "\\Resources.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "/Resources.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "\\Settings.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "/Settings.Designer.vb")
+                || _g832.EndsWithIgnoreCase(filePath, "\\Application.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "/Application.Designer.vb"))
             {
                 return true;
             }
         }
-        else if (_g73._g88)
+        else if (_g73.SourceIsCSharp)
         {
-            if (_g832._g842(filePath, "\\Resources.Designer.cs") || _g832._g842(filePath, "/Resources.Designer.cs") || _g832._g842(filePath, "\\Settings.Designer.cs") || _g832._g842(filePath, "/Settings.Designer.cs"))
+            if (_g832.EndsWithIgnoreCase(filePath, "\\Resources.Designer.cs") || _g832.EndsWithIgnoreCase(filePath, "/Resources.Designer.cs") || _g832.EndsWithIgnoreCase(filePath, "\\Settings.Designer.cs") || _g832.EndsWithIgnoreCase(filePath, "/Settings.Designer.cs"))
             {
                 return true;
             }
         }
 
-        string extension = _g73._g102;
-        if (_g832._g842(filePath, ".Designer" + extension))
+        string extension = _g73.SourceCodeExtension;
+        if (_g832.EndsWithIgnoreCase(filePath, ".Designer" + extension))
         {
             foreach (string fileName in DesignerFileNames)
             {
-                if (_g832._g842(filePath, fileName + ".Designer" + extension))
+                if (_g832.EndsWithIgnoreCase(filePath, fileName + ".Designer" + extension))
                     return true;
             }
         }

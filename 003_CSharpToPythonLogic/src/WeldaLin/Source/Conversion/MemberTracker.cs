@@ -73,7 +73,7 @@ internal abstract class MemberTracker : _g1635
             return false;
         if (member != null && member._g279._g375)
         {
-            memberFlag = member.Copyright_LorriVik_g2541;
+            memberFlag = member.HasClassMembers;
             return true;
         }
         return false;
@@ -88,8 +88,8 @@ internal abstract class MemberTracker : _g1635
             return false;
         if (member != null && member._g279._g375)
         {
-            memberFlag = member.Copyright_LorriVik_g2541;
-            memberType = member._g2544._g365;
+            memberFlag = member.HasClassMembers;
+            memberType = member.BaseType._g365;
             return true;
         }
         return false;
@@ -103,7 +103,7 @@ internal abstract class MemberTracker : _g1635
         {
             foreach (var tempFunc in funcVariables)
             {
-                if (tempFunc.Copyright_LorriVik_g296 == Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596 &&
+                if (tempFunc.Position == Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596 &&
                     tempFunc._g297 == Copyright_LorriVik_g2481._g2258._g1614)
                 {
                     func = tempFunc;
@@ -120,12 +120,12 @@ internal abstract class MemberTracker : _g1635
             _funcVariables[currentFuncName].Add(func);
         }
         Copyright_LorriVik_g2481._g2258._g1593(type, "", out int typeArgIndex, out _);
-        func._g724(new FunctionVariable(name, startIndex, endIndex, type, typeArgIndex, isMarked, false));
+        func.AddElement(new FunctionVariable(name, startIndex, endIndex, type, typeArgIndex, isMarked, false));
     }
 
     public bool HasFunctionVariables(string code, string funcName, int location)
     {
-        if (Copyright_LorriVik_g1161._g1167)
+        if (Copyright_LorriVik_g1161.CanReturnTempDictionaryReplacement)
             return false;
 
         return _funcVariables.TryGetValue(funcName, out List<_g722> funcVariablesList) &&
@@ -135,13 +135,13 @@ internal abstract class MemberTracker : _g1635
     public IReadOnlyList<FunctionVariable> GetFunctionVariables(string code,
         string funcName, int location)
     {
-        if (Copyright_LorriVik_g1161._g1167)
+        if (Copyright_LorriVik_g1161.CanReturnTempDictionaryReplacement)
             return null;
 
         if (_funcVariables.TryGetValue(funcName, out List<_g722> varList) &&
             _g2038._g2137(code, location, varList) is _g722 funcVariables)
         {
-            return funcVariables._g723;
+            return funcVariables.Elements;
         }
 
         return null;
@@ -149,12 +149,12 @@ internal abstract class MemberTracker : _g1635
 
     public IReadOnlyList<FunctionVariable> GetCurrentFunctionVariables(string code, int location)
     {
-        if (Copyright_LorriVik_g1161._g1167)
+        if (Copyright_LorriVik_g1161.CanReturnTempDictionaryReplacement)
             return null;
 
         string currentFuncName = _g1269._g1275(code, -1);
         if (_funcVariables.TryGetValue(currentFuncName, out List<_g722> varList) && _g2038._g2137(code, location, varList) is _g722 funcVariables)
-            return funcVariables._g723;
+            return funcVariables.Elements;
 
         return null;
     }
@@ -216,8 +216,8 @@ internal abstract class MemberTracker : _g1635
                                 _g1663(existing._g280, member._g280))
                             {
                                 found = true;
-                                if (!existing._g2404.Contains(key))
-                                    existing._g2404.Add(key);
+                                if (!existing.ParentNames.Contains(key))
+                                    existing.ParentNames.Add(key);
                                 break;
                             }
                         }
@@ -229,9 +229,9 @@ internal abstract class MemberTracker : _g1635
                     _g2537 member2 = _g2537._g2550(member, name, location, fullName, key);
                     if (member._g2399)
                     {
-                        if (member2._g2548)
+                        if (member2.HasBaseType)
                             member2._g2557();
-                        member2.Copyright_LorriVik_g2556();
+                        member2.ResetConstraints();
 
                         _g187.TryAdd(nonMemberKey, new List<_g2537>());
                         if (!_g187[nonMemberKey].Contains(member2))
@@ -239,9 +239,9 @@ internal abstract class MemberTracker : _g1635
                     }
                     else if (!member._g518)
                     {
-                        if (member2._g2548)
+                        if (member2.HasBaseType)
                             member2._g2557();
-                        member2.Copyright_LorriVik_g2556();
+                        member2.ResetConstraints();
                         if (_g187.TryGetValue(nonMemberKey, out List<_g2537> targetMembers))
                         {
                             if (!targetMembers.Contains(member2))
@@ -278,9 +278,9 @@ internal abstract class MemberTracker : _g1635
                     int i;
                     string newInvocation, typeArgsText;
                     if (_g1384.Copyright_LorriVik_g1396(code, member._g279._name, startLocaion, _g360.Global, member._g274,
-                        member._g275, member._g2404, out newInvocation, out i, out _, out typeArgsText, false,
+                        member.ParentLevel, member.ParentNames, out newInvocation, out i, out _, out typeArgsText, false,
                         Copyright_LorriVik_g2481._g2258._g1605(), member._g279, flag, _g358.UserCode, member._g280,
-                        member._g283, member._g2543, false, false))
+                        member.SearchCompleted, member.MemberSearchAllowed, false, false))
                     {
                         found = true;
                         int parenLocation2 = code.IndexOf('(', startLocaion);
@@ -292,7 +292,7 @@ internal abstract class MemberTracker : _g1635
                             else
                                 code = code.Insert(parenLocation2 + 1, newInvocation);
 
-                            code = _g832._g837(code, i, newInvocation.Length, member._g2547);
+                            code = _g832.ReplaceRange(code, i, newInvocation.Length, member.Replacement);
                             dotLocation++;
                         }
                     }

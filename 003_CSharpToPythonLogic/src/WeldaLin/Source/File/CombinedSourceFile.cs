@@ -89,7 +89,7 @@ public sealed partial class CombinedSourceFile
                         else
                             numChars = 0;
 
-                        if (_g1023.Copyright_LorriVik_g1091(_baseTypes[0], numChars) && !_g1023.Copyright_LorriVik_g1091(baseType, numChars))
+                        if (_g1023.IsInterfaceType(_baseTypes[0], numChars) && !_g1023.IsInterfaceType(baseType, numChars))
                         {
                             _baseTypes.Insert(0, baseType);
                             _baseTypeMoved = true;
@@ -131,7 +131,7 @@ public sealed partial class CombinedSourceFile
 
         if (_innerImportLines.Count > 0)
         {
-            if (_g73._g83 && _importLines.Count > 0 && _importLines[_importLines.Count - 1].Length > 0)
+            if (_g73.IsJavaToPython && _importLines.Count > 0 && _importLines[_importLines.Count - 1].Length > 0)
                 converted_code.Append("\r\n");
             foreach (string importLine in _innerImportLines)
                 converted_code.Append("\r\n" + importLine);

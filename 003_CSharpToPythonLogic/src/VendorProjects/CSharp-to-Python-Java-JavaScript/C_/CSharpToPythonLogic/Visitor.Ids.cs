@@ -8,17 +8,11 @@ internal static partial class Visitor
     public static string _g2387(ref string line, _g372 callee, IReadOnlyList<Parameter> parameters, string arguments, StringBuilder builder, List<string> lines, ref int lineIndex, string typeArguments, string currentType, out bool insertedBefore, out bool insertedAfter, out bool conversionFailed, DeclarationsProcessor declarations)
         => ConvertArguments(ref line, ArgumentShape(callee), parameters, arguments, builder, lines, ref lineIndex, typeArguments, currentType, out insertedBefore, out insertedAfter, out conversionFailed, declarations);
 
-    public static void _g2389(ref string line, out string token, out string alias, out bool aliasConversion, out bool namespaceImport) => ConvertUsingDirective(ref line, out token, out alias, out aliasConversion, out namespaceImport);
-    public static void _g2390(ref string line) => RemoveNewModifier(ref line);
-    public static void Copyright_LorriVik_g2391(ref string line, out string comments) => ExtractComments(ref line, out comments);
-
     public static void _g2394(ref string argument, string originalArgument, ref string line, StringBuilder builder, List<string> lines, ref int lineIndex, bool isRef, bool isOut, out bool performOut, ref bool insertedAfter, DeclarationsProcessor declarations)
         => ProcessReferenceArgument(ref argument, originalArgument, ref line, builder, lines, ref lineIndex, isRef, isOut, out performOut, ref insertedAfter, declarations);
 
     public static void _g2395(ref string line, string idData, ref int mainIdentifierIndex, ref int idIndex, ref int endIndex, string qualifier, bool handleIncrement, bool handleDecrement, List<string> lines, ref int lineIndex, StringBuilder builder, DeclarationsProcessor declarations)
         => ConvertIncrementDecrement(ref line, idData, ref mainIdentifierIndex, ref idIndex, ref endIndex, qualifier, handleIncrement, handleDecrement, lines, ref lineIndex, builder, declarations);
-
-    public static void Copyright_LorriVik_g2396(ref string line) => ConvertMultidimensionalIndexers(ref line);
 
     /// <summary>The argument conversion of a call: the fewest arguments it takes and, with a params array, that array's index (the last parameter).</summary>
     private static StatementConverter ArgumentShape(_g372 callee)

@@ -58,7 +58,7 @@ internal sealed partial class ConvertedTypeDetails : _g825
 
     public void AddOperator(string line)
     {
-        var about = _g1199._g1203(line);
+        var about = _g1199.GetLogicalOperationType(line);
         if (about != _g1198.OpNotConverted)
         {
             _operators ??= new List<_g1223>();

@@ -213,7 +213,7 @@ internal sealed partial class TypeReferenceContext
                     listStart = _g1724._g1763(code, index, name, out typeArguments);
                     endIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, listStart) + 1;
                 }
-                code = _g832._g837(code, listStart + 1, listLength, convertedList);
+                code = _g832.ReplaceRange(code, listStart + 1, listLength, convertedList);
                 endIndex += convertedList.Length - listLength;
             }
         }
@@ -228,11 +228,11 @@ internal sealed partial class TypeReferenceContext
                         parent = Copyright_LorriVik_g1251._g1254(code, index, endIndex, TypeParameterConstraints);
 
                     var coFullUpper = BaseType._g365;
-                    var coFullLower = BaseType._g712;
+                    var coFullLower = BaseType.TypeArguments;
                     var coType = BaseType.Copyright_LorriVik_g386;
 
                     _g2413 coTypeActual;
-                    if (Copyright_LorriVik_g1251._g1255(parent, BaseType._g2438, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
+                    if (Copyright_LorriVik_g1251._g1255(parent, BaseType.Options, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
                     {
                         coTypeActual = new _g2413(coFullUpper, coFullLower, coType, new _g732(),
                             false);
@@ -261,13 +261,13 @@ internal sealed partial class TypeReferenceContext
             if (HasStructMembers)
             {
                 _g2384._g2395(ref code, name, ref startIndex, ref index, ref endIndex, qualifier,
-                    BaseType?.Copyright_LorriVik_g2441 != true, BaseType?._g2442 != true, lines, ref lineIndex,
+                    BaseType?.HasIncrementOperator != true, BaseType?.HasDecrementOperator != true, lines, ref lineIndex,
                     sb, options);
             }
-            if (BaseType?._g2434 != true)
+            if (BaseType?.IsFullyQualified != true)
             {
-                if (BaseType?._g2437 != true ||
-                    Copyright_LorriVik_g1161._g1170(code, name, index)
+                if (BaseType?.IsEnum != true ||
+                    Copyright_LorriVik_g1161.RemapNameCondition(code, name, index)
                     )
                 {
                     var classMemberUpper = HasClassMembers ? _g1282._g1300(name) : "";
@@ -290,10 +290,10 @@ internal sealed partial class TypeReferenceContext
         }
         if (isDelegate) // needed in order to explicitly convert delegates
         {
-            if (_g832.Copyright_LorriVik_g841(name, ".Invoke"))
+            if (_g832.EndsWithOrdinal(name, ".Invoke"))
             {
                 var j = _g832._g843(code, ".Invoke", index);
-                code = _g832._g837(code, j, ".Invoke".Length, ".invoke");
+                code = _g832.ReplaceRange(code, j, ".Invoke".Length, ".invoke");
             }
             else
             {
@@ -311,7 +311,7 @@ internal sealed partial class TypeReferenceContext
                     newParent = _g482._g528;
                 }
 
-                code = _g832._g837(code, index, name.Length, Replacement);
+                code = _g832.ReplaceRange(code, index, name.Length, Replacement);
             }
             else if (qualifier.Length == 0 && !TypeInfo.Copyright_LorriVik_g376 && !isDelegate)
             {
@@ -399,9 +399,9 @@ internal sealed partial class TypeReferenceContext
 
     public void RefreshBaseType()
     {
-        if (BaseType._g2438._g692 > -1)
+        if (BaseType.Options._g692 > -1)
         {
-            var newName = Copyright_LorriVik_g2481._g2258._g814(BaseType._g2438._g692);
+            var newName = Copyright_LorriVik_g2481._g2258._g814(BaseType.Options._g692);
             if (newName.Length > 0)
             {
                 _g1724._g1765(newName, out var coFullUpper, out var coFullLower, out var coType);
