@@ -1583,7 +1583,7 @@ internal static partial class LibraryConversion
                 string precision;
                 bool leftAligned;
                 char formatChar;
-                Copyright_LorriVik_g1161._g1177(specifier, out unsupported, out argumentIndex, out width, out precision, out leftAligned, out formatChar);
+                Copyright_LorriVik_g1161.ParseFormatItem(specifier, out unsupported, out argumentIndex, out width, out precision, out leftAligned, out formatChar);
 
                 char pythonFormatChar;
                 switch (formatChar)

@@ -628,7 +628,7 @@ internal static partial class IdentifierConversionChecks
                         }
                         else if (argTypes != null)
                         {
-                            _g994._g1015(ref paramsStr, tType._g378, argTypes, out List<int> _, out bool inconclusive);
+                            _g994.ReorderNamedArguments(ref paramsStr, tType._g378, argTypes, out List<int> _, out bool inconclusive);
                             if (inconclusive)
                             {
                                 return true;

@@ -297,7 +297,7 @@ internal sealed partial class _g2324
                                             goto L14;
                                         }
                                         
-                                        _g2380.Copyright_LorriVik_g2381(ref line, interfaceMethodName, Copyright_LorriVik_g2481._g2258._g1605(), false, true, false, false, false, out _g2290 interfaceBlockType, output, lines, lineIndex, false, out _g385 interfaceReturnType, false, this, false);
+                                        _g2380.ConvertHeader(ref line, interfaceMethodName, Copyright_LorriVik_g2481._g2258._g1605(), false, true, false, false, false, out _g2290 interfaceBlockType, output, lines, lineIndex, false, out _g385 interfaceReturnType, false, this, false);
                                         Copyright_LorriVik_g2481._g2258._g1582();
                                         
                                         if (interfaceBlockType == _g2290.PropertyBlock)
@@ -396,7 +396,7 @@ internal sealed partial class _g2324
                                             
                                             bool isStaticClass = _g1960._g2002(line, _g482.Copyright_LorriVik_g376, 0, true) > -1;
                                             
-                                            _g2583._g2584(ref line, this, classTypeParameters, out string baseTypeText, out int extraCount, out bool extraFlag, out bool classFlag, out System.Collections.Generic.List<string> implementedTypes);
+                                            _g2583.ConvertClassDeclaration(ref line, this, classTypeParameters, out string baseTypeText, out int extraCount, out bool extraFlag, out bool classFlag, out System.Collections.Generic.List<string> implementedTypes);
                                             
                                             _g2337.Push(new Copyright_LorriVik_g2291(_g2290.ClassBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                             
@@ -547,7 +547,7 @@ internal sealed partial class _g2324
                                             {
                                                 string propertyName = _g1023._g1079(line);
                                                 
-                                                _g2380.Copyright_LorriVik_g2381(ref line, propertyName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, false, true, false, out _g2290 propertyBlockType, output, lines, lineIndex, false, out _g385 propertyReturnType, false, this, false);
+                                                _g2380.ConvertHeader(ref line, propertyName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, false, true, false, out _g2290 propertyBlockType, output, lines, lineIndex, false, out _g385 propertyReturnType, false, this, false);
                                                 
                                                 Copyright_LorriVik_g1416.Copyright_LorriVik_g1431(output);
                                                 return;
@@ -599,7 +599,7 @@ internal sealed partial class _g2324
                                                 
                                                 string abstractMethodName = _g1023._g1079(line);
                                                 
-                                                _g2380.Copyright_LorriVik_g2381(ref line, abstractMethodName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, true, false, false, out _g2290 abstractBlockType, output, lines, lineIndex, false, out _g385 abstractReturnType, false, this, false);
+                                                _g2380.ConvertHeader(ref line, abstractMethodName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, true, false, false, out _g2290 abstractBlockType, output, lines, lineIndex, false, out _g385 abstractReturnType, false, this, false);
                                                 
                                                 Copyright_LorriVik_g2481._g2258._g1582();
                                                 
@@ -742,7 +742,7 @@ internal sealed partial class _g2324
                                             
                                             Copyright_LorriVik_g746.AddTypeHintsFromList(Copyright_LorriVik_g2341, structTypeParameters);
                                             
-                                            _g2583._g2585(ref line, this, structTypeParameters, out bool structFlag, out System.Collections.Generic.List<string> structImplementedTypes);
+                                            _g2583.ConvertStructDeclaration(ref line, this, structTypeParameters, out bool structFlag, out System.Collections.Generic.List<string> structImplementedTypes);
                                             
                                             _g2337.Push(new Copyright_LorriVik_g2291(_g2290.StructBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                             
@@ -777,7 +777,7 @@ internal sealed partial class _g2324
                                             
                                             string interfaceName = _g1023.GetInterfaceName(line);
                                             
-                                            _g2583.Copyright_LorriVik_g2586(ref line, this, interfaceTypeParameters, out System.Collections.Generic.List<string> baseInterfaces);
+                                            _g2583.ConvertInterfaceDeclaration(ref line, this, interfaceTypeParameters, out System.Collections.Generic.List<string> baseInterfaces);
                                             
                                             Copyright_LorriVik_g2481._g2258._g2488(interfaceName, interfaceTypeParameters, interfaceConstraints, _g362.InterfaceType, 0, false, false, true, null);
                                             
@@ -1034,7 +1034,7 @@ internal sealed partial class _g2324
                                     _g2339 = true;
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
                                     _g1103._g1113(line, out string loopInitializer, out string loopCondition, out string loopIterator);
-                                    Copyright_LorriVik_g746._g768(loopInitializer, loopCondition, loopIterator, lines, lineIndex, out bool isWhileLoop, out string loopLimit, out string loopStep, out string loopVariable, out string loopStart, out string loopVariableType, out string loopCollection);
+                                    Copyright_LorriVik_g746.AnalyzeRangeLoop(loopInitializer, loopCondition, loopIterator, lines, lineIndex, out bool isWhileLoop, out string loopLimit, out string loopStep, out string loopVariable, out string loopStart, out string loopVariableType, out string loopCollection);
                                     
                                     if (isWhileLoop)
                                     {
@@ -1468,7 +1468,7 @@ internal sealed partial class _g2324
                                     
                                 }
                                 
-                                if (_g463._g465(ref line, lines, lineIndex, ref currentIndex, isDeclaration))
+                                if (_g463.TrySplitDeclarationAssignment(ref line, lines, lineIndex, ref currentIndex, isDeclaration))
                                 {
                                     closeDoWhile = false;
                                 }
@@ -1530,7 +1530,7 @@ internal sealed partial class _g2324
                                 {
                                     _g2500._g2258._g2522(ref line, false, currentClassName, output, lines, lineIndex, ref currentIndex, isDeclaration, this);
                                     
-                                    Copyright_LorriVik_g746._g779(ref line, lines, lineIndex, output, isDoWhileTail, out deferredStatement, this, "");
+                                    Copyright_LorriVik_g746.ConvertIncrementsAndDecrements(ref line, lines, lineIndex, output, isDoWhileTail, out deferredStatement, this, "");
                                     
                                 }
                                 
@@ -1732,7 +1732,7 @@ internal sealed partial class _g2324
         
         Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
         
-        _g2380.Copyright_LorriVik_g2381(ref line, methodName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, false, false, false, out blockType, output, lines, lineIndex, true, out _g385 returnType, methodFlag, this, false);
+        _g2380.ConvertHeader(ref line, methodName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, false, false, false, out blockType, output, lines, lineIndex, true, out _g385 returnType, methodFlag, this, false);
         
         if (returnType != null)
         {
@@ -1900,7 +1900,7 @@ internal sealed partial class _g2324
         
         string className = Copyright_LorriVik_g2481._g2258._g1605();
         
-        _g2380.Copyright_LorriVik_g2381(ref line, constructorName, className, false, false, false, false, false, out _g2290 blockType, output, lines, lineIndex, true, out _g385 returnType, false, this, true);
+        _g2380.ConvertHeader(ref line, constructorName, className, false, false, false, false, false, out _g2290 blockType, output, lines, lineIndex, true, out _g385 returnType, false, this, true);
         
         if (_g2344.Count > 0)
         {
@@ -2021,7 +2021,7 @@ internal sealed partial class _g2324
         
         _g2290 blockType;
         _g385 returnType;
-        _g2380.Copyright_LorriVik_g2381(ref line, operatorName, Copyright_LorriVik_g2481._g2258._g1605(), true, false, false, false, false, out blockType, output, lines, lineIndex, true, out returnType, operatorFlag, this, false);
+        _g2380.ConvertHeader(ref line, operatorName, Copyright_LorriVik_g2481._g2258._g1605(), true, false, false, false, false, out blockType, output, lines, lineIndex, true, out returnType, operatorFlag, this, false);
         
         if (_g2344.Count > 0)
         {
@@ -2075,7 +2075,7 @@ internal sealed partial class _g2324
     {
         finished = false;
         
-        _g1023.Copyright_LorriVik_g1036(line, isInEnum, out isBlockStatement, out bool isTry, out bool isCatchAll, out bool isFinally, out bool isElse, out bool isDo, out bool isChecked, out bool isUnchecked, out bool isUnsafe, out bool isOpeningBrace, out bool isClosingBrace, out bool isBreak, out bool needsBlockSuffix);
+        _g1023.ParseBlockKeyword(line, isInEnum, out isBlockStatement, out bool isTry, out bool isCatchAll, out bool isFinally, out bool isElse, out bool isDo, out bool isChecked, out bool isUnchecked, out bool isUnsafe, out bool isOpeningBrace, out bool isClosingBrace, out bool isBreak, out bool needsBlockSuffix);
         
         if (isBlockStatement)
         {
@@ -2328,7 +2328,7 @@ internal sealed partial class _g2324
                         
                         System.Collections.Generic.List<string> outParameters = new System.Collections.Generic.List<string>();
                         
-                        string converted = _g2380._g2382(parameters, true, null, refParameters, outParameters, out int unusedCount, true, -1, this);
+                        string converted = _g2380.ConvertParameters(parameters, true, null, refParameters, outParameters, out int unusedCount, true, -1, this);
                         
                         if (refParameters.Count > 0 || outParameters.Count > 0)
                         {
@@ -2622,7 +2622,7 @@ internal sealed partial class _g2324
                                                     
                                                     bool lineChanged = false;
                                                     
-                                                    _g2384._g2394(ref converted, argument, ref line, output, lines, ref lineIndex, isRef, isOut, out bool linesInserted, ref lineChanged, this);
+                                                    _g2384.ProcessReferenceArgument(ref converted, argument, ref line, output, lines, ref lineIndex, isRef, isOut, out bool linesInserted, ref lineChanged, this);
                                                     
                                                     if (linesInserted || lineChanged)
                                                     {
@@ -3515,7 +3515,7 @@ internal sealed partial class _g2324
                                             
                                             if (typeArguments.Length > 0)
                                             {
-                                                _g994._g1018(ref line, typeArguments, _g357.ListType, listBrace, ref listBraceEnd);
+                                                _g994.ApplyStringConversionToVariableDeclaration(ref line, typeArguments, _g357.ListType, listBrace, ref listBraceEnd);
                                             }
                                             
                                             string listLiteral = "[" + line.Substring(listBrace + 1, listBraceEnd - listBrace - 1).Trim() + "]";
@@ -3546,7 +3546,7 @@ internal sealed partial class _g2324
                                             
                                             int dictionaryBraceEnd = dictionaryBrace + initializerText.Length - 1;
                                             
-                                            _g994._g1018(ref line, typeArguments, _g357.DictionaryType, dictionaryBrace, ref dictionaryBraceEnd);
+                                            _g994.ApplyStringConversionToVariableDeclaration(ref line, typeArguments, _g357.DictionaryType, dictionaryBrace, ref dictionaryBraceEnd);
                                             
                                             System.Collections.Generic.List<string> entries = _g1960.Copyright_LorriVik_g1996(line.Substring(dictionaryBrace + 1, dictionaryBraceEnd - dictionaryBrace - 1).Trim(), ',', false);
                                             

@@ -5,9 +5,6 @@ namespace CSharpToPythonConvert
     /// <summary>The member ids under which the converter calls the line classification (<c>_g1023</c> is <see cref="LogicHeaders"/>).</summary>
     internal static partial class LogicHeaders
     {
-        public static void Copyright_LorriVik_g1036(string statement, bool bracesOnly, out bool isBlockKeyword, out bool isTry, out bool isCatch, out bool isFinally, out bool isElse, out bool isDo, out bool isChecked, out bool isUnchecked, out bool isUnsafe, out bool isOpenBrace, out bool isCloseBrace, out bool isBreak, out bool isContinue)
-            => ParseBlockKeyword(statement, bracesOnly, out isBlockKeyword, out isTry, out isCatch, out isFinally, out isElse, out isDo, out isChecked, out isUnchecked, out isUnsafe, out isOpenBrace, out isCloseBrace, out isBreak, out isContinue);
-
         public static _g1022 _g1037(string statement, bool hasBlock, string className, bool isInsideType, out bool hasTupleType)
         {
             LogicalLineType lineType = GetLineType(statement, hasBlock, className, isInsideType, out hasTupleType);

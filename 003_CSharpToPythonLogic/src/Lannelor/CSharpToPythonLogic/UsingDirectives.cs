@@ -123,7 +123,7 @@ namespace CSharpToPythonLogic
                     if (namespaceMembers[neSpace].Contains(classShortForm))
                     {
                         int cSkeleton_count = complexLongList.Length > 0 ? Copyright_LorriVik_g1251._g1260(complexLongList) : 0;
-                        _g740 cSkeleton_newUsingMetadata = new _g740(classShortForm, complexLongList, Copyright_LorriVik_g1161.Copyright_LorriVik_g1171(neSpace, cSkeleton_count, classShortForm), GetTypeArguments(neSpace, cSkeleton_count, classShortForm), neSpace, checkOnly);
+                        _g740 cSkeleton_newUsingMetadata = new _g740(classShortForm, complexLongList, Copyright_LorriVik_g1161.GetLocalUCObjInitConverters(neSpace, cSkeleton_count, classShortForm), GetTypeArguments(neSpace, cSkeleton_count, classShortForm), neSpace, checkOnly);
                         
                         // Only valid using metadata is kept.
                         if (cSkeleton_newUsingMetadata._g744)
@@ -140,7 +140,7 @@ namespace CSharpToPythonLogic
                 int cSkeleton_count = complexLongList.Length > 0 ? Copyright_LorriVik_g1251._g1260(complexLongList) : 0;
                 if (_g2500._g2258._g1655(longClass, cSkeleton_count) || (cSkeleton_count == 0 && _g2038._g2099(longClass)))
                 {
-                    _g740 cSkeleton_newUsingMetadata = new _g740(longClass, complexLongList, Copyright_LorriVik_g1161.Copyright_LorriVik_g1171("", cSkeleton_count, longClass), GetTypeArguments("", cSkeleton_count, longClass), "", checkOnly);
+                    _g740 cSkeleton_newUsingMetadata = new _g740(longClass, complexLongList, Copyright_LorriVik_g1161.GetLocalUCObjInitConverters("", cSkeleton_count, longClass), GetTypeArguments("", cSkeleton_count, longClass), "", checkOnly);
                     
                     // Only valid using metadata is kept.
                     if (cSkeleton_newUsingMetadata._g744)
@@ -410,7 +410,7 @@ namespace CSharpToPythonLogic
                                     Copyright_LorriVik_g466._g480(cSkeleton_linesAL, cSkeleton_index1, cSkeleton_declaredMemberNames);
 
                                     if (partialTypes.ContainsKey(cSkeleton_typeKey))
-                                        partialTypes[cSkeleton_typeKey]._g715(attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames);
+                                        partialTypes[cSkeleton_typeKey].Merge(attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames);
                                     else
                                         partialTypes.Add(cSkeleton_typeKey, new _g702(cSkeleton_typeType, attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames, cSkeleton_currentTypes, fileName, encoding));
                                     cSkeleton_modifiers.Clear();

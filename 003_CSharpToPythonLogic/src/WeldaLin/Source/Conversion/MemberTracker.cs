@@ -226,7 +226,7 @@ internal abstract class MemberTracker : _g1635
                     }
 
                     string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + (containerName.Length > 0 ? containerName + "." : "") + name;
-                    _g2537 member2 = _g2537._g2550(member, name, location, fullName, key);
+                    _g2537 member2 = _g2537.CopyWith(member, name, location, fullName, key);
                     if (member._g2399)
                     {
                         if (member2.HasBaseType)
@@ -277,7 +277,7 @@ internal abstract class MemberTracker : _g1635
                     bool found = false;
                     int i;
                     string newInvocation, typeArgsText;
-                    if (_g1384.Copyright_LorriVik_g1396(code, member._g279._name, startLocaion, _g360.Global, member._g274,
+                    if (_g1384.FindIdentifierToConvert(code, member._g279._name, startLocaion, _g360.Global, member._g274,
                         member.ParentLevel, member.ParentNames, out newInvocation, out i, out _, out typeArgsText, false,
                         Copyright_LorriVik_g2481._g2258._g1605(), member._g279, flag, _g358.UserCode, member._g280,
                         member.SearchCompleted, member.MemberSearchAllowed, false, false))

@@ -8,12 +8,6 @@ internal static partial class Visitor
     public static string _g2387(ref string line, _g372 callee, IReadOnlyList<Parameter> parameters, string arguments, StringBuilder builder, List<string> lines, ref int lineIndex, string typeArguments, string currentType, out bool insertedBefore, out bool insertedAfter, out bool conversionFailed, DeclarationsProcessor declarations)
         => ConvertArguments(ref line, ArgumentShape(callee), parameters, arguments, builder, lines, ref lineIndex, typeArguments, currentType, out insertedBefore, out insertedAfter, out conversionFailed, declarations);
 
-    public static void _g2394(ref string argument, string originalArgument, ref string line, StringBuilder builder, List<string> lines, ref int lineIndex, bool isRef, bool isOut, out bool performOut, ref bool insertedAfter, DeclarationsProcessor declarations)
-        => ProcessReferenceArgument(ref argument, originalArgument, ref line, builder, lines, ref lineIndex, isRef, isOut, out performOut, ref insertedAfter, declarations);
-
-    public static void _g2395(ref string line, string idData, ref int mainIdentifierIndex, ref int idIndex, ref int endIndex, string qualifier, bool handleIncrement, bool handleDecrement, List<string> lines, ref int lineIndex, StringBuilder builder, DeclarationsProcessor declarations)
-        => ConvertIncrementDecrement(ref line, idData, ref mainIdentifierIndex, ref idIndex, ref endIndex, qualifier, handleIncrement, handleDecrement, lines, ref lineIndex, builder, declarations);
-
     /// <summary>The argument conversion of a call: the fewest arguments it takes and, with a params array, that array's index (the last parameter).</summary>
     private static StatementConverter ArgumentShape(_g372 callee)
         => new StatementConverter(callee._name, false, !callee._g373, false, callee._g379, callee._g380 ? callee._g378 - 1 : -1, callee._g380, callee.Copyright_LorriVik_g376, false);

@@ -18,8 +18,5 @@ internal sealed partial class TypeReferenceContext
 
     public bool _g2399 => GlobalSearch;
 
-    public static TypeReferenceContext _g2550(TypeReferenceContext original, string parentNamespace, int parentLevel, string parentName, string addedParentName)
-        => CopyWith(original, parentNamespace, parentLevel, parentName, addedParentName);
-
     public void _g2557() => RefreshBaseType();
 }

@@ -160,7 +160,7 @@ internal sealed partial class TypeReferenceContext
         {
             if (AppCore._g63)
                 return;
-            if (_g1384.Copyright_LorriVik_g1396(code, name, index, scope, ParentName, ParentLevel,
+            if (_g1384.FindIdentifierToConvert(code, name, index, scope, ParentName, ParentLevel,
                 ParentNames, out string qualifier, out int startIndex, out int endIndex, out string foundParent, false, parent, TypeInfo, isMethodBody,
                 _g358.UserCode, TypeParameterConstraints, SearchCompleted, MemberSearchAllowed, false, false))
             {
@@ -260,7 +260,7 @@ internal sealed partial class TypeReferenceContext
         {
             if (HasStructMembers)
             {
-                _g2384._g2395(ref code, name, ref startIndex, ref index, ref endIndex, qualifier,
+                _g2384.ConvertIncrementDecrement(ref code, name, ref startIndex, ref index, ref endIndex, qualifier,
                     BaseType?.HasIncrementOperator != true, BaseType?.HasDecrementOperator != true, lines, ref lineIndex,
                     sb, options);
             }
@@ -335,7 +335,7 @@ internal sealed partial class TypeReferenceContext
             return false;
 
         // convert the class name as a member reference.
-        if (!_isNested && Namespace.Length > 0 && _g1384.Copyright_LorriVik_g1396(code, TypeInfo._name, index, _g360.Global,
+        if (!_isNested && Namespace.Length > 0 && _g1384.FindIdentifierToConvert(code, TypeInfo._name, index, _g360.Global,
             ParentName, ParentLevel, ParentNames, out string qualifier, out int startIndex, out int endIndex, out string foundParent, true, parent, TypeInfo, isMethodBody, _g358.UserCode,
             TypeParameterConstraints, SearchCompleted, MemberSearchAllowed, false, false))
         {
