@@ -8,7 +8,7 @@ namespace Dorbevo
 {
     /// <summary>
     /// The message boxes and pickers of the dialogs, under the names they call them by (Dialogs, MessageDialog,
-    /// g_CommonUtility, MessageBoxAsync, _g2597, Utils, FileDialogs, g_FolderDialog). Messages are MainUI's message
+    /// g_CommonUtility, MessageBoxAsync, DesktopDialogs, Utils, FileDialogs, g_FolderDialog). Messages are MainUI's message
     /// boxes; the pickers are the owner's StorageProvider and give "" when cancelled.
     /// </summary>
     internal static class DesktopDialogs

@@ -5,7 +5,6 @@ using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
 using Avalonia.Media;
-using ConverterOptions = CSharpToPythonLogic.ConverterOptions;
 
 namespace Dorbevo
 {

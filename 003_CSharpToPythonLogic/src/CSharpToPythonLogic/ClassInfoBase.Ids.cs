@@ -4,7 +4,7 @@ namespace CSharpToPythonLogic;
 
 /// <summary>
 /// <see cref="ClassInfoBase"/> as the base of the conversion details that the symbol table keeps for each type of the code
-/// (<see cref="CodeConverters.CSharpLogic.ConvertedTypeDetails"/>), with its members under the ids the converter passes use (_g825).
+/// (<see cref="CodeConverters.CSharpLogic.ConvertedTypeDetails"/>), with its members under the ids the converter passes use (ClassInfoBase).
 /// </summary>
 internal abstract partial class ClassInfoBase
 {

@@ -39,9 +39,9 @@ internal class ConversionContext
         }
     }
 
-    public static bool IsStructType(string typeName) => _g2500._g2258.IsStructType(typeName) || TypeRegistry.Instance.IsKind(typeName, TypeKind.DotNetStructType);
+    public static bool IsStructType(string typeName) => UserSymbolTable._g2258.IsStructType(typeName) || TypeRegistry.Instance.IsKind(typeName, TypeKind.DotNetStructType);
 
-    public static bool IsEnumType(string typeName) => _g2500._g2258.IsEnumType(typeName) || TypeRegistry.Instance.IsKind(typeName, TypeKind.EnumType);
+    public static bool IsEnumType(string typeName) => UserSymbolTable._g2258.IsEnumType(typeName) || TypeRegistry.Instance.IsKind(typeName, TypeKind.EnumType);
 
     #region Method state
 

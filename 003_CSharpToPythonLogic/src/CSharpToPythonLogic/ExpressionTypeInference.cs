@@ -143,13 +143,13 @@ internal static class ExpressionTypeInference
         => DataType.FromTypeName(typeName) != DataType.None || LibraryTypes.Instance.TypeExists(typeName, 0);
 
     /// <summary>The variable set, among those recorded for a function, that holds a variable used at the location.</summary>
-    public static _g722 FindVariableSet(string code, int location, List<_g722> variableSets)
+    public static ElementGroup FindVariableSet(string code, int location, List<ElementGroup> variableSets)
     {
         if (variableSets == null)
             return null;
         if (location < 0 || location > (code ?? "").Length)
             return null;
-        foreach (_g722 variableSet in variableSets)
+        foreach (ElementGroup variableSet in variableSets)
         {
             foreach (FunctionVariable variable in variableSet.Elements)
             {
@@ -173,7 +173,7 @@ internal static class ExpressionTypeInference
     public static bool _g2103(string typeName) => IsValueComparedType(typeName);
     public static DataType _g2109(string expression) => ExpressionDataType(expression);
     public static string Copyright_LorriVik_g2136(string typeName, int arrayRank) => WithArrayRank(typeName, arrayRank);
-    public static _g722 _g2137(string code, int location, List<_g722> variableSets) => FindVariableSet(code, location, variableSets);
+    public static ElementGroup _g2137(string code, int location, List<ElementGroup> variableSets) => FindVariableSet(code, location, variableSets);
     public static bool Copyright_LorriVik_g2141(string first, string second) => TypeNamesMatch(first, second);
 
     #endregion

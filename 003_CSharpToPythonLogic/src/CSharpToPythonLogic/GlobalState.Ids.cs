@@ -1,7 +1,7 @@
 namespace CSharpToPythonLogic;
 
 /// <summary>
-/// The state that the main pass restarts as it moves through the code (Copyright_LorriVik_g851): before each statement, where a
+/// The state that the main pass restarts as it moves through the code (GlobalState): before each statement, where a
 /// class or struct begins or ends, and where a method ends.
 /// </summary>
 public static partial class GlobalState

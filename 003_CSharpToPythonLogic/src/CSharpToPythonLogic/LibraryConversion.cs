@@ -78,9 +78,9 @@ internal static partial class LibraryConversion
                 if (argumentList.Count == 2 && argumentList[1].Trim() == "0")
                 {
                     string assignment = $"{argumentList[0].Trim()} = {name}.copy()";
-                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, assignment);
+                    line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, assignment);
 
-                    start = _g832._g843(line, name, start);
+                    start = StringExtensions._g843(line, name, start);
                     end = start + name.Length;
                 }
             }
@@ -90,7 +90,7 @@ internal static partial class LibraryConversion
 
         if (_g1960.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
         {
-            line = _g832.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
+            line = StringExtensions.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -99,7 +99,7 @@ internal static partial class LibraryConversion
 
         if (_g1960.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
         {
-            line = _g832.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
+            line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -108,7 +108,7 @@ internal static partial class LibraryConversion
 
         if (_g1960.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
         {
-            line = _g832.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
+            line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -131,7 +131,7 @@ internal static partial class LibraryConversion
                 {
                     if (dimension == "0")
                     {
-                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"len({name})");
+                        line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"len({name})");
                         start = start + "len(".Length;
                         end = start + name.Length;
                         return;
@@ -152,9 +152,9 @@ internal static partial class LibraryConversion
                                 emptyCheck = "(" + emptyCheck + ")";
                             }
 
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"0 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ")");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"0 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ")");
 
-                            start = _g832._g843(line, name, start);
+                            start = StringExtensions._g843(line, name, start);
                             end = start + name.Length;
                         }
                     }
@@ -175,7 +175,7 @@ internal static partial class LibraryConversion
                 {
                     if (dimension == "0")
                     {
-                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"len({name}) - 1");
+                        line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"len({name}) - 1");
 
                         line = _g1960._g1993(line, " - 1 + 1", "", true, true);
                         line = _g1960._g1993(line, " - 1 + 2", " + 1", true, true);
@@ -200,9 +200,9 @@ internal static partial class LibraryConversion
                                 emptyCheck = "(" + emptyCheck + ")";
                             }
 
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"(-1 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ") - 1)");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"(-1 if {emptyCheck} else len({name}" + _g1960.Copyright_LorriVik_g2021(rank, "[0]") + ") - 1)");
 
-                            start = _g832._g843(line, name, start);
+                            start = StringExtensions._g843(line, name, start);
                             end = start + name.Length;
                         }
                     }
@@ -232,11 +232,11 @@ internal static partial class LibraryConversion
                     if (_g1960._g2017(line, nullOrEmptyIndex - 1) == '!')
                     {
                         int notIndex = line.LastIndexOf('!', nullOrEmptyIndex - 1);
-                        line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argument} is not None and len({argument}) > 0");
+                        line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argument} is not None and len({argument}) > 0");
                     }
                     else
                     {
-                        line = _g832.ReplaceRange(line, nullOrEmptyIndex, 1 + closeParen - nullOrEmptyIndex, $"{argument} is None or len({argument}) == 0");
+                        line = StringExtensions.ReplaceRange(line, nullOrEmptyIndex, 1 + closeParen - nullOrEmptyIndex, $"{argument} is None or len({argument}) == 0");
                     }
                 }
             }
@@ -276,7 +276,7 @@ internal static partial class LibraryConversion
                             return;
 
                         int zeroIndex = line.IndexOf('0', closeParen + 1);
-                        line = _g832.ReplaceRange(line, compareOrdinalIndex, 1 + zeroIndex - compareOrdinalIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
+                        line = StringExtensions.ReplaceRange(line, compareOrdinalIndex, 1 + zeroIndex - compareOrdinalIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
                     }
                 }
             }
@@ -321,11 +321,11 @@ internal static partial class LibraryConversion
                         int zeroIndex = line.IndexOf('0', closeParen + 1);
                         if (isOrdinal)
                         {
-                            line = _g832.ReplaceRange(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
+                            line = StringExtensions.ReplaceRange(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()} {comparisonOperator} {argumentList[1].Trim()}");
                         }
                         else if (isIgnoreCase)
                         {
-                            line = _g832.ReplaceRange(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()}.upper() {comparisonOperator} {argumentList[1].Trim()}.upper()");
+                            line = StringExtensions.ReplaceRange(line, compareIndex, 1 + zeroIndex - compareIndex, $"{argumentList[0].Trim()}.upper() {comparisonOperator} {argumentList[1].Trim()}.upper()");
                         }
                     }
                 }
@@ -352,7 +352,7 @@ internal static partial class LibraryConversion
                 if (argumentList.Count >= 2)
                 {
                     string format = argumentList[0].Trim();
-                    if (_g832._g839(format, "\"") && _g832.EndsWithOrdinal(format, "\"") && format.IndexOf('{') != -1 && format.IndexOf('}') != -1)
+                    if (StringExtensions._g839(format, "\"") && StringExtensions.EndsWithOrdinal(format, "\"") && format.IndexOf('{') != -1 && format.IndexOf('}') != -1)
                     {
                         string pythonFormat = ConvertFormatString(format);
 
@@ -364,7 +364,7 @@ internal static partial class LibraryConversion
                             formatArguments += argumentList[argumentIndex].Trim();
                         }
 
-                        line = _g832.ReplaceRange(line, formatIndex, 1 + closeParen - formatIndex, pythonFormat + ".format(" + formatArguments + ")");
+                        line = StringExtensions.ReplaceRange(line, formatIndex, 1 + closeParen - formatIndex, pythonFormat + ".format(" + formatArguments + ")");
                     }
                 }
                 continue;
@@ -498,7 +498,7 @@ internal static partial class LibraryConversion
                 int callIndex = -1;
                 while ((callIndex = _g1960._g2002(line, method + "(", callIndex + 1, true)) > -1)
                 {
-                    line = _g832.ReplaceRange(line, callIndex, method.Length, "math.pow");
+                    line = StringExtensions.ReplaceRange(line, callIndex, method.Length, "math.pow");
                 }
             }
         }
@@ -519,7 +519,7 @@ internal static partial class LibraryConversion
                         string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                         if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                         {
-                            line = _g832.ReplaceRange(line, callIndex, 1 + closeParen - callIndex, "(lambda value: (value > 0) - (value < 0))(" + argument + ")");
+                            line = StringExtensions.ReplaceRange(line, callIndex, 1 + closeParen - callIndex, "(lambda value: (value > 0) - (value < 0))(" + argument + ")");
                         }
                     }
                 }
@@ -548,12 +548,12 @@ internal static partial class LibraryConversion
 
             if (_g1960._g2002(line, ".isalpha()", 0, true) > -1)
             {
-                Copyright_LorriVik_g1416._g1438(_g393.DotNetIsLetterVsPythonIsAlpha);
+                Copyright_LorriVik_g1416._g1438(IssueID.DotNetIsLetterVsPythonIsAlpha);
             }
 
             if (_g1960._g2002(line, ".isalnum()", 0, true) > -1)
             {
-                Copyright_LorriVik_g1416._g1438(_g393.DotNetIsLetterOrDigitVsPythonIsAlnum);
+                Copyright_LorriVik_g1416._g1438(IssueID.DotNetIsLetterOrDigitVsPythonIsAlnum);
             }
         }
     }
@@ -566,7 +566,7 @@ internal static partial class LibraryConversion
         line = _g1960._g1995(line, "Console.WriteLine", "python_print", true, true);
         line = _g1960._g1995(line, "System.Console.WriteLine", "python_print", true, true);
         line = _g1960._g1995(line, "System.Console.Write", "Console.Write", true, true);
-        if (_g832._g839(line.TrimStart(), "Console.Write("))
+        if (StringExtensions._g839(line.TrimStart(), "Console.Write("))
         {
             int openParen = line.IndexOf('(');
             int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
@@ -580,11 +580,11 @@ internal static partial class LibraryConversion
                 }
 
                 List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
-                int consoleIndex = _g832._g843(line, "Console");
+                int consoleIndex = StringExtensions._g843(line, "Console");
 
                 if (argumentList.Count == 1)
                 {
-                    line = _g832.ReplaceRange(line, consoleIndex, 1 + closeParen - consoleIndex, "python_print(" + arguments + ", end = \"\")");
+                    line = StringExtensions.ReplaceRange(line, consoleIndex, 1 + closeParen - consoleIndex, "python_print(" + arguments + ", end = \"\")");
                     return;
                 }
 
@@ -592,7 +592,7 @@ internal static partial class LibraryConversion
                 if (format.Length == 0)
                     return;
 
-                if (!_g832._g839(format, "\""))
+                if (!StringExtensions._g839(format, "\""))
                     return;
 
                 string pythonFormat = ConvertFormatString(format);
@@ -606,7 +606,7 @@ internal static partial class LibraryConversion
                 }
 
                 printCall += "), end = \"\")";
-                line = _g832.ReplaceRange(line, consoleIndex, 1 + closeParen - consoleIndex, printCall);
+                line = StringExtensions.ReplaceRange(line, consoleIndex, 1 + closeParen - consoleIndex, printCall);
             }
         }
     }
@@ -618,10 +618,10 @@ internal static partial class LibraryConversion
         {
             if (AppCore._g63)
                 return;
-            string instance = _g1384.GetPrefix(line, equalsIndex + 1);
+            string instance = IdentifierConversionChecks.GetPrefix(line, equalsIndex + 1);
             if (instance.Length > 0)
             {
-                if (_g2038._g2083(instance))
+                if (ExpressionTypeInference._g2083(instance))
                 {
                     int openParen = line.IndexOf('(', equalsIndex);
                     int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
@@ -630,24 +630,24 @@ internal static partial class LibraryConversion
                         string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                         if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                         {
-                            int instanceStart = _g832.LastIndexOfOrdinal(line, instance, equalsIndex);
+                            int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, equalsIndex);
                             if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                             {
-                                line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} != {argument}");
+                                line = StringExtensions.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} != {argument}");
                                 int notIndex = line.LastIndexOf('!', instanceStart);
                                 line = line.Remove(notIndex, 1);
                                 _g1960._g2003(ref line);
                             }
                             else
                             {
-                                line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
+                                line = StringExtensions.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
                             }
                         }
                     }
                 }
                 else
                 {
-                    if (_g2500._g2258._g1719(instance + ".Equals", false) == null)
+                    if (UserSymbolTable._g2258._g1719(instance + ".Equals", false) == null)
                     {
                         int openParen = line.IndexOf('(', equalsIndex);
                         int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
@@ -656,32 +656,32 @@ internal static partial class LibraryConversion
                             string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                             if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                             {
-                                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, equalsIndex);
+                                int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, equalsIndex);
                                 string typeName;
                                 string genericArguments;
                                 string arraySuffix;
-                                if (_g2038._g164(instance, out typeName, out genericArguments, out arraySuffix, false, false))
+                                if (ExpressionTypeInference._g164(instance, out typeName, out genericArguments, out arraySuffix, false, false))
                                 {
-                                    if (genericArguments.Length == 0 && arraySuffix.Length == 0 && _g2038._g2103(typeName))
+                                    if (genericArguments.Length == 0 && arraySuffix.Length == 0 && ExpressionTypeInference._g2103(typeName))
                                     {
                                         if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                                         {
                                             int notIndex = line.LastIndexOf('!', instanceStart - 1);
-                                            line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} != {argument}");
+                                            line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} != {argument}");
                                         }
                                         else
                                         {
-                                            line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
+                                            line = StringExtensions.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
                                         }
                                     }
                                     else if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                                     {
                                         int notIndex = line.LastIndexOf('!', instanceStart - 1);
-                                        line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
+                                        line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
                                     }
                                     else
                                     {
-                                        line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
+                                        line = StringExtensions.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
                                     }
                                 }
                                 else
@@ -689,11 +689,11 @@ internal static partial class LibraryConversion
                                     if (instanceStart > 0 && _g1960._g1977(line, instanceStart - 1, '!', true))
                                     {
                                         int notIndex = line.LastIndexOf('!', instanceStart - 1);
-                                        line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
+                                        line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
                                     }
                                     else
                                     {
-                                        line = _g832.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
+                                        line = StringExtensions.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} is {argument}");
                                     }
                                 }
                             }
@@ -708,19 +708,19 @@ internal static partial class LibraryConversion
         {
             if (AppCore._g63)
                 return;
-            string instance = _g1384.GetPrefix(line, toStringIndex + 1);
-            if (instance.Length > 0 && _g2500._g2258._g1719(instance + ".ToString()", true) == null)
+            string instance = IdentifierConversionChecks.GetPrefix(line, toStringIndex + 1);
+            if (instance.Length > 0 && UserSymbolTable._g2258._g1719(instance + ".ToString()", true) == null)
             {
-                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, toStringIndex);
+                int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, toStringIndex);
                 instance = _g1724._g1797(instance);
                 int callEnd = toStringIndex + ".ToString()".Length;
-                line = _g832.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"str({instance})");
+                line = StringExtensions.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"str({instance})");
 
                 int replacementStart = instanceStart;
                 int replacementEnd = instanceStart + $"str({instance})".Length;
-                _g2413 stringType = new _g2413("string", "", "", new _g732(), false);
+                ExpressionTypeInfo stringType = new ExpressionTypeInfo("string", "", "", new TypeOptions(), false);
                 int level = 0;
-                _g2413._g2455(stringType, ref line, false, ref replacementStart, ref replacementEnd, "", null, ref level, options);
+                ExpressionTypeInfo._g2455(stringType, ref line, false, ref replacementStart, ref replacementEnd, "", null, ref level, options);
             }
         }
 
@@ -729,12 +729,12 @@ internal static partial class LibraryConversion
         {
             if (AppCore._g63)
                 return;
-            string instance = _g1384.GetPrefix(line, hashCodeIndex + 1);
-            if (instance.Length > 0 && _g2500._g2258._g1719(instance + ".GetHashCode()", true) == null)
+            string instance = IdentifierConversionChecks.GetPrefix(line, hashCodeIndex + 1);
+            if (instance.Length > 0 && UserSymbolTable._g2258._g1719(instance + ".GetHashCode()", true) == null)
             {
-                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, hashCodeIndex);
+                int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, hashCodeIndex);
                 int callEnd = hashCodeIndex + ".GetHashCode()".Length;
-                line = _g832.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"hash({instance})");
+                line = StringExtensions.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"hash({instance})");
             }
         }
 
@@ -744,15 +744,15 @@ internal static partial class LibraryConversion
             if (AppCore._g63)
                 return;
             int callEnd = getTypeIndex + "GetType()".Length;
-            string instance = _g1384.GetPrefix(line, getTypeIndex);
+            string instance = IdentifierConversionChecks.GetPrefix(line, getTypeIndex);
             if (instance.Length > 0)
             {
-                int instanceStart = _g832.LastIndexOfOrdinal(line, instance, getTypeIndex);
-                line = _g832.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"type({instance})");
+                int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, getTypeIndex);
+                line = StringExtensions.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"type({instance})");
             }
             else
             {
-                line = _g832.ReplaceRange(line, getTypeIndex, callEnd - getTypeIndex, "type(self)");
+                line = StringExtensions.ReplaceRange(line, getTypeIndex, callEnd - getTypeIndex, "type(self)");
             }
         }
 
@@ -774,7 +774,7 @@ internal static partial class LibraryConversion
                         string qualifier;
                         if (_g1269._g1277(line, referenceEqualsIndex))
                         {
-                            qualifier = _g1724.Copyright_LorriVik_g1786(line, referenceEqualsIndex - 1, _g1722.None);
+                            qualifier = _g1724.Copyright_LorriVik_g1786(line, referenceEqualsIndex - 1, Precedence.None);
                         }
                         else
                         {
@@ -787,17 +787,17 @@ internal static partial class LibraryConversion
                             closeParen = closeParen + "this.".Length;
                         }
 
-                        if (_g2500._g2258._g1719(qualifier + ".ReferenceEquals") == null)
+                        if (UserSymbolTable._g2258._g1719(qualifier + ".ReferenceEquals") == null)
                         {
-                            int qualifierStart = _g832.LastIndexOfOrdinal(line, qualifier, referenceEqualsIndex);
+                            int qualifierStart = StringExtensions.LastIndexOfOrdinal(line, qualifier, referenceEqualsIndex);
                             if (qualifierStart > 0 && _g1960._g2017(line, qualifierStart - 1) == '!')
                             {
                                 int notIndex = line.LastIndexOf('!', qualifierStart - 1);
-                                line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} is not {argumentList[1].Trim()}");
+                                line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} is not {argumentList[1].Trim()}");
                             }
                             else
                             {
-                                line = _g832.ReplaceRange(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} is {argumentList[1].Trim()}");
+                                line = StringExtensions.ReplaceRange(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} is {argumentList[1].Trim()}");
                             }
                         }
                     }
@@ -828,7 +828,7 @@ internal static partial class LibraryConversion
                                 string qualifier;
                                 if (_g1269._g1277(line, staticEqualsIndex))
                                 {
-                                    qualifier = _g1724.Copyright_LorriVik_g1786(line, staticEqualsIndex - 1, _g1722.None);
+                                    qualifier = _g1724.Copyright_LorriVik_g1786(line, staticEqualsIndex - 1, Precedence.None);
                                 }
                                 else
                                 {
@@ -841,19 +841,19 @@ internal static partial class LibraryConversion
                                     closeParen = closeParen + "this.".Length;
                                 }
 
-                                if (_g2038._g2109(qualifier) != Copyright_LorriVik_g361.String)
+                                if (ExpressionTypeInference._g2109(qualifier) != DataType.String)
                                 {
-                                    if (_g2500._g2258._g1719(qualifier + ".Equals") == null)
+                                    if (UserSymbolTable._g2258._g1719(qualifier + ".Equals") == null)
                                     {
-                                        int qualifierStart = _g832.LastIndexOfOrdinal(line, qualifier, staticEqualsIndex);
+                                        int qualifierStart = StringExtensions.LastIndexOfOrdinal(line, qualifier, staticEqualsIndex);
                                         if (qualifierStart > 0 && _g1960._g2017(line, qualifierStart - 1) == '!')
                                         {
                                             int notIndex = line.LastIndexOf('!', qualifierStart - 1);
-                                            line = _g832.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} != {argumentList[1].Trim()}");
+                                            line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} != {argumentList[1].Trim()}");
                                         }
                                         else
                                         {
-                                            line = _g832.ReplaceRange(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} == {argumentList[1].Trim()}");
+                                            line = StringExtensions.ReplaceRange(line, qualifierStart, 1 + closeParen - qualifierStart, $"{argumentList[0].Trim()} == {argumentList[1].Trim()}");
                                         }
                                     }
 
@@ -936,7 +936,7 @@ internal static partial class LibraryConversion
                             string numberStyle = argumentList[1].Trim();
                             if (numberStyle == "System.Globalization.NumberStyles.HexNumber" || numberStyle == "NumberStyles.HexNumber")
                             {
-                                line = _g832.ReplaceRange(line, callIndex, 1 + closeParen - callIndex, $"int({argumentList[0].Trim()}, 16)");
+                                line = StringExtensions.ReplaceRange(line, callIndex, 1 + closeParen - callIndex, $"int({argumentList[0].Trim()}, 16)");
                             }
                         }
                     }
@@ -998,9 +998,9 @@ internal static partial class LibraryConversion
     public static void ConvertArrayStaticMethods(ref string line)
     {
         line = _g1960._g1995(line, "System.Array.Copy", "Array.Copy", true, true);
-        if (_g832._g839(line.TrimStart(), "Array.Copy("))
+        if (StringExtensions._g839(line.TrimStart(), "Array.Copy("))
         {
-            int copyIndex = _g832._g843(line, "Array.Copy(");
+            int copyIndex = StringExtensions._g843(line, "Array.Copy(");
             int openParen = line.IndexOf('(', copyIndex);
             int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
             if (closeParen > -1)
@@ -1015,7 +1015,7 @@ internal static partial class LibraryConversion
                         string destination = argumentList[1].Trim();
                         if (argumentList[2].Trim() == source + ".Length" || argumentList[2].Trim() == "len(" + source + ")")
                         {
-                            line = _g832.ReplaceRange(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
+                            line = StringExtensions.ReplaceRange(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
                         }
                     }
                     else
@@ -1026,7 +1026,7 @@ internal static partial class LibraryConversion
                             string destination = argumentList[2].Trim();
                             if (argumentList[4].Trim() == source + ".Length" || argumentList[4].Trim() == "len(" + source + ")")
                             {
-                                line = _g832.ReplaceRange(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
+                                line = StringExtensions.ReplaceRange(line, copyIndex, 1 + closeParen - copyIndex, $"{destination} = {source}.copy()");
                             }
                         }
                     }
@@ -1048,7 +1048,7 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832.ReplaceRange(line, sortIndex, 1 + closeParen - sortIndex, $"{argumentList[0].Trim()}.sort()");
+                        line = StringExtensions.ReplaceRange(line, sortIndex, 1 + closeParen - sortIndex, $"{argumentList[0].Trim()}.sort()");
                     }
                 }
             }
@@ -1108,12 +1108,12 @@ internal static partial class LibraryConversion
 
             if (expression.Length > 0 && expressionStart > -1)
             {
-                line = _g832.ReplaceRange(line, expressionStart, expression.Length, "uniquetempvar");
+                line = StringExtensions.ReplaceRange(line, expressionStart, expression.Length, "uniquetempvar");
                 int expressionEnd = expressionStart + "uniquetempvar".Length;
 
-                _g2413 stringType = new _g2413("string", "", "", new _g732(), false);
+                ExpressionTypeInfo stringType = new ExpressionTypeInfo("string", "", "", new TypeOptions(), false);
                 int level = 0;
-                _g2413._g2455(stringType, ref line, false, ref expressionStart, ref expressionEnd, "", null, ref level, null);
+                ExpressionTypeInfo._g2455(stringType, ref line, false, ref expressionStart, ref expressionEnd, "", null, ref level, null);
 
                 line = _g1960._g1995(line, "uniquetempvar", expression, true, true);
             }
@@ -1143,9 +1143,9 @@ internal static partial class LibraryConversion
                 _g1724._g1765(typeName, out baseType, out genericArguments, out arraySuffix);
 
                 int originalStart = start;
-                _g2413 chainedType = new _g2413(baseType, genericArguments, arraySuffix, new _g732(), false);
+                ExpressionTypeInfo chainedType = new ExpressionTypeInfo(baseType, genericArguments, arraySuffix, new TypeOptions(), false);
                 int level = -1;
-                _g2413._g2455(chainedType, ref line, true, ref start, ref afterCall, "", null, ref level, null);
+                ExpressionTypeInfo._g2455(chainedType, ref line, true, ref start, ref afterCall, "", null, ref level, null);
 
                 end = end + (start - originalStart);
             }
@@ -1173,9 +1173,9 @@ internal static partial class LibraryConversion
                 _g1724._g1765(typeName, out baseType, out genericArguments, out arraySuffix);
 
                 int originalStart = start;
-                _g2413 chainedType = new _g2413(baseType, genericArguments, arraySuffix, new _g732(), false);
+                ExpressionTypeInfo chainedType = new ExpressionTypeInfo(baseType, genericArguments, arraySuffix, new TypeOptions(), false);
                 int level = -1;
-                _g2413._g2455(chainedType, ref line, true, ref start, ref afterIndexer, "", null, ref level, null);
+                ExpressionTypeInfo._g2455(chainedType, ref line, true, ref start, ref afterIndexer, "", null, ref level, null);
 
                 end = end + (start - originalStart);
             }
@@ -1225,23 +1225,23 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832.ReplaceRange(line, end, ".IndexOf".Length, ".find");
+                        line = StringExtensions.ReplaceRange(line, end, ".IndexOf".Length, ".find");
                         return;
                     }
                     else if (argumentList.Count == 2)
                     {
                         if (argumentList[1].Contains("StringComparison.OrdinalIgnoreCase"))
                         {
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper())");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper())");
                             return;
                         }
                         else if (argumentList[1].Contains("StringComparison.Ordinal"))
                         {
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()})");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()})");
                             return;
                         }
 
-                        line = _g832.ReplaceRange(line, end, ".IndexOf".Length, ".find");
+                        line = StringExtensions.ReplaceRange(line, end, ".IndexOf".Length, ".find");
                         return;
                     }
                     else
@@ -1249,20 +1249,20 @@ internal static partial class LibraryConversion
                         if (argumentList.Count == 3)
                         {
                             // There's no multi-string C# method overload with the start index first.
-                            if (_g2038.Copyright_LorriVik_g2086(argumentList[2].Trim()))
+                            if (ExpressionTypeInference.Copyright_LorriVik_g2086(argumentList[2].Trim()))
                             {
                                 string findArguments = $"{argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()}";
-                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({findArguments})");
+                                line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({findArguments})");
                                 return;
                             }
                             else if (argumentList[2].Contains("StringComparison.OrdinalIgnoreCase"))
                             {
-                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
+                                line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
                                 return;
                             }
                             else if (argumentList[2].Contains("StringComparison.Ordinal"))
                             {
-                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()})");
+                                line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()})");
                                 return;
                             }
                         }
@@ -1270,12 +1270,12 @@ internal static partial class LibraryConversion
                         {
                             if (argumentList[3].Contains("StringComparison.OrdinalIgnoreCase"))
                             {
-                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
+                                line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().find({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
                                 return;
                             }
                             else if (argumentList[3].Contains("StringComparison.Ordinal"))
                             {
-                                line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
+                                line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.find({argumentList[0].Trim()}, {argumentList[1].Trim()}, {argumentList[1].Trim()} + {argumentList[2].Trim()})");
                                 return;
                             }
                         }
@@ -1298,35 +1298,35 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832.ReplaceRange(line, end, ".LastIndexOf".Length, ".rfind");
+                        line = StringExtensions.ReplaceRange(line, end, ".LastIndexOf".Length, ".rfind");
                         return;
                     }
                     else if (argumentList.Count == 2)
                     {
                         if (argumentList[1].Contains("StringComparison.OrdinalIgnoreCase"))
                         {
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper())");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper())");
                             return;
                         }
                         else if (argumentList[1].Contains("StringComparison.Ordinal"))
                         {
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()})");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()})");
                             return;
                         }
 
-                        line = _g832.ReplaceRange(line, end, ".LastIndexOf".Length, ".rfind");
+                        line = StringExtensions.ReplaceRange(line, end, ".LastIndexOf".Length, ".rfind");
                         return;
                     }
                     else if (argumentList.Count == 3)
                     {
                         if (argumentList[2].Contains("StringComparison.OrdinalIgnoreCase"))
                         {
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.upper().rfind({argumentList[0].Trim()}.upper(), {argumentList[1].Trim()})");
                             return;
                         }
                         else if (argumentList[2].Contains("StringComparison.Ordinal"))
                         {
-                            line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()}, {argumentList[1].Trim()})");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{name}.rfind({argumentList[0].Trim()}, {argumentList[1].Trim()})");
                             return;
                         }
                     }
@@ -1345,7 +1345,7 @@ internal static partial class LibraryConversion
                 string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                 {
-                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
+                    line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
                 }
             }
 
@@ -1378,7 +1378,7 @@ internal static partial class LibraryConversion
 
         if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
         {
-            line = _g832.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
+            line = StringExtensions.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
             start = start + "len(".Length;
             end = start + name.Length;
             return;
@@ -1396,12 +1396,12 @@ internal static partial class LibraryConversion
                     List<string> argumentList = _g1960.Copyright_LorriVik_g1996(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
-                        line = _g832.ReplaceRange(line, end, 1 + closeParen - end, $"[{arguments}:]");
+                        line = StringExtensions.ReplaceRange(line, end, 1 + closeParen - end, $"[{arguments}:]");
                     }
                     else if (argumentList.Count == 2)
                     {
                         string sliceEnd = GetSubstringEnd(argumentList[0].Trim(), argumentList[1].Trim());
-                        line = _g832.ReplaceRange(line, end, 1 + closeParen - end, $"[{argumentList[0].Trim()}:{sliceEnd}]");
+                        line = StringExtensions.ReplaceRange(line, end, 1 + closeParen - end, $"[{argumentList[0].Trim()}:{sliceEnd}]");
                     }
 
                     ConvertChainedIndexer(ref line, "System.String", ref start, ref end);
@@ -1419,11 +1419,11 @@ internal static partial class LibraryConversion
             return length;
         }
 
-        Copyright_LorriVik_g361 startType;
-        Copyright_LorriVik_g361 lengthType;
-        if (_g1492._g1497(startIndex, out startType) && startType == Copyright_LorriVik_g361.Int)
+        DataType startType;
+        DataType lengthType;
+        if (_g1492._g1497(startIndex, out startType) && startType == DataType.Int)
         {
-            if (_g1492._g1497(length, out lengthType) && lengthType == Copyright_LorriVik_g361.Int)
+            if (_g1492._g1497(length, out lengthType) && lengthType == DataType.Int)
             {
                 return (_g1492._g1519(startIndex) + _g1492._g1519(length)).ToString();
             }
@@ -1471,22 +1471,22 @@ internal static partial class LibraryConversion
                 if (plusIndex == 0)
                     break;
 
-                string operand = _g1724.Copyright_LorriVik_g1786(line, plusIndex, _g1722.Multiplicative).Trim();
+                string operand = _g1724.Copyright_LorriVik_g1786(line, plusIndex, Precedence.Multiplicative).Trim();
                 if (operand.Length == 0 || operand.StartsWith('+'))
                     break;
 
-                int operandStart = _g832.LastIndexOfOrdinal(line, operand, plusIndex);
+                int operandStart = StringExtensions.LastIndexOfOrdinal(line, operand, plusIndex);
 
-                if (!_g2038.Copyright_LorriVik_g2096(_g2038._g2109(operand)))
+                if (!ExpressionTypeInference.Copyright_LorriVik_g2096(ExpressionTypeInference._g2109(operand)))
                 {
                     break;
                 }
 
                 int operandLength = operand.Length;
                 operand = _g1724._g1797(operand);
-                line = _g832.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
+                line = StringExtensions.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
 
-                start = _g832._g843(line, name, operandStart + $"str({operand})".Length);
+                start = StringExtensions._g843(line, name, operandStart + $"str({operand})".Length);
                 end = start + name.Length;
 
                 if (operandStart == 0)
@@ -1511,21 +1511,21 @@ internal static partial class LibraryConversion
                 if (plusIndex == line.Length - 1)
                     break;
 
-                string operand = _g1724._g1787(line, plusIndex, _g1722.Multiplicative).Trim();
+                string operand = _g1724._g1787(line, plusIndex, Precedence.Multiplicative).Trim();
                 if (operand.Length == 0)
                     break;
 
-                int operandStart = _g832._g843(line, operand, position);
+                int operandStart = StringExtensions._g843(line, operand, position);
                 int operandEnd = operandStart + operand.Length;
 
-                if (!_g2038.Copyright_LorriVik_g2096(_g2038._g2109(operand)))
+                if (!ExpressionTypeInference.Copyright_LorriVik_g2096(ExpressionTypeInference._g2109(operand)))
                 {
                     break;
                 }
 
                 int operandLength = operand.Length;
                 operand = _g1724._g1797(operand);
-                line = _g832.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
+                line = StringExtensions.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
 
                 position = operandEnd + $"str({operand})".Length - operandLength;
                 if (position == line.Length)
@@ -1541,7 +1541,7 @@ internal static partial class LibraryConversion
     private static string ConvertFormatString(string formatLiteral)
     {
         string format = formatLiteral;
-        if (_g832._g839(format, "\"") && _g832.EndsWithOrdinal(format, "\""))
+        if (StringExtensions._g839(format, "\"") && StringExtensions.EndsWithOrdinal(format, "\""))
         {
             // strip the enclosing quotes
             format = format.Substring(1, format.Length - 2);
@@ -1583,7 +1583,7 @@ internal static partial class LibraryConversion
                 string precision;
                 bool leftAligned;
                 char formatChar;
-                Copyright_LorriVik_g1161.ParseFormatItem(specifier, out unsupported, out argumentIndex, out width, out precision, out leftAligned, out formatChar);
+                HelperMethodsDeclAndRef.ParseFormatItem(specifier, out unsupported, out argumentIndex, out width, out precision, out leftAligned, out formatChar);
 
                 char pythonFormatChar;
                 switch (formatChar)
@@ -1617,7 +1617,7 @@ internal static partial class LibraryConversion
 
                 if (unsupported)
                 {
-                    Copyright_LorriVik_g1416._g1438(_g393.FormatSpecifierIsNotConverted, originalSpecifier);
+                    Copyright_LorriVik_g1416._g1438(IssueID.FormatSpecifierIsNotConverted, originalSpecifier);
                 }
                 else
                 {
@@ -1662,7 +1662,7 @@ internal static partial class LibraryConversion
                         replacement = replacement + pythonFormatChar;
 
                     replacement += "}";
-                    format = _g832.ReplaceRange(format, braceIndex, 1 + closeBrace - braceIndex, replacement);
+                    format = StringExtensions.ReplaceRange(format, braceIndex, 1 + closeBrace - braceIndex, replacement);
                 }
             }
         }
@@ -1674,7 +1674,7 @@ internal static partial class LibraryConversion
     {
         if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
         {
-            line = _g832.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
+            line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -1703,7 +1703,7 @@ internal static partial class LibraryConversion
 
         if (end < line.Length && _g1960.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
         {
-            line = _g832.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
+            line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
 
             start = start + "len(".Length;
             end = start + name.Length;
@@ -1735,7 +1735,7 @@ internal static partial class LibraryConversion
                 string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                 {
-                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
+                    line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
                 }
             }
 
@@ -1755,9 +1755,9 @@ internal static partial class LibraryConversion
             int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openBracket);
             if (closeBracket > -1)
             {
-                if (_g832.RemoveSpaces(Copyright_LorriVik_g316._g318(line, openBracket, closeBracket)) == name + ".Count-1")
+                if (StringExtensions.RemoveSpaces(Copyright_LorriVik_g316._g318(line, openBracket, closeBracket)) == name + ".Count-1")
                 {
-                    line = _g832.ReplaceRange(line, openBracket + 1, closeBracket - openBracket - 1, "-1");
+                    line = StringExtensions.ReplaceRange(line, openBracket + 1, closeBracket - openBracket - 1, "-1");
                     return;
                 }
             }
@@ -1766,7 +1766,7 @@ internal static partial class LibraryConversion
         if (nextChar == '[' && name == "base")
         {
             // Special case for indexers.
-            line = _g832.ReplaceRange(line, start, "base".Length, "self");
+            line = StringExtensions.ReplaceRange(line, start, "base".Length, "self");
             return;
         }
 
@@ -1809,9 +1809,9 @@ internal static partial class LibraryConversion
                 string argument = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (argument.Length > 0 && _g1960.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
                 {
-                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"({name}.index({argument}) if {argument} in {name} else -1)");
+                    line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"({name}.index({argument}) if {argument} in {name} else -1)");
 
-                    start = _g832._g843(line, name + " else -1)", start);
+                    start = StringExtensions._g843(line, name + " else -1)", start);
                     end = start + name.Length;
                 }
             }
@@ -1827,7 +1827,7 @@ internal static partial class LibraryConversion
             if (name == "base")
             {
                 // Special case for indexers.
-                line = _g832.ReplaceRange(line, start, "base".Length, "self");
+                line = StringExtensions.ReplaceRange(line, start, "base".Length, "self");
             }
             
             return;
@@ -1855,15 +1855,15 @@ internal static partial class LibraryConversion
                     if (start > 0 && _g1960._g2017(line, start - 1) == '!')
                     {
                         int notIndex = line.LastIndexOf('!', start);
-                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{key} not in {name}.keys()");
+                        line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{key} not in {name}.keys()");
                         line = line.Remove(notIndex, 1);
                     }
                     else
                     {
-                        line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{key} in {name}.keys()");
+                        line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{key} in {name}.keys()");
                     }
 
-                    start = _g832._g843(line, name + ".keys()", start);
+                    start = StringExtensions._g843(line, name + ".keys()", start);
                     end = start + name.Length;
                 }
             }
@@ -1880,8 +1880,8 @@ internal static partial class LibraryConversion
                 string value = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                 if (value.Length > 0 && _g1960.Copyright_LorriVik_g1996(value, ',', false).Count == 1)
                 {
-                    line = _g832.ReplaceRange(line, start, 1 + closeParen - start, $"{value} in {name}.values()");
-                    start = _g832._g843(line, name + ".values()", start);
+                    line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{value} in {name}.values()");
+                    start = StringExtensions._g843(line, name + ".values()", start);
                     end = start + name.Length;
                 }
             }
@@ -1914,16 +1914,16 @@ internal static partial class LibraryConversion
             if (start > 0 && _g1960._g2017(line, start - 1) == '!')
             {
                 int notIndex = line.LastIndexOf('!', start);
-                line = _g832.ReplaceRange(line, notIndex, end + ".IsEmpty".Length - notIndex, $"len({name}) > 0");
+                line = StringExtensions.ReplaceRange(line, notIndex, end + ".IsEmpty".Length - notIndex, $"len({name}) > 0");
 
-                start = _g832._g843(line, name, start);
+                start = StringExtensions._g843(line, name, start);
                 end = start + name.Length;
             }
             else
             {
-                line = _g832.ReplaceRange(line, start, end + ".IsEmpty".Length - start, $"len({name}) == 0");
+                line = StringExtensions.ReplaceRange(line, start, end + ".IsEmpty".Length - start, $"len({name}) == 0");
 
-                start = _g832._g843(line, name, start);
+                start = StringExtensions._g843(line, name, start);
                 end = start + name.Length;
             }
 

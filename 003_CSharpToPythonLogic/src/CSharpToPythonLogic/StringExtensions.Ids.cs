@@ -1,6 +1,6 @@
 namespace CSharpToPythonLogic;
 
-/// <summary>The members of <see cref="StringExtensions"/> under the ids the converter passes use (_g832).</summary>
+/// <summary>The members of <see cref="StringExtensions"/> under the ids the converter passes use (StringExtensions).</summary>
 public static partial class StringExtensions
 {
     internal static bool _g839(this string text, string value) => StartsWithOrdinal(text, value);

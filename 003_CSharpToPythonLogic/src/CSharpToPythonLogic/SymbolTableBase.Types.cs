@@ -12,7 +12,7 @@ internal abstract partial class SymbolTableBase
     };
 
     private readonly Dictionary<string, List<TypeSymbol>> _typesByName = new Dictionary<string, List<TypeSymbol>>();
-    private readonly Dictionary<string, _g2558> _typeDetails = new Dictionary<string, _g2558>();
+    private readonly Dictionary<string, ConvertedTypeDetails> _typeDetails = new Dictionary<string, ConvertedTypeDetails>();
     private readonly Dictionary<string, List<ConstructorSymbol>> _constructorsByType = new Dictionary<string, List<ConstructorSymbol>>();
 
     #region Member lists
@@ -32,7 +32,7 @@ internal abstract partial class SymbolTableBase
     protected Dictionary<string, List<_g2572>> _g185 { get; } = new Dictionary<string, List<_g2572>>();
 
     /// <summary>Members by file or type key (copied between keys by the member tracker).</summary>
-    protected Dictionary<string, List<_g2537>> _g187 { get; } = new Dictionary<string, List<_g2537>>();
+    protected Dictionary<string, List<TypeReferenceContext>> _g187 { get; } = new Dictionary<string, List<TypeReferenceContext>>();
 
     /// <summary>Records an extension method also as a member of the type it extends.</summary>
     protected void AddExtensionMethod(string methodName, MethodSymbol extension)
@@ -129,7 +129,7 @@ internal abstract partial class SymbolTableBase
             AddDeclaration(type.FullName, declaration);
 
         string typeNamespace = position.NamespaceName;
-        _typeDetails.TryAdd(TypeKey(type.FullName, type.TypeParameters.Count), new _g2558(type.Name, typeNamespace, (_g362)type.Category, baseTypeNames));
+        _typeDetails.TryAdd(TypeKey(type.FullName, type.TypeParameters.Count), new ConvertedTypeDetails(type.Name, typeNamespace, (TypeCategory)type.Category, baseTypeNames));
     }
 
     /// <summary>The type of the given full name and number of type parameters, or null.</summary>
@@ -224,21 +224,21 @@ internal abstract partial class SymbolTableBase
     }
 
     /// <summary>The conversion details kept for a recorded type (its kind, instance fields and operators), or null.</summary>
-    public _g2558 FindTypeDetails(string name, int typeParameterCount)
+    public ConvertedTypeDetails FindTypeDetails(string name, int typeParameterCount)
     {
-        if (TryGetType(name, typeParameterCount, out TypeSymbol type) && _typeDetails.TryGetValue(TypeKey(type.FullName, typeParameterCount), out _g2558 details))
+        if (TryGetType(name, typeParameterCount, out TypeSymbol type) && _typeDetails.TryGetValue(TypeKey(type.FullName, typeParameterCount), out ConvertedTypeDetails details))
             return details;
         return null;
     }
 
     /// <summary>The conversion details of a recorded type of any number of type parameters, or null.</summary>
-    public _g2558 FindTypeDetails(string name)
+    public ConvertedTypeDetails FindTypeDetails(string name)
     {
         string plain = ExpressionHelpers.RemoveTypeArguments((name ?? "").Trim());
         foreach (TypeSymbol type in CandidateTypes(plain))
         {
             if ((type.FullName == plain || type.Name == plain || type.FullName.EndsWith("." + plain, System.StringComparison.Ordinal)) &&
-                _typeDetails.TryGetValue(TypeKey(type.FullName, type.TypeParameters.Count), out _g2558 details))
+                _typeDetails.TryGetValue(TypeKey(type.FullName, type.TypeParameters.Count), out ConvertedTypeDetails details))
                 return details;
         }
         return null;
@@ -337,7 +337,7 @@ internal abstract partial class SymbolTableBase
     /// <paramref name="isAmbiguous"/>: members of that name were recorded under several keys;
     /// <paramref name="isHidden"/>: a local variable of that name hides the member.
     /// </summary>
-    public _g2537 FindTrackedMember(string expression, bool searchAllKeys, out bool isAmbiguous, out bool isHidden)
+    public TypeReferenceContext FindTrackedMember(string expression, bool searchAllKeys, out bool isAmbiguous, out bool isHidden)
     {
         isAmbiguous = false;
         isHidden = false;
@@ -377,12 +377,12 @@ internal abstract partial class SymbolTableBase
             }
         }
 
-        _g2537 found = null;
+        TypeReferenceContext found = null;
         foreach (string key in keys)
         {
-            if (!_g187.TryGetValue(key, out List<_g2537> members))
+            if (!_g187.TryGetValue(key, out List<TypeReferenceContext> members))
                 continue;
-            foreach (_g2537 member in members)
+            foreach (TypeReferenceContext member in members)
             {
                 if (member._g279._name != name)
                     continue;
@@ -426,7 +426,7 @@ internal abstract partial class SymbolTableBase
 
     #region Obfuscated names
 
-    public _g2558 Copyright_LorriVik_g1651
+    public ConvertedTypeDetails Copyright_LorriVik_g1651
     {
         get
         {
@@ -435,22 +435,22 @@ internal abstract partial class SymbolTableBase
         }
     }
 
-    public _g2558 _g1654(string typeName, int typeParameterCount) => FindTypeDetails(typeName, typeParameterCount);
+    public ConvertedTypeDetails _g1654(string typeName, int typeParameterCount) => FindTypeDetails(typeName, typeParameterCount);
     public bool _g1655(string typeName, int typeParameterCount) => FindTypeDetails(typeName, typeParameterCount) != null;
-    public bool _g1655(string typeName, out _g2558 details) => (details = FindTypeDetails(typeName)) != null;
-    public bool _g1655(string typeName, int typeParameterCount, out _g2558 details) => (details = FindTypeDetails(typeName, typeParameterCount)) != null;
+    public bool _g1655(string typeName, out ConvertedTypeDetails details) => (details = FindTypeDetails(typeName)) != null;
+    public bool _g1655(string typeName, int typeParameterCount, out ConvertedTypeDetails details) => (details = FindTypeDetails(typeName, typeParameterCount)) != null;
     public bool Copyright_LorriVik_g1661(string typeName, int arrayRank, string targetTypeName, int targetArrayRank) => IsAssignableTo(typeName, arrayRank, targetTypeName, targetArrayRank);
     public bool _g1663(IReadOnlyList<Parameter> left, IReadOnlyList<Parameter> right) => ParameterTypesMatch(left, right);
     public bool _g1684(out string newName) => TryGetCurrentMethodRename(out newName, out _);
     public bool _g1684(out string newName, out RenameReason reason) => TryGetCurrentMethodRename(out newName, out reason);
     public int _g1687(string methodName) => CountMethods(methodName);
-    public _g2537 _g1688(string name) => FindTrackedMember(name, false, out _, out _);
+    public TypeReferenceContext _g1688(string name) => FindTrackedMember(name, false, out _, out _);
     public bool _g1700(string memberAccess) => IsMember(memberAccess);
     public bool Copyright_LorriVik_g1701(string expression) => IsMethod(expression);
     public bool _g1707(string variable, out string typeName, out string typeArguments, out string arraySuffix) => GetExpressionTypeParts(variable, out typeName, out typeArguments, out arraySuffix);
-    public _g2537 _g1719(string expression) => FindTrackedMember(expression, false, out _, out _);
-    public _g2537 _g1719(string expression, bool searchAllKeys) => FindTrackedMember(expression, searchAllKeys, out _, out _);
-    public _g2537 _g1719(string expression, bool searchAllKeys, out bool isAmbiguous, out bool isHidden) => FindTrackedMember(expression, searchAllKeys, out isAmbiguous, out isHidden);
+    public TypeReferenceContext _g1719(string expression) => FindTrackedMember(expression, false, out _, out _);
+    public TypeReferenceContext _g1719(string expression, bool searchAllKeys) => FindTrackedMember(expression, searchAllKeys, out _, out _);
+    public TypeReferenceContext _g1719(string expression, bool searchAllKeys, out bool isAmbiguous, out bool isHidden) => FindTrackedMember(expression, searchAllKeys, out isAmbiguous, out isHidden);
     public _g2572 _g1720(string name, out bool isAmbiguous, out bool isHidden) => FindTrackedItem(name, out isAmbiguous, out isHidden);
     #endregion
 }

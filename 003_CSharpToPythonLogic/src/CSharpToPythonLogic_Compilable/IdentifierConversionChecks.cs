@@ -13,7 +13,7 @@ internal static partial class IdentifierConversionChecks
     /// <summary>
     /// Finds an instance of an identifier that should be converted.
     /// </summary>
-    public static bool FindMethodCallToConvert(string code, string identifier, int identifierIndex, out string prefix, out int startIndex, out int endIndex, bool programOrFileIsVB, _g372 tType, IReadOnlyList<_g2475> argTypes, bool isHandledScopedEnumDefinition, bool isHandledForm = false)
+    public static bool FindMethodCallToConvert(string code, string identifier, int identifierIndex, out string prefix, out int startIndex, out int endIndex, bool programOrFileIsVB, _g372 tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isHandledForm = false)
     {
         // Find if the code accesses the identifier from another object, where the object name is listed as the Prefix.
         if (_g1269._g1277(code, identifierIndex))
@@ -21,7 +21,7 @@ internal static partial class IdentifierConversionChecks
             prefix = GetPrefix(code, identifierIndex);
             if (prefix.Length > 0)
             {
-                startIndex = _g832.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
+                startIndex = StringExtensions.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
             }
             else
             {
@@ -54,7 +54,7 @@ internal static partial class IdentifierConversionChecks
             return false;
         }
 
-        if (IsExcludedIdentifier(code, identifierIndex, identifier, prefix, false, programOrFileIsVB, _g358.UserCode, _g360.ClassLevel, tType, argTypes, isHandledScopedEnumDefinition, false, isHandledForm, false))
+        if (IsExcludedIdentifier(code, identifierIndex, identifier, prefix, false, programOrFileIsVB, SymbolOrigin.UserCode, NamespaceCategory.ClassLevel, tType, argTypes, isHandledScopedEnumDefinition, false, isHandledForm, false))
         {
             return false;
         }
@@ -69,39 +69,39 @@ internal static partial class IdentifierConversionChecks
         assignedValue = "";
         assignmentOperator = "";
 
-        _g1724.Copyright_LorriVik_g1786(code, identifierIndex + identifier.Length, _g1722.None);
+        _g1724.Copyright_LorriVik_g1786(code, identifierIndex + identifier.Length, Precedence.None);
         ReadOnlySpan<char> afterIdentifier = code.AsSpan(identifierIndex + identifier.Length).TrimStart();
         if (afterIdentifier.Length > 0)
         {
-            if (afterIdentifier[0] == '=' && !_g832._g839(afterIdentifier, "=="))
+            if (afterIdentifier[0] == '=' && !StringExtensions._g839(afterIdentifier, "=="))
             {
                 assignmentOperator = "=";
             }
-            else if (_g832._g839(afterIdentifier, "+="))
+            else if (StringExtensions._g839(afterIdentifier, "+="))
             {
                 assignmentOperator = "+=";
             }
-            else if (_g832._g839(afterIdentifier, "-="))
+            else if (StringExtensions._g839(afterIdentifier, "-="))
             {
                 assignmentOperator = "-=";
             }
-            else if (_g832._g839(afterIdentifier, "*="))
+            else if (StringExtensions._g839(afterIdentifier, "*="))
             {
                 assignmentOperator = "*=";
             }
-            else if (_g832._g839(afterIdentifier, "/="))
+            else if (StringExtensions._g839(afterIdentifier, "/="))
             {
                 assignmentOperator = "/=";
             }
-            else if (_g832._g839(afterIdentifier, "&="))
+            else if (StringExtensions._g839(afterIdentifier, "&="))
             {
                 assignmentOperator = "&=";
             }
-            else if (_g832._g839(afterIdentifier, "|="))
+            else if (StringExtensions._g839(afterIdentifier, "|="))
             {
                 assignmentOperator = "|=";
             }
-            else if (_g832._g839(afterIdentifier, "^="))
+            else if (StringExtensions._g839(afterIdentifier, "^="))
             {
                 assignmentOperator = "^=";
             }
@@ -109,7 +109,7 @@ internal static partial class IdentifierConversionChecks
 
         if (assignmentOperator.Length > 0)
         {
-            int AssignmentOperatorIndex = _g832._g843(code, assignmentOperator, identifierIndex + identifier.Length);
+            int AssignmentOperatorIndex = StringExtensions._g843(code, assignmentOperator, identifierIndex + identifier.Length);
             if (assignmentOperator == "=" && Copyright_LorriVik_g316._g328(code, AssignmentOperatorIndex, _g314.Curly))
             {
                 assignedValue = "";
@@ -136,35 +136,35 @@ internal static partial class IdentifierConversionChecks
             ReadOnlySpan<char> afterIdentifier = code.AsSpan(afterIndex + 1).TrimStart();
             if (afterIdentifier.Length > 0)
             {
-                if (afterIdentifier[0] == '=' && !_g832._g839(afterIdentifier, "=="))
+                if (afterIdentifier[0] == '=' && !StringExtensions._g839(afterIdentifier, "=="))
                 {
                     assignmentOperator = "=";
                 }
-                else if (_g832._g839(afterIdentifier, "+="))
+                else if (StringExtensions._g839(afterIdentifier, "+="))
                 {
                     assignmentOperator = "+=";
                 }
-                else if (_g832._g839(afterIdentifier, "-="))
+                else if (StringExtensions._g839(afterIdentifier, "-="))
                 {
                     assignmentOperator = "-=";
                 }
-                else if (_g832._g839(afterIdentifier, "*="))
+                else if (StringExtensions._g839(afterIdentifier, "*="))
                 {
                     assignmentOperator = "*=";
                 }
-                else if (_g832._g839(afterIdentifier, "/="))
+                else if (StringExtensions._g839(afterIdentifier, "/="))
                 {
                     assignmentOperator = "/=";
                 }
-                else if (_g832._g839(afterIdentifier, "&="))
+                else if (StringExtensions._g839(afterIdentifier, "&="))
                 {
                     assignmentOperator = "&=";
                 }
-                else if (_g832._g839(afterIdentifier, "|="))
+                else if (StringExtensions._g839(afterIdentifier, "|="))
                 {
                     assignmentOperator = "|=";
                 }
-                else if (_g832._g839(afterIdentifier, "^="))
+                else if (StringExtensions._g839(afterIdentifier, "^="))
                 {
                     assignmentOperator = "^=";
                 }
@@ -172,7 +172,7 @@ internal static partial class IdentifierConversionChecks
 
             if (assignmentOperator.Length > 0)
             {
-                int AssignmentOperatorIndex = _g832._g843(code, assignmentOperator, afterIndex + 1);
+                int AssignmentOperatorIndex = StringExtensions._g843(code, assignmentOperator, afterIndex + 1);
                 assignedValue = code.Substring(AssignmentOperatorIndex + assignmentOperator.Length).Trim();
                 return true;
             }
@@ -194,11 +194,11 @@ internal static partial class IdentifierConversionChecks
         string pre;
         if (identifierIndex - 2 > 0 && code[identifierIndex - 2] == '?')
         {
-            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 2, _g1722.None).Trim();
+            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 2, Precedence.None).Trim();
         }
         else
         {
-            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 1, _g1722.None).Trim();
+            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 1, Precedence.None).Trim();
         }
         if (pre.StartsWith('('))
         {
@@ -225,9 +225,9 @@ internal static partial class IdentifierConversionChecks
         }
         else
         {
-            if (_g832._g839(pre, _g1340._g1377 + " "))
+            if (StringExtensions._g839(pre, AstConversionResources._g1377 + " "))
             {
-                pre = pre.Substring(_g1340._g1377.Length + 1);
+                pre = pre.Substring(AstConversionResources._g1377.Length + 1);
             }
             PrefixCache.TryAdd(code + identifierIndex.ToString(), pre);
             return pre;
@@ -261,39 +261,39 @@ internal static partial class IdentifierConversionChecks
         }
 
         bool isVBNetType = false;
-        if (identifierName.Contains('.') || _g73.ProductIsCPlus && (identifierName.Contains("::") || identifierName.Contains("->")))
+        if (identifierName.Contains('.') || ProductFileType.ProductIsCPlus && (identifierName.Contains("::") || identifierName.Contains("->")))
         {
-            if (_g832._g839(identifierName, _g1340._g1379) || _g832._g839(identifierName, _g1340._g1380))
+            if (StringExtensions._g839(identifierName, AstConversionResources._g1379) || StringExtensions._g839(identifierName, AstConversionResources._g1380))
             {
                 isVBNetType = true;
             }
         }
         else
         {
-            if (_g2500._g2258._g1677(identifierName) || _g2500._g2258.Copyright_LorriVik_g1671(identifierName))
+            if (UserSymbolTable._g2258._g1677(identifierName) || UserSymbolTable._g2258.Copyright_LorriVik_g1671(identifierName))
             {
                 isVBNetType = true;
             }
-            if (_g2500._g2258._g688(identifierName))
+            if (UserSymbolTable._g2258._g688(identifierName))
             {
                 isVBNetType = true;
             }
         }
         if (!isVBNetType)
         {
-            if (_g2500._g2258._g1655(identifierName, bracketsCount, out _g2558 handledMatch))
+            if (UserSymbolTable._g2258._g1655(identifierName, bracketsCount, out ConvertedTypeDetails handledMatch))
             {
                 isArray = true;
                 return new _g385(handledMatch._g297, generic_m_AfterIdentifierInLine, "");
             }
             if (!typeIsUnhandled)
             {
-                if (_g2257._g2258._g147(identifierName, bracketsCount, out string unhandledPascalMatchString))
+                if (LibraryTypes._g2258._g147(identifierName, bracketsCount, out string unhandledPascalMatchString))
                 {
                     isArray = true;
                     return new _g385(unhandledPascalMatchString, generic_m_AfterIdentifierInLine, "");
                 }
-                if (_g2257._g2258.Copyright_LorriVik_g146(identifierName, bracketsCount, out string unhandledRawMatchString))
+                if (LibraryTypes._g2258.Copyright_LorriVik_g146(identifierName, bracketsCount, out string unhandledRawMatchString))
                 {
                     isArray = true;
                     return new _g385(unhandledRawMatchString, generic_m_AfterIdentifierInLine, "");
@@ -302,22 +302,22 @@ internal static partial class IdentifierConversionChecks
         }
 
         /* Check for array variant <type_name>[], <generic_type_name>[], or Syste.Array and VB.NET Arrays:  */
-        if (_g2038._g164(typeName, out string m_AfterIdentifierInBrackets, out string m_AfterIdentifierInLine, out string typenamesUpperBoundsStringWithBrackets, false, AppCore._g48))
+        if (ExpressionTypeInference._g164(typeName, out string m_AfterIdentifierInBrackets, out string m_AfterIdentifierInLine, out string typenamesUpperBoundsStringWithBrackets, false, AppCore._g48))
         {
             if (m_AfterIdentifierInLine.Length == 0)
             {
-                string typeNameWithAngle = _g2038._g2094(m_AfterIdentifierInBrackets);
+                string typeNameWithAngle = ExpressionTypeInference._g2094(m_AfterIdentifierInBrackets);
                 if (typeNameWithAngle.Length > 0)
                 {
                     return new _g385(typeNameWithAngle, m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
                 }
                 else
                 {
-                    return new _g385(_g2038.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, 0), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+                    return new _g385(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, 0), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
                 }
             }
             int numArrayBrackets = Copyright_LorriVik_g1251._g1260(m_AfterIdentifierInLine);
-            return new _g385(_g2038.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, numArrayBrackets), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+            return new _g385(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, numArrayBrackets), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
         }
 
         return null;
@@ -325,7 +325,7 @@ internal static partial class IdentifierConversionChecks
     /// <summary>
     /// Finds an instance of an identifier that should be converted.
     /// </summary>
-    public static bool FindIdentifierToConvert(string code, string identifier, int identifierIndex, _g360 scope, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, out string typenameScope, bool skipTypeCheck, string memberIdentifier, _g372 tType, bool programOrFileIsVB, _g358 cSType, IReadOnlyList<_g2475> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
+    public static bool FindIdentifierToConvert(string code, string identifier, int identifierIndex, NamespaceCategory scope, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, out string typenameScope, bool skipTypeCheck, string memberIdentifier, _g372 tType, bool programOrFileIsVB, SymbolOrigin cSType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
     {
         // Find if the code accesses the identifier with a prefix object:
         if (_g1269._g1277(code, identifierIndex))
@@ -333,7 +333,7 @@ internal static partial class IdentifierConversionChecks
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
             {
-                afterIdentifierStartIndex = _g832.LastIndexOfOrdinal(code, bracketsBeforeIdentifier, identifierIndex - 1);
+                afterIdentifierStartIndex = StringExtensions.LastIndexOfOrdinal(code, bracketsBeforeIdentifier, identifierIndex - 1);
                 if (afterIdentifierStartIndex == -1)
                 {
                     afterIdentifierEndIndex = -1;
@@ -380,7 +380,7 @@ internal static partial class IdentifierConversionChecks
             return false;
         }
 
-        if (bracketsBeforeIdentifier.Length == 0 && scope == _g360.Global)
+        if (bracketsBeforeIdentifier.Length == 0 && scope == NamespaceCategory.Global)
         {
             return false;
         }
@@ -398,7 +398,7 @@ internal static partial class IdentifierConversionChecks
             {
                 if (tType == null || !tType._g374)
                 {
-                    if (scope == _g360.ClassLevel || scope == _g360.Global)
+                    if (scope == NamespaceCategory.ClassLevel || scope == NamespaceCategory.Global)
                     {
                         if (typeName.Length == 0)
                         {
@@ -424,14 +424,14 @@ internal static partial class IdentifierConversionChecks
         }
         return true;
     }
-    public static bool FindMemberToConvert(string code, string identifier, int identifierIndex, _g360 scope, bool isStatic, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, bool skipTypeCheck, string memberIdentifier, bool programOrFileIsVB, _g358 cSType, bool isHandledTypeDefinition = false)
+    public static bool FindMemberToConvert(string code, string identifier, int identifierIndex, NamespaceCategory scope, bool isStatic, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, bool skipTypeCheck, string memberIdentifier, bool programOrFileIsVB, SymbolOrigin cSType, bool isHandledTypeDefinition = false)
     {
         if (_g1269._g1277(code, identifierIndex))
         {
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
             {
-                afterIdentifierStartIndex = _g832.LastIndexOfOrdinal(code, bracketsBeforeIdentifier, identifierIndex - 1);
+                afterIdentifierStartIndex = StringExtensions.LastIndexOfOrdinal(code, bracketsBeforeIdentifier, identifierIndex - 1);
                 if (afterIdentifierStartIndex == -1)
                 {
                     afterIdentifierEndIndex = -1;
@@ -453,7 +453,7 @@ internal static partial class IdentifierConversionChecks
 
         afterIdentifierEndIndex = identifierIndex + identifier.Length;
 
-        if (bracketsBeforeIdentifier.Length == 0 && scope == _g360.Global)
+        if (bracketsBeforeIdentifier.Length == 0 && scope == NamespaceCategory.Global)
         {
             return false;
         }
@@ -492,7 +492,7 @@ internal static partial class IdentifierConversionChecks
     }
     public static bool IsConvertibleStatement(string code, string identifier, int identifierIndex, bool programOrFileIsVB, bool isHandledTypeDefinition = false)
     {
-        if (IsExcludedIdentifier(code, identifierIndex, identifier, "", true, programOrFileIsVB, _g358.UserCode, _g360.Local, null, null, false, false, false, isHandledTypeDefinition))
+        if (IsExcludedIdentifier(code, identifierIndex, identifier, "", true, programOrFileIsVB, SymbolOrigin.UserCode, NamespaceCategory.Local, null, null, false, false, false, isHandledTypeDefinition))
         {
             return false;
         }
@@ -501,9 +501,9 @@ internal static partial class IdentifierConversionChecks
     }
     private static bool IsModifierKeyword(string code, string wordBefore, _g372 tType, string identifier, int identifierBeginIndex)
     {
-        if (_g1340._g1370(wordBefore))
+        if (AstConversionResources._g1370(wordBefore))
         {
-            if (wordBefore == _g1340._g1377)
+            if (wordBefore == AstConversionResources._g1377)
             {
                 if (tType == null || !tType._g374)
                 {
@@ -524,7 +524,7 @@ internal static partial class IdentifierConversionChecks
         }
         return false;
     }
-    private static bool IsExcludedStatementCall(string code, _g372 tType, int identifierBeginIndex, int prefixEndIndex, string identifier, string prefix, char charAfterIdentifier, int identifierEndIndex, IReadOnlyList<_g2475> argTypes, bool isHandledTypeDefinition, bool isHandledTypeListDefinition, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, _g360 scope)
+    private static bool IsExcludedStatementCall(string code, _g372 tType, int identifierBeginIndex, int prefixEndIndex, string identifier, string prefix, char charAfterIdentifier, int identifierEndIndex, IReadOnlyList<Parameter> argTypes, bool isHandledTypeDefinition, bool isHandledTypeListDefinition, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, NamespaceCategory scope)
     {
         if (prefixEndIndex > 0) // Don't convert if it's a member of an object (eg - abc.index).
         {
@@ -535,9 +535,9 @@ internal static partial class IdentifierConversionChecks
                     if (!tType._g374)
                     {
                         string statementPart = code.Substring(0, prefixEndIndex).Trim();
-                        if (statementPart.Length > 0 && !_g832.EndsWithOrdinal(statementPart, "->") && !_g832.EndsWithOrdinal(statementPart, "=>"))
+                        if (statementPart.Length > 0 && !StringExtensions.EndsWithOrdinal(statementPart, "->") && !StringExtensions.EndsWithOrdinal(statementPart, "=>"))
                         {
-                            if (statementPart.IndexOf('(') <= -1 || !(_g832.RemoveSpaces(statementPart) == "for("))
+                            if (statementPart.IndexOf('(') <= -1 || !(StringExtensions.RemoveSpaces(statementPart) == "for("))
                             {
                                 return true;
                             }
@@ -545,7 +545,7 @@ internal static partial class IdentifierConversionChecks
                     }
                 }
             }
-            if (!tType._g374 && _g1960._g1977(code, prefixEndIndex - 1, _g1340._g1377, true, true))
+            if (!tType._g374 && _g1960._g1977(code, prefixEndIndex - 1, AstConversionResources._g1377, true, true))
             {
                 return true;
             }
@@ -575,18 +575,18 @@ internal static partial class IdentifierConversionChecks
                 if (prefix.Length > 0)
                 {
                     string memberAccessor = code.Substring(prefixEndIndex, identifierEndIndex - prefixEndIndex);
-                    if (_g2500._g2258._g1700(memberAccessor))
+                    if (UserSymbolTable._g2258._g1700(memberAccessor))
                     {
                         return true;
                     }
                 }
                 else
                 {
-                    if (_g2500._g2258.Copyright_LorriVik_g1671(identifier))
+                    if (UserSymbolTable._g2258.Copyright_LorriVik_g1671(identifier))
                     {
                         return true;
                     }
-                    if (_g2500._g2258._g1677(identifier, out bool _))
+                    if (UserSymbolTable._g2258._g1677(identifier, out bool _))
                     {
                         return true;
                     }
@@ -628,7 +628,7 @@ internal static partial class IdentifierConversionChecks
                         }
                         else if (argTypes != null)
                         {
-                            _g994.ReorderNamedArguments(ref paramsStr, tType._g378, argTypes, out List<int> _, out bool inconclusive);
+                            CSToPyLogic.ReorderNamedArguments(ref paramsStr, tType._g378, argTypes, out List<int> _, out bool inconclusive);
                             if (inconclusive)
                             {
                                 return true;
@@ -667,7 +667,7 @@ internal static partial class IdentifierConversionChecks
 
         return false;
     }
-    private static bool IsExcludedDotCall(string code, char charAfterIdentifier, bool isHandledTypeDefinition, int identifierIndex, int afterIdentifierStartIndex, string prefix, string identifier, _g360 scope)
+    private static bool IsExcludedDotCall(string code, char charAfterIdentifier, bool isHandledTypeDefinition, int identifierIndex, int afterIdentifierStartIndex, string prefix, string identifier, NamespaceCategory scope)
     {
         if (charAfterIdentifier == '(')
         {
@@ -689,9 +689,9 @@ internal static partial class IdentifierConversionChecks
                 return true;
             }
         }
-        if (string.IsNullOrEmpty(prefix) && scope == _g360.ClassLevel)
+        if (string.IsNullOrEmpty(prefix) && scope == NamespaceCategory.ClassLevel)
         {
-            if (_g2500._g2258.Copyright_LorriVik_g1671(identifier))
+            if (UserSymbolTable._g2258.Copyright_LorriVik_g1671(identifier))
             {
                 return true;
             }
@@ -710,7 +710,7 @@ internal static partial class IdentifierConversionChecks
         }
 
         // Don't convert if this has a SubType after it, like:  myEnum.Value
-        if (charAfterIdentifier == '.' && _g2500._g2258._g1655(identifier, out _g2558 valueMatch))
+        if (charAfterIdentifier == '.' && UserSymbolTable._g2258._g1655(identifier, out ConvertedTypeDetails valueMatch))
         {
             string afterIdent = _g1269._g1278(code, identifierEndIndex + 1);
             if (afterIdent.Length > 0)
@@ -770,7 +770,7 @@ internal static partial class IdentifierConversionChecks
                     if (i_Close + 1 < code.Length && _g1269._g1270(_g1960._g2015(code, i_Close + 1)))
                     {
                         string openwordLower = _g1269._g1279(code, i_Close + 1);
-                        if (!_g1340._g1370(openwordLower) && !_g1340._g1363(openwordLower))
+                        if (!AstConversionResources._g1370(openwordLower) && !AstConversionResources._g1363(openwordLower))
                         {
                             return true; // Don't convert.
                         }
@@ -823,7 +823,7 @@ internal static partial class IdentifierConversionChecks
     {
         if (wordBefore.Length == 0)
         {
-            if (openword == _g1340._g1379 || openword == _g1340._g1380)
+            if (openword == AstConversionResources._g1379 || openword == AstConversionResources._g1380)
             {
                 if (!_g1960.Copyright_LorriVik_g1976(code, 0, openword, true, true))
                 {
@@ -835,7 +835,7 @@ internal static partial class IdentifierConversionChecks
                 return true;
             }
         }
-        else if (wordBefore != _g1340._g1377)
+        else if (wordBefore != AstConversionResources._g1377)
         {
             return true;
         }
@@ -858,7 +858,7 @@ internal static partial class IdentifierConversionChecks
         return false;
     }
 
-    public static bool IsExcludedIdentifier(string code, int identifierIndex, string identifier, string prefix, bool isStatement, bool programOrFileIsVB, _g358 cSType, _g360 scope, _g372 tType, IReadOnlyList<_g2475> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
+    public static bool IsExcludedIdentifier(string code, int identifierIndex, string identifier, string prefix, bool isStatement, bool programOrFileIsVB, SymbolOrigin cSType, NamespaceCategory scope, _g372 tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
     {
         int idEndIndex = identifierIndex + identifier.Length;
         char charAfterIdentifier = _g1960._g2015(code, idEndIndex);
@@ -923,9 +923,9 @@ internal static partial class IdentifierConversionChecks
                 // Don't convert a namespace access.
                 return true;
             }
-            else if (cSType != _g358.SystemAssemblyCode)
+            else if (cSType != SymbolOrigin.SystemAssemblyCode)
             {
-                if ((prefix.IndexOf('.') > -1 && _g832._g839(prefix, "System.")))
+                if ((prefix.IndexOf('.') > -1 && StringExtensions._g839(prefix, "System.")))
                 {
                     return true;
                 }
@@ -937,7 +937,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (prefix.Length > 0)
             {
-                startIndex = _g832.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
+                startIndex = StringExtensions.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
                 if (tType != null && tType._g374)
                 {
                     wordBefore = _g1269.Copyright_LorriVik_g1276(code, startIndex - 1);
@@ -1086,18 +1086,18 @@ internal static partial class IdentifierConversionChecks
             int lastDotIndex = _g1960._g2004(workStr, '.', -1);
             if (lastDotIndex > -1)
             {
-                if (_g2500._g2258.Copyright_LorriVik_g1671(workStr))
+                if (UserSymbolTable._g2258.Copyright_LorriVik_g1671(workStr))
                 {
                     typeName = workStr;
                     TypeInfoCache.TryAdd(code, new CachedTypeInfo(numArrays, isArray, typeName));
                     return;
                 }
                 string lastMember = workStr.Substring(lastDotIndex + 1);
-                if (_g1724._g1787(workStr, lastDotIndex, _g1722.None) == lastMember)
+                if (_g1724._g1787(workStr, lastDotIndex, Precedence.None) == lastMember)
                 {
                     typeName = _g1269._g1278(lastMember, 0);
 
-                    numArrays = _g1724.Copyright_LorriVik_g1786(workStr, lastDotIndex, _g1722.None);
+                    numArrays = _g1724.Copyright_LorriVik_g1786(workStr, lastDotIndex, Precedence.None);
                     if (numArrays.Length > 0)
                     {
                         if (numArrays.Length < workStr.AsSpan().Slice(0, lastDotIndex).Length)
@@ -1119,7 +1119,7 @@ internal static partial class IdentifierConversionChecks
                     }
                 }
             }
-            else if (_g1724._g1787(workStr, -1, _g1722.None) == workStr)
+            else if (_g1724._g1787(workStr, -1, Precedence.None) == workStr)
             {
                 typeName = _g1269._g1278(workStr, 0);
             }
@@ -1206,7 +1206,7 @@ internal static partial class IdentifierConversionChecks
         }
         if (typeText.EndsWith(')'))
         {
-            if (_g832._g839(typeName, "get") || _g832._g839(typeName, "Get"))
+            if (StringExtensions._g839(typeName, "get") || StringExtensions._g839(typeName, "Get"))
             {
                 return true;
             }
@@ -1259,7 +1259,7 @@ internal static partial class IdentifierConversionChecks
             case '=':
                 break;
             default:
-                if (identifierIndex > 1 && code[identifierIndex - 2] != ')' && identifier != "ToString" && identifier != "GetEnumerator" && Copyright_LorriVik_g1161.IsDefinedType(bracketsBeforeIdentifier))
+                if (identifierIndex > 1 && code[identifierIndex - 2] != ')' && identifier != "ToString" && identifier != "GetEnumerator" && HelperMethodsDeclAndRef.IsDefinedType(bracketsBeforeIdentifier))
                 {
                     return true;
                 }
@@ -1267,7 +1267,7 @@ internal static partial class IdentifierConversionChecks
         }
         return false;
     }
-    public static bool IsTypeMatch(_g360 scope, string typeToFind, int numArrays, IReadOnlyList<string> typeNames, bool isStatic, string typeName, string memberIdentifier, _g358 cSType, _g372 tType)
+    public static bool IsTypeMatch(NamespaceCategory scope, string typeToFind, int numArrays, IReadOnlyList<string> typeNames, bool isStatic, string typeName, string memberIdentifier, SymbolOrigin cSType, _g372 tType)
     {
         if (typeName.Length == 0)
         {
@@ -1278,11 +1278,11 @@ internal static partial class IdentifierConversionChecks
             return false; // Impossible type.
         }
 
-        if (scope == _g360.ClassLevel)
+        if (scope == NamespaceCategory.ClassLevel)
         {
             if (isStatic)
             {
-                if (_g2038.Copyright_LorriVik_g2141(typeName, typeToFind))
+                if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, typeToFind))
                 {
                     return true; // Definitely don't convert, match found.
                 }
@@ -1291,7 +1291,7 @@ internal static partial class IdentifierConversionChecks
                 {
                     for (int i = typeNames.Count - 1; i >= 0; i--)
                     {
-                        if (_g2038.Copyright_LorriVik_g2141(typeName, typeNames[i]))
+                        if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, typeNames[i]))
                         {
                             return true;
                         }
@@ -1301,22 +1301,22 @@ internal static partial class IdentifierConversionChecks
             }
             else
             {
-                if (typeName == _g1340._g1379)
+                if (typeName == AstConversionResources._g1379)
                 {
                     return true;
                 }
-                if (typeName == _g1340._g1380 && typeNames.Count > 0)
+                if (typeName == AstConversionResources._g1380 && typeNames.Count > 0)
                 {
                     return true;
                 }
-                if (_g2038._g164(typeName, out string unhandType, out string unhandAfterIdentifier, out string unhandArrayBrackets, true, false))
+                if (ExpressionTypeInference._g164(typeName, out string unhandType, out string unhandAfterIdentifier, out string unhandArrayBrackets, true, false))
                 {
-                    if (_g2038.Copyright_LorriVik_g2141(unhandType, Copyright_LorriVik_g2481._g2258._g1614))
+                    if (ExpressionTypeInference.Copyright_LorriVik_g2141(unhandType, TypeContext._g2258._g1614))
                     {
                         return true;
                     }
                     int numUnhandArrays = unhandAfterIdentifier.Length > 0 ? Copyright_LorriVik_g1251._g1260(unhandArrayBrackets) : 0;
-                    if (_g2500._g2258.Copyright_LorriVik_g1661(unhandType, numUnhandArrays, memberIdentifier, numArrays))
+                    if (UserSymbolTable._g2258.Copyright_LorriVik_g1661(unhandType, numUnhandArrays, memberIdentifier, numArrays))
                     {
                         return true;
                     }
@@ -1352,11 +1352,11 @@ internal static partial class IdentifierConversionChecks
                 }
                 unhandType = typeName;
             }
-            if (_g2038.Copyright_LorriVik_g2141(unhandType, typeToFind))
+            if (ExpressionTypeInference.Copyright_LorriVik_g2141(unhandType, typeToFind))
             {
                 return true;
             }
-            if (_g2500._g2258.Copyright_LorriVik_g1661(unhandType, 0, typeToFind, numArrays))
+            if (UserSymbolTable._g2258.Copyright_LorriVik_g1661(unhandType, 0, typeToFind, numArrays))
             {
                 return true;
             }
@@ -1365,7 +1365,7 @@ internal static partial class IdentifierConversionChecks
         }
 
         // Split up type name from generic and arrays:
-        if (_g2038._g164(typeName, out string openWordType, out string m_AfterIdentifierInLine, out string m_AfterIdentifierInBrackets, false, false))
+        if (ExpressionTypeInference._g164(typeName, out string openWordType, out string m_AfterIdentifierInLine, out string m_AfterIdentifierInBrackets, false, false))
         {
             // Arrays are separate:
             int numArrayBrackets = m_AfterIdentifierInLine.Length > 0 ? Copyright_LorriVik_g1251._g1260(m_AfterIdentifierInLine) : 0;
@@ -1408,19 +1408,19 @@ internal static partial class IdentifierConversionChecks
             {
                 return false;
             }
-            if (_g2038.Copyright_LorriVik_g2141(openWordType, typeToFind))
+            if (ExpressionTypeInference.Copyright_LorriVik_g2141(openWordType, typeToFind))
             {
                 return true;
             }
-            if (_g2500._g2258.Copyright_LorriVik_g1661(openWordType, numArrayBrackets, typeToFind, numArrays))
+            if (UserSymbolTable._g2258.Copyright_LorriVik_g1661(openWordType, numArrayBrackets, typeToFind, numArrays))
             {
                 return true;
             }
-            if (_g2500._g2258._g160(openWordType, numArrayBrackets, typeToFind))
+            if (UserSymbolTable._g2258._g160(openWordType, numArrayBrackets, typeToFind))
             {
                 return true;
             }
-            if (_g2257._g2258._g160(openWordType, numArrayBrackets, typeToFind))
+            if (LibraryTypes._g2258._g160(openWordType, numArrayBrackets, typeToFind))
             {
                 return true;
             }

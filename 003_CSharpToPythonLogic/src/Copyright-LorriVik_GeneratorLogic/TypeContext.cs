@@ -370,7 +370,7 @@ internal sealed class TypeContext
     public void _g1582() => EndMethod();
     public void _g1593(string typeName, string typeArguments, out int index, out bool usesTypeParameter) => FindTypeParameter(typeName, typeArguments, out index, out usesTypeParameter);
     public int Copyright_LorriVik_g1596 => NestingLevel;
-    public _g362 _g1598 => (_g362)CurrentTypeKind;
+    public TypeCategory _g1598 => (TypeCategory)CurrentTypeKind;
     public void _g1600() => EndType();
     public int Copyright_LorriVik_g1601 => NamespaceDepth;
     public void _g1602(string namespaceName) => BeginNamespace(namespaceName);
@@ -381,7 +381,7 @@ internal sealed class TypeContext
     public void _g1618(string headerLine) => BeginMethod(headerLine);
 
     /// <summary>Begins a type read by the main pass: its header parts, static modifier and implemented types.</summary>
-    public void _g2488(string name, List<string> typeParameters, Dictionary<string, List<string>> constraints, _g362 kind, int typeParameterCount, bool isStruct, bool isStatic, bool hasBody, List<string> implementedTypes)
+    public void _g2488(string name, List<string> typeParameters, Dictionary<string, List<string>> constraints, TypeCategory kind, int typeParameterCount, bool isStruct, bool isStatic, bool hasBody, List<string> implementedTypes)
     {
         BeginType(name, typeParameters, constraints, isStruct ? TypeKind.DotNetStructType : (TypeKind)kind, null);
         if (typeParameters == null)

@@ -45,5 +45,5 @@ internal sealed class ConversionMetrics
     /// The class the main pass is in, which holds the Main method when the main function is generated: its full name,
     /// the path of the nested classes that its namespace and outer types become.
     /// </summary>
-    public string CodeSnippetClassName => Copyright_LorriVik_g2481._g2258.FullTypeName;
+    public string CodeSnippetClassName => TypeContext._g2258.FullTypeName;
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// Everything a conversion reports that it could not convert, or converted with a caveat. One list serves every name the
-/// passes use for it (_g393, ConversionIssue, ErrorDescription, NoteKind, ConversionProblem, ...); the descriptions are in
+/// passes use for it (IssueID, ConversionIssue, ErrorDescription, NoteKind, ConversionProblem, ...); the descriptions are in
 /// IssueDefinitions, CSharpToPythonConversionWarning, CodeProcessorHelpers and StatementsProcessor.
 /// </summary>
 internal enum IssueID

@@ -11,7 +11,7 @@ internal static class Copyright_LorriVik_g1251
     /// The type argument list written after the type name that starts at <paramref name="index"/> in the code (<c>&lt;int&gt;</c> in
     /// <c>Derived&lt;int&gt;.Create()</c>); "" when there is none or its number of arguments differs from the type's type parameters.
     /// </summary>
-    public static string _g1254(string code, int index, int endIndex, System.Collections.Generic.IReadOnlyList<_g2475> typeParameterConstraints)
+    public static string _g1254(string code, int index, int endIndex, System.Collections.Generic.IReadOnlyList<Parameter> typeParameterConstraints)
     {
         string name = _g1269._g1278(code, index);
         if (name.Length == 0)

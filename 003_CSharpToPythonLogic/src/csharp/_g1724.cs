@@ -121,10 +121,10 @@ internal static class _g1724
     }
 
     /// <summary>The operand that ends just before <paramref name="index"/>.</summary>
-    public static string Copyright_LorriVik_g1786(string text, int index, _g1722 precedence) => Extract.Before(text, index, precedence);
+    public static string Copyright_LorriVik_g1786(string text, int index, Precedence precedence) => Extract.Before(text, index, precedence);
 
     /// <summary>The operand that begins just after <paramref name="index"/>.</summary>
-    public static string _g1787(string text, int index, _g1722 precedence) => Extract.After(text, index, precedence);
+    public static string _g1787(string text, int index, Precedence precedence) => Extract.After(text, index, precedence);
 
     /// <summary>Whether the statement declares local variables; <paramref name="isTupleVariable"/> tells whether the type is a tuple.</summary>
     public static bool _g1795(string statement, out bool isTupleVariable) => DeclarationParsing.IsVariableDeclaration(statement, out isTupleVariable);

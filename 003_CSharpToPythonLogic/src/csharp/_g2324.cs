@@ -3,18 +3,18 @@ internal sealed partial class _g2324
     public const string _g2325 = "tempDorbevoPrivatePrefix";
     public bool _g2339 {get;private set;}
     private bool isStaticMethod;
-    private _g2458 currentReturnType;
+    private TypeCast currentReturnType;
     private System.Collections.Generic.Dictionary<string, string> usingAliases = new System.Collections.Generic.Dictionary<string, string>();
     private string currentReturnTypeName = "";
     private System.Collections.Generic.Dictionary<string, string> droppedUsingAliases = new System.Collections.Generic.Dictionary<string, string>();
-    public System.Collections.Generic.Stack<Copyright_LorriVik_g2291> _g2337 {get;private set;} = new System.Collections.Generic.Stack<Copyright_LorriVik_g2291>();
+    public System.Collections.Generic.Stack<ConditionalBlock> _g2337 {get;private set;} = new System.Collections.Generic.Stack<ConditionalBlock>();
     private string currentEnumName = "";
     private int doWhileDepth = 0;
     private string lastEnumValue = "-1";
     private bool isInEnum = false;
     private bool isInInitializeComponent = false;
     private bool hasStaticInitializer = false;
-    public _g658 _g2338 {get;private set;} = new _g658();
+    public PythonImports _g2338 {get;private set;} = new PythonImports();
     public System.Collections.Generic.Stack<SwitchConversion> Switches {get;private set;} = new System.Collections.Generic.Stack<SwitchConversion>();
     public System.Collections.Generic.HashSet<string> Copyright_LorriVik_g2341 {get;private set;} = new System.Collections.Generic.HashSet<string>();
     public System.Collections.Generic.Dictionary<string, int> _g2342 {get;private set;} = new System.Collections.Generic.Dictionary<string, int>();
@@ -33,7 +33,7 @@ internal sealed partial class _g2324
     {
         var v = (_g2324)MemberwiseClone();
         v.Copyright_LorriVik_g2346 = CloneExtensions.Clone<string>(Copyright_LorriVik_g2346, null);
-        v._g2337 = CloneExtensions.Clone(_g2337, (Copyright_LorriVik_g2291 block) => block.Copy);
+        v._g2337 = CloneExtensions.Clone(_g2337, (ConditionalBlock block) => block.Copy);
         v.usingAliases = CloneExtensions.Clone(usingAliases);
         v._g2345 = CloneExtensions.Clone<string>(_g2345, null);
         v._g2344 = CloneExtensions.Clone<string>(_g2344, null);
@@ -52,8 +52,8 @@ internal sealed partial class _g2324
         if (! isNested)
         {
             Copyright_LorriVik_g1416._g1430();
-            Copyright_LorriVik_g26._g28 = line;
-            Copyright_LorriVik_g26._g29 = line;
+            LineState._g28 = line;
+            LineState._g29 = line;
         }
         
         if (! isNested || resetIndent)
@@ -74,7 +74,7 @@ internal sealed partial class _g2324
         {
             if (!isNested && ! string.IsNullOrWhiteSpace(line) && ! _g1960.Copyright_LorriVik_g1976(line, 0, '#', true) && ! Copyright_LorriVik_g1416._g1425(line))
             {
-                line = Copyright_LorriVik_g746.GetIndentationLevel(line, this) + line.TrimStart();
+                line = common.GetIndentationLevel(line, this) + line.TrimStart();
             }
             
             if (line.TrimStart() == "pass" || _g1960.Copyright_LorriVik_g1976(line, 0, _g342._g344, true, true))
@@ -92,40 +92,40 @@ internal sealed partial class _g2324
             }
             else if (! string.IsNullOrWhiteSpace(line))
             {
-                if (_g832._g839(_g832.RemoveSpaces(line), "fixed("))
+                if (StringExtensions._g839(StringExtensions.RemoveSpaces(line), "fixed("))
                 {
                     _g2339 = true;
                     
-                    _g2337.Push(new Copyright_LorriVik_g2291(_g2290.FixedBlock, _g1960.Copyright_LorriVik_g1971(line)));
-                    Copyright_LorriVik_g1416._g1438(_g393.NoEquivalentToFixedBlocks);
+                    _g2337.Push(new ConditionalBlock(BlockType.FixedBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToFixedBlocks);
                 }
                 else if (_g1960.Copyright_LorriVik_g1976(line, 0, "extern alias", true, true))
                 {
-                    Copyright_LorriVik_g1416._g1438(_g393.NoEquivalentToExternAlias);
+                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToExternAlias);
                 }
                 else
                 {
                     
-                    Copyright_LorriVik_g851.BeginStatement();
+                    GlobalState.BeginStatement();
                     _g342.Copyright_LorriVik_g351(ref line, out trailingComment);
                     
-                    if (trailingComment.Length > 0 && Options._g1237.Copyright_LorriVik_g1246 && _g832._g839(trailingComment, "Dorbevo type hint: "))
+                    if (trailingComment.Length > 0 && Options._g1237.Copyright_LorriVik_g1246 && StringExtensions._g839(trailingComment, "Dorbevo type hint: "))
                     {
                         typeHint = trailingComment.Substring("Dorbevo type hint: ".Length);
                         trailingComment = "";
                     }
                     
-                    _g994._g1019(ref line, usingAliases);
-                    _g994._g1019(ref line, droppedUsingAliases);
+                    CSToPyLogic._g1019(ref line, usingAliases);
+                    CSToPyLogic._g1019(ref line, droppedUsingAliases);
                     
                     if (!_g1960.Copyright_LorriVik_g1976(line, 0, "using ", true, true) || line.IndexOf('(') != -1)
                     {
-                        _g427.ApplyMemberSignatures(ref line, lines, lineIndex);
-                        _g427.ApplyTypeSignatures(ref line);
+                        MethodSignatureLookup.ApplyMemberSignatures(ref line, lines, lineIndex);
+                        MethodSignatureLookup.ApplyTypeSignatures(ref line);
                         _g2158.Copyright_LorriVik_g2166(ref line);
                     }
                     
-                    _g994.CollapseAutoProperty(ref line, lines, lineIndex, ref trailingComment);
+                    CSToPyLogic.CollapseAutoProperty(ref line, lines, lineIndex, ref trailingComment);
                     
                     if (! _g2339)
                     {
@@ -138,14 +138,14 @@ internal sealed partial class _g2324
                     {
                         if (! isNested)
                         {
-                            Copyright_LorriVik_g26._g28 = line;
+                            LineState._g28 = line;
                         }
                         
-                        _g2384.ExtractComments(ref line, out attributes);
+                        Visitor.ExtractComments(ref line, out attributes);
                         
                         if (attributes.Length > 0)
                         {
-                            Copyright_LorriVik_g1416._g1438(_g393.Attributes);
+                            Copyright_LorriVik_g1416._g1438(IssueID.Attributes);
                             Copyright_LorriVik_g1416.Copyright_LorriVik_g1431(output);
                             Copyright_LorriVik_g1416._g1430();
                         }
@@ -157,10 +157,10 @@ internal sealed partial class _g2324
                     }
                     else if (! isNested)
                     {
-                        Copyright_LorriVik_g26._g28 = line;
+                        LineState._g28 = line;
                     }
                     
-                    _g994.ConvertNullableReferenceTypes(ref line);
+                    CSToPyLogic.ConvertNullableReferenceTypes(ref line);
                     
                     ConvertBlockStatement(ref line, out bool handled, out bool finished, isNested, output, lines, lineIndex, ref trailingComment);
                     
@@ -199,40 +199,40 @@ internal sealed partial class _g2324
                                 }
                                 
                             }
-                            else if (Copyright_LorriVik_g2481._g2258._g1598 == _g362.InterfaceType && !_g2339)
+                            else if (TypeContext._g2258._g1598 == TypeCategory.InterfaceType && !_g2339)
                             {
                                 line = line.TrimEnd();
                                 
-                                lineType = _g1023._g1037(line, Copyright_LorriVik_g466.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex), "", true, out bool isTupleField);
+                                lineType = LogicHeaders._g1037(line, Copyright_LorriVik_g466.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex), "", true, out bool isTupleField);
                                 
                                 if (lineType == _g1022.FieldDeclaration)
                                 {
                                     if (isTupleField)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(_g393.TupleField);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.TupleField);
                                         goto L14;
                                     }
                                     
-                                    _g994.ConvertConstantDeclaration(ref line);
+                                    CSToPyLogic.ConvertConstantDeclaration(ref line);
                                     
                                     _g2589.Copyright_LorriVik_g2591(ref line, false, lines, ref currentIndex, this, out bool stopInterfaceField, out typeHint);
                                 }
                                 else
                                 {
-                                    if (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader && !_g1023.IsAutoPropertyDeclaration(line))
+                                    if (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader && !LogicHeaders.IsAutoPropertyDeclaration(line))
                                     {
-                                        if (!_g1023.IsAbstractMethodDeclaration(line))
+                                        if (!LogicHeaders.IsAbstractMethodDeclaration(line))
                                         {
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             else
                                             {
-                                                if (_g1023.GetAccessModifier(line).Length == 0)
+                                                if (LogicHeaders.GetAccessModifier(line).Length == 0)
                                                 {
-                                                    line = _g1960.Copyright_LorriVik_g1971(line) + _g482._g519 + " " + line.TrimStart();
+                                                    line = _g1960.Copyright_LorriVik_g1971(line) + AstConversionResources._g519 + " " + line.TrimStart();
                                                 }
                                                 
                                                 ConvertMethodHeader(ref line, output, lines, lineIndex, out bool stopProcessing, out bool skipToOutput);
@@ -248,64 +248,64 @@ internal sealed partial class _g2324
                                                 }
                                             }
                                             
-                                            line = _g1960._g1995(line, _g482._g519 + " ", "", false, true);
+                                            line = _g1960._g1995(line, AstConversionResources._g519 + " ", "", false, true);
                                             
                                             goto L1;
                                         }
                                     }
                                     
-                                    if (_g1023.IsUnsafe(line))
+                                    if (LogicHeaders.IsUnsafe(line))
                                     {
                                         line = _g342._g353(line);
                                         goto L14;
                                     }
-                                    else if (_g1023.IsEventDeclaration(line))
+                                    else if (LogicHeaders.IsEventDeclaration(line))
                                     {
                                         line = _g342._g353(line);
-                                        Copyright_LorriVik_g1416._g1438(_g393.EventCannotBeConvertedToPython);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
                                         goto L14;
                                     }
-                                    else if (!_g1023._g1038(lineType))
+                                    else if (!LogicHeaders._g1038(lineType))
                                     {
                                         
-                                        if (_g1023.IsParameterListAfterFirstParentheses(line))
+                                        if (LogicHeaders.IsParameterListAfterFirstParentheses(line))
                                         {
-                                            Copyright_LorriVik_g1416._g1438(_g393.TupleReturningMethod);
+                                            Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
                                             
                                             line = _g342._g353(line);
                                             goto L14;
                                         }
                                         
-                                        if (_g1023.IsRefDeclaration(line))
+                                        if (LogicHeaders.IsRefDeclaration(line))
                                         {
-                                            Copyright_LorriVik_g1416._g1438(_g393.IsRefDeclaration);
+                                            Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
                                             
                                             line = _g342._g353(line);
                                             goto L14;
                                         }
                                         
-                                        Copyright_LorriVik_g2481._g2258._g1618(line);
+                                        TypeContext._g2258._g1618(line);
                                         
-                                        Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
+                                        common.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
                                         
-                                        string interfaceMethodName = _g1023._g1079(line);
+                                        string interfaceMethodName = LogicHeaders._g1079(line);
                                         
-                                        _g994.RemoveMemberModifiers(ref line, out bool skipInterfaceMethod);
+                                        CSToPyLogic.RemoveMemberModifiers(ref line, out bool skipInterfaceMethod);
                                         
                                         if (skipInterfaceMethod)
                                         {
                                             goto L14;
                                         }
                                         
-                                        _g2380.ConvertHeader(ref line, interfaceMethodName, Copyright_LorriVik_g2481._g2258._g1605(), false, true, false, false, false, out _g2290 interfaceBlockType, output, lines, lineIndex, false, out _g385 interfaceReturnType, false, this, false);
-                                        Copyright_LorriVik_g2481._g2258._g1582();
+                                        MemberHeaderConverter.ConvertHeader(ref line, interfaceMethodName, TypeContext._g2258._g1605(), false, true, false, false, false, out BlockType interfaceBlockType, output, lines, lineIndex, false, out _g385 interfaceReturnType, false, this, false);
+                                        TypeContext._g2258._g1582();
                                         
-                                        if (interfaceBlockType == _g2290.PropertyBlock)
+                                        if (interfaceBlockType == BlockType.PropertyBlock)
                                         {
                                             return;
                                         }
                                         
-                                        if (_g2500._g2258._g1684(out string interfaceRenamed))
+                                        if (UserSymbolTable._g2258._g1684(out string interfaceRenamed))
                                         {
                                             line = _g1960._g1995(line, interfaceMethodName + "(", interfaceRenamed + "(", false, true);
                                         }
@@ -339,7 +339,7 @@ internal sealed partial class _g2324
                             {
                                 line = line.TrimEnd();
                                 
-                                _g994.RemoveLambdaAttributes(ref line);
+                                CSToPyLogic.RemoveLambdaAttributes(ref line);
                                 
                                 ConvertLambdaParameters(ref line);
                                 
@@ -354,13 +354,13 @@ internal sealed partial class _g2324
                                     
                                     bool hasBody = Copyright_LorriVik_g466.Copyright_LorriVik_g471(line + (endsWithSemicolon ? ";" : ""), (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex);
                                     
-                                    lineType = _g1023._g1037(line, hasBody, Copyright_LorriVik_g2481._g2258._g1605(), false, out bool isTuple);
+                                    lineType = LogicHeaders._g1037(line, hasBody, TypeContext._g2258._g1605(), false, out bool isTuple);
                                     
-                                    bool isAbstract = (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader) && _g1023.IsAbstractMethodDeclaration(line);
+                                    bool isAbstract = (lineType == _g1022.StandardMethodHeader || lineType == _g1022.PropertyMethodHeader) && LogicHeaders.IsAbstractMethodDeclaration(line);
                                     
-                                    bool isAutoProperty = lineType == _g1022.PropertyMethodHeader && !isAbstract && Copyright_LorriVik_g2481._g2258._g1598 != _g362.InterfaceType && _g1023.IsAutoPropertyDeclaration(line);
+                                    bool isAutoProperty = lineType == _g1022.PropertyMethodHeader && !isAbstract && TypeContext._g2258._g1598 != TypeCategory.InterfaceType && LogicHeaders.IsAutoPropertyDeclaration(line);
                                     
-                                    if (isAutoProperty && _g463.TryConvertAutoPropertyToField(ref line, ref lineType, Copyright_LorriVik_g2481._g2258._g804))
+                                    if (isAutoProperty && PropertyConversion.TryConvertAutoPropertyToField(ref line, ref lineType, TypeContext._g2258._g804))
                                     {
                                         isAutoProperty = false;
                                     }
@@ -368,37 +368,37 @@ internal sealed partial class _g2324
                                     switch (lineType)
                                     {
                                     case _g1022.ExtensionBlock:
-                                        line = Copyright_LorriVik_g26._g29;
+                                        line = LineState._g29;
                                         Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
-                                        Copyright_LorriVik_g1416._g1438(_g393.ExtensionBlock);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.ExtensionBlock);
                                         goto L14;
                                     case _g1022.APIDeclaration:
                                         line = _g342._g353(line);
-                                        Copyright_LorriVik_g1416._g1438(_g393.UnmanagedDLLAccess);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.UnmanagedDLLAccess);
                                         goto L14;
                                     case _g1022.ClassHeader:
                                         {
-                                            Copyright_LorriVik_g851.BeginOrEndType();
+                                            GlobalState.BeginOrEndType();
                                             
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
-                                            string className = _g1023.GetClassName(line);
+                                            string className = LogicHeaders.GetClassName(line);
                                             
-                                            _g1023.CheckForPrimaryConstructor(line, className);
+                                            LogicHeaders.CheckForPrimaryConstructor(line, className);
                                             
-                                            _g1023.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> classTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> classConstraints);
+                                            LogicHeaders.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> classTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> classConstraints);
                                             
-                                            Copyright_LorriVik_g746.AddTypeHintsFromList(Copyright_LorriVik_g2341, classTypeParameters);
+                                            common.AddTypeHintsFromList(Copyright_LorriVik_g2341, classTypeParameters);
                                             
-                                            bool isStaticClass = _g1960._g2002(line, _g482.Copyright_LorriVik_g376, 0, true) > -1;
+                                            bool isStaticClass = _g1960._g2002(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
                                             
-                                            _g2583.ConvertClassDeclaration(ref line, this, classTypeParameters, out string baseTypeText, out int extraCount, out bool extraFlag, out bool classFlag, out System.Collections.Generic.List<string> implementedTypes);
+                                            SubstitutionRules.ConvertClassDeclaration(ref line, this, classTypeParameters, out string baseTypeText, out int extraCount, out bool extraFlag, out bool classFlag, out System.Collections.Generic.List<string> implementedTypes);
                                             
-                                            _g2337.Push(new Copyright_LorriVik_g2291(_g2290.ClassBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                            _g2337.Push(new ConditionalBlock(BlockType.ClassBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                             
                                             int typeParameterCount;
                                             
@@ -415,13 +415,13 @@ internal sealed partial class _g2324
                                             string baseTypeArguments;
                                             _g1724._g1764(baseTypeText, out baseName, out baseTypeArguments);
                                             
-                                            Copyright_LorriVik_g2481._g2258._g2488(className, classTypeParameters, classConstraints, _g362.ClassType, typeParameterCount, false, isStaticClass, classFlag, implementedTypes);
+                                            TypeContext._g2258._g2488(className, classTypeParameters, classConstraints, TypeCategory.ClassType, typeParameterCount, false, isStaticClass, classFlag, implementedTypes);
                                             
-                                            Copyright_LorriVik_g2481._g2258._g808(baseName, baseTypeArguments);
+                                            TypeContext._g2258._g808(baseName, baseTypeArguments);
                                             
-                                            Copyright_LorriVik_g2481._g2258._g817(baseName, Copyright_LorriVik_g1251._g1260(baseTypeArguments));
+                                            TypeContext._g2258._g817(baseName, Copyright_LorriVik_g1251._g1260(baseTypeArguments));
                                             
-                                            Copyright_LorriVik_g2481._g2258._g815(implementedTypes);
+                                            TypeContext._g2258._g815(implementedTypes);
                                             
                                             _g2158._g2170(className, Copyright_LorriVik_g1251._g1252(classTypeParameters));
                                             
@@ -437,9 +437,9 @@ internal sealed partial class _g2324
                                             
                                             InsertDefaultConstructor(line, lines, lineIndex);
                                             
-                                            Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                            common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                             
-                                            if (_g1282._g1322(className, out string renamedClass))
+                                            if (NamingConventions._g1322(className, out string renamedClass))
                                             {
                                                 line = _g1960._g1995(line, className, renamedClass, false, true);
                                             }
@@ -447,7 +447,7 @@ internal sealed partial class _g2324
                                             break;
                                         }
                                     case _g1022.PartialConstructorDefinition:
-                                        Copyright_LorriVik_g1416._g1438(_g393.PartialConstructors);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.PartialConstructors);
                                         line = _g342._g353(line);
                                         goto L14;
                                     case _g1022.ConstructorMethodHeader:
@@ -458,10 +458,10 @@ internal sealed partial class _g2324
                                             {
                                                 line = line.Remove(partialIndex, "partial ".Length);
                                                 
-                                                Copyright_LorriVik_g1416._g1438(_g393.PartialConstructors);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.PartialConstructors);
                                             }
                                             
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
@@ -478,42 +478,42 @@ internal sealed partial class _g2324
                                         }
                                     case _g1022.OperatorMethodHeader:
                                         {
-                                            if (_g1023.IsCompoundAssignmentOperatorDeclaration(line))
+                                            if (LogicHeaders.IsCompoundAssignmentOperatorDeclaration(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(_g393.CompoundAssignmentOperator);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.CompoundAssignmentOperator);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.IsIncrementOperatorDeclaration(line))
+                                            if (LogicHeaders.IsIncrementOperatorDeclaration(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(_g393.NonStaticIncrementOrDecrementOperator);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.NonStaticIncrementOrDecrementOperator);
                                                 goto L14;
                                             }
                                             
                                             if (line.Contains("implicit operator"))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(_g393.OperatorOverloadNotConverted);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.OperatorOverloadNotConverted);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.IsParameterListAfterFirstParentheses(line))
+                                            if (LogicHeaders.IsParameterListAfterFirstParentheses(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(_g393.TupleReturningMethod);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.IsRefDeclaration(line))
+                                            if (LogicHeaders.IsRefDeclaration(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(_g393.IsRefDeclaration);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
@@ -528,10 +528,10 @@ internal sealed partial class _g2324
                                         {
                                             if (lineType == _g1022.PropertyMethodHeader)
                                             {
-                                                _g994.ConvertStandardFieldDeclaration(line, lines, lineIndex, output);
+                                                CSToPyLogic.ConvertStandardFieldDeclaration(line, lines, lineIndex, output);
                                             }
                                             
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 if (hasBody)
                                                 {
@@ -545,23 +545,23 @@ internal sealed partial class _g2324
                                             
                                             if (isAutoProperty)
                                             {
-                                                string propertyName = _g1023._g1079(line);
+                                                string propertyName = LogicHeaders._g1079(line);
                                                 
-                                                _g2380.ConvertHeader(ref line, propertyName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, false, true, false, out _g2290 propertyBlockType, output, lines, lineIndex, false, out _g385 propertyReturnType, false, this, false);
+                                                MemberHeaderConverter.ConvertHeader(ref line, propertyName, TypeContext._g2258._g1605(), false, false, false, true, false, out BlockType propertyBlockType, output, lines, lineIndex, false, out _g385 propertyReturnType, false, this, false);
                                                 
                                                 Copyright_LorriVik_g1416.Copyright_LorriVik_g1431(output);
                                                 return;
                                             }
                                             
-                                            if (_g1023.IsPartialMethodDefinition(line, hasBody))
+                                            if (LogicHeaders.IsPartialMethodDefinition(line, hasBody))
                                             {
-                                                Copyright_LorriVik_g1416._g1438(_g393.PartialMethods);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.PartialMethods);
                                                 
                                                 line = _g342._g353(line);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.IsParameterListAfterFirstParentheses(line))
+                                            if (LogicHeaders.IsParameterListAfterFirstParentheses(line))
                                             {
                                                 if (hasBody)
                                                 {
@@ -572,11 +572,11 @@ internal sealed partial class _g2324
                                                     line = _g342._g353(line);
                                                 }
                                                 
-                                                Copyright_LorriVik_g1416._g1438(_g393.TupleReturningMethod);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.IsRefDeclaration(line))
+                                            if (LogicHeaders.IsRefDeclaration(line))
                                             {
                                                 if (hasBody)
                                                 {
@@ -587,28 +587,28 @@ internal sealed partial class _g2324
                                                     line = _g342._g353(line);
                                                 }
                                                 
-                                                Copyright_LorriVik_g1416._g1438(_g393.IsRefDeclaration);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
                                                 goto L14;
                                             }
                                             
-                                            if (_g1023.IsAbstractMethodDeclaration(line))
+                                            if (LogicHeaders.IsAbstractMethodDeclaration(line))
                                             {
-                                                Copyright_LorriVik_g2481._g2258._g1618(line);
+                                                TypeContext._g2258._g1618(line);
                                                 
-                                                Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
+                                                common.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
                                                 
-                                                string abstractMethodName = _g1023._g1079(line);
+                                                string abstractMethodName = LogicHeaders._g1079(line);
                                                 
-                                                _g2380.ConvertHeader(ref line, abstractMethodName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, true, false, false, out _g2290 abstractBlockType, output, lines, lineIndex, false, out _g385 abstractReturnType, false, this, false);
+                                                MemberHeaderConverter.ConvertHeader(ref line, abstractMethodName, TypeContext._g2258._g1605(), false, false, true, false, false, out BlockType abstractBlockType, output, lines, lineIndex, false, out _g385 abstractReturnType, false, this, false);
                                                 
-                                                Copyright_LorriVik_g2481._g2258._g1582();
+                                                TypeContext._g2258._g1582();
                                                 
-                                                if (abstractBlockType == _g2290.PropertyBlock)
+                                                if (abstractBlockType == BlockType.PropertyBlock)
                                                 {
                                                     return;
                                                 }
                                                 
-                                                if (_g2500._g2258._g1684(out string renamedMethod))
+                                                if (UserSymbolTable._g2258._g1684(out string renamedMethod))
                                                 {
                                                     line = _g1960._g1995(line, abstractMethodName + "(", renamedMethod + "(", false, true);
                                                 }
@@ -639,7 +639,7 @@ internal sealed partial class _g2324
                                                     
                                                     if (methodPartialIndex > -1 && line.LastIndexOf('(', methodPartialIndex) == -1)
                                                     {
-                                                        Copyright_LorriVik_g1416._g1438(_g393.PartialMethods);
+                                                        Copyright_LorriVik_g1416._g1438(IssueID.PartialMethods);
                                                         
                                                         line = line.Remove(methodPartialIndex, "partial ".Length);
                                                     }
@@ -663,17 +663,17 @@ internal sealed partial class _g2324
                                             break;
                                         }
                                     case _g1022.DelegateDeclaration:
-                                        if (_g1023.IsUnsafe(line))
+                                        if (LogicHeaders.IsUnsafe(line))
                                         {
                                             line = _g342._g353(line);
                                             goto L14;
                                         }
                                         
-                                        string delegateName = _g1023.GetMethodNameBeforeLastParameterList(line);
+                                        string delegateName = LogicHeaders.GetMethodNameBeforeLastParameterList(line);
                                         
-                                        string delegateTypeParameters = _g1023.GetTypeParametersBeforeLastParameterList(line);
+                                        string delegateTypeParameters = LogicHeaders.GetTypeParametersBeforeLastParameterList(line);
                                         
-                                        _g2407 delegateInfo = _g2500._g2258._g2534(delegateName, Copyright_LorriVik_g1251._g1260(delegateTypeParameters));
+                                        DelegateSymbol delegateInfo = UserSymbolTable._g2258._g2534(delegateName, Copyright_LorriVik_g1251._g1260(delegateTypeParameters));
                                         
                                         if (delegateInfo == null)
                                         {
@@ -726,37 +726,37 @@ internal sealed partial class _g2324
                                         
                                     case _g1022.StructureHeader:
                                         {
-                                            Copyright_LorriVik_g851.BeginOrEndType();
+                                            GlobalState.BeginOrEndType();
                                             
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
-                                            string structName = _g1023.GetStructName(line);
+                                            string structName = LogicHeaders.GetStructName(line);
                                             
-                                            _g1023.CheckForPrimaryConstructor(line, structName);
+                                            LogicHeaders.CheckForPrimaryConstructor(line, structName);
                                             
-                                            _g1023.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> structTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> structConstraints);
+                                            LogicHeaders.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> structTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> structConstraints);
                                             
-                                            Copyright_LorriVik_g746.AddTypeHintsFromList(Copyright_LorriVik_g2341, structTypeParameters);
+                                            common.AddTypeHintsFromList(Copyright_LorriVik_g2341, structTypeParameters);
                                             
-                                            _g2583.ConvertStructDeclaration(ref line, this, structTypeParameters, out bool structFlag, out System.Collections.Generic.List<string> structImplementedTypes);
+                                            SubstitutionRules.ConvertStructDeclaration(ref line, this, structTypeParameters, out bool structFlag, out System.Collections.Generic.List<string> structImplementedTypes);
                                             
-                                            _g2337.Push(new Copyright_LorriVik_g2291(_g2290.StructBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                            _g2337.Push(new ConditionalBlock(BlockType.StructBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                             
-                                            int structCount = Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596;
+                                            int structCount = TypeContext._g2258.Copyright_LorriVik_g1596;
                                             
-                                            Copyright_LorriVik_g2481._g2258._g2488(structName, structTypeParameters, structConstraints, _g362.DotNetStructType, structCount, true, false, true, structImplementedTypes);
+                                            TypeContext._g2258._g2488(structName, structTypeParameters, structConstraints, TypeCategory.DotNetStructType, structCount, true, false, true, structImplementedTypes);
                                             
-                                            Copyright_LorriVik_g2481._g2258._g815(structImplementedTypes);
+                                            TypeContext._g2258._g815(structImplementedTypes);
                                             
                                             InsertDefaultConstructor(line, lines, lineIndex);
                                             
-                                            Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                            common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                             
-                                            if (_g1282._g1322(structName, out string renamedStruct))
+                                            if (NamingConventions._g1322(structName, out string renamedStruct))
                                             {
                                                 line = _g1960._g1995(line, structName, renamedStruct, false, true);
                                             }
@@ -765,27 +765,27 @@ internal sealed partial class _g2324
                                         }
                                     case _g1022.InterfaceHeader:
                                         {
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
-                                            _g1023.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> interfaceTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> interfaceConstraints);
+                                            LogicHeaders.Copyright_LorriVik_g1096(line, out System.Collections.Generic.List<string> interfaceTypeParameters, out System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> interfaceConstraints);
                                             
-                                            Copyright_LorriVik_g746.AddTypeHintsFromList(Copyright_LorriVik_g2341, interfaceTypeParameters);
+                                            common.AddTypeHintsFromList(Copyright_LorriVik_g2341, interfaceTypeParameters);
                                             
-                                            string interfaceName = _g1023.GetInterfaceName(line);
+                                            string interfaceName = LogicHeaders.GetInterfaceName(line);
                                             
-                                            _g2583.ConvertInterfaceDeclaration(ref line, this, interfaceTypeParameters, out System.Collections.Generic.List<string> baseInterfaces);
+                                            SubstitutionRules.ConvertInterfaceDeclaration(ref line, this, interfaceTypeParameters, out System.Collections.Generic.List<string> baseInterfaces);
                                             
-                                            Copyright_LorriVik_g2481._g2258._g2488(interfaceName, interfaceTypeParameters, interfaceConstraints, _g362.InterfaceType, 0, false, false, true, null);
+                                            TypeContext._g2258._g2488(interfaceName, interfaceTypeParameters, interfaceConstraints, TypeCategory.InterfaceType, 0, false, false, true, null);
                                             
-                                            _g2337.Push(new Copyright_LorriVik_g2291(_g2290.InterfaceBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                            _g2337.Push(new ConditionalBlock(BlockType.InterfaceBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                             
-                                            Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                            common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                             
-                                            if (_g1282._g1322(interfaceName, out string renamedInterface))
+                                            if (NamingConventions._g1322(interfaceName, out string renamedInterface))
                                             {
                                                 line = _g1960._g1995(line, interfaceName, renamedInterface, false, true);
                                             }
@@ -793,7 +793,7 @@ internal sealed partial class _g2324
                                             break;
                                         }
                                     case _g1022.RecordHeader:
-                                        Copyright_LorriVik_g1416._g1438(_g393.RecordsNotConverted);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.RecordsNotConverted);
                                         if (hasBody)
                                         {
                                             Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
@@ -808,15 +808,15 @@ internal sealed partial class _g2324
                                         break;
                                     case _g1022.EventDeclaration:
                                         line = _g342._g353(line);
-                                        Copyright_LorriVik_g1416._g1438(_g393.EventCannotBeConvertedToPython);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
                                         goto L14;
                                     case _g1022.CustomEventHeader:
-                                        Copyright_LorriVik_g1416._g1438(_g393.EventCannotBeConvertedToPython);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
                                         Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                         goto L14;
                                     case _g1022.FieldDeclaration:
                                         {
-                                            if (_g1023.IsUnsafe(line))
+                                            if (LogicHeaders.IsUnsafe(line))
                                             {
                                                 line = _g342._g353(line);
                                                 goto L14;
@@ -824,17 +824,17 @@ internal sealed partial class _g2324
                                             
                                             if (_g1960._g2002(line, "fixed", 0, true) > -1 && line.TrimEnd(new char[] {';',' '}).EndsWith(']'))
                                             {
-                                                Copyright_LorriVik_g1416._g1438(_g393.FixedSizeBuffers);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.FixedSizeBuffers);
                                                 goto L14;
                                             }
                                             
                                             if (isTuple)
                                             {
-                                                Copyright_LorriVik_g1416._g1438(_g393.TupleField);
+                                                Copyright_LorriVik_g1416._g1438(IssueID.TupleField);
                                                 goto L14;
                                             }
                                             
-                                            _g994.RemoveCheckedExpressions(ref line, out bool unusedFieldFlag);
+                                            CSToPyLogic.RemoveCheckedExpressions(ref line, out bool unusedFieldFlag);
                                             
                                             isDeclaration = true;
                                             
@@ -854,7 +854,7 @@ internal sealed partial class _g2324
                                         }
                                     case _g1022.UsingDirective:
                                         {
-                                            _g2384.ConvertUsingDirective(ref line, out string usedNamespace, out string alias, out bool isKeptAlias, out bool stopUsing);
+                                            Visitor.ConvertUsingDirective(ref line, out string usedNamespace, out string alias, out bool isKeptAlias, out bool stopUsing);
                                             
                                             if (stopUsing)
                                             {
@@ -875,7 +875,7 @@ internal sealed partial class _g2324
                                                 
                                             }
                                             
-                                            if (usedNamespace == "System" || _g832._g839(usedNamespace, "System.") || _g832._g839(usedNamespace, "Microsoft."))
+                                            if (usedNamespace == "System" || StringExtensions._g839(usedNamespace, "System.") || StringExtensions._g839(usedNamespace, "Microsoft."))
                                             {
                                                 return;
                                             }
@@ -884,7 +884,7 @@ internal sealed partial class _g2324
                                         }
                                     case _g1022.NamespaceStatement:
                                         {
-                                            string namespaceName = _g1023.GetNamespaceName(line);
+                                            string namespaceName = LogicHeaders.GetNamespaceName(line);
                                             
                                             if (namespaceName.IndexOf('.') > -1)
                                             {
@@ -939,13 +939,13 @@ internal sealed partial class _g2324
                                                 
                                             }
                                             
-                                            _g2337.Push(new Copyright_LorriVik_g2291(_g2290.NamespaceBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                            _g2337.Push(new ConditionalBlock(BlockType.NamespaceBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                             
-                                            Copyright_LorriVik_g2481._g2258._g1602(namespaceName);
+                                            TypeContext._g2258._g1602(namespaceName);
                                             
                                             line = _g1960.Copyright_LorriVik_g1971(line) + "class " + namespaceName + ":";
                                             
-                                            Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                            common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                             
                                             trailingComment = "this class replaces the original namespace '" + namespaceName + "'";
                                             goto L14;
@@ -957,9 +957,9 @@ internal sealed partial class _g2324
                             
                             if (lineType == _g1022.None || lineType == _g1022.FieldDeclaration)
                             {
-                                _g994.ConvertNameOf(ref line);
+                                CSToPyLogic.ConvertNameOf(ref line);
                                 
-                                _g2384.ConvertMultidimensionalIndexers(ref line);
+                                Visitor.ConvertMultidimensionalIndexers(ref line);
                                 
                                 int sizeofIndex = -1;
                                 
@@ -973,20 +973,20 @@ internal sealed partial class _g2324
                                 
                                 if (_g1960._g2002(line, "sizeof", 0, true) > -1)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.NoEquivalentToSizeOf);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToSizeOf);
                                 }
                                 
-                                Copyright_LorriVik_g746.ConvertIdentityComparisons(ref line);
+                                common.ConvertIdentityComparisons(ref line);
                                 
                             }
                             
                             if (lineType == _g1022.None)
                             {
-                                _g994.RemoveRefKeywords(ref line);
+                                CSToPyLogic.RemoveRefKeywords(ref line);
                                 
                                 if (_g1960._g2002(line, "with {", 0, true) > -1 || _g1960._g2002(line, "with{", 0, true) > -1)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.WithExpressions);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.WithExpressions);
                                     
                                     line = _g342._g353(line);
                                     goto L14;
@@ -996,16 +996,16 @@ internal sealed partial class _g2324
                                 
                                 bool isLocalDeclaration = _g2339 && _g1724._g1795(line, out isTupleVariable);
                                 
-                                _g2500._g2258._g690(ref line, isLocalDeclaration);
+                                UserSymbolTable._g2258._g690(ref line, isLocalDeclaration);
                                 
-                                _g994.RemoveCheckedExpressions(ref line, out bool unusedLocalFlag);
+                                CSToPyLogic.RemoveCheckedExpressions(ref line, out bool unusedLocalFlag);
                                 
                                 if (isLocalDeclaration)
                                 {
                                     isDeclaration = true;
                                     if (isTupleVariable)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(_g393.TupleVariable);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.TupleVariable);
                                         goto L14;
                                     }
                                     
@@ -1015,38 +1015,38 @@ internal sealed partial class _g2324
                                 {
                                     _g2339 = true;
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
-                                    Copyright_LorriVik_g746.RemoveExtraParen(ref line);
+                                    common.RemoveExtraParen(ref line);
                                     line = line + ":";
-                                    Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
-                                    _g2337.Push(new Copyright_LorriVik_g2291(_g2290.IfBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                    common.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                    _g2337.Push(new ConditionalBlock(BlockType.IfBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                 }
                                 else if (_g1103._g1119(line))
                                 {
                                     _g2339 = true;
                                     line = _g1960._g1993(line, "else if", "elif", false, true);
-                                    Copyright_LorriVik_g746.RemoveExtraParen(ref line);
+                                    common.RemoveExtraParen(ref line);
                                     line = line + ":";
-                                    Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
-                                    _g2337.Push(new Copyright_LorriVik_g2291(_g2290.ElseIfBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                    common.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                    _g2337.Push(new ConditionalBlock(BlockType.ElseIfBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                 }
                                 else if (_g1103._g1120(line))
                                 {
                                     _g2339 = true;
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
                                     _g1103._g1113(line, out string loopInitializer, out string loopCondition, out string loopIterator);
-                                    Copyright_LorriVik_g746.AnalyzeRangeLoop(loopInitializer, loopCondition, loopIterator, lines, lineIndex, out bool isWhileLoop, out string loopLimit, out string loopStep, out string loopVariable, out string loopStart, out string loopVariableType, out string loopCollection);
+                                    common.AnalyzeRangeLoop(loopInitializer, loopCondition, loopIterator, lines, lineIndex, out bool isWhileLoop, out string loopLimit, out string loopStep, out string loopVariable, out string loopStart, out string loopVariableType, out string loopCollection);
                                     
                                     if (isWhileLoop)
                                     {
                                         string loopSuffix;
                                         
-                                        Copyright_LorriVik_g746.ConvertForToWhile(ref line, output, _g2337.Count, out loopSuffix);
+                                        common.ConvertForToWhile(ref line, output, _g2337.Count, out loopSuffix);
                                         
-                                        Copyright_LorriVik_g2291 whileBlock = new Copyright_LorriVik_g2291(_g2290.WhileBlock, _g1960.Copyright_LorriVik_g1971(line), loopSuffix);
+                                        ConditionalBlock whileBlock = new ConditionalBlock(BlockType.WhileBlock, _g1960.Copyright_LorriVik_g1971(line), loopSuffix);
                                         
                                         if (loopSuffix.Length == 0)
                                         {
-                                            Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                            common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                         }
                                         
                                         _g2337.Push(whileBlock);
@@ -1062,7 +1062,7 @@ internal sealed partial class _g2324
                                             
                                             if (loopVariableType == "var")
                                             {
-                                                if (!_g2038._g164(loopStart, out loopTypeName, out loopTypeArguments, out loopArraySuffix, false, false))
+                                                if (!ExpressionTypeInference._g164(loopStart, out loopTypeName, out loopTypeArguments, out loopArraySuffix, false, false))
                                                 {
                                                     loopTypeName = "var";
                                                 }
@@ -1073,11 +1073,11 @@ internal sealed partial class _g2324
                                                 _g1724._g1765(loopVariableType, out loopTypeName, out loopTypeArguments, out loopArraySuffix);
                                             }
                                             
-                                            _g2500._g2258._g2513(loopVariable, loopTypeArguments, loopArraySuffix, false, loopTypeName, false, _g2337.Count + 1);
+                                            UserSymbolTable._g2258._g2513(loopVariable, loopTypeArguments, loopArraySuffix, false, loopTypeName, false, _g2337.Count + 1);
                                         }
                                         
                                         
-                                        if (loopCollection.Length > 0 && loopStep == "+1" && loopStart == "0" && _g832.EndsWithOrdinal(loopLimit, ".Count"))
+                                        if (loopCollection.Length > 0 && loopStep == "+1" && loopStart == "0" && StringExtensions.EndsWithOrdinal(loopLimit, ".Count"))
                                         {
                                             line = _g1960.Copyright_LorriVik_g1971(line) + "for " + loopVariable + ", _ in enumerate(" + loopCollection + "):";
                                         }
@@ -1093,24 +1093,24 @@ internal sealed partial class _g2324
                                             line = line + "):";
                                         }
                                         
-                                        Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                        common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                         
-                                        _g2337.Push(new Copyright_LorriVik_g2291(_g2290.ForBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                        _g2337.Push(new ConditionalBlock(BlockType.ForBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                     }
                                     
                                 }
-                                else if (_g1023.IsForEachStatement(line, out bool isAwaitForEach))
+                                else if (LogicHeaders.IsForEachStatement(line, out bool isAwaitForEach))
                                 {
                                     _g2339 = true;
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
                                     
-                                    Copyright_LorriVik_g2291 forEachBlock = new Copyright_LorriVik_g2291(_g2290.ForEachBlock, _g1960.Copyright_LorriVik_g1971(line));
+                                    ConditionalBlock forEachBlock = new ConditionalBlock(BlockType.ForEachBlock, _g1960.Copyright_LorriVik_g1971(line));
                                     
                                     ConvertForEachHeader(ref line);
                                     
                                     _g2337.Push(forEachBlock);
                                     
-                                    Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                    common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
                                     if (isAwaitForEach)
                                     {
@@ -1134,15 +1134,15 @@ internal sealed partial class _g2324
                                         
                                         Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
                                         
-                                        _g2337.Push(new Copyright_LorriVik_g2291(_g2290.WhileBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                        _g2337.Push(new ConditionalBlock(BlockType.WhileBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                         
-                                        Copyright_LorriVik_g746.RemoveExtraParen(ref line);
+                                        common.RemoveExtraParen(ref line);
                                         
                                         line = line + ":";
                                         
-                                        Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                        common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     }
-                                    else if (isDoWhileTail && _g2337.Count > 0 && _g2337.Peek().Kind == _g2290.DoWhileBlock)
+                                    else if (isDoWhileTail && _g2337.Count > 0 && _g2337.Peek().Kind == BlockType.DoWhileBlock)
                                     {
                                         closeDoWhile = true;
                                         
@@ -1180,19 +1180,19 @@ internal sealed partial class _g2324
                                     }
                                     
                                 }
-                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, _g482._g522, true, true))
+                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g522, true, true))
                                 {
                                     if (currentReturnType != null)
                                     {
-                                        int returnIndex = _g832._g843(line, _g482._g522);
+                                        int returnIndex = StringExtensions._g843(line, AstConversionResources._g522);
                                         
                                         if (returnIndex > -1)
                                         {
-                                            string returnValue = line.Substring(returnIndex + _g482._g522.Length).TrimStart().TrimEnd(new char[] {';',' '});
+                                            string returnValue = line.Substring(returnIndex + AstConversionResources._g522.Length).TrimStart().TrimEnd(new char[] {';',' '});
                                             
                                             if (currentReturnType._g2465(ref returnValue, "", false, false))
                                             {
-                                                line = _g1960.Copyright_LorriVik_g1971(line) + _g482._g522 + " " + returnValue + ";";
+                                                line = _g1960.Copyright_LorriVik_g1971(line) + AstConversionResources._g522 + " " + returnValue + ";";
                                             }
                                             
                                         }
@@ -1200,15 +1200,15 @@ internal sealed partial class _g2324
                                     }
                                     
                                 }
-                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, _g482._g488, true, true))
+                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g488, true, true))
                                 {
                                     ConvertCatchHeader(ref line, lines, lineIndex);
                                     
-                                    Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                    common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
-                                    _g2337.Push(new Copyright_LorriVik_g2291(_g2290.CatchBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                                    _g2337.Push(new ConditionalBlock(BlockType.CatchBlock, _g1960.Copyright_LorriVik_g1971(line)));
                                 }
-                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, _g482._g527, true, true))
+                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g527, true, true))
                                 {
                                     _g2339 = true;
                                     
@@ -1220,9 +1220,9 @@ internal sealed partial class _g2324
                                     if (_g1960.Copyright_LorriVik_g1996(switchExpression, ',', false).Count > 1)
                                     {
                                         //switching on tuple pattern
-                                        Copyright_LorriVik_g1416._g1438(_g393.SwitchOnTuplePattern);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.SwitchOnTuplePattern);
                                         
-                                        line = _g342._g353(Copyright_LorriVik_g26._g28);
+                                        line = _g342._g353(LineState._g28);
                                         
                                         Copyright_LorriVik_g466._g470(lines, lineIndex);
                                         
@@ -1233,7 +1233,7 @@ internal sealed partial class _g2324
                                     
                                     if (! Options._g1237._g1244)
                                     {
-                                        if (_g832.EndsWithOrdinal(switchExpression, "()") || _g2500._g2258.Copyright_LorriVik_g1701(switchExpression))
+                                        if (StringExtensions.EndsWithOrdinal(switchExpression, "()") || UserSymbolTable._g2258.Copyright_LorriVik_g1701(switchExpression))
                                         {
                                             string switchTempName = _g2179._g2207;
                                             
@@ -1246,7 +1246,7 @@ internal sealed partial class _g2324
                                         
                                     }
                                     
-                                    Copyright_LorriVik_g2291 switchBlock = new Copyright_LorriVik_g2291(_g2290.SwitchBlock, switchIndent);
+                                    ConditionalBlock switchBlock = new ConditionalBlock(BlockType.SwitchBlock, switchIndent);
                                     
                                     _g2337.Push(switchBlock);
                                     
@@ -1256,30 +1256,30 @@ internal sealed partial class _g2324
                                     
                                     if (Options._g1237._g1244 && switchInfo.CanBeMatchStatement)
                                     {
-                                        Copyright_LorriVik_g746.ConvertMatchStatement(ref line);
+                                        common.ConvertMatchStatement(ref line);
                                     }
                                     else
                                     {
                                         return;
                                     }
                                 }
-                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, _g482._g487, true, true))
+                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g487, true, true))
                                 {
                                     _g2339 = true;
                                     
-                                    _g1023.ParseCaseLabel(line, out bool isPatternVariable, out bool isPositionalPattern);
+                                    LogicHeaders.ParseCaseLabel(line, out bool isPatternVariable, out bool isPositionalPattern);
                                     
                                     if (isPatternVariable)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(_g393.CasePatternVariable);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.CasePatternVariable);
                                     }
                                     else if (isPositionalPattern)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(_g393.CasePositionalPattern);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.CasePositionalPattern);
                                     }
                                     else if (_g1960._g2002(line, "when", 0, true) > -1)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(_g393.CaseWhenKeyword);
+                                        Copyright_LorriVik_g1416._g1438(IssueID.CaseWhenKeyword);
                                     }
                                     
                                     if (line.EndsWith(':') && Switches.Count > 0)
@@ -1293,7 +1293,7 @@ internal sealed partial class _g2324
                                     }
                                     
                                 }
-                                else if (_g832.RemoveSpaces(line) == _g482._g492 + ":")
+                                else if (StringExtensions.RemoveSpaces(line) == AstConversionResources._g492 + ":")
                                 {
                                     _g2339 = true;
                                     
@@ -1317,19 +1317,19 @@ internal sealed partial class _g2324
                                     
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
                                     
-                                    Copyright_LorriVik_g1416._g1438(_g393.LockBlock);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.LockBlock);
                                     
-                                    Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                    common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
-                                    Copyright_LorriVik_g2291 lockBlock = new Copyright_LorriVik_g2291(_g2290.LockBlock, _g1960.Copyright_LorriVik_g1971(line));
+                                    ConditionalBlock lockBlock = new ConditionalBlock(BlockType.LockBlock, _g1960.Copyright_LorriVik_g1971(line));
                                     
                                     _g2337.Push(lockBlock);
                                 }
-                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, _g482._g533, true, true))
+                                else if (_g1960.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g533, true, true))
                                 {
                                     _g2339 = true;
                                     
-                                    _g994.ConvertUsingDeclaration(ref line, lines, lineIndex);
+                                    CSToPyLogic.ConvertUsingDeclaration(ref line, lines, lineIndex);
                                     
                                     Copyright_LorriVik_g466.Copyright_LorriVik_g481(lines, lineIndex);
                                     
@@ -1338,7 +1338,7 @@ internal sealed partial class _g2324
                                     int usingOpenIndex;
                                     int usingCloseIndex;
                                     
-                                    if (_g832.RemoveSpaces(line) == "using(null)")
+                                    if (StringExtensions.RemoveSpaces(line) == "using(null)")
                                     {
                                         if (usingHasBody)
                                         {
@@ -1361,15 +1361,15 @@ internal sealed partial class _g2324
                                     
                                     ConvertUsingStatement(ref line);
                                     
-                                    Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                                    common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
-                                    Copyright_LorriVik_g2291 usingBlock = new Copyright_LorriVik_g2291(_g2290.UsingBlock, _g1960.Copyright_LorriVik_g1971(line));
+                                    ConditionalBlock usingBlock = new ConditionalBlock(BlockType.UsingBlock, _g1960.Copyright_LorriVik_g1971(line));
                                     
                                     _g2337.Push(usingBlock);
                                 }
-                                else if (_g2337.Count > 0 && _g2337.Peek().Kind != _g2290.None && Copyright_LorriVik_g466.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex) && _g1023.IsMethodHeader(line, "", out bool localFlag1, out bool localFlag2, out bool localFlag3))
+                                else if (_g2337.Count > 0 && _g2337.Peek().Kind != BlockType.None && Copyright_LorriVik_g466.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex) && LogicHeaders.IsMethodHeader(line, "", out bool localFlag1, out bool localFlag2, out bool localFlag3))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.LocalFunction);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.LocalFunction);
                                     
                                     Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
                                     
@@ -1378,33 +1378,33 @@ internal sealed partial class _g2324
                                     goto L14;
                                 }
                                 
-                                if (_g1023.IsDeconstruction(line))
+                                if (LogicHeaders.IsDeconstruction(line))
                                 {
                                     goto L14;
                                 }
                                 
-                                string qualifierPrefix = Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g811;
+                                string qualifierPrefix = TypeContext._g2258.Copyright_LorriVik_g811;
                                 
                                 if (qualifierPrefix.Length > 0)
                                 {
                                     _g539._g540(ref line, qualifierPrefix);
                                 }
                                 
-                                if (IsLinqQuery(line) || _g607.ContainsLinqQuery(line))
+                                if (IsLinqQuery(line) || LibraryConversion.ContainsLinqQuery(line))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.NoEquivalentToLINQQueries);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToLINQQueries);
                                 }
                                 
-                                if (_g1960._g2002(line, _g482._g505, 0, true) > -1)
+                                if (_g1960._g2002(line, AstConversionResources._g505, 0, true) > -1)
                                 {
                                     //goto statement
-                                    Copyright_LorriVik_g1416._g1438(_g393.NoGoto);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.NoGoto);
                                     goto L14;
                                 }
                                 
-                                if (_g1023.IsEventSubscription(line, Copyright_LorriVik_g1021.AddHandlerStatement, isInInitializeComponent) || _g1023.IsEventSubscription(line, Copyright_LorriVik_g1021.RemoveHandlerStatement, isInInitializeComponent))
+                                if (LogicHeaders.IsEventSubscription(line, EventSubscriptionKind.AddHandlerStatement, isInInitializeComponent) || LogicHeaders.IsEventSubscription(line, EventSubscriptionKind.RemoveHandlerStatement, isInInitializeComponent))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.EventWireups);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.EventWireups);
                                     goto L14;
                                 }
                                 
@@ -1427,7 +1427,7 @@ internal sealed partial class _g2324
                             case _g1022.OperatorMethodHeader:
                             case _g1022.ConstructorMethodHeader:
                             case _g1022.DelegateDeclaration:
-                                _g442.Copyright_LorriVik_g451(ref line, isDeclaration);
+                                UsingDirectives.Copyright_LorriVik_g451(ref line, isDeclaration);
                                 break;
                             }
                             
@@ -1435,14 +1435,14 @@ internal sealed partial class _g2324
                             {
                                 CheckUnsignedRightShift(ref line);
                                 
-                                _g1023.CheckForThrowExpression(line);
+                                LogicHeaders.CheckForThrowExpression(line);
                             }
                             
                             if (lineType == _g1022.None || lineType == _g1022.FieldDeclaration)
                             {
                                 int defaultIndex = -1;
                                 
-                                while ((defaultIndex = _g1960._g2002(line, _g482._g492 + "(", defaultIndex + 1, true)) > -1)
+                                while ((defaultIndex = _g1960._g2002(line, AstConversionResources._g492 + "(", defaultIndex + 1, true)) > -1)
                                 {
                                     if (AppCore._g63)
                                     {
@@ -1459,42 +1459,42 @@ internal sealed partial class _g2324
                                         
                                         if (defaultTypeName.Length > 0 && _g1960.Copyright_LorriVik_g1996(defaultTypeName, ',', false).Count == 1)
                                         {
-                                            string defaultValue = _g2253.DefaultValueFor(defaultTypeName, "", false);
+                                            string defaultValue = PythonTypeLookup.DefaultValueFor(defaultTypeName, "", false);
                                             
-                                            line = _g832.ReplaceRange(line, defaultIndex, 1 + defaultCloseParen - defaultIndex, defaultValue);
+                                            line = StringExtensions.ReplaceRange(line, defaultIndex, 1 + defaultCloseParen - defaultIndex, defaultValue);
                                         }
                                         
                                     }
                                     
                                 }
                                 
-                                if (_g463.TrySplitDeclarationAssignment(ref line, lines, lineIndex, ref currentIndex, isDeclaration))
+                                if (PropertyConversion.TrySplitDeclarationAssignment(ref line, lines, lineIndex, ref currentIndex, isDeclaration))
                                 {
                                     closeDoWhile = false;
                                 }
                                 
                                 ConvertIsOperator(ref line, output, lines, lineIndex);
                                 
-                                _g1199.ManuallyConvertLogicalExpressions(ref line, lines, ref currentIndex);
+                                Operators.ManuallyConvertLogicalExpressions(ref line, lines, ref currentIndex);
                                 
-                                _g994.ConvertArrayInitializers(ref line);
+                                CSToPyLogic.ConvertArrayInitializers(ref line);
                                 
-                                string currentClassName = Copyright_LorriVik_g2481._g2258._g1605();
+                                string currentClassName = TypeContext._g2258._g1605();
                                 
-                                _g2500._g2258._g2505(ref line, output, currentClassName, false, lines, lineIndex, ref currentIndex, isDeclaration, this);
+                                UserSymbolTable._g2258._g2505(ref line, output, currentClassName, false, lines, lineIndex, ref currentIndex, isDeclaration, this);
                                 
-                                _g2500._g2258.Copyright_LorriVik_g2506(ref line, output, currentClassName, false, lines, lineIndex, ref currentIndex, isDeclaration, this);
+                                UserSymbolTable._g2258.Copyright_LorriVik_g2506(ref line, output, currentClassName, false, lines, lineIndex, ref currentIndex, isDeclaration, this);
                                 
-                                _g2500._g2258._g2507(ref line, output, lines, ref currentIndex, isDeclaration, this);
+                                UserSymbolTable._g2258._g2507(ref line, output, lines, ref currentIndex, isDeclaration, this);
                                 
-                                _g2500._g2258._g2508(ref line, output, currentClassName, lines, ref currentIndex, isDeclaration, this);
+                                UserSymbolTable._g2258._g2508(ref line, output, currentClassName, lines, ref currentIndex, isDeclaration, this);
                                 
                                 if (_g1960._g2002(line, "stackalloc", 0, true) > -1)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.StackAlloc);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.StackAlloc);
                                 }
                                 
-                                _g994.ConvertNamedArguments(ref line, out bool skipMemberCalls);
+                                CSToPyLogic.ConvertNamedArguments(ref line, out bool skipMemberCalls);
                                 
                                 ConvertNullCoalescing(ref line, output, lines, lineIndex, out bool linesInserted);
                                 
@@ -1506,49 +1506,49 @@ internal sealed partial class _g2324
                                 
                                 if (line.IndexOf('(') > -1 && ! skipMemberCalls)
                                 {
-                                    _g2257._g2258._g2264(ref line, output, lines, ref currentIndex, this);
+                                    LibraryTypes._g2258._g2264(ref line, output, lines, ref currentIndex, this);
                                     
                                     if (line.IndexOf('.') > -1)
                                     {
-                                        _g2257._g2258._g2265(ref line, output, lines, ref currentIndex, isDeclaration, currentClassName, this);
+                                        LibraryTypes._g2258._g2265(ref line, output, lines, ref currentIndex, isDeclaration, currentClassName, this);
                                     }
                                     
                                 }
                                 
                                 if (line.IndexOf('.') > -1)
                                 {
-                                    _g2257._g2258.Copyright_LorriVik_g2266(ref line, isDeclaration, currentClassName, output, lines, ref currentIndex, this);
+                                    LibraryTypes._g2258.Copyright_LorriVik_g2266(ref line, isDeclaration, currentClassName, output, lines, ref currentIndex, this);
                                 }
                                 
-                                _g2500._g2258._g2519(ref line, false, currentClassName, output, lines, lineIndex, ref currentIndex, isDeclaration, this);
+                                UserSymbolTable._g2258._g2519(ref line, false, currentClassName, output, lines, lineIndex, ref currentIndex, isDeclaration, this);
                                 
-                                _g2500._g2258.Copyright_LorriVik_g2521(ref line, false, currentClassName, output, lines, lineIndex, ref currentIndex, isDeclaration, this);
+                                UserSymbolTable._g2258.Copyright_LorriVik_g2521(ref line, false, currentClassName, output, lines, lineIndex, ref currentIndex, isDeclaration, this);
                                 
-                                _g2500._g2258._g2523(ref line, false, currentClassName, output, lines, ref currentIndex, isDeclaration, this);
+                                UserSymbolTable._g2258._g2523(ref line, false, currentClassName, output, lines, ref currentIndex, isDeclaration, this);
                                 
                                 if (lineType == _g1022.None)
                                 {
-                                    _g2500._g2258._g2522(ref line, false, currentClassName, output, lines, lineIndex, ref currentIndex, isDeclaration, this);
+                                    UserSymbolTable._g2258._g2522(ref line, false, currentClassName, output, lines, lineIndex, ref currentIndex, isDeclaration, this);
                                     
-                                    Copyright_LorriVik_g746.ConvertIncrementsAndDecrements(ref line, lines, lineIndex, output, isDoWhileTail, out deferredStatement, this, "");
+                                    common.ConvertIncrementsAndDecrements(ref line, lines, lineIndex, output, isDoWhileTail, out deferredStatement, this, "");
                                     
                                 }
                                 
-                                Copyright_LorriVik_g746.ConvertEmbeddedAssignments(ref line, isDeclaration);
+                                common.ConvertEmbeddedAssignments(ref line, isDeclaration);
                                 
-                                _g607.ConvertArrayStaticMethods(ref line);
+                                LibraryConversion.ConvertArrayStaticMethods(ref line);
                                 
-                                _g607.ConvertStringStaticMethods(ref line);
+                                LibraryConversion.ConvertStringStaticMethods(ref line);
                                 
-                                _g607.ConvertDateTimeOffsetMethods(ref line);
+                                LibraryConversion.ConvertDateTimeOffsetMethods(ref line);
                                 
-                                _g607.ConvertConvertMethods(ref line);
+                                LibraryConversion.ConvertConvertMethods(ref line);
                                 
-                                Copyright_LorriVik_g746.TernaryCorrection(ref line);
+                                common.TernaryCorrection(ref line);
                                 
                                 AddImplicitArrayType(ref line);
                                 
-                                _g607.ConvertParseMethods(ref line);
+                                LibraryConversion.ConvertParseMethods(ref line);
                                 
                             }
                             
@@ -1563,39 +1563,39 @@ internal sealed partial class _g2324
                             {
                                 if (! isNested)
                                 {
-                                    _g2500._g2258._g2502();
+                                    UserSymbolTable._g2258._g2502();
                                 }
                                 
-                                Copyright_LorriVik_g746.FloatingPointIntegerDivisionConversions(ref line);
+                                common.FloatingPointIntegerDivisionConversions(ref line);
                                 
-                                Copyright_LorriVik_g746.ConvertModulusOperatorToPython(ref line);
+                                common.ConvertModulusOperatorToPython(ref line);
                                 
-                                _g607.ConvertObjectMethods(ref line, this);
+                                LibraryConversion.ConvertObjectMethods(ref line, this);
                                 
-                                _g607.ConvertStringLiteralMembers(ref line);
+                                LibraryConversion.ConvertStringLiteralMembers(ref line);
                                 
                                 ConvertOutVariableDeclarations(ref line);
                                 
                             }
                             
-                            _g994._g1020(ref line, usingAliases);
-                            _g1282._g1339(ref line);
+                            CSToPyLogic._g1020(ref line, usingAliases);
+                            NamingConventions._g1339(ref line);
                             
                             if (lineType == _g1022.None || lineType == _g1022.FieldDeclaration)
                             {
-                                Copyright_LorriVik_g746.ConvertCastsAndParentheses(ref line);
+                                common.ConvertCastsAndParentheses(ref line);
                                 
                                 ConvertObjectCreation(ref line);
                                 
-                                Copyright_LorriVik_g746.FixAngledBrackets(ref line);
+                                common.FixAngledBrackets(ref line);
                                 
                             }
                             
                             if (lineType == _g1022.None)
                             {
-                                _g994.ConvertRangeAndIndexOperators(ref line);
+                                CSToPyLogic.ConvertRangeAndIndexOperators(ref line);
                                 
-                                _g607.ConvertMathMethods(ref line);
+                                LibraryConversion.ConvertMathMethods(ref line);
                                 
                                 int mathIndex = -1;
                                 
@@ -1610,9 +1610,9 @@ internal sealed partial class _g2324
                                     
                                 }
                                 
-                                _g607.ConvertCharMethods(ref line);
+                                LibraryConversion.ConvertCharMethods(ref line);
                                 
-                                _g607.ConvertConsoleMethods(ref line);
+                                LibraryConversion.ConvertConsoleMethods(ref line);
                                 
                             }
                             
@@ -1645,7 +1645,7 @@ internal sealed partial class _g2324
             
             if (isLocalFunction && attributes.Length > 0)
             {
-                output.Append("\r\n" + _g342._g353(_g1960.Copyright_LorriVik_g1971(Copyright_LorriVik_g26._g28) + attributes));
+                output.Append("\r\n" + _g342._g353(_g1960.Copyright_LorriVik_g1971(LineState._g28) + attributes));
             }
             
             if (output.Length == 0)
@@ -1684,7 +1684,7 @@ internal sealed partial class _g2324
             if (closeDoWhile && _g2337.Count > 0)
             {
                 PopBlock(lines, lineIndex, false, out bool poppedClass, out bool poppedStruct, out bool poppedMethod, out bool poppedEnum, out bool poppedInterface, out bool poppedNamespace);
-                _g2500._g2258._g467(_g2337.Count + 1);
+                UserSymbolTable._g2258._g467(_g2337.Count + 1);
             }
             
         }
@@ -1699,55 +1699,55 @@ internal sealed partial class _g2324
         stopProcessing = false;
         skipToOutput = false;
         
-        line = _g1960._g1995(line, _g482._g498 + " ", "", false, true);
+        line = _g1960._g1995(line, AstConversionResources._g498 + " ", "", false, true);
         
         _g2339 = true;
         
-        isStaticMethod = _g1960._g2002(line, _g482.Copyright_LorriVik_g376, 0, true) > -1;
+        isStaticMethod = _g1960._g2002(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
         
-        _g2290 blockType;
+        BlockType blockType;
         
-        string methodName = _g1023._g1079(line, out bool methodFlag, out string unusedNameSuffix);
+        string methodName = LogicHeaders._g1079(line, out bool methodFlag, out string unusedNameSuffix);
         
         int parameterCount;
         int unusedCount;
         bool unusedFlag;
-        System.Collections.Generic.List<_g2475> parameterInfos;
-        _g2500._g2258._g2509(line, false, out parameterCount, out unusedCount, out unusedFlag, out parameterInfos);
+        System.Collections.Generic.List<Parameter> parameterInfos;
+        UserSymbolTable._g2258._g2509(line, false, out parameterCount, out unusedCount, out unusedFlag, out parameterInfos);
         
         if (_g1960._g1999(line, '~', 0) > -1)
         {
-            blockType = _g2290.MethodBlock;
+            blockType = BlockType.MethodBlock;
             line = _g1960.Copyright_LorriVik_g1971(line) + "def finalizer(self):";
             
-            _g2337.Push(new Copyright_LorriVik_g2291(blockType, _g1960.Copyright_LorriVik_g1971(line)));
+            _g2337.Push(new ConditionalBlock(blockType, _g1960.Copyright_LorriVik_g1971(line)));
             
-            Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+            common.Copyright_LorriVik_g776(lines, lineIndex, false);
             
             skipToOutput = true;
             return;
         }
         
-        Copyright_LorriVik_g2481._g2258._g1618(line);
+        TypeContext._g2258._g1618(line);
         
-        Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
+        common.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
         
-        _g2380.ConvertHeader(ref line, methodName, Copyright_LorriVik_g2481._g2258._g1605(), false, false, false, false, false, out blockType, output, lines, lineIndex, true, out _g385 returnType, methodFlag, this, false);
+        MemberHeaderConverter.ConvertHeader(ref line, methodName, TypeContext._g2258._g1605(), false, false, false, false, false, out blockType, output, lines, lineIndex, true, out _g385 returnType, methodFlag, this, false);
         
         if (returnType != null)
         {
             currentReturnTypeName = returnType._g365 + returnType.Copyright_LorriVik_g366 + returnType.Copyright_LorriVik_g386;
         }
         
-        if (blockType != _g2290.PropertyBlock && methodName.Length > 0 && _g2500._g2258._g1687(methodName) > 1)
+        if (blockType != BlockType.PropertyBlock && methodName.Length > 0 && UserSymbolTable._g2258._g1687(methodName) > 1)
         {
-            Copyright_LorriVik_g1416._g1438(_g393.MethodOverloads);
+            Copyright_LorriVik_g1416._g1438(IssueID.MethodOverloads);
         }
         
         line = _g1960._g1995(line, "override ", "", false, true);
         line = _g1960._g1995(line, "sealed ", "", false, true);
         
-        if (blockType == _g2290.PropertyBlock)
+        if (blockType == BlockType.PropertyBlock)
         {
             _g2339 = false;
             
@@ -1755,9 +1755,9 @@ internal sealed partial class _g2324
             return;
         }
         
-        if (returnType != null && blockType == _g2290.MethodBlock)
+        if (returnType != null && blockType == BlockType.MethodBlock)
         {
-            currentReturnType = new _g2458(returnType._g365, returnType.Copyright_LorriVik_g366, returnType.Copyright_LorriVik_g386);
+            currentReturnType = new TypeCast(returnType._g365, returnType.Copyright_LorriVik_g366, returnType.Copyright_LorriVik_g386);
         }
         else
         {
@@ -1768,7 +1768,7 @@ internal sealed partial class _g2324
         
         if (isStaticMethod && methodName == "Main")
         {
-            string originalLine = Copyright_LorriVik_g26._g28;
+            string originalLine = LineState._g28;
             
             if (_g1960._g2002(originalLine, "static void Main(", 0, true) > -1 || _g1960._g2002(originalLine, "static int Main(", 0, true) > -1)
             {
@@ -1813,11 +1813,11 @@ internal sealed partial class _g2324
         
         common.AddTypeHintsFromLocalMethods(TypeVarNames);
         
-        if (! isMainMethod && blockType != _g2290.PropertyBlock && _g2500._g2258._g1684(out string newName, out _g2499 renameKind))
+        if (! isMainMethod && blockType != BlockType.PropertyBlock && UserSymbolTable._g2258._g1684(out string newName, out RenameReason renameKind))
         {
-            if (renameKind != _g2499.None)
+            if (renameKind != RenameReason.None)
             {
-                _g2500._g2258._g2530(methodName, renameKind);
+                UserSymbolTable._g2258._g2530(methodName, renameKind);
             }
             
             line = _g1960._g1995(line, methodName, newName, false, true);
@@ -1827,17 +1827,17 @@ internal sealed partial class _g2324
         
         if (_g2344.Count > 0)
         {
-            _g2302._g2314(Copyright_LorriVik_g2301.RefObject);
+            _g2302._g2314(HelperNames.RefObject);
         }
         
         if (_g2345.Count > 0)
         {
-            _g2302._g2314(Copyright_LorriVik_g2301.OutObject);
+            _g2302._g2314(HelperNames.OutObject);
         }
         
-        _g2337.Push(new Copyright_LorriVik_g2291(blockType, _g1960.Copyright_LorriVik_g1971(line)));
+        _g2337.Push(new ConditionalBlock(blockType, _g1960.Copyright_LorriVik_g1971(line)));
         
-        if (_g1960._g1977(line, line.Length - 1, "InitializeComponent()", true, true) && _g1960._g2002(line.Trim(), _g482._g537, 0, true) > -1)
+        if (_g1960._g1977(line, line.Length - 1, "InitializeComponent()", true, true) && _g1960._g2002(line.Trim(), AstConversionResources._g537, 0, true) > -1)
         {
             isInInitializeComponent = true;
         }
@@ -1867,7 +1867,7 @@ internal sealed partial class _g2324
             
         }
         
-        Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+        common.Copyright_LorriVik_g776(lines, lineIndex, false);
         
         _g2158._g2173(ref line, ref methodName, parameterCount, ! isStaticMethod);
         
@@ -1876,43 +1876,43 @@ internal sealed partial class _g2324
     {
         skipToOutput = false;
         
-        line = _g1960._g1995(line, _g482._g498 + " ", "", false, true);
+        line = _g1960._g1995(line, AstConversionResources._g498 + " ", "", false, true);
         
         _g2339 = true;
         
-        isStaticMethod = _g1960._g2002(line, _g482.Copyright_LorriVik_g376, 0, true) > -1;
+        isStaticMethod = _g1960._g2002(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
         
         currentReturnTypeName = null;
         
         currentReturnType = null;
         
-        string constructorName = _g1023.GetNameBeforeParentheses(line);
+        string constructorName = LogicHeaders.GetNameBeforeParentheses(line);
         
         int parameterCount;
         int unusedCount;
         bool unusedFlag;
-        System.Collections.Generic.List<_g2475> parameterInfos;
-        _g2500._g2258._g2509(line, false, out parameterCount, out unusedCount, out unusedFlag, out parameterInfos);
+        System.Collections.Generic.List<Parameter> parameterInfos;
+        UserSymbolTable._g2258._g2509(line, false, out parameterCount, out unusedCount, out unusedFlag, out parameterInfos);
         
-        Copyright_LorriVik_g2481._g2258._g1618(line);
+        TypeContext._g2258._g1618(line);
         
-        Copyright_LorriVik_g746.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
+        common.AddTypeHintsFromLocalMethods(Copyright_LorriVik_g2341);
         
-        string className = Copyright_LorriVik_g2481._g2258._g1605();
+        string className = TypeContext._g2258._g1605();
         
-        _g2380.ConvertHeader(ref line, constructorName, className, false, false, false, false, false, out _g2290 blockType, output, lines, lineIndex, true, out _g385 returnType, false, this, true);
+        MemberHeaderConverter.ConvertHeader(ref line, constructorName, className, false, false, false, false, false, out BlockType blockType, output, lines, lineIndex, true, out _g385 returnType, false, this, true);
         
         if (_g2344.Count > 0)
         {
-            _g2302._g2314(Copyright_LorriVik_g2301.RefObject);
+            _g2302._g2314(HelperNames.RefObject);
         }
         
         if (_g2345.Count > 0)
         {
-            _g2302._g2314(Copyright_LorriVik_g2301.OutObject);
+            _g2302._g2314(HelperNames.OutObject);
         }
         
-        _g2337.Push(new Copyright_LorriVik_g2291(blockType, _g1960.Copyright_LorriVik_g1971(line)));
+        _g2337.Push(new ConditionalBlock(blockType, _g1960.Copyright_LorriVik_g1971(line)));
         
         if (isStaticMethod)
         {
@@ -1922,7 +1922,7 @@ internal sealed partial class _g2324
             
             line = _g1960.Copyright_LorriVik_g1971(line) + "def _static_initializer():";
             
-            Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+            common.Copyright_LorriVik_g776(lines, lineIndex, false);
             
             skipToOutput = true;
             return;
@@ -1934,12 +1934,12 @@ internal sealed partial class _g2324
         {
             string indent = _g1960.Copyright_LorriVik_g1971(line);
             
-            if (Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > _g2179._g2194.Length)
+            if (TypeContext._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > _g2179._g2194.Length)
             {
                 indent = indent.Substring(_g2179._g2194.Length);
             }
             
-            _g2558 constructors = _g2500._g2258.Copyright_LorriVik_g1651;
+            ConvertedTypeDetails constructors = UserSymbolTable._g2258.Copyright_LorriVik_g1651;
             
             if (constructors != null && constructors.HasInstanceFields)
             {
@@ -1965,11 +1965,11 @@ internal sealed partial class _g2324
         {
             if (className.Length > 0)
             {
-                _g2558 classConstructors = _g2500._g2258.Copyright_LorriVik_g1651;
+                ConvertedTypeDetails classConstructors = UserSymbolTable._g2258.Copyright_LorriVik_g1651;
                 
                 if (classConstructors != null && classConstructors.ReferenceCount > 1)
                 {
-                    Copyright_LorriVik_g1416._g1438(_g393.MultipleConstructors);
+                    Copyright_LorriVik_g1416._g1438(IssueID.MultipleConstructors);
                 }
                 
                 line = _g1960._g1995(line, className, "__init__", false, true);
@@ -1996,7 +1996,7 @@ internal sealed partial class _g2324
             
         }
         
-        Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+        common.Copyright_LorriVik_g776(lines, lineIndex, false);
         
     }
     private void ConvertOperatorHeader(ref string line, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, int lineIndex)
@@ -2009,36 +2009,36 @@ internal sealed partial class _g2324
         
         currentReturnType = null;
         
-        line = _g1960._g1995(line, _g482._g498 + " ", "", false, true);
+        line = _g1960._g1995(line, AstConversionResources._g498 + " ", "", false, true);
         
-        string operatorName = _g1023._g1079(line, out bool operatorFlag, out string unusedNameSuffix);
+        string operatorName = LogicHeaders._g1079(line, out bool operatorFlag, out string unusedNameSuffix);
         
         int parameterCount;
         int unusedCount;
         bool unusedFlag;
-        System.Collections.Generic.List<_g2475> parameterInfos;
-        _g2500._g2258._g2509(line, false, out parameterCount, out unusedCount, out unusedFlag, out parameterInfos);
+        System.Collections.Generic.List<Parameter> parameterInfos;
+        UserSymbolTable._g2258._g2509(line, false, out parameterCount, out unusedCount, out unusedFlag, out parameterInfos);
         
-        _g2290 blockType;
+        BlockType blockType;
         _g385 returnType;
-        _g2380.ConvertHeader(ref line, operatorName, Copyright_LorriVik_g2481._g2258._g1605(), true, false, false, false, false, out blockType, output, lines, lineIndex, true, out returnType, operatorFlag, this, false);
+        MemberHeaderConverter.ConvertHeader(ref line, operatorName, TypeContext._g2258._g1605(), true, false, false, false, false, out blockType, output, lines, lineIndex, true, out returnType, operatorFlag, this, false);
         
         if (_g2344.Count > 0)
         {
-            _g2302._g2314(Copyright_LorriVik_g2301.RefObject);
+            _g2302._g2314(HelperNames.RefObject);
         }
         
         if (_g2345.Count > 0)
         {
-            _g2302._g2314(Copyright_LorriVik_g2301.OutObject);
+            _g2302._g2314(HelperNames.OutObject);
         }
         
-        _g2337.Push(new Copyright_LorriVik_g2291(_g2290.OperatorBlock, _g1960.Copyright_LorriVik_g1971(line)));
+        _g2337.Push(new ConditionalBlock(BlockType.OperatorBlock, _g1960.Copyright_LorriVik_g1971(line)));
         
         output.Append("\r\n" + _g1960.Copyright_LorriVik_g1971(line) + "@staticmethod");
         line = _g1960._g1995(line, "static ", "", false, true);
         
-        Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+        common.Copyright_LorriVik_g776(lines, lineIndex, false);
         
     }
     private static void ConvertPreprocessorDirective(ref string line, out bool skipLine)
@@ -2047,9 +2047,9 @@ internal sealed partial class _g2324
         
         string directive = line.Trim();
         
-        if (! _g832._g839(directive, "#else") && ! _g832._g839(directive, "#elif") && ! _g832._g839(directive, "#endif"))
+        if (! StringExtensions._g839(directive, "#else") && ! StringExtensions._g839(directive, "#elif") && ! StringExtensions._g839(directive, "#endif"))
         {
-            if (_g832._g839(directive, "#region") || _g832._g839(directive, "#endregion"))
+            if (StringExtensions._g839(directive, "#region") || StringExtensions._g839(directive, "#endregion"))
             {
                 if (Options._g2469._g2472 == _g2468.RemoveRegion)
                 {
@@ -2058,13 +2058,13 @@ internal sealed partial class _g2324
                 }
                 else if (Options._g2469._g2472 == _g2468.Default)
                 {
-                    Copyright_LorriVik_g1416._g1438(_g393.NoPreprocessor);
+                    Copyright_LorriVik_g1416._g1438(IssueID.NoPreprocessor);
                 }
                 
             }
             else
             {
-                Copyright_LorriVik_g1416._g1438(_g393.NoPreprocessor);
+                Copyright_LorriVik_g1416._g1438(IssueID.NoPreprocessor);
             }
             
         }
@@ -2075,7 +2075,7 @@ internal sealed partial class _g2324
     {
         finished = false;
         
-        _g1023.ParseBlockKeyword(line, isInEnum, out isBlockStatement, out bool isTry, out bool isCatchAll, out bool isFinally, out bool isElse, out bool isDo, out bool isChecked, out bool isUnchecked, out bool isUnsafe, out bool isOpeningBrace, out bool isClosingBrace, out bool isBreak, out bool needsBlockSuffix);
+        LogicHeaders.ParseBlockKeyword(line, isInEnum, out isBlockStatement, out bool isTry, out bool isCatchAll, out bool isFinally, out bool isElse, out bool isDo, out bool isChecked, out bool isUnchecked, out bool isUnsafe, out bool isOpeningBrace, out bool isClosingBrace, out bool isBreak, out bool needsBlockSuffix);
         
         if (isBlockStatement)
         {
@@ -2083,7 +2083,7 @@ internal sealed partial class _g2324
             
             if (isOpeningBrace)
             {
-                Copyright_LorriVik_g2291 topBlock;
+                ConditionalBlock topBlock;
                 
                 if (_g2337.Count > 0)
                 {
@@ -2091,14 +2091,14 @@ internal sealed partial class _g2324
                 }
                 else
                 {
-                    topBlock = new Copyright_LorriVik_g2291(_g2290.UnknownBlock, "");
+                    topBlock = new ConditionalBlock(BlockType.UnknownBlock, "");
                 }
                 
-                if (_g2337.Count == 0 || topBlock.State != _g1102.WaitingForBlockType)
+                if (_g2337.Count == 0 || topBlock.State != BlockState.WaitingForBlockType)
                 {
-                    _g2337.Push(new Copyright_LorriVik_g2291(_g2290.UnknownBlock, _g1102.WaitingForClosingBrace, _g1960.Copyright_LorriVik_g1971(line)));
+                    _g2337.Push(new ConditionalBlock(BlockType.UnknownBlock, BlockState.WaitingForClosingBrace, _g1960.Copyright_LorriVik_g1971(line)));
                 }
-                else if (topBlock.State == _g1102.WaitingForBlockType)
+                else if (topBlock.State == BlockState.WaitingForBlockType)
                 {
                     topBlock.WaitForClosingBrace();
                 }
@@ -2110,12 +2110,12 @@ internal sealed partial class _g2324
             {
                 if (_g2337.Count > 0)
                 {
-                    if (_g2337.Peek().Kind == _g2290.SwitchBlock && Switches.Count > 0)
+                    if (_g2337.Peek().Kind == BlockType.SwitchBlock && Switches.Count > 0)
                     {
                         Switches.Pop();
                     }
                     
-                    Copyright_LorriVik_g2291 closedBlock = PopBlock(lines, lineIndex, true, out bool isClass, out bool isStruct, out bool isMethod, out bool isEnum, out bool isInterface, out bool isNamespace);
+                    ConditionalBlock closedBlock = PopBlock(lines, lineIndex, true, out bool isClass, out bool isStruct, out bool isMethod, out bool isEnum, out bool isInterface, out bool isNamespace);
                     
                     if (isEnum)
                     {
@@ -2131,16 +2131,16 @@ internal sealed partial class _g2324
                     }
                     else if (isNamespace)
                     {
-                        Copyright_LorriVik_g2481._g2258._g1603();
+                        TypeContext._g2258._g1603();
                     }
                     else if (isClass || isStruct)
                     {
-                        Copyright_LorriVik_g851.BeginOrEndType();
+                        GlobalState.BeginOrEndType();
                     }
                     
                     if (isClass || isStruct || isInterface)
                     {
-                        Copyright_LorriVik_g2481._g2258._g1600();
+                        TypeContext._g2258._g1600();
                     }
                     
                     if (! isNested)
@@ -2153,14 +2153,14 @@ internal sealed partial class _g2324
                         closedBlock.AppendLine(line, output, _g2339, ref trailingComment);
                     }
                     
-                    _g2500._g2258._g467(_g2337.Count + 1);
+                    UserSymbolTable._g2258._g467(_g2337.Count + 1);
                     
                     
                     finished = true;
                     return;
                 }
                 
-                _g2500._g2258._g467(_g2337.Count + 1);
+                UserSymbolTable._g2258._g467(_g2337.Count + 1);
                 
                 return;
             }
@@ -2169,23 +2169,23 @@ internal sealed partial class _g2324
             {
                 line = line + ":";
                 
-                Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new Copyright_LorriVik_g2291(_g2290.ElseBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                _g2337.Push(new ConditionalBlock(BlockType.ElseBlock, _g1960.Copyright_LorriVik_g1971(line)));
                 
                 return;
             }
             else if (isBreak)
             {
-                Copyright_LorriVik_g2291[] blocks = _g2337.ToArray();
+                ConditionalBlock[] blocks = _g2337.ToArray();
                 
                 bool isInSwitch;
                 
-                if (blocks.Length >= 1 && blocks[0].Kind == _g2290.SwitchBlock)
+                if (blocks.Length >= 1 && blocks[0].Kind == BlockType.SwitchBlock)
                 {
                     isInSwitch = true;
                 }
-                else if (blocks.Length >= 2 && blocks[1].Kind == _g2290.SwitchBlock && blocks[0].Kind == _g2290.None)
+                else if (blocks.Length >= 2 && blocks[1].Kind == BlockType.SwitchBlock && blocks[0].Kind == BlockType.None)
                 {
                     isInSwitch = true;
                 }
@@ -2203,7 +2203,7 @@ internal sealed partial class _g2324
             }
             else if (needsBlockSuffix)
             {
-                Copyright_LorriVik_g2291 suffixBlock = FindResourceBlock();
+                ConditionalBlock suffixBlock = FindResourceBlock();
 
                 if (suffixBlock != null && suffixBlock.Prefix.Length > 0)
                 {
@@ -2217,9 +2217,9 @@ internal sealed partial class _g2324
                 _g2339 = true;
                 line = line + ":";
                 
-                Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new Copyright_LorriVik_g2291(_g2290.TryBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                _g2337.Push(new ConditionalBlock(BlockType.TryBlock, _g1960.Copyright_LorriVik_g1971(line)));
                 
                 return;
             }
@@ -2227,9 +2227,9 @@ internal sealed partial class _g2324
             {
                 line = _g1960.Copyright_LorriVik_g1971(line) + "except:";
                 
-                Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new Copyright_LorriVik_g2291(_g2290.CatchBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                _g2337.Push(new ConditionalBlock(BlockType.CatchBlock, _g1960.Copyright_LorriVik_g1971(line)));
                 
                 return;
             }
@@ -2237,9 +2237,9 @@ internal sealed partial class _g2324
             {
                 line = line + ":";
                 
-                Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, false);
+                common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new Copyright_LorriVik_g2291(_g2290.FinallyBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                _g2337.Push(new ConditionalBlock(BlockType.FinallyBlock, _g1960.Copyright_LorriVik_g1971(line)));
                 
                 return;
             }
@@ -2263,9 +2263,9 @@ internal sealed partial class _g2324
                     line = indent + "while loop_condition:";
                 }
                 
-                Copyright_LorriVik_g746.Copyright_LorriVik_g776(lines, lineIndex, true);
+                common.Copyright_LorriVik_g776(lines, lineIndex, true);
                 
-                _g2337.Push(new Copyright_LorriVik_g2291(_g2290.DoWhileBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                _g2337.Push(new ConditionalBlock(BlockType.DoWhileBlock, _g1960.Copyright_LorriVik_g1971(line)));
                 
                 return;
             }
@@ -2273,9 +2273,9 @@ internal sealed partial class _g2324
             {
                 _g2339 = true;
                 
-                _g2337.Push(new Copyright_LorriVik_g2291(_g2290.CheckedBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                _g2337.Push(new ConditionalBlock(BlockType.CheckedBlock, _g1960.Copyright_LorriVik_g1971(line)));
                 
-                Copyright_LorriVik_g1416._g1438(_g393.NoCheckedBlocks);
+                Copyright_LorriVik_g1416._g1438(IssueID.NoCheckedBlocks);
                 
                 return;
             }
@@ -2283,9 +2283,9 @@ internal sealed partial class _g2324
             {
                 _g2339 = true;
                 
-                _g2337.Push(new Copyright_LorriVik_g2291(_g2290.UncheckedBlock, _g1960.Copyright_LorriVik_g1971(line)));
+                _g2337.Push(new ConditionalBlock(BlockType.UncheckedBlock, _g1960.Copyright_LorriVik_g1971(line)));
                 
-                Copyright_LorriVik_g1416._g1438(_g393.NoUncheckedBlocks);
+                Copyright_LorriVik_g1416._g1438(IssueID.NoUncheckedBlocks);
                 
                 return;
             }
@@ -2293,7 +2293,7 @@ internal sealed partial class _g2324
             {
                 _g2339 = true;
                 
-                Copyright_LorriVik_g1416._g1438(_g393.CSharpUnsafeCode);
+                Copyright_LorriVik_g1416._g1438(IssueID.CSharpUnsafeCode);
                 
                 Copyright_LorriVik_g466._g469(ref line, lines, lineIndex);
             }
@@ -2322,13 +2322,13 @@ internal sealed partial class _g2324
                 {
                     string parameters = Copyright_LorriVik_g316._g318(line, openParen, closeParen);
                     
-                    if (parameters.Length > 0 && ! _g832.EndsWithOrdinal(line, "=>"))
+                    if (parameters.Length > 0 && ! StringExtensions.EndsWithOrdinal(line, "=>"))
                     {
                         System.Collections.Generic.List<string> refParameters = new System.Collections.Generic.List<string>();
                         
                         System.Collections.Generic.List<string> outParameters = new System.Collections.Generic.List<string>();
                         
-                        string converted = _g2380.ConvertParameters(parameters, true, null, refParameters, outParameters, out int unusedCount, true, -1, this);
+                        string converted = MemberHeaderConverter.ConvertParameters(parameters, true, null, refParameters, outParameters, out int unusedCount, true, -1, this);
                         
                         if (refParameters.Count > 0 || outParameters.Count > 0)
                         {
@@ -2347,7 +2347,7 @@ internal sealed partial class _g2324
                             line = line.Substring(0, arrowIndex) + "=>" + body;
                         }
                         
-                        line = _g832.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, converted);
+                        line = StringExtensions.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, converted);
                         
                         arrowIndex = arrowIndex + converted.Length - parameters.Length;
                     }
@@ -2379,7 +2379,7 @@ internal sealed partial class _g2324
         
         _g2345.Clear();
         
-        Copyright_LorriVik_g2481._g2258._g1582();
+        TypeContext._g2258._g1582();
         
         if (hasStaticInitializer)
         {
@@ -2388,7 +2388,7 @@ internal sealed partial class _g2324
             hasStaticInitializer = false;
         }
         
-        Copyright_LorriVik_g851._g9();
+        GlobalState._g9();
     }
     private bool IsLinqQuery(string line)
     {
@@ -2407,7 +2407,7 @@ internal sealed partial class _g2324
                     return false;
                 }
                 
-                if (! _g2500._g2258.Copyright_LorriVik_g1671("from") && ! _g2500._g2258._g1677("from") && ! _g2500._g2258._g688("from") && ! _g2500._g2258._g1689("from"))
+                if (! UserSymbolTable._g2258.Copyright_LorriVik_g1671("from") && ! UserSymbolTable._g2258._g1677("from") && ! UserSymbolTable._g2258._g688("from") && ! UserSymbolTable._g2258._g1689("from"))
                 {
                     return true;
                 }
@@ -2420,7 +2420,7 @@ internal sealed partial class _g2324
     }
     private void InsertDefaultConstructor(string line, System.Collections.Generic.List<string> lines, int lineIndex)
     {
-        _g2558 constructors = _g2500._g2258.Copyright_LorriVik_g1651;
+        ConvertedTypeDetails constructors = UserSymbolTable._g2258.Copyright_LorriVik_g1651;
         
         if (constructors != null && constructors.HasInstanceFields)
         {
@@ -2430,7 +2430,7 @@ internal sealed partial class _g2324
             {
                 string indent = _g1960.Copyright_LorriVik_g1971(line) + _g2179._g2194;
                 
-                if (Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > _g2179._g2194.Length)
+                if (TypeContext._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > _g2179._g2194.Length)
                 {
                     indent = indent.Substring(_g2179._g2194.Length);
                 }
@@ -2442,7 +2442,7 @@ internal sealed partial class _g2324
                     lines.Insert(braceIndex, "");
                     
                     braceIndex++;
-                    lines.Insert(braceIndex, indent + "public " + Copyright_LorriVik_g2481._g2258._g1605() + "()");
+                    lines.Insert(braceIndex, indent + "public " + TypeContext._g2258._g1605() + "()");
                     
                     braceIndex++;
                     lines.Insert(braceIndex, indent + "{");
@@ -2487,7 +2487,7 @@ internal sealed partial class _g2324
 
             if (Copyright_LorriVik_g316._g340(line, shiftIndex + 2) <= -1)
             {
-                Copyright_LorriVik_g1416._g1438(_g393.UnsignedRightShift);
+                Copyright_LorriVik_g1416._g1438(IssueID.UnsignedRightShift);
                 return;
             }
             
@@ -2513,7 +2513,7 @@ internal sealed partial class _g2324
                 string arraySuffix;
                 _g1724._g1765(exceptionDeclaration.Substring(0, spaceIndex).TrimEnd(), out typeName, out typeArguments, out arraySuffix);
                 
-                _g2500._g2258._g2513(variableName, typeArguments, arraySuffix, false, typeName, false, _g2337.Count);
+                UserSymbolTable._g2258._g2513(variableName, typeArguments, arraySuffix, false, typeName, false, _g2337.Count);
                 
                 int nextIndex = _g1724._g1778(lines, lineIndex + 1, true);
                 
@@ -2525,7 +2525,7 @@ internal sealed partial class _g2324
                     {
                         line = line + " " + nextLine;
                         
-                        Copyright_LorriVik_g1416._g1438(_g393.CatchFilter);
+                        Copyright_LorriVik_g1416._g1438(IssueID.CatchFilter);
                         
                         lines[nextIndex] = "ignore";
                         return;
@@ -2533,11 +2533,11 @@ internal sealed partial class _g2324
                     
                 }
                 
-                line = _g1960.Copyright_LorriVik_g1971(line) + "except " + _g2500._g2258.PythonTypeReference(typeName) + " as " + variableName + ":";
+                line = _g1960.Copyright_LorriVik_g1971(line) + "except " + UserSymbolTable._g2258.PythonTypeReference(typeName) + " as " + variableName + ":";
                 return;
             }
             
-            line = _g1960.Copyright_LorriVik_g1971(line) + "except " + _g2500._g2258.PythonTypeReference(exceptionDeclaration) + ":";
+            line = _g1960.Copyright_LorriVik_g1971(line) + "except " + UserSymbolTable._g2258.PythonTypeReference(exceptionDeclaration) + ":";
         }
         
     }
@@ -2574,7 +2574,7 @@ internal sealed partial class _g2324
                             {
                                 if (closeParen + 1 < line.Length && _g1960.Copyright_LorriVik_g1976(line, closeParen + 1, "=>", true, true))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.UnresolvedKeywordInLambda, keyword);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.UnresolvedKeywordInLambda, keyword);
                                 }
                                 else
                                 {
@@ -2595,9 +2595,9 @@ internal sealed partial class _g2324
                                             
                                             string argument = argumentList[argumentIndex].Trim();
                                             
-                                            bool isRef = _g832._g839(argument, _g482.Copyright_LorriVik_g521 + " ");
+                                            bool isRef = StringExtensions._g839(argument, AstConversionResources.Copyright_LorriVik_g521 + " ");
                                             
-                                            bool isOut = _g832._g839(argument, _g482._g515 + " ");
+                                            bool isOut = StringExtensions._g839(argument, AstConversionResources._g515 + " ");
                                             
                                             if (isRef || isOut)
                                             {
@@ -2605,16 +2605,16 @@ internal sealed partial class _g2324
                                                 
                                                 string variable = _g1269._g1279(expression, 0);
                                                 
-                                                if (isRef && _g832.EndsWithOrdinal(variable, "." + HelperClasses.RefArgValueFieldName))
+                                                if (isRef && StringExtensions.EndsWithOrdinal(variable, "." + HelperClasses.RefArgValueFieldName))
                                                 {
                                                     variable = variable.Substring(0, variable.Length - (".".Length + HelperClasses.RefArgValueFieldName.Length));
                                                 }
-                                                else if (isOut && _g832.EndsWithOrdinal(variable, "." + HelperClasses.OutArgValueFieldName))
+                                                else if (isOut && StringExtensions.EndsWithOrdinal(variable, "." + HelperClasses.OutArgValueFieldName))
                                                 {
                                                     variable = variable.Substring(0, variable.Length - (".".Length + HelperClasses.OutArgValueFieldName.Length));
                                                 }
                                                 
-                                                _g2500._g2258._g1707(variable, out string variableType, out string variableTypeArguments, out string variableArraySuffix);
+                                                UserSymbolTable._g2258._g1707(variable, out string variableType, out string variableTypeArguments, out string variableArraySuffix);
                                                 
                                                 if (variableType.Length > 0)
                                                 {
@@ -2622,7 +2622,7 @@ internal sealed partial class _g2324
                                                     
                                                     bool lineChanged = false;
                                                     
-                                                    _g2384.ProcessReferenceArgument(ref converted, argument, ref line, output, lines, ref lineIndex, isRef, isOut, out bool linesInserted, ref lineChanged, this);
+                                                    Visitor.ProcessReferenceArgument(ref converted, argument, ref line, output, lines, ref lineIndex, isRef, isOut, out bool linesInserted, ref lineChanged, this);
                                                     
                                                     if (linesInserted || lineChanged)
                                                     {
@@ -2653,7 +2653,7 @@ internal sealed partial class _g2324
                                             
                                         }
                                         
-                                        line = _g832.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, result);
+                                        line = StringExtensions.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, result);
                                     }
                                     
                                 }
@@ -2672,11 +2672,11 @@ internal sealed partial class _g2324
             {
                 if (keyword == "ref")
                 {
-                    Copyright_LorriVik_g1416._g1438(_g393.UnresolvedRefKeyword);
+                    Copyright_LorriVik_g1416._g1438(IssueID.UnresolvedRefKeyword);
                 }
                 else if (keyword == "out")
                 {
-                    Copyright_LorriVik_g1416._g1438(_g393.UnresolvedOutKeyword);
+                    Copyright_LorriVik_g1416._g1438(IssueID.UnresolvedOutKeyword);
                 }
                 
             }
@@ -2686,18 +2686,18 @@ internal sealed partial class _g2324
     }
     private void AddImplicitArrayType(ref string line)
     {
-        line = _g1960._g1995(line, _g1340._g1377 + " [", _g1340._g1377 + "[", true, true);
+        line = _g1960._g1995(line, AstConversionResources._g1377 + " [", AstConversionResources._g1377 + "[", true, true);
         
         int newIndex = -1;
         
-        while ((newIndex = _g1960._g2002(line, _g1340._g1377 + "[", newIndex + 1, true)) > -1)
+        while ((newIndex = _g1960._g2002(line, AstConversionResources._g1377 + "[", newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            int closeBracket = Copyright_LorriVik_g316._g337(line, newIndex + _g482.Copyright_LorriVik_g511.Length);
+            int closeBracket = Copyright_LorriVik_g316._g337(line, newIndex + AstConversionResources.Copyright_LorriVik_g511.Length);
             
             if (closeBracket != -1 && _g1960._g2015(line, closeBracket + 1) == '{')
             {
@@ -2727,9 +2727,9 @@ internal sealed partial class _g2324
                     string typeName;
                     string typeArguments;
                     string arraySuffix;
-                    if (! _g2038._g164(_g1960.Copyright_LorriVik_g1996(initializer, ',', false)[0].Trim(), out typeName, out typeArguments, out arraySuffix, false, false))
+                    if (! ExpressionTypeInference._g164(_g1960.Copyright_LorriVik_g1996(initializer, ',', false)[0].Trim(), out typeName, out typeArguments, out arraySuffix, false, false))
                     {
-                        if (_g832.EndsWithOrdinal(_g832.RemoveSpaces(line.Substring(0, newIndex)), ">("))
+                        if (StringExtensions.EndsWithOrdinal(StringExtensions.RemoveSpaces(line.Substring(0, newIndex)), ">("))
                         {
                             int closeAngle = line.LastIndexOf('>', newIndex);
                             
@@ -2757,7 +2757,7 @@ internal sealed partial class _g2324
                     
                     if (typeName.Length > 0)
                     {
-                        line = line.Insert(newIndex + _g482.Copyright_LorriVik_g511.Length, " " + typeName + typeArguments + arraySuffix);
+                        line = line.Insert(newIndex + AstConversionResources.Copyright_LorriVik_g511.Length, " " + typeName + typeArguments + arraySuffix);
                     }
                 }
             }
@@ -2798,7 +2798,7 @@ internal sealed partial class _g2324
                     
                     string argument = argumentList[argumentIndex].Trim();
                     
-                    if (_g832._g839(argument, _g482._g515 + " "))
+                    if (StringExtensions._g839(argument, AstConversionResources._g515 + " "))
                     {
                         System.Collections.Generic.List<string> parts = _g1960.Copyright_LorriVik_g1996(argument, ' ', false);
                         
@@ -2809,13 +2809,13 @@ internal sealed partial class _g2324
                             
                             string variableName = parts[2].Trim();
                             
-                            string replacement = _g482._g515 + " " + variableName;
+                            string replacement = AstConversionResources._g515 + " " + variableName;
                             
                             result = result + replacement;
                             
                             int depth;
                             
-                            if (_g1023.IsControlStatement(line))
+                            if (LogicHeaders.IsControlStatement(line))
                             {
                                 depth = _g2337.Count - 1;
                             }
@@ -2824,7 +2824,7 @@ internal sealed partial class _g2324
                                 depth = _g2337.Count;
                             }
                             
-                            _g2500._g2258._g2513(variableName, "", "", false, typeName, false, depth);
+                            UserSymbolTable._g2258._g2513(variableName, "", "", false, typeName, false, depth);
                             
                         }
                         else
@@ -2842,7 +2842,7 @@ internal sealed partial class _g2324
                 
                 if (changed)
                 {
-                    line = _g832.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, result);
+                    line = StringExtensions.ReplaceRange(line, openParen + 1, closeParen - openParen - 1, result);
                 }
             }
         }
@@ -2858,23 +2858,23 @@ internal sealed partial class _g2324
                 return;
             }
 
-            string expression = _g1724.Copyright_LorriVik_g1786(line, asIndex, _g1722.None).Trim();
+            string expression = _g1724.Copyright_LorriVik_g1786(line, asIndex, Precedence.None).Trim();
             
-            string typeName = _g1724._g1787(line, asIndex + 2, _g1722.None).Trim();
+            string typeName = _g1724._g1787(line, asIndex + 2, Precedence.None).Trim();
             
-            int expressionStart = _g832.LastIndexOfOrdinal(line, expression, asIndex);
+            int expressionStart = StringExtensions.LastIndexOfOrdinal(line, expression, asIndex);
             
-            int typeIndex = _g832._g843(line, typeName, asIndex + "as".Length);
+            int typeIndex = StringExtensions._g843(line, typeName, asIndex + "as".Length);
             
             string before = line.Substring(0, expressionStart).TrimEnd();
             
             string after = line.Substring(typeIndex + typeName.Length).Trim();
             
-            typeName = _g2500._g2258.PythonTypeReference(typeName);
+            typeName = UserSymbolTable._g2258.PythonTypeReference(typeName);
             
             if (after.Length > 0)
             {
-                if (_g832._g839(after, "!= null"))
+                if (StringExtensions._g839(after, "!= null"))
                 {
                     string rest = after.Substring("!= null".Length);
                     
@@ -2943,7 +2943,7 @@ internal sealed partial class _g2324
                 
                 if (typeName.Length > 0 && _g1269._g1274(typeName))
                 {
-                    _g2413._g2455(new _g2413(typeName, typeArguments, arraySuffix, new _g732(), false), ref line, false, ref castIndex, ref afterIndex, "", lines, ref lineIndex, this);
+                    ExpressionTypeInfo._g2455(new ExpressionTypeInfo(typeName, typeArguments, arraySuffix, new TypeOptions(), false), ref line, false, ref castIndex, ref afterIndex, "", lines, ref lineIndex, this);
                 }
                 
             }
@@ -2978,7 +2978,7 @@ internal sealed partial class _g2324
                     continue;
                 }
                 
-                if (_g832._g839(_g832.RemoveSpaces(declaration), identifier + "="))
+                if (StringExtensions._g839(StringExtensions.RemoveSpaces(declaration), identifier + "="))
                 {
                     string name = identifier;
                     
@@ -2989,7 +2989,7 @@ internal sealed partial class _g2324
                     resources = resources + value + " as " + name;
                     
                 }
-                else if (_g1960.Copyright_LorriVik_g1976(declaration, 0, _g482.Copyright_LorriVik_g511, false, true))
+                else if (_g1960.Copyright_LorriVik_g1976(declaration, 0, AstConversionResources.Copyright_LorriVik_g511, false, true))
                 {
                     resources = resources + declaration;
                 }
@@ -2997,7 +2997,7 @@ internal sealed partial class _g2324
                 {
                     string variableName;
                     
-                    if (_g832._g839(declaration, identifier + "<"))
+                    if (StringExtensions._g839(declaration, identifier + "<"))
                     {
                         int openAngle = declaration.IndexOf('<');
                         
@@ -3047,15 +3047,15 @@ internal sealed partial class _g2324
         
         int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
         
-        string declaration = _g1023.GetForEachVariablePart(line, openParen, out int inIndex);
+        string declaration = LogicHeaders.GetForEachVariablePart(line, openParen, out int inIndex);
         
-        if (_g1023.IsDeconstruction(declaration + "=foo;"))
+        if (LogicHeaders.IsDeconstruction(declaration + "=foo;"))
         {
             line = line.Substring(0, openParen + 1) + StatementConverter.DeconstructionTargets(declaration) + " " + line.Substring(inIndex);
             closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
             line = line.Remove(closeParen, 1);
             line = line.Remove(openParen, 1);
-            line = _g1960._g1993(line, _g482._g503, _g482._g502, false, true);
+            line = _g1960._g1993(line, AstConversionResources._g503, AstConversionResources._g502, false, true);
             line = line + ":";
             return;
         }
@@ -3076,7 +3076,7 @@ internal sealed partial class _g2324
             string inferredType;
             string inferredTypeArguments;
             string inferredArraySuffix;
-            if (isVar && _g2038._g164(collection, out inferredType, out inferredTypeArguments, out inferredArraySuffix, false, false))
+            if (isVar && ExpressionTypeInference._g164(collection, out inferredType, out inferredTypeArguments, out inferredArraySuffix, false, false))
             {
                 if (inferredArraySuffix.Length > 0)
                 {
@@ -3100,7 +3100,7 @@ internal sealed partial class _g2324
                     
                     line = _g1960._g1995(line, "var", elementType + elementTypeArguments + elementArraySuffix, false, true);
                 }
-                else if (inferredTypeArguments.Length > 0 && Copyright_LorriVik_g1161.kDictionaryDecl.Contains(inferredType))
+                else if (inferredTypeArguments.Length > 0 && HelperMethodsDeclAndRef.kDictionaryDecl.Contains(inferredType))
                 {
                     typeName = "KeyValuePair";
                     
@@ -3108,7 +3108,7 @@ internal sealed partial class _g2324
                     
                     line = _g1960._g1995(line, "var", typeName + inferredTypeArguments, false, true);
                 }
-                else if (inferredTypeArguments.Length == 0 && _g2038.Copyright_LorriVik_g2101(inferredType) == Copyright_LorriVik_g361.String)
+                else if (inferredTypeArguments.Length == 0 && ExpressionTypeInference.Copyright_LorriVik_g2101(inferredType) == DataType.String)
                 {
                     typeName = "char";
                     
@@ -3120,7 +3120,7 @@ internal sealed partial class _g2324
                     string itemTypeArguments;
                     string itemArraySuffix;
                     
-                    if (_g2038._g164(collection + "[0]", out itemType, out itemTypeArguments, out itemArraySuffix, false, false))
+                    if (ExpressionTypeInference._g164(collection + "[0]", out itemType, out itemTypeArguments, out itemArraySuffix, false, false))
                     {
                         typeName = itemType;
                         
@@ -3135,7 +3135,7 @@ internal sealed partial class _g2324
                 
             }
             
-            _g2500._g2258._g2513(variableNames[0], typeArguments, arraySuffix, true, typeName, false, _g2337.Count + 1);
+            UserSymbolTable._g2258._g2513(variableNames[0], typeArguments, arraySuffix, true, typeName, false, _g2337.Count + 1);
         }
         
         line = _g1960.Copyright_LorriVik_g1971(line) + "for " + variableNames[0] + " in " + collection + ":";
@@ -3170,11 +3170,11 @@ internal sealed partial class _g2324
                 return;
             }
 
-            string left = _g1724.Copyright_LorriVik_g1786(line, operatorIndex, _g1722.None).Trim();
+            string left = _g1724.Copyright_LorriVik_g1786(line, operatorIndex, Precedence.None).Trim();
             
             if (left.Length > 0)
             {
-                string right = _g1724._g1787(line, operatorIndex + 1, _g1722.None).Trim();
+                string right = _g1724._g1787(line, operatorIndex + 1, Precedence.None).Trim();
                 
                 if (right.Length > 0)
                 {
@@ -3200,13 +3200,13 @@ internal sealed partial class _g2324
                         leftExpression = left;
                     }
                     
-                    int leftStart = _g832.LastIndexOfOrdinal(line, left, operatorIndex);
+                    int leftStart = StringExtensions.LastIndexOfOrdinal(line, left, operatorIndex);
                     
-                    _g1723 enclosingBlock = _g1724._g1805(line);
+                    BlockType enclosingBlock = _g1724._g1805(line);
                     
                     string tempName = "";
                     
-                    if (_g2339 && enclosingBlock == _g1723.None && _g832._g839(right, "throw ") && leftStart > 0 && _g1960._g2017(line, leftStart - 1) == '=')
+                    if (_g2339 && enclosingBlock == BlockType.None && StringExtensions._g839(right, "throw ") && leftStart > 0 && _g1960._g2017(line, leftStart - 1) == '=')
                     {
                         int equalsIndex = line.LastIndexOf('=', leftStart - 1);
                         
@@ -3247,7 +3247,7 @@ internal sealed partial class _g2324
                         
                     }
                     
-                    bool canHoist = enclosingBlock != _g1723.SwitchBlock && enclosingBlock != _g1723.DoWhileBlock && enclosingBlock != _g1723.OtherBlock;
+                    bool canHoist = enclosingBlock != BlockType.SwitchBlock && enclosingBlock != BlockType.DoWhileBlock && enclosingBlock != BlockType.OtherBlock;
                     
                     if (left.EndsWith(')') && Copyright_LorriVik_g316._g322(left, left.Length - 1) != 0 && output != null && canHoist)
                     {
@@ -3255,7 +3255,7 @@ internal sealed partial class _g2324
                         
                         string assignment = tempName + " = " + left + ";";
                         
-                        string leftTypeName = _g1023.GetResolvedTypeName(left);
+                        string leftTypeName = LogicHeaders.GetResolvedTypeName(left);
                         
                         string declaration;
                         if (leftTypeName.Length > 0)
@@ -3300,7 +3300,7 @@ internal sealed partial class _g2324
                 
             }
             
-            Copyright_LorriVik_g1416._g1438(_g393.CoalesceOperator);
+            Copyright_LorriVik_g1416._g1438(IssueID.CoalesceOperator);
             return;
         }
         
@@ -3366,16 +3366,16 @@ internal sealed partial class _g2324
                                         
                                         if (nestedClose > -1)
                                         {
-                                            initializer = _g832.ReplaceAt(initializer, nestedBrace, '[');
+                                            initializer = StringExtensions.ReplaceAt(initializer, nestedBrace, '[');
                                             
-                                            initializer = _g832.ReplaceAt(initializer, nestedClose, ']');
+                                            initializer = StringExtensions.ReplaceAt(initializer, nestedClose, ']');
                                         }
                                         
                                     }
                                     
                                 }
                                 
-                                line = _g832.ReplaceRange(line, openBrace, 1 + closeBrace - openBrace, "[" + initializer.Trim() + "]");
+                                line = StringExtensions.ReplaceRange(line, openBrace, 1 + closeBrace - openBrace, "[" + initializer.Trim() + "]");
                             }
                             else
                             {
@@ -3383,11 +3383,11 @@ internal sealed partial class _g2324
                                 
                                 string arrayRank = line.Substring(openBracket, 1 + closeBracket - openBracket);
                                 
-                                _g2384.ConvertMultidimensionalIndexers(ref arrayRank);
+                                Visitor.ConvertMultidimensionalIndexers(ref arrayRank);
                                 
-                                emptyArray = Copyright_LorriVik_g746.BuildArrayInitializer(arrayRank, _g2253.DefaultValueFor(typeName, "", false));
+                                emptyArray = common.BuildArrayInitializer(arrayRank, PythonTypeLookup.DefaultValueFor(typeName, "", false));
                                 
-                                line = _g832.ReplaceRange(line, openBrace, 1 + closeBrace - openBrace, emptyArray);
+                                line = StringExtensions.ReplaceRange(line, openBrace, 1 + closeBrace - openBrace, emptyArray);
                             }
                             
                         }
@@ -3402,7 +3402,7 @@ internal sealed partial class _g2324
                             
                             if (listClose > -1)
                             {
-                                int listIndex = _g832.LastIndexOfOrdinal(line, "list", newIndex);
+                                int listIndex = StringExtensions.LastIndexOfOrdinal(line, "list", newIndex);
                                 
                                 line = line.Remove(listClose, 1);
                                 
@@ -3422,11 +3422,11 @@ internal sealed partial class _g2324
                         
                         string bracketText = line.Substring(openBracket, 1 + closeBracket - openBracket);
                         
-                        _g2384.ConvertMultidimensionalIndexers(ref bracketText);
+                        Visitor.ConvertMultidimensionalIndexers(ref bracketText);
                         
-                        arrayCreation = Copyright_LorriVik_g746.BuildArrayInitializer(bracketText, _g2253.DefaultValueFor(typeName, "", false));
+                        arrayCreation = common.BuildArrayInitializer(bracketText, PythonTypeLookup.DefaultValueFor(typeName, "", false));
                         
-                        line = _g832.ReplaceRange(line, newIndex, 1 + closeBracket - newIndex, arrayCreation);
+                        line = StringExtensions.ReplaceRange(line, newIndex, 1 + closeBracket - newIndex, arrayCreation);
                     }
                     
                 }
@@ -3436,7 +3436,7 @@ internal sealed partial class _g2324
                     
                     string constructedType;
                     
-                    string creation = _g1724._g1787(line, typeStart, _g1722.None);
+                    string creation = _g1724._g1787(line, typeStart, Precedence.None);
                     
                     string initializerText;
                     
@@ -3483,7 +3483,7 @@ internal sealed partial class _g2324
                             
                             if (argumentsClose > -1)
                             {
-                                int creationIndex = _g832._g843(line, creation, typeStart);
+                                int creationIndex = StringExtensions._g843(line, creation, typeStart);
                                 
                                 int creationEnd = creationIndex + creation.Length;
                                 
@@ -3493,15 +3493,15 @@ internal sealed partial class _g2324
                                     
                                     if (stringArguments.Count == 2)
                                     {
-                                        line = _g832.ReplaceRange(line, creationIndex, creation.Length, stringArguments[0].Trim() + " * " + stringArguments[1].Trim());
+                                        line = StringExtensions.ReplaceRange(line, creationIndex, creation.Length, stringArguments[0].Trim() + " * " + stringArguments[1].Trim());
                                     }
                                     else
                                     {
-                                        line = _g832.ReplaceRange(line, creationIndex, constructedType.Length, "str");
+                                        line = StringExtensions.ReplaceRange(line, creationIndex, constructedType.Length, "str");
                                     }
                                     
                                 }
-                                else if (_g607.IsListType(constructedType))
+                                else if (LibraryConversion.IsListType(constructedType))
                                 {
                                     if (creation == constructedType + "()")
                                     {
@@ -3515,26 +3515,26 @@ internal sealed partial class _g2324
                                             
                                             if (typeArguments.Length > 0)
                                             {
-                                                _g994.ApplyStringConversionToVariableDeclaration(ref line, typeArguments, _g357.ListType, listBrace, ref listBraceEnd);
+                                                CSToPyLogic.ApplyStringConversionToVariableDeclaration(ref line, typeArguments, VariableType.ListType, listBrace, ref listBraceEnd);
                                             }
                                             
                                             string listLiteral = "[" + line.Substring(listBrace + 1, listBraceEnd - listBrace - 1).Trim() + "]";
                                             
-                                            line = _g832.ReplaceRange(line, newIndex, 1 + listBraceEnd - newIndex, listLiteral);
+                                            line = StringExtensions.ReplaceRange(line, newIndex, 1 + listBraceEnd - newIndex, listLiteral);
                                         }
                                         else
                                         {
-                                            line = _g832.ReplaceRange(line, newIndex, creationEnd - newIndex, "[]");
+                                            line = StringExtensions.ReplaceRange(line, newIndex, creationEnd - newIndex, "[]");
                                         }
                                         
                                     }
                                     else
                                     {
-                                        line = _g832.ReplaceRange(line, creationIndex, constructedType.Length, "list");
+                                        line = StringExtensions.ReplaceRange(line, creationIndex, constructedType.Length, "list");
                                     }
                                     
                                 }
-                                else if (_g607.IsDictionaryType(constructedType))
+                                else if (LibraryConversion.IsDictionaryType(constructedType))
                                 {
                                     if (creation == constructedType + "()")
                                     {
@@ -3546,7 +3546,7 @@ internal sealed partial class _g2324
                                             
                                             int dictionaryBraceEnd = dictionaryBrace + initializerText.Length - 1;
                                             
-                                            _g994.ApplyStringConversionToVariableDeclaration(ref line, typeArguments, _g357.DictionaryType, dictionaryBrace, ref dictionaryBraceEnd);
+                                            CSToPyLogic.ApplyStringConversionToVariableDeclaration(ref line, typeArguments, VariableType.DictionaryType, dictionaryBrace, ref dictionaryBraceEnd);
                                             
                                             System.Collections.Generic.List<string> entries = _g1960.Copyright_LorriVik_g1996(line.Substring(dictionaryBrace + 1, dictionaryBraceEnd - dictionaryBrace - 1).Trim(), ',', false);
                                             
@@ -3578,17 +3578,17 @@ internal sealed partial class _g2324
                                             
                                             dictionaryLiteral = dictionaryLiteral + " }";
                                             
-                                            line = _g832.ReplaceRange(line, newIndex, 1 + dictionaryBraceEnd - newIndex, dictionaryLiteral);
+                                            line = StringExtensions.ReplaceRange(line, newIndex, 1 + dictionaryBraceEnd - newIndex, dictionaryLiteral);
                                         }
                                         else
                                         {
-                                            line = _g832.ReplaceRange(line, newIndex, creationEnd - newIndex, "{}");
+                                            line = StringExtensions.ReplaceRange(line, newIndex, creationEnd - newIndex, "{}");
                                         }
                                         
                                     }
                                     else
                                     {
-                                        line = _g832.ReplaceRange(line, creationIndex, constructedType.Length, "dict");
+                                        line = StringExtensions.ReplaceRange(line, creationIndex, constructedType.Length, "dict");
                                     }
                                     
                                 }
@@ -3628,11 +3628,11 @@ internal sealed partial class _g2324
                         
                         if (_g1960.Copyright_LorriVik_g1976(line, 0, "throw ", true, true))
                         {
-                            int thrownTypeIndex = _g832._g843(line, constructedType, typeStart);
+                            int thrownTypeIndex = StringExtensions._g843(line, constructedType, typeStart);
                             
                             if (thrownTypeIndex > -1)
                             {
-                                line = _g832.ReplaceRange(line, thrownTypeIndex, constructedType.Length, _g2500._g2258.PythonTypeReference(constructedType));
+                                line = StringExtensions.ReplaceRange(line, thrownTypeIndex, constructedType.Length, UserSymbolTable._g2258.PythonTypeReference(constructedType));
                             }
                             
                         }
@@ -3645,7 +3645,7 @@ internal sealed partial class _g2324
     }
     private void ConvertIsOperator(ref string line, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, int lineIndex)
     {
-        _g994.ConvertIsPatterns(ref line);
+        CSToPyLogic.ConvertIsPatterns(ref line);
         
         int isIndex = line.Length;
         
@@ -3676,7 +3676,7 @@ internal sealed partial class _g2324
                 line = line.Insert(afterIs, " ");
             }
             
-            string pattern = _g1724._g1787(line, afterIs, _g1722.None);
+            string pattern = _g1724._g1787(line, afterIs, Precedence.None);
             
             if (pattern.Length == 0)
             {
@@ -3685,9 +3685,9 @@ internal sealed partial class _g2324
                     line = line.Insert(afterIs, " not");
                 }
             }
-            else if (! _g994.ConvertSimpleIsPattern(ref line, isIndex, pattern, isNegated))
+            else if (! CSToPyLogic.ConvertSimpleIsPattern(ref line, isIndex, pattern, isNegated))
             {
-                if (_g1023.IsUnsupportedPattern(pattern))
+                if (LogicHeaders.IsUnsupportedPattern(pattern))
                 {
                     if (isNegated)
                     {
@@ -3699,19 +3699,19 @@ internal sealed partial class _g2324
                 {
                     string typeName = pattern;
                     
-                    int typeIndex = _g832._g843(line, typeName, afterIs);
+                    int typeIndex = StringExtensions._g843(line, typeName, afterIs);
                     
-                    string expression = _g1724.Copyright_LorriVik_g1786(line, isIndex, _g1722.None);
+                    string expression = _g1724.Copyright_LorriVik_g1786(line, isIndex, Precedence.None);
                     
-                    if (expression.Trim() == _g482._g512)
+                    if (expression.Trim() == AstConversionResources._g512)
                     {
                         if (isNegated)
                         {
-                            line = _g832.ReplaceRange(line, isIndex, "is".Length, "is not");
+                            line = StringExtensions.ReplaceRange(line, isIndex, "is".Length, "is not");
                         }
                         else
                         {
-                            line = _g832.ReplaceRange(line, isIndex, "is".Length, "==");
+                            line = StringExtensions.ReplaceRange(line, isIndex, "is".Length, "==");
                         }
                         
                     }
@@ -3725,23 +3725,23 @@ internal sealed partial class _g2324
                         {
                             string patternVariable = _g1269._g1279(line, typeEnd);
                             
-                            if (patternVariable.Length > 0 && ! _g1340._g1370(patternVariable))
+                            if (patternVariable.Length > 0 && ! AstConversionResources._g1370(patternVariable))
                             {
                                 bool declared = false;
                                 
                                 if (lines != null && lineIndex > -1)
                                 {
-                                    string castSource = _g1724.Copyright_LorriVik_g1786(line, isIndex, _g1722.None).Trim();
+                                    string castSource = _g1724.Copyright_LorriVik_g1786(line, isIndex, Precedence.None).Trim();
                                     
-                                    if (castSource.Length > 0 && ! _g1960.Copyright_LorriVik_g1976(line, 0, _g482._g538, true, true))
+                                    if (castSource.Length > 0 && ! _g1960.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g538, true, true))
                                     {
-                                        _g1723 enclosingBlock = _g1724._g1805(line);
+                                        BlockType enclosingBlock = _g1724._g1805(line);
                                         
-                                        int variableIndex = _g832._g843(line, patternVariable, typeEnd);
+                                        int variableIndex = StringExtensions._g843(line, patternVariable, typeEnd);
                                         
                                         int variableEnd = variableIndex + patternVariable.Length;
                                         
-                                        if (enclosingBlock == _g1723.None && _g1960._g2002(line, patternVariable, variableEnd, true) == -1 && ! _g1960.Copyright_LorriVik_g1976(line, 0, "return", true, true))
+                                        if (enclosingBlock == BlockType.None && _g1960._g2002(line, patternVariable, variableEnd, true) == -1 && ! _g1960.Copyright_LorriVik_g1976(line, 0, "return", true, true))
                                         {
                                             line = line.Remove(variableIndex, patternVariable.Length);
                                             
@@ -3772,7 +3772,7 @@ internal sealed partial class _g2324
                                             
                                             if (inserted)
                                             {
-                                                enclosingBlock = _g1723.IfBlock;
+                                                enclosingBlock = BlockType.IfBlock;
                                             }
                                             
                                             string assignment;
@@ -3790,20 +3790,20 @@ internal sealed partial class _g2324
                                             
                                             _g1724.Copyright_LorriVik_g1806(ref line, enclosingBlock, output, assignment, lines, lineIndex, out inserted, this, "", "");
                                             
-                                            expressionStart = _g832.LastIndexOfOrdinal(line, expression.Trim(), isIndex);
+                                            expressionStart = StringExtensions.LastIndexOfOrdinal(line, expression.Trim(), isIndex);
                                             
-                                            variableIndex = _g832._g843(line, patternVariable, typeEnd);
+                                            variableIndex = StringExtensions._g843(line, patternVariable, typeEnd);
                                             
                                             variableEnd = variableIndex + patternVariable.Length;
                                             
-                                            line = _g832.ReplaceRange(line, expressionStart, variableEnd - expressionStart, tempName);
+                                            line = StringExtensions.ReplaceRange(line, expressionStart, variableEnd - expressionStart, tempName);
                                             
                                             string variableType;
                                             string variableTypeArguments;
                                             string variableArraySuffix;
                                             _g1724._g1765(typeName, out variableType, out variableTypeArguments, out variableArraySuffix);
                                             
-                                            _g2500._g2258._g2513(patternVariable, variableTypeArguments, variableArraySuffix, false, variableType, false, _g2337.Count);
+                                            UserSymbolTable._g2258._g2513(patternVariable, variableTypeArguments, variableArraySuffix, false, variableType, false, _g2337.Count);
                                             continue;
                                         }
                                         
@@ -3813,14 +3813,14 @@ internal sealed partial class _g2324
                                 
                                 if (! declared)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(_g393.IsOperatorPatternVariable);
+                                    Copyright_LorriVik_g1416._g1438(IssueID.IsOperatorPatternVariable);
                                 }
                                 
                             }
                             
                         }
                         
-                        expressionStart = _g832.LastIndexOfOrdinal(line, expression, isIndex);
+                        expressionStart = StringExtensions.LastIndexOfOrdinal(line, expression, isIndex);
                         
                         if (isNegated)
                         {
@@ -3835,7 +3835,7 @@ internal sealed partial class _g2324
                             typeEnd = typeEnd + "!(".Length;
                         }
                         
-                        line = _g832.ReplaceRange(line, expressionStart, typeEnd - expressionStart, "isinstance(" + expression.Trim() + ", " + _g2500._g2258.PythonTypeReference(typeName) + ")");
+                        line = StringExtensions.ReplaceRange(line, expressionStart, typeEnd - expressionStart, "isinstance(" + expression.Trim() + ", " + UserSymbolTable._g2258.PythonTypeReference(typeName) + ")");
                     }
                     
                 }
@@ -3914,11 +3914,11 @@ internal sealed partial class _g2324
         
         line = _g1960._g1995(line, "System.UInt64.TryParse", prefix + "try_parse_int", true, true);
         
-        if (_g832._g843(line, HelperClasses.TryParseHelperClassName) > -1)
+        if (StringExtensions._g843(line, HelperClasses.TryParseHelperClassName) > -1)
         {
-            _g2302._g2314(Copyright_LorriVik_g2301.TryParseHelper);
+            _g2302._g2314(HelperNames.TryParseHelper);
             
-            _g2302._g2314(Copyright_LorriVik_g2301.OutObject);
+            _g2302._g2314(HelperNames.OutObject);
         }
         
     }
@@ -3926,7 +3926,7 @@ internal sealed partial class _g2324
     {
         int newIndex = -1;
         
-        while ((newIndex = _g1960._g2002(line, _g482.Copyright_LorriVik_g511, newIndex + 1, true)) > -1)
+        while ((newIndex = _g1960._g2002(line, AstConversionResources.Copyright_LorriVik_g511, newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
@@ -3966,7 +3966,7 @@ internal sealed partial class _g2324
             
             if (braceIndex > -1)
             {
-                int typeStart = newIndex + _g482.Copyright_LorriVik_g511.Length;
+                int typeStart = newIndex + AstConversionResources.Copyright_LorriVik_g511.Length;
                 
                 string creation = line.Substring(typeStart, braceIndex - typeStart).Trim();
                 
@@ -4122,7 +4122,7 @@ internal sealed partial class _g2324
                         _g5._g10(targetName);
                     }
                     
-                    line = _g832.ReplaceRange(line, newIndex, 1 + closeBrace - newIndex, anonymousClassName + "(" + argumentList + ")");
+                    line = StringExtensions.ReplaceRange(line, newIndex, 1 + closeBrace - newIndex, anonymousClassName + "(" + argumentList + ")");
                     continue;
                 }
                 
@@ -4187,7 +4187,7 @@ internal sealed partial class _g2324
                     line = _g1960.Copyright_LorriVik_g1971(line) + typeName + typeArguments + " " + tempName + " = new " + typeName + typeArguments + constructorArguments + trailing + ";";
                 }
                 
-                newIndex = _g1960._g2002(line, _g482.Copyright_LorriVik_g511, 0, true);
+                newIndex = _g1960._g2002(line, AstConversionResources.Copyright_LorriVik_g511, 0, true);
                 
                 foreach (string assignment in assignments)
                 {
@@ -4195,7 +4195,7 @@ internal sealed partial class _g2324
                     
                     string propertyName = assignment.Substring(0, assignmentEquals).Trim();
                     
-                    if (_g2500._g2258._g228(propertyName, typeName) || _g2257._g2258._g228(propertyName, typeName))
+                    if (UserSymbolTable._g2258._g228(propertyName, typeName) || LibraryTypes._g2258._g228(propertyName, typeName))
                     {
                         string value = assignment.Substring(assignmentEquals + 1).Trim();
                         
@@ -4203,11 +4203,11 @@ internal sealed partial class _g2324
                         
                         if (isAssignment)
                         {
-                            lines.Insert(lineIndex, _g1960._g1974 + targetName + "." + _g482._g524 + propertyName + "(" + value + ");");
+                            lines.Insert(lineIndex, _g1960._g1974 + targetName + "." + AstConversionResources._g524 + propertyName + "(" + value + ");");
                         }
                         else
                         {
-                            lines.Insert(lineIndex, _g1960._g1974 + tempName + "." + _g482._g524 + propertyName + "(" + value + ");");
+                            lines.Insert(lineIndex, _g1960._g1974 + tempName + "." + AstConversionResources._g524 + propertyName + "(" + value + ");");
                         }
                         
                     }
@@ -4230,7 +4230,7 @@ internal sealed partial class _g2324
                 
                 if (! isAssignment)
                 {
-                    originalLine = _g832.ReplaceRange(originalLine, originalIndex, 1 + closeBrace - originalIndex, tempName);
+                    originalLine = StringExtensions.ReplaceRange(originalLine, originalIndex, 1 + closeBrace - originalIndex, tempName);
                     
                     if (originalLine.Trim().TrimEnd(new char[] {';',' '}) == tempName)
                     {
@@ -4259,14 +4259,14 @@ internal sealed partial class _g2324
         
         int newIndex = -1;
         
-        while ((newIndex = _g1960._g2002(line, _g1340._g1377, newIndex + 1, true)) > -1)
+        while ((newIndex = _g1960._g2002(line, AstConversionResources._g1377, newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            int afterNew = newIndex + _g1340._g1377.Length;
+            int afterNew = newIndex + AstConversionResources._g1377.Length;
             
             if (afterNew != line.Length)
             {
@@ -4289,7 +4289,7 @@ internal sealed partial class _g2324
                         
                         int argumentsOpen;
                         
-                        int nameEnd = _g832._g843(line, typeName, afterNew + 1) + typeName.Length;
+                        int nameEnd = StringExtensions._g843(line, typeName, afterNew + 1) + typeName.Length;
                         
                         char afterName = _g1960._g2015(line, nameEnd);
                         
@@ -4321,7 +4321,7 @@ internal sealed partial class _g2324
                         
                         if (_g1724.Copyright_LorriVik_g1781(ref line, ref newIndex, ref argumentsOpen, out int expressionStart, out int expressionEnd))
                         {
-                            _g2413 typeInfo = new _g2413(typeName, typeArguments, "", new _g732(), false);
+                            ExpressionTypeInfo typeInfo = new ExpressionTypeInfo(typeName, typeArguments, "", new TypeOptions(), false);
                             
                             int afterIndex = expressionEnd + 1;
                             
@@ -4331,7 +4331,7 @@ internal sealed partial class _g2324
                             
                             bool isCall = memberEnd < line.Length && _g1960._g2015(line, memberEnd) == '(';
                             
-                            _g2413._g2455(typeInfo, ref line, isCall, ref expressionStart, ref afterIndex, "", lines, ref lineIndex, this);
+                            ExpressionTypeInfo._g2455(typeInfo, ref line, isCall, ref expressionStart, ref afterIndex, "", lines, ref lineIndex, this);
                         }
                         
                     }
@@ -4345,11 +4345,11 @@ internal sealed partial class _g2324
     }
     private void ConvertEnumHeader(ref string line)
     {
-        currentEnumName = _g1023.GetNameBeforeColon(line);
+        currentEnumName = LogicHeaders.GetNameBeforeColon(line);
         
         lastEnumValue = "-1";
         
-        _g2248._g2249(ref line, Copyright_LorriVik_g2481._g2258._g1617);
+        _g2248._g2249(ref line, TypeContext._g2258._g1617);
         
         int colonIndex = line.IndexOf(':');
         
@@ -4358,15 +4358,15 @@ internal sealed partial class _g2324
             line = line.Substring(0, colonIndex);
         }
         
-        _g2384.RemoveNewModifier(ref line);
+        Visitor.RemoveNewModifier(ref line);
         
         _g2248._g2250(ref line);
         
         line = _g1960.Copyright_LorriVik_g1971(line) + "class " + currentEnumName + "(Enum):";
         
-        _g2337.Push(new Copyright_LorriVik_g2291(_g2290.EnumBlock, _g1960.Copyright_LorriVik_g1971(line)));
+        _g2337.Push(new ConditionalBlock(BlockType.EnumBlock, _g1960.Copyright_LorriVik_g1971(line)));
         
-        if (_g1282._g1322(currentEnumName, out string renamedEnum))
+        if (NamingConventions._g1322(currentEnumName, out string renamedEnum))
         {
             line = _g1960._g1995(line, currentEnumName, renamedEnum, false, true);
         }
@@ -4404,9 +4404,9 @@ internal sealed partial class _g2324
             
             bool unusedFlag;
             
-            _g994.RemoveCheckedExpressions(ref line, out unusedFlag);
+            CSToPyLogic.RemoveCheckedExpressions(ref line, out unusedFlag);
             
-            Copyright_LorriVik_g746.ConvertCastsAndParentheses(ref line);
+            common.ConvertCastsAndParentheses(ref line);
             
             System.Collections.Generic.List<string> members = _g1960.Copyright_LorriVik_g1996(line, ',', false);
             
@@ -4422,12 +4422,12 @@ internal sealed partial class _g2324
                 if (member.StartsWith('['))
                 {
                     string unusedAttributes;
-                    _g2384.ExtractComments(ref member, out unusedAttributes);
+                    Visitor.ExtractComments(ref member, out unusedAttributes);
                 }
                 
                 string memberName = _g1269._g1278(member, 0);
                 
-                if (_g1282._g1332(memberName, out string renamedMember))
+                if (NamingConventions._g1332(memberName, out string renamedMember))
                 {
                     memberName = renamedMember;
                 }
@@ -4460,13 +4460,13 @@ internal sealed partial class _g2324
                     memberLine = memberName;
                 }
                 
-                if (_g1282.Copyright_LorriVik_g1316 != Copyright_LorriVik_g1281.None)
+                if (NamingConventions.Copyright_LorriVik_g1316 != Copyright_LorriVik_g1281.None)
                 {
                     int unusedIndex = -1;
                     
-                    _g2500._g2258._g2523(ref memberLine, false, "", null, null, ref unusedIndex, false, null);
+                    UserSymbolTable._g2258._g2523(ref memberLine, false, "", null, null, ref unusedIndex, false, null);
                     
-                    _g2500._g2258._g2518(ref memberLine, currentEnumName);
+                    UserSymbolTable._g2258._g2518(ref memberLine, currentEnumName);
                 }
                 
                 output.Append("\r\n" + indent + memberLine);
@@ -4483,7 +4483,7 @@ internal sealed partial class _g2324
         }
         
     }
-    private Copyright_LorriVik_g2291 PopBlock(System.Collections.Generic.List<string> lines, int lineIndex, bool requireClosingBrace, out bool isClass, out bool isStruct, out bool isMethod, out bool isEnum, out bool isInterface, out bool isNamespace)
+    private ConditionalBlock PopBlock(System.Collections.Generic.List<string> lines, int lineIndex, bool requireClosingBrace, out bool isClass, out bool isStruct, out bool isMethod, out bool isEnum, out bool isInterface, out bool isNamespace)
     {
         isClass = false;
         
@@ -4502,50 +4502,50 @@ internal sealed partial class _g2324
             return null;
         }
         
-        Copyright_LorriVik_g2291 block = _g2337.Pop();
+        ConditionalBlock block = _g2337.Pop();
         
-        if (requireClosingBrace && block.State != _g1102.WaitingForClosingBrace)
+        if (requireClosingBrace && block.State != BlockState.WaitingForClosingBrace)
         {
             return null;
         }
         
         switch (block.Kind)
         {
-            case _g2290.MethodBlock:
-            case _g2290.ConstructorBlock:
-            case _g2290.OperatorBlock:
+            case BlockType.MethodBlock:
+            case BlockType.ConstructorBlock:
+            case BlockType.OperatorBlock:
                 isMethod = true;
                 break;
-            case _g2290.EnumBlock:
+            case BlockType.EnumBlock:
                 isEnum = true;
                 break;
-            case _g2290.InterfaceBlock:
+            case BlockType.InterfaceBlock:
                 isInterface = true;
                 break;
-            case _g2290.ClassBlock:
+            case BlockType.ClassBlock:
                 isClass = true;
                 break;
-            case _g2290.StructBlock:
+            case BlockType.StructBlock:
                 isStruct = true;
                 break;
-            case _g2290.NamespaceBlock:
+            case BlockType.NamespaceBlock:
                 isNamespace = true;
                 break;
         }
         
         return block;
     }
-    private Copyright_LorriVik_g2291 FindResourceBlock()
+    private ConditionalBlock FindResourceBlock()
     {
         if (_g2337 != null && _g2337.Count > 0)
         {
-            Copyright_LorriVik_g2291[] blocks = _g2337.ToArray();
+            ConditionalBlock[] blocks = _g2337.ToArray();
             
             for (int index = 0; index < blocks.Length; index++)
             {
-                _g2290 blockType = blocks[index].Kind;
+                BlockType blockType = blocks[index].Kind;
                 
-                if (blockType == _g2290.ForBlock || blockType == _g2290.ForEachBlock || blockType == _g2290.WhileBlock || blockType == _g2290.DoWhileBlock)
+                if (blockType == BlockType.ForBlock || blockType == BlockType.ForEachBlock || blockType == BlockType.WhileBlock || blockType == BlockType.DoWhileBlock)
                 {
                     return blocks[index];
                 }

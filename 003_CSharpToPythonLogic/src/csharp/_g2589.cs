@@ -22,14 +22,14 @@ internal static class _g2589
             return;
         string declaredType = typeName + typeArguments + arraySuffix;
         InsertOtherDeclarators(lines, lineIndex, indent, modifiers, declaredType, names, values);
-        if (isVar && values[0].Length > 0 && _g2038._g164(values[0], out string inferredType, out string inferredTypeArguments, out string inferredArraySuffix, false, false))
+        if (isVar && values[0].Length > 0 && ExpressionTypeInference._g164(values[0], out string inferredType, out string inferredTypeArguments, out string inferredArraySuffix, false, false))
         {
             typeName = inferredType;
             typeArguments = inferredTypeArguments;
             arraySuffix = inferredArraySuffix;
         }
         bool isConstant = _g1960._g2002(modifiers, "const", 0, true) > -1;
-        _g2500._g2258._g2513(names[0], typeArguments, arraySuffix, false, typeName, isConstant, converter == null ? 0 : converter._g2337.Count);
+        UserSymbolTable._g2258._g2513(names[0], typeArguments, arraySuffix, false, typeName, isConstant, converter == null ? 0 : converter._g2337.Count);
         line = indent + names[0] + " = " + ValueOf(values[0], typeName, typeArguments, arraySuffix);
         typeHint = TypeHint(typeName, typeArguments, arraySuffix, isVar);
     }
@@ -59,7 +59,7 @@ internal static class _g2589
             foreach (string name in names)
                 UserSymbolTable.Instance.AddField(name, accessModifier.Length > 0 ? accessModifier : "private", isStatic ? Keywords.Static : "", typeName + arraySuffix, isReadOnly, typeArguments, arraySuffix.IndexOf('?') > -1, declaredType, isConstant);
             bool isDeclaredStatic = isStatic || (lines != null && lineIndex >= 0 && lineIndex < lines.Count && DeclarationParser.HasStaticModifier(lines[lineIndex]));
-            var recordedType = isDeclaredStatic ? null : _g2500._g2258.Copyright_LorriVik_g1651;
+            var recordedType = isDeclaredStatic ? null : UserSymbolTable._g2258.Copyright_LorriVik_g1651;
             if (recordedType != null)
             {
                 for (int i = 0; i < names.Count; i++)
@@ -71,7 +71,7 @@ internal static class _g2589
             return;
         }
 
-        var typeDetails = isStatic ? null : _g2500._g2258.Copyright_LorriVik_g1651;
+        var typeDetails = isStatic ? null : UserSymbolTable._g2258.Copyright_LorriVik_g1651;
         if (typeDetails != null)
         {
             stopProcessing = true;

@@ -70,21 +70,21 @@ namespace Dorbevo
 
             if (_SDKName.Length == 0)
             {
-                await _g2597._g2603(this, "You have not entered a .NET Core SDK name.");
+                await DesktopDialogs._g2603(this, "You have not entered a .NET Core SDK name.");
                 txtSDKName.Focus();
                 return;
             }
 
             if (_existingSDKNames.Contains(_SDKName))
             {
-                await _g2597._g2603(this, "You already have a .NET Core SDK with this name.");
+                await DesktopDialogs._g2603(this, "You already have a .NET Core SDK with this name.");
                 txtSDKName.Focus();
                 return;
             }
 
             if (cboSDKFolders.SelectedValue == null)
             {
-                await _g2597._g2603(this, "You have not selected an SDK folder.");
+                await DesktopDialogs._g2603(this, "You have not selected an SDK folder.");
                 cboSDKFolders.Focus();
                 return;
             }
@@ -93,7 +93,7 @@ namespace Dorbevo
 
             if (_SDKFolder.Length == 0)
             {
-                await _g2597._g2603(this, "You have not entered a .NET Core SDK folder.");
+                await DesktopDialogs._g2603(this, "You have not entered a .NET Core SDK folder.");
                 cboSDKFolders.Focus();
                 return;
             }

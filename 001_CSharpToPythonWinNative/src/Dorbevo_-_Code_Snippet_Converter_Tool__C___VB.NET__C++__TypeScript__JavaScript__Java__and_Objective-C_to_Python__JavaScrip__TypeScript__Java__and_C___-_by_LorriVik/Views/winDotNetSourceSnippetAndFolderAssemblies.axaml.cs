@@ -31,7 +31,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
           }
       }
 
-    private readonly System.Collections.Generic.Dictionary<string, _g1815> _sdks;
+    private readonly System.Collections.Generic.Dictionary<string, DotnetCoreSdkData> _sdks;
     private string _lastSelectedOptionalNetCoreSDKName;
 
     public Copyright_LorriVik_g2846 Copyright_LorriVik_g2846 { get; private set; } = global::Copyright_LorriVik_g2846.Cancel;
@@ -42,9 +42,9 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
         if (Design.IsDesignMode)
             return;
         Title = "Snippet and Folder Conversion Assemblies";
-        _sdks = _g1819.DotnetCoreSdks;
-        if (_g1819.OptionalSdk != null)
-            _lastSelectedOptionalNetCoreSDKName = _g1819.OptionalSdk.Copyright_LorriVik_g1816;
+        _sdks = ConverterOptions.DotnetCoreSdks;
+        if (ConverterOptions.OptionalSdk != null)
+            _lastSelectedOptionalNetCoreSDKName = ConverterOptions.OptionalSdk.Copyright_LorriVik_g1816;
         else
             _lastSelectedOptionalNetCoreSDKName = "";
         if (Copyright_LorriVik_g2991._g1844.Length > 0)
@@ -57,7 +57,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
       {
         base.OnLoaded(e);
         if (Copyright_LorriVik_g2991._g1844.Length == 0)
-            await _g2597._g2603("The .NET Core shared assembly folder is not found");
+            await DesktopDialogs._g2603("The .NET Core shared assembly folder is not found");
       }
 
     private void PopulateDotNetCoreSDKBoxes()
@@ -87,12 +87,12 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
 
     public void cmdOK_Click(object sender, RoutedEventArgs e)
       {
-        _g1819._g1927(_sdks);
+        ConverterOptions._g1927(_sdks);
         if (cboOptionalDotNetCoreProjectSDKs.SelectedItem == null || ((ComboBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Content.ToString() == "None")
-            _g1819.SetOptionalSdkName("");
+            ConverterOptions.SetOptionalSdkName("");
         else
-            _g1819.SetOptionalSdkName(((ComboBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Tag.ToString());
-        ((_g119)_g2257._g2258).Copyright_LorriVik_g136.RefreshCoreAssemblies();
+            ConverterOptions.SetOptionalSdkName(((ComboBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Tag.ToString());
+        ((LibraryTypes)LibraryTypes._g2258).Copyright_LorriVik_g136.RefreshCoreAssemblies();
         Copyright_LorriVik_g2846 = global::Copyright_LorriVik_g2846.OK;
         Close();
       }
@@ -136,16 +136,16 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
           {
             string newSDKName = dialog.NewSDKName;
             string newSDKFolder = dialog.NewSDKFolder;
-            int ndx = _g832.LastIndexOfSlash(newSDKFolder, -1);
+            int ndx = StringExtensions.LastIndexOfSlash(newSDKFolder, -1);
             if (ndx > -1)
                 newSDKFolder = newSDKFolder[(ndx + 1)..];
             int ndx2 = newSDKName.IndexOf('/');
             if (ndx2 > -1)
                 newSDKName = newSDKName[..ndx2];
-            if (_g1269._g1274(newSDKName) || await _g2597.Copyright_LorriVik_g2606(this, $"{newSDKName} does not look like a typical shared .NET Core SDK (e.g., Microsoft.NET.Sdk). Continue?"))
+            if (_g1269._g1274(newSDKName) || await DesktopDialogs.Copyright_LorriVik_g2606(this, $"{newSDKName} does not look like a typical shared .NET Core SDK (e.g., Microsoft.NET.Sdk). Continue?"))
               {
                 if (!_sdks.ContainsKey(newSDKName))
-                    _sdks.Add(newSDKName, new _g1815(newSDKName, newSDKFolder));
+                    _sdks.Add(newSDKName, new DotnetCoreSdkData(newSDKName, newSDKFolder));
                 PopulateDotNetCoreSDKBoxes();
               }
           }
@@ -161,7 +161,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
                 sdkName == "Microsoft.NET.Sdk - WPF" ||
                 sdkName == "Microsoft.NET.Sdk.Web")
               {
-                await _g2597._g2603(this, "The SDK '" + sdkName + "' must remain in the SDK list.");
+                await DesktopDialogs._g2603(this, "The SDK '" + sdkName + "' must remain in the SDK list.");
                 return;
               }
             if (_sdks.ContainsKey(sdkName))
@@ -174,14 +174,14 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
     private async void cmdAssembliesOptionalDotNetCoreProjectSDK_Click(object sender, RoutedEventArgs e)
       {
         string sdkName = ((ListBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Tag.ToString();
-        if (_sdks.TryGetValue(sdkName, out _g1815 sdk))
+        if (_sdks.TryGetValue(sdkName, out DotnetCoreSdkData sdk))
             await new winDotNetSourceSelectAssemblies(sdkName, sdk).ShowDialog(this);
       }
 
     [SuppressMessage("Style", "VSTHRD100:Avoid async void methods", Justification = "We're implementing an event handler")]
     private async void cmdAssembliesMicrosoftCoreSDK_Click(object sender, RoutedEventArgs e)
       {
-        if (_sdks.TryGetValue("Microsoft.NET.Sdk", out _g1815 sdk))
+        if (_sdks.TryGetValue("Microsoft.NET.Sdk", out DotnetCoreSdkData sdk))
             await new winDotNetSourceSelectAssemblies("Microsoft.NET.Sdk", sdk).ShowDialog(this);
       }
   } 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonConvert
 {
-    /// <summary>The member ids under which the converter calls the line classification (<c>_g1023</c> is <see cref="LogicHeaders"/>).</summary>
+    /// <summary>The member ids under which the converter calls the line classification (<c>LogicHeaders</c> is <see cref="LogicHeaders"/>).</summary>
     internal static partial class LogicHeaders
     {
         public static _g1022 _g1037(string statement, bool hasBlock, string className, bool isInsideType, out bool hasTupleType)

@@ -13,16 +13,16 @@ namespace Options
 
         public static _g2468 RegionConversion
         {
-            get => _g1819._g1858(RegionConversionKey, "CommentRegion", RegionConversionValues);
+            get => ConverterOptions._g1858(RegionConversionKey, "CommentRegion", RegionConversionValues);
 
-            set => _g1819.PutOption(RegionConversionKey, value);
+            set => ConverterOptions.PutOption(RegionConversionKey, value);
         }
 
         public static bool GenerateMainFunctionCallingOriginalMain
         {
-            get => _g1819.GetOption(GenerateMainFunctionKey, true);
+            get => ConverterOptions.GetOption(GenerateMainFunctionKey, true);
 
-            set => _g1819.PutOption(GenerateMainFunctionKey, value);
+            set => ConverterOptions.PutOption(GenerateMainFunctionKey, value);
         }
     }
 }

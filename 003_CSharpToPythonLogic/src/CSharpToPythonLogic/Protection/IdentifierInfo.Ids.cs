@@ -1,6 +1,6 @@
 namespace CSharpToPythonLogic;
 
-/// <summary>The members of <see cref="IdentifierInfo"/> under the ids the using directives use (_g740).</summary>
+/// <summary>The members of <see cref="IdentifierInfo"/> under the ids the using directives use (IdentifierInfo).</summary>
 internal sealed partial class IdentifierInfo
 {
     /// <summary>The identifier has enum values or member names to qualify; the using directives keep only such identifiers.</summary>

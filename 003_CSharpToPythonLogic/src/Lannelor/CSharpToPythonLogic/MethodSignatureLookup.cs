@@ -15,12 +15,12 @@ namespace CSharpToPythonLogic
         {
             text = text.Replace(NameManglePostfix, "");
         }
-        public static bool HasMatchingSignature(Dictionary<string, List<_g398>> signaturesByType, string typeName, string memberName, bool firstOption, bool secondOption, bool thirdOption, int argumentCount)
+        public static bool HasMatchingSignature(Dictionary<string, List<MemberReplacement>> signaturesByType, string typeName, string memberName, bool firstOption, bool secondOption, bool thirdOption, int argumentCount)
         {
-            List<_g398> cSkeleton_methodsList;
+            List<MemberReplacement> cSkeleton_methodsList;
             if (signaturesByType.TryGetValue(typeName, out cSkeleton_methodsList))
             {
-                foreach (_g398 cSkeleton_m in cSkeleton_methodsList)
+                foreach (MemberReplacement cSkeleton_m in cSkeleton_methodsList)
                 {
                     if (cSkeleton_m._g415(memberName, thirdOption, firstOption, secondOption, argumentCount))
                     {
@@ -30,15 +30,15 @@ namespace CSharpToPythonLogic
             }
             return false;
         }
-        public static _g398 FindSignature(string typeName, int argumentCount, string memberName)
+        public static MemberReplacement FindSignature(string typeName, int argumentCount, string memberName)
         {
-            if (_g1819.MemberReplacements != null)
+            if (ConverterOptions.MemberReplacements != null)
             {
-                foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
+                foreach (string cSkeleton_typeName in ConverterOptions.MemberReplacements.Keys)
                 {
                     if (cSkeleton_typeName == typeName)
                     {
-                        foreach (_g398 cSkeleton_sig in _g1819.MemberReplacements[cSkeleton_typeName])
+                        foreach (MemberReplacement cSkeleton_sig in ConverterOptions.MemberReplacements[cSkeleton_typeName])
                         {
                             if (cSkeleton_sig.Copyright_LorriVik_g401 && !cSkeleton_sig._g400 && cSkeleton_sig._g403 == argumentCount && cSkeleton_sig._g399 == memberName)
                             {
@@ -50,11 +50,11 @@ namespace CSharpToPythonLogic
             }
             return null;
         }
-        public static IReadOnlyList<_g398> FindSignatures(string typeName, string argumentTypes)
+        public static IReadOnlyList<MemberReplacement> FindSignatures(string typeName, string argumentTypes)
         {
             return FindSignaturesForObject(typeName, argumentTypes, null);
         }
-        internal static IReadOnlyList<_g398> FindSignaturesForObject(string typeName, string argumentTypes, _g387 genericObject)
+        internal static IReadOnlyList<MemberReplacement> FindSignaturesForObject(string typeName, string argumentTypes, _g387 genericObject)
         {
             List<string> cSkeleton_callArgTypes = _g2158._g2167(argumentTypes);
             List<string> cSkeleton_callTypeArgs;
@@ -66,12 +66,12 @@ namespace CSharpToPythonLogic
             {
                 cSkeleton_callTypeArgs = null;
             }
-            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
+            foreach (string cSkeleton_typeName in ConverterOptions.MemberReplacements.Keys)
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
                 _g2158._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
-                if (_g2038.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
+                if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
                 {
                     // 1. Method call arguments match the signature
                     bool cSkeleton_mismatch = false;
@@ -93,9 +93,9 @@ namespace CSharpToPythonLogic
                                 string cSkeleton_callArg = cSkeleton_callArgTypes[cSkeleton_k].Trim();
                                 if (cSkeleton_sigArg != "?" && cSkeleton_callArg != cSkeleton_sigArg)
                                 {
-                                    Copyright_LorriVik_g361 cSkeleton_callEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_callArg);
-                                    Copyright_LorriVik_g361 cSkeleton_sigEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_sigArg);
-                                    if (cSkeleton_callEnum == Copyright_LorriVik_g361.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
+                                    DataType cSkeleton_callEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_callArg);
+                                    DataType cSkeleton_sigEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_sigArg);
+                                    if (cSkeleton_callEnum == DataType.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
                                     {
                                         cSkeleton_mismatch = true;
                                         break;
@@ -111,7 +111,7 @@ namespace CSharpToPythonLogic
 
                     if (!cSkeleton_mismatch)
                     {
-                        return _g1819.MemberReplacements[cSkeleton_typeName];
+                        return ConverterOptions.MemberReplacements[cSkeleton_typeName];
                     }
                 }
                 
@@ -137,9 +137,9 @@ namespace CSharpToPythonLogic
                                 string cSkeleton_callArg = cSkeleton_callTypeArgs[cSkeleton_k].Trim();
                                 if (cSkeleton_sigArg != "?" && cSkeleton_callArg != cSkeleton_sigArg)
                                 {
-                                    Copyright_LorriVik_g361 cSkeleton_callEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_callArg);
-                                    Copyright_LorriVik_g361 cSkeleton_sigEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_sigArg);
-                                    if (cSkeleton_callEnum == Copyright_LorriVik_g361.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
+                                    DataType cSkeleton_callEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_callArg);
+                                    DataType cSkeleton_sigEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_sigArg);
+                                    if (cSkeleton_callEnum == DataType.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
                                     {
                                         cSkeleton_mismatchTypeArgs = true;
                                         break;
@@ -155,22 +155,22 @@ namespace CSharpToPythonLogic
 
                     if (!cSkeleton_mismatchTypeArgs)
                     {
-                        return _g1819.MemberReplacements[cSkeleton_typeName];
+                        return ConverterOptions.MemberReplacements[cSkeleton_typeName];
                     }
                 }
             }
             return null;
         }
 
-        internal static IReadOnlyList<_g398> FindSignaturesForObjects(string typeName, string argumentTypes, IReadOnlyList<_g387> genericObjects)
+        internal static IReadOnlyList<MemberReplacement> FindSignaturesForObjects(string typeName, string argumentTypes, IReadOnlyList<_g387> genericObjects)
         {
             List<string> cSkeleton_callArgTypes = _g2158._g2167(argumentTypes);
-            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
+            foreach (string cSkeleton_typeName in ConverterOptions.MemberReplacements.Keys)
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
                 _g2158._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
-                if (_g2038.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
+                if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
                 {
                     // 1. Method call arguments match the signature
                     bool cSkeleton_mismatch = false;
@@ -192,9 +192,9 @@ namespace CSharpToPythonLogic
                                 string cSkeleton_callArg = cSkeleton_callArgTypes[cSkeleton_k].Trim();
                                 if (cSkeleton_sigArg != "?" && cSkeleton_callArg != cSkeleton_sigArg)
                                 {
-                                    Copyright_LorriVik_g361 cSkeleton_callEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_callArg);
-                                    Copyright_LorriVik_g361 cSkeleton_sigEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_sigArg);
-                                    if (cSkeleton_callEnum == Copyright_LorriVik_g361.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
+                                    DataType cSkeleton_callEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_callArg);
+                                    DataType cSkeleton_sigEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_sigArg);
+                                    if (cSkeleton_callEnum == DataType.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
                                     {
                                         cSkeleton_mismatch = true;
                                         break;
@@ -210,7 +210,7 @@ namespace CSharpToPythonLogic
 
                     if (!cSkeleton_mismatch)
                     {
-                        return _g1819.MemberReplacements[cSkeleton_typeName];
+                        return ConverterOptions.MemberReplacements[cSkeleton_typeName];
                     }
                 }
 
@@ -241,9 +241,9 @@ namespace CSharpToPythonLogic
                                         string cSkeleton_callArg = cSkeleton_callTypeArgs[cSkeleton_k].Trim();
                                         if (cSkeleton_sigArg != "?" && cSkeleton_callArg != cSkeleton_sigArg)
                                         {
-                                            Copyright_LorriVik_g361 cSkeleton_callEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_callArg);
-                                            Copyright_LorriVik_g361 cSkeleton_sigEnum = _g2038.Copyright_LorriVik_g2101(cSkeleton_sigArg);
-                                            if (cSkeleton_callEnum == Copyright_LorriVik_g361.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
+                                            DataType cSkeleton_callEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_callArg);
+                                            DataType cSkeleton_sigEnum = ExpressionTypeInference.Copyright_LorriVik_g2101(cSkeleton_sigArg);
+                                            if (cSkeleton_callEnum == DataType.Empty || cSkeleton_callEnum != cSkeleton_sigEnum)
                                             {
                                                 cSkeleton_mismatchTypeArgs = true;
                                                 break;
@@ -259,7 +259,7 @@ namespace CSharpToPythonLogic
 
                             if (!cSkeleton_mismatchTypeArgs)
                             {
-                                return _g1819.MemberReplacements[cSkeleton_typeName];
+                                return ConverterOptions.MemberReplacements[cSkeleton_typeName];
                             }
                         }
                     }
@@ -289,9 +289,9 @@ namespace CSharpToPythonLogic
         }
         public static void ApplyTypeSignatures(ref string text)
         {
-            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
+            foreach (string cSkeleton_typeName in ConverterOptions.MemberReplacements.Keys)
             {
-                foreach (_g398 cSkeleton_signature in _g1819.MemberReplacements[cSkeleton_typeName])
+                foreach (MemberReplacement cSkeleton_signature in ConverterOptions.MemberReplacements[cSkeleton_typeName])
                 {
                     if (cSkeleton_signature._g402)
                     {
@@ -300,7 +300,7 @@ namespace CSharpToPythonLogic
                         if (cSkeleton_dotIndex > -1)
                         {
                             string cSkeleton_shortName = cSkeleton_typeName.Substring(cSkeleton_dotIndex + 1);
-                            if (_g2038.Copyright_LorriVik_g2141(cSkeleton_shortName, cSkeleton_typeName))
+                            if (ExpressionTypeInference.Copyright_LorriVik_g2141(cSkeleton_shortName, cSkeleton_typeName))
                             {
                                 cSkeleton_signature.Copyright_LorriVik_g416(ref text, cSkeleton_shortName);
                             }
@@ -312,22 +312,22 @@ namespace CSharpToPythonLogic
 
         public static void ApplyMemberSignatures(ref string text, List<string> lines, int lineIndex)
         {
-            if (_g1819.MemberReplacements == null || _g1819.MemberReplacements.Count == 0)
+            if (ConverterOptions.MemberReplacements == null || ConverterOptions.MemberReplacements.Count == 0)
             {
                 return;
             }
 
-            foreach (string cSkeleton_typeName in _g1819.MemberReplacements.Keys)
+            foreach (string cSkeleton_typeName in ConverterOptions.MemberReplacements.Keys)
             {
-                _g358 cSkeleton_appliesTo = _g358.Project;
+                SymbolOrigin cSkeleton_appliesTo = SymbolOrigin.Project;
                 
                 // Type names in the System namespace belong to core .NET.
-                if (_g832._g839(cSkeleton_typeName, "System."))
+                if (StringExtensions._g839(cSkeleton_typeName, "System."))
                 {
-                    cSkeleton_appliesTo = _g358.DotNet;
+                    cSkeleton_appliesTo = SymbolOrigin.DotNet;
                 }
 
-                foreach (_g398 cSkeleton_signature in _g1819.MemberReplacements[cSkeleton_typeName])
+                foreach (MemberReplacement cSkeleton_signature in ConverterOptions.MemberReplacements[cSkeleton_typeName])
                 {
                     if (!cSkeleton_signature._g400 && !cSkeleton_signature._g402)
                     {
@@ -337,7 +337,7 @@ namespace CSharpToPythonLogic
             }
         }
 
-        internal static bool TryApplyCallSignature(ref string text, IReadOnlyList<_g398> signatures, string memberName, ref int startIndex, ref int endIndex, out _g398 matchedSignature, _g2324 context)
+        internal static bool TryApplyCallSignature(ref string text, IReadOnlyList<MemberReplacement> signatures, string memberName, ref int startIndex, ref int endIndex, out MemberReplacement matchedSignature, _g2324 context)
         {
             matchedSignature = null;
             if (signatures == null || signatures.Count == 0)
@@ -345,7 +345,7 @@ namespace CSharpToPythonLogic
                 return false;
             }
 
-            foreach (_g398 cSkeleton_signature in signatures)
+            foreach (MemberReplacement cSkeleton_signature in signatures)
             {
                 if (cSkeleton_signature._g400)
                 {

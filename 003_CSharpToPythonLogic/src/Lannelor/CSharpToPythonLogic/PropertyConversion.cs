@@ -20,10 +20,10 @@ namespace CSharpToPythonLogic
                         {
                             string cSkeleton_neSpace, cSkeleton_className;
                             _g1724._g1764(cSkeleton_usingEntry, out cSkeleton_neSpace, out cSkeleton_className);
-                            IReadOnlyList<_g2537> cSkeleton_refTypeMembers = _g2500._g2258._g2529(cSkeleton_neSpace, Copyright_LorriVik_g1251._g1260(cSkeleton_className));
+                            IReadOnlyList<TypeReferenceContext> cSkeleton_refTypeMembers = UserSymbolTable._g2258._g2529(cSkeleton_neSpace, Copyright_LorriVik_g1251._g1260(cSkeleton_className));
                             if (cSkeleton_refTypeMembers != null)
                             {
-                                foreach (_g2537 cSkeleton_refTypeMember in cSkeleton_refTypeMembers)
+                                foreach (TypeReferenceContext cSkeleton_refTypeMember in cSkeleton_refTypeMembers)
                                 {
                                     if (cSkeleton_refTypeMember._g279._name == cSkeleton_propName)
                                         return false;
@@ -32,7 +32,7 @@ namespace CSharpToPythonLogic
                         }
                     }
 
-                    bool cSkeleton_readOnlyProp = _g832._g843(line, "set;") == -1;
+                    bool cSkeleton_readOnlyProp = StringExtensions._g843(line, "set;") == -1;
 
                     int cSkeleton_index2 = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, cSkeleton_index1);
                     string cSkeleton_remainingAfterPropGetter;
@@ -56,9 +56,9 @@ namespace CSharpToPythonLogic
                     int m  = _g1960._g2002(line, "override ", 0, true);
                     if (m > -1)
                         line = line.Remove(m, "override ".Length);
-                    if (cSkeleton_readOnlyProp && _g832._g843(line, "readonly") == -1)
+                    if (cSkeleton_readOnlyProp && StringExtensions._g843(line, "readonly") == -1)
                     {
-                        string cSkeleton_keyword = _g1023.GetAccessModifier(line);
+                        string cSkeleton_keyword = LogicHeaders.GetAccessModifier(line);
                         if (cSkeleton_keyword.Length > 0)
                             line = _g1960._g1995(line, cSkeleton_keyword, cSkeleton_keyword + " readonly", false, true);
                         else
@@ -91,7 +91,7 @@ namespace CSharpToPythonLogic
                                     char c2 = line[eqIndex - 1];
                                     if (c2 != '=' && c2 != '!' && c2 != '<' && c2 != '>')
                                     {
-                                        string dtString = _g1724.Copyright_LorriVik_g1786(line, cSkeleton_index1, _g1722.None).Trim();
+                                        string dtString = _g1724.Copyright_LorriVik_g1786(line, cSkeleton_index1, Precedence.None).Trim();
                                         if (dtString.Length > 0)
                                         {
                                             bool typeFound = false;
@@ -103,11 +103,11 @@ namespace CSharpToPythonLogic
                                                     cSkeleton_arrBaseType = dtString.Substring(0, cSkeleton_bracketIndex).TrimEnd();
                                                 else
                                                     cSkeleton_arrBaseType = dtString;
-                                                typeFound = _g2500._g2258._g162(cSkeleton_arrBaseType) || _g2500._g2258.Copyright_LorriVik_g2536(cSkeleton_arrBaseType);
+                                                typeFound = UserSymbolTable._g2258._g162(cSkeleton_arrBaseType) || UserSymbolTable._g2258.Copyright_LorriVik_g2536(cSkeleton_arrBaseType);
                                             }
                                             else
                                             {
-                                                if (Copyright_LorriVik_g1161.HasPropertyValue(dtString, out bool cSkeleton_isCSType))
+                                                if (HelperMethodsDeclAndRef.HasPropertyValue(dtString, out bool cSkeleton_isCSType))
                                                     typeFound = cSkeleton_isCSType;
                                             }
                                             if (typeFound)

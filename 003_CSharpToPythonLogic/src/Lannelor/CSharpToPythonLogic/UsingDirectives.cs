@@ -9,7 +9,7 @@ namespace CSharpToPythonLogic
         #region Member Fields
 
         private static readonly List<string> importedNamespaces = new List<string>();
-        private static readonly List<_g740> usingMetadata = new List<_g740>();
+        private static readonly List<IdentifierInfo> usingMetadata = new List<IdentifierInfo>();
         private static readonly ConcurrentDictionary<string, MemberNameSet> namespaceMembers = new ConcurrentDictionary<string, MemberNameSet>();
         private sealed class MemberNameSet
         {
@@ -77,7 +77,7 @@ namespace CSharpToPythonLogic
         {
             foreach (string neSpace in importedNamespaces)
             {
-                if (neSpace != "System" && !_g832._g839(neSpace, "System."))
+                if (neSpace != "System" && !StringExtensions._g839(neSpace, "System."))
                 {
                     int index1 = -1;
                     while ((index1 = _g1960._g2002(text, neSpace + ".", index1 + 1, true)) > -1)
@@ -123,7 +123,7 @@ namespace CSharpToPythonLogic
                     if (namespaceMembers[neSpace].Contains(classShortForm))
                     {
                         int cSkeleton_count = complexLongList.Length > 0 ? Copyright_LorriVik_g1251._g1260(complexLongList) : 0;
-                        _g740 cSkeleton_newUsingMetadata = new _g740(classShortForm, complexLongList, Copyright_LorriVik_g1161.GetLocalUCObjInitConverters(neSpace, cSkeleton_count, classShortForm), GetTypeArguments(neSpace, cSkeleton_count, classShortForm), neSpace, checkOnly);
+                        IdentifierInfo cSkeleton_newUsingMetadata = new IdentifierInfo(classShortForm, complexLongList, HelperMethodsDeclAndRef.GetLocalUCObjInitConverters(neSpace, cSkeleton_count, classShortForm), GetTypeArguments(neSpace, cSkeleton_count, classShortForm), neSpace, checkOnly);
                         
                         // Only valid using metadata is kept.
                         if (cSkeleton_newUsingMetadata._g744)
@@ -135,12 +135,12 @@ namespace CSharpToPythonLogic
             }
 
             // Otherwise check whether the using statement names a known reference type outside the System namespace.
-            if (!neSpaceProcessed && !_g832._g839(longClass, "System"))
+            if (!neSpaceProcessed && !StringExtensions._g839(longClass, "System"))
             {
                 int cSkeleton_count = complexLongList.Length > 0 ? Copyright_LorriVik_g1251._g1260(complexLongList) : 0;
-                if (_g2500._g2258._g1655(longClass, cSkeleton_count) || (cSkeleton_count == 0 && _g2038._g2099(longClass)))
+                if (UserSymbolTable._g2258._g1655(longClass, cSkeleton_count) || (cSkeleton_count == 0 && ExpressionTypeInference._g2099(longClass)))
                 {
-                    _g740 cSkeleton_newUsingMetadata = new _g740(longClass, complexLongList, Copyright_LorriVik_g1161.GetLocalUCObjInitConverters("", cSkeleton_count, longClass), GetTypeArguments("", cSkeleton_count, longClass), "", checkOnly);
+                    IdentifierInfo cSkeleton_newUsingMetadata = new IdentifierInfo(longClass, complexLongList, HelperMethodsDeclAndRef.GetLocalUCObjInitConverters("", cSkeleton_count, longClass), GetTypeArguments("", cSkeleton_count, longClass), "", checkOnly);
                     
                     // Only valid using metadata is kept.
                     if (cSkeleton_newUsingMetadata._g744)
@@ -157,7 +157,7 @@ namespace CSharpToPythonLogic
         {
             List<string> cSkeleton_cSArgs;
             string cSkeleton_lookupName = (neSpace.Length > 0 ? neSpace + "." : "") + typeName;
-            _g2558 cSkeleton_refMethod = _g2500._g2258._g1654(cSkeleton_lookupName, genericCount);
+            ConvertedTypeDetails cSkeleton_refMethod = UserSymbolTable._g2258._g1654(cSkeleton_lookupName, genericCount);
             if (cSkeleton_refMethod != null)
             {
                 if (cSkeleton_refMethod._g828(out cSkeleton_cSArgs))
@@ -167,9 +167,9 @@ namespace CSharpToPythonLogic
             }
             else
             {
-                if (_g2257._g2258._g139(cSkeleton_lookupName, genericCount, out cSkeleton_cSArgs))
+                if (LibraryTypes._g2258._g139(cSkeleton_lookupName, genericCount, out cSkeleton_cSArgs))
                     return cSkeleton_cSArgs;
-                else if (_g2257._g2258._g138(cSkeleton_lookupName, genericCount, out cSkeleton_cSArgs))
+                else if (LibraryTypes._g2258._g138(cSkeleton_lookupName, genericCount, out cSkeleton_cSArgs))
                     return cSkeleton_cSArgs;
             }
             return null;
@@ -189,10 +189,10 @@ namespace CSharpToPythonLogic
             foreach (string namespaceString in namespaceMembers.Keys)
             {
                 // Only framework namespaces are kept.
-                if (!_g832._g839(namespaceString, "System") &&
-                  !_g832._g839(namespaceString, "Microsoft.Win32") &&
-                  !_g832._g839(namespaceString, "Microsoft.VisualBasic") &&
-                  !_g832._g839(namespaceString, "Microsoft.SqlServer"))
+                if (!StringExtensions._g839(namespaceString, "System") &&
+                  !StringExtensions._g839(namespaceString, "Microsoft.Win32") &&
+                  !StringExtensions._g839(namespaceString, "Microsoft.VisualBasic") &&
+                  !StringExtensions._g839(namespaceString, "Microsoft.SqlServer"))
                 {
                     namespacesToRemove.Add(namespaceString);
                 }
@@ -258,7 +258,7 @@ namespace CSharpToPythonLogic
         /// <param name="partialTypes">Partial type data, shared across calls.</param>
         /// <param name="partialTypesFound">True when a partial type was found.</param>
         /// <param name="removeWholeText">True when partial types were found and nothing else remains to be kept.</param>
-        public static void CollectPartialTypes(ref string text, string fileName, Encoding encoding, Dictionary<string, _g702> partialTypes, out bool partialTypesFound, out bool removeWholeText)
+        public static void CollectPartialTypes(ref string text, string fileName, Encoding encoding, Dictionary<string, CombinedSourceFile> partialTypes, out bool partialTypesFound, out bool removeWholeText)
         {
             partialTypesFound = false;
             removeWholeText = false;
@@ -274,7 +274,7 @@ namespace CSharpToPythonLogic
             List<string> cSkeleton_modifiers = new List<string>();
             Stack<string> cSkeleton_currentTypes = new Stack<string>();
 
-            Copyright_LorriVik_g1131 cSkeleton_brackets = new Copyright_LorriVik_g1131();
+            CommentStar cSkeleton_brackets = new CommentStar();
             bool cSkeleton_collectModifiers = false;
 
             int cSkeleton_index1 = -1;
@@ -301,7 +301,7 @@ namespace CSharpToPythonLogic
                         cSkeleton_processLine = false;
                     }
                 }
-                else if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, _g482._g533 + " ", true, true))
+                else if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, AstConversionResources._g533 + " ", true, true))
                 {
                     cSkeleton_attributes.Add(cSkeleton_line2);
                     cSkeleton_processLine = false;
@@ -334,16 +334,16 @@ namespace CSharpToPythonLogic
                             }
                         }
                     }
-                    else if (_g1023.IsDelegateDeclaration(cSkeleton_line2) || _g1023.IsEnumHeader(cSkeleton_line2))
+                    else if (LogicHeaders.IsDelegateDeclaration(cSkeleton_line2) || LogicHeaders.IsEnumHeader(cSkeleton_line2))
                     {
                         cSkeleton_isMatch = true;
                         cSkeleton_collectModifiers = true;
                     }
                     else if (Copyright_LorriVik_g466.Copyright_LorriVik_g471(cSkeleton_line2, cSkeleton_linesAL, cSkeleton_index1))
                     {
-                        if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, _g482._g510 + " ", true, true))
+                        if (_g1960.Copyright_LorriVik_g1976(cSkeleton_line2, 0, AstConversionResources._g510 + " ", true, true))
                         {
-                            cSkeleton_currentTypes.Push(_g1023.GetNamespaceName(cSkeleton_line2));
+                            cSkeleton_currentTypes.Push(LogicHeaders.GetNamespaceName(cSkeleton_line2));
                             cSkeleton_brackets.Push();
                             cSkeleton_collectModifiers = true;
                         }
@@ -353,11 +353,11 @@ namespace CSharpToPythonLogic
                             bool cSkeleton_isStruct = false;
                             bool cSkeleton_isInterface = false;
 
-                            if (_g1023.IsClassHeader(cSkeleton_line2))
+                            if (LogicHeaders.IsClassHeader(cSkeleton_line2))
                                 cSkeleton_isClass = true;
-                            else if (_g1023.IsStructureHeader(cSkeleton_line2))
+                            else if (LogicHeaders.IsStructureHeader(cSkeleton_line2))
                                 cSkeleton_isStruct = true;
-                            else if (_g1023.IsInterfaceHeader(cSkeleton_line2))
+                            else if (LogicHeaders.IsInterfaceHeader(cSkeleton_line2))
                                 cSkeleton_isInterface = true;
 
                             if (cSkeleton_isClass || cSkeleton_isStruct || cSkeleton_isInterface)
@@ -370,24 +370,24 @@ namespace CSharpToPythonLogic
                                 {
                                     string cSkeleton_neSpacePrefix = _g1724._g1808(cSkeleton_currentTypes);
                                     string cSkeleton_typeName;
-                                    _g362 cSkeleton_typeType;
+                                    TypeCategory cSkeleton_typeType;
                                     if (cSkeleton_isClass)
                                     {
-                                        cSkeleton_typeName = _g1023.GetClassName(cSkeleton_line2);
-                                        cSkeleton_typeType = _g362.ClassType;
+                                        cSkeleton_typeName = LogicHeaders.GetClassName(cSkeleton_line2);
+                                        cSkeleton_typeType = TypeCategory.ClassType;
                                     }
                                     else if (cSkeleton_isStruct)
                                     {
-                                        cSkeleton_typeName = _g1023.GetStructName(cSkeleton_line2);
-                                        cSkeleton_typeType = _g362.DotNetStructType;
+                                        cSkeleton_typeName = LogicHeaders.GetStructName(cSkeleton_line2);
+                                        cSkeleton_typeType = TypeCategory.DotNetStructType;
                                     }
                                     else
                                     {
-                                        cSkeleton_typeName = _g1023.GetInterfaceName(cSkeleton_line2);
-                                        cSkeleton_typeType = _g362.InterfaceType;
+                                        cSkeleton_typeName = LogicHeaders.GetInterfaceName(cSkeleton_line2);
+                                        cSkeleton_typeType = TypeCategory.InterfaceType;
                                     }
 
-                                    _g1023.SplitTypeHeader(cSkeleton_line2, out string attributes, out string complexGenericList, out string typesImplemented, out string genericContraints);
+                                    LogicHeaders.SplitTypeHeader(cSkeleton_line2, out string attributes, out string complexGenericList, out string typesImplemented, out string genericContraints);
 
                                     string cSkeleton_typeKey;
                                     if (cSkeleton_neSpacePrefix.Length > 0)
@@ -412,7 +412,7 @@ namespace CSharpToPythonLogic
                                     if (partialTypes.ContainsKey(cSkeleton_typeKey))
                                         partialTypes[cSkeleton_typeKey].Merge(attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames);
                                     else
-                                        partialTypes.Add(cSkeleton_typeKey, new _g702(cSkeleton_typeType, attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames, cSkeleton_currentTypes, fileName, encoding));
+                                        partialTypes.Add(cSkeleton_typeKey, new CombinedSourceFile(cSkeleton_typeType, attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames, cSkeleton_currentTypes, fileName, encoding));
                                     cSkeleton_modifiers.Clear();
                                     cSkeleton_declaredMemberNames.Clear();
                                     cSkeleton_index1 = cSkeleton_lineIndex;

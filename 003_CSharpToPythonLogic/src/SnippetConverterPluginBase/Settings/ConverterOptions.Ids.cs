@@ -1,8 +1,8 @@
-global using _g1819 = CSharpToPythonLogic.ConverterOptions;
+global using ConverterOptions = CSharpToPythonLogic.ConverterOptions;
 
 namespace CSharpToPythonLogic;
 
-/// <summary>The members of <see cref="ConverterOptions"/> under the ids Options.PythonConversionOptions and the desktop program use (_g1819).</summary>
+/// <summary>The members of <see cref="ConverterOptions"/> under the ids Options.PythonConversionOptions and the desktop program use (ConverterOptions).</summary>
 public static partial class ConverterOptions
 {
     public static T _g1858<T>(string name, string defaultValue, IReadOnlyDictionary<string, T> dictionary) where T : struct => GetOption(name, defaultValue, dictionary);

@@ -151,9 +151,9 @@ static partial class ElnoRio
     {
         get
         {
-            if (_g73.TargetIsJava)
+            if (ProductFileType.TargetIsJava)
                 return GetBoolSetting(IncludeUtf8BomKey, false);
-            else if (_g73.IsCSharpToJava)
+            else if (ProductFileType.IsCSharpToJava)
                 return GetBoolSetting(IncludeUtf8BomKey, false);
             return GetBoolSetting(IncludeUtf8BomKey, true); 
         }
@@ -194,10 +194,10 @@ static partial class ElnoRio
     {
         settings.SimpleSettings = [];
 
-        var startIndex = _g832._g843(content, "<simple_settings>");
+        var startIndex = StringExtensions._g843(content, "<simple_settings>");
         if (startIndex > -1)
         {
-            var endIndex = _g832._g843(content, "</simple_settings", startIndex);
+            var endIndex = StringExtensions._g843(content, "</simple_settings", startIndex);
             if (endIndex > -1)
             {
                 int nameStart, nameEnd, valueEnd;
@@ -208,7 +208,7 @@ static partial class ElnoRio
                     nameEnd = content.IndexOf('>', nameStart);
                     name = content.Substring(nameStart + 1, (nameEnd - nameStart) - 1);
                     name = name.Trim();
-                    valueEnd = _g832._g843(content, "</" + name + ">", nameEnd);
+                    valueEnd = StringExtensions._g843(content, "</" + name + ">", nameEnd);
                     if (valueEnd > -1 && valueEnd < endIndex)
                     {
                         if (valueEnd == nameEnd + 1)
@@ -264,36 +264,36 @@ static partial class ElnoRio
     }
     static void ImportResolvedAssemblies(string content)
     {
-        var startIndex = _g832._g843(content, "<resolved_assemblies>");
+        var startIndex = StringExtensions._g843(content, "<resolved_assemblies>");
         if (startIndex > -1)
         {
-            var endIndex = _g832._g843(content, "</resolved_assemblies", startIndex);
+            var endIndex = StringExtensions._g843(content, "</resolved_assemblies", startIndex);
             if (endIndex > -1)
             {
                 var sourceStartIndex = startIndex;
                 int sourceEndIndex;
                 settings.ResolvedAssemblies.Clear();
-                sourceStartIndex = _g832._g843(content, "<source>", sourceStartIndex + 1);
+                sourceStartIndex = StringExtensions._g843(content, "<source>", sourceStartIndex + 1);
                 while (sourceStartIndex > -1 && sourceStartIndex < endIndex)
                 {
-                    sourceEndIndex = _g832._g843(content, "</source>", sourceStartIndex);
+                    sourceEndIndex = StringExtensions._g843(content, "</source>", sourceStartIndex);
                     if (sourceEndIndex == -1) break;
                     var sourcePlatformName = _g2179.Copyright_LorriVik_g2186(content, "source_name", sourceStartIndex, sourceEndIndex);
                     settings.ResolvedAssemblies.Add(sourcePlatformName, []);
-                    var assemblyStartIndex = _g832._g843(content, "<assembly_info>", sourceStartIndex + 1);
+                    var assemblyStartIndex = StringExtensions._g843(content, "<assembly_info>", sourceStartIndex + 1);
                     int assemblyEndIndex;
                     while (assemblyStartIndex > -1 && assemblyStartIndex < sourceEndIndex)
                     {
-                        assemblyEndIndex = _g832._g843(content, "</assembly_info>", assemblyStartIndex);
+                        assemblyEndIndex = StringExtensions._g843(content, "</assembly_info>", assemblyStartIndex);
                         if (assemblyEndIndex == -1) break;
                         var name = _g2179.Copyright_LorriVik_g2186(content, "assembly_name", assemblyStartIndex, assemblyEndIndex);
                         var path = _g2179.Copyright_LorriVik_g2186(content, "assembly_path", assemblyStartIndex, assemblyEndIndex);
                         settings.ResolvedAssemblies[sourcePlatformName].Add(new AssemblyInfo(name, path));
                         assemblyStartIndex = assemblyEndIndex;
-                        assemblyStartIndex = _g832._g843(content, "<assembly_info>", assemblyStartIndex + 1);
+                        assemblyStartIndex = StringExtensions._g843(content, "<assembly_info>", assemblyStartIndex + 1);
                     }
                     sourceStartIndex = sourceEndIndex;
-                    sourceStartIndex = _g832._g843(content, "<source>", sourceStartIndex + 1);
+                    sourceStartIndex = StringExtensions._g843(content, "<source>", sourceStartIndex + 1);
                 }
             }
         }
@@ -386,13 +386,13 @@ static partial class ElnoRio
     }
     static void ImportRecentProjects(string content)
     {
-        var startIndex = _g832._g843(content, "<most_recent_projects_or_solutions_converted>");
+        var startIndex = StringExtensions._g843(content, "<most_recent_projects_or_solutions_converted>");
         if (startIndex == -1)
         {
             int fileCount = 0;
             foreach (var sourceName in settings.History.Keys)
             {
-                if (_g832.EndsWithIgnoreCase(sourceName, ".sln") || _g832.EndsWithIgnoreCase(sourceName, ".csproj") || _g832.EndsWithIgnoreCase(sourceName, ".vbproj"))
+                if (StringExtensions.EndsWithIgnoreCase(sourceName, ".sln") || StringExtensions.EndsWithIgnoreCase(sourceName, ".csproj") || StringExtensions.EndsWithIgnoreCase(sourceName, ".vbproj"))
                 {
                     foreach (var x in settings.History[sourceName])
                     {
@@ -410,15 +410,15 @@ static partial class ElnoRio
         }
         if (startIndex > -1)
         {
-            var endIndex = _g832._g843(content, "</most_recent_projects_or_solutions_converted", startIndex);
+            var endIndex = StringExtensions._g843(content, "</most_recent_projects_or_solutions_converted", startIndex);
             if (endIndex > -1)
             {
                 settings.RecentProjects.Clear();
-                var itemStartIndex = _g832._g843(content, "<item>", startIndex + 1);
+                var itemStartIndex = StringExtensions._g843(content, "<item>", startIndex + 1);
                 int itemEndIndex;
                 while (itemStartIndex > -1 && itemStartIndex < endIndex)
                 {
-                    itemEndIndex = _g832._g843(content, "</item>", itemStartIndex);
+                    itemEndIndex = StringExtensions._g843(content, "</item>", itemStartIndex);
                     if (itemEndIndex == -1) break;
                     if (long.TryParse(_g2179.Copyright_LorriVik_g2186(content, "conversion_date_ticks", itemStartIndex, itemEndIndex),
                         out long date_ticks))
@@ -432,14 +432,14 @@ static partial class ElnoRio
                         }
                     }
                     itemStartIndex = itemEndIndex;
-                    itemStartIndex = _g832._g843(content, "<item>", itemStartIndex + 1);
+                    itemStartIndex = StringExtensions._g843(content, "<item>", itemStartIndex + 1);
                 }
             }
         }
     }
     public static void AddRecentProject(string source, string target)
     {
-        _g2704? itemToRemove = null;
+        ConversionResultMessagesDateGrouped? itemToRemove = null;
         foreach (var x in settings.RecentProjects)
         {
             if (x._g2699 == source && x._g2700 == target)
@@ -453,7 +453,7 @@ static partial class ElnoRio
             settings.RecentProjects.RemoveAt(0);
         settings.RecentProjects.Add(new(source, target, DateTime.Now));
     }
-    public static IReadOnlyList<_g2704> RecentProjects
+    public static IReadOnlyList<ConversionResultMessagesDateGrouped> RecentProjects
     {
         get
         {
@@ -488,13 +488,13 @@ static partial class ElnoRio
     }
     static void ImportRecentFolders(string content)
     {
-        var startIndex = _g832._g843(content, "<most_recent_folders_converted>");
+        var startIndex = StringExtensions._g843(content, "<most_recent_folders_converted>");
         if (startIndex == -1)
         {
             int folderCount = 0;
             foreach (var sourceName in settings.History.Keys)
             {
-                if (!_g832.EndsWithIgnoreCase(sourceName, ".sln") && !_g832.EndsWithIgnoreCase(sourceName, ".csproj") && !_g832.EndsWithIgnoreCase(sourceName, ".vbproj"))
+                if (!StringExtensions.EndsWithIgnoreCase(sourceName, ".sln") && !StringExtensions.EndsWithIgnoreCase(sourceName, ".csproj") && !StringExtensions.EndsWithIgnoreCase(sourceName, ".vbproj"))
                 {
                     foreach (var x in settings.History[sourceName])
                     {
@@ -512,15 +512,15 @@ static partial class ElnoRio
         }
         if (startIndex > -1)
         {
-            var endIndex = _g832._g843(content, "</most_recent_folders_converted", startIndex);
+            var endIndex = StringExtensions._g843(content, "</most_recent_folders_converted", startIndex);
             if (endIndex > -1)
             {
                 settings.RecentFolders.Clear();
-                var itemStartIndex = _g832._g843(content, "<item>", startIndex + 1);
+                var itemStartIndex = StringExtensions._g843(content, "<item>", startIndex + 1);
                 int itemEndIndex;
                 while (itemStartIndex > -1 && itemStartIndex < endIndex)
                 {
-                    itemEndIndex = _g832._g843(content, "</item>", itemStartIndex);
+                    itemEndIndex = StringExtensions._g843(content, "</item>", itemStartIndex);
                     if (itemEndIndex == -1) break;
                     if (long.TryParse(_g2179.Copyright_LorriVik_g2186(content, "conversion_date_ticks", itemStartIndex, itemEndIndex),
                         out long date_ticks))
@@ -534,14 +534,14 @@ static partial class ElnoRio
                         }
                     }
                     itemStartIndex = itemEndIndex;
-                    itemStartIndex = _g832._g843(content, "<item>", itemStartIndex + 1);
+                    itemStartIndex = StringExtensions._g843(content, "<item>", itemStartIndex + 1);
                 }
             }
         }
     }
     public static void AddRecentFolder(string source, string target)
     {
-        Copyright_LorriVik_g2696? itemToRemove = null;
+        ConversionResultMessages? itemToRemove = null;
         foreach (var x in settings.RecentFolders)
         {
             if (x._g2699 == source && x._g2700 == target)
@@ -555,7 +555,7 @@ static partial class ElnoRio
             settings.RecentFolders.RemoveAt(0);
         settings.RecentFolders.Add(new(source, target, DateTime.Now));
     }
-    public static IReadOnlyList<Copyright_LorriVik_g2696> RecentFolders
+    public static IReadOnlyList<ConversionResultMessages> RecentFolders
     {
         get
         {
@@ -608,26 +608,26 @@ static partial class ElnoRio
     }
     static void ImportHistoryItems(string content)
     {
-        var startIndex = _g832._g843(content, "<history_items>");
+        var startIndex = StringExtensions._g843(content, "<history_items>");
         if (startIndex > -1)
         {
-            var endIndex = _g832._g843(content, "</history_items", startIndex);
+            var endIndex = StringExtensions._g843(content, "</history_items", startIndex);
             if (endIndex > -1)
             {
                 settings.History.Clear();
-                int itemStartIndex = _g832._g843(content, "<item>", startIndex + 1);
+                int itemStartIndex = StringExtensions._g843(content, "<item>", startIndex + 1);
                 int itemEndIndex;
                 while (itemStartIndex > -1 && itemStartIndex < endIndex)
                 {
-                    itemEndIndex = _g832._g843(content, "</item>", itemStartIndex);
+                    itemEndIndex = StringExtensions._g843(content, "</item>", itemStartIndex);
                     if (itemEndIndex == -1) break;
                     var sourceName = _g2179.Copyright_LorriVik_g2186(content, "source_name", itemStartIndex, itemEndIndex);
                     settings.History.Add(sourceName, []);
-                    var targetStartIndex = _g832._g843(content, "<target_and_stats>", itemStartIndex + 1);
+                    var targetStartIndex = StringExtensions._g843(content, "<target_and_stats>", itemStartIndex + 1);
                     int targetEndIndex;
                     while (targetStartIndex > -1 && targetStartIndex < itemEndIndex)
                     {
-                        targetEndIndex = _g832._g843(content, "</target_and_stats>", targetStartIndex);
+                        targetEndIndex = StringExtensions._g843(content, "</target_and_stats>", targetStartIndex);
                         if (targetEndIndex == -1) break;
                         var name = _g2179.Copyright_LorriVik_g2186(content, "target", targetStartIndex, targetEndIndex);
                         var noteText = _g2179.Copyright_LorriVik_g2186(content, "note_count", targetStartIndex, targetEndIndex);
@@ -639,10 +639,10 @@ static partial class ElnoRio
                         var conversionDate = _g2179.Copyright_LorriVik_g2186(content, "conversion_date", targetStartIndex, targetEndIndex);
                         settings.History[sourceName].Add(new(name, notes, warnings, tasks, conversionDate));
                         targetStartIndex = targetEndIndex;
-                        targetStartIndex = _g832._g843(content, "<target_and_stats>", targetStartIndex + 1);
+                        targetStartIndex = StringExtensions._g843(content, "<target_and_stats>", targetStartIndex + 1);
                     }
                     itemStartIndex = itemEndIndex;
-                    itemStartIndex = _g832._g843(content, "<item>", itemStartIndex + 1);
+                    itemStartIndex = StringExtensions._g843(content, "<item>", itemStartIndex + 1);
                 }
             }
         }
@@ -753,8 +753,8 @@ static partial class ElnoRio
     {
         public Dictionary<string, string> SimpleSettings = [];
         public Dictionary<string, List<TargetProjectAndStats>> History = [];
-        public List<_g2704> RecentProjects { get; } = [];
-        public List<Copyright_LorriVik_g2696> RecentFolders { get; } = [];
+        public List<ConversionResultMessagesDateGrouped> RecentProjects { get; } = [];
+        public List<ConversionResultMessages> RecentFolders { get; } = [];
         public Dictionary<string, List<AssemblyInfo>> ResolvedAssemblies = [];
     }
     class AssemblyInfo

@@ -209,10 +209,10 @@ namespace CSharpToPythonLogic
             => ConvertMemberFieldReferences(ref statement, ignoreLengthMember, instanceName, prefix, lines, ref insertedLines, isTopLevel, StatementContextOf(false));
 
         /// <summary>The tracked members recorded under a type key (a namespace-qualified type name) for a type of that arity.</summary>
-        public IReadOnlyList<_g2537> _g2529(string typeKey, int typeParameterCount)
+        public IReadOnlyList<TypeReferenceContext> _g2529(string typeKey, int typeParameterCount)
         {
             TypeSymbol type = LookupType(typeKey, typeParameterCount);
-            if (_g187.TryGetValue(type != null ? type.FullName : typeKey, out List<_g2537> members) || _g187.TryGetValue(typeKey, out members))
+            if (_g187.TryGetValue(type != null ? type.FullName : typeKey, out List<TypeReferenceContext> members) || _g187.TryGetValue(typeKey, out members))
                 return members;
             return null;
         }

@@ -1,4 +1,4 @@
-/// <summary>The members of <see cref="ExpressionTypeInfo"/> under the ids the converter passes use (_g2413).</summary>
+/// <summary>The members of <see cref="ExpressionTypeInfo"/> under the ids the converter passes use (ExpressionTypeInfo).</summary>
 internal sealed partial class ExpressionTypeInfo
 {
 	public string _g365 => Name;

@@ -17,7 +17,7 @@ public abstract class ProjectFileAnalyzer
 
     public virtual void Reset()
     {
-        _g2257._g2258._g132();
+        LibraryTypes._g2258._g132();
         IsDotNetCore = false;
         IsSdkStyle = false;
         _sdkName = "";
@@ -38,7 +38,7 @@ public abstract class ProjectFileAnalyzer
             if (close > -1)
             {
                 string value = text.Substring(open + 1, close - open - 1).Trim();
-                if (_g832._g839(value, "$([MSBuild]::Escape('"))
+                if (StringExtensions._g839(value, "$([MSBuild]::Escape('"))
                 {
                     int open2 = value.IndexOf('\'');
                     int close2 = value.IndexOf('\'', open2 + 1);
@@ -55,7 +55,7 @@ public abstract class ProjectFileAnalyzer
     public string GetElementValue(string text, string tag, int tagLocation)
     {
         int startLocaion = tagLocation + tag.Length;
-        int stopLocaion = _g832._g843(text, tag.Replace("<", "</"), startLocaion);
+        int stopLocaion = StringExtensions._g843(text, tag.Replace("<", "</"), startLocaion);
         if (stopLocaion > -1)
             return text.Substring(startLocaion, stopLocaion - startLocaion).Trim();
         return "";
@@ -70,13 +70,13 @@ public abstract class ProjectFileAnalyzer
 
     public void AnalyzeProjectFile(string text, out bool isLegacyProject)
     {
-        if (_g832.IndexOfIgnoreCase(text, "<VisualStudioProject") > -1)
+        if (StringExtensions.IndexOfIgnoreCase(text, "<VisualStudioProject") > -1)
         {
             isLegacyProject = true;
             return;
         }
         isLegacyProject = false;
-        int Project_Sdk_Location = _g832.IndexOfIgnoreCase(text, "<Project Sdk");
+        int Project_Sdk_Location = StringExtensions.IndexOfIgnoreCase(text, "<Project Sdk");
         if (Project_Sdk_Location > -1)
         {
             IsSdkStyle = true;
@@ -87,7 +87,7 @@ public abstract class ProjectFileAnalyzer
         }
         else
         {
-            int Sdk_Name_Location = _g832.IndexOfIgnoreCase(text, "<Sdk Name");
+            int Sdk_Name_Location = StringExtensions.IndexOfIgnoreCase(text, "<Sdk Name");
             if (Sdk_Name_Location > -1)
             {
                 IsSdkStyle = true;
@@ -95,12 +95,12 @@ public abstract class ProjectFileAnalyzer
             }
         }
 
-        IsDotNetCore = _sdkName.Length > 0 && _g832.IndexOfIgnoreCase(text, "netcoreapp") > -1;
+        IsDotNetCore = _sdkName.Length > 0 && StringExtensions.IndexOfIgnoreCase(text, "netcoreapp") > -1;
 
         if (!IsDotNetCore && _sdkName.Length > 0)
         {
             //This is needed for: <Sdk Name="Microsoft.NET.Sdk" Version="1.0.0">
-            int TargetFrameworkLocation = _g832.IndexOfIgnoreCase(text, "<TargetFramework");
+            int TargetFrameworkLocation = StringExtensions.IndexOfIgnoreCase(text, "<TargetFramework");
             if (TargetFrameworkLocation > -1)
             {
                 int startTagEndBracketLocation = text.IndexOf('>', TargetFrameworkLocation);
@@ -110,7 +110,7 @@ public abstract class ProjectFileAnalyzer
                     if (endTagStartBracketLocation > -1)
                     {
                         string TagValue = text.Substring(startTagEndBracketLocation + 1, endTagStartBracketLocation - startTagEndBracketLocation - 1);
-                        int netLocaion = _g832.IndexOfIgnoreCase(TagValue, "net");
+                        int netLocaion = StringExtensions.IndexOfIgnoreCase(TagValue, "net");
                         if (netLocaion == 0 || (netLocaion > 0 && TagValue[netLocaion - 1] == ';'))
                         {
                             if (netLocaion + 3 < TagValue.Length && char.IsDigit(TagValue[netLocaion + 3]) && netLocaion + 4 < TagValue.Length)
@@ -127,13 +127,13 @@ public abstract class ProjectFileAnalyzer
             }
         }
 
-        if (_g832.IndexOfIgnoreCase(text, "<MyType>WindowsForms</MyType>") > -1 || ((IsSdkStyle || IsDotNetCore) && (_g832.IndexOfIgnoreCase(text, "<UseWinForms>true") > -1) || ((IsSdkStyle || IsDotNetCore) && _g832.IndexOfIgnoreCase(text, "<UseWindowsForms>true") > -1)))
+        if (StringExtensions.IndexOfIgnoreCase(text, "<MyType>WindowsForms</MyType>") > -1 || ((IsSdkStyle || IsDotNetCore) && (StringExtensions.IndexOfIgnoreCase(text, "<UseWinForms>true") > -1) || ((IsSdkStyle || IsDotNetCore) && StringExtensions.IndexOfIgnoreCase(text, "<UseWindowsForms>true") > -1)))
             IsWinForms = true;
-        else if (_g832.IndexOfIgnoreCase(text, "60dc8134-eba5-43b8-bcc9-bb4bc16c2548") > -1 || ((IsSdkStyle || IsDotNetCore) && _g832.IndexOfIgnoreCase(text, "<UseWPF>true") > -1))
+        else if (StringExtensions.IndexOfIgnoreCase(text, "60dc8134-eba5-43b8-bcc9-bb4bc16c2548") > -1 || ((IsSdkStyle || IsDotNetCore) && StringExtensions.IndexOfIgnoreCase(text, "<UseWPF>true") > -1))
             IsWpf = true;
-        else if (_g832.IndexOfIgnoreCase(text, "System.Windows.Forms") > -1)
+        else if (StringExtensions.IndexOfIgnoreCase(text, "System.Windows.Forms") > -1)
             IsWinForms = true;
-        else if (_g832.IndexOfIgnoreCase(text, "WindowsBase") > -1 || _g832.IndexOfIgnoreCase(text, "PresentationCore") > -1 || _g832.IndexOfIgnoreCase(text, "PresentationFramework") > -1)
+        else if (StringExtensions.IndexOfIgnoreCase(text, "WindowsBase") > -1 || StringExtensions.IndexOfIgnoreCase(text, "PresentationCore") > -1 || StringExtensions.IndexOfIgnoreCase(text, "PresentationFramework") > -1)
             IsWpf = true;
 
         //WPF does not exist in UWP.
@@ -142,14 +142,14 @@ public abstract class ProjectFileAnalyzer
         {
             if (IsSdkStyle)
             {
-                if (_g832.IndexOfIgnoreCase(text, "<TargetFramework>uap") > -1 || _g832.IndexOfIgnoreCase(text, "<TargetFrameworks>uap") > -1)
+                if (StringExtensions.IndexOfIgnoreCase(text, "<TargetFramework>uap") > -1 || StringExtensions.IndexOfIgnoreCase(text, "<TargetFrameworks>uap") > -1)
                     IsUwp = true;
             }
             else
             {
-                if (_g832.IndexOfIgnoreCase(text, "<TargetPlatformIdentifier>UAP</TargetPlatformIdentifier>") > -1)
+                if (StringExtensions.IndexOfIgnoreCase(text, "<TargetPlatformIdentifier>UAP</TargetPlatformIdentifier>") > -1)
                     IsUwp = true;
-                else if (_g832.IndexOfIgnoreCase(text, "A5A43C5B-DE2A-4C0C-9213-0A381AF9435A") > -1)
+                else if (StringExtensions.IndexOfIgnoreCase(text, "A5A43C5B-DE2A-4C0C-9213-0A381AF9435A") > -1)
                     IsUwp = true;
             }
         }
@@ -157,28 +157,28 @@ public abstract class ProjectFileAnalyzer
 
     public bool IsGeneratedDesignerFile(string filePath)
     {
-        if (_g73.SourceIsVB)
+        if (ProductFileType.SourceIsVB)
         {
-            if (_g832.EndsWithIgnoreCase(filePath, "\\Resources.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "/Resources.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "\\Settings.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "/Settings.Designer.vb")
-                || _g832.EndsWithIgnoreCase(filePath, "\\Application.Designer.vb") || _g832.EndsWithIgnoreCase(filePath, "/Application.Designer.vb"))
+            if (StringExtensions.EndsWithIgnoreCase(filePath, "\\Resources.Designer.vb") || StringExtensions.EndsWithIgnoreCase(filePath, "/Resources.Designer.vb") || StringExtensions.EndsWithIgnoreCase(filePath, "\\Settings.Designer.vb") || StringExtensions.EndsWithIgnoreCase(filePath, "/Settings.Designer.vb")
+                || StringExtensions.EndsWithIgnoreCase(filePath, "\\Application.Designer.vb") || StringExtensions.EndsWithIgnoreCase(filePath, "/Application.Designer.vb"))
             {
                 return true;
             }
         }
-        else if (_g73.SourceIsCSharp)
+        else if (ProductFileType.SourceIsCSharp)
         {
-            if (_g832.EndsWithIgnoreCase(filePath, "\\Resources.Designer.cs") || _g832.EndsWithIgnoreCase(filePath, "/Resources.Designer.cs") || _g832.EndsWithIgnoreCase(filePath, "\\Settings.Designer.cs") || _g832.EndsWithIgnoreCase(filePath, "/Settings.Designer.cs"))
+            if (StringExtensions.EndsWithIgnoreCase(filePath, "\\Resources.Designer.cs") || StringExtensions.EndsWithIgnoreCase(filePath, "/Resources.Designer.cs") || StringExtensions.EndsWithIgnoreCase(filePath, "\\Settings.Designer.cs") || StringExtensions.EndsWithIgnoreCase(filePath, "/Settings.Designer.cs"))
             {
                 return true;
             }
         }
 
-        string extension = _g73.SourceCodeExtension;
-        if (_g832.EndsWithIgnoreCase(filePath, ".Designer" + extension))
+        string extension = ProductFileType.SourceCodeExtension;
+        if (StringExtensions.EndsWithIgnoreCase(filePath, ".Designer" + extension))
         {
             foreach (string fileName in DesignerFileNames)
             {
-                if (_g832.EndsWithIgnoreCase(filePath, fileName + ".Designer" + extension))
+                if (StringExtensions.EndsWithIgnoreCase(filePath, fileName + ".Designer" + extension))
                     return true;
             }
         }

@@ -1,4 +1,4 @@
-/// <summary>The line being converted, as it was before the conversion changed it (Copyright_LorriVik_g26 is an alias of this class).</summary>
+/// <summary>The line being converted, as it was before the conversion changed it (LineState is an alias of this class).</summary>
 internal static class LineState
 {
     /// <summary>The current line before the conversion of the line started.</summary>

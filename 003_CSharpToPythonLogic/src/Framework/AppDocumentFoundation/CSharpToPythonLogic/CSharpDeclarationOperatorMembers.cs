@@ -1,6 +1,6 @@
 /// <summary>
 /// The names under which the operator converter (Methods.cs) and the expression type info use a
-/// <see cref="CSharpDeclaration"/> (the Operator, OperatorInfo and _g1223 aliases).
+/// <see cref="CSharpDeclaration"/> (the Operator, OperatorInfo and CSharpDeclaration aliases).
 /// </summary>
 internal static class CSharpDeclarationOperatorMembers
 {

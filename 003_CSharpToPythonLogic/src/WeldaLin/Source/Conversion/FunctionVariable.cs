@@ -32,7 +32,7 @@ internal sealed class FunctionVariable
             if (params_list.Count > _typeArgIndex)
                 type = params_list[_typeArgIndex];
         }
-        _g2500._g2258.AddFunctionVariable(_startIndex, EndIndex, _name, type, _isMarked);
+        UserSymbolTable._g2258.AddFunctionVariable(_startIndex, EndIndex, _name, type, _isMarked);
     }
 
     public bool StartsAt(int index)

@@ -1,10 +1,10 @@
-internal abstract class MemberTracker : _g1635
+internal abstract class MemberTracker : SymbolTableBase
 {
     //Keys are function full names, values are the variable sets recorded for each function.
-    private readonly Dictionary<string, List<_g722>> _funcVariables = new Dictionary<string, List<_g722>>();
+    private readonly Dictionary<string, List<ElementGroup>> _funcVariables = new Dictionary<string, List<ElementGroup>>();
 
     //Keys are member names, values are MemberData lists.
-    private readonly Dictionary<string, List<_g2537>> _globalMembers = new Dictionary<string, List<_g2537>>();
+    private readonly Dictionary<string, List<TypeReferenceContext>> _globalMembers = new Dictionary<string, List<TypeReferenceContext>>();
 
     public override void Reset()
     {
@@ -13,21 +13,21 @@ internal abstract class MemberTracker : _g1635
         base.Reset();
     }
 
-    public void AddGlobalMember(string memberName, _g2537 member)
+    public void AddGlobalMember(string memberName, TypeReferenceContext member)
     {
-        List<_g2537> list;
+        List<TypeReferenceContext> list;
         if (_globalMembers.TryGetValue(memberName, out list))
             list.Add(member);
         else
-            _globalMembers.TryAdd(memberName, new List<_g2537>() { member });
+            _globalMembers.TryAdd(memberName, new List<TypeReferenceContext>() { member });
     }
 
     public bool IsStructType(string typeName)
     {
         if (_g1269._g1274(typeName))
         {
-            _g2558 typeData;
-            return _g1655(typeName, out typeData) && typeData._g294 == _g362.DotNetStructType;
+            ConvertedTypeDetails typeData;
+            return _g1655(typeName, out typeData) && typeData._g294 == TypeCategory.DotNetStructType;
         }
         return false;
     }
@@ -42,13 +42,13 @@ internal abstract class MemberTracker : _g1635
 
     public bool IsFlaggedMember(string name)
     {
-        _g2537 member = _g1688(name);
+        TypeReferenceContext member = _g1688(name);
         return member != null && member._g279._g375;
     }
 
-    public bool IsFlaggedMember(string name, out _g2537 foundMember)
+    public bool IsFlaggedMember(string name, out TypeReferenceContext foundMember)
     {
-        if (_g1688(name) is _g2537 member && member._g279._g375)
+        if (_g1688(name) is TypeReferenceContext member && member._g279._g375)
         {
             foundMember = member;
             return true;
@@ -59,7 +59,7 @@ internal abstract class MemberTracker : _g1635
 
     public bool IsFlaggedMemberInScope(string name)
     {
-        _g2537 member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
+        TypeReferenceContext member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
         return member != null && member._g279._g375;
@@ -68,7 +68,7 @@ internal abstract class MemberTracker : _g1635
     public bool IsFlaggedMemberInScope(string name, out bool memberFlag)
     {
         memberFlag = false;
-        _g2537 member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
+        TypeReferenceContext member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
         if (member != null && member._g279._g375)
@@ -83,7 +83,7 @@ internal abstract class MemberTracker : _g1635
     {
         memberFlag = false;
         memberType = "";
-        _g2537 member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
+        TypeReferenceContext member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
         if (member != null && member._g279._g375)
@@ -97,14 +97,14 @@ internal abstract class MemberTracker : _g1635
 
     public void AddFunctionVariable(int startIndex, int endIndex, string name, string type, bool isMarked)
     {
-        string currentFuncName = Copyright_LorriVik_g2481._g2258._g1605();
-        _g722 func = null;
-        if (_funcVariables.TryGetValue(currentFuncName, out List<_g722> funcVariables))
+        string currentFuncName = TypeContext._g2258._g1605();
+        ElementGroup func = null;
+        if (_funcVariables.TryGetValue(currentFuncName, out List<ElementGroup> funcVariables))
         {
             foreach (var tempFunc in funcVariables)
             {
-                if (tempFunc.Position == Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596 &&
-                    tempFunc._g297 == Copyright_LorriVik_g2481._g2258._g1614)
+                if (tempFunc.Position == TypeContext._g2258.Copyright_LorriVik_g1596 &&
+                    tempFunc._g297 == TypeContext._g2258._g1614)
                 {
                     func = tempFunc;
                     break;
@@ -112,34 +112,34 @@ internal abstract class MemberTracker : _g1635
             }
         }
         else
-            _funcVariables.TryAdd(currentFuncName, new List<_g722>());
+            _funcVariables.TryAdd(currentFuncName, new List<ElementGroup>());
 
         if (func == null)
         {
-            func = new _g722(Copyright_LorriVik_g2481._g2258._g1614, Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596);
+            func = new ElementGroup(TypeContext._g2258._g1614, TypeContext._g2258.Copyright_LorriVik_g1596);
             _funcVariables[currentFuncName].Add(func);
         }
-        Copyright_LorriVik_g2481._g2258._g1593(type, "", out int typeArgIndex, out _);
+        TypeContext._g2258._g1593(type, "", out int typeArgIndex, out _);
         func.AddElement(new FunctionVariable(name, startIndex, endIndex, type, typeArgIndex, isMarked, false));
     }
 
     public bool HasFunctionVariables(string code, string funcName, int location)
     {
-        if (Copyright_LorriVik_g1161.CanReturnTempDictionaryReplacement)
+        if (HelperMethodsDeclAndRef.CanReturnTempDictionaryReplacement)
             return false;
 
-        return _funcVariables.TryGetValue(funcName, out List<_g722> funcVariablesList) &&
-            _g2038._g2137(code, location, funcVariablesList) != null;
+        return _funcVariables.TryGetValue(funcName, out List<ElementGroup> funcVariablesList) &&
+            ExpressionTypeInference._g2137(code, location, funcVariablesList) != null;
     }
 
     public IReadOnlyList<FunctionVariable> GetFunctionVariables(string code,
         string funcName, int location)
     {
-        if (Copyright_LorriVik_g1161.CanReturnTempDictionaryReplacement)
+        if (HelperMethodsDeclAndRef.CanReturnTempDictionaryReplacement)
             return null;
 
-        if (_funcVariables.TryGetValue(funcName, out List<_g722> varList) &&
-            _g2038._g2137(code, location, varList) is _g722 funcVariables)
+        if (_funcVariables.TryGetValue(funcName, out List<ElementGroup> varList) &&
+            ExpressionTypeInference._g2137(code, location, varList) is ElementGroup funcVariables)
         {
             return funcVariables.Elements;
         }
@@ -149,11 +149,11 @@ internal abstract class MemberTracker : _g1635
 
     public IReadOnlyList<FunctionVariable> GetCurrentFunctionVariables(string code, int location)
     {
-        if (Copyright_LorriVik_g1161.CanReturnTempDictionaryReplacement)
+        if (HelperMethodsDeclAndRef.CanReturnTempDictionaryReplacement)
             return null;
 
         string currentFuncName = _g1269._g1275(code, -1);
-        if (_funcVariables.TryGetValue(currentFuncName, out List<_g722> varList) && _g2038._g2137(code, location, varList) is _g722 funcVariables)
+        if (_funcVariables.TryGetValue(currentFuncName, out List<ElementGroup> varList) && ExpressionTypeInference._g2137(code, location, varList) is ElementGroup funcVariables)
             return funcVariables.Elements;
 
         return null;
@@ -166,7 +166,7 @@ internal abstract class MemberTracker : _g1635
         if (!_g1655(key, paramsCount))
             return;
 
-        string nonMemberKey = Copyright_LorriVik_g2481._g2258._g1614;
+        string nonMemberKey = TypeContext._g2258._g1614;
         if (_g185.TryGetValue(key, out List<_g2572> members))
         {
             //Copy members with local modifiers from any other import file into current (code) file.
@@ -198,8 +198,8 @@ internal abstract class MemberTracker : _g1635
             }
         }
 
-        List<_g2537> dictMembers = _g187.TryGetValue(nonMemberKey, out List<_g2537> members2) ? new List<_g2537>(members2) : null;
-        if (_g187.TryGetValue(key, out List<_g2537> members3))
+        List<TypeReferenceContext> dictMembers = _g187.TryGetValue(nonMemberKey, out List<TypeReferenceContext> members2) ? new List<TypeReferenceContext>(members2) : null;
+        if (_g187.TryGetValue(key, out List<TypeReferenceContext> members3))
         {
             //Copy members with local modifiers from any other import file into current (code) file.
             foreach (var member in members3)
@@ -226,14 +226,14 @@ internal abstract class MemberTracker : _g1635
                     }
 
                     string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + (containerName.Length > 0 ? containerName + "." : "") + name;
-                    _g2537 member2 = _g2537.CopyWith(member, name, location, fullName, key);
+                    TypeReferenceContext member2 = TypeReferenceContext.CopyWith(member, name, location, fullName, key);
                     if (member._g2399)
                     {
                         if (member2.HasBaseType)
                             member2._g2557();
                         member2.ResetConstraints();
 
-                        _g187.TryAdd(nonMemberKey, new List<_g2537>());
+                        _g187.TryAdd(nonMemberKey, new List<TypeReferenceContext>());
                         if (!_g187[nonMemberKey].Contains(member2))
                             _g187[nonMemberKey].Add(member2);
                     }
@@ -242,14 +242,14 @@ internal abstract class MemberTracker : _g1635
                         if (member2.HasBaseType)
                             member2._g2557();
                         member2.ResetConstraints();
-                        if (_g187.TryGetValue(nonMemberKey, out List<_g2537> targetMembers))
+                        if (_g187.TryGetValue(nonMemberKey, out List<TypeReferenceContext> targetMembers))
                         {
                             if (!targetMembers.Contains(member2))
                                 targetMembers.Add(member2);
                         }
                         else
                         {
-                            _g187.TryAdd(nonMemberKey, new List<_g2537>());
+                            _g187.TryAdd(nonMemberKey, new List<TypeReferenceContext>());
                             _g187[nonMemberKey].Add(member2);
                         }
                     }
@@ -270,16 +270,16 @@ internal abstract class MemberTracker : _g1635
 
             int startLocaion = dotLocation + 1;
             string memberName = _g1269._g1278(code, startLocaion);
-            if (memberName.Length > 0 && _globalMembers.TryGetValue(memberName, out List<_g2537> members))
+            if (memberName.Length > 0 && _globalMembers.TryGetValue(memberName, out List<TypeReferenceContext> members))
             {
                 foreach (var member in members)
                 {
                     bool found = false;
                     int i;
                     string newInvocation, typeArgsText;
-                    if (_g1384.FindIdentifierToConvert(code, member._g279._name, startLocaion, _g360.Global, member._g274,
+                    if (IdentifierConversionChecks.FindIdentifierToConvert(code, member._g279._name, startLocaion, NamespaceCategory.Global, member._g274,
                         member.ParentLevel, member.ParentNames, out newInvocation, out i, out _, out typeArgsText, false,
-                        Copyright_LorriVik_g2481._g2258._g1605(), member._g279, flag, _g358.UserCode, member._g280,
+                        TypeContext._g2258._g1605(), member._g279, flag, SymbolOrigin.UserCode, member._g280,
                         member.SearchCompleted, member.MemberSearchAllowed, false, false))
                     {
                         found = true;
@@ -292,7 +292,7 @@ internal abstract class MemberTracker : _g1635
                             else
                                 code = code.Insert(parenLocation2 + 1, newInvocation);
 
-                            code = _g832.ReplaceRange(code, i, newInvocation.Length, member.Replacement);
+                            code = StringExtensions.ReplaceRange(code, i, newInvocation.Length, member.Replacement);
                             dotLocation++;
                         }
                     }

@@ -7,7 +7,7 @@ public sealed partial class CombinedSourceFile
     private readonly List<string> _baseTypes;
     private readonly Encoding _encoding;
     private readonly string _filePath;
-    private readonly _g362 _language;
+    private readonly TypeCategory _language;
     private readonly Stack<string> _namespaces;
     private readonly List<string> _members;
     private string _typeHeader;
@@ -15,7 +15,7 @@ public sealed partial class CombinedSourceFile
     private string _typeSuffix;
     private bool _baseTypeMoved;
 
-    public CombinedSourceFile(_g362 language, string typeHeader, string typeName, string typeSuffix, List<string> importLines, List<string> innerImportLines,
+    public CombinedSourceFile(TypeCategory language, string typeHeader, string typeName, string typeSuffix, List<string> importLines, List<string> innerImportLines,
         string baseTypes, List<string> members, Stack<string> namespaces, string filePath, Encoding encoding)
     {
         _language = language;
@@ -89,7 +89,7 @@ public sealed partial class CombinedSourceFile
                         else
                             numChars = 0;
 
-                        if (_g1023.IsInterfaceType(_baseTypes[0], numChars) && !_g1023.IsInterfaceType(baseType, numChars))
+                        if (LogicHeaders.IsInterfaceType(_baseTypes[0], numChars) && !LogicHeaders.IsInterfaceType(baseType, numChars))
                         {
                             _baseTypes.Insert(0, baseType);
                             _baseTypeMoved = true;
@@ -131,7 +131,7 @@ public sealed partial class CombinedSourceFile
 
         if (_innerImportLines.Count > 0)
         {
-            if (_g73.IsJavaToPython && _importLines.Count > 0 && _importLines[_importLines.Count - 1].Length > 0)
+            if (ProductFileType.IsJavaToPython && _importLines.Count > 0 && _importLines[_importLines.Count - 1].Length > 0)
                 converted_code.Append("\r\n");
             foreach (string importLine in _innerImportLines)
                 converted_code.Append("\r\n" + importLine);

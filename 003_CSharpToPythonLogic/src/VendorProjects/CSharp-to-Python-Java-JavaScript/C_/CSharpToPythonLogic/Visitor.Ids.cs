@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 
-/// <summary>The members of <see cref="Visitor"/> under the ids the converter passes use (_g2384).</summary>
+/// <summary>The members of <see cref="Visitor"/> under the ids the converter passes use (Visitor).</summary>
 internal static partial class Visitor
 {
     /// <summary>ConvertArguments for a call of the member that <paramref name="callee"/> describes (its argument counts and params array).</summary>

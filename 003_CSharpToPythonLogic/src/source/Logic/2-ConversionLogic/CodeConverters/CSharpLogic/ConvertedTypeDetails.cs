@@ -3,16 +3,16 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonLogic.CodeConverters.CSharpLogic;
 
-internal sealed partial class ConvertedTypeDetails : _g825
+internal sealed partial class ConvertedTypeDetails : ClassInfoBase
 {
     private static readonly HashSet<string> _globalInstanceFields = [];
     private readonly HashSet<string> _instanceFields = new HashSet<string>();
 
-    private List<_g1223> _operators;
+    private List<CSharpDeclaration> _operators;
 
     public int ReferenceCount { get; private set; } = 0;
 
-    public ConvertedTypeDetails(string nameArg, string parentNamespace, _g362 typeKind, IReadOnlyList<string> baseTypes) : base(
+    public ConvertedTypeDetails(string nameArg, string parentNamespace, TypeCategory typeKind, IReadOnlyList<string> baseTypes) : base(
         nameArg, parentNamespace, typeKind, baseTypes)
     {
     }
@@ -54,22 +54,22 @@ internal sealed partial class ConvertedTypeDetails : _g825
     public bool HasInstanceFields => _instanceFields.Count > 0;
     public static bool HasGlobalInstanceFields => _globalInstanceFields.Count > 0;
 
-    public IReadOnlyList<_g1223> Operators => _g294 is _g362.ClassType or _g362.DotNetStructType ? _operators : null;
+    public IReadOnlyList<CSharpDeclaration> Operators => _g294 is TypeCategory.ClassType or TypeCategory.DotNetStructType ? _operators : null;
 
     public void AddOperator(string line)
     {
-        var about = _g1199.GetLogicalOperationType(line);
-        if (about != _g1198.OpNotConverted)
+        var about = CSharpToPythonLogic.Operators.GetLogicalOperationType(line);
+        if (about != LogicalOperationType.OpNotConverted)
         {
-            _operators ??= new List<_g1223>();
-            if (about == _g1198.OpExplicitCast)
+            _operators ??= new List<CSharpDeclaration>();
+            if (about == LogicalOperationType.OpExplicitCast)
             {
-                var type = _g1023._g1079(line);
-                _operators.Add(new _g1223(type));
+                var type = LogicHeaders._g1079(line);
+                _operators.Add(new CSharpDeclaration(type));
             }
             else
             {
-                _operators.Add(new _g1223(about));
+                _operators.Add(new CSharpDeclaration(about));
             }
         }
     }

@@ -1,5 +1,5 @@
 /// <summary>
-/// What the converter keeps with a type (<see cref="ExpressionTypeInfo.Options"/>, _g732): for the type of a member that is a type
+/// What the converter keeps with a type (<see cref="ExpressionTypeInfo.Options"/>, TypeOptions): for the type of a member that is a type
 /// parameter of the type declaring the member, its index among that type's type parameters, so that in a derived type
 /// the type argument the derived type gives its base can take its place.
 /// </summary>

@@ -14,7 +14,7 @@ internal sealed partial class TypeReferenceContext
     /// <summary>What the reference checks know about the tracked name (a method, its call arity, its level).</summary>
     public _g372 Settings => TypeInfo;
 
-    public void ReplaceReferences(ref string code, string name, _g360 scope, string parent, bool classNameExistsInGlobalMode, bool isMethodBody,
+    public void ReplaceReferences(ref string code, string name, NamespaceCategory scope, string parent, bool classNameExistsInGlobalMode, bool isMethodBody,
         StringBuilder sb, List<string> lines, int lineIndex, ref int insertedLines, bool isDelegate, ConversionContext context)
         => ConvertReferences(ref code, name, scope, parent, classNameExistsInGlobalMode, isMethodBody, sb, lines, lineIndex, ref insertedLines, isDelegate,
             context as _g2324);

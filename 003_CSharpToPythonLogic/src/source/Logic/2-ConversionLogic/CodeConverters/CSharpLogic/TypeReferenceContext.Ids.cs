@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace CSharpToPythonLogic.CodeConverters.CSharpLogic;
 
-/// <summary>The members of <see cref="TypeReferenceContext"/> under the ids the symbol tables use (_g2537).</summary>
+/// <summary>The members of <see cref="TypeReferenceContext"/> under the ids the symbol tables use (TypeReferenceContext).</summary>
 internal sealed partial class TypeReferenceContext
 {
     public string _g274 => ParentName;
@@ -11,7 +11,7 @@ internal sealed partial class TypeReferenceContext
     public bool _g278 => _isNested;
 
     public _g372 _g279 => TypeInfo;
-    public IReadOnlyList<_g2475> _g280 => TypeParameterConstraints;
+    public IReadOnlyList<Parameter> _g280 => TypeParameterConstraints;
 
     /// <summary>The declaration is private (its declaration line has the private modifier).</summary>
     public bool _g518 => _g1960._g2002(Modifiers, AstConversionResources.Private, 0, true) > -1;

@@ -16,32 +16,32 @@ internal sealed partial class TypeReferenceContext
     public List<string> ParentNames { get; private set; } = new List<string>();
     public string PreviousParentName { get; private set; } = "";
     public _g372 TypeInfo { get; }
-    public IReadOnlyList<_g2475> TypeParameterConstraints { get; private set; }
+    public IReadOnlyList<Parameter> TypeParameterConstraints { get; private set; }
     public bool SearchCompleted { get; private set; } = false;
     public bool MemberSearchAllowed { get; private set; } = false;
-    public _g2413 BaseType { get; private set; } = null;
+    public ExpressionTypeInfo BaseType { get; private set; } = null;
     public string Namespace { get; private set; } = "";
 
     public string ParentName { get; private set; } = "";
     public int ParentLevel { get; private set; } = 0;
-    public _g2499 ConversionType { get; private set; } = _g2499.None;
+    public RenameReason ConversionType { get; private set; } = RenameReason.None;
     public string Replacement { get; private set; } = "";
 
     public TypeReferenceContext(string name, string parentNamespace, string parentName, string baseUpper,
         string baseLower, string baseType, bool isNested, bool globalSearch, bool nestedGlobalSearch,
         bool classLevel, bool isMethod, bool isPartial, bool hasClassMembers, bool hasStructMembers, int indentation,
-        int indentationInMethod, IReadOnlyList<_g2475> typeParameterConstraints,
-        bool isInline, string replacement, _g2499 conversionType, bool includesInstanceMembers,
+        int indentationInMethod, IReadOnlyList<Parameter> typeParameterConstraints,
+        bool isInline, string replacement, RenameReason conversionType, bool includesInstanceMembers,
         bool convertsThisToSelf, bool omitModifiers, bool includeBaseInstanceMembers,
         bool convertMemberReferences)
     {
         TypeParameterConstraints = typeParameterConstraints;
         TypeInfo = new _g372(name, isMethod, false, classLevel, indentation, indentationInMethod, isInline, isPartial,
             convertMemberReferences);
-        Modifiers = omitModifiers ? "" : Copyright_LorriVik_g26._g29.Trim();
+        Modifiers = omitModifiers ? "" : LineState._g29.Trim();
         GlobalSearch = globalSearch;
         NestedGlobalSearch = nestedGlobalSearch;
-        ParentLevel = Copyright_LorriVik_g2481._g2258.Copyright_LorriVik_g1596;
+        ParentLevel = TypeContext._g2258.Copyright_LorriVik_g1596;
         Namespace = parentNamespace;
         ParentName = parentName;
         if (classLevel)
@@ -56,7 +56,7 @@ internal sealed partial class TypeReferenceContext
         ConvertsThisToSelf = convertsThisToSelf;
         if (baseUpper.Length > 0)
         {
-            BaseType = new _g2413(baseUpper, baseLower, baseType, new _g732(baseUpper, baseLower),
+            BaseType = new ExpressionTypeInfo(baseUpper, baseLower, baseType, new TypeOptions(baseUpper, baseLower),
                 includeBaseInstanceMembers);
         }
     }
@@ -98,14 +98,14 @@ internal sealed partial class TypeReferenceContext
         if (skipBaseMembers)
             includeBaseInstanceMembers = false;
 
-        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, Copyright_LorriVik_g2481._g2258._g1614, baseUpper, baseLower, baseType, false, false,
-            type.Copyright_LorriVik_g276, true, false, type._g272, type.Copyright_LorriVik_g281, type._g282, 0, 0, null, false, "", _g2499.None, false,
+        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, TypeContext._g2258._g1614, baseUpper, baseLower, baseType, false, false,
+            type.Copyright_LorriVik_g276, true, false, type._g272, type.Copyright_LorriVik_g281, type._g282, 0, 0, null, false, "", RenameReason.None, false,
             false, true, includeBaseInstanceMembers, false) { ParentNames = { type._g274 } };
     }
 
     public static TypeReferenceContext FromMember(_g2280 type, string parentNamespace, bool includeBaseInstanceMembers)
     {
-        string baseUpper; string baseLower; string baseType; List<_g2475> constraints;
+        string baseUpper; string baseLower; string baseType; List<Parameter> constraints;
         if (type._g279._g373)
         {
             type._g288(out baseUpper, out baseLower, out baseType, out var skipBaseMembers);
@@ -124,7 +124,7 @@ internal sealed partial class TypeReferenceContext
         }
         else
         {
-            constraints = new List<_g2475>();
+            constraints = new List<Parameter>();
             foreach (var constraint in type._g280)
             {
                 var copy = constraint.Clone;
@@ -132,8 +132,8 @@ internal sealed partial class TypeReferenceContext
                 copy._g2479();
             }
         }
-        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, Copyright_LorriVik_g2481._g2258._g1614, baseUpper, baseLower, baseType, false, false,
-            type.Copyright_LorriVik_g276, false, type._g279._g373, type._g272, false, false, type._g279._g378, type._g279._g379, constraints, false, "", _g2499.None, false,
+        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, TypeContext._g2258._g1614, baseUpper, baseLower, baseType, false, false,
+            type.Copyright_LorriVik_g276, false, type._g279._g373, type._g272, false, false, type._g279._g378, type._g279._g379, constraints, false, "", RenameReason.None, false,
             false, true, includeBaseInstanceMembers, type._g279.Copyright_LorriVik_g381)
         { ParentNames = { type._g274 } };
     }
@@ -146,13 +146,13 @@ internal sealed partial class TypeReferenceContext
         TypeInfo._g384(parentName, memberName);
     }
 
-    public void ConvertReferences(ref string code, string name, _g360 scope, string parent,
+    public void ConvertReferences(ref string code, string name, NamespaceCategory scope, string parent,
          bool classNameExistsInGlobalMode, bool isMethodBody, System.Text.StringBuilder sb, List<string> lines, int indentation, ref int lineIndex, bool isDelegate,
         _g2324 options)
     {
         if (_isNested)
             return;
-        if (classNameExistsInGlobalMode && name == _g482._g534)
+        if (classNameExistsInGlobalMode && name == AstConversionResources._g534)
             return;
 
         int index = -1;
@@ -160,14 +160,14 @@ internal sealed partial class TypeReferenceContext
         {
             if (AppCore._g63)
                 return;
-            if (_g1384.FindIdentifierToConvert(code, name, index, scope, ParentName, ParentLevel,
+            if (IdentifierConversionChecks.FindIdentifierToConvert(code, name, index, scope, ParentName, ParentLevel,
                 ParentNames, out string qualifier, out int startIndex, out int endIndex, out string foundParent, false, parent, TypeInfo, isMethodBody,
-                _g358.UserCode, TypeParameterConstraints, SearchCompleted, MemberSearchAllowed, false, false))
+                SymbolOrigin.UserCode, TypeParameterConstraints, SearchCompleted, MemberSearchAllowed, false, false))
             {
                 ConvertReference(ref code, name, ref qualifier,
                     foundParent, sb, lines, ref lineIndex, ref startIndex, ref index, ref endIndex, isDelegate, options);
-                if (qualifier.Length == 0 && scope == _g360.ClassLevel && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
-                    _g2500._g2258._g2520(ref code, index, parent, classNameExistsInGlobalMode, sb, lines, indentation, ref lineIndex, isMethodBody,
+                if (qualifier.Length == 0 && scope == NamespaceCategory.ClassLevel && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+                    UserSymbolTable._g2258._g2520(ref code, index, parent, classNameExistsInGlobalMode, sb, lines, indentation, ref lineIndex, isMethodBody,
                         options);
             }
         }
@@ -199,7 +199,7 @@ internal sealed partial class TypeReferenceContext
             if (list.Length > 0)
             {
                 var listLength = list.Length;
-                var convertedList = _g2384._g2387(ref code, TypeInfo, TypeParameterConstraints, list, sb, lines, ref lineIndex,
+                var convertedList = Visitor._g2387(ref code, TypeInfo, TypeParameterConstraints, list, sb, lines, ref lineIndex,
                     qualifier, parent, out var doConvertMemberReference, out var doConvertAttributes, out var skippedAttribute, options);
                 if (convertedList.Length == 0)
                     return false;
@@ -213,7 +213,7 @@ internal sealed partial class TypeReferenceContext
                     listStart = _g1724._g1763(code, index, name, out typeArguments);
                     endIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, listStart) + 1;
                 }
-                code = _g832.ReplaceRange(code, listStart + 1, listLength, convertedList);
+                code = StringExtensions.ReplaceRange(code, listStart + 1, listLength, convertedList);
                 endIndex += convertedList.Length - listLength;
             }
         }
@@ -231,10 +231,10 @@ internal sealed partial class TypeReferenceContext
                     var coFullLower = BaseType.TypeArguments;
                     var coType = BaseType.Copyright_LorriVik_g386;
 
-                    _g2413 coTypeActual;
+                    ExpressionTypeInfo coTypeActual;
                     if (Copyright_LorriVik_g1251._g1255(parent, BaseType.Options, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
                     {
-                        coTypeActual = new _g2413(coFullUpper, coFullLower, coType, new _g732(),
+                        coTypeActual = new ExpressionTypeInfo(coFullUpper, coFullLower, coType, new TypeOptions(),
                             false);
                     }
                     else
@@ -243,7 +243,7 @@ internal sealed partial class TypeReferenceContext
                     }
 
                     var start = startIndex;
-                    _g2413._g2455(coTypeActual, ref code, TypeInfo._g373, ref startIndex, ref endIndex, parent,
+                    ExpressionTypeInfo._g2455(coTypeActual, ref code, TypeInfo._g373, ref startIndex, ref endIndex, parent,
                         lines, ref lineIndex, options);
 
                     index += startIndex - start;
@@ -260,18 +260,18 @@ internal sealed partial class TypeReferenceContext
         {
             if (HasStructMembers)
             {
-                _g2384.ConvertIncrementDecrement(ref code, name, ref startIndex, ref index, ref endIndex, qualifier,
+                Visitor.ConvertIncrementDecrement(ref code, name, ref startIndex, ref index, ref endIndex, qualifier,
                     BaseType?.HasIncrementOperator != true, BaseType?.HasDecrementOperator != true, lines, ref lineIndex,
                     sb, options);
             }
             if (BaseType?.IsFullyQualified != true)
             {
                 if (BaseType?.IsEnum != true ||
-                    Copyright_LorriVik_g1161.RemapNameCondition(code, name, index)
+                    HelperMethodsDeclAndRef.RemapNameCondition(code, name, index)
                     )
                 {
-                    var classMemberUpper = HasClassMembers ? _g1282._g1300(name) : "";
-                    var structMemberUpper = HasStructMembers ? _g1282._g1303(name) :
+                    var classMemberUpper = HasClassMembers ? NamingConventions._g1300(name) : "";
+                    var structMemberUpper = HasStructMembers ? NamingConventions._g1303(name) :
  "";
                     Copyright_LorriVik_g1471._g1478(ref code, name, structMemberUpper, classMemberUpper, index);
                     if (!TypeInfo.Copyright_LorriVik_g376 && qualifier.Length == 0 &&
@@ -290,10 +290,10 @@ internal sealed partial class TypeReferenceContext
         }
         if (isDelegate) // needed in order to explicitly convert delegates
         {
-            if (_g832.EndsWithOrdinal(name, ".Invoke"))
+            if (StringExtensions.EndsWithOrdinal(name, ".Invoke"))
             {
-                var j = _g832._g843(code, ".Invoke", index);
-                code = _g832.ReplaceRange(code, j, ".Invoke".Length, ".invoke");
+                var j = StringExtensions._g843(code, ".Invoke", index);
+                code = StringExtensions.ReplaceRange(code, j, ".Invoke".Length, ".invoke");
             }
             else
             {
@@ -308,14 +308,14 @@ internal sealed partial class TypeReferenceContext
             {
                 if (qualifier.Length == 0 && !TypeInfo.Copyright_LorriVik_g376 && !isDelegate)
                 {
-                    newParent = _g482._g528;
+                    newParent = AstConversionResources._g528;
                 }
 
-                code = _g832.ReplaceRange(code, index, name.Length, Replacement);
+                code = StringExtensions.ReplaceRange(code, index, name.Length, Replacement);
             }
             else if (qualifier.Length == 0 && !TypeInfo.Copyright_LorriVik_g376 && !isDelegate)
             {
-                newParent = _g482._g528;
+                newParent = AstConversionResources._g528;
             }
 
             if (newParent.Length > 0)
@@ -335,8 +335,8 @@ internal sealed partial class TypeReferenceContext
             return false;
 
         // convert the class name as a member reference.
-        if (!_isNested && Namespace.Length > 0 && _g1384.FindIdentifierToConvert(code, TypeInfo._name, index, _g360.Global,
-            ParentName, ParentLevel, ParentNames, out string qualifier, out int startIndex, out int endIndex, out string foundParent, true, parent, TypeInfo, isMethodBody, _g358.UserCode,
+        if (!_isNested && Namespace.Length > 0 && IdentifierConversionChecks.FindIdentifierToConvert(code, TypeInfo._name, index, NamespaceCategory.Global,
+            ParentName, ParentLevel, ParentNames, out string qualifier, out int startIndex, out int endIndex, out string foundParent, true, parent, TypeInfo, isMethodBody, SymbolOrigin.UserCode,
             TypeParameterConstraints, SearchCompleted, MemberSearchAllowed, false, false))
         {
             if (ConvertReference(ref code, TypeInfo._name, ref qualifier, foundParent,
@@ -355,7 +355,7 @@ internal sealed partial class TypeReferenceContext
             return;
         if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
         {
-            ConvertReferences(ref code, TypeInfo._name, _g360.ClassLevel, parent, classNameExistsInGlobalMode, isMethodBody,
+            ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.ClassLevel, parent, classNameExistsInGlobalMode, isMethodBody,
                 sb, lines, indentation, ref lineIndex, false,
                 options);
         }
@@ -371,7 +371,7 @@ internal sealed partial class TypeReferenceContext
         {
             if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
             {
-                ConvertReferences(ref code, TypeInfo._name, _g360.ClassLevel, classParent, classNameExistsInGlobalMode, isMethodBody,
+                ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.ClassLevel, classParent, classNameExistsInGlobalMode, isMethodBody,
                     sb, lines, indentation, ref lineIndex,
                     false, options);
             }
@@ -380,7 +380,7 @@ internal sealed partial class TypeReferenceContext
         {
             if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
             {
-                ConvertReferences(ref code, TypeInfo._name, _g360.Global, globalParent, classNameExistsInGlobalMode,
+                ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.Global, globalParent, classNameExistsInGlobalMode,
                     isMethodBody, sb, lines, indentation, ref lineIndex,
                     false, options);
             }
@@ -401,11 +401,11 @@ internal sealed partial class TypeReferenceContext
     {
         if (BaseType.Options._g692 > -1)
         {
-            var newName = Copyright_LorriVik_g2481._g2258._g814(BaseType.Options._g692);
+            var newName = TypeContext._g2258._g814(BaseType.Options._g692);
             if (newName.Length > 0)
             {
                 _g1724._g1765(newName, out var coFullUpper, out var coFullLower, out var coType);
-                BaseType = new _g2413(coFullUpper, coFullLower, coType, new _g732(),
+                BaseType = new ExpressionTypeInfo(coFullUpper, coFullLower, coType, new TypeOptions(),
                     false);
             }
         }
