@@ -11,7 +11,7 @@ internal static class ArgumentAnalyzer
         arguments = arguments.Trim();
         positions = new List<int>();
         isExpandedParams = false;
-        List<string> items = arguments.Length == 0 ? new List<string>() : Copyright_LorriVik_g316.SplitTopLevel(arguments, ',');
+        List<string> items = arguments.Length == 0 ? new List<string>() : BracketMatcher.SplitTopLevel(arguments, ',');
         int paramsIndex = parameters != null && parameters.Count > 0 && parameters[parameters.Count - 1].IsParams ? parameters.Count - 1 : -1;
         for (int i = 0; i < items.Count; i++)
         {

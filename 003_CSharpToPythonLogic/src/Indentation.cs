@@ -1,5 +1,5 @@
 internal static class Indentation
 {
     /// <summary>One level of indentation in generated Python.</summary>
-    public const string Unit = _g1960.IndentUnit;
+    public const string Unit = LineScanner.IndentUnit;
 }

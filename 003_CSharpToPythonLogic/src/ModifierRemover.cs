@@ -42,7 +42,7 @@ internal static class ModifierRemover
         int end = start;
         while (true)
         {
-            string word = _g1269._g1278(header, end);
+            string word = IdentifierScanning._g1278(header, end);
             if (word.Length == 0 || !MemberModifiers.Contains(word))
                 break;
 
@@ -78,7 +78,7 @@ internal static class ModifierRemover
 
         while (index < header.Length && header[index] == '[')
         {
-            int close = Copyright_LorriVik_g316.Copyright_LorriVik_g321(header, index);
+            int close = BracketMatcher.Copyright_LorriVik_g321(header, index);
             if (close == -1)
                 break;
 

@@ -2,16 +2,16 @@ namespace CSharpToPythonLogic;
 
 /// <summary>
 /// Word and phrase searches in a line of C# code, as the header converter and the symbol tables use them. The searches
-/// skip string and character literals (see <see cref="_g1960"/>).
+/// skip string and character literals (see <see cref="LineScanner"/>).
 /// </summary>
 internal static class TextSearch
 {
     /// <summary>Index of the first whole word, outside literals; -1 if absent.</summary>
-    public static int IndexOfWord(string text, string word) => _g1960._g2002(text, word, 0, true);
+    public static int IndexOfWord(string text, string word) => LineScanner._g2002(text, word, 0, true);
 
     /// <summary>Index of the last whole word that starts before index, outside literals; -1 if absent.</summary>
     public static int LastIndexOfWordBefore(string text, string word, int index)
-        => index <= 0 ? -1 : _g1960._g2004(text, word, index - 1, true);
+        => index <= 0 ? -1 : LineScanner._g2004(text, word, index - 1, true);
 
     /// <summary>True when the text (trimmed) is exactly the word.</summary>
     public static bool IsWord(string text, string word) => string.Equals(text?.Trim(), word, StringComparison.Ordinal);
@@ -31,7 +31,7 @@ internal static class TextSearch
             return -1;
 
         int index = -1;
-        while ((index = _g1960._g2002(text, words[0], index + 1, true)) > -1)
+        while ((index = LineScanner._g2002(text, words[0], index + 1, true)) > -1)
         {
             int position = index + words[0].Length;
             bool matches = true;
@@ -40,7 +40,7 @@ internal static class TextSearch
                 int next = position;
                 while (next < text.Length && char.IsWhiteSpace(text[next]))
                     next++;
-                matches = next > position && _g1960._g2002(text, words[i], next, true) == next;
+                matches = next > position && LineScanner._g2002(text, words[i], next, true) == next;
                 position = next + words[i].Length;
             }
             if (matches)
@@ -61,7 +61,7 @@ internal static class TextSearch
 
         for (int start = 0; start < text.Length; start++)
         {
-            if (text[start] != compact[0] || _g1960.IsInsideLiteral(text, start))
+            if (text[start] != compact[0] || LineScanner.IsInsideLiteral(text, start))
                 continue;
             if (IsIdentifierChar(compact[0]) && start > 0 && IsIdentifierChar(text[start - 1]))
                 continue;

@@ -1,39 +1,39 @@
 /// <summary>
-/// Bracket matching for expression conversion (see <see cref="Copyright_LorriVik_g316"/>).
+/// Bracket matching for expression conversion (see <see cref="BracketMatcher"/>).
 /// </summary>
 internal static class Brackets
 {
-    internal static int FindClosing(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+    internal static int FindClosing(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
 
-    internal static int IndexOfClosing(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+    internal static int IndexOfClosing(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
 
-    internal static int FindClosingBrace(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+    internal static int FindClosingBrace(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
 
-    internal static int FindClosingAngle(string text, int openIndex) => Copyright_LorriVik_g316._g339(text, openIndex);
+    internal static int FindClosingAngle(string text, int openIndex) => BracketMatcher._g339(text, openIndex);
 
-    internal static int IndexOfClosingAngle(string text, int openIndex) => Copyright_LorriVik_g316._g339(text, openIndex);
+    internal static int IndexOfClosingAngle(string text, int openIndex) => BracketMatcher._g339(text, openIndex);
 
-    internal static int IndexOfOpening(string text, int closeIndex) => Copyright_LorriVik_g316._g322(text, closeIndex);
+    internal static int IndexOfOpening(string text, int closeIndex) => BracketMatcher._g322(text, closeIndex);
 
-    internal static int FindEnclosingOpen(string text, int index, _g314 kind) => Copyright_LorriVik_g316._g320(text, index, kind);
+    internal static int FindEnclosingOpen(string text, int index, BracketType kind) => BracketMatcher._g320(text, index, kind);
 
-    internal static bool IsEnclosed(string text, int index, _g314 kind) => Copyright_LorriVik_g316._g328(text, index, kind);
+    internal static bool IsEnclosed(string text, int index, BracketType kind) => BracketMatcher._g328(text, index, kind);
 
-    internal static bool IsWithin(string text, int index, _g314 kind) => Copyright_LorriVik_g316._g328(text, index, kind);
+    internal static bool IsWithin(string text, int index, BracketType kind) => BracketMatcher._g328(text, index, kind);
 
-    internal static bool IsWithin(string text, int index, _g314 kind, out int closeIndex) => Copyright_LorriVik_g316._g328(text, index, kind, out closeIndex);
+    internal static bool IsWithin(string text, int index, BracketType kind, out int closeIndex) => BracketMatcher._g328(text, index, kind, out closeIndex);
 
-    internal static int Depth(string text, int index) => Copyright_LorriVik_g316.NestingDepth(text, index);
+    internal static int Depth(string text, int index) => BracketMatcher.NestingDepth(text, index);
 
-    internal static string GetContents(string text, int openIndex) => Copyright_LorriVik_g316._g317(text, openIndex);
+    internal static string GetContents(string text, int openIndex) => BracketMatcher._g317(text, openIndex);
 
-    internal static string GetContents(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g317(text, openIndex, closeIndex);
+    internal static string GetContents(string text, int openIndex, int closeIndex) => BracketMatcher._g317(text, openIndex, closeIndex);
 
-    internal static string GetInner(string text, int openIndex) => Copyright_LorriVik_g316._g318(text, openIndex);
+    internal static string GetInner(string text, int openIndex) => BracketMatcher._g318(text, openIndex);
 
-    internal static string GetInner(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g318(text, openIndex, closeIndex);
+    internal static string GetInner(string text, int openIndex, int closeIndex) => BracketMatcher._g318(text, openIndex, closeIndex);
 
-    internal static string Inner(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g318(text, openIndex, closeIndex);
+    internal static string Inner(string text, int openIndex, int closeIndex) => BracketMatcher._g318(text, openIndex, closeIndex);
 
     /// <summary>
     /// The end of an element access that starts with the '[' at <paramref name="openIndex"/>: the index lists that follow
@@ -43,13 +43,13 @@ internal static class Brackets
     internal static int FindArrayIndexEnd(string text, int openIndex, int rank, out int indexCount)
     {
         indexCount = 0;
-        int closeIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+        int closeIndex = BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
         if (closeIndex == -1)
             return -1;
 
         while (true)
         {
-            indexCount += Copyright_LorriVik_g316.SplitTopLevel(Copyright_LorriVik_g316._g317(text, openIndex, closeIndex), ',').Count;
+            indexCount += BracketMatcher.SplitTopLevel(BracketMatcher._g317(text, openIndex, closeIndex), ',').Count;
             if (indexCount >= rank)
                 break;
 
@@ -60,7 +60,7 @@ internal static class Brackets
             if (nextOpen == text.Length || text[nextOpen] != '[')
                 break;
 
-            int nextClose = Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, nextOpen);
+            int nextClose = BracketMatcher.Copyright_LorriVik_g321(text, nextOpen);
             if (nextClose == -1)
                 break;
 

@@ -123,7 +123,7 @@ internal static class DataTypeParsing
         public static void GetVariableDataTypeValueAssigned(string declaration, bool inferImplicitType, out string name, out string type, out string value)
         {
             string text = declaration.Trim().TrimEnd(';').Trim();
-            int equalsIndex = _g1960.Copyright_LorriVik_g2001(text, "=", 0, true);
+            int equalsIndex = LineScanner.Copyright_LorriVik_g2001(text, "=", 0, true);
             string left = equalsIndex > -1 ? text.Substring(0, equalsIndex).Trim() : text;
             value = equalsIndex > -1 ? text.Substring(equalsIndex + 1).Trim() : "";
 
@@ -146,14 +146,14 @@ internal static class DataTypeParsing
             initializers = "";
             condition = "";
             iterators = "";
-            int forIndex = _g1960._g2002(line, "for", 0, true);
+            int forIndex = LineScanner._g2002(line, "for", 0, true);
             int open = forIndex > -1 ? line.IndexOf('(', forIndex) : -1;
             if (open < 0)
                 return;
             int close = LogicalOperands.FindClosing(line, open, '(', ')');
             string header = close > -1 ? line.Substring(open + 1, close - open - 1) : line.Substring(open + 1);
 
-            List<string> parts = _g1960.Copyright_LorriVik_g1996(header, ';', true);
+            List<string> parts = LineScanner.Copyright_LorriVik_g1996(header, ';', true);
             if (parts.Count > 0)
                 initializers = parts[0];
             if (parts.Count > 1)
@@ -178,9 +178,9 @@ internal static class DataTypeParsing
                     char c = line[j];
                     if (c == '/' && j + 1 < line.Length && line[j + 1] == '/')
                         break;
-                    if (_g1960.IsLiteralStart(line, j))
+                    if (LineScanner.IsLiteralStart(line, j))
                     {
-                        int literalEnd = _g1960.Copyright_LorriVik_g1991(line, j);
+                        int literalEnd = LineScanner.Copyright_LorriVik_g1991(line, j);
                         if (literalEnd < 0)
                             break;
                         j = literalEnd;

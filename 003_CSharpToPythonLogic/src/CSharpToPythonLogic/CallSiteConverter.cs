@@ -26,7 +26,7 @@ internal static class CallSiteConverter
             return;
 
         int nameEnd = nameIndex + propertyName.Length;
-        if (_g1960._g2015(codeLine, nameEnd) == '(')
+        if (LineScanner._g2015(codeLine, nameEnd) == '(')
             return;
 
         string getter = AccessorNaming.GetterName(propertyName);
@@ -35,8 +35,8 @@ internal static class CallSiteConverter
         while (afterName < codeLine.Length && char.IsWhiteSpace(codeLine[afterName]))
             afterName++;
 
-        string assignment = Copyright_LorriVik_g1471.AssignmentOperatorAt(codeLine, afterName);
-        bool isIncrement = assignment.Length == 0 && (_g1960.Copyright_LorriVik_g1976(codeLine, afterName, "++", false, true) || _g1960.Copyright_LorriVik_g1976(codeLine, afterName, "--", false, true));
+        string assignment = DotNetMemberCalls.AssignmentOperatorAt(codeLine, afterName);
+        bool isIncrement = assignment.Length == 0 && (LineScanner.Copyright_LorriVik_g1976(codeLine, afterName, "++", false, true) || LineScanner.Copyright_LorriVik_g1976(codeLine, afterName, "--", false, true));
 
         if (assignment.Length > 0 || isIncrement)
         {
@@ -46,7 +46,7 @@ internal static class CallSiteConverter
             string rest = codeLine.Substring(afterName + (isIncrement ? 2 : assignment.Length)).Trim();
             bool hasSemicolon = rest.EndsWith(';');
             string value = rest.TrimEnd(';').TrimEnd();
-            if (Copyright_LorriVik_g316.NestingDepth(codeLine, nameIndex) > 0 || (isIncrement && value.Length > 0) || (!isIncrement && value.Length == 0))
+            if (BracketMatcher.NestingDepth(codeLine, nameIndex) > 0 || (isIncrement && value.Length > 0) || (!isIncrement && value.Length == 0))
             {
                 ConversionNotes.Add(IssueID.AssignmentsWithinExpressionsNotConverted);
                 return;
@@ -105,9 +105,9 @@ internal static class CallSiteConverter
             return;
         }
 
-        string baseName = _g1269._g1274(value) ? _g1269._g1275(value, -1) : "Object";
+        string baseName = IdentifierScanning._g1274(value) ? IdentifierScanning._g1275(value, -1) : "Object";
         string tempName = KeywordMapper.UniqueName((isRef ? RefTempPrefix : OutTempPrefix) + baseName);
-        string indentation = _g1960.Copyright_LorriVik_g1971(codeLine);
+        string indentation = LineScanner.Copyright_LorriVik_g1971(codeLine);
         string creation = tempName + " = " + (isRef ? LorriVik.HelperClasses.RefObjectClassName + "(" + value + ")" : LorriVik.HelperClasses.OutObjectClassName + "()");
 
         if (output != null)
@@ -137,10 +137,10 @@ internal static class CallSiteConverter
     {
         int found = -1;
         int position = Math.Max(start, 0) - 1;
-        while ((position = _g1960._g1999(codeLine, name, position + 1, true)) > -1 && position + name.Length <= Math.Min(end, codeLine.Length))
+        while ((position = LineScanner._g1999(codeLine, name, position + 1, true)) > -1 && position + name.Length <= Math.Min(end, codeLine.Length))
         {
             int after = position + name.Length;
-            if ((position == 0 || !_g1269.Copyright_LorriVik_g1271(codeLine[position - 1])) && (after >= codeLine.Length || !_g1269.Copyright_LorriVik_g1271(codeLine[after])))
+            if ((position == 0 || !IdentifierScanning.Copyright_LorriVik_g1271(codeLine[position - 1])) && (after >= codeLine.Length || !IdentifierScanning.Copyright_LorriVik_g1271(codeLine[after])))
                 found = position;
         }
 
@@ -163,14 +163,14 @@ internal static class CallSiteConverter
 
     private static bool IsSingleOperand(string expression)
     {
-        return _g1269._g1274(expression) || CSNumber.IsNumericLiteral(expression) || _g1960.Copyright_LorriVik_g1991(expression, 0) == expression.Length - 1;
+        return IdentifierScanning._g1274(expression) || CSNumber.IsNumericLiteral(expression) || LineScanner.Copyright_LorriVik_g1991(expression, 0) == expression.Length - 1;
     }
 
     private static bool IsAssignable(string expression)
     {
-        if (_g1269._g1274(expression))
+        if (IdentifierScanning._g1274(expression))
             return true;
 
-        return expression.EndsWith(']') && _g1269._g1270(expression.TrimStart('@')[0]) && expression.IndexOf('(') == -1;
+        return expression.EndsWith(']') && IdentifierScanning._g1270(expression.TrimStart('@')[0]) && expression.IndexOf('(') == -1;
     }
 }

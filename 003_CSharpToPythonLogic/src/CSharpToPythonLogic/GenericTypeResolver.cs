@@ -47,17 +47,17 @@ internal static class GenericTypeResolver
             return "";
         }
         int limit = endIndex > index && endIndex <= code.Length ? endIndex : code.Length;
-        int open = _g1960._g1999(code, '(', index);
+        int open = LineScanner._g1999(code, '(', index);
         if (open < 0 || open >= limit)
         {
             return "";
         }
-        int close = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, open);
+        int close = BracketMatcher.Copyright_LorriVik_g321(code, open);
         if (close < 0)
         {
             return "";
         }
-        List<string> arguments = Copyright_LorriVik_g316.SplitTopLevel(code.Substring(open + 1, close - open - 1), ',');
+        List<string> arguments = BracketMatcher.SplitTopLevel(code.Substring(open + 1, close - open - 1), ',');
 
         var order = new List<string>();
         var map = new Dictionary<string, string>();

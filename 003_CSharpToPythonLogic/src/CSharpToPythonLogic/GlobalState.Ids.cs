@@ -21,14 +21,14 @@ public static partial class GlobalState
     internal static void BeginOrEndType()
     {
         UserSymbolTable.Instance.ClearLocalVariables();
-        _g5._g9();
+        AnonymousTypeClasses._g9();
     }
 
     /// <summary>A method ends: its parameters and locals go out of scope, and the anonymous type written last in it is forgotten.</summary>
     internal static void EndMethod()
     {
         UserSymbolTable.Instance.ClearLocalVariables();
-        _g5._g9();
+        AnonymousTypeClasses._g9();
     }
 
     #region Obfuscated names

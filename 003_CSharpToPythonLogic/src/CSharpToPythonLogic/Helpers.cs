@@ -10,8 +10,8 @@ internal static class Helpers
     internal static string StripOuterBrackets(string text)
     {
         string trimmed = text.Trim();
-        if (trimmed.Length > 1 && Copyright_LorriVik_g316.Copyright_LorriVik_g321(trimmed, 0) == trimmed.Length - 1)
-            return Copyright_LorriVik_g316._g318(trimmed, 0, trimmed.Length - 1);
+        if (trimmed.Length > 1 && BracketMatcher.Copyright_LorriVik_g321(trimmed, 0) == trimmed.Length - 1)
+            return BracketMatcher._g318(trimmed, 0, trimmed.Length - 1);
 
         return trimmed;
     }
@@ -21,7 +21,7 @@ internal static class Helpers
         if (string.IsNullOrWhiteSpace(typeArguments))
             return 0;
 
-        return Copyright_LorriVik_g316.SplitTopLevel(StripOuterBrackets(typeArguments), ',').Count;
+        return BracketMatcher.SplitTopLevel(StripOuterBrackets(typeArguments), ',').Count;
     }
 
     /// <summary>The type argument at <paramref name="index"/> (0-based), or "" when there is none.</summary>
@@ -30,7 +30,7 @@ internal static class Helpers
         if (string.IsNullOrWhiteSpace(typeArguments) || index < 0)
             return "";
 
-        List<string> arguments = Copyright_LorriVik_g316.SplitTopLevel(StripOuterBrackets(typeArguments), ',');
+        List<string> arguments = BracketMatcher.SplitTopLevel(StripOuterBrackets(typeArguments), ',');
         return index < arguments.Count ? arguments[index].Trim() : "";
     }
 

@@ -13,7 +13,7 @@ internal static class LiteralConverter
         if (line.Length == 0)
             return;
 
-        bool[] literal = _g1960.LiteralMask(line);
+        bool[] literal = LineScanner.LiteralMask(line);
         StringBuilder result = new StringBuilder(line.Length);
         bool changed = false;
         int i = 0;
@@ -80,7 +80,7 @@ internal static class LiteralConverter
             return true;
 
         char previous = line[index - 1];
-        if (_g1269.Copyright_LorriVik_g1271(previous) || previous == '.')
+        if (IdentifierScanning.Copyright_LorriVik_g1271(previous) || previous == '.')
             return false;
         return !startsWithPoint || (previous != ')' && previous != ']');
     }

@@ -91,7 +91,7 @@ internal static class MemberAccessParser
         {
             return 0;
         }
-        return Copyright_LorriVik_g316.SplitTopLevel(arguments, ',').Count;
+        return BracketMatcher.SplitTopLevel(arguments, ',').Count;
     }
 
     /// <summary>Splits a member access expression into its parts.</summary>
@@ -110,7 +110,7 @@ internal static class MemberAccessParser
         int end = text.Length;
         while (end > 0 && (text[end - 1] == ')' || text[end - 1] == ']'))
         {
-            int open = Copyright_LorriVik_g316._g322(text, end - 1);
+            int open = BracketMatcher._g322(text, end - 1);
             if (open < 0)
             {
                 access.IsWellFormed = false;
@@ -148,7 +148,7 @@ internal static class MemberAccessParser
         string head = text.Substring(0, end).TrimEnd();
         if (head.EndsWith('>'))
         {
-            int open = Copyright_LorriVik_g316._g322(head, head.Length - 1);
+            int open = BracketMatcher._g322(head, head.Length - 1);
             if (open > 0)
             {
                 access.TypeArguments = head.Substring(open);
@@ -176,7 +176,7 @@ internal static class MemberAccessParser
     /// <summary>The index of the last '.' that is outside brackets and literals and not part of a number; -1 if none.</summary>
     internal static int LastTopLevelDot(string text)
     {
-        bool[] literal = _g1960.LiteralMask(text);
+        bool[] literal = LineScanner.LiteralMask(text);
         int depth = 0;
         int result = -1;
         for (int i = 0; i < text.Length; i++)
@@ -196,7 +196,7 @@ internal static class MemberAccessParser
             }
             else if (c == '<')
             {
-                int close = Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, i);
+                int close = BracketMatcher.Copyright_LorriVik_g321(text, i);
                 if (close > i)
                 {
                     i = close;

@@ -182,7 +182,7 @@ internal sealed class MemberDeclaration
         if (!IsAccessedThroughMethods)
             return;
         int index = -1;
-        while ((index = _g1960._g2002(statement, qualifiedName, index + 1, true)) > -1)
+        while ((index = LineScanner._g2002(statement, qualifiedName, index + 1, true)) > -1)
         {
             int nameIndex = index + qualifiedName.Length - PythonName.Length;
             int startIndex = nameIndex;

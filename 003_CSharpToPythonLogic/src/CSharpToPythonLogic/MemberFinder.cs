@@ -35,7 +35,7 @@ internal static class MemberFinder
             string callTypeArguments = "";
             if (next < code.Length && code[next] == '<')
             {
-                int close = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, next);
+                int close = BracketMatcher.Copyright_LorriVik_g321(code, next);
                 if (close < 0)
                 {
                     continue;
@@ -46,7 +46,7 @@ internal static class MemberFinder
             int end;
             if (next < code.Length && code[next] == '(')
             {
-                int close = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, next);
+                int close = BracketMatcher.Copyright_LorriVik_g321(code, next);
                 if (close < 0)
                 {
                     continue;
@@ -93,7 +93,7 @@ internal static class MemberFinder
                 continue;
             }
             int next = SkipSpaces(code, match.NameEnd);
-            bool isCall = next < code.Length && (code[next] == '(' || (code[next] == '<' && Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, next) > next));
+            bool isCall = next < code.Length && (code[next] == '(' || (code[next] == '<' && BracketMatcher.Copyright_LorriVik_g321(code, next) > next));
             if (isCall && kind != MemberKind.Methods)
             {
                 continue;
@@ -127,7 +127,7 @@ internal static class MemberFinder
             return matches;
         }
         int position = backward ? 0 : Math.Max(0, index);
-        while ((position = _g1960._g1999(code, memberName, position, caseSensitive)) > -1)
+        while ((position = LineScanner._g1999(code, memberName, position, caseSensitive)) > -1)
         {
             int end = position + memberName.Length;
             if (backward && index > -1 && position >= index)
@@ -176,7 +176,7 @@ internal static class MemberFinder
             }
             if (i >= 0 && (code[i] == ')' || code[i] == ']' || code[i] == '>'))
             {
-                int open = Copyright_LorriVik_g316._g322(code, i);
+                int open = BracketMatcher._g322(code, i);
                 if (open < 0)
                 {
                     break;
@@ -277,7 +277,7 @@ internal static class MemberFinder
             }
             else
             {
-                typeBefore = (c == '>' && Copyright_LorriVik_g316._g322(code, i) >= 0) || c == ']'
+                typeBefore = (c == '>' && BracketMatcher._g322(code, i) >= 0) || c == ']'
                     || (c == '?' && i > 0 && (IsIdentifierChar(code[i - 1]) || code[i - 1] == '>' || code[i - 1] == ']'));
             }
         }
@@ -291,7 +291,7 @@ internal static class MemberFinder
         {
             return true;
         }
-        List<string> arguments = argumentText.Trim().Length == 0 ? new List<string>() : Copyright_LorriVik_g316.SplitTopLevel(argumentText, ',');
+        List<string> arguments = argumentText.Trim().Length == 0 ? new List<string>() : BracketMatcher.SplitTopLevel(argumentText, ',');
         if (!signature.AcceptsArgumentCount(arguments.Count))
         {
             return false;

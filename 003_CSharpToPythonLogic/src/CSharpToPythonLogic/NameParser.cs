@@ -2,7 +2,7 @@
 internal static class NameParser
 {
     /// <summary>The identifier that starts at <paramref name="index"/>.</summary>
-    public static string GetNameAt(string line, int index) => _g1269._g1278(line, index);
+    public static string GetNameAt(string line, int index) => IdentifierScanning._g1278(line, index);
 
     /// <summary>Whether the text is a type name.</summary>
     public static bool IsTypeName(string typeName) => TypeNameParser.IsTypeName(typeName);
@@ -21,12 +21,12 @@ internal static class NameParser
         int nameEnd = end;
         if (line[end] == '>')
         {
-            int open = Copyright_LorriVik_g316._g340(line, end);
+            int open = BracketMatcher._g340(line, end);
             if (open < 1)
                 return "";
             nameEnd = open - 1;
         }
-        string name = _g1269.Copyright_LorriVik_g1276(line, nameEnd);
+        string name = IdentifierScanning.Copyright_LorriVik_g1276(line, nameEnd);
         if (name.Length == 0)
             return "";
         int start = line.LastIndexOf(name, nameEnd, StringComparison.Ordinal);

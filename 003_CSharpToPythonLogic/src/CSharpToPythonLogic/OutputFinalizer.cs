@@ -16,7 +16,7 @@ internal static class OutputFinalizer
     /// </summary>
     public static void Finish(ref string result)
     {
-        List<string> lines = _g1960._g1975(result);
+        List<string> lines = LineScanner._g1975(result);
         AddGlobalImports(lines);
 
         bool[] endsInString = FindStringContinuations(lines);
@@ -33,7 +33,7 @@ internal static class OutputFinalizer
 
             if (!startsInString && !endsInString[i] && IsBlockHeader(line) && !HasBlockBody(lines, i))
             {
-                finished.Add(_g1960.Copyright_LorriVik_g1971(line) + _g1960.IndentUnit + "pass");
+                finished.Add(LineScanner.Copyright_LorriVik_g1971(line) + LineScanner.IndentUnit + "pass");
                 isText.Add(false);
             }
         }
@@ -82,13 +82,13 @@ internal static class OutputFinalizer
     /// <summary>Whether the next code line after the header at <paramref name="headerIndex"/> is indented deeper than it.</summary>
     private static bool HasBlockBody(List<string> lines, int headerIndex)
     {
-        int indentation = _g1960.Copyright_LorriVik_g1971(lines[headerIndex]).Length;
+        int indentation = LineScanner.Copyright_LorriVik_g1971(lines[headerIndex]).Length;
         for (int i = headerIndex + 1; i < lines.Count; i++)
         {
             string text = lines[i].Trim();
             if (text.Length == 0 || text.StartsWith('#'))
                 continue;
-            return _g1960.Copyright_LorriVik_g1971(lines[i]).Length > indentation;
+            return LineScanner.Copyright_LorriVik_g1971(lines[i]).Length > indentation;
         }
         return false;
     }
@@ -99,11 +99,11 @@ internal static class OutputFinalizer
         if (text.Length < 2 || !text.EndsWith(':'))
             return false;
 
-        if (!BlockKeywords.Contains(_g1269._g1278(text, 0)))
+        if (!BlockKeywords.Contains(IdentifierScanning._g1278(text, 0)))
             return false;
 
         int colonIndex = text.Length - 1;
-        return !_g1960.LiteralMask(text)[colonIndex] && Copyright_LorriVik_g316.NestingDepth(text, colonIndex) == 0;
+        return !LineScanner.LiteralMask(text)[colonIndex] && BracketMatcher.NestingDepth(text, colonIndex) == 0;
     }
 
     /// <summary>For each line, whether it ends inside a triple-quoted string (so that the next line is the string's text).</summary>

@@ -8,7 +8,7 @@ internal static class OutputWriter
     {
         HelperFunctions.ClearAllHelperDetermination();
         ConversionNotes.Clear();
-        _g1960._g1974 = "";
+        LineScanner._g1974 = "";
     }
 
     /// <summary>Releases the output state when the program ends, the cached converter and its output included.</summary>

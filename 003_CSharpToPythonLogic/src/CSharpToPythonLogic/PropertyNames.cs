@@ -19,18 +19,18 @@ internal static class PropertyNames
         if (line.IndexOf("et_", StringComparison.Ordinal) == -1)
             return;
 
-        bool[] literal = _g1960.LiteralMask(line);
+        bool[] literal = LineScanner.LiteralMask(line);
         StringBuilder result = new StringBuilder(line.Length);
         int i = 0;
         while (i < line.Length)
         {
-            bool startsWord = !literal[i] && (i == 0 || !_g1269.Copyright_LorriVik_g1271(line[i - 1]));
+            bool startsWord = !literal[i] && (i == 0 || !IdentifierScanning.Copyright_LorriVik_g1271(line[i - 1]));
             if (startsWord && (string.CompareOrdinal(line, i, "get_", 0, 4) == 0 || string.CompareOrdinal(line, i, "set_", 0, 4) == 0))
             {
-                string word = _g1269._g1278(line, i);
+                string word = IdentifierScanning._g1278(line, i);
                 string propertyName = word.Substring(4);
                 int end = i + word.Length;
-                if (propertyName.Length > 0 && _g1269._g1270(propertyName[0]) && _g1960._g2015(line, end) == '(')
+                if (propertyName.Length > 0 && IdentifierScanning._g1270(propertyName[0]) && LineScanner._g2015(line, end) == '(')
                 {
                     bool isGetter = line[i] == 'g';
                     if (propertyName == "Item")

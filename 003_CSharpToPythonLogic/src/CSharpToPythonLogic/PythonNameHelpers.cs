@@ -32,7 +32,7 @@ internal static class PythonNameHelpers
 
             if (c == ')' || c == ']' || c == '>')
             {
-                index = Copyright_LorriVik_g316._g322(line, index);
+                index = BracketMatcher._g322(line, index);
                 if (index < 0)
                     return "";
                 index--;
@@ -40,7 +40,7 @@ internal static class PythonNameHelpers
             }
             else if (c == '"')
             {
-                index = _g1960.LiteralStartIndex(line, index) - 1;
+                index = LineScanner.LiteralStartIndex(line, index) - 1;
                 if (index < -1)
                     return "";
             }
@@ -99,7 +99,7 @@ internal static class PythonNameHelpers
                 continue;
             }
 
-            int open = text[end - 1] == ']' ? Copyright_LorriVik_g316._g322(text, end - 1) : -1;
+            int open = text[end - 1] == ']' ? BracketMatcher._g322(text, end - 1) : -1;
             if (open < 0)
                 break;
             end = open;
@@ -110,7 +110,7 @@ internal static class PythonNameHelpers
 
         if (text.EndsWith('>'))
         {
-            int open = Copyright_LorriVik_g316._g322(text, text.Length - 1);
+            int open = BracketMatcher._g322(text, text.Length - 1);
             if (open > 0)
             {
                 genericSuffix = text.Substring(open);

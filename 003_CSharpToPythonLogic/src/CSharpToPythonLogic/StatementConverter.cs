@@ -40,9 +40,9 @@ internal sealed class StatementConverter
     /// Python lines. <paramref name="inBlock"/> tells whether the statement is inside a method body;
     /// <paramref name="converter"/> is the main-pass converter whose state applies (a fresh one when null).
     /// </summary>
-    public static string Convert(string statement, bool inBlock, _g2324 converter, bool resetIndent)
+    public static string Convert(string statement, bool inBlock, LineConverter converter, bool resetIndent)
     {
-        _g2324 lineConverter = converter ?? new _g2324();
+        LineConverter lineConverter = converter ?? new LineConverter();
         bool wasInBlock = lineConverter._g2339;
         lineConverter._g2347(inBlock);
 
@@ -76,7 +76,7 @@ internal sealed class StatementConverter
     /// </summary>
     public static void ConvertControlStatements(ref string line)
     {
-        string indentation = _g1960.Copyright_LorriVik_g1971(line);
+        string indentation = LineScanner.Copyright_LorriVik_g1971(line);
         string statement = line.Trim();
         if (statement.Length == 0)
             return;
@@ -84,7 +84,7 @@ internal sealed class StatementConverter
         if (StartsWithWord(statement, "else") && StartsWithWord(statement.Substring(4).TrimStart(), "if"))
             statement = "elif" + statement.Substring(4).TrimStart().Substring(2);
 
-        string keyword = _g1269._g1278(statement, 0);
+        string keyword = IdentifierScanning._g1278(statement, 0);
         switch (keyword)
         {
             case "else":
@@ -140,9 +140,9 @@ internal sealed class StatementConverter
 
         if (IsAssignable(operand))
         {
-            line = _g1960.Copyright_LorriVik_g1971(line) + operand + " " + operation[0] + "= 1";
+            line = LineScanner.Copyright_LorriVik_g1971(line) + operand + " " + operation[0] + "= 1";
         }
-        else if (_g1960._g1999(operand, operation, 0, true) == -1 && operand.Length > 0)
+        else if (LineScanner._g1999(operand, operation, 0, true) == -1 && operand.Length > 0)
         {
             ConversionNotes.Add(IssueID.AssignmentsWithinExpressionsNotConverted);
         }
@@ -160,7 +160,7 @@ internal sealed class StatementConverter
         if (line.IndexOf('&') == -1 && line.IndexOf('|') == -1 && line.IndexOf('!') == -1)
             return;
 
-        bool[] literal = _g1960.LiteralMask(line);
+        bool[] literal = LineScanner.LiteralMask(line);
         StringBuilder result = new StringBuilder(line.Length + 8);
         bool changed = false;
         int i = 0;
@@ -186,9 +186,9 @@ internal sealed class StatementConverter
 
             if (!literal[i] && c == '!' && next != '=')
             {
-                char previous = _g1960._g2017(line, i - 1);
+                char previous = LineScanner._g2017(line, i - 1);
                 bool afterOperand = previous == ')' || previous == ']'
-                    || (_g1269.Copyright_LorriVik_g1271(previous) && !WordsBeforeOperand.Contains(_g1269._g1275(line, i - 1)));
+                    || (IdentifierScanning.Copyright_LorriVik_g1271(previous) && !WordsBeforeOperand.Contains(IdentifierScanning._g1275(line, i - 1)));
                 if (afterOperand)
                 {
                     ConversionNotes.Add(IssueID.NullForgivingOperator);
@@ -213,9 +213,9 @@ internal sealed class StatementConverter
             return;
 
         line = result.ToString();
-        _g1960._g2003(ref line);
-        line = _g1960._g1993(line, "( ", "(", true, true);
-        line = _g1960._g1993(line, " )", ")", true, true);
+        LineScanner._g2003(ref line);
+        line = LineScanner._g1993(line, "( ", "(", true, true);
+        line = LineScanner._g1993(line, " )", ")", true, true);
     }
 
     /// <summary>
@@ -225,13 +225,13 @@ internal sealed class StatementConverter
     public static void ConvertObjectCreation(ref string line)
     {
         int newIndex = -1;
-        while ((newIndex = _g1960._g2002(line, "new", newIndex + 1, true)) > -1)
+        while ((newIndex = LineScanner._g2002(line, "new", newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
 
             int afterNew = newIndex + "new".Length;
-            char next = _g1960._g2015(line, afterNew);
+            char next = LineScanner._g2015(line, afterNew);
             if (next == '[')
             {
                 ConvertImplicitArray(ref line, newIndex);
@@ -241,7 +241,7 @@ internal sealed class StatementConverter
             if (afterNew >= line.Length || !char.IsWhiteSpace(line[afterNew]))
                 continue;
 
-            string typeName = _g1269._g1279(line, afterNew);
+            string typeName = IdentifierScanning._g1279(line, afterNew);
             if (typeName.Length == 0)
                 continue;
 
@@ -249,21 +249,21 @@ internal sealed class StatementConverter
             int position = typeStart + typeName.Length;
             int typeArgumentsStart = -1;
             int typeArgumentsEnd = -1;
-            if (_g1960._g2015(line, position) == '<')
+            if (LineScanner._g2015(line, position) == '<')
             {
                 typeArgumentsStart = line.IndexOf('<', position);
-                typeArgumentsEnd = Copyright_LorriVik_g316._g339(line, typeArgumentsStart);
+                typeArgumentsEnd = BracketMatcher._g339(line, typeArgumentsStart);
                 if (typeArgumentsEnd == -1)
                     continue;
                 position = typeArgumentsEnd + 1;
             }
 
-            char afterType = _g1960._g2015(line, position);
+            char afterType = LineScanner._g2015(line, position);
             if (afterType == '(')
             {
                 int openParen = line.IndexOf('(', position);
-                int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openParen);
-                if (closeParen == -1 || _g1960._g2015(line, closeParen + 1) == '{')
+                int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                if (closeParen == -1 || LineScanner._g2015(line, closeParen + 1) == '{')
                     continue;
 
                 line = line.Substring(0, newIndex) + typeName + line.Substring(openParen);
@@ -278,8 +278,8 @@ internal sealed class StatementConverter
     private static void ConvertImplicitArray(ref string line, int newIndex)
     {
         int openBracket = line.IndexOf('[', newIndex);
-        int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openBracket);
-        if (closeBracket == -1 || Copyright_LorriVik_g316._g317(line, openBracket, closeBracket).Trim(',', ' ').Length > 0)
+        int closeBracket = BracketMatcher.Copyright_LorriVik_g321(line, openBracket);
+        if (closeBracket == -1 || BracketMatcher._g317(line, openBracket, closeBracket).Trim(',', ' ').Length > 0)
             return;
 
         ReplaceInitializer(ref line, newIndex, closeBracket + 1);
@@ -287,36 +287,36 @@ internal sealed class StatementConverter
 
     private static void ConvertArrayCreation(ref string line, int newIndex, string typeName, int openBracket)
     {
-        int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openBracket);
+        int closeBracket = BracketMatcher.Copyright_LorriVik_g321(line, openBracket);
         if (closeBracket == -1)
             return;
 
-        string size = Copyright_LorriVik_g316._g318(line, openBracket, closeBracket);
-        if (_g1960._g2015(line, closeBracket + 1) == '{')
+        string size = BracketMatcher._g318(line, openBracket, closeBracket);
+        if (LineScanner._g2015(line, closeBracket + 1) == '{')
         {
             ReplaceInitializer(ref line, newIndex, closeBracket + 1);
             return;
         }
 
-        if (size.Length == 0 || _g1960.Copyright_LorriVik_g1996(size, ',', false).Count != 1 || _g1960._g2015(line, closeBracket + 1) == '[')
+        if (size.Length == 0 || LineScanner.Copyright_LorriVik_g1996(size, ',', false).Count != 1 || LineScanner._g2015(line, closeBracket + 1) == '[')
             return;
 
-        string sizeOperand = _g1269._g1274(size) || int.TryParse(size, out _) ? size : "(" + size + ")";
+        string sizeOperand = IdentifierScanning._g1274(size) || int.TryParse(size, out _) ? size : "(" + size + ")";
         line = line.Substring(0, newIndex) + "[" + DefaultValue(typeName) + "] * " + sizeOperand + line.Substring(closeBracket + 1);
     }
 
     /// <summary>Replaces "new ...[] { a, b }" (from newIndex, the initializer's '{' at or after searchFrom) by "[a, b]".</summary>
     private static void ReplaceInitializer(ref string line, int newIndex, int searchFrom)
     {
-        if (_g1960._g2015(line, searchFrom) != '{')
+        if (LineScanner._g2015(line, searchFrom) != '{')
             return;
 
         int openBrace = line.IndexOf('{', searchFrom);
-        int closeBrace = Copyright_LorriVik_g316.Copyright_LorriVik_g321(line, openBrace);
+        int closeBrace = BracketMatcher.Copyright_LorriVik_g321(line, openBrace);
         if (closeBrace == -1)
             return;
 
-        string elements = Copyright_LorriVik_g316._g318(line, openBrace, closeBrace);
+        string elements = BracketMatcher._g318(line, openBrace, closeBrace);
         line = line.Substring(0, newIndex) + "[" + elements + "]" + line.Substring(closeBrace + 1);
     }
 
@@ -372,14 +372,14 @@ internal sealed class StatementConverter
         if (rest[0] != '(')
             return statement;
 
-        int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(rest, 0);
+        int closeParen = BracketMatcher.Copyright_LorriVik_g321(rest, 0);
         if (closeParen == -1)
             return statement;
 
         if (rest.Substring(closeParen + 1).Trim().Length > 0)
             ConversionNotes.Add(IssueID.CatchFilter);
 
-        string declaration = Copyright_LorriVik_g316._g318(rest, 0, closeParen);
+        string declaration = BracketMatcher._g318(rest, 0, closeParen);
         int space = declaration.LastIndexOf(' ');
         if (space == -1)
             return "except " + declaration + ":";
@@ -391,12 +391,12 @@ internal sealed class StatementConverter
     {
         string header = statement.TrimEnd(':').TrimEnd();
         int openParen = header.IndexOf('(');
-        int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(header, openParen);
+        int closeParen = BracketMatcher.Copyright_LorriVik_g321(header, openParen);
         if (openParen == -1 || closeParen != header.Length - 1)
             return statement;
 
-        string loop = Copyright_LorriVik_g316._g318(header, openParen, closeParen);
-        int inIndex = _g1960._g2002(loop, "in", 0, true);
+        string loop = BracketMatcher._g318(header, openParen, closeParen);
+        int inIndex = LineScanner._g2002(loop, "in", 0, true);
         if (inIndex == -1)
             return statement;
 
@@ -447,7 +447,7 @@ internal sealed class StatementConverter
         if (condition.Length == 0)
             return statement;
 
-        if (condition[0] == '(' && Copyright_LorriVik_g316.Copyright_LorriVik_g321(condition, 0) == condition.Length - 1)
+        if (condition[0] == '(' && BracketMatcher.Copyright_LorriVik_g321(condition, 0) == condition.Length - 1)
             condition = condition.Substring(1, condition.Length - 2).Trim();
         else if (!hasColon && condition.EndsWith(';'))
             return statement;
@@ -457,27 +457,27 @@ internal sealed class StatementConverter
 
     private static bool StartsWithWord(string text, string word)
     {
-        return text.StartsWith(word, StringComparison.Ordinal) && (text.Length == word.Length || !_g1269.Copyright_LorriVik_g1271(text[word.Length]));
+        return text.StartsWith(word, StringComparison.Ordinal) && (text.Length == word.Length || !IdentifierScanning.Copyright_LorriVik_g1271(text[word.Length]));
     }
 
     /// <summary>True for a variable, member or element that can be assigned ("i", "this.count", "items[i]").</summary>
     private static bool IsAssignable(string operand)
     {
         string name = operand.TrimStart('@');
-        if (name.Length == 0 || !_g1269._g1270(name[0]))
+        if (name.Length == 0 || !IdentifierScanning._g1270(name[0]))
             return false;
 
         int i = 0;
         while (i < operand.Length)
         {
             char c = operand[i];
-            if (_g1269.Copyright_LorriVik_g1271(c) || c == '.' || c == '@')
+            if (IdentifierScanning.Copyright_LorriVik_g1271(c) || c == '.' || c == '@')
             {
                 i++;
             }
             else if (c == '[' || c == '(')
             {
-                int close = Copyright_LorriVik_g316.Copyright_LorriVik_g321(operand, i);
+                int close = BracketMatcher.Copyright_LorriVik_g321(operand, i);
                 if (close == -1)
                     return false;
                 i = close + 1;

@@ -1,31 +1,31 @@
-/// <summary>Code-aware line scanning for the Python final pass (the scanning is done by <see cref="_g1960"/>), plus line finishing.</summary>
+/// <summary>Code-aware line scanning for the Python final pass (the scanning is done by <see cref="LineScanner"/>), plus line finishing.</summary>
 internal static class StringUtil
 {
-    public static List<string> SplitLines(string text) => _g1960._g1975(text);
+    public static List<string> SplitLines(string text) => LineScanner._g1975(text);
 
-    public static bool StartsWithAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => _g1960.Copyright_LorriVik_g1976(text, index, value, skipWhiteSpace, caseSensitive);
+    public static bool StartsWithAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => LineScanner.Copyright_LorriVik_g1976(text, index, value, skipWhiteSpace, caseSensitive);
 
-    public static string ReplaceFirst(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => _g1960._g1993(text, find, replacement, replaceAll, caseSensitive);
+    public static string ReplaceFirst(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => LineScanner._g1993(text, find, replacement, replaceAll, caseSensitive);
 
-    public static string ReplaceWord(string text, string word, string replacement, bool replaceAll, bool caseSensitive) => _g1960._g1995(text, word, replacement, replaceAll, caseSensitive);
+    public static string ReplaceWord(string text, string word, string replacement, bool replaceAll, bool caseSensitive) => LineScanner._g1995(text, word, replacement, replaceAll, caseSensitive);
 
-    public static List<string> SplitNotInBrackets(string text, char separator, bool trimParts) => _g1960.Copyright_LorriVik_g1996(text, separator, trimParts);
+    public static List<string> SplitNotInBrackets(string text, char separator, bool trimParts) => LineScanner.Copyright_LorriVik_g1996(text, separator, trimParts);
 
-    public static int IndexOfNotInQuotes(string text, string value, int startIndex, bool caseSensitive) => _g1960._g1999(text, value, startIndex, caseSensitive);
+    public static int IndexOfNotInQuotes(string text, string value, int startIndex, bool caseSensitive) => LineScanner._g1999(text, value, startIndex, caseSensitive);
 
-    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => _g1960._g2002(text, word, startIndex, caseSensitive);
+    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => LineScanner._g2002(text, word, startIndex, caseSensitive);
 
-    public static char NextNonWhiteSpaceChar(string text, int index) => _g1960._g2015(text, index);
+    public static char NextNonWhiteSpaceChar(string text, int index) => LineScanner._g2015(text, index);
 
-    public static char PriorNonWhiteSpaceChar(string text, int index) => _g1960._g2017(text, index);
+    public static char PriorNonWhiteSpaceChar(string text, int index) => LineScanner._g2017(text, index);
 
-    public static string Repeat(int count, string text) => _g1960.Copyright_LorriVik_g2021(count, text);
+    public static string Repeat(int count, string text) => LineScanner.Copyright_LorriVik_g2021(count, text);
 
     /// <summary>The line without its statement terminator: trailing ';' outside literals and trailing white space removed.</summary>
     public static string FinishLine(string line)
     {
         string finished = line.TrimEnd();
-        while (finished.Length > 0 && finished[^1] == ';' && !_g1960.IsInsideLiteral(finished, finished.Length - 1))
+        while (finished.Length > 0 && finished[^1] == ';' && !LineScanner.IsInsideLiteral(finished, finished.Length - 1))
             finished = finished.Substring(0, finished.Length - 1).TrimEnd();
 
         return finished;

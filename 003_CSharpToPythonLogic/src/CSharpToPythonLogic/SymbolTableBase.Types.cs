@@ -29,7 +29,7 @@ internal abstract partial class SymbolTableBase
     protected Dictionary<string, List<ConstructorSymbol>> constructorsByType => _constructorsByType;
 
     /// <summary>Items with local modifiers by file or type key (copied between keys by the member tracker).</summary>
-    protected Dictionary<string, List<_g2572>> _g185 { get; } = new Dictionary<string, List<_g2572>>();
+    protected Dictionary<string, List<ImportedElement>> _g185 { get; } = new Dictionary<string, List<ImportedElement>>();
 
     /// <summary>Members by file or type key (copied between keys by the member tracker).</summary>
     protected Dictionary<string, List<TypeReferenceContext>> _g187 { get; } = new Dictionary<string, List<TypeReferenceContext>>();
@@ -399,14 +399,14 @@ internal abstract partial class SymbolTableBase
     }
 
     /// <summary>The tracked item of the given name, under whichever key it was recorded (see <see cref="FindTrackedMember"/>).</summary>
-    public _g2572 FindTrackedItem(string name, out bool isAmbiguous, out bool isHidden)
+    public ImportedElement FindTrackedItem(string name, out bool isAmbiguous, out bool isHidden)
     {
         isAmbiguous = false;
         isHidden = false;
-        _g2572 found = null;
-        foreach (KeyValuePair<string, List<_g2572>> entry in _g185)
+        ImportedElement found = null;
+        foreach (KeyValuePair<string, List<ImportedElement>> entry in _g185)
         {
-            foreach (_g2572 item in entry.Value)
+            foreach (ImportedElement item in entry.Value)
             {
                 if (item.Name != name)
                     continue;
@@ -451,6 +451,6 @@ internal abstract partial class SymbolTableBase
     public TypeReferenceContext _g1719(string expression) => FindTrackedMember(expression, false, out _, out _);
     public TypeReferenceContext _g1719(string expression, bool searchAllKeys) => FindTrackedMember(expression, searchAllKeys, out _, out _);
     public TypeReferenceContext _g1719(string expression, bool searchAllKeys, out bool isAmbiguous, out bool isHidden) => FindTrackedMember(expression, searchAllKeys, out isAmbiguous, out isHidden);
-    public _g2572 _g1720(string name, out bool isAmbiguous, out bool isHidden) => FindTrackedItem(name, out isAmbiguous, out isHidden);
+    public ImportedElement _g1720(string name, out bool isAmbiguous, out bool isHidden) => FindTrackedItem(name, out isAmbiguous, out isHidden);
     #endregion
 }

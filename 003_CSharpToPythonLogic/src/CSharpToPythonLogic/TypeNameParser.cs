@@ -59,7 +59,7 @@ internal static class TypeNameParser
         string inner = GetArgumentListContents(text, out bool isList);
         if (!isList)
             return arguments;
-        foreach (string argument in Copyright_LorriVik_g316.SplitTopLevel(inner, ','))
+        foreach (string argument in BracketMatcher.SplitTopLevel(inner, ','))
             arguments.Add(argument.Trim());
         return arguments;
     }
@@ -381,7 +381,7 @@ internal static class TypeNameParser
         return index;
     }
 
-    private static int MatchForward(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+    private static int MatchForward(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
 
-    private static int MatchBackward(string text, int closeIndex) => Copyright_LorriVik_g316._g322(text, closeIndex);
+    private static int MatchBackward(string text, int closeIndex) => BracketMatcher._g322(text, closeIndex);
 }

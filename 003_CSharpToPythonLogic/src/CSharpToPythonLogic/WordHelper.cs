@@ -1,9 +1,9 @@
 internal static class WordHelper
 {
-    public static string IdentifierAt(string text, int index) => _g1269._g1278(text, index);
+    public static string IdentifierAt(string text, int index) => IdentifierScanning._g1278(text, index);
 
     /// <summary>The word starting at index; a negative index means the last word of the text.</summary>
-    public static string WordAt(string text, int index) => index < 0 ? _g1269._g1275(text, index) : _g1269._g1278(text, index);
+    public static string WordAt(string text, int index) => index < 0 ? IdentifierScanning._g1275(text, index) : IdentifierScanning._g1278(text, index);
 
-    public static string WordBefore(string text, int index) => _g1269._g1275(text, index);
+    public static string WordBefore(string text, int index) => IdentifierScanning._g1275(text, index);
 }

@@ -13,10 +13,10 @@ internal static partial class IdentifierConversionChecks
     /// <summary>
     /// Finds an instance of an identifier that should be converted.
     /// </summary>
-    public static bool FindMethodCallToConvert(string code, string identifier, int identifierIndex, out string prefix, out int startIndex, out int endIndex, bool programOrFileIsVB, _g372 tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isHandledForm = false)
+    public static bool FindMethodCallToConvert(string code, string identifier, int identifierIndex, out string prefix, out int startIndex, out int endIndex, bool programOrFileIsVB, ConvertedNameInfo tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isHandledForm = false)
     {
         // Find if the code accesses the identifier from another object, where the object name is listed as the Prefix.
-        if (_g1269._g1277(code, identifierIndex))
+        if (IdentifierScanning._g1277(code, identifierIndex))
         {
             prefix = GetPrefix(code, identifierIndex);
             if (prefix.Length > 0)
@@ -39,10 +39,10 @@ internal static partial class IdentifierConversionChecks
         // Find if it's a method call:
         int startBracketMethodCall;
         string endingOnly;
-        startBracketMethodCall = _g1724._g1763(code, identifierIndex, identifier, out endingOnly);
+        startBracketMethodCall = LineExpressions._g1763(code, identifierIndex, identifier, out endingOnly);
         if (startBracketMethodCall > -1)
         {
-            endIndex = 1 + Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
+            endIndex = 1 + BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
         }
         else
         {
@@ -69,7 +69,7 @@ internal static partial class IdentifierConversionChecks
         assignedValue = "";
         assignmentOperator = "";
 
-        _g1724.Copyright_LorriVik_g1786(code, identifierIndex + identifier.Length, Precedence.None);
+        LineExpressions.Copyright_LorriVik_g1786(code, identifierIndex + identifier.Length, Precedence.None);
         ReadOnlySpan<char> afterIdentifier = code.AsSpan(identifierIndex + identifier.Length).TrimStart();
         if (afterIdentifier.Length > 0)
         {
@@ -110,7 +110,7 @@ internal static partial class IdentifierConversionChecks
         if (assignmentOperator.Length > 0)
         {
             int AssignmentOperatorIndex = StringExtensions._g843(code, assignmentOperator, identifierIndex + identifier.Length);
-            if (assignmentOperator == "=" && Copyright_LorriVik_g316._g328(code, AssignmentOperatorIndex, _g314.Curly))
+            if (assignmentOperator == "=" && BracketMatcher._g328(code, AssignmentOperatorIndex, BracketType.Curly))
             {
                 assignedValue = "";
             }
@@ -130,7 +130,7 @@ internal static partial class IdentifierConversionChecks
         assignedValue = "";
         assignmentOperator = "";
 
-        int afterIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, openBracketIndex);
+        int afterIndex = BracketMatcher.Copyright_LorriVik_g321(code, openBracketIndex);
         if (afterIndex > -1)
         {
             ReadOnlySpan<char> afterIdentifier = code.AsSpan(afterIndex + 1).TrimStart();
@@ -186,7 +186,7 @@ internal static partial class IdentifierConversionChecks
         {
             return ret;
         }
-        char pd = _g1960._g2017(code, identifierIndex - 1);
+        char pd = LineScanner._g2017(code, identifierIndex - 1);
         if (pd == '}' || pd == ',')
         {
             return "";
@@ -194,15 +194,15 @@ internal static partial class IdentifierConversionChecks
         string pre;
         if (identifierIndex - 2 > 0 && code[identifierIndex - 2] == '?')
         {
-            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 2, Precedence.None).Trim();
+            pre = LineExpressions.Copyright_LorriVik_g1786(code, identifierIndex - 2, Precedence.None).Trim();
         }
         else
         {
-            pre = _g1724.Copyright_LorriVik_g1786(code, identifierIndex - 1, Precedence.None).Trim();
+            pre = LineExpressions.Copyright_LorriVik_g1786(code, identifierIndex - 1, Precedence.None).Trim();
         }
         if (pre.StartsWith('('))
         {
-            int Index = Copyright_LorriVik_g316.Copyright_LorriVik_g321(pre, 0);
+            int Index = BracketMatcher.Copyright_LorriVik_g321(pre, 0);
             if (Index == pre.Length - 1)
             {
                 PrefixCache.TryAdd(code + identifierIndex.ToString(), pre);
@@ -233,7 +233,7 @@ internal static partial class IdentifierConversionChecks
             return pre;
         }
     }
-    public static _g385 GetTypeInfo(string typeName, out bool isArray, bool typeIsUnhandled = false)
+    public static TypeSplit GetTypeInfo(string typeName, out bool isArray, bool typeIsUnhandled = false)
     {
         isArray = false;
 
@@ -251,7 +251,7 @@ internal static partial class IdentifierConversionChecks
             }
             identifierName = typeName.Substring(0, openBracketIndex).TrimEnd();
             generic_m_AfterIdentifierInLine = typeName.Substring(openBracketIndex);
-            bracketsCount = Copyright_LorriVik_g1251._g1260(generic_m_AfterIdentifierInLine);
+            bracketsCount = TypeArgumentLists._g1260(generic_m_AfterIdentifierInLine);
         }
         else
         {
@@ -284,19 +284,19 @@ internal static partial class IdentifierConversionChecks
             if (UserSymbolTable._g2258._g1655(identifierName, bracketsCount, out ConvertedTypeDetails handledMatch))
             {
                 isArray = true;
-                return new _g385(handledMatch._g297, generic_m_AfterIdentifierInLine, "");
+                return new TypeSplit(handledMatch._g297, generic_m_AfterIdentifierInLine, "");
             }
             if (!typeIsUnhandled)
             {
                 if (LibraryTypes._g2258._g147(identifierName, bracketsCount, out string unhandledPascalMatchString))
                 {
                     isArray = true;
-                    return new _g385(unhandledPascalMatchString, generic_m_AfterIdentifierInLine, "");
+                    return new TypeSplit(unhandledPascalMatchString, generic_m_AfterIdentifierInLine, "");
                 }
                 if (LibraryTypes._g2258.Copyright_LorriVik_g146(identifierName, bracketsCount, out string unhandledRawMatchString))
                 {
                     isArray = true;
-                    return new _g385(unhandledRawMatchString, generic_m_AfterIdentifierInLine, "");
+                    return new TypeSplit(unhandledRawMatchString, generic_m_AfterIdentifierInLine, "");
                 }
             }
         }
@@ -309,15 +309,15 @@ internal static partial class IdentifierConversionChecks
                 string typeNameWithAngle = ExpressionTypeInference._g2094(m_AfterIdentifierInBrackets);
                 if (typeNameWithAngle.Length > 0)
                 {
-                    return new _g385(typeNameWithAngle, m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+                    return new TypeSplit(typeNameWithAngle, m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
                 }
                 else
                 {
-                    return new _g385(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, 0), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+                    return new TypeSplit(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, 0), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
                 }
             }
-            int numArrayBrackets = Copyright_LorriVik_g1251._g1260(m_AfterIdentifierInLine);
-            return new _g385(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, numArrayBrackets), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
+            int numArrayBrackets = TypeArgumentLists._g1260(m_AfterIdentifierInLine);
+            return new TypeSplit(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, numArrayBrackets), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
         }
 
         return null;
@@ -325,10 +325,10 @@ internal static partial class IdentifierConversionChecks
     /// <summary>
     /// Finds an instance of an identifier that should be converted.
     /// </summary>
-    public static bool FindIdentifierToConvert(string code, string identifier, int identifierIndex, NamespaceCategory scope, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, out string typenameScope, bool skipTypeCheck, string memberIdentifier, _g372 tType, bool programOrFileIsVB, SymbolOrigin cSType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
+    public static bool FindIdentifierToConvert(string code, string identifier, int identifierIndex, NamespaceCategory scope, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, out string typenameScope, bool skipTypeCheck, string memberIdentifier, ConvertedNameInfo tType, bool programOrFileIsVB, SymbolOrigin cSType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
     {
         // Find if the code accesses the identifier with a prefix object:
-        if (_g1269._g1277(code, identifierIndex))
+        if (IdentifierScanning._g1277(code, identifierIndex))
         {
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
@@ -364,10 +364,10 @@ internal static partial class IdentifierConversionChecks
         }
         else
         {
-            startBracketMethodCall = _g1724._g1763(code, identifierIndex, identifier, out typenameScope);
+            startBracketMethodCall = LineExpressions._g1763(code, identifierIndex, identifier, out typenameScope);
             if (startBracketMethodCall > -1)
             {
-                afterIdentifierEndIndex = 1 + Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
+                afterIdentifierEndIndex = 1 + BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
             }
             else
             {
@@ -426,7 +426,7 @@ internal static partial class IdentifierConversionChecks
     }
     public static bool FindMemberToConvert(string code, string identifier, int identifierIndex, NamespaceCategory scope, bool isStatic, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, bool skipTypeCheck, string memberIdentifier, bool programOrFileIsVB, SymbolOrigin cSType, bool isHandledTypeDefinition = false)
     {
-        if (_g1269._g1277(code, identifierIndex))
+        if (IdentifierScanning._g1277(code, identifierIndex))
         {
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
@@ -499,7 +499,7 @@ internal static partial class IdentifierConversionChecks
 
         return true;
     }
-    private static bool IsModifierKeyword(string code, string wordBefore, _g372 tType, string identifier, int identifierBeginIndex)
+    private static bool IsModifierKeyword(string code, string wordBefore, ConvertedNameInfo tType, string identifier, int identifierBeginIndex)
     {
         if (AstConversionResources._g1370(wordBefore))
         {
@@ -524,7 +524,7 @@ internal static partial class IdentifierConversionChecks
         }
         return false;
     }
-    private static bool IsExcludedStatementCall(string code, _g372 tType, int identifierBeginIndex, int prefixEndIndex, string identifier, string prefix, char charAfterIdentifier, int identifierEndIndex, IReadOnlyList<Parameter> argTypes, bool isHandledTypeDefinition, bool isHandledTypeListDefinition, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, NamespaceCategory scope)
+    private static bool IsExcludedStatementCall(string code, ConvertedNameInfo tType, int identifierBeginIndex, int prefixEndIndex, string identifier, string prefix, char charAfterIdentifier, int identifierEndIndex, IReadOnlyList<Parameter> argTypes, bool isHandledTypeDefinition, bool isHandledTypeListDefinition, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, NamespaceCategory scope)
     {
         if (prefixEndIndex > 0) // Don't convert if it's a member of an object (eg - abc.index).
         {
@@ -545,7 +545,7 @@ internal static partial class IdentifierConversionChecks
                     }
                 }
             }
-            if (!tType._g374 && _g1960._g1977(code, prefixEndIndex - 1, AstConversionResources._g1377, true, true))
+            if (!tType._g374 && LineScanner._g1977(code, prefixEndIndex - 1, AstConversionResources._g1377, true, true))
             {
                 return true;
             }
@@ -560,7 +560,7 @@ internal static partial class IdentifierConversionChecks
                     return true;
                 }
                 int startBracket = code.IndexOf('(', identifierBeginIndex);
-                if (Copyright_LorriVik_g316._g318(code, startBracket).Length > 0)
+                if (BracketMatcher._g318(code, startBracket).Length > 0)
                 {
                     return true;
                 }
@@ -600,12 +600,12 @@ internal static partial class IdentifierConversionChecks
             {
                 int startBracketMethodCall;
                 string endingOnly;
-                startBracketMethodCall = _g1724._g1763(code, identifierBeginIndex, identifier, out endingOnly); // Search next brackets in the code to check if it's a method call.
+                startBracketMethodCall = LineExpressions._g1763(code, identifierBeginIndex, identifier, out endingOnly); // Search next brackets in the code to check if it's a method call.
                 if (startBracketMethodCall > -1)
                 {
                     if (tType._g378 > 0)
                     {
-                        string paramsStr = Copyright_LorriVik_g316._g318(code, startBracketMethodCall);
+                        string paramsStr = BracketMatcher._g318(code, startBracketMethodCall);
                         int numParams;
                         if (paramsStr.Length == 0)
                         {
@@ -613,7 +613,7 @@ internal static partial class IdentifierConversionChecks
                         }
                         else
                         {
-                            numParams = _g1960.Copyright_LorriVik_g1996(paramsStr, ',', false).Count;
+                            numParams = LineScanner.Copyright_LorriVik_g1996(paramsStr, ',', false).Count;
                         }
                         if (numParams < tType._g379)
                         {
@@ -635,7 +635,7 @@ internal static partial class IdentifierConversionChecks
                             }
                             if (isHandledScopedEnumDefinition || (isArrayOrIndexerMethod && string.IsNullOrEmpty(prefix)))
                             {
-                                if (paramsStr.Length > 0 && _g783.Copyright_LorriVik_g791(_g1960.Copyright_LorriVik_g1996(paramsStr, ',', false), tType, argTypes))
+                                if (paramsStr.Length > 0 && CallArgumentCheck.Copyright_LorriVik_g791(LineScanner.Copyright_LorriVik_g1996(paramsStr, ',', false), tType, argTypes))
                                 {
                                     return true;
                                 }
@@ -644,7 +644,7 @@ internal static partial class IdentifierConversionChecks
                     }
                     if (!tType._g373) // No chained method calls.
                     {
-                        int closeBracket = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
+                        int closeBracket = BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
                         if (closeBracket > -1 && (closeBracket + 1) < code.Length)
                         {
                             if (code[closeBracket + 1] == '.')
@@ -674,10 +674,10 @@ internal static partial class IdentifierConversionChecks
             if (isHandledTypeDefinition)
             {
                 int startBracketMethodCall = code.IndexOf('(', identifierIndex);
-                int startIndex_m_AfterIdentifierInLine = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, startBracketMethodCall);
-                if (startIndex_m_AfterIdentifierInLine > -1 && Copyright_LorriVik_g316._g318(code, startBracketMethodCall, startIndex_m_AfterIdentifierInLine).Length > 0)
+                int startIndex_m_AfterIdentifierInLine = BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
+                if (startIndex_m_AfterIdentifierInLine > -1 && BracketMatcher._g318(code, startBracketMethodCall, startIndex_m_AfterIdentifierInLine).Length > 0)
                 {
-                    int startIndex_m_AfterIdentifierInLine2 = Copyright_LorriVik_g316._g337(code, startBracketMethodCall);
+                    int startIndex_m_AfterIdentifierInLine2 = BracketMatcher._g337(code, startBracketMethodCall);
                     if (code.AsSpan(afterIdentifierStartIndex, (1 + startIndex_m_AfterIdentifierInLine2) - afterIdentifierStartIndex).Length == code.AsSpan().Trim().Length)
                     {
                         return true;
@@ -699,7 +699,7 @@ internal static partial class IdentifierConversionChecks
 
         return false;
     }
-    private static bool IsExcludedByContext(string code, _g372 tType, bool isStatement, char charAfterIdentifier, int identifierIndex, string identifier, int identifierEndIndex, string wordBefore)
+    private static bool IsExcludedByContext(string code, ConvertedNameInfo tType, bool isStatement, char charAfterIdentifier, int identifierIndex, string identifier, int identifierEndIndex, string wordBefore)
     {
         if (!isStatement)
         {
@@ -712,7 +712,7 @@ internal static partial class IdentifierConversionChecks
         // Don't convert if this has a SubType after it, like:  myEnum.Value
         if (charAfterIdentifier == '.' && UserSymbolTable._g2258._g1655(identifier, out ConvertedTypeDetails valueMatch))
         {
-            string afterIdent = _g1269._g1278(code, identifierEndIndex + 1);
+            string afterIdent = IdentifierScanning._g1278(code, identifierEndIndex + 1);
             if (afterIdent.Length > 0)
             {
                 if (valueMatch.Copyright_LorriVik_g821(afterIdent))
@@ -722,7 +722,7 @@ internal static partial class IdentifierConversionChecks
             }
         }
 
-        if (identifierIndex > 1 && _g1103._g1117(code, identifier, identifierIndex))
+        if (identifierIndex > 1 && ControlStatements._g1117(code, identifier, identifierIndex))
         {
             return true;
         }
@@ -733,14 +733,14 @@ internal static partial class IdentifierConversionChecks
         if (identifierIndex > 0)
         {
             beforeLine = code.Substring(0, identifierIndex).TrimEnd();
-            charPriorToIdentifier = _g1960._g2017(code, identifierIndex - 1);
+            charPriorToIdentifier = LineScanner._g2017(code, identifierIndex - 1);
         }
         else
         {
             beforeLine = "";
         }
 
-        if (isStatement && charPriorToIdentifier == '(' && _g1960._g1977(beforeLine, beforeLine.Length - 1, "foreach (", false, true))
+        if (isStatement && charPriorToIdentifier == '(' && LineScanner._g1977(beforeLine, beforeLine.Length - 1, "foreach (", false, true))
         {
             return true;
         }
@@ -749,14 +749,14 @@ internal static partial class IdentifierConversionChecks
         {
             if (charAfterIdentifier == '>')
             {
-                if (identifierIndex > 0 && Copyright_LorriVik_g316._g328(code, identifierIndex, _g314.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
+                if (identifierIndex > 0 && BracketMatcher._g328(code, identifierIndex, BracketType.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
                 {
                     return true; // Don't convert.
                 }
             }
             else if (charAfterIdentifier == ',' || charAfterIdentifier == '<')
             {
-                if (identifierIndex > 0 && Copyright_LorriVik_g316._g328(code, identifierIndex, _g314.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
+                if (identifierIndex > 0 && BracketMatcher._g328(code, identifierIndex, BracketType.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
                 {
                     return true; // Don't convert.
                 }
@@ -767,9 +767,9 @@ internal static partial class IdentifierConversionChecks
                 {
                     // Don't convert:  where T : class
                     int i_Close = code.IndexOf(')', identifierEndIndex);
-                    if (i_Close + 1 < code.Length && _g1269._g1270(_g1960._g2015(code, i_Close + 1)))
+                    if (i_Close + 1 < code.Length && IdentifierScanning._g1270(LineScanner._g2015(code, i_Close + 1)))
                     {
-                        string openwordLower = _g1269._g1279(code, i_Close + 1);
+                        string openwordLower = IdentifierScanning._g1279(code, i_Close + 1);
                         if (!AstConversionResources._g1370(openwordLower) && !AstConversionResources._g1363(openwordLower))
                         {
                             return true; // Don't convert.
@@ -784,16 +784,16 @@ internal static partial class IdentifierConversionChecks
         {
             // Don't convert if it's a typeof().
 
-            if (_g1960._g2017(code, identifierIndex - 1) == '(' && _g1960._g1977(code, identifierIndex - 1, "typeof(", false, true) && !_g1960._g1977(code, identifierIndex - 1, ".typeof(", false, true))
+            if (LineScanner._g2017(code, identifierIndex - 1) == '(' && LineScanner._g1977(code, identifierIndex - 1, "typeof(", false, true) && !LineScanner._g1977(code, identifierIndex - 1, ".typeof(", false, true))
             {
                 return true;
             }
 
             // Don't convert if it's a C# operator.
-            if (string.IsNullOrEmpty(wordBefore) && _g1269._g1272(charAfterIdentifier))
+            if (string.IsNullOrEmpty(wordBefore) && IdentifierScanning._g1272(charAfterIdentifier))
             {
                 // Check for trailing keyword, like is/as.
-                string closeword = _g1269._g1279(code, identifierEndIndex);
+                string closeword = IdentifierScanning._g1279(code, identifierEndIndex);
                 if (closeword.Length == 0)
                 {
                     return true;
@@ -825,7 +825,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (openword == AstConversionResources._g1379 || openword == AstConversionResources._g1380)
             {
-                if (!_g1960.Copyright_LorriVik_g1976(code, 0, openword, true, true))
+                if (!LineScanner.Copyright_LorriVik_g1976(code, 0, openword, true, true))
                 {
                     return true;
                 }
@@ -848,7 +848,7 @@ internal static partial class IdentifierConversionChecks
         {
             // Remove any generic arguments if they exist.
             int index_OfOpenAngle = code.IndexOf('<', identifierEndIndex);
-            int index_OfCloseAngle = Copyright_LorriVik_g316._g339(code, index_OfOpenAngle);
+            int index_OfCloseAngle = BracketMatcher._g339(code, index_OfOpenAngle);
             if (index_OfCloseAngle > -1)
             {
                 code = code.Remove(index_OfOpenAngle, (1 + index_OfCloseAngle) - index_OfOpenAngle);
@@ -858,10 +858,10 @@ internal static partial class IdentifierConversionChecks
         return false;
     }
 
-    public static bool IsExcludedIdentifier(string code, int identifierIndex, string identifier, string prefix, bool isStatement, bool programOrFileIsVB, SymbolOrigin cSType, NamespaceCategory scope, _g372 tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
+    public static bool IsExcludedIdentifier(string code, int identifierIndex, string identifier, string prefix, bool isStatement, bool programOrFileIsVB, SymbolOrigin cSType, NamespaceCategory scope, ConvertedNameInfo tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
     {
         int idEndIndex = identifierIndex + identifier.Length;
-        char charAfterIdentifier = _g1960._g2015(code, idEndIndex);
+        char charAfterIdentifier = LineScanner._g2015(code, idEndIndex);
         if (!isStatement && RemoveGenericArguments(ref code, idEndIndex, charAfterIdentifier))
         {
             if (tType == null || tType._g375)
@@ -872,7 +872,7 @@ internal static partial class IdentifierConversionChecks
             {
                 return true;
             }
-            charAfterIdentifier = _g1960._g2015(code, idEndIndex);
+            charAfterIdentifier = LineScanner._g2015(code, idEndIndex);
         }
 
         string wordBefore;
@@ -882,7 +882,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (isStatement)
             {
-                int equalsCharIndex = _g1960._g1999(code, '=', 0);
+                int equalsCharIndex = LineScanner._g1999(code, '=', 0);
                 if (equalsCharIndex > -1)
                 {
                     if (!(identifierIndex >= equalsCharIndex || charAfterIdentifier == '=' || charAfterIdentifier == ','))
@@ -908,7 +908,7 @@ internal static partial class IdentifierConversionChecks
             }
             else
             {
-                int equalsCharIndex = _g1960._g1999(code, '=', 0);
+                int equalsCharIndex = LineScanner._g1999(code, '=', 0);
                 if (equalsCharIndex == -1 || identifierIndex < equalsCharIndex)
                 {
                     return true;
@@ -940,7 +940,7 @@ internal static partial class IdentifierConversionChecks
                 startIndex = StringExtensions.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
                 if (tType != null && tType._g374)
                 {
-                    wordBefore = _g1269.Copyright_LorriVik_g1276(code, startIndex - 1);
+                    wordBefore = IdentifierScanning.Copyright_LorriVik_g1276(code, startIndex - 1);
                 }
                 else
                 {
@@ -949,7 +949,7 @@ internal static partial class IdentifierConversionChecks
             }
             else
             {
-                wordBefore = _g1269.Copyright_LorriVik_g1276(code, identifierIndex - 1);
+                wordBefore = IdentifierScanning.Copyright_LorriVik_g1276(code, identifierIndex - 1);
                 startIndex = identifierIndex;
             }
         }
@@ -1015,7 +1015,7 @@ internal static partial class IdentifierConversionChecks
         // Get type and array string by seeing if it has any matching brackets.
         unusedFlag = false;
         char openChar = code[0];
-        if (!_g1269._g1270(openChar) && openChar != '(')
+        if (!IdentifierScanning._g1270(openChar) && openChar != '(')
         {
             return;
         }
@@ -1023,11 +1023,11 @@ internal static partial class IdentifierConversionChecks
         // Check for array types being passed to methods, such as 'methodCall((new int[3, 3]))'
         if (openChar == '(')
         {
-            int closeBracketIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, 0);
+            int closeBracketIndex = BracketMatcher.Copyright_LorriVik_g321(code, 0);
             if (closeBracketIndex > -1 && closeBracketIndex < code.Length - 1)
             {
                 // This means its like '(int)variable' and can be a cast.
-                if (_g1269._g1270(_g1960._g2015(code, closeBracketIndex + 1)))
+                if (IdentifierScanning._g1270(LineScanner._g2015(code, closeBracketIndex + 1)))
                 {
                     return;
                 }
@@ -1047,7 +1047,7 @@ internal static partial class IdentifierConversionChecks
 
             if (workStr.EndsWith(']'))
             {
-                int i_Open = Copyright_LorriVik_g316._g327(workStr, workStr.Length - 1);
+                int i_Open = BracketMatcher._g327(workStr, workStr.Length - 1);
                 if (i_Open > 0)
                 {
                     workStr = workStr.Substring(0, i_Open).TrimEnd();
@@ -1061,7 +1061,7 @@ internal static partial class IdentifierConversionChecks
             // Remove all open parens - No need for checking casts.
             if (workStr.EndsWith(')'))
             {
-                int i_Open = Copyright_LorriVik_g316._g322(workStr, workStr.Length - 1);
+                int i_Open = BracketMatcher._g322(workStr, workStr.Length - 1);
                 if (i_Open > 0)
                 {
                     workStr = workStr.Substring(0, i_Open).TrimEnd();
@@ -1075,7 +1075,7 @@ internal static partial class IdentifierConversionChecks
             // Remove generic arguments.
             if (workStr.Length > 0 && workStr.EndsWith('>'))
             {
-                int i_Open = Copyright_LorriVik_g316._g340(workStr, workStr.Length - 1);
+                int i_Open = BracketMatcher._g340(workStr, workStr.Length - 1);
                 if (i_Open > -1)
                 {
                     workStr = workStr.Substring(0, i_Open).TrimEnd();
@@ -1083,7 +1083,7 @@ internal static partial class IdentifierConversionChecks
             }
 
             // Check for .Value field -------
-            int lastDotIndex = _g1960._g2004(workStr, '.', -1);
+            int lastDotIndex = LineScanner._g2004(workStr, '.', -1);
             if (lastDotIndex > -1)
             {
                 if (UserSymbolTable._g2258.Copyright_LorriVik_g1671(workStr))
@@ -1093,11 +1093,11 @@ internal static partial class IdentifierConversionChecks
                     return;
                 }
                 string lastMember = workStr.Substring(lastDotIndex + 1);
-                if (_g1724._g1787(workStr, lastDotIndex, Precedence.None) == lastMember)
+                if (LineExpressions._g1787(workStr, lastDotIndex, Precedence.None) == lastMember)
                 {
-                    typeName = _g1269._g1278(lastMember, 0);
+                    typeName = IdentifierScanning._g1278(lastMember, 0);
 
-                    numArrays = _g1724.Copyright_LorriVik_g1786(workStr, lastDotIndex, Precedence.None);
+                    numArrays = LineExpressions.Copyright_LorriVik_g1786(workStr, lastDotIndex, Precedence.None);
                     if (numArrays.Length > 0)
                     {
                         if (numArrays.Length < workStr.AsSpan().Slice(0, lastDotIndex).Length)
@@ -1107,9 +1107,9 @@ internal static partial class IdentifierConversionChecks
                             return;
                         }
                         isArray = true;
-                        if (numArrays[0] == '(' && _g1960._g2015(numArrays, 0) != '(')
+                        if (numArrays[0] == '(' && LineScanner._g2015(numArrays, 0) != '(')
                         {
-                            int leftClsBrkt = Copyright_LorriVik_g316.Copyright_LorriVik_g321(numArrays, 0);
+                            int leftClsBrkt = BracketMatcher.Copyright_LorriVik_g321(numArrays, 0);
 
                             if (leftClsBrkt > -1 && leftClsBrkt != numArrays.Length - 1 && leftClsBrkt + 1 < numArrays.Length)
                             {
@@ -1119,9 +1119,9 @@ internal static partial class IdentifierConversionChecks
                     }
                 }
             }
-            else if (_g1724._g1787(workStr, -1, Precedence.None) == workStr)
+            else if (LineExpressions._g1787(workStr, -1, Precedence.None) == workStr)
             {
-                typeName = _g1269._g1278(workStr, 0);
+                typeName = IdentifierScanning._g1278(workStr, 0);
             }
             TypeInfoCache.TryAdd(code, new CachedTypeInfo(numArrays, isArray, typeName));
         }
@@ -1137,7 +1137,7 @@ internal static partial class IdentifierConversionChecks
         }
         if (typeText.EndsWith(']'))
         {
-            int index_OfOpenBracket = Copyright_LorriVik_g316._g327(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher._g327(typeText, typeText.Length - 1);
             if (index_OfOpenBracket > 0)
             {
                 typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
@@ -1146,13 +1146,13 @@ internal static partial class IdentifierConversionChecks
         }
         if (typeText.EndsWith(')'))
         {
-            int index_OfOpenBracket = Copyright_LorriVik_g316._g322(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher._g322(typeText, typeText.Length - 1);
 
             if (index_OfOpenBracket == -1)
             {
                 return false; // Impossible type.
             }
-            string paramsStr = Copyright_LorriVik_g316._g318(typeText, index_OfOpenBracket);
+            string paramsStr = BracketMatcher._g318(typeText, index_OfOpenBracket);
             if (paramsStr.Length == 0)
             {
                 if (maxArrayBrackets > 0)
@@ -1167,7 +1167,7 @@ internal static partial class IdentifierConversionChecks
                     return false; // No type info to check.
                 }
 
-                List<string> paramsListStr = _g1960.Copyright_LorriVik_g1996(paramsStr, ',', false);
+                List<string> paramsListStr = LineScanner.Copyright_LorriVik_g1996(paramsStr, ',', false);
                 if (paramsListStr.Count < maxArrayBrackets)
                 {
                     return false; // Too little params, different method call.
@@ -1197,7 +1197,7 @@ internal static partial class IdentifierConversionChecks
         }
         if (typeText.EndsWith(']'))
         {
-            int index_OfOpenBracket = Copyright_LorriVik_g316._g327(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher._g327(typeText, typeText.Length - 1);
             if (index_OfOpenBracket > 0)
             {
                 typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
@@ -1224,7 +1224,7 @@ internal static partial class IdentifierConversionChecks
 
         if (typeText.EndsWith(']'))
         {
-            int index_OfOpenBracket = Copyright_LorriVik_g316._g327(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher._g327(typeText, typeText.Length - 1);
             if (index_OfOpenBracket > 0)
             {
                 typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
@@ -1246,7 +1246,7 @@ internal static partial class IdentifierConversionChecks
         char chNext;
         if (identifierIndex + identifier.Length < code.Length)
         {
-            chNext = _g1960._g2015(code, identifierIndex + identifier.Length);
+            chNext = LineScanner._g2015(code, identifierIndex + identifier.Length);
         }
         else
         {
@@ -1267,7 +1267,7 @@ internal static partial class IdentifierConversionChecks
         }
         return false;
     }
-    public static bool IsTypeMatch(NamespaceCategory scope, string typeToFind, int numArrays, IReadOnlyList<string> typeNames, bool isStatic, string typeName, string memberIdentifier, SymbolOrigin cSType, _g372 tType)
+    public static bool IsTypeMatch(NamespaceCategory scope, string typeToFind, int numArrays, IReadOnlyList<string> typeNames, bool isStatic, string typeName, string memberIdentifier, SymbolOrigin cSType, ConvertedNameInfo tType)
     {
         if (typeName.Length == 0)
         {
@@ -1315,7 +1315,7 @@ internal static partial class IdentifierConversionChecks
                     {
                         return true;
                     }
-                    int numUnhandArrays = unhandAfterIdentifier.Length > 0 ? Copyright_LorriVik_g1251._g1260(unhandArrayBrackets) : 0;
+                    int numUnhandArrays = unhandAfterIdentifier.Length > 0 ? TypeArgumentLists._g1260(unhandArrayBrackets) : 0;
                     if (UserSymbolTable._g2258.Copyright_LorriVik_g1661(unhandType, numUnhandArrays, memberIdentifier, numArrays))
                     {
                         return true;
@@ -1368,7 +1368,7 @@ internal static partial class IdentifierConversionChecks
         if (ExpressionTypeInference._g164(typeName, out string openWordType, out string m_AfterIdentifierInLine, out string m_AfterIdentifierInBrackets, false, false))
         {
             // Arrays are separate:
-            int numArrayBrackets = m_AfterIdentifierInLine.Length > 0 ? Copyright_LorriVik_g1251._g1260(m_AfterIdentifierInLine) : 0;
+            int numArrayBrackets = m_AfterIdentifierInLine.Length > 0 ? TypeArgumentLists._g1260(m_AfterIdentifierInLine) : 0;
             if (tType != null)
             {
                 if (m_AfterIdentifierInBrackets.Length > 0 && tType._g383.Length == 0)

@@ -1,7 +1,7 @@
 /// <summary>Field declarations met by the analysis passes.</summary>
 internal static class FieldDeclarationParser
 {
-    /// <summary>Records the fields a declaration declares (see <see cref="_g2589.Copyright_LorriVik_g2591"/>).</summary>
-    public static void ParseFields(ref string line, bool recordOnly, List<string> lines, ref int lineIndex, _g2324 converter, out bool stopProcessing, out string typeHint)
-        => _g2589.Copyright_LorriVik_g2591(ref line, recordOnly, lines, ref lineIndex, converter, out stopProcessing, out typeHint);
+    /// <summary>Records the fields a declaration declares (see <see cref="VariableDeclarations.Copyright_LorriVik_g2591"/>).</summary>
+    public static void ParseFields(ref string line, bool recordOnly, List<string> lines, ref int lineIndex, LineConverter converter, out bool stopProcessing, out string typeHint)
+        => VariableDeclarations.Copyright_LorriVik_g2591(ref line, recordOnly, lines, ref lineIndex, converter, out stopProcessing, out typeHint);
 }

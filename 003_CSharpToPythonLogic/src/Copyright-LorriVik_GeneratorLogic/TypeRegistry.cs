@@ -110,10 +110,10 @@ internal sealed class TypeRegistry
     {
         foreach (string keyword in new[] { "class", "struct", "interface", "enum", "record" })
         {
-            int index = _g1960._g2002(line ?? "", keyword, 0, true);
+            int index = LineScanner._g2002(line ?? "", keyword, 0, true);
             if (index < 0)
                 continue;
-            string name = _g1269._g1278(line, index + keyword.Length);
+            string name = IdentifierScanning._g1278(line, index + keyword.Length);
             if (name.Length > 0)
                 return name;
         }

@@ -2,19 +2,19 @@ using System.Text;
 
 /// <summary>
 /// The main pass's converter of one unit of code (a file or a snippet). It sends the lines one by one through the
-/// main-pass line converter (<see cref="_g2324"/>), whose state (open blocks, the current method's return type, using
+/// main-pass line converter (<see cref="LineConverter"/>), whose state (open blocks, the current method's return type, using
 /// aliases...) carries from line to line, and writes the Python lines to the output.
 /// </summary>
 internal sealed class Converter
 {
-    private _g2324 lineConverter;
+    private LineConverter lineConverter;
 
     public Converter()
-        : this(new _g2324())
+        : this(new LineConverter())
     {
     }
 
-    private Converter(_g2324 lineConverter)
+    private Converter(LineConverter lineConverter)
     {
         this.lineConverter = lineConverter;
     }
@@ -37,7 +37,7 @@ internal sealed class Converter
     /// </summary>
     public void SetupParser(bool startsInMethodBody)
     {
-        lineConverter = new _g2324();
+        lineConverter = new LineConverter();
         lineConverter._g2347(startsInMethodBody);
     }
 

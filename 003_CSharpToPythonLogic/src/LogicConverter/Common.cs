@@ -12,7 +12,7 @@ internal static class Common
     internal static int GetFirstMatch(string code, int startIndex, IReadOnlyList<string> symbols, out string symbol)
     {
         symbol = "";
-        bool[] literal = _g1960.LiteralMask(code);
+        bool[] literal = LineScanner.LiteralMask(code);
         for (int i = System.Math.Max(startIndex, 0); i < code.Length; i++)
         {
             if (literal[i])
@@ -31,7 +31,7 @@ internal static class Common
         return -1;
     }
 
-    internal static int IndexOfClosingCharacter(string code, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, openIndex);
+    internal static int IndexOfClosingCharacter(string code, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(code, openIndex);
 
     /// <summary>The parameter names of the parameter list opened at <paramref name="openParenIndex"/>, joined by ",".</summary>
     internal static string RemoveMethodDataTypes(string code, int openParenIndex) => ParameterNames(code, openParenIndex, ",");
@@ -41,14 +41,14 @@ internal static class Common
 
     private static string ParameterNames(string code, int openParenIndex, string separator)
     {
-        string parameters = Copyright_LorriVik_g316._g318(code, openParenIndex);
+        string parameters = BracketMatcher._g318(code, openParenIndex);
         if (parameters.Length == 0)
             return "";
 
         List<string> names = new List<string>();
-        foreach (string parameter in Copyright_LorriVik_g316.SplitTopLevel(parameters, ','))
+        foreach (string parameter in BracketMatcher.SplitTopLevel(parameters, ','))
         {
-            string declaration = Copyright_LorriVik_g316.SplitTopLevel(parameter, '=')[0].TrimEnd();
+            string declaration = BracketMatcher.SplitTopLevel(parameter, '=')[0].TrimEnd();
             int nameStart = declaration.Length;
             while (nameStart > 0 && (char.IsLetterOrDigit(declaration[nameStart - 1]) || declaration[nameStart - 1] == '_'))
                 nameStart--;

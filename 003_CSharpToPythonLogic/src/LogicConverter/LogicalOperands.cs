@@ -119,9 +119,9 @@ internal static class LogicalOperands
             return false;
 
         char c = code[i];
-        if (_g1960.IsLiteralStart(code, i))
+        if (LineScanner.IsLiteralStart(code, i))
         {
-            int close = _g1960.Copyright_LorriVik_g1991(code, i);
+            int close = LineScanner.Copyright_LorriVik_g1991(code, i);
             if (close < 0)
                 return false;
             i = close + 1;
@@ -297,7 +297,7 @@ internal static class LogicalOperands
             char c = code[i];
             if (c == ')' || c == ']')
             {
-                int open = Copyright_LorriVik_g316._g322(code, i);
+                int open = BracketMatcher._g322(code, i);
                 if (open < 0)
                     break;
                 i = open - 1;
@@ -341,7 +341,7 @@ internal static class LogicalOperands
 
             if (c == '"' || c == '\'')
             {
-                int open = _g1960.LiteralStartIndex(code, i);
+                int open = LineScanner.LiteralStartIndex(code, i);
                 if (open < 0)
                     break;
                 i = open - 1;
@@ -433,7 +433,7 @@ internal static class LogicalOperands
             }
             else if (c == ')')
             {
-                int open = Copyright_LorriVik_g316._g322(code, k);
+                int open = BracketMatcher._g322(code, k);
                 if (open < 0 || !IsCastAt(code, open, out _) || !IsUnaryPosition(code, open - 1))
                     return;
                 i = open - 1;
@@ -634,9 +634,9 @@ internal static class LogicalOperands
         for (int i = open; i < code.Length; i++)
         {
             char c = code[i];
-            if (_g1960.IsLiteralStart(code, i))
+            if (LineScanner.IsLiteralStart(code, i))
             {
-                int end = _g1960.Copyright_LorriVik_g1991(code, i);
+                int end = LineScanner.Copyright_LorriVik_g1991(code, i);
                 if (end < 0)
                     return -1;
                 i = end;

@@ -13,8 +13,8 @@ internal static class NamingConventions
     /// Which declarations get other names in Python: all of them under the Python naming conventions, otherwise
     /// those whose names are Python keywords.
     /// </summary>
-    public static Copyright_LorriVik_g1281 RenamedDeclarations
-        => PythonNames.UsesPythonConventions ? Copyright_LorriVik_g1281.PythonConventions : Copyright_LorriVik_g1281.ReservedWords;
+    public static PythonRenames RenamedDeclarations
+        => PythonNames.UsesPythonConventions ? PythonRenames.PythonConventions : PythonRenames.ReservedWords;
 
     /// <summary>A type name that is a Python keyword gets a trailing '_'; true when the name changes.</summary>
     public static bool TryRenameType(string typeName, out string renamed)
@@ -43,7 +43,7 @@ internal static class NamingConventions
             char c = line[index];
             if (c == '"' || c == '\'')
             {
-                int close = _g1960.Copyright_LorriVik_g1991(line, index);
+                int close = LineScanner.Copyright_LorriVik_g1991(line, index);
                 int end = close < 0 ? line.Length : close + 1;
                 result.Append(line, index, end - index);
                 index = end;
@@ -111,7 +111,7 @@ internal static class NamingConventions
 
     public static string _g1300(string name) => GetClassMemberName(name);
     public static string _g1303(string name) => GetStructMemberName(name);
-    public static Copyright_LorriVik_g1281 Copyright_LorriVik_g1316 => RenamedDeclarations;
+    public static PythonRenames Copyright_LorriVik_g1316 => RenamedDeclarations;
     public static bool _g1322(string typeName, out string renamed) => TryRenameType(typeName, out renamed);
     public static bool _g1332(string memberName, out string renamed) => TryRenameEnumMember(memberName, out renamed);
     public static void _g1339(ref string line) => EscapeDeclaredKeywordNames(ref line);

@@ -5,14 +5,14 @@ using System.Collections.Generic;
 
 namespace Dorbevo
 {
-    partial class winDotNetSourceCoreSDK : Window, _g2848
+    partial class winDotNetSourceCoreSDK : Window, IDialogWindow
     {
 
         private string _newSDKName;
         private string _newSDKFolder;
         private readonly List<string> _existingSDKNames;
 
-        public Copyright_LorriVik_g2846 Copyright_LorriVik_g2846 { get; private set; } = Copyright_LorriVik_g2846.Cancel;
+        public WindowResult WindowResult { get; private set; } = WindowResult.Cancel;
 
         public winDotNetSourceCoreSDK()
         {
@@ -23,9 +23,9 @@ namespace Dorbevo
         {
             lblSDKFolder.Content = "SDK folder (in Program Files\\dotnet\\shared)";
 
-            if (Copyright_LorriVik_g2991._g1844.Length > 0)
+            if (SdkFrameworkFolders._g1844.Length > 0)
             {
-                foreach (var folder in System.IO.Directory.GetDirectories(Copyright_LorriVik_g2991._g1844))
+                foreach (var folder in System.IO.Directory.GetDirectories(SdkFrameworkFolders._g1844))
                 {
                     cboSDKFolders.Items.Add(folder);
                 }
@@ -101,7 +101,7 @@ namespace Dorbevo
             // set the output values
             _newSDKName = _SDKName;
             _newSDKFolder = _SDKFolder;
-            Copyright_LorriVik_g2846 = Copyright_LorriVik_g2846.OK;
+            WindowResult = WindowResult.OK;
 
             Close();
         }

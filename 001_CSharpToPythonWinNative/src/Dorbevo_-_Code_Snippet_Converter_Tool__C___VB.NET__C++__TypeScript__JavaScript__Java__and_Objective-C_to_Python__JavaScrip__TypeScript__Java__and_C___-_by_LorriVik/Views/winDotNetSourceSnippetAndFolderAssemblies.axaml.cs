@@ -12,7 +12,7 @@ using CSharpToPythonLogic;
 namespace Dorbevo;
 
 // snippet and project folder references dialog:
-internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g2848
+internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, IDialogWindow
 
   {
     private class DotNetCoreSDKItem
@@ -34,7 +34,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
     private readonly System.Collections.Generic.Dictionary<string, DotnetCoreSdkData> _sdks;
     private string _lastSelectedOptionalNetCoreSDKName;
 
-    public Copyright_LorriVik_g2846 Copyright_LorriVik_g2846 { get; private set; } = global::Copyright_LorriVik_g2846.Cancel;
+    public WindowResult WindowResult { get; private set; } = global::WindowResult.Cancel;
 
     public winDotNetSourceSnippetAndFolderAssemblies()
       {
@@ -47,7 +47,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
             _lastSelectedOptionalNetCoreSDKName = ConverterOptions.OptionalSdk.Copyright_LorriVik_g1816;
         else
             _lastSelectedOptionalNetCoreSDKName = "";
-        if (Copyright_LorriVik_g2991._g1844.Length > 0)
+        if (SdkFrameworkFolders._g1844.Length > 0)
             PopulateDotNetCoreSDKBoxes();
         else
             cmdAddDotNetCoreProjectSDK.IsEnabled = false;
@@ -56,7 +56,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
     protected override async void OnLoaded(RoutedEventArgs e)
       {
         base.OnLoaded(e);
-        if (Copyright_LorriVik_g2991._g1844.Length == 0)
+        if (SdkFrameworkFolders._g1844.Length == 0)
             await DesktopDialogs._g2603("The .NET Core shared assembly folder is not found");
       }
 
@@ -93,7 +93,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
         else
             ConverterOptions.SetOptionalSdkName(((ComboBoxItem)cboOptionalDotNetCoreProjectSDKs.SelectedItem).Tag.ToString());
         ((LibraryTypes)LibraryTypes._g2258).Copyright_LorriVik_g136.RefreshCoreAssemblies();
-        Copyright_LorriVik_g2846 = global::Copyright_LorriVik_g2846.OK;
+        WindowResult = global::WindowResult.OK;
         Close();
       }
 
@@ -132,7 +132,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
       {
         winDotNetSourceCoreSDK dialog = new((from ListBoxItem item in lsbDotNetCoreProjectSDKs.Items select item.Tag.ToString()).ToList());
         await dialog.ShowDialog(this);
-        if (dialog.Copyright_LorriVik_g2846 == global::Copyright_LorriVik_g2846.OK)
+        if (dialog.WindowResult == global::WindowResult.OK)
           {
             string newSDKName = dialog.NewSDKName;
             string newSDKFolder = dialog.NewSDKFolder;
@@ -142,7 +142,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, _g284
             int ndx2 = newSDKName.IndexOf('/');
             if (ndx2 > -1)
                 newSDKName = newSDKName[..ndx2];
-            if (_g1269._g1274(newSDKName) || await DesktopDialogs.Copyright_LorriVik_g2606(this, $"{newSDKName} does not look like a typical shared .NET Core SDK (e.g., Microsoft.NET.Sdk). Continue?"))
+            if (IdentifierScanning._g1274(newSDKName) || await DesktopDialogs.Copyright_LorriVik_g2606(this, $"{newSDKName} does not look like a typical shared .NET Core SDK (e.g., Microsoft.NET.Sdk). Continue?"))
               {
                 if (!_sdks.ContainsKey(newSDKName))
                     _sdks.Add(newSDKName, new DotnetCoreSdkData(newSDKName, newSDKFolder));

@@ -36,7 +36,7 @@ internal static class CSDeclarations
     {
         System.Text.StringBuilder result = new System.Text.StringBuilder(name.Length);
         foreach (char c in name.Trim())
-            result.Append(_g1269.Copyright_LorriVik_g1271(c) || c == '@' ? c : '_');
+            result.Append(IdentifierScanning.Copyright_LorriVik_g1271(c) || c == '@' ? c : '_');
         string escaped = result.ToString();
         return Keywords.IsReserved(escaped) ? "@" + escaped : escaped;
     }
@@ -55,7 +55,7 @@ internal static class CSDeclarations
         for (int i = lineIndex + 1; i < lines.Count; i++)
         {
             string code = CommentParsing.SplitComments(lines[i], out _);
-            bool[] literal = _g1960.LiteralMask(code);
+            bool[] literal = LineScanner.LiteralMask(code);
             for (int j = 0; j < code.Length; j++)
             {
                 if (literal[j])

@@ -1,25 +1,25 @@
 /// <summary>
-/// Bracket matching for the declaration and line parsing (see <see cref="Copyright_LorriVik_g316"/>).
+/// Bracket matching for the declaration and line parsing (see <see cref="BracketMatcher"/>).
 /// </summary>
 internal static class BracketParsing
 {
-    internal static int FindMatchingClose(string text, int openIndex) => Copyright_LorriVik_g316.Copyright_LorriVik_g321(text, openIndex);
+    internal static int FindMatchingClose(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
 
-    internal static int FindMatchingOpen(string text, int closeIndex) => Copyright_LorriVik_g316._g322(text, closeIndex);
+    internal static int FindMatchingOpen(string text, int closeIndex) => BracketMatcher._g322(text, closeIndex);
 
-    internal static int FindOpeningSquareBracket(string text, int closeIndex) => Copyright_LorriVik_g316._g327(text, closeIndex);
+    internal static int FindOpeningSquareBracket(string text, int closeIndex) => BracketMatcher._g327(text, closeIndex);
 
-    internal static int FindClosingSquareBracket(string text, int openIndex) => Copyright_LorriVik_g316._g337(text, openIndex);
+    internal static int FindClosingSquareBracket(string text, int openIndex) => BracketMatcher._g337(text, openIndex);
 
-    internal static int FindClosingAngleBracket(string text, int openIndex) => Copyright_LorriVik_g316._g339(text, openIndex);
+    internal static int FindClosingAngleBracket(string text, int openIndex) => BracketMatcher._g339(text, openIndex);
 
-    internal static string GetBracketContents(string text, int openIndex) => Copyright_LorriVik_g316._g318(text, openIndex);
+    internal static string GetBracketContents(string text, int openIndex) => BracketMatcher._g318(text, openIndex);
 
-    internal static string GetBracketContents(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g318(text, openIndex, closeIndex);
+    internal static string GetBracketContents(string text, int openIndex, int closeIndex) => BracketMatcher._g318(text, openIndex, closeIndex);
 
-    internal static string GetTextBetween(string text, int openIndex, int closeIndex) => Copyright_LorriVik_g316._g317(text, openIndex, closeIndex);
+    internal static string GetTextBetween(string text, int openIndex, int closeIndex) => BracketMatcher._g317(text, openIndex, closeIndex);
 
-    internal static bool IsWithinBrackets(string text, int index, _g314 kind) => Copyright_LorriVik_g316._g328(text, index, kind);
+    internal static bool IsWithinBrackets(string text, int index, BracketType kind) => BracketMatcher._g328(text, index, kind);
 
-    internal static int GetNestingLevel(string text, int index) => Copyright_LorriVik_g316.NestingDepth(text, index);
+    internal static int GetNestingLevel(string text, int index) => BracketMatcher.NestingDepth(text, index);
 }

@@ -51,7 +51,7 @@ internal static class CommentParsing
         while (i < line.Length)
         {
             char c = line[i];
-            int literalEnd = _g1960.Copyright_LorriVik_g1991(line, i);
+            int literalEnd = LineScanner.Copyright_LorriVik_g1991(line, i);
             if (literalEnd > -1)
             {
                 code.Append(line, i, literalEnd + 1 - i);
@@ -85,7 +85,7 @@ internal static class CommentParsing
     /// <summary>The index of a "/*" on the line that is not closed on it (outside literals, before any "//"); -1 if none.</summary>
     internal static int UnclosedBlockCommentStart(string line)
     {
-        bool[] literal = _g1960.LiteralMask(line);
+        bool[] literal = LineScanner.LiteralMask(line);
         int open = -1;
         for (int i = 0; i + 1 < line.Length; i++)
         {

@@ -5,13 +5,13 @@ namespace CSharpToPythonConvert
     /// <summary>The member ids under which the converter calls the line classification (<c>LogicHeaders</c> is <see cref="LogicHeaders"/>).</summary>
     internal static partial class LogicHeaders
     {
-        public static _g1022 _g1037(string statement, bool hasBlock, string className, bool isInsideType, out bool hasTupleType)
+        public static LogicalLineKind _g1037(string statement, bool hasBlock, string className, bool isInsideType, out bool hasTupleType)
         {
             LogicalLineType lineType = GetLineType(statement, hasBlock, className, isInsideType, out hasTupleType);
-            return lineType == LogicalLineType.MethodLogic ? _g1022.MethodLogic : (_g1022)lineType;
+            return lineType == LogicalLineType.MethodLogic ? LogicalLineKind.MethodLogic : (LogicalLineKind)lineType;
         }
 
-        public static bool _g1038(_g1022 lineType) => lineType != _g1022.PropertyMethodHeader && IsMethodHeaderType((LogicalLineType)lineType);
+        public static bool _g1038(LogicalLineKind lineType) => lineType != LogicalLineKind.PropertyMethodHeader && IsMethodHeaderType((LogicalLineType)lineType);
 
         public static string _g1079(string declaration) => GetName(declaration);
 

@@ -16,7 +16,7 @@ internal static class Formatting
     }
 
     /// <summary>One level of indentation.</summary>
-    public static string INDENT => _g1960.IndentUnit;
+    public static string INDENT => LineScanner.IndentUnit;
 
     /// <summary>A Python comment line with one space between its '#' and its text ("#note" becomes "# note").</summary>
     public static string FormatComment(string line)
@@ -46,7 +46,7 @@ internal static class Formatting
             tabs++;
 
         if (tabs > 0)
-            line = _g1960.Copyright_LorriVik_g2021(tabs, INDENT) + line.Substring(tabs);
+            line = LineScanner.Copyright_LorriVik_g2021(tabs, INDENT) + line.Substring(tabs);
 
         line = line.TrimEnd();
     }

@@ -5,13 +5,13 @@ namespace Options
         private const string RegionConversionKey = "region_conversion";
         private const string GenerateMainFunctionKey = "generate_main_function_calling_original_main_method";
 
-        private static readonly System.Collections.Generic.IReadOnlyDictionary<string, _g2468> RegionConversionValues = new System.Collections.Generic.Dictionary<string, _g2468>
+        private static readonly System.Collections.Generic.IReadOnlyDictionary<string, RegionConversionMode> RegionConversionValues = new System.Collections.Generic.Dictionary<string, RegionConversionMode>
         {
-            { "CommentRegion", _g2468.CommentRegion },
-            { "RemoveRegion", _g2468.RemoveRegion }
+            { "CommentRegion", RegionConversionMode.CommentRegion },
+            { "RemoveRegion", RegionConversionMode.RemoveRegion }
         };
 
-        public static _g2468 RegionConversion
+        public static RegionConversionMode RegionConversion
         {
             get => ConverterOptions._g1858(RegionConversionKey, "CommentRegion", RegionConversionValues);
 

@@ -3,7 +3,7 @@ namespace Options;
 /// <summary><see cref="PythonConversionOptions"/> under the ids the main pass uses.</summary>
 internal static class _g2469
 {
-    public static _g2468 _g2472
+    public static RegionConversionMode _g2472
     {
         get => PythonConversionOptions.RegionConversion;
         set => PythonConversionOptions.RegionConversion = value;

@@ -9,23 +9,23 @@ internal static class AccessorConversion
     /// <summary>True if <paramref name="name"/> at <paramref name="index"/> of <paramref name="code"/> is declared there as a converted accessor.</summary>
     public static bool IsConvertedAccessor(string code, int index, string name, bool caseSensitive)
     {
-        if (index < 0 || !_g1960.Copyright_LorriVik_g1976(code, index, name, false, caseSensitive))
+        if (index < 0 || !LineScanner.Copyright_LorriVik_g1976(code, index, name, false, caseSensitive))
             return false;
 
         int after = index + name.Length;
-        char previous = _g1960._g2017(code, index - 1);
+        char previous = LineScanner._g2017(code, index - 1);
         if (previous == '@')
         {
             foreach (string suffix in DecoratorSuffixes)
             {
-                if (_g1960.Copyright_LorriVik_g1976(code, after, suffix, false, true))
+                if (LineScanner.Copyright_LorriVik_g1976(code, after, suffix, false, true))
                     return true;
             }
         }
 
-        if (_g1269._g1275(code, index - 1) == "def" && _g1960._g2015(code, after) == '(')
+        if (IdentifierScanning._g1275(code, index - 1) == "def" && LineScanner._g2015(code, after) == '(')
             return true;
 
-        return index == _g1960.Copyright_LorriVik_g1971(code).Length && _g1960.Copyright_LorriVik_g1976(code, after, "= property(", true, true);
+        return index == LineScanner.Copyright_LorriVik_g1971(code).Length && LineScanner.Copyright_LorriVik_g1976(code, after, "= property(", true, true);
     }
 }

@@ -54,13 +54,13 @@ namespace CSharpToPythonLogic
         {
             return FindSignaturesForObject(typeName, argumentTypes, null);
         }
-        internal static IReadOnlyList<MemberReplacement> FindSignaturesForObject(string typeName, string argumentTypes, _g387 genericObject)
+        internal static IReadOnlyList<MemberReplacement> FindSignaturesForObject(string typeName, string argumentTypes, GenericCallTarget genericObject)
         {
-            List<string> cSkeleton_callArgTypes = _g2158._g2167(argumentTypes);
+            List<string> cSkeleton_callArgTypes = TypeAndMemberReplacements._g2167(argumentTypes);
             List<string> cSkeleton_callTypeArgs;
             if (genericObject != null)
             {
-                cSkeleton_callTypeArgs = _g2158._g2167(genericObject.Copyright_LorriVik_g391);
+                cSkeleton_callTypeArgs = TypeAndMemberReplacements._g2167(genericObject.Copyright_LorriVik_g391);
             }
             else
             {
@@ -70,7 +70,7 @@ namespace CSharpToPythonLogic
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
-                _g2158._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
+                TypeAndMemberReplacements._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
                 if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
                 {
                     // 1. Method call arguments match the signature
@@ -162,14 +162,14 @@ namespace CSharpToPythonLogic
             return null;
         }
 
-        internal static IReadOnlyList<MemberReplacement> FindSignaturesForObjects(string typeName, string argumentTypes, IReadOnlyList<_g387> genericObjects)
+        internal static IReadOnlyList<MemberReplacement> FindSignaturesForObjects(string typeName, string argumentTypes, IReadOnlyList<GenericCallTarget> genericObjects)
         {
-            List<string> cSkeleton_callArgTypes = _g2158._g2167(argumentTypes);
+            List<string> cSkeleton_callArgTypes = TypeAndMemberReplacements._g2167(argumentTypes);
             foreach (string cSkeleton_typeName in ConverterOptions.MemberReplacements.Keys)
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
-                _g2158._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
+                TypeAndMemberReplacements._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
                 if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
                 {
                     // 1. Method call arguments match the signature
@@ -217,11 +217,11 @@ namespace CSharpToPythonLogic
                 // 2. Generic type parameters (TypeArgs) match the signature
                 if (genericObjects != null)
                 {
-                    foreach (_g387 cSkeleton_obj in genericObjects)
+                    foreach (GenericCallTarget cSkeleton_obj in genericObjects)
                     {
                         if (cSkeleton_obj != null && cSkeleton_obj._g390 == cSkeleton_base)
                         {
-                            List<string> cSkeleton_callTypeArgs = _g2158._g2167(cSkeleton_obj.Copyright_LorriVik_g391);
+                            List<string> cSkeleton_callTypeArgs = TypeAndMemberReplacements._g2167(cSkeleton_obj.Copyright_LorriVik_g391);
                             bool cSkeleton_mismatchTypeArgs = false;
                             if (cSkeleton_sigArgTypes == null && cSkeleton_callTypeArgs != null)
                             {
@@ -337,7 +337,7 @@ namespace CSharpToPythonLogic
             }
         }
 
-        internal static bool TryApplyCallSignature(ref string text, IReadOnlyList<MemberReplacement> signatures, string memberName, ref int startIndex, ref int endIndex, out MemberReplacement matchedSignature, _g2324 context)
+        internal static bool TryApplyCallSignature(ref string text, IReadOnlyList<MemberReplacement> signatures, string memberName, ref int startIndex, ref int endIndex, out MemberReplacement matchedSignature, LineConverter context)
         {
             matchedSignature = null;
             if (signatures == null || signatures.Count == 0)

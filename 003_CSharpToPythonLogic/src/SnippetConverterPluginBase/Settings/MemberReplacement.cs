@@ -63,7 +63,7 @@ public sealed class MemberReplacement
         if (!OriginalMemberIsConstructorCall || string.IsNullOrEmpty(typeName))
             return;
         int index = -1;
-        while ((index = _g1960._g2002(text, "new", index + 1, true)) > -1)
+        while ((index = LineScanner._g2002(text, "new", index + 1, true)) > -1)
         {
             int nameStart = index + 3;
             while (nameStart < text.Length && char.IsWhiteSpace(text[nameStart]))
@@ -94,7 +94,7 @@ public sealed class MemberReplacement
         if (appliesTo == SymbolOrigin.DotNet && shortTypeName != typeName)
             ReplaceStaticMemberUses(ref text, shortTypeName);
         if (IncludeCommentedOriginalStatement && text != original && lines != null && lineIndex >= 0 && lineIndex < lines.Count)
-            lines.Insert(lineIndex + 1, _g342._g353(original));
+            lines.Insert(lineIndex + 1, LineComments._g353(original));
     }
 
     /// <summary>Replaces the use of the instance member that spans [start, end) in the text; end moves to the end of the replacement.</summary>
@@ -121,7 +121,7 @@ public sealed class MemberReplacement
     {
         string qualifiedName = typeName + "." + OriginalMemberName;
         int index = -1;
-        while ((index = _g1960._g2002(text, qualifiedName, index + 1, true)) > -1)
+        while ((index = LineScanner._g2002(text, qualifiedName, index + 1, true)) > -1)
         {
             List<string> arguments = new List<string>();
             int end = index + qualifiedName.Length;
@@ -148,7 +148,7 @@ public sealed class MemberReplacement
             return false;
         string argumentText = text.Substring(open + 1, close - open - 1);
         if (argumentText.Trim().Length > 0)
-            arguments = _g1960.Copyright_LorriVik_g1996(argumentText, ',', true);
+            arguments = LineScanner.Copyright_LorriVik_g1996(argumentText, ',', true);
         callEnd = close + 1;
         return arguments.Count == OriginalArgumentCount;
     }
@@ -169,7 +169,7 @@ public sealed class MemberReplacement
         {
             argumentList = Regex.Replace(ReplacementArgumentList.Trim(), @"\{(\d+)\}",
                 match => int.TryParse(match.Groups[1].Value, out int i) && i < arguments.Count ? arguments[i] : match.Value);
-            argumentList = _g1960._g1995(argumentList, MethodSignatureLookup.InstanceKeyword, instance, true, true);
+            argumentList = LineScanner._g1995(argumentList, MethodSignatureLookup.InstanceKeyword, instance, true, true);
         }
 
         string className = ReplacementClass.Trim().Length > 0 ? ReplacementClass.Trim() : typeName;
@@ -201,7 +201,7 @@ public sealed class MemberReplacement
     internal void Copyright_LorriVik_g416(ref string text, string typeName) => ReplaceConstructorCalls(ref text, typeName);
     internal void _g417(ref string text, string typeName, List<string> lines, int lineIndex, SymbolOrigin appliesTo)
         => ReplaceStaticMemberUses(ref text, typeName, lines, lineIndex, appliesTo);
-    internal bool _g419(ref string text, string memberName, ref int startIndex, ref int endIndex, _g2324 context)
+    internal bool _g419(ref string text, string memberName, ref int startIndex, ref int endIndex, LineConverter context)
         => ReplaceInstanceMemberUse(ref text, memberName, ref startIndex, ref endIndex);
 
     #endregion

@@ -101,7 +101,7 @@ internal sealed partial class PythonImports
                 code.Insert(0, "import time\r\n");
         }
 
-        if (Options._g1237.Copyright_LorriVik_g1246)
+        if (Options.StatementOptions.Copyright_LorriVik_g1246)
         {
             if (_usesClassVar || _usesDict || _usesList || _usesTypeVar || _usesGeneric || _usesCallable
                     || _usesOptional)

@@ -225,7 +225,7 @@ namespace CSharpToPythonLogic
         /// True when the main pass converts a line outside any member body (a field declaration of a class): Python
         /// reads the class's other attributes there unqualified, and there is no self.
         /// </summary>
-        private static bool IsAtClassLevel(ConversionContext context) => context is _g2324 converter && !converter._g2339;
+        private static bool IsAtClassLevel(ConversionContext context) => context is LineConverter converter && !converter._g2339;
 
         private static StatementContext StatementContextOf(bool isStaticContext)
             => new StatementContext(ConversionState.Instance.CurrentTypeName, TypeContext.Instance.CurrentMethodKey, isStaticContext || TypeContext.Instance.IsStaticType);

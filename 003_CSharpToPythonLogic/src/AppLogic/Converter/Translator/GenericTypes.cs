@@ -29,6 +29,6 @@ internal static class GenericTypes
         {
             return false;
         }
-        return Copyright_LorriVik_g316.Copyright_LorriVik_g321(expression, start - 1) == end;
+        return BracketMatcher.Copyright_LorriVik_g321(expression, start - 1) == end;
     }
 }

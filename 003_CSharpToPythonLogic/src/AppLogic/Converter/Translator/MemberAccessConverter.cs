@@ -18,11 +18,11 @@ internal static class MemberAccessConverter
     {
         member = null;
 
-        if (members == null || end < 0 || end >= expression.Length || _g1960._g2015(expression, end) != '.')
+        if (members == null || end < 0 || end >= expression.Length || LineScanner._g2015(expression, end) != '.')
             return false;
 
         int dotIndex = expression.IndexOf('.', end);
-        string memberName = _g1269._g1278(expression, dotIndex + 1);
+        string memberName = IdentifierScanning._g1278(expression, dotIndex + 1);
         if (memberName.Length == 0)
             return false;
 
@@ -41,26 +41,26 @@ internal static class MemberAccessConverter
         if (member == null || !(member.IsField || member.IsProperty) || ExtensionMethodNames.Contains(memberName))
             return false;
 
-        char next = _g1960._g2015(expression, afterName);
+        char next = LineScanner._g2015(expression, afterName);
         if (next == '(')
         {
             expression = expression.Insert(afterName, ".invoke");
             int openParen = expression.IndexOf('(', afterName);
-            int closeParen = Copyright_LorriVik_g316.Copyright_LorriVik_g321(expression, openParen);
+            int closeParen = BracketMatcher.Copyright_LorriVik_g321(expression, openParen);
             end = closeParen > -1 ? closeParen + 1 : afterName + ".invoke".Length;
             return true;
         }
 
-        if (next == '.' && _g1960.Copyright_LorriVik_g1976(expression, expression.IndexOf('.', afterName), ".Invoke", false, true))
+        if (next == '.' && LineScanner.Copyright_LorriVik_g1976(expression, expression.IndexOf('.', afterName), ".Invoke", false, true))
         {
             int invokeIndex = expression.IndexOf(".Invoke", afterName, StringComparison.Ordinal);
             int afterInvoke = invokeIndex + ".Invoke".Length;
-            if (afterInvoke < expression.Length && _g1269.Copyright_LorriVik_g1271(expression[afterInvoke]))
+            if (afterInvoke < expression.Length && IdentifierScanning.Copyright_LorriVik_g1271(expression[afterInvoke]))
                 return false;
 
             expression = expression.Substring(0, invokeIndex) + ".invoke" + expression.Substring(afterInvoke);
-            int openParen = _g1960._g2015(expression, afterInvoke) == '(' ? expression.IndexOf('(', afterInvoke) : -1;
-            int closeParen = openParen > -1 ? Copyright_LorriVik_g316.Copyright_LorriVik_g321(expression, openParen) : -1;
+            int openParen = LineScanner._g2015(expression, afterInvoke) == '(' ? expression.IndexOf('(', afterInvoke) : -1;
+            int closeParen = openParen > -1 ? BracketMatcher.Copyright_LorriVik_g321(expression, openParen) : -1;
             end = closeParen > -1 ? closeParen + 1 : afterInvoke;
             return true;
         }

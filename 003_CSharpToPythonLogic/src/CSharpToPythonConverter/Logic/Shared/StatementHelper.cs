@@ -42,9 +42,9 @@ internal static class StatementHelper
         whenFalse = "";
 
         int questionIndex = -1;
-        while ((questionIndex = _g1960._g1999(statement, '?', questionIndex + 1)) > -1)
+        while ((questionIndex = LineScanner._g1999(statement, '?', questionIndex + 1)) > -1)
         {
-            if (global::Copyright_LorriVik_g316.NestingDepth(statement, questionIndex) > 0)
+            if (global::BracketMatcher.NestingDepth(statement, questionIndex) > 0)
                 continue;
 
             int colonIndex = global::ConvertToDestinationLanguage.ConditionalColonIndex(statement, questionIndex);
@@ -71,7 +71,7 @@ internal static class StatementHelper
         int start = SkipSpaces(statement, index + 1);
         foreach (string op in Operators)
         {
-            if (_g1960.Copyright_LorriVik_g1976(statement, start, op, false, true) && !_g1960.IsInsideLiteral(statement, start))
+            if (LineScanner.Copyright_LorriVik_g1976(statement, start, op, false, true) && !LineScanner.IsInsideLiteral(statement, start))
             {
                 found = op;
                 break;
@@ -92,12 +92,12 @@ internal static class StatementHelper
         while (end >= 0 && char.IsWhiteSpace(statement[end]))
             end--;
 
-        if (end < 0 || _g1960.IsInsideLiteral(statement, end))
+        if (end < 0 || LineScanner.IsInsideLiteral(statement, end))
             return "";
 
         foreach (string op in Operators)
         {
-            if (_g1960._g1977(statement, end, op, false, true))
+            if (LineScanner._g1977(statement, end, op, false, true))
             {
                 if (op == ">" && end > 0 && statement[end - 1] == '=')
                     return "";
@@ -119,10 +119,10 @@ internal static class StatementHelper
         int nameIndex = keyIndex;
         string name = key;
         int afterKey = keyIndex + key.Length;
-        if (_g1960._g2015(statement, afterKey) == '.')
+        if (LineScanner._g2015(statement, afterKey) == '.')
         {
             int dot = statement.IndexOf('.', afterKey);
-            memberName = global::_g1269._g1278(statement, dot + 1);
+            memberName = global::IdentifierScanning._g1278(statement, dot + 1);
             if (memberName.Length == 0)
                 return -1;
 
@@ -130,7 +130,7 @@ internal static class StatementHelper
             name = memberName;
         }
 
-        return global::_g1724._g1763(statement, nameIndex, name, out _);
+        return global::LineExpressions._g1763(statement, nameIndex, name, out _);
     }
 
     private static int SkipSpaces(string text, int index)

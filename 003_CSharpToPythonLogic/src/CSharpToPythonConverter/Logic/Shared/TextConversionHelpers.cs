@@ -20,14 +20,14 @@ internal static class TextConversionHelpers
         if (caches == null || caches.Count == 0 || index < 0 || index >= statement.Length || key.Length == 0)
             return false;
 
-        if (!_g1960.Copyright_LorriVik_g1976(statement, index, key, false, true) || _g1960.IsInsideLiteral(statement, index))
+        if (!LineScanner.Copyright_LorriVik_g1976(statement, index, key, false, true) || LineScanner.IsInsideLiteral(statement, index))
             return false;
 
         int afterKey = index + key.Length;
-        if ((index > 0 && global::_g1269.Copyright_LorriVik_g1271(statement[index - 1])) || (afterKey < statement.Length && global::_g1269.Copyright_LorriVik_g1271(statement[afterKey])))
+        if ((index > 0 && global::IdentifierScanning.Copyright_LorriVik_g1271(statement[index - 1])) || (afterKey < statement.Length && global::IdentifierScanning.Copyright_LorriVik_g1271(statement[afterKey])))
             return false;
 
-        if (!afterPeriod && global::_g1269._g1277(statement, index))
+        if (!afterPeriod && global::IdentifierScanning._g1277(statement, index))
             return false;
 
         int openParen = StatementHelper.FindOpenParenthesis(statement, index, key, out string memberName);

@@ -33,11 +33,11 @@ internal static class BlockFinder
     internal static bool HasBlock(string line, IReadOnlyList<string> lines, int lineIndex)
     {
         string code = CommentParsing.SplitComments(line, out _);
-        int equalsIndex = _g1960.Copyright_LorriVik_g2001(code, "=", 0, true);
-        while (equalsIndex > -1 && Copyright_LorriVik_g316.NestingDepth(code, equalsIndex) > 0)
-            equalsIndex = _g1960.Copyright_LorriVik_g2001(code, "=", equalsIndex + 1, true);
+        int equalsIndex = LineScanner.Copyright_LorriVik_g2001(code, "=", 0, true);
+        while (equalsIndex > -1 && BracketMatcher.NestingDepth(code, equalsIndex) > 0)
+            equalsIndex = LineScanner.Copyright_LorriVik_g2001(code, "=", equalsIndex + 1, true);
         string declaration = equalsIndex > -1 ? code.Substring(0, equalsIndex) : code;
-        if (_g1960._g1999(declaration, '{', 0) > -1)
+        if (LineScanner._g1999(declaration, '{', 0) > -1)
             return true;
         if (code.EndsWith(';'))
             return false;
@@ -51,7 +51,7 @@ internal static class BlockFinder
     {
         if (lineIndex < 0 || lineIndex >= lines.Count)
             return -1;
-        if (_g1960._g1999(CommentParsing.SplitComments(lines[lineIndex], out _), '{', 0) > -1)
+        if (LineScanner._g1999(CommentParsing.SplitComments(lines[lineIndex], out _), '{', 0) > -1)
             return lineIndex;
         NextLineStartsBlock(lines[lineIndex], lines, lineIndex, out int blockStart);
         return blockStart;
@@ -75,7 +75,7 @@ internal static class BlockFinder
             string code = CommentParsing.SplitComments(line, out _);
             if (!opened && i > startIndex && !code.TrimStart().StartsWith('{') && !code.TrimStart().StartsWith('#'))
                 return -1;
-            bool[] literal = _g1960.LiteralMask(code);
+            bool[] literal = LineScanner.LiteralMask(code);
             for (int j = 0; j < code.Length; j++)
             {
                 if (literal[j])
@@ -139,11 +139,11 @@ internal static class BlockFinder
             string code = CommentParsing.SplitComments(line, out _).Trim();
             if (!opened && code.StartsWith('#'))
                 continue;
-            if (stopText.Length > 0 && _g1960._g1999(code, stopText, 0, !ignoreCase) > -1)
+            if (stopText.Length > 0 && LineScanner._g1999(code, stopText, 0, !ignoreCase) > -1)
                 return false;
             if (depth <= 1 || searchNestedBlocks)
             {
-                bool matches = atLineStart ? _g1960.Copyright_LorriVik_g1976(code, 0, text, false, !ignoreCase) : ContainsText(code, text, ignoreCase);
+                bool matches = atLineStart ? LineScanner.Copyright_LorriVik_g1976(code, 0, text, false, !ignoreCase) : ContainsText(code, text, ignoreCase);
                 if (matches)
                 {
                     foundIndex = i;
@@ -152,7 +152,7 @@ internal static class BlockFinder
             }
             if (!opened && !code.StartsWith('{'))
                 return false;
-            bool[] literal = _g1960.LiteralMask(code);
+            bool[] literal = LineScanner.LiteralMask(code);
             for (int j = 0; j < code.Length; j++)
             {
                 if (literal[j])
@@ -208,7 +208,7 @@ internal static class BlockFinder
     internal static int BraceBalance(string code)
     {
         int balance = 0;
-        bool[] literal = _g1960.LiteralMask(code);
+        bool[] literal = LineScanner.LiteralMask(code);
         for (int i = 0; i < code.Length; i++)
         {
             if (literal[i])
@@ -223,7 +223,7 @@ internal static class BlockFinder
 
     private static bool ContainsText(string code, string text, bool ignoreCase)
     {
-        bool isWord = text.Length > 0 && _g1269.Copyright_LorriVik_g1271(text[0]) && _g1269.Copyright_LorriVik_g1271(text[text.Length - 1]);
-        return isWord ? _g1960._g2002(code, text, 0, !ignoreCase) > -1 : _g1960._g1999(code, text, 0, !ignoreCase) > -1;
+        bool isWord = text.Length > 0 && IdentifierScanning.Copyright_LorriVik_g1271(text[0]) && IdentifierScanning.Copyright_LorriVik_g1271(text[text.Length - 1]);
+        return isWord ? LineScanner._g2002(code, text, 0, !ignoreCase) > -1 : LineScanner._g1999(code, text, 0, !ignoreCase) > -1;
     }
 }

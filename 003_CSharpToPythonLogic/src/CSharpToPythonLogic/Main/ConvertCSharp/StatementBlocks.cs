@@ -36,13 +36,13 @@ internal static class StatementBlocks
         if (rest.Length == 0)
             return;
 
-        string indent = _g1960.Copyright_LorriVik_g1971(line);
+        string indent = LineScanner.Copyright_LorriVik_g1971(line);
         string restIndent;
         string firstCode = first.Trim();
         if (rest.StartsWith('}'))
             restIndent = braceIndents.Count > 0 && !firstCode.EndsWith('{') ? braceIndents.Peek() : indent;
         else if (firstCode.EndsWith('{') || IsBracelessHeader(firstCode) || firstCode == "do" || firstCode == "else" || firstCode == "try" || firstCode == "finally" || firstCode.EndsWith(':'))
-            restIndent = indent + _g1960.IndentUnit;
+            restIndent = indent + LineScanner.IndentUnit;
         else
             restIndent = indent;
 
@@ -115,7 +115,7 @@ internal static class StatementBlocks
         int statementIndex = BlockFinder.NextCodeLineIndex(lines, headerIndex + 1, false);
         if (statementIndex == -1 || lines[statementIndex].TrimStart().StartsWith('{'))
             return;
-        string indent = _g1960.Copyright_LorriVik_g1971(header);
+        string indent = LineScanner.Copyright_LorriVik_g1971(header);
         SplitAfterFirstStatement(lines, statementIndex, indent);
         int endIndex = GetStatementEnd(lines, statementIndex);
         lines.Insert(endIndex + 1, indent + "}");
@@ -139,7 +139,7 @@ internal static class StatementBlocks
                 return;
         }
 
-        bool[] literal = _g1960.LiteralMask(code);
+        bool[] literal = LineScanner.LiteralMask(code);
         int depth = 0;
         for (int i = 0; i < code.Length - 1; i++)
         {
@@ -219,14 +219,14 @@ internal static class StatementBlocks
             int openParen = code.IndexOf('(', keyword.Length);
             if (openParen == -1 || code.Substring(keyword.Length, openParen - keyword.Length).Trim().Length > 0)
                 return false;
-            return Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, openParen) == code.Length - 1;
+            return BracketMatcher.Copyright_LorriVik_g321(code, openParen) == code.Length - 1;
         }
         return false;
     }
 
     private static bool StartsWithWord(string code, string word)
     {
-        return code.StartsWith(word, StringComparison.Ordinal) && (code.Length == word.Length || !_g1269.Copyright_LorriVik_g1271(code[word.Length]));
+        return code.StartsWith(word, StringComparison.Ordinal) && (code.Length == word.Length || !IdentifierScanning.Copyright_LorriVik_g1271(code[word.Length]));
     }
 
     private static bool StartsContinuation(string trimmed)

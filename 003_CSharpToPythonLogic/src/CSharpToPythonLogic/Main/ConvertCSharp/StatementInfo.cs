@@ -41,7 +41,7 @@ internal static class StatementInfo
     public static bool IsMethodDeclaration(string line)
     {
         string code = CommentParsing.SplitComments(line, out _);
-        int arrowIndex = _g1960.Copyright_LorriVik_g2001(code, "=>", 0, true);
+        int arrowIndex = LineScanner.Copyright_LorriVik_g2001(code, "=>", 0, true);
         string declaration = arrowIndex > -1 ? code.Substring(0, arrowIndex).TrimEnd() : code;
         if (!LogicHeaders.IsMethodHeader(declaration, "", out _, out _, out bool isProperty))
             return false;
@@ -58,14 +58,14 @@ internal static class StatementInfo
         string code = CommentParsing.SplitComments(line, out _).Trim();
         while (code.StartsWith('['))
         {
-            int close = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, 0);
+            int close = BracketMatcher.Copyright_LorriVik_g321(code, 0);
             if (close == -1)
                 return false;
             string contents = code.Substring(1, close - 1).Trim();
-            int colonIndex = _g1960.Copyright_LorriVik_g2001(contents, ":", 0, true);
-            if (colonIndex > -1 && _g1269._g1274(contents.Substring(0, colonIndex).Trim()))
+            int colonIndex = LineScanner.Copyright_LorriVik_g2001(contents, ":", 0, true);
+            if (colonIndex > -1 && IdentifierScanning._g1274(contents.Substring(0, colonIndex).Trim()))
                 contents = contents.Substring(colonIndex + 1).Trim();
-            if (!_g1269._g1270(contents.Length > 0 ? contents[0] : ' ') && !contents.StartsWith('@'))
+            if (!IdentifierScanning._g1270(contents.Length > 0 ? contents[0] : ' ') && !contents.StartsWith('@'))
                 return false;
             code = code.Substring(close + 1).TrimStart();
         }

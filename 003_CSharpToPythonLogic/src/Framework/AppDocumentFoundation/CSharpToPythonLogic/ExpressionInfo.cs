@@ -45,9 +45,9 @@ internal static class ExpressionInfo
             }
             else if (c == ')' || c == ']' || c == '}' || c == ',')
                 break;
-            else if (_g1960.IsLiteralStart(code, rightEnd))
+            else if (LineScanner.IsLiteralStart(code, rightEnd))
             {
-                int close = _g1960.Copyright_LorriVik_g1991(code, rightEnd);
+                int close = LineScanner.Copyright_LorriVik_g1991(code, rightEnd);
                 if (close < 0)
                     break;
                 rightEnd = close + 1;

@@ -16,11 +16,11 @@ internal static class CharClassCore
     /// <summary>Collapses white space left by removed words, and removes spaces before '(', ')', ',' and ':' and after '('.</summary>
     public static void CleanUp(ref string declaration)
     {
-        _g1960._g2003(ref declaration);
+        LineScanner._g2003(ref declaration);
 
-        string indentation = _g1960.Copyright_LorriVik_g1971(declaration);
+        string indentation = LineScanner.Copyright_LorriVik_g1971(declaration);
         string header = declaration.Substring(indentation.Length);
-        bool[] literal = _g1960.LiteralMask(header);
+        bool[] literal = LineScanner.LiteralMask(header);
         StringBuilder result = new StringBuilder(header.Length);
         for (int i = 0; i < header.Length; i++)
         {
@@ -45,12 +45,12 @@ internal static class CharClassCore
     /// </summary>
     public static void RemoveModifiers(ref string declaration, bool keepStatic)
     {
-        string indentation = _g1960.Copyright_LorriVik_g1971(declaration);
+        string indentation = LineScanner.Copyright_LorriVik_g1971(declaration);
         int i = indentation.Length;
         StringBuilder kept = new StringBuilder();
         while (i < declaration.Length)
         {
-            string word = _g1269._g1278(declaration, i);
+            string word = IdentifierScanning._g1278(declaration, i);
             if (word.Length == 0 || TypeKeywords.Contains(word))
                 break;
 

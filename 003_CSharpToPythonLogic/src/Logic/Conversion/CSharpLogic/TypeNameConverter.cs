@@ -8,7 +8,7 @@ internal static class TypeNameConverter
         {
             return;
         }
-        List<string> names = Copyright_LorriVik_g316.SplitTopLevel(typeNames, ',');
+        List<string> names = BracketMatcher.SplitTopLevel(typeNames, ',');
         for (int i = 0; i < names.Count; i++)
         {
             names[i] = TypeNameMapper.ToPythonName(names[i]);

@@ -23,7 +23,7 @@ internal static class TypeResolution
         }
 
         constraints = "";
-        int whereIndex = _g1960._g2002(text, "where", 0, true);
+        int whereIndex = LineScanner._g2002(text, "where", 0, true);
         if (whereIndex > 0)
         {
             constraints = text.Substring(whereIndex).Trim();
@@ -41,7 +41,7 @@ internal static class TypeResolution
         string primaryParameters = "";
         if (text.EndsWith(')'))
         {
-            int open = Copyright_LorriVik_g316._g322(text, text.Length - 1);
+            int open = BracketMatcher._g322(text, text.Length - 1);
             if (open > 0)
             {
                 primaryParameters = text.Substring(open);
@@ -52,7 +52,7 @@ internal static class TypeResolution
         typeParameterList = "";
         if (text.EndsWith('>'))
         {
-            int open = Copyright_LorriVik_g316._g322(text, text.Length - 1);
+            int open = BracketMatcher._g322(text, text.Length - 1);
             if (open > 0)
             {
                 typeParameterList = text.Substring(open);
@@ -118,7 +118,7 @@ internal static class TypeResolution
     /// <summary>The index of the ':' that starts the base list (not '::', not inside brackets); -1 if none.</summary>
     private static int TopLevelColon(string text)
     {
-        bool[] literal = _g1960.LiteralMask(text);
+        bool[] literal = LineScanner.LiteralMask(text);
         int depth = 0;
         for (int i = 0; i < text.Length; i++)
         {

@@ -28,7 +28,7 @@ internal sealed class FunctionVariable
         string type = TypeName;
         if (_typeArgIndex > -1 && typeArgs.Length > 0)
         {
-            var params_list = Copyright_LorriVik_g1251._g1268(typeArgs);
+            var params_list = TypeArgumentLists._g1268(typeArgs);
             if (params_list.Count > _typeArgIndex)
                 type = params_list[_typeArgIndex];
         }
@@ -47,6 +47,6 @@ internal sealed class FunctionVariable
 
     public void ReplaceAccessors(ref string code, string name, ref int startIndex, ref int endIndex)
     {
-        Copyright_LorriVik_g1471._g1475(ref code, endIndex, _startIndex, "get", "set");
+        DotNetMemberCalls._g1475(ref code, endIndex, _startIndex, "get", "set");
     }
 }

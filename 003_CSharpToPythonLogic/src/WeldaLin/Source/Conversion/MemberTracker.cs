@@ -24,7 +24,7 @@ internal abstract class MemberTracker : SymbolTableBase
 
     public bool IsStructType(string typeName)
     {
-        if (_g1269._g1274(typeName))
+        if (IdentifierScanning._g1274(typeName))
         {
             ConvertedTypeDetails typeData;
             return _g1655(typeName, out typeData) && typeData._g294 == TypeCategory.DotNetStructType;
@@ -34,7 +34,7 @@ internal abstract class MemberTracker : SymbolTableBase
 
     public bool IsMarkedType(string name)
     {
-        _g2572 typeData = _g1720(name, out bool isAmbiguous, out bool isHidden);
+        ImportedElement typeData = _g1720(name, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
         return typeData != null && typeData._g2575;
@@ -152,7 +152,7 @@ internal abstract class MemberTracker : SymbolTableBase
         if (HelperMethodsDeclAndRef.CanReturnTempDictionaryReplacement)
             return null;
 
-        string currentFuncName = _g1269._g1275(code, -1);
+        string currentFuncName = IdentifierScanning._g1275(code, -1);
         if (_funcVariables.TryGetValue(currentFuncName, out List<ElementGroup> varList) && ExpressionTypeInference._g2137(code, location, varList) is ElementGroup funcVariables)
             return funcVariables.Elements;
 
@@ -167,31 +167,31 @@ internal abstract class MemberTracker : SymbolTableBase
             return;
 
         string nonMemberKey = TypeContext._g2258._g1614;
-        if (_g185.TryGetValue(key, out List<_g2572> members))
+        if (_g185.TryGetValue(key, out List<ImportedElement> members))
         {
             //Copy members with local modifiers from any other import file into current (code) file.
             foreach (var member in members)
             {
                 string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + (containerName.Length > 0 ? containerName + "." : "") + name;
-                _g2572 member2 = _g2572._g2578(member, name, location, fullName, key);
+                ImportedElement member2 = ImportedElement._g2578(member, name, location, fullName, key);
                 if (member._g2399)
                 {
                     member2._g2557();
-                    if (_g185.TryGetValue(nonMemberKey, out List<_g2572> keyMembers))
+                    if (_g185.TryGetValue(nonMemberKey, out List<ImportedElement> keyMembers))
                     {
                         if (!keyMembers.Contains(member2))
                             keyMembers.Add(member2);
                     }
                     else
                     {
-                        _g185.TryAdd(nonMemberKey, new List<_g2572>());
+                        _g185.TryAdd(nonMemberKey, new List<ImportedElement>());
                         _g185[nonMemberKey].Add(member2);
                     }
                 }
                 else if (!member._g518)
                 {
                     member2._g2557();
-                    _g185.TryAdd(nonMemberKey, new List<_g2572>());
+                    _g185.TryAdd(nonMemberKey, new List<ImportedElement>());
                     if (!_g185[nonMemberKey].Contains(member2))
                         _g185[nonMemberKey].Add(member2);
                 }
@@ -264,12 +264,12 @@ internal abstract class MemberTracker : SymbolTableBase
             return;
 
         int dotLocation = -1;
-        while ((dotLocation = _g1960._g1999(code, '.', dotLocation + 1)) > -1)
+        while ((dotLocation = LineScanner._g1999(code, '.', dotLocation + 1)) > -1)
         {
             if (AppCore._g63) { return; }
 
             int startLocaion = dotLocation + 1;
-            string memberName = _g1269._g1278(code, startLocaion);
+            string memberName = IdentifierScanning._g1278(code, startLocaion);
             if (memberName.Length > 0 && _globalMembers.TryGetValue(memberName, out List<TypeReferenceContext> members))
             {
                 foreach (var member in members)
@@ -286,7 +286,7 @@ internal abstract class MemberTracker : SymbolTableBase
                         int parenLocation2 = code.IndexOf('(', startLocaion);
                         if (parenLocation2 > -1)
                         {
-                            string argsText = Copyright_LorriVik_g316._g318(code, parenLocation2);
+                            string argsText = BracketMatcher._g318(code, parenLocation2);
                             if (argsText.Length > 0)
                                 code = code.Insert(parenLocation2 + 1, newInvocation + ", ");
                             else

@@ -18,10 +18,10 @@ internal static class CodeHelper
     /// </summary>
     public static string NormalizeStatement(string line)
     {
-        _g1960._g2003(ref line);
+        LineScanner._g2003(ref line);
 
         foreach (string[] pair in new[] { new[] { "( ", "(" }, new[] { " )", ")" }, new[] { "[ ", "[" }, new[] { " ]", "]" }, new[] { " ;", ";" }, new[] { " ,", "," } })
-            line = _g1960._g1993(line, pair[0], pair[1], true, true);
+            line = LineScanner._g1993(line, pair[0], pair[1], true, true);
 
         return line;
     }

@@ -9,5 +9,5 @@ internal static class StatementFormatter
     /// tells whether it stands in a method body, <paramref name="converter"/> is the main-pass converter whose state
     /// applies (a fresh one when null), <paramref name="resetIndent"/> starts the indentation anew.
     /// </summary>
-    public static string Format(string statement, bool inBlock, _g2324 converter, bool resetIndent) => StatementConverter.Convert(statement, inBlock, converter, resetIndent);
+    public static string Format(string statement, bool inBlock, LineConverter converter, bool resetIndent) => StatementConverter.Convert(statement, inBlock, converter, resetIndent);
 }

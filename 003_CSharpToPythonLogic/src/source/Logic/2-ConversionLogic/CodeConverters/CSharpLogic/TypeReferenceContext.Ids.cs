@@ -10,11 +10,11 @@ internal sealed partial class TypeReferenceContext
     /// <summary>The declaration is nested in another type.</summary>
     public bool _g278 => _isNested;
 
-    public _g372 _g279 => TypeInfo;
+    public ConvertedNameInfo _g279 => TypeInfo;
     public IReadOnlyList<Parameter> _g280 => TypeParameterConstraints;
 
     /// <summary>The declaration is private (its declaration line has the private modifier).</summary>
-    public bool _g518 => _g1960._g2002(Modifiers, AstConversionResources.Private, 0, true) > -1;
+    public bool _g518 => LineScanner._g2002(Modifiers, AstConversionResources.Private, 0, true) > -1;
 
     public bool _g2399 => GlobalSearch;
 

@@ -15,7 +15,7 @@ internal sealed partial class TypeReferenceContext
     public bool NestedGlobalSearch { get; }
     public List<string> ParentNames { get; private set; } = new List<string>();
     public string PreviousParentName { get; private set; } = "";
-    public _g372 TypeInfo { get; }
+    public ConvertedNameInfo TypeInfo { get; }
     public IReadOnlyList<Parameter> TypeParameterConstraints { get; private set; }
     public bool SearchCompleted { get; private set; } = false;
     public bool MemberSearchAllowed { get; private set; } = false;
@@ -36,7 +36,7 @@ internal sealed partial class TypeReferenceContext
         bool convertMemberReferences)
     {
         TypeParameterConstraints = typeParameterConstraints;
-        TypeInfo = new _g372(name, isMethod, false, classLevel, indentation, indentationInMethod, isInline, isPartial,
+        TypeInfo = new ConvertedNameInfo(name, isMethod, false, classLevel, indentation, indentationInMethod, isInline, isPartial,
             convertMemberReferences);
         Modifiers = omitModifiers ? "" : LineState._g29.Trim();
         GlobalSearch = globalSearch;
@@ -92,7 +92,7 @@ internal sealed partial class TypeReferenceContext
         return copy;
     }
 
-    public static TypeReferenceContext FromClass(_g2280 type, string parentNamespace, bool includeBaseInstanceMembers)
+    public static TypeReferenceContext FromClass(DeclaredElement type, string parentNamespace, bool includeBaseInstanceMembers)
     {
         type._g288(out string baseUpper, out string baseLower, out string baseType, out bool skipBaseMembers);
         if (skipBaseMembers)
@@ -103,7 +103,7 @@ internal sealed partial class TypeReferenceContext
             false, true, includeBaseInstanceMembers, false) { ParentNames = { type._g274 } };
     }
 
-    public static TypeReferenceContext FromMember(_g2280 type, string parentNamespace, bool includeBaseInstanceMembers)
+    public static TypeReferenceContext FromMember(DeclaredElement type, string parentNamespace, bool includeBaseInstanceMembers)
     {
         string baseUpper; string baseLower; string baseType; List<Parameter> constraints;
         if (type._g279._g373)
@@ -142,13 +142,13 @@ internal sealed partial class TypeReferenceContext
     {
         PreviousParentName = ParentName;
         ParentName = parentName;
-        ParentLevel = Copyright_LorriVik_g1251._g1260(parentText);
+        ParentLevel = TypeArgumentLists._g1260(parentText);
         TypeInfo._g384(parentName, memberName);
     }
 
     public void ConvertReferences(ref string code, string name, NamespaceCategory scope, string parent,
          bool classNameExistsInGlobalMode, bool isMethodBody, System.Text.StringBuilder sb, List<string> lines, int indentation, ref int lineIndex, bool isDelegate,
-        _g2324 options)
+        LineConverter options)
     {
         if (_isNested)
             return;
@@ -156,7 +156,7 @@ internal sealed partial class TypeReferenceContext
             return;
 
         int index = -1;
-        while ((index = _g1960._g1999(code, name, index + 1, true)) > -1)
+        while ((index = LineScanner._g1999(code, name, index + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
@@ -166,7 +166,7 @@ internal sealed partial class TypeReferenceContext
             {
                 ConvertReference(ref code, name, ref qualifier,
                     foundParent, sb, lines, ref lineIndex, ref startIndex, ref index, ref endIndex, isDelegate, options);
-                if (qualifier.Length == 0 && scope == NamespaceCategory.ClassLevel && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+                if (qualifier.Length == 0 && scope == NamespaceCategory.ClassLevel && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
                     UserSymbolTable._g2258._g2520(ref code, index, parent, classNameExistsInGlobalMode, sb, lines, indentation, ref lineIndex, isMethodBody,
                         options);
             }
@@ -175,7 +175,7 @@ internal sealed partial class TypeReferenceContext
 
     public bool ConvertReference(ref string code, string name, ref string qualifier, string parent,
          System.Text.StringBuilder sb, List<string> lines, ref int lineIndex, ref int startIndex, ref int index, ref int endIndex, bool isDelegate,
-        _g2324 options)
+        LineConverter options)
     {
         if (qualifier.Length == 0 && options != null && options._g2339 && TypeInfo.Copyright_LorriVik_g376 && ParentName.Length > 0)
         {
@@ -186,16 +186,16 @@ internal sealed partial class TypeReferenceContext
             endIndex += newText.Length;
         }
 
-        if (TypeParameterConstraints is not null && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+        if (TypeParameterConstraints is not null && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
         {
-            var listStart = _g1724._g1763(code, index, name, out string typeArguments);
+            var listStart = LineExpressions._g1763(code, index, name, out string typeArguments);
             if (listStart == -1)
                 return false;
-            var listEnd = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, listStart);
+            var listEnd = BracketMatcher.Copyright_LorriVik_g321(code, listStart);
             if (listEnd == -1)
                 return false;
 
-            var list = Copyright_LorriVik_g316._g317(code, listStart, listEnd);
+            var list = BracketMatcher._g317(code, listStart, listEnd);
             if (list.Length > 0)
             {
                 var listLength = list.Length;
@@ -207,11 +207,11 @@ internal sealed partial class TypeReferenceContext
                     return false;
                 if (doConvertMemberReference || doConvertAttributes)
                 {
-                    index = _g1960._g1999(code, name, 0, true);
+                    index = LineScanner._g1999(code, name, 0, true);
                     if (index == -1)
                         return false;
-                    listStart = _g1724._g1763(code, index, name, out typeArguments);
-                    endIndex = Copyright_LorriVik_g316.Copyright_LorriVik_g321(code, listStart) + 1;
+                    listStart = LineExpressions._g1763(code, index, name, out typeArguments);
+                    endIndex = BracketMatcher.Copyright_LorriVik_g321(code, listStart) + 1;
                 }
                 code = StringExtensions.ReplaceRange(code, listStart + 1, listLength, convertedList);
                 endIndex += convertedList.Length - listLength;
@@ -222,17 +222,17 @@ internal sealed partial class TypeReferenceContext
         {
             if (TypeInfo._g373 || TypeInfo._g375 && HasClassMembers)
             {
-                if (index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+                if (index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
                 {
                     if (TypeInfo._g373 && parent.Length == 0 && TypeInfo._g378 > 0)
-                        parent = Copyright_LorriVik_g1251._g1254(code, index, endIndex, TypeParameterConstraints);
+                        parent = TypeArgumentLists._g1254(code, index, endIndex, TypeParameterConstraints);
 
                     var coFullUpper = BaseType._g365;
                     var coFullLower = BaseType.TypeArguments;
                     var coType = BaseType.Copyright_LorriVik_g386;
 
                     ExpressionTypeInfo coTypeActual;
-                    if (Copyright_LorriVik_g1251._g1255(parent, BaseType.Options, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
+                    if (TypeArgumentLists._g1255(parent, BaseType.Options, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
                     {
                         coTypeActual = new ExpressionTypeInfo(coFullUpper, coFullLower, coType, new TypeOptions(),
                             false);
@@ -249,7 +249,7 @@ internal sealed partial class TypeReferenceContext
                     index += startIndex - start;
 
                     if (index < code.Length
-                        && !_g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+                        && !LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
                     {
                         return true;
                     }
@@ -273,11 +273,11 @@ internal sealed partial class TypeReferenceContext
                     var classMemberUpper = HasClassMembers ? NamingConventions._g1300(name) : "";
                     var structMemberUpper = HasStructMembers ? NamingConventions._g1303(name) :
  "";
-                    Copyright_LorriVik_g1471._g1478(ref code, name, structMemberUpper, classMemberUpper, index);
+                    DotNetMemberCalls._g1478(ref code, name, structMemberUpper, classMemberUpper, index);
                     if (!TypeInfo.Copyright_LorriVik_g376 && qualifier.Length == 0 &&
-                       ((HasClassMembers && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, classMemberUpper, false, true))
+                       ((HasClassMembers && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, classMemberUpper, false, true))
                            ||
-                       (HasStructMembers && index < code.Length && _g1960.Copyright_LorriVik_g1976(code, index, structMemberUpper, false, true))))
+                       (HasStructMembers && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, structMemberUpper, false, true))))
                     {
                         qualifier = "this";
                         var newText = "this.";
@@ -301,7 +301,7 @@ internal sealed partial class TypeReferenceContext
             }
         }
         if (!TypeInfo._g375 && index < code.Length &&
-            _g1960.Copyright_LorriVik_g1976(code, index, name, false, true))
+            LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
         {
             var newParent = "";
             if (Replacement.Length > 0)
@@ -329,7 +329,7 @@ internal sealed partial class TypeReferenceContext
     }
 
     public bool ConvertTypeNameReference(ref string code, ref int index, System.Text.StringBuilder sb, string parent,
-         List<string> lines, ref int lineIndex, bool isMethodBody, _g2324 options)
+         List<string> lines, ref int lineIndex, bool isMethodBody, LineConverter options)
     {
         if (TypeInfo._g374)
             return false;
@@ -349,11 +349,11 @@ internal sealed partial class TypeReferenceContext
     }
 
     public void ConvertClassLevelReferences(ref string code, System.Text.StringBuilder sb, string parent, bool classNameExistsInGlobalMode,
-         List<string> lines, int indentation, ref int lineIndex, bool isMethodBody, _g2324 options)
+         List<string> lines, int indentation, ref int lineIndex, bool isMethodBody, LineConverter options)
     {
         if (TypeInfo._g374)
             return;
-        if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
+        if (LineScanner._g1999(code, TypeInfo._name, 0, true) > -1)
         {
             ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.ClassLevel, parent, classNameExistsInGlobalMode, isMethodBody,
                 sb, lines, indentation, ref lineIndex, false,
@@ -363,13 +363,13 @@ internal sealed partial class TypeReferenceContext
 
     public void ConvertScopedReferences(ref string code, System.Text.StringBuilder sb, string classParent,
          string globalParent, bool classNameExistsInGlobalMode, List<string> lines, int indentation, ref int lineIndex,
-        bool isMethodBody, _g2324 options)
+        bool isMethodBody, LineConverter options)
     {
         if (TypeInfo._g374)
             return;
         if (TypeInfo.Copyright_LorriVik_g376)
         {
-            if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
+            if (LineScanner._g1999(code, TypeInfo._name, 0, true) > -1)
             {
                 ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.ClassLevel, classParent, classNameExistsInGlobalMode, isMethodBody,
                     sb, lines, indentation, ref lineIndex,
@@ -378,7 +378,7 @@ internal sealed partial class TypeReferenceContext
         }
         else if (GlobalSearch || NestedGlobalSearch)
         {
-            if (_g1960._g1999(code, TypeInfo._name, 0, true) > -1)
+            if (LineScanner._g1999(code, TypeInfo._name, 0, true) > -1)
             {
                 ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.Global, globalParent, classNameExistsInGlobalMode,
                     isMethodBody, sb, lines, indentation, ref lineIndex,
@@ -404,7 +404,7 @@ internal sealed partial class TypeReferenceContext
             var newName = TypeContext._g2258._g814(BaseType.Options._g692);
             if (newName.Length > 0)
             {
-                _g1724._g1765(newName, out var coFullUpper, out var coFullLower, out var coType);
+                LineExpressions._g1765(newName, out var coFullUpper, out var coFullLower, out var coType);
                 BaseType = new ExpressionTypeInfo(coFullUpper, coFullLower, coType, new TypeOptions(),
                     false);
             }

@@ -1,0 +1,7 @@
+/// <summary>What the conversion does with #region and #endregion lines.</summary>
+public enum RegionConversionMode
+{
+    Default,
+    CommentRegion,
+    RemoveRegion
+}

@@ -1,0 +1,70 @@
+/// <summary>
+/// What the identifier conversion knows about the name being converted: whether it is a method or a type-level
+/// name, how many arguments a call of it takes, and the state met while converting its references.
+/// </summary>
+internal sealed class ConvertedNameInfo
+{
+    public ConvertedNameInfo(string name, bool isMethod, bool isLocal, bool isClassLevel, int maximumArguments, int minimumArguments, bool hasParamArray,
+        bool isPartial, bool convertMemberReferences)
+    {
+        _name = name ?? "";
+        _g373 = isMethod;
+        _g374 = isLocal;
+        _g375 = isClassLevel;
+        _g378 = maximumArguments;
+        _g379 = minimumArguments;
+        _g380 = hasParamArray;
+        IsPartial = isPartial;
+        Copyright_LorriVik_g381 = convertMemberReferences;
+    }
+
+    public string _name { get; private set; }
+
+    /// <summary>The name is a method.</summary>
+    public bool _g373 { get; }
+
+    /// <summary>The name is local to a method body (not a member).</summary>
+    public bool _g374 { get; }
+
+    /// <summary>The name is declared at type level (a type or a member of the current type).</summary>
+    public bool _g375 { get; }
+
+    /// <summary>The member is static.</summary>
+    public bool Copyright_LorriVik_g376 { get; set; }
+
+    /// <summary>The name may be followed by an argument list without being a call (a delegate or a callable value).</summary>
+    public bool _g377 { get; set; }
+
+    /// <summary>The most arguments a call takes.</summary>
+    public int _g378 { get; }
+
+    /// <summary>The fewest arguments a call takes.</summary>
+    public int _g379 { get; }
+
+    /// <summary>The method has a params array, so a call may pass more than the most arguments.</summary>
+    public bool _g380 { get; }
+
+    /// <summary>The references to the type's members are converted too.</summary>
+    public bool Copyright_LorriVik_g381 { get; }
+
+    /// <summary>The type is generic, so a reference must carry the same type arguments to match.</summary>
+    public bool _g382 { get; set; }
+
+    /// <summary>The type argument list of the type, or "".</summary>
+    public string _g383 { get; set; } = "";
+
+    public bool IsPartial { get; }
+
+    /// <summary>The name of the parent (qualifier) the name is reached through, once known.</summary>
+    public string ParentName { get; private set; } = "";
+
+    /// <summary>Records the parent the name is reached through and the member name it stands for there.</summary>
+    public void _g384(string parentName, string memberName)
+    {
+        ParentName = parentName ?? "";
+        if (!string.IsNullOrEmpty(memberName))
+            _name = memberName;
+    }
+
+    public override string ToString() => _name;
+}
