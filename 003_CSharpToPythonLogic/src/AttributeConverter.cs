@@ -4,7 +4,7 @@ internal static class AttributeConverter
     /// <summary>Removes the attribute sections that start the header (after its indentation), with a note that they were not converted.</summary>
     public static void ConvertAttributes(ref string header)
     {
-        string indentation = LineScanner.Copyright_LorriVik_g1971(header);
+        string indentation = LineScanner.Indentation(header);
         if (!TakeLeadingAttributes(header.Substring(indentation.Length), out string attributes, out string rest))
             return;
 
@@ -25,7 +25,7 @@ internal static class AttributeConverter
         int index = 0;
         while (index < text.Length && text[index] == '[')
         {
-            int close = BracketMatcher.Copyright_LorriVik_g321(text, index);
+            int close = BracketMatcher.FindClose(text, index);
             if (close == -1)
                 break;
 

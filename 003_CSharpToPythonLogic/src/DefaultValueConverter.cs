@@ -29,9 +29,9 @@ internal sealed class DefaultValueConverter
             defaultType = fullTypeName.Length > 0 ? fullTypeName : typeName + typeArguments;
         }
         else if (StringExtensions.StartsWithOrdinal(text, AstConversionResources.Default + "(") && text.EndsWith(')')
-            && BracketMatcher.Copyright_LorriVik_g321(text, AstConversionResources.Default.Length) == text.Length - 1)
+            && BracketMatcher.FindClose(text, AstConversionResources.Default.Length) == text.Length - 1)
         {
-            defaultType = BracketMatcher._g318(text, AstConversionResources.Default.Length, text.Length - 1);
+            defaultType = BracketMatcher.TrimmedContents(text, AstConversionResources.Default.Length, text.Length - 1);
         }
 
         Extract.SplitType(fullTypeName.Length > 0 ? fullTypeName : typeName + typeArguments, out _, out _, out string arraySuffix);

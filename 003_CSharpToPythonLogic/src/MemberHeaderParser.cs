@@ -37,6 +37,6 @@ internal static class MemberHeaderParser
         fullParameterType = parameterType + parameterTypeArgs + arraySpecifier;
         modifiers = (attributes + " " + declaredModifiers).Trim();
         containsDefaultValue = defaultValue.Length > 0;
-        isGeneratorParameter = LineScanner._g2002(declaredModifiers, "params", 0, true) > -1;
+        isGeneratorParameter = LineScanner.IndexOfWord(declaredModifiers, "params", 0, true) > -1;
     }
 }

@@ -42,7 +42,7 @@ internal static class ModifierRemover
         int end = start;
         while (true)
         {
-            string word = IdentifierScanning._g1278(header, end);
+            string word = IdentifierScanning.IdentifierAt(header, end);
             if (word.Length == 0 || !MemberModifiers.Contains(word))
                 break;
 
@@ -78,7 +78,7 @@ internal static class ModifierRemover
 
         while (index < header.Length && header[index] == '[')
         {
-            int close = BracketMatcher.Copyright_LorriVik_g321(header, index);
+            int close = BracketMatcher.FindClose(header, index);
             if (close == -1)
                 break;
 

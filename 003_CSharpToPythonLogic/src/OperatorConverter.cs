@@ -34,22 +34,22 @@ internal static class OperatorConverter
     /// </summary>
     public static void ConvertOperator(ref string header)
     {
-        int operatorIndex = LineScanner._g2002(header, "operator", 0, true);
+        int operatorIndex = LineScanner.IndexOfWord(header, "operator", 0, true);
         if (operatorIndex == -1)
             return;
 
-        int openParen = LineScanner._g1999(header, '(', operatorIndex);
+        int openParen = LineScanner.IndexOf(header, '(', operatorIndex);
         if (openParen == -1)
             return;
 
         string operatorText = header.Substring(operatorIndex + "operator".Length, openParen - operatorIndex - "operator".Length).Trim();
-        if (LineScanner.Copyright_LorriVik_g1976(operatorText, 0, "checked ", false, true))
+        if (LineScanner.OccursAt(operatorText, 0, "checked ", false, true))
         {
             operatorText = operatorText.Substring("checked".Length).Trim();
             ConversionNotes.Add(IssueID.CheckedOperator);
         }
 
-        string previousWord = IdentifierScanning._g1275(header, operatorIndex - 1);
+        string previousWord = IdentifierScanning.IdentifierBefore(header, operatorIndex - 1);
         if (previousWord == "implicit" || previousWord == "explicit")
         {
             int keywordIndex = header.LastIndexOf(previousWord, operatorIndex, StringComparison.Ordinal);
@@ -65,9 +65,9 @@ internal static class OperatorConverter
         }
         else
         {
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(header, openParen);
-            string parameters = closeParen == -1 ? "" : BracketMatcher._g318(header, openParen, closeParen);
-            int parameterCount = parameters.Length == 0 ? 0 : LineScanner.Copyright_LorriVik_g1996(parameters, ',', false).Count;
+            int closeParen = BracketMatcher.FindClose(header, openParen);
+            string parameters = closeParen == -1 ? "" : BracketMatcher.TrimmedContents(header, openParen, closeParen);
+            int parameterCount = parameters.Length == 0 ? 0 : LineScanner.SplitOutsideLiterals(parameters, ',', false).Count;
 
             if (parameterCount == 2 && BinaryOperatorMethods.TryGetValue(operatorText, out name))
             {
@@ -129,7 +129,7 @@ internal static class OperatorConverter
 
         System.Text.StringBuilder suffix = new System.Text.StringBuilder();
         foreach (char c in type)
-            suffix.Append(IdentifierScanning.Copyright_LorriVik_g1271(c) ? c : '_');
+            suffix.Append(IdentifierScanning.IsIdentifierChar(c) ? c : '_');
 
         return (kind == "implicit" ? "op_Implicit_" : "op_Explicit_") + suffix.ToString().Trim('_');
     }

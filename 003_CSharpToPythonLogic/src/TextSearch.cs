@@ -7,11 +7,11 @@ namespace CSharpToPythonLogic;
 internal static class TextSearch
 {
     /// <summary>Index of the first whole word, outside literals; -1 if absent.</summary>
-    public static int IndexOfWord(string text, string word) => LineScanner._g2002(text, word, 0, true);
+    public static int IndexOfWord(string text, string word) => LineScanner.IndexOfWord(text, word, 0, true);
 
     /// <summary>Index of the last whole word that starts before index, outside literals; -1 if absent.</summary>
     public static int LastIndexOfWordBefore(string text, string word, int index)
-        => index <= 0 ? -1 : LineScanner._g2004(text, word, index - 1, true);
+        => index <= 0 ? -1 : LineScanner.LastIndexOfWord(text, word, index - 1, true);
 
     /// <summary>True when the text (trimmed) is exactly the word.</summary>
     public static bool IsWord(string text, string word) => string.Equals(text?.Trim(), word, StringComparison.Ordinal);
@@ -31,7 +31,7 @@ internal static class TextSearch
             return -1;
 
         int index = -1;
-        while ((index = LineScanner._g2002(text, words[0], index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(text, words[0], index + 1, true)) > -1)
         {
             int position = index + words[0].Length;
             bool matches = true;
@@ -40,7 +40,7 @@ internal static class TextSearch
                 int next = position;
                 while (next < text.Length && char.IsWhiteSpace(text[next]))
                     next++;
-                matches = next > position && LineScanner._g2002(text, words[i], next, true) == next;
+                matches = next > position && LineScanner.IndexOfWord(text, words[i], next, true) == next;
                 position = next + words[i].Length;
             }
             if (matches)

@@ -28,12 +28,12 @@ internal static class UsageAnalyzer
             return false;
 
         int openParen = following.IndexOf('(');
-        int closeParen = BracketMatcher.Copyright_LorriVik_g321(following, openParen);
+        int closeParen = BracketMatcher.FindClose(following, openParen);
         if (closeParen == -1)
             return false;
 
-        string arguments = BracketMatcher._g318(following, openParen, closeParen);
-        int argumentCount = arguments.Length == 0 ? 0 : LineScanner.Copyright_LorriVik_g1996(arguments, ',', false).Count;
+        string arguments = BracketMatcher.TrimmedContents(following, openParen, closeParen);
+        int argumentCount = arguments.Length == 0 ? 0 : LineScanner.SplitOutsideLiterals(arguments, ',', false).Count;
         if (argumentCount < requiredParameterCount || (argumentCount > parameterCount && !hasParamsArray))
             return false;
 
@@ -52,7 +52,7 @@ internal static class UsageAnalyzer
     /// <summary>The code after the member access that it starts with (the qualified name "obj.Name").</summary>
     private static string TextAfterMember(string code)
     {
-        string member = IdentifierScanning._g1279(code, 0);
+        string member = IdentifierScanning.QualifiedIdentifierAt(code, 0);
         if (member.Length == 0)
             return code;
 
@@ -66,7 +66,7 @@ internal static class UsageAnalyzer
         string text = following.TrimStart();
         if (text.StartsWith('<'))
         {
-            int closeAngle = BracketMatcher._g339(text, 0);
+            int closeAngle = BracketMatcher.FindTypeArgumentsClose(text, 0);
             if (closeAngle == -1)
                 return false;
             text = text.Substring(closeAngle + 1).TrimStart();

@@ -25,7 +25,7 @@ internal static class Conditional
         char first = text[i];
         if (LineScanner.IsLiteralStart(text, i))
         {
-            int close = LineScanner.Copyright_LorriVik_g1991(text, i);
+            int close = LineScanner.ClosingDelimiterIndex(text, i);
             if (close < 0)
                 return false;
             i = close + 1;
@@ -116,7 +116,7 @@ internal static class Conditional
         string inner = s.Substring(1, s.Length - 2);
         if (inner.Length == 1)
             return inner[0] != '\'' && inner[0] != '\\';
-        return inner[0] == '\\' && LineScanner.Copyright_LorriVik_g1991(s, 0) == s.Length - 1;
+        return inner[0] == '\\' && LineScanner.ClosingDelimiterIndex(s, 0) == s.Length - 1;
     }
 
     /// <summary>True for a C# numeric literal, as <see cref="CSNumber.IsNumericLiteral"/> reads it.</summary>

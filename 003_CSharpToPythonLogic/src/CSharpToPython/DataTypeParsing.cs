@@ -123,7 +123,7 @@ internal static class DataTypeParsing
         public static void GetVariableDataTypeValueAssigned(string declaration, bool inferImplicitType, out string name, out string type, out string value)
         {
             string text = declaration.Trim().TrimEnd(';').Trim();
-            int equalsIndex = LineScanner.Copyright_LorriVik_g2001(text, "=", 0, true);
+            int equalsIndex = LineScanner.IndexOfToken(text, "=", 0, true);
             string left = equalsIndex > -1 ? text.Substring(0, equalsIndex).Trim() : text;
             value = equalsIndex > -1 ? text.Substring(equalsIndex + 1).Trim() : "";
 
@@ -146,14 +146,14 @@ internal static class DataTypeParsing
             initializers = "";
             condition = "";
             iterators = "";
-            int forIndex = LineScanner._g2002(line, "for", 0, true);
+            int forIndex = LineScanner.IndexOfWord(line, "for", 0, true);
             int open = forIndex > -1 ? line.IndexOf('(', forIndex) : -1;
             if (open < 0)
                 return;
             int close = LogicalOperands.FindClosing(line, open, '(', ')');
             string header = close > -1 ? line.Substring(open + 1, close - open - 1) : line.Substring(open + 1);
 
-            List<string> parts = LineScanner.Copyright_LorriVik_g1996(header, ';', true);
+            List<string> parts = LineScanner.SplitOutsideLiterals(header, ';', true);
             if (parts.Count > 0)
                 initializers = parts[0];
             if (parts.Count > 1)
@@ -180,7 +180,7 @@ internal static class DataTypeParsing
                         break;
                     if (LineScanner.IsLiteralStart(line, j))
                     {
-                        int literalEnd = LineScanner.Copyright_LorriVik_g1991(line, j);
+                        int literalEnd = LineScanner.ClosingDelimiterIndex(line, j);
                         if (literalEnd < 0)
                             break;
                         j = literalEnd;

@@ -17,7 +17,7 @@ internal static class Extract
     /// </summary>
     public static string After(string text, int index, Precedence precedence)
     {
-        int newIndex = LineScanner._g2004(text, "new", index, true);
+        int newIndex = LineScanner.LastIndexOfWord(text, "new", index, true);
         int afterNew = newIndex + "new".Length;
         if (newIndex > -1 && afterNew <= index + 1 && string.IsNullOrWhiteSpace(text.Substring(afterNew, index + 1 - afterNew)))
         {
@@ -65,7 +65,7 @@ internal static class Extract
 
             if (c == ')' || c == ']' || c == '}')
             {
-                int open = BracketMatcher._g322(text, i);
+                int open = BracketMatcher.FindOpen(text, i);
                 if (open < 0)
                     break;
                 start = open;
@@ -73,9 +73,9 @@ internal static class Extract
                 continue;
             }
 
-            if (IdentifierScanning.Copyright_LorriVik_g1271(c))
+            if (IdentifierScanning.IsIdentifierChar(c))
             {
-                string word = IdentifierScanning._g1275(text, i);
+                string word = IdentifierScanning.IdentifierBefore(text, i);
                 if (word.Length > 0)
                 {
                     if (Array.IndexOf(ConditionBoundaryWords, word) > -1 && (word != "in" || FollowsLoopTarget(text, i - word.Length + 1)))
@@ -98,12 +98,12 @@ internal static class Extract
     /// </summary>
     private static bool FollowsLoopTarget(string text, int inIndex)
     {
-        int forIndex = Math.Max(LineScanner._g2004(text, "for", inIndex, true), LineScanner._g2004(text, "foreach", inIndex, true));
+        int forIndex = Math.Max(LineScanner.LastIndexOfWord(text, "for", inIndex, true), LineScanner.LastIndexOfWord(text, "foreach", inIndex, true));
         if (forIndex < 0)
             return false;
-        int targetStart = forIndex + IdentifierScanning._g1278(text, forIndex).Length;
+        int targetStart = forIndex + IdentifierScanning.IdentifierAt(text, forIndex).Length;
         string target = text.Substring(targetStart, inIndex - targetStart);
-        return target.Trim().Length > 0 && LineScanner._g2002(target, "in", 0, true) < 0 && target.All(c => char.IsLetterOrDigit(c) || char.IsWhiteSpace(c) || "_,.()[]<>?".IndexOf(c) > -1);
+        return target.Trim().Length > 0 && LineScanner.IndexOfWord(target, "in", 0, true) < 0 && target.All(c => char.IsLetterOrDigit(c) || char.IsWhiteSpace(c) || "_,.()[]<>?".IndexOf(c) > -1);
     }
 
     /// <summary>The local variable an operand names ("x", "this.x", "self.x" give "x"); "" when the operand is anything else.</summary>
@@ -115,13 +115,13 @@ internal static class Extract
         else if (StringExtensions.StartsWithOrdinal(name, "self."))
             name = name.Substring("self.".Length);
 
-        return IdentifierScanning._g1274(name) && name.IndexOf('.') == -1 ? name : "";
+        return IdentifierScanning.IsIdentifierOrDottedName(name) && name.IndexOf('.') == -1 ? name : "";
     }
 
     /// <summary>True if the whole text is one parenthesized group, e.g. "(a + b)" but not "(a) + (b)".</summary>
     public static bool IsWrapped(string text)
     {
-        return text.Length > 1 && text[0] == '(' && BracketMatcher.Copyright_LorriVik_g321(text, 0) == text.Length - 1;
+        return text.Length > 1 && text[0] == '(' && BracketMatcher.FindClose(text, 0) == text.Length - 1;
     }
 
     /// <summary>The text without the parentheses that enclose all of it, e.g. "((a + b))" gives "a + b".</summary>
@@ -163,7 +163,7 @@ internal static class Extract
 
         arraySuffix = text.Substring(suffixStart).Trim();
         string rest = text.Substring(0, suffixStart).TrimEnd();
-        int openAngle = rest.EndsWith('>') ? BracketMatcher._g340(rest, rest.Length - 1) : -1;
+        int openAngle = rest.EndsWith('>') ? BracketMatcher.FindTypeArgumentsOpen(rest, rest.Length - 1) : -1;
         if (openAngle > 0)
         {
             typeArguments = rest.Substring(openAngle);
@@ -196,7 +196,7 @@ internal static class Extract
             return BlockType.ForEachBlock;
         if (StartsWithKeyword(text, "switch") || StartsWithKeyword(text, "match"))
             return BlockType.SwitchBlock;
-        if (StartsWithKeyword(text, "using") && LineScanner._g2015(text, "using".Length) == '(')
+        if (StartsWithKeyword(text, "using") && LineScanner.NextNonSpaceChar(text, "using".Length) == '(')
             return BlockType.UsingBlock;
         if (StartsWithKeyword(text, "lock"))
             return BlockType.LockBlock;
@@ -225,7 +225,7 @@ internal static class Extract
             return;
 
         int lastLineStart = line.LastIndexOf('\n') + 1;
-        string indentation = LineScanner.Copyright_LorriVik_g1971(line.Substring(lastLineStart));
+        string indentation = LineScanner.Indentation(line.Substring(lastLineStart));
         if (kind == BlockType.DoWhileBlock)
             indentation += LineScanner.IndentUnit;
 
@@ -242,7 +242,7 @@ internal static class Extract
             int openLine = BodyOpenLine(line, lines, lineIndex);
             int closeLine = openLine > -1 ? BlockFinder.GetBlockEndIndex(lines, openLine) : -1;
             if (closeLine > -1)
-                lines.Insert(closeLine, LineScanner.Copyright_LorriVik_g1971(lines[closeLine]) + LineScanner.IndentUnit + loopStatement.TrimStart());
+                lines.Insert(closeLine, LineScanner.Indentation(lines[closeLine]) + LineScanner.IndentUnit + loopStatement.TrimStart());
         }
     }
 
@@ -257,7 +257,7 @@ internal static class Extract
         if (kind == BlockType.DoWhileBlock || kind == BlockType.SwitchBlock || kind == BlockType.OtherBlock || string.IsNullOrEmpty(statement))
             return;
 
-        string indentation = LineScanner.Copyright_LorriVik_g1971(line.Substring(line.LastIndexOf('\n') + 1));
+        string indentation = LineScanner.Indentation(line.Substring(line.LastIndexOf('\n') + 1));
         if (lines == null || lineIndex < 0 || lineIndex >= lines.Count)
         {
             line = line + "\r\n" + indentation + statement.TrimStart();
@@ -270,7 +270,7 @@ internal static class Extract
             int openLine = BodyOpenLine(line, lines, lineIndex);
             if (openLine > -1)
             {
-                lines.Insert(openLine + 1, LineScanner.Copyright_LorriVik_g1971(lines[openLine]) + LineScanner.IndentUnit + statement.TrimStart());
+                lines.Insert(openLine + 1, LineScanner.Indentation(lines[openLine]) + LineScanner.IndentUnit + statement.TrimStart());
                 return;
             }
         }
@@ -280,7 +280,7 @@ internal static class Extract
 
     private static bool StartsWithKeyword(string text, string keyword)
     {
-        return StringExtensions.StartsWithOrdinal(text, keyword) && (text.Length == keyword.Length || !IdentifierScanning.Copyright_LorriVik_g1271(text[keyword.Length]));
+        return StringExtensions.StartsWithOrdinal(text, keyword) && (text.Length == keyword.Length || !IdentifierScanning.IsIdentifierChar(text[keyword.Length]));
     }
 
     /// <summary>True if the character at i (not part of an identifier) ends the condition of a conditional operator read backwards.</summary>
@@ -322,7 +322,7 @@ internal static class Extract
         if (lines == null || lineIndex < 0 || lineIndex >= lines.Count)
             return -1;
 
-        if (LineScanner._g1999(line, '{', 0) > -1)
+        if (LineScanner.IndexOf(line, '{', 0) > -1)
             return lineIndex;
 
         return BlockFinder.NextLineStartsBlock(line, lines, lineIndex, out int blockStart) ? blockStart : -1;

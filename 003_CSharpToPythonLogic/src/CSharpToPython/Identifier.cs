@@ -1,10 +1,10 @@
 internal static class Identifier
 {
-    public static bool IsStart(char c) => IdentifierScanning._g1270(c);
+    public static bool IsStart(char c) => IdentifierScanning.IsIdentifierStart(c);
 
-    public static bool IsPart(char c) => IdentifierScanning.Copyright_LorriVik_g1271(c);
+    public static bool IsPart(char c) => IdentifierScanning.IsIdentifierChar(c);
 
-    public static bool IsValid(string text) => IdentifierScanning._g1274(text);
+    public static bool IsValid(string text) => IdentifierScanning.IsIdentifierOrDottedName(text);
 
-    public static string ReadAt(string text, int index) => IdentifierScanning._g1278(text, index);
+    public static string ReadAt(string text, int index) => IdentifierScanning.IdentifierAt(text, index);
 }

@@ -25,11 +25,11 @@ internal sealed class MethodContext
             string beforeParameters = open > -1 ? header.Substring(0, open).TrimEnd() : header;
             if (!beforeParameters.EndsWith('>'))
                 return null;
-            int angle = BracketMatcher._g322(beforeParameters, beforeParameters.Length - 1);
+            int angle = BracketMatcher.FindOpen(beforeParameters, beforeParameters.Length - 1);
             if (angle < 1)
                 return null;
             List<string> typeParameters = new List<string>();
-            foreach (string item in LineScanner.Copyright_LorriVik_g1996(beforeParameters.Substring(angle + 1, beforeParameters.Length - angle - 2), ',', false))
+            foreach (string item in LineScanner.SplitOutsideLiterals(beforeParameters.Substring(angle + 1, beforeParameters.Length - angle - 2), ',', false))
             {
                 string name = item.Trim();
                 int space = name.LastIndexOf(' ');

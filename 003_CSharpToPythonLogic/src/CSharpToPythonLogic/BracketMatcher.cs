@@ -9,13 +9,13 @@ using System.Collections.Generic;
 internal static class BracketMatcher
 {
     /// <summary>The text between the bracket at <paramref name="openIndex"/> and its matching bracket, as it stands.</summary>
-    internal static string _g317(string text, int openIndex)
+    internal static string Contents(string text, int openIndex)
     {
-        return _g317(text, openIndex, Copyright_LorriVik_g321(text, openIndex));
+        return Contents(text, openIndex, FindClose(text, openIndex));
     }
 
     /// <summary>The text between <paramref name="openIndex"/> and <paramref name="closeIndex"/>, as it stands.</summary>
-    internal static string _g317(string text, int openIndex, int closeIndex)
+    internal static string Contents(string text, int openIndex, int closeIndex)
     {
         if (text == null || openIndex < 0 || closeIndex <= openIndex || closeIndex >= text.Length)
             return "";
@@ -24,19 +24,19 @@ internal static class BracketMatcher
     }
 
     /// <summary>The trimmed text between the bracket at <paramref name="openIndex"/> and its matching bracket.</summary>
-    internal static string _g318(string text, int openIndex)
+    internal static string TrimmedContents(string text, int openIndex)
     {
-        return _g317(text, openIndex).Trim();
+        return Contents(text, openIndex).Trim();
     }
 
     /// <summary>The trimmed text between <paramref name="openIndex"/> and <paramref name="closeIndex"/>.</summary>
-    internal static string _g318(string text, int openIndex, int closeIndex)
+    internal static string TrimmedContents(string text, int openIndex, int closeIndex)
     {
-        return _g317(text, openIndex, closeIndex).Trim();
+        return Contents(text, openIndex, closeIndex).Trim();
     }
 
     /// <summary>The innermost open bracket of the given kind that encloses <paramref name="index"/>.</summary>
-    internal static int _g320(string text, int index, BracketType kind)
+    internal static int EnclosingOpen(string text, int index, BracketType kind)
     {
         if (string.IsNullOrEmpty(text) || index <= 0)
             return -1;
@@ -45,7 +45,7 @@ internal static class BracketMatcher
     }
 
     /// <summary>The bracket that closes the one at <paramref name="openIndex"/> ( '(', '[', '{' or a type-argument '&lt;' ).</summary>
-    internal static int Copyright_LorriVik_g321(string text, int openIndex)
+    internal static int FindClose(string text, int openIndex)
     {
         if (!IsIndexIn(text, openIndex))
             return -1;
@@ -54,7 +54,7 @@ internal static class BracketMatcher
     }
 
     /// <summary>The bracket that opens the one at <paramref name="closeIndex"/> ( ')', ']', '}' or a type-argument '&gt;' ).</summary>
-    internal static int _g322(string text, int closeIndex)
+    internal static int FindOpen(string text, int closeIndex)
     {
         if (!IsIndexIn(text, closeIndex))
             return -1;
@@ -66,7 +66,7 @@ internal static class BracketMatcher
     /// The bracket that opens the one at <paramref name="closeIndex"/>, moved back over any [...] groups right before it:
     /// the start of "[1][2]" in "a[1][2]".
     /// </summary>
-    internal static int _g327(string text, int closeIndex)
+    internal static int FindOpenBeforeIndexGroups(string text, int closeIndex)
     {
         if (!IsIndexIn(text, closeIndex))
             return -1;
@@ -93,13 +93,13 @@ internal static class BracketMatcher
     }
 
     /// <summary>Whether <paramref name="index"/> lies inside a bracket of the given kind.</summary>
-    internal static bool _g328(string text, int index, BracketType kind)
+    internal static bool IsInside(string text, int index, BracketType kind)
     {
-        return _g320(text, index, kind) > -1;
+        return EnclosingOpen(text, index, kind) > -1;
     }
 
     /// <summary>Whether <paramref name="index"/> lies inside a bracket of the given kind; <paramref name="closeIndex"/> is the innermost one's closing bracket.</summary>
-    internal static bool _g328(string text, int index, BracketType kind, out int closeIndex)
+    internal static bool IsInside(string text, int index, BracketType kind, out int closeIndex)
     {
         closeIndex = -1;
         if (string.IsNullOrEmpty(text) || index <= 0)
@@ -118,7 +118,7 @@ internal static class BracketMatcher
     /// The bracket that closes the one at <paramref name="openIndex"/>, moved on over any [...] groups right after it:
     /// the end of "[3][]" in "new int[3][]".
     /// </summary>
-    internal static int _g337(string text, int openIndex)
+    internal static int FindCloseAfterIndexGroups(string text, int openIndex)
     {
         if (!IsIndexIn(text, openIndex))
             return -1;
@@ -145,7 +145,7 @@ internal static class BracketMatcher
     }
 
     /// <summary>The '&gt;' that closes the type-argument list opened by the '&lt;' at <paramref name="openIndex"/>.</summary>
-    internal static int _g339(string text, int openIndex)
+    internal static int FindTypeArgumentsClose(string text, int openIndex)
     {
         if (!IsIndexIn(text, openIndex) || text[openIndex] != '<')
             return -1;
@@ -154,7 +154,7 @@ internal static class BracketMatcher
     }
 
     /// <summary>The '&lt;' that opens the type-argument list closed by the '&gt;' at <paramref name="closeIndex"/>.</summary>
-    internal static int _g340(string text, int closeIndex)
+    internal static int FindTypeArgumentsOpen(string text, int closeIndex)
     {
         if (!IsIndexIn(text, closeIndex) || text[closeIndex] != '>')
             return -1;

@@ -26,7 +26,7 @@ internal static class CallSiteConverter
             return;
 
         int nameEnd = nameIndex + propertyName.Length;
-        if (LineScanner._g2015(codeLine, nameEnd) == '(')
+        if (LineScanner.NextNonSpaceChar(codeLine, nameEnd) == '(')
             return;
 
         string getter = AccessorNaming.GetterName(propertyName);
@@ -36,7 +36,7 @@ internal static class CallSiteConverter
             afterName++;
 
         string assignment = DotNetMemberCalls.AssignmentOperatorAt(codeLine, afterName);
-        bool isIncrement = assignment.Length == 0 && (LineScanner.Copyright_LorriVik_g1976(codeLine, afterName, "++", false, true) || LineScanner.Copyright_LorriVik_g1976(codeLine, afterName, "--", false, true));
+        bool isIncrement = assignment.Length == 0 && (LineScanner.OccursAt(codeLine, afterName, "++", false, true) || LineScanner.OccursAt(codeLine, afterName, "--", false, true));
 
         if (assignment.Length > 0 || isIncrement)
         {
@@ -105,9 +105,9 @@ internal static class CallSiteConverter
             return;
         }
 
-        string baseName = IdentifierScanning._g1274(value) ? IdentifierScanning._g1275(value, -1) : "Object";
+        string baseName = IdentifierScanning.IsIdentifierOrDottedName(value) ? IdentifierScanning.IdentifierBefore(value, -1) : "Object";
         string tempName = KeywordMapper.UniqueName((isRef ? RefTempPrefix : OutTempPrefix) + baseName);
-        string indentation = LineScanner.Copyright_LorriVik_g1971(codeLine);
+        string indentation = LineScanner.Indentation(codeLine);
         string creation = tempName + " = " + (isRef ? LorriVik.HelperClasses.RefObjectClassName + "(" + value + ")" : LorriVik.HelperClasses.OutObjectClassName + "()");
 
         if (output != null)
@@ -137,10 +137,10 @@ internal static class CallSiteConverter
     {
         int found = -1;
         int position = Math.Max(start, 0) - 1;
-        while ((position = LineScanner._g1999(codeLine, name, position + 1, true)) > -1 && position + name.Length <= Math.Min(end, codeLine.Length))
+        while ((position = LineScanner.IndexOf(codeLine, name, position + 1, true)) > -1 && position + name.Length <= Math.Min(end, codeLine.Length))
         {
             int after = position + name.Length;
-            if ((position == 0 || !IdentifierScanning.Copyright_LorriVik_g1271(codeLine[position - 1])) && (after >= codeLine.Length || !IdentifierScanning.Copyright_LorriVik_g1271(codeLine[after])))
+            if ((position == 0 || !IdentifierScanning.IsIdentifierChar(codeLine[position - 1])) && (after >= codeLine.Length || !IdentifierScanning.IsIdentifierChar(codeLine[after])))
                 found = position;
         }
 
@@ -163,14 +163,14 @@ internal static class CallSiteConverter
 
     private static bool IsSingleOperand(string expression)
     {
-        return IdentifierScanning._g1274(expression) || CSNumber.IsNumericLiteral(expression) || LineScanner.Copyright_LorriVik_g1991(expression, 0) == expression.Length - 1;
+        return IdentifierScanning.IsIdentifierOrDottedName(expression) || CSNumber.IsNumericLiteral(expression) || LineScanner.ClosingDelimiterIndex(expression, 0) == expression.Length - 1;
     }
 
     private static bool IsAssignable(string expression)
     {
-        if (IdentifierScanning._g1274(expression))
+        if (IdentifierScanning.IsIdentifierOrDottedName(expression))
             return true;
 
-        return expression.EndsWith(']') && IdentifierScanning._g1270(expression.TrimStart('@')[0]) && expression.IndexOf('(') == -1;
+        return expression.EndsWith(']') && IdentifierScanning.IsIdentifierStart(expression.TrimStart('@')[0]) && expression.IndexOf('(') == -1;
     }
 }

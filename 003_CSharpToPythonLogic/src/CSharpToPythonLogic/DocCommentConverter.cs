@@ -26,7 +26,7 @@ internal static class DocCommentConverter
         if (!DocumentationComments.IsDocumentationLine(line))
             return;
 
-        string indentation = LineScanner.Copyright_LorriVik_g1971(line);
+        string indentation = LineScanner.Indentation(line);
         string content = line.TrimStart().Substring(3);
         StringBuilder text = new StringBuilder(content.Length);
         List<string> addresses = new List<string>();
@@ -49,7 +49,7 @@ internal static class DocCommentConverter
         }
 
         string converted = DecodeEntities(text.ToString());
-        LineScanner._g2003(ref converted);
+        LineScanner.CollapseWhiteSpace(ref converted);
         line = indentation + "// " + converted.Trim();
 
         foreach (string address in addresses)
@@ -64,7 +64,7 @@ internal static class DocCommentConverter
     private static string ConvertTag(string tag, List<string> addresses)
     {
         bool isClosing = tag.StartsWith('/');
-        string element = IdentifierScanning._g1278(tag.TrimStart('/'), 0);
+        string element = IdentifierScanning.IdentifierAt(tag.TrimStart('/'), 0);
         string name = AttributeValue(tag, "name");
         string reference = CrefName(AttributeValue(tag, "cref"));
 

@@ -44,7 +44,7 @@ internal static class DocumentationComments
 
             string tag = content.Substring(position + 1, tagEnd - position - 1).Trim();
             bool isClosing = tag.StartsWith('/');
-            string element = IdentifierScanning._g1278(tag.TrimStart('/'), 0);
+            string element = IdentifierScanning.IdentifierAt(tag.TrimStart('/'), 0);
 
             bool carriesNothing = FramingElements.Contains(element)
                 || (isClosing && LabeledElements.Contains(element))

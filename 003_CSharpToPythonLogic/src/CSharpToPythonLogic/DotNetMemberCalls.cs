@@ -11,14 +11,14 @@ internal static class DotNetMemberCalls
     /// Rewrites the property <paramref name="property"/> read on the instance that ends at <paramref name="end"/>
     /// (".Values") as <paramref name="replacement"/> (".values()"); true if the line had it.
     /// </summary>
-    public static bool _g1473(ref string line, int end, string property, string replacement)
+    public static bool ConvertPropertyRead(ref string line, int end, string property, string replacement)
     {
         int dot = MemberAccessAt(line, end);
-        if (dot == -1 || !LineScanner.Copyright_LorriVik_g1976(line, dot + 1, property, false, true))
+        if (dot == -1 || !LineScanner.OccursAt(line, dot + 1, property, false, true))
             return false;
 
         int after = dot + 1 + property.Length;
-        if (after < line.Length && (IdentifierScanning.Copyright_LorriVik_g1271(line[after]) || LineScanner._g2015(line, after) == '('))
+        if (after < line.Length && (IdentifierScanning.IsIdentifierChar(line[after]) || LineScanner.NextNonSpaceChar(line, after) == '('))
             return false;
 
         line = line.ReplaceRange(dot + 1, property.Length, replacement);
@@ -29,10 +29,10 @@ internal static class DotNetMemberCalls
     /// Renames the method <paramref name="method"/> called on the instance that ends at <paramref name="end"/> with
     /// <paramref name="argumentCount"/> arguments (".Clone()" to ".copy()"); true if the line had such a call.
     /// </summary>
-    public static bool _g1474(ref string line, int end, string method, string replacement, int argumentCount)
+    public static bool RenameInstanceMethodCall(ref string line, int end, string method, string replacement, int argumentCount)
     {
         int dot = MemberAccessAt(line, end);
-        if (dot == -1 || !LineScanner.Copyright_LorriVik_g1976(line, dot + 1, method + "(", false, true))
+        if (dot == -1 || !LineScanner.OccursAt(line, dot + 1, method + "(", false, true))
             return false;
 
         int openParen = dot + 1 + method.Length;
@@ -49,7 +49,7 @@ internal static class DotNetMemberCalls
     /// "x.set(i, x.get(i) + v)" (with <paramref name="getter"/> "get" and <paramref name="setter"/> "set"). An assignment
     /// whose value is not on the line is left as it is.
     /// </summary>
-    public static void _g1475(ref string line, int end, int start, string getter, string setter)
+    public static void ConvertIndexerToAccessorCalls(ref string line, int end, int start, string getter, string setter)
     {
         if (start < 0 || end <= start || end > line.Length)
             return;
@@ -60,12 +60,12 @@ internal static class DotNetMemberCalls
         if (openBracket >= line.Length || line[openBracket] != '[')
             return;
 
-        int closeBracket = BracketMatcher.Copyright_LorriVik_g321(line, openBracket);
+        int closeBracket = BracketMatcher.FindClose(line, openBracket);
         if (closeBracket == -1)
             return;
 
         string target = line.Substring(start, end - start).Trim();
-        string index = BracketMatcher._g318(line, openBracket, closeBracket);
+        string index = BracketMatcher.TrimmedContents(line, openBracket, closeBracket);
         string getCall = target + "." + getter + "(" + index + ")";
 
         int operatorStart = closeBracket + 1;
@@ -92,18 +92,18 @@ internal static class DotNetMemberCalls
 
     /// <summary>
     /// Rewrites the indexer applied at <paramref name="bracketIndex"/> to the operand that ends there ("super()[i]") as
-    /// calls of its accessor methods, as <see cref="_g1475"/> does. The indexes are taken from the brackets as they stand,
+    /// calls of its accessor methods, as <see cref="ConvertIndexerToAccessorCalls"/> does. The indexes are taken from the brackets as they stand,
     /// so their number, <paramref name="indexCount"/>, is not needed.
     /// </summary>
     public static void Convert(ref string line, int bracketIndex, int indexCount, string getter, string setter)
-        => _g1475(ref line, bracketIndex, bracketIndex - LogicalOperands.TraverseLeft(line, bracketIndex, Precedence.None).Length, getter, setter);
+        => ConvertIndexerToAccessorCalls(ref line, bracketIndex, bracketIndex - LogicalOperands.TraverseLeft(line, bracketIndex, Precedence.None).Length, getter, setter);
 
     /// <summary>
     /// Renames the member reference <paramref name="name"/> at <paramref name="index"/> to the name the naming conventions
     /// give a structure member (<paramref name="structMemberName"/>) or, failing that, a class member
     /// (<paramref name="classMemberName"/>); an empty name means no such member.
     /// </summary>
-    public static void _g1478(ref string code, string name, string structMemberName, string classMemberName, int index)
+    public static void RenameMemberReference(ref string code, string name, string structMemberName, string classMemberName, int index)
     {
         if (name.Length == 0 || !IsWordAt(code, index, name))
             return;
@@ -119,7 +119,7 @@ internal static class DotNetMemberCalls
     /// Rewrites each call of the static method <paramref name="method"/> with one argument as a call of the Python
     /// method <paramref name="pythonMethod"/> on that argument ("char.IsDigit(c)" to "c.isdigit()").
     /// </summary>
-    public static void _g1480(ref string line, string method, string pythonMethod)
+    public static void ConvertStaticCallToMethod(ref string line, string method, string pythonMethod)
     {
         int callIndex = -1;
         while ((callIndex = FindCall(line, method, callIndex + 1, out int openParen)) > -1)
@@ -140,7 +140,7 @@ internal static class DotNetMemberCalls
     /// Rewrites each call of the static method <paramref name="method"/> with <paramref name="argumentCount"/> arguments as
     /// a call of the Python function <paramref name="function"/> ("Boolean.Parse(s)" to "bool(s)").
     /// </summary>
-    public static void _g1482(ref string line, string method, string function, int argumentCount)
+    public static void ConvertStaticCallToFunction(ref string line, string method, string function, int argumentCount)
     {
         int callIndex = -1;
         while ((callIndex = FindCall(line, method, callIndex + 1, out int openParen)) > -1)
@@ -159,7 +159,7 @@ internal static class DotNetMemberCalls
     /// Rewrites the statement "name.Add(key, value)" (with <paramref name="method"/> "Add") as the Python dictionary
     /// assignment "name[key] = value"; true if the line was such a statement.
     /// </summary>
-    public static bool _g1487(ref string line, string name, string method)
+    public static bool ConvertAddToDictionaryAssignment(ref string line, string name, string method)
     {
         string call = name + "." + method + "(";
         string statement = line.Trim();
@@ -184,7 +184,7 @@ internal static class DotNetMemberCalls
     /// argument, a conversion Python does not need ("Convert.ToChar(x)" to "x"). With <paramref name="keepParentheses"/>,
     /// an argument that is not a single operand stays in parentheses so that the surrounding expression keeps its meaning.
     /// </summary>
-    public static void _g1488(ref string line, string method, int argumentCount, bool keepParentheses)
+    public static void ReplaceCallByArgument(ref string line, string method, int argumentCount, bool keepParentheses)
     {
         int callIndex = -1;
         while ((callIndex = FindCall(line, method, callIndex + 1, out int openParen)) > -1)
@@ -223,10 +223,10 @@ internal static class DotNetMemberCalls
     {
         openParen = -1;
         int index = startIndex - 1;
-        while ((index = LineScanner._g2002(line, method, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(line, method, index + 1, true)) > -1)
         {
             int afterName = index + method.Length;
-            if (LineScanner._g2015(line, afterName) == '(')
+            if (LineScanner.NextNonSpaceChar(line, afterName) == '(')
             {
                 openParen = line.IndexOf('(', afterName);
                 return index;
@@ -244,27 +244,27 @@ internal static class DotNetMemberCalls
         if (openParen < 0 || openParen >= line.Length || line[openParen] != '(')
             return false;
 
-        closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+        closeParen = BracketMatcher.FindClose(line, openParen);
         if (closeParen == -1)
             return false;
 
-        string inner = BracketMatcher._g318(line, openParen, closeParen);
+        string inner = BracketMatcher.TrimmedContents(line, openParen, closeParen);
         if (inner.Length > 0)
-            arguments = LineScanner.Copyright_LorriVik_g1996(inner, ',', false);
+            arguments = LineScanner.SplitOutsideLiterals(inner, ',', false);
 
         return true;
     }
 
     private static bool IsWordAt(string text, int index, string word)
     {
-        if (index < 0 || !LineScanner.Copyright_LorriVik_g1976(text, index, word, false, true))
+        if (index < 0 || !LineScanner.OccursAt(text, index, word, false, true))
             return false;
 
-        if (index > 0 && IdentifierScanning.Copyright_LorriVik_g1271(text[index - 1]))
+        if (index > 0 && IdentifierScanning.IsIdentifierChar(text[index - 1]))
             return false;
 
         int after = index + word.Length;
-        return after >= text.Length || !IdentifierScanning.Copyright_LorriVik_g1271(text[after]);
+        return after >= text.Length || !IdentifierScanning.IsIdentifierChar(text[after]);
     }
 
     /// <summary>"=", or a compound assignment such as "+=", at index; "" for anything else ("==" and "=>" included).</summary>
@@ -301,7 +301,7 @@ internal static class DotNetMemberCalls
         while (i < expression.Length)
         {
             char c = expression[i];
-            if (literal[i] || IdentifierScanning.Copyright_LorriVik_g1271(c) || c == '.' || c == '@' || c == '"' || c == '\'' || c == '$')
+            if (literal[i] || IdentifierScanning.IsIdentifierChar(c) || c == '.' || c == '@' || c == '"' || c == '\'' || c == '$')
             {
                 i++;
                 continue;
@@ -309,10 +309,10 @@ internal static class DotNetMemberCalls
 
             if (c == '(' || c == '[')
             {
-                if (i == 0 && c == '(' && BracketMatcher.Copyright_LorriVik_g321(expression, 0) != expression.Length - 1)
+                if (i == 0 && c == '(' && BracketMatcher.FindClose(expression, 0) != expression.Length - 1)
                     return false;
 
-                int close = BracketMatcher.Copyright_LorriVik_g321(expression, i);
+                int close = BracketMatcher.FindClose(expression, i);
                 if (close == -1)
                     return false;
 

@@ -25,19 +25,19 @@ internal static class ExpressionConverter
 
         if (line.IndexOf(">>>", StringComparison.Ordinal) > -1)
         {
-            line = LineScanner._g1993(line, ">>>=", ">>=", true, true);
-            line = LineScanner._g1993(line, ">>>", ">>", true, true);
+            line = LineScanner.ReplaceOutsideLiterals(line, ">>>=", ">>=", true, true);
+            line = LineScanner.ReplaceOutsideLiterals(line, ">>>", ">>", true, true);
         }
     }
 
     /// <summary>"x ??= value" becomes "x = x if x is not None else value".</summary>
     private static void ConvertCoalescingAssignment(ref string line)
     {
-        int operatorIndex = LineScanner.Copyright_LorriVik_g2001(line, "??=", 0, true);
+        int operatorIndex = LineScanner.IndexOfToken(line, "??=", 0, true);
         if (operatorIndex == -1)
             return;
 
-        string indentation = LineScanner.Copyright_LorriVik_g1971(line);
+        string indentation = LineScanner.Indentation(line);
         string target = line.Substring(0, operatorIndex).Trim();
         string value = line.Substring(operatorIndex + "??=".Length).Trim().TrimEnd(';').TrimEnd();
         if (!IsSimpleOperand(target) || value.Length == 0)
@@ -56,7 +56,7 @@ internal static class ExpressionConverter
     private static void ConvertCoalescing(ref string line, ref int temporaryCount)
     {
         int operatorIndex = -1;
-        while ((operatorIndex = LineScanner.Copyright_LorriVik_g2001(line, "??", operatorIndex + 1, true)) > -1)
+        while ((operatorIndex = LineScanner.IndexOfToken(line, "??", operatorIndex + 1, true)) > -1)
         {
             if (AppCore.CancelRequested)
                 return;
@@ -93,7 +93,7 @@ internal static class ExpressionConverter
     private static void ConvertNullConditionals(ref string line, ref int temporaryCount)
     {
         int questionIndex = -1;
-        while ((questionIndex = LineScanner._g1999(line, '?', questionIndex + 1)) > -1)
+        while ((questionIndex = LineScanner.IndexOf(line, '?', questionIndex + 1)) > -1)
         {
             if (AppCore.CancelRequested)
                 return;
@@ -101,7 +101,7 @@ internal static class ExpressionConverter
             if (questionIndex + 1 >= line.Length || (line[questionIndex + 1] != '.' && line[questionIndex + 1] != '['))
                 continue;
 
-            if (line[questionIndex + 1] == '[' && BracketMatcher._g318(line, questionIndex + 1).Length == 0)
+            if (line[questionIndex + 1] == '[' && BracketMatcher.TrimmedContents(line, questionIndex + 1).Length == 0)
                 continue;
 
             string left = LogicalOperands.TraverseLeft(line, questionIndex, Precedence.None);
@@ -142,15 +142,15 @@ internal static class ExpressionConverter
                 continue;
             }
 
-            if (c == '.' && i + 1 < line.Length && IdentifierScanning._g1270(line[i + 1]))
+            if (c == '.' && i + 1 < line.Length && IdentifierScanning.IsIdentifierStart(line[i + 1]))
             {
-                i += 1 + IdentifierScanning._g1278(line, i + 1).Length;
+                i += 1 + IdentifierScanning.IdentifierAt(line, i + 1).Length;
                 continue;
             }
 
             if (c == '(' || c == '[')
             {
-                int close = BracketMatcher.Copyright_LorriVik_g321(line, i);
+                int close = BracketMatcher.FindClose(line, i);
                 if (close == -1)
                     break;
                 i = close + 1;
@@ -169,14 +169,14 @@ internal static class ExpressionConverter
             return;
 
         int openIndex = line.Length;
-        while ((openIndex = LineScanner._g2004(line, '[', openIndex - 1)) > -1)
+        while ((openIndex = LineScanner.LastIndexOfWord(line, '[', openIndex - 1)) > -1)
         {
-            int closeIndex = BracketMatcher.Copyright_LorriVik_g321(line, openIndex);
+            int closeIndex = BracketMatcher.FindClose(line, openIndex);
             if (closeIndex > -1)
             {
                 string content = line.Substring(openIndex + 1, closeIndex - openIndex - 1);
-                char previous = LineScanner._g2017(line, openIndex - 1);
-                bool isIndexer = IdentifierScanning.Copyright_LorriVik_g1271(previous) || previous == ')' || previous == ']' || previous == '"' || previous == '\'';
+                char previous = LineScanner.PreviousNonSpaceChar(line, openIndex - 1);
+                bool isIndexer = IdentifierScanning.IsIdentifierChar(previous) || previous == ')' || previous == ']' || previous == '"' || previous == '\'';
                 string converted = isIndexer ? ConvertIndex(content) : ConvertSpreads(content);
                 if (converted != content)
                     line = line.Substring(0, openIndex + 1) + converted + line.Substring(closeIndex);
@@ -189,7 +189,7 @@ internal static class ExpressionConverter
 
     private static string ConvertIndex(string content)
     {
-        int rangeIndex = LineScanner.Copyright_LorriVik_g2001(content, "..", 0, true);
+        int rangeIndex = LineScanner.IndexOfToken(content, "..", 0, true);
         if (rangeIndex > -1 && BracketMatcher.NestingDepth(content, rangeIndex) == 0)
         {
             string low = FromEnd(content.Substring(0, rangeIndex).Trim(), false);
@@ -198,7 +198,7 @@ internal static class ExpressionConverter
         }
 
         string index = content.Trim();
-        if (index.StartsWith('^') && LineScanner.Copyright_LorriVik_g1996(index, ',', false).Count == 1)
+        if (index.StartsWith('^') && LineScanner.SplitOutsideLiterals(index, ',', false).Count == 1)
             return FromEnd(index, false);
         return content;
     }
@@ -217,7 +217,7 @@ internal static class ExpressionConverter
             ConversionNotes.Add(IssueID.IndexOperator);
             return index;
         }
-        return IdentifierScanning._g1274(operand) || int.TryParse(operand, out _) ? "-" + operand : "-(" + operand + ")";
+        return IdentifierScanning.IsIdentifierOrDottedName(operand) || int.TryParse(operand, out _) ? "-" + operand : "-(" + operand + ")";
     }
 
     private static string ConvertSpreads(string content)
@@ -225,7 +225,7 @@ internal static class ExpressionConverter
         if (content.IndexOf("..", StringComparison.Ordinal) == -1)
             return content;
 
-        List<string> elements = LineScanner.Copyright_LorriVik_g1996(content, ',', false);
+        List<string> elements = LineScanner.SplitOutsideLiterals(content, ',', false);
         bool changed = false;
         for (int i = 0; i < elements.Count; i++)
         {
@@ -245,7 +245,7 @@ internal static class ExpressionConverter
     private static void ConvertNameOf(ref string line)
     {
         int index = -1;
-        while ((index = LineScanner._g2002(line, "nameof", index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(line, "nameof", index + 1, true)) > -1)
         {
             int openParen = index + "nameof".Length;
             while (openParen < line.Length && char.IsWhiteSpace(line[openParen]))
@@ -253,12 +253,12 @@ internal static class ExpressionConverter
             if (openParen >= line.Length || line[openParen] != '(')
                 continue;
 
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen == -1)
                 return;
 
-            TypeNameParser.SplitGenericType(BracketMatcher._g318(line, openParen, closeParen), out string name, out _);
-            string simpleName = IdentifierScanning._g1275(name, -1);
+            TypeNameParser.SplitGenericType(BracketMatcher.TrimmedContents(line, openParen, closeParen), out string name, out _);
+            string simpleName = IdentifierScanning.IdentifierBefore(name, -1);
             if (simpleName.Length == 0)
                 continue;
 
@@ -270,9 +270,9 @@ internal static class ExpressionConverter
     private static void ConvertCheckedExpressions(ref string line, string keyword)
     {
         int index = -1;
-        while ((index = LineScanner._g2002(line, keyword, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(line, keyword, index + 1, true)) > -1)
         {
-            if (LineScanner._g2015(line, index + keyword.Length) != '(')
+            if (LineScanner.NextNonSpaceChar(line, index + keyword.Length) != '(')
                 continue;
 
             int openParen = line.IndexOf('(', index + keyword.Length);
@@ -288,7 +288,7 @@ internal static class ExpressionConverter
 
         foreach (char c in operand)
         {
-            if (!IdentifierScanning.Copyright_LorriVik_g1271(c) && c != '.' && c != '[' && c != ']')
+            if (!IdentifierScanning.IsIdentifierChar(c) && c != '.' && c != '[' && c != ']')
                 return false;
         }
 

@@ -77,7 +77,7 @@ internal static class ExpressionHelpers
     public static int FindInvocation(string expression, int startIndex, string methodName)
     {
         int index = startIndex - 1;
-        while ((index = LineScanner._g2002(expression, methodName, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(expression, methodName, index + 1, true)) > -1)
         {
             int next = index + methodName.Length;
             while (next < expression.Length && char.IsWhiteSpace(expression[next]))

@@ -278,10 +278,10 @@ internal static class ExpressionTypeInference
             if (created.StartsWith('['))
             {
                 int brace = created.IndexOf('{');
-                int close = brace > -1 ? BracketMatcher.Copyright_LorriVik_g321(created, brace) : -1;
+                int close = brace > -1 ? BracketMatcher.FindClose(created, brace) : -1;
                 if (close < 0)
                     return false;
-                List<string> elements = LineScanner.Copyright_LorriVik_g1996(created.Substring(brace + 1, close - brace - 1), ',', false);
+                List<string> elements = LineScanner.SplitOutsideLiterals(created.Substring(brace + 1, close - brace - 1), ',', false);
                 if (elements.Count == 0 || !TryInferType(elements[0], out typeName, out typeArguments, out string elementSuffix, false, visualBasicArrays))
                     return false;
                 arraySuffix = "[]" + elementSuffix;
@@ -292,14 +292,14 @@ internal static class ExpressionTypeInference
             {
                 if (created[end] == '<')
                 {
-                    int angleClose = BracketMatcher.Copyright_LorriVik_g321(created, end);
+                    int angleClose = BracketMatcher.FindClose(created, end);
                     if (angleClose < 0)
                         return false;
                     end = angleClose;
                 }
                 else if (created[end] == '[')
                 {
-                    int bracketClose = BracketMatcher.Copyright_LorriVik_g321(created, end);
+                    int bracketClose = BracketMatcher.FindClose(created, end);
                     if (bracketClose < 0)
                         return false;
                     end = bracketClose;
@@ -330,7 +330,7 @@ internal static class ExpressionTypeInference
 
         if (text.StartsWith('('))
         {
-            int close = BracketMatcher.Copyright_LorriVik_g321(text, 0);
+            int close = BracketMatcher.FindClose(text, 0);
             if (close > 0 && close < text.Length - 1)
             {
                 string castType = text.Substring(1, close - 1).Trim();
@@ -341,7 +341,7 @@ internal static class ExpressionTypeInference
             }
         }
 
-        if (text.StartsWith("str(", System.StringComparison.Ordinal) && BracketMatcher.Copyright_LorriVik_g321(text, "str".Length) == text.Length - 1)
+        if (text.StartsWith("str(", System.StringComparison.Ordinal) && BracketMatcher.FindClose(text, "str".Length) == text.Length - 1)
         {
             typeName = "string";
             return true;
@@ -349,28 +349,28 @@ internal static class ExpressionTypeInference
         if (TrySplitConditional(text, out string whenTrue, out string whenFalse))
             return TryInferBranchesType(whenTrue, whenFalse, out typeName, out typeArguments, out arraySuffix, visualBasicArrays);
 
-        int asIndex = LineScanner._g2002(text, "as", 0, true);
+        int asIndex = LineScanner.IndexOfWord(text, "as", 0, true);
         if (asIndex > 0 && char.IsWhiteSpace(text[asIndex - 1]))
             return TrySplitTypeName(text.Substring(asIndex + 2).Trim(), out typeName, out typeArguments, out arraySuffix, visualBasicArrays);
 
         foreach (string comparison in ComparisonOperators)
         {
-            if (LineScanner._g1999(text, comparison, 0, true) > -1)
+            if (LineScanner.IndexOf(text, comparison, 0, true) > -1)
             {
                 typeName = "bool";
                 return true;
             }
         }
-        if (text.StartsWith('!') || LineScanner._g2002(text, "is", 0, true) > 0)
+        if (text.StartsWith('!') || LineScanner.IndexOfWord(text, "is", 0, true) > 0)
         {
             typeName = "bool";
             return true;
         }
 
-        int plus = LineScanner._g1999(text, '+', 0);
+        int plus = LineScanner.IndexOf(text, '+', 0);
         if (plus > 0)
         {
-            List<string> operands = LineScanner.Copyright_LorriVik_g1996(text, '+', false);
+            List<string> operands = LineScanner.SplitOutsideLiterals(text, '+', false);
             foreach (string operand in operands)
             {
                 if (LiteralType(operand.Trim()) == "string")
@@ -400,7 +400,7 @@ internal static class ExpressionTypeInference
     /// <summary>Index of the word at or after startIndex outside literals and brackets; -1 if absent.</summary>
     private static int TopLevelWord(string text, string word, int startIndex)
     {
-        for (int index = LineScanner._g2002(text, word, startIndex, true); index > -1; index = LineScanner._g2002(text, word, index + 1, true))
+        for (int index = LineScanner.IndexOfWord(text, word, startIndex, true); index > -1; index = LineScanner.IndexOfWord(text, word, index + 1, true))
         {
             if (BracketMatcher.NestingDepth(text, index) == 0)
                 return index;
@@ -436,14 +436,14 @@ internal static class ExpressionTypeInference
 
     /// <summary>True for a call of Python's len() that the conversion wrote for a Count or Length ("len(self.items)").</summary>
     private static bool IsPythonLengthCall(string text)
-        => text.StartsWith("len(", System.StringComparison.Ordinal) && BracketMatcher.Copyright_LorriVik_g321(text, "len".Length) == text.Length - 1;
+        => text.StartsWith("len(", System.StringComparison.Ordinal) && BracketMatcher.FindClose(text, "len".Length) == text.Length - 1;
 
     private static bool TryInferElementType(string text, out string typeName, out string typeArguments, out string arraySuffix)
     {
         typeName = "";
         typeArguments = "";
         arraySuffix = "";
-        int open = BracketMatcher._g322(text, text.Length - 1);
+        int open = BracketMatcher.FindOpen(text, text.Length - 1);
         if (open < 1)
             return false;
         if (!TryInferType(text.Substring(0, open), out string ownerName, out string ownerArguments, out string ownerSuffix, false, false))
@@ -463,7 +463,7 @@ internal static class ExpressionTypeInference
         }
         if (ownerArguments.Length > 2)
         {
-            List<string> arguments = LineScanner.Copyright_LorriVik_g1996(ownerArguments.Substring(1, ownerArguments.Length - 2), ',', false);
+            List<string> arguments = LineScanner.SplitOutsideLiterals(ownerArguments.Substring(1, ownerArguments.Length - 2), ',', false);
             return TrySplitTypeName(arguments[arguments.Count - 1].Trim(), out typeName, out typeArguments, out arraySuffix, false);
         }
         return false;
@@ -487,7 +487,7 @@ internal static class ExpressionTypeInference
         rest = rest.Substring(i).TrimStart();
         if (rest.StartsWith('<'))
         {
-            int close = BracketMatcher.Copyright_LorriVik_g321(rest, 0);
+            int close = BracketMatcher.FindClose(rest, 0);
             if (close < 0)
                 return false;
             typeArguments = rest.Substring(0, close + 1);
@@ -495,7 +495,7 @@ internal static class ExpressionTypeInference
         }
         else if (visualBasicArrays && rest.StartsWith("(Of ", System.StringComparison.OrdinalIgnoreCase))
         {
-            int close = BracketMatcher.Copyright_LorriVik_g321(rest, 0);
+            int close = BracketMatcher.FindClose(rest, 0);
             if (close < 0)
                 return false;
             typeArguments = "<" + rest.Substring(4, close - 4).Trim() + ">";
@@ -508,7 +508,7 @@ internal static class ExpressionTypeInference
         }
         while (rest.StartsWith('[') || visualBasicArrays && rest.StartsWith('('))
         {
-            int close = BracketMatcher.Copyright_LorriVik_g321(rest, 0);
+            int close = BracketMatcher.FindClose(rest, 0);
             if (close < 0)
                 return false;
             string rank = rest.Substring(1, close - 1);
@@ -538,10 +538,10 @@ internal static class ExpressionTypeInference
                 angleDepth--;
             if (c == '[' && angleDepth == 0)
             {
-                int close = BracketMatcher.Copyright_LorriVik_g321(typeText, i);
+                int close = BracketMatcher.FindClose(typeText, i);
                 if (close < 0)
                     return typeText;
-                int commas = LineScanner.Copyright_LorriVik_g1996(typeText.Substring(i + 1, close - i - 1), ',', false).Count - 1;
+                int commas = LineScanner.SplitOutsideLiterals(typeText.Substring(i + 1, close - i - 1), ',', false).Count - 1;
                 result.Append('[').Append(',', System.Math.Max(0, commas)).Append(']');
                 i = close + 1;
                 continue;
@@ -554,7 +554,7 @@ internal static class ExpressionTypeInference
 
     private static string StripParentheses(string text)
     {
-        while (text.Length > 1 && text[0] == '(' && BracketMatcher.Copyright_LorriVik_g321(text, 0) == text.Length - 1)
+        while (text.Length > 1 && text[0] == '(' && BracketMatcher.FindClose(text, 0) == text.Length - 1)
             text = text.Substring(1, text.Length - 2).Trim();
         return text;
     }

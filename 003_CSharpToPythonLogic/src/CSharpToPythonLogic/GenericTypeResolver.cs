@@ -47,12 +47,12 @@ internal static class GenericTypeResolver
             return "";
         }
         int limit = endIndex > index && endIndex <= code.Length ? endIndex : code.Length;
-        int open = LineScanner._g1999(code, '(', index);
+        int open = LineScanner.IndexOf(code, '(', index);
         if (open < 0 || open >= limit)
         {
             return "";
         }
-        int close = BracketMatcher.Copyright_LorriVik_g321(code, open);
+        int close = BracketMatcher.FindClose(code, open);
         if (close < 0)
         {
             return "";

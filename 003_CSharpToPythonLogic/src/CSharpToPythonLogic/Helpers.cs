@@ -10,8 +10,8 @@ internal static class Helpers
     internal static string StripOuterBrackets(string text)
     {
         string trimmed = text.Trim();
-        if (trimmed.Length > 1 && BracketMatcher.Copyright_LorriVik_g321(trimmed, 0) == trimmed.Length - 1)
-            return BracketMatcher._g318(trimmed, 0, trimmed.Length - 1);
+        if (trimmed.Length > 1 && BracketMatcher.FindClose(trimmed, 0) == trimmed.Length - 1)
+            return BracketMatcher.TrimmedContents(trimmed, 0, trimmed.Length - 1);
 
         return trimmed;
     }

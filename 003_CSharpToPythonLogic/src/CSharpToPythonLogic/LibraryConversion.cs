@@ -62,19 +62,19 @@ internal static partial class LibraryConversion
 
     public static bool ContainsLinqQuery(string line)
     {
-        return LineScanner._g1999(line, ".Where(", 0, true) > -1 || LineScanner._g1999(line, ".Distinct(", 0, true) > -1 || LineScanner._g1999(line, ".OrderBy(", 0, true) > -1 || LineScanner._g1999(line, ".OrderByDescending(", 0, true) > -1 || LineScanner._g1999(line, ".ThenBy(", 0, true) > -1 || LineScanner._g1999(line, ".ThenByDescending(", 0, true) > -1;
+        return LineScanner.IndexOf(line, ".Where(", 0, true) > -1 || LineScanner.IndexOf(line, ".Distinct(", 0, true) > -1 || LineScanner.IndexOf(line, ".OrderBy(", 0, true) > -1 || LineScanner.IndexOf(line, ".OrderByDescending(", 0, true) > -1 || LineScanner.IndexOf(line, ".ThenBy(", 0, true) > -1 || LineScanner.IndexOf(line, ".ThenByDescending(", 0, true) > -1;
     }
 
     public static void ConvertArrayMember(ref string line, string name, ref int start, ref int end)
     {
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".CopyTo(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".CopyTo(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
-            string arguments = BracketMatcher._g318(line, openParen, closeParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
+            string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
             if (arguments.Length > 0)
             {
-                List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                 if (argumentList.Count == 2 && argumentList[1].Trim() == "0")
                 {
                     string assignment = $"{argumentList[0].Trim()} = {name}.copy()";
@@ -88,7 +88,7 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (LineScanner.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
+        if (LineScanner.OccursAt(line, end, ".Length", false, true))
         {
             line = StringExtensions.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
 
@@ -97,7 +97,7 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (LineScanner.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
+        if (LineScanner.OccursAt(line, end, ".Count()", false, true))
         {
             line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
 
@@ -106,7 +106,7 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (LineScanner.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
+        if (LineScanner.OccursAt(line, end, ".Count", false, true))
         {
             line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
 
@@ -115,19 +115,19 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Clone", "copy", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Clone", "copy", 0))
         {
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".GetLength(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".GetLength(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string dimension = BracketMatcher._g318(line, openParen, closeParen);
-                if (dimension.Length > 0 && LineScanner.Copyright_LorriVik_g1996(dimension, ',', false).Count == 1)
+                string dimension = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                if (dimension.Length > 0 && LineScanner.SplitOutsideLiterals(dimension, ',', false).Count == 1)
                 {
                     if (dimension == "0")
                     {
@@ -136,15 +136,15 @@ internal static partial class LibraryConversion
                         end = start + name.Length;
                         return;
                     }
-                    else if (NumericLiterals._g1495(dimension))
+                    else if (NumericLiterals.IsIntegerLiteral(dimension))
                     {
-                        int rank = NumericLiterals._g1519(dimension);
+                        int rank = NumericLiterals.IntegerValue(dimension);
                         if (rank > 0)
                         {
                             string emptyCheck = $"len({name}) == 0";
                             for (int level = 1; level < rank; level++)
                             {
-                                emptyCheck = emptyCheck + $" || len({name}" + LineScanner.Copyright_LorriVik_g2021(level, "[0]") + ") == 0";
+                                emptyCheck = emptyCheck + $" || len({name}" + LineScanner.Repeat(level, "[0]") + ") == 0";
                             }
 
                             if (rank > 1)
@@ -152,7 +152,7 @@ internal static partial class LibraryConversion
                                 emptyCheck = "(" + emptyCheck + ")";
                             }
 
-                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"0 if {emptyCheck} else len({name}" + LineScanner.Copyright_LorriVik_g2021(rank, "[0]") + ")");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"0 if {emptyCheck} else len({name}" + LineScanner.Repeat(rank, "[0]") + ")");
 
                             start = StringExtensions._g843(line, name, start);
                             end = start + name.Length;
@@ -164,35 +164,35 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".GetUpperBound(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".GetUpperBound(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string dimension = BracketMatcher._g318(line, openParen, closeParen);
-                if (dimension.Length > 0 && LineScanner.Copyright_LorriVik_g1996(dimension, ',', false).Count == 1)
+                string dimension = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                if (dimension.Length > 0 && LineScanner.SplitOutsideLiterals(dimension, ',', false).Count == 1)
                 {
                     if (dimension == "0")
                     {
                         line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"len({name}) - 1");
 
-                        line = LineScanner._g1993(line, " - 1 + 1", "", true, true);
-                        line = LineScanner._g1993(line, " - 1 + 2", " + 1", true, true);
+                        line = LineScanner.ReplaceOutsideLiterals(line, " - 1 + 1", "", true, true);
+                        line = LineScanner.ReplaceOutsideLiterals(line, " - 1 + 2", " + 1", true, true);
 
                         start = start + "len(".Length;
                         end = start + name.Length;
                         return;
                     }
-                    else if (NumericLiterals._g1495(dimension))
+                    else if (NumericLiterals.IsIntegerLiteral(dimension))
                     {
-                        int rank = NumericLiterals._g1519(dimension);
+                        int rank = NumericLiterals.IntegerValue(dimension);
                         if (rank > 0)
                         {
                             string emptyCheck = $"len({name}) == 0";
                             for (int level = 1; level < rank; level++)
                             {
-                                emptyCheck = emptyCheck + $" || len({name}" + LineScanner.Copyright_LorriVik_g2021(level, "[0]") + ") == 0";
+                                emptyCheck = emptyCheck + $" || len({name}" + LineScanner.Repeat(level, "[0]") + ") == 0";
                             }
 
                             if (rank > 1)
@@ -200,7 +200,7 @@ internal static partial class LibraryConversion
                                 emptyCheck = "(" + emptyCheck + ")";
                             }
 
-                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"(-1 if {emptyCheck} else len({name}" + LineScanner.Copyright_LorriVik_g2021(rank, "[0]") + ") - 1)");
+                            line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"(-1 if {emptyCheck} else len({name}" + LineScanner.Repeat(rank, "[0]") + ") - 1)");
 
                             start = StringExtensions._g843(line, name, start);
                             end = start + name.Length;
@@ -215,21 +215,21 @@ internal static partial class LibraryConversion
 
     public static void ConvertStringStaticMethods(ref string line)
     {
-        line = LineScanner._g1995(line, "System.String.IsNullOrEmpty", "String.IsNullOrEmpty", true, true);
-        line = LineScanner._g1995(line, "string.IsNullOrEmpty", "String.IsNullOrEmpty", true, true);
+        line = LineScanner.ReplaceWord(line, "System.String.IsNullOrEmpty", "String.IsNullOrEmpty", true, true);
+        line = LineScanner.ReplaceWord(line, "string.IsNullOrEmpty", "String.IsNullOrEmpty", true, true);
         int nullOrEmptyIndex = -1;
-        while ((nullOrEmptyIndex = LineScanner._g2002(line, "String.IsNullOrEmpty(", nullOrEmptyIndex + 1, true)) > -1)
+        while ((nullOrEmptyIndex = LineScanner.IndexOfWord(line, "String.IsNullOrEmpty(", nullOrEmptyIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
             int openParen = line.IndexOf('(', nullOrEmptyIndex);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string argument = BracketMatcher._g318(line, openParen);
-                if (argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                string argument = BracketMatcher.TrimmedContents(line, openParen);
+                if (argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1)
                 {
-                    if (LineScanner._g2017(line, nullOrEmptyIndex - 1) == '!')
+                    if (LineScanner.PreviousNonSpaceChar(line, nullOrEmptyIndex - 1) == '!')
                     {
                         int notIndex = line.LastIndexOf('!', nullOrEmptyIndex - 1);
                         line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argument} is not None and len({argument}) > 0");
@@ -242,35 +242,35 @@ internal static partial class LibraryConversion
             }
         }
 
-        line = LineScanner._g1995(line, "System.String.CompareOrdinal", "String.CompareOrdinal", true, true);
-        line = LineScanner._g1995(line, "string.CompareOrdinal", "String.CompareOrdinal", true, true);
+        line = LineScanner.ReplaceWord(line, "System.String.CompareOrdinal", "String.CompareOrdinal", true, true);
+        line = LineScanner.ReplaceWord(line, "string.CompareOrdinal", "String.CompareOrdinal", true, true);
         int compareOrdinalIndex = -1;
-        while ((compareOrdinalIndex = LineScanner._g2002(line, "String.CompareOrdinal(", compareOrdinalIndex + 1, true)) > -1)
+        while ((compareOrdinalIndex = LineScanner.IndexOfWord(line, "String.CompareOrdinal(", compareOrdinalIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
             int openParen = line.IndexOf('(', compareOrdinalIndex);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 2)
                     {
                         string comparisonOperator;
-                        if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "== 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "==0", true, true))
+                        if (LineScanner.OccursAt(line, closeParen + 1, "== 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "==0", true, true))
                             comparisonOperator = "==";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "!= 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "!=0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "!= 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "!=0", true, true))
                             comparisonOperator = "!=";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "> 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, ">0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "> 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, ">0", true, true))
                             comparisonOperator = ">";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, ">= 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, ">=0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, ">= 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, ">=0", true, true))
                             comparisonOperator = ">=";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "< 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "<0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "< 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "<0", true, true))
                             comparisonOperator = "<";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "<= 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "<=0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "<= 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "<=0", true, true))
                             comparisonOperator = "<=";
                         else
                             return;
@@ -282,38 +282,38 @@ internal static partial class LibraryConversion
             }
         }
 
-        line = LineScanner._g1995(line, "System.String.Compare", "String.Compare", true, true);
-        line = LineScanner._g1995(line, "string.Compare", "String.Compare", true, true);
+        line = LineScanner.ReplaceWord(line, "System.String.Compare", "String.Compare", true, true);
+        line = LineScanner.ReplaceWord(line, "string.Compare", "String.Compare", true, true);
         int compareIndex = -1;
-        while ((compareIndex = LineScanner._g2002(line, "String.Compare(", compareIndex + 1, true)) > -1)
+        while ((compareIndex = LineScanner.IndexOfWord(line, "String.Compare(", compareIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
             int openParen = line.IndexOf('(', compareIndex);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 3)
                     {
                         string comparison = argumentList[2].Trim();
                         bool isOrdinal = (comparison == "System.StringComparison.Ordinal") || (comparison == "StringComparison.Ordinal");
                         bool isIgnoreCase = (comparison == "true") || (comparison == "System.StringComparison.OrdinalIgnoreCase") || (comparison == "StringComparison.OrdinalIgnoreCase");
                         string comparisonOperator;
-                        if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "== 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "==0", true, true))
+                        if (LineScanner.OccursAt(line, closeParen + 1, "== 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "==0", true, true))
                             comparisonOperator = "==";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "!= 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "!=0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "!= 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "!=0", true, true))
                             comparisonOperator = "!=";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "> 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, ">0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "> 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, ">0", true, true))
                             comparisonOperator = ">";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, ">= 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, ">=0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, ">= 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, ">=0", true, true))
                             comparisonOperator = ">=";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "< 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "<0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "< 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "<0", true, true))
                             comparisonOperator = "<";
-                        else if (LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "<= 0", true, true) || LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "<=0", true, true))
+                        else if (LineScanner.OccursAt(line, closeParen + 1, "<= 0", true, true) || LineScanner.OccursAt(line, closeParen + 1, "<=0", true, true))
                             comparisonOperator = "<=";
                         else
                             return;
@@ -332,23 +332,23 @@ internal static partial class LibraryConversion
             }
         }
 
-        line = LineScanner._g1995(line, "System.String.Format", "string.Format", true, true);
-        line = LineScanner._g1995(line, "String.Format", "string.Format", true, true);
+        line = LineScanner.ReplaceWord(line, "System.String.Format", "string.Format", true, true);
+        line = LineScanner.ReplaceWord(line, "String.Format", "string.Format", true, true);
         int formatIndex = -1;
-        while ((formatIndex = LineScanner._g2002(line, "string.Format", formatIndex + 1, true)) > -1)
+        while ((formatIndex = LineScanner.IndexOfWord(line, "string.Format", formatIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
-            if (LineScanner._g2015(line, formatIndex + "string.Format".Length) == '(')
+            if (LineScanner.NextNonSpaceChar(line, formatIndex + "string.Format".Length) == '(')
             {
                 int openParen = line.IndexOf('(', formatIndex);
-                int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                int closeParen = BracketMatcher.FindClose(line, openParen);
                 if (closeParen == -1)
                     return;
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                 if (arguments.Length == 0)
                     continue;
-                List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                 if (argumentList.Count >= 2)
                 {
                     string format = argumentList[0].Trim();
@@ -374,27 +374,27 @@ internal static partial class LibraryConversion
 
     public static void ConvertCollectionTypeNames(ref string line)
     {
-        line = LineScanner._g1995(line, "List", "list", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Generic.List", "list", false, true);
-        line = LineScanner._g1995(line, "IReadOnlyList", "list", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Generic.IReadOnlyList", "list", false, true);
-        line = LineScanner._g1995(line, "IList", "list", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Generic.IList", "list", false, true);
-        line = LineScanner._g1995(line, "ArrayList", "list", false, true);
-        line = LineScanner._g1995(line, "System.Collections.ArrayList", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "List", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Generic.List", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "IReadOnlyList", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Generic.IReadOnlyList", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "IList", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Generic.IList", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "ArrayList", "list", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.ArrayList", "list", false, true);
 
-        line = LineScanner._g1995(line, "Dictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Generic.Dictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "IReadOnlyDictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Generic.IReadOnlyDictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "Hashtable", "dict", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Hashtable", "dict", false, true);
-        line = LineScanner._g1995(line, "IDictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Generic.IDictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "ConcurrentDictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Concurrent.ConcurrentDictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "SortedDictionary", "dict", false, true);
-        line = LineScanner._g1995(line, "System.Collections.Generic.SortedDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "Dictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Generic.Dictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "IReadOnlyDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Generic.IReadOnlyDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "Hashtable", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Hashtable", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "IDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Generic.IDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "ConcurrentDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Concurrent.ConcurrentDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "SortedDictionary", "dict", false, true);
+        line = LineScanner.ReplaceWord(line, "System.Collections.Generic.SortedDictionary", "dict", false, true);
     }
 
     public static void ConvertMathMethods(ref string line)
@@ -404,90 +404,90 @@ internal static partial class LibraryConversion
             return;
         }
 
-        line = LineScanner._g1995(line, "System.Math.", "Math.", true, true);
-        line = LineScanner._g1995(line, "System.MathF.", "MathF.", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Math.", "Math.", true, true);
+        line = LineScanner.ReplaceWord(line, "System.MathF.", "MathF.", true, true);
 
         foreach (string type in SignedIntegerTypes)
         {
-            line = LineScanner._g1995(line, type + ".Abs", "abs", true, true);
-            line = LineScanner._g1995(line, type + ".Max", "max", true, true);
-            line = LineScanner._g1995(line, type + ".Min", "min", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Abs", "abs", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Max", "max", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Min", "min", true, true);
 
-            line = LineScanner._g1995(line, type + ".CopySign", "math.copysign", true, true);
-            line = LineScanner._g1995(line, type + ".Log2", "math.log2", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".CopySign", "math.copysign", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Log2", "math.log2", true, true);
         }
 
         foreach (string type in UnsignedIntegerTypes)
         {
-            line = LineScanner._g1995(line, type + ".Max", "max", true, true);
-            line = LineScanner._g1995(line, type + ".Min", "min", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Max", "max", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Min", "min", true, true);
 
-            line = LineScanner._g1995(line, type + ".Log2", "math.log2", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Log2", "math.log2", true, true);
         }
 
         foreach (string type in DecimalTypes)
         {
-            line = LineScanner._g1995(line, type + ".Abs", "abs", true, true);
-            line = LineScanner._g1995(line, type + ".Max", "max", true, true);
-            line = LineScanner._g1995(line, type + ".Min", "min", true, true);
-            line = LineScanner._g1995(line, type + ".Round", "round", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Abs", "abs", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Max", "max", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Min", "min", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Round", "round", true, true);
 
-            line = LineScanner._g1995(line, type + ".Ceiling", "math.ceil", true, true);
-            line = LineScanner._g1995(line, type + ".CopySign", "math.copysign", true, true);
-            line = LineScanner._g1995(line, type + ".Floor", "math.floor", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Ceiling", "math.ceil", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".CopySign", "math.copysign", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Floor", "math.floor", true, true);
         }
 
         foreach (string type in FloatingPointTypes)
         {
-            line = LineScanner._g1995(line, type + ".E", "math.e", true, true);
-            line = LineScanner._g1995(line, type + ".Pi", "math.pi", true, true);
-            line = LineScanner._g1995(line, type + ".NaN", "math.nan", true, true);
-            line = LineScanner._g1995(line, type + ".IsNaN", "math.isnan", true, true);
-            line = LineScanner._g1995(line, type + ".IsInfinity", "math.isinf", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".E", "math.e", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Pi", "math.pi", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".NaN", "math.nan", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".IsNaN", "math.isnan", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".IsInfinity", "math.isinf", true, true);
 
-            line = LineScanner._g1995(line, type + ".Abs", "abs", true, true);
-            line = LineScanner._g1995(line, type + ".Max", "max", true, true);
-            line = LineScanner._g1995(line, type + ".Min", "min", true, true);
-            line = LineScanner._g1995(line, type + ".Round", "round", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Abs", "abs", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Max", "max", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Min", "min", true, true);
+            line = LineScanner.ReplaceWord(line, type + ".Round", "round", true, true);
 
-            if (LineScanner._g2002(line, type + ".", 0, true) > -1)
+            if (LineScanner.IndexOfWord(line, type + ".", 0, true) > -1)
             {
                 foreach (string key in MathFunctionNames.Keys)
                 {
-                    line = LineScanner._g1995(line, type + "." + key, "math." + MathFunctionNames[key], true, true);
+                    line = LineScanner.ReplaceWord(line, type + "." + key, "math." + MathFunctionNames[key], true, true);
                 }
             }
         }
 
-        if (LineScanner._g2002(line, "Math.", 0, true) > -1)
+        if (LineScanner.IndexOfWord(line, "Math.", 0, true) > -1)
         {
-            line = LineScanner._g1995(line, "Math.PI", "math.pi", true, true);
-            line = LineScanner._g1995(line, "Math.E", "math.e", true, true);
+            line = LineScanner.ReplaceWord(line, "Math.PI", "math.pi", true, true);
+            line = LineScanner.ReplaceWord(line, "Math.E", "math.e", true, true);
 
-            line = LineScanner._g1995(line, "Math.Abs", "abs", true, true);
-            line = LineScanner._g1995(line, "Math.Max", "max", true, true);
-            line = LineScanner._g1995(line, "Math.Min", "min", true, true);
-            line = LineScanner._g1995(line, "Math.Round", "round", true, true);
+            line = LineScanner.ReplaceWord(line, "Math.Abs", "abs", true, true);
+            line = LineScanner.ReplaceWord(line, "Math.Max", "max", true, true);
+            line = LineScanner.ReplaceWord(line, "Math.Min", "min", true, true);
+            line = LineScanner.ReplaceWord(line, "Math.Round", "round", true, true);
 
             foreach (string key in MathFunctionNames.Keys)
             {
-                line = LineScanner._g1995(line, "Math." + key, "math." + MathFunctionNames[key], true, true);
+                line = LineScanner.ReplaceWord(line, "Math." + key, "math." + MathFunctionNames[key], true, true);
             }
         }
 
-        if (LineScanner._g2002(line, "MathF.", 0, true) > -1)
+        if (LineScanner.IndexOfWord(line, "MathF.", 0, true) > -1)
         {
-            line = LineScanner._g1995(line, "MathF.PI", "math.pi", true, true);
-            line = LineScanner._g1995(line, "MathF.E", "math.e", true, true);
+            line = LineScanner.ReplaceWord(line, "MathF.PI", "math.pi", true, true);
+            line = LineScanner.ReplaceWord(line, "MathF.E", "math.e", true, true);
 
-            line = LineScanner._g1995(line, "MathF.Abs", "abs", true, true);
-            line = LineScanner._g1995(line, "MathF.Max", "max", true, true);
-            line = LineScanner._g1995(line, "MathF.Min", "min", true, true);
-            line = LineScanner._g1995(line, "MathF.Round", "round", true, true);
+            line = LineScanner.ReplaceWord(line, "MathF.Abs", "abs", true, true);
+            line = LineScanner.ReplaceWord(line, "MathF.Max", "max", true, true);
+            line = LineScanner.ReplaceWord(line, "MathF.Min", "min", true, true);
+            line = LineScanner.ReplaceWord(line, "MathF.Round", "round", true, true);
 
             foreach (string key in MathFunctionNames.Keys)
             {
-                line = LineScanner._g1995(line, "MathF." + key, "math." + MathFunctionNames[key], true, true);
+                line = LineScanner.ReplaceWord(line, "MathF." + key, "math." + MathFunctionNames[key], true, true);
             }
         }
 
@@ -496,7 +496,7 @@ internal static partial class LibraryConversion
             foreach (string method in PowMethods)
             {
                 int callIndex = -1;
-                while ((callIndex = LineScanner._g2002(line, method + "(", callIndex + 1, true)) > -1)
+                while ((callIndex = LineScanner.IndexOfWord(line, method + "(", callIndex + 1, true)) > -1)
                 {
                     line = StringExtensions.ReplaceRange(line, callIndex, method.Length, "math.pow");
                 }
@@ -508,16 +508,16 @@ internal static partial class LibraryConversion
             foreach (string method in SignMethods)
             {
                 int callIndex = -1;
-                while ((callIndex = LineScanner._g2002(line, method + "(", callIndex + 1, true)) > -1)
+                while ((callIndex = LineScanner.IndexOfWord(line, method + "(", callIndex + 1, true)) > -1)
                 {
                     if (AppCore._g63)
                         return;
                     int openParen = line.IndexOf('(', callIndex);
-                    int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                    int closeParen = BracketMatcher.FindClose(line, openParen);
                     if (closeParen > -1)
                     {
-                        string argument = BracketMatcher._g318(line, openParen, closeParen);
-                        if (argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                        string argument = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                        if (argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1)
                         {
                             line = StringExtensions.ReplaceRange(line, callIndex, 1 + closeParen - callIndex, "(lambda value: (value > 0) - (value < 0))(" + argument + ")");
                         }
@@ -534,24 +534,24 @@ internal static partial class LibraryConversion
             return;
         }
 
-        line = LineScanner._g1995(line, "System.Char", "char", true, true);
-        line = LineScanner._g1995(line, "Char", "char", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Char", "char", true, true);
+        line = LineScanner.ReplaceWord(line, "Char", "char", true, true);
 
-        if (LineScanner._g2002(line, "char.", 0, true) > -1)
+        if (LineScanner.IndexOfWord(line, "char.", 0, true) > -1)
         {
-            DotNetMemberCalls._g1488(ref line, "char.ToString", 1, true);
+            DotNetMemberCalls.ReplaceCallByArgument(ref line, "char.ToString", 1, true);
 
             foreach (string key in CharMethodNames.Keys)
             {
-                DotNetMemberCalls._g1480(ref line, "char." + key, CharMethodNames[key]);
+                DotNetMemberCalls.ConvertStaticCallToMethod(ref line, "char." + key, CharMethodNames[key]);
             }
 
-            if (LineScanner._g2002(line, ".isalpha()", 0, true) > -1)
+            if (LineScanner.IndexOfWord(line, ".isalpha()", 0, true) > -1)
             {
                 Copyright_LorriVik_g1416._g1438(IssueID.DotNetIsLetterVsPythonIsAlpha);
             }
 
-            if (LineScanner._g2002(line, ".isalnum()", 0, true) > -1)
+            if (LineScanner.IndexOfWord(line, ".isalnum()", 0, true) > -1)
             {
                 Copyright_LorriVik_g1416._g1438(IssueID.DotNetIsLetterOrDigitVsPythonIsAlnum);
             }
@@ -560,26 +560,26 @@ internal static partial class LibraryConversion
 
     public static void ConvertConsoleMethods(ref string line)
     {
-        line = LineScanner._g1995(line, "Console.ReadLine()", "input()", true, true);
-        line = LineScanner._g1995(line, "System.Console.ReadLine()", "input()", true, true);
+        line = LineScanner.ReplaceWord(line, "Console.ReadLine()", "input()", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Console.ReadLine()", "input()", true, true);
 
-        line = LineScanner._g1995(line, "Console.WriteLine", "python_print", true, true);
-        line = LineScanner._g1995(line, "System.Console.WriteLine", "python_print", true, true);
-        line = LineScanner._g1995(line, "System.Console.Write", "Console.Write", true, true);
+        line = LineScanner.ReplaceWord(line, "Console.WriteLine", "python_print", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Console.WriteLine", "python_print", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Console.Write", "Console.Write", true, true);
         if (StringExtensions._g839(line.TrimStart(), "Console.Write("))
         {
             int openParen = line.IndexOf('(');
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
 
                 if (arguments.Length == 0)
                 {
                     return;
                 }
 
-                List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                 int consoleIndex = StringExtensions._g843(line, "Console");
 
                 if (argumentList.Count == 1)
@@ -614,7 +614,7 @@ internal static partial class LibraryConversion
     public static void ConvertObjectMethods(ref string line, LineConverter options)
     {
         int equalsIndex = -1;
-        while ((equalsIndex = LineScanner._g1999(line, ".Equals(", equalsIndex + 1, true)) > -1)
+        while ((equalsIndex = LineScanner.IndexOf(line, ".Equals(", equalsIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
@@ -624,19 +624,19 @@ internal static partial class LibraryConversion
                 if (ExpressionTypeInference._g2083(instance))
                 {
                     int openParen = line.IndexOf('(', equalsIndex);
-                    int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                    int closeParen = BracketMatcher.FindClose(line, openParen);
                     if (closeParen > -1)
                     {
-                        string argument = BracketMatcher._g318(line, openParen, closeParen);
-                        if (argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                        string argument = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                        if (argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1)
                         {
                             int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, equalsIndex);
-                            if (instanceStart > 0 && LineScanner._g1977(line, instanceStart - 1, '!', true))
+                            if (instanceStart > 0 && LineScanner.EndsAt(line, instanceStart - 1, '!', true))
                             {
                                 line = StringExtensions.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} != {argument}");
                                 int notIndex = line.LastIndexOf('!', instanceStart);
                                 line = line.Remove(notIndex, 1);
-                                LineScanner._g2003(ref line);
+                                LineScanner.CollapseWhiteSpace(ref line);
                             }
                             else
                             {
@@ -650,11 +650,11 @@ internal static partial class LibraryConversion
                     if (UserSymbolTable._g2258._g1719(instance + ".Equals", false) == null)
                     {
                         int openParen = line.IndexOf('(', equalsIndex);
-                        int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                        int closeParen = BracketMatcher.FindClose(line, openParen);
                         if (closeParen > -1)
                         {
-                            string argument = BracketMatcher._g318(line, openParen, closeParen);
-                            if (argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                            string argument = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                            if (argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1)
                             {
                                 int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, equalsIndex);
                                 string typeName;
@@ -664,7 +664,7 @@ internal static partial class LibraryConversion
                                 {
                                     if (genericArguments.Length == 0 && arraySuffix.Length == 0 && ExpressionTypeInference._g2103(typeName))
                                     {
-                                        if (instanceStart > 0 && LineScanner._g1977(line, instanceStart - 1, '!', true))
+                                        if (instanceStart > 0 && LineScanner.EndsAt(line, instanceStart - 1, '!', true))
                                         {
                                             int notIndex = line.LastIndexOf('!', instanceStart - 1);
                                             line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} != {argument}");
@@ -674,7 +674,7 @@ internal static partial class LibraryConversion
                                             line = StringExtensions.ReplaceRange(line, instanceStart, 1 + closeParen - instanceStart, $"{instance} == {argument}");
                                         }
                                     }
-                                    else if (instanceStart > 0 && LineScanner._g1977(line, instanceStart - 1, '!', true))
+                                    else if (instanceStart > 0 && LineScanner.EndsAt(line, instanceStart - 1, '!', true))
                                     {
                                         int notIndex = line.LastIndexOf('!', instanceStart - 1);
                                         line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
@@ -686,7 +686,7 @@ internal static partial class LibraryConversion
                                 }
                                 else
                                 {
-                                    if (instanceStart > 0 && LineScanner._g1977(line, instanceStart - 1, '!', true))
+                                    if (instanceStart > 0 && LineScanner.EndsAt(line, instanceStart - 1, '!', true))
                                     {
                                         int notIndex = line.LastIndexOf('!', instanceStart - 1);
                                         line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{instance} is not {argument}");
@@ -704,7 +704,7 @@ internal static partial class LibraryConversion
         }
 
         int toStringIndex = -1;
-        while ((toStringIndex = LineScanner._g1999(line, ".ToString()", toStringIndex + 1, true)) > -1)
+        while ((toStringIndex = LineScanner.IndexOf(line, ".ToString()", toStringIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
@@ -712,7 +712,7 @@ internal static partial class LibraryConversion
             if (instance.Length > 0 && UserSymbolTable._g2258._g1719(instance + ".ToString()", true) == null)
             {
                 int instanceStart = StringExtensions.LastIndexOfOrdinal(line, instance, toStringIndex);
-                instance = LineExpressions._g1797(instance);
+                instance = LineExpressions.Unwrap(instance);
                 int callEnd = toStringIndex + ".ToString()".Length;
                 line = StringExtensions.ReplaceRange(line, instanceStart, callEnd - instanceStart, $"str({instance})");
 
@@ -725,7 +725,7 @@ internal static partial class LibraryConversion
         }
 
         int hashCodeIndex = -1;
-        while ((hashCodeIndex = LineScanner._g1999(line, ".GetHashCode()", hashCodeIndex + 1, true)) > -1)
+        while ((hashCodeIndex = LineScanner.IndexOf(line, ".GetHashCode()", hashCodeIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
@@ -739,7 +739,7 @@ internal static partial class LibraryConversion
         }
 
         int getTypeIndex = -1;
-        while ((getTypeIndex = LineScanner._g1999(line, "GetType()", getTypeIndex + 1, true)) > -1)
+        while ((getTypeIndex = LineScanner.IndexOf(line, "GetType()", getTypeIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
@@ -757,24 +757,24 @@ internal static partial class LibraryConversion
         }
 
         int referenceEqualsIndex = -1;
-        while ((referenceEqualsIndex = LineScanner._g1999(line, "ReferenceEquals(", referenceEqualsIndex + 1, true)) > -1)
+        while ((referenceEqualsIndex = LineScanner.IndexOf(line, "ReferenceEquals(", referenceEqualsIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
             int openParen = line.IndexOf('(', referenceEqualsIndex);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 2)
                     {
                         string qualifier;
-                        if (IdentifierScanning._g1277(line, referenceEqualsIndex))
+                        if (IdentifierScanning.FollowsDot(line, referenceEqualsIndex))
                         {
-                            qualifier = LineExpressions.Copyright_LorriVik_g1786(line, referenceEqualsIndex - 1, Precedence.None);
+                            qualifier = LineExpressions.OperandBefore(line, referenceEqualsIndex - 1, Precedence.None);
                         }
                         else
                         {
@@ -790,7 +790,7 @@ internal static partial class LibraryConversion
                         if (UserSymbolTable._g2258._g1719(qualifier + ".ReferenceEquals") == null)
                         {
                             int qualifierStart = StringExtensions.LastIndexOfOrdinal(line, qualifier, referenceEqualsIndex);
-                            if (qualifierStart > 0 && LineScanner._g2017(line, qualifierStart - 1) == '!')
+                            if (qualifierStart > 0 && LineScanner.PreviousNonSpaceChar(line, qualifierStart - 1) == '!')
                             {
                                 int notIndex = line.LastIndexOf('!', qualifierStart - 1);
                                 line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} is not {argumentList[1].Trim()}");
@@ -806,29 +806,29 @@ internal static partial class LibraryConversion
         }
 
         int staticEqualsIndex = -1;
-        while ((staticEqualsIndex = LineScanner._g1999(line, "Equals(", staticEqualsIndex + 1, true)) > -1)
+        while ((staticEqualsIndex = LineScanner.IndexOf(line, "Equals(", staticEqualsIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
             int openParen = line.IndexOf('(', staticEqualsIndex);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 2)
                     {
                         // ignore calls to String.Equals like "Equals(ToUpper())" in "String.Equals(str, ToUpper())"
-                        if (!LineScanner.Copyright_LorriVik_g1976(argumentList[1], 0, "StringComparison.", true, true))
+                        if (!LineScanner.OccursAt(argumentList[1], 0, "StringComparison.", true, true))
                         {
-                            if (!LineScanner.Copyright_LorriVik_g1976(argumentList[1], 0, "System.StringComparison.", true, true))
+                            if (!LineScanner.OccursAt(argumentList[1], 0, "System.StringComparison.", true, true))
                             {
                                 string qualifier;
-                                if (IdentifierScanning._g1277(line, staticEqualsIndex))
+                                if (IdentifierScanning.FollowsDot(line, staticEqualsIndex))
                                 {
-                                    qualifier = LineExpressions.Copyright_LorriVik_g1786(line, staticEqualsIndex - 1, Precedence.None);
+                                    qualifier = LineExpressions.OperandBefore(line, staticEqualsIndex - 1, Precedence.None);
                                 }
                                 else
                                 {
@@ -846,7 +846,7 @@ internal static partial class LibraryConversion
                                     if (UserSymbolTable._g2258._g1719(qualifier + ".Equals") == null)
                                     {
                                         int qualifierStart = StringExtensions.LastIndexOfOrdinal(line, qualifier, staticEqualsIndex);
-                                        if (qualifierStart > 0 && LineScanner._g2017(line, qualifierStart - 1) == '!')
+                                        if (qualifierStart > 0 && LineScanner.PreviousNonSpaceChar(line, qualifierStart - 1) == '!')
                                         {
                                             int notIndex = line.LastIndexOf('!', qualifierStart - 1);
                                             line = StringExtensions.ReplaceRange(line, notIndex, 1 + closeParen - notIndex, $"{argumentList[0].Trim()} != {argumentList[1].Trim()}");
@@ -878,59 +878,59 @@ internal static partial class LibraryConversion
             return;
         }
 
-        DotNetMemberCalls._g1482(ref line, "Boolean.Parse", "bool", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Boolean.Parse", "bool", 1);
-        DotNetMemberCalls._g1482(ref line, "bool.Parse", "bool", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Boolean.Parse", "bool", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Boolean.Parse", "bool", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "bool.Parse", "bool", 1);
 
-        DotNetMemberCalls._g1482(ref line, "BigInteger.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Numerics.BigInteger.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "byte.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Byte.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Byte.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "sbyte.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "SByte.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.SByte.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Int16.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Int16.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "short.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Int32.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Int32.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "int.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Int64.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Int64.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "long.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "UInt16.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.UInt16.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "ushort.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "UInt32.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.UInt32.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "uint.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "UInt64.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.UInt64.Parse", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "ulong.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "BigInteger.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Numerics.BigInteger.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "byte.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Byte.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Byte.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "sbyte.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "SByte.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.SByte.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Int16.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Int16.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "short.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Int32.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Int32.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "int.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Int64.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Int64.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "long.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "UInt16.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.UInt16.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "ushort.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "UInt32.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.UInt32.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "uint.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "UInt64.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.UInt64.Parse", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "ulong.Parse", "int", 1);
 
-        DotNetMemberCalls._g1482(ref line, "Single.Parse", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Single.Parse", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "float.Parse", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "double.Parse", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "Double.Parse", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Double.Parse", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Single.Parse", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Single.Parse", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "float.Parse", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "double.Parse", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Double.Parse", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Double.Parse", "float", 1);
 
         foreach (string method in IntegerParseMethods)
         {
             int callIndex = -1;
-            while ((callIndex = LineScanner._g2002(line, method + "(", callIndex + 1, true)) > -1)
+            while ((callIndex = LineScanner.IndexOfWord(line, method + "(", callIndex + 1, true)) > -1)
             {
                 if (AppCore._g63)
                     return;
                 int openParen = line.IndexOf('(', callIndex);
-                int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                int closeParen = BracketMatcher.FindClose(line, openParen);
                 if (closeParen > -1)
                 {
-                    string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                    string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                     if (arguments.Length > 0)
                     {
-                        List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                        List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                         if (argumentList.Count == 2 && argumentList[1].Contains("NumberStyles"))
                         {
                             string numberStyle = argumentList[1].Trim();
@@ -952,63 +952,63 @@ internal static partial class LibraryConversion
             return;
         }
 
-        DotNetMemberCalls._g1488(ref line, "System.Convert.ToDecimal", 1, true);
-        DotNetMemberCalls._g1488(ref line, "Convert.ToDecimal", 1, true);
+        DotNetMemberCalls.ReplaceCallByArgument(ref line, "System.Convert.ToDecimal", 1, true);
+        DotNetMemberCalls.ReplaceCallByArgument(ref line, "Convert.ToDecimal", 1, true);
 
-        DotNetMemberCalls._g1488(ref line, "System.Convert.ToChar", 1, true);
-        DotNetMemberCalls._g1488(ref line, "Convert.ToChar", 1, true);
+        DotNetMemberCalls.ReplaceCallByArgument(ref line, "System.Convert.ToChar", 1, true);
+        DotNetMemberCalls.ReplaceCallByArgument(ref line, "Convert.ToChar", 1, true);
 
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToString", "str", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToString", "str", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToString", "str", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToString", "str", 1);
 
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToBoolean", "bool", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToBoolean", "bool", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToBoolean", "bool", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToBoolean", "bool", 1);
 
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToInt32", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToInt32", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToInt64", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToInt64", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToInt16", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToInt16", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToInt32", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToInt32", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToInt64", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToInt64", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToInt16", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToInt16", "int", 1);
 
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToUInt32", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToUInt32", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToUInt64", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToUInt64", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToUInt16", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToUInt16", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToUInt32", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToUInt32", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToUInt64", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToUInt64", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToUInt16", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToUInt16", "int", 1);
 
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToByte", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToByte", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToSByte", "int", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToSByte", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToByte", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToByte", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToSByte", "int", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToSByte", "int", 1);
 
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToSingle", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToSingle", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "System.Convert.ToDouble", "float", 1);
-        DotNetMemberCalls._g1482(ref line, "Convert.ToDouble", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToSingle", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToSingle", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Convert.ToDouble", "float", 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Convert.ToDouble", "float", 1);
     }
 
     public static void ConvertDateTimeOffsetMethods(ref string line)
     {
-        line = LineScanner._g1995(line, "System.DateTimeOffset.Now.ToUnixTimeSeconds()", "int(time.time())", true, true);
-        line = LineScanner._g1995(line, "DateTimeOffset.Now.ToUnixTimeSeconds()", "int(time.time())", true, true);
+        line = LineScanner.ReplaceWord(line, "System.DateTimeOffset.Now.ToUnixTimeSeconds()", "int(time.time())", true, true);
+        line = LineScanner.ReplaceWord(line, "DateTimeOffset.Now.ToUnixTimeSeconds()", "int(time.time())", true, true);
     }
 
     public static void ConvertArrayStaticMethods(ref string line)
     {
-        line = LineScanner._g1995(line, "System.Array.Copy", "Array.Copy", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Array.Copy", "Array.Copy", true, true);
         if (StringExtensions._g839(line.TrimStart(), "Array.Copy("))
         {
             int copyIndex = StringExtensions._g843(line, "Array.Copy(");
             int openParen = line.IndexOf('(', copyIndex);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 3)
                     {
                         string source = argumentList[0].Trim();
@@ -1034,18 +1034,18 @@ internal static partial class LibraryConversion
             }
         }
 
-        line = LineScanner._g1995(line, "System.Array.Sort", "Array.Sort", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Array.Sort", "Array.Sort", true, true);
         int sortIndex = -1;
-        while ((sortIndex = LineScanner._g2002(line, "Array.Sort(", sortIndex + 1, true)) > -1)
+        while ((sortIndex = LineScanner.IndexOfWord(line, "Array.Sort(", sortIndex + 1, true)) > -1)
         {
             int openParen = line.IndexOf('(', sortIndex);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
                         line = StringExtensions.ReplaceRange(line, sortIndex, 1 + closeParen - sortIndex, $"{argumentList[0].Trim()}.sort()");
@@ -1059,11 +1059,11 @@ internal static partial class LibraryConversion
     {
         int quoteStart = -1;
         int quoteEnd;
-        while ((quoteStart = LineScanner._g1999(line, "\"", quoteStart + 1, true)) > -1)
+        while ((quoteStart = LineScanner.IndexOf(line, "\"", quoteStart + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
-            quoteEnd = LineScanner.Copyright_LorriVik_g1991(line, quoteStart);
+            quoteEnd = LineScanner.ClosingDelimiterIndex(line, quoteStart);
             if (quoteEnd == -1)
             {
                 return;
@@ -1078,19 +1078,19 @@ internal static partial class LibraryConversion
                     expression = line.Substring(quoteStart, 1 + quoteEnd - quoteStart);
                     expressionStart = quoteStart;
                 }
-                else if (LineScanner._g2015(line, quoteEnd + 1) == '+' || (quoteStart > 0 && LineScanner._g2017(line, quoteStart - 1) == '+'))
+                else if (LineScanner.NextNonSpaceChar(line, quoteEnd + 1) == '+' || (quoteStart > 0 && LineScanner.PreviousNonSpaceChar(line, quoteStart - 1) == '+'))
                 {
-                    if (BracketMatcher._g328(line, quoteStart, BracketType.Round))
+                    if (BracketMatcher.IsInside(line, quoteStart, BracketType.Round))
                     {
-                        int openParen = BracketMatcher._g320(line, quoteStart, BracketType.Round);
-                        if (openParen > 0 && IdentifierScanning.Copyright_LorriVik_g1271(LineScanner._g2017(line, openParen - 1)))
+                        int openParen = BracketMatcher.EnclosingOpen(line, quoteStart, BracketType.Round);
+                        if (openParen > 0 && IdentifierScanning.IsIdentifierChar(LineScanner.PreviousNonSpaceChar(line, openParen - 1)))
                         {
                             expression = line.Substring(quoteStart, 1 + quoteEnd - quoteStart);
                             expressionStart = quoteStart;
                         }
                         else
                         {
-                            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                            int closeParen = BracketMatcher.FindClose(line, openParen);
                             if (closeParen > -1 && closeParen + 1 < line.Length)
                             {
                                 expression = line.Substring(openParen, 1 + closeParen - openParen);
@@ -1115,7 +1115,7 @@ internal static partial class LibraryConversion
                 int level = 0;
                 ExpressionTypeInfo._g2455(stringType, ref line, false, ref expressionStart, ref expressionEnd, "", null, ref level, null);
 
-                line = LineScanner._g1995(line, "uniquetempvar", expression, true, true);
+                line = LineScanner.ReplaceWord(line, "uniquetempvar", expression, true, true);
             }
 
             quoteStart = quoteEnd;
@@ -1127,7 +1127,7 @@ internal static partial class LibraryConversion
         int openParen = line.IndexOf('(', end);
         if (openParen > -1)
         {
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
                 int afterCall = closeParen + 1;
@@ -1140,7 +1140,7 @@ internal static partial class LibraryConversion
                 string baseType;
                 string genericArguments;
                 string arraySuffix;
-                LineExpressions._g1765(typeName, out baseType, out genericArguments, out arraySuffix);
+                LineExpressions.SplitType(typeName, out baseType, out genericArguments, out arraySuffix);
 
                 int originalStart = start;
                 ExpressionTypeInfo chainedType = new ExpressionTypeInfo(baseType, genericArguments, arraySuffix, new TypeOptions(), false);
@@ -1157,7 +1157,7 @@ internal static partial class LibraryConversion
         int openBracket = line.IndexOf('[', end);
         if (openBracket > -1)
         {
-            int closeBracket = BracketMatcher.Copyright_LorriVik_g321(line, openBracket);
+            int closeBracket = BracketMatcher.FindClose(line, openBracket);
             if (closeBracket > -1)
             {
                 int afterIndexer = closeBracket + 1;
@@ -1170,7 +1170,7 @@ internal static partial class LibraryConversion
                 string baseType;
                 string genericArguments;
                 string arraySuffix;
-                LineExpressions._g1765(typeName, out baseType, out genericArguments, out arraySuffix);
+                LineExpressions.SplitType(typeName, out baseType, out genericArguments, out arraySuffix);
 
                 int originalStart = start;
                 ExpressionTypeInfo chainedType = new ExpressionTypeInfo(baseType, genericArguments, arraySuffix, new TypeOptions(), false);
@@ -1186,43 +1186,43 @@ internal static partial class LibraryConversion
     {
         ConvertConcatenatedOperands(ref line, name, ref start, ref end);
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Split", "split", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Split", "split", 1))
         {
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "ToLower", "casefold", 0))
-        {
-            ConvertChainedCall(ref line, "System.String", ref start, ref end);
-            return;
-        }
-
-        if (DotNetMemberCalls._g1474(ref line, end, "ToUpper", "upper", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "ToLower", "casefold", 0))
         {
             ConvertChainedCall(ref line, "System.String", ref start, ref end);
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "EndsWith", "endswith", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "ToUpper", "upper", 0))
+        {
+            ConvertChainedCall(ref line, "System.String", ref start, ref end);
+            return;
+        }
+
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "EndsWith", "endswith", 1))
         {
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "StartsWith", "startswith", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "StartsWith", "startswith", 1))
         {
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".IndexOf(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".IndexOf(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
                         line = StringExtensions.ReplaceRange(line, end, ".IndexOf".Length, ".find");
@@ -1286,16 +1286,16 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".LastIndexOf(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".LastIndexOf(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
                         line = StringExtensions.ReplaceRange(line, end, ".LastIndexOf".Length, ".rfind");
@@ -1336,14 +1336,14 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".Contains(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".Contains(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string argument = BracketMatcher._g318(line, openParen, closeParen);
-                if (argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                string argument = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                if (argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1)
                 {
                     line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
                 }
@@ -1352,31 +1352,31 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Replace", "replace", 2))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Replace", "replace", 2))
         {
             ConvertChainedCall(ref line, "System.String", ref start, ref end);
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Trim", "strip", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Trim", "strip", 0))
         {
             ConvertChainedCall(ref line, "System.String", ref start, ref end);
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "TrimStart", "lstrip", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "TrimStart", "lstrip", 0))
         {
             ConvertChainedCall(ref line, "System.String", ref start, ref end);
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "TrimEnd", "rstrip", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "TrimEnd", "rstrip", 0))
         {
             ConvertChainedCall(ref line, "System.String", ref start, ref end);
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".Length", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".Length", false, true))
         {
             line = StringExtensions.ReplaceRange(line, start, name.Length + ".Length".Length, $"len({name})");
             start = start + "len(".Length;
@@ -1384,16 +1384,16 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".Substring(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".Substring(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string arguments = BracketMatcher._g318(line, openParen);
+                string arguments = BracketMatcher.TrimmedContents(line, openParen);
                 if (arguments.Length > 0)
                 {
-                    List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                    List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                     if (argumentList.Count == 1)
                     {
                         line = StringExtensions.ReplaceRange(line, end, 1 + closeParen - end, $"[{arguments}:]");
@@ -1421,20 +1421,20 @@ internal static partial class LibraryConversion
 
         DataType startType;
         DataType lengthType;
-        if (NumericLiterals._g1497(startIndex, out startType) && startType == DataType.Int)
+        if (NumericLiterals.IsLiteral(startIndex, out startType) && startType == DataType.Int)
         {
-            if (NumericLiterals._g1497(length, out lengthType) && lengthType == DataType.Int)
+            if (NumericLiterals.IsLiteral(length, out lengthType) && lengthType == DataType.Int)
             {
-                return (NumericLiterals._g1519(startIndex) + NumericLiterals._g1519(length)).ToString();
+                return (NumericLiterals.IntegerValue(startIndex) + NumericLiterals.IntegerValue(length)).ToString();
             }
         }
 
-        length = LineScanner._g1993(length, "-" + startIndex, " - " + startIndex, false, true);
-        length = LineScanner._g1993(length, "  - " + startIndex, " - " + startIndex, false, true);
+        length = LineScanner.ReplaceOutsideLiterals(length, "-" + startIndex, " - " + startIndex, false, true);
+        length = LineScanner.ReplaceOutsideLiterals(length, "  - " + startIndex, " - " + startIndex, false, true);
 
-        if (LineScanner._g1999(length, " - " + startIndex, 0, true) > -1)
+        if (LineScanner.IndexOf(length, " - " + startIndex, 0, true) > -1)
         {
-            length = LineScanner._g1993(length, " - " + startIndex, "", false, true);
+            length = LineScanner.ReplaceOutsideLiterals(length, " - " + startIndex, "", false, true);
             return length;
         }
 
@@ -1447,7 +1447,7 @@ internal static partial class LibraryConversion
 
         if (end < line.Length)
         {
-            nextChar = LineScanner._g2015(line, end);
+            nextChar = LineScanner.NextNonSpaceChar(line, end);
             if (nextChar == '.')
             {
                 return;
@@ -1458,7 +1458,7 @@ internal static partial class LibraryConversion
             nextChar = '\0';
         }
 
-        if (start > 0 && LineScanner._g2017(line, start - 1) == '+')
+        if (start > 0 && LineScanner.PreviousNonSpaceChar(line, start - 1) == '+')
         {
             char previousChar = '+';
             int searchIndex = start - 1;
@@ -1471,7 +1471,7 @@ internal static partial class LibraryConversion
                 if (plusIndex == 0)
                     break;
 
-                string operand = LineExpressions.Copyright_LorriVik_g1786(line, plusIndex, Precedence.Multiplicative).Trim();
+                string operand = LineExpressions.OperandBefore(line, plusIndex, Precedence.Multiplicative).Trim();
                 if (operand.Length == 0 || operand.StartsWith('+'))
                     break;
 
@@ -1483,7 +1483,7 @@ internal static partial class LibraryConversion
                 }
 
                 int operandLength = operand.Length;
-                operand = LineExpressions._g1797(operand);
+                operand = LineExpressions.Unwrap(operand);
                 line = StringExtensions.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
 
                 start = StringExtensions._g843(line, name, operandStart + $"str({operand})".Length);
@@ -1495,11 +1495,11 @@ internal static partial class LibraryConversion
                 }
 
                 searchIndex = operandStart - 1;
-                previousChar = LineScanner._g2017(line, searchIndex);
+                previousChar = LineScanner.PreviousNonSpaceChar(line, searchIndex);
             }
         }
 
-        if (end < line.Length && !LineScanner.Copyright_LorriVik_g1976(line, end, "+=", true, true))
+        if (end < line.Length && !LineScanner.OccursAt(line, end, "+=", true, true))
         {
             int position = end;
             while (nextChar == '+')
@@ -1511,7 +1511,7 @@ internal static partial class LibraryConversion
                 if (plusIndex == line.Length - 1)
                     break;
 
-                string operand = LineExpressions._g1787(line, plusIndex, Precedence.Multiplicative).Trim();
+                string operand = LineExpressions.OperandAfter(line, plusIndex, Precedence.Multiplicative).Trim();
                 if (operand.Length == 0)
                     break;
 
@@ -1524,7 +1524,7 @@ internal static partial class LibraryConversion
                 }
 
                 int operandLength = operand.Length;
-                operand = LineExpressions._g1797(operand);
+                operand = LineExpressions.Unwrap(operand);
                 line = StringExtensions.ReplaceRange(line, operandStart, operandLength, $"str({operand})");
 
                 position = operandEnd + $"str({operand})".Length - operandLength;
@@ -1533,7 +1533,7 @@ internal static partial class LibraryConversion
                     break;
                 }
 
-                nextChar = LineScanner._g2015(line, position);
+                nextChar = LineScanner.NextNonSpaceChar(line, position);
             }
         }
     }
@@ -1563,13 +1563,13 @@ internal static partial class LibraryConversion
             }
             else
             {
-                int closeBrace = BracketMatcher.Copyright_LorriVik_g321(format, braceIndex);
+                int closeBrace = BracketMatcher.FindClose(format, braceIndex);
                 if (closeBrace == -1)
                 {
                     return format;
                 }
 
-                string specifier = BracketMatcher._g318(format, braceIndex, closeBrace);
+                string specifier = BracketMatcher.TrimmedContents(format, braceIndex, closeBrace);
                 if (specifier.Length == 0)
                 {
                     return format;
@@ -1672,7 +1672,7 @@ internal static partial class LibraryConversion
 
     public static bool ConvertCountCall(ref string line, string name, ref int start, ref int end)
     {
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".Count()", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".Count()", false, true))
         {
             line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count()".Length, $"len({name})");
 
@@ -1691,17 +1691,17 @@ internal static partial class LibraryConversion
             return true;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Clear", "clear", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Clear", "clear", 0))
         {
             return true;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Remove", "remove", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Remove", "remove", 1))
         {
             return true;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".Count", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".Count", false, true))
         {
             line = StringExtensions.ReplaceRange(line, start, name.Length + ".Count".Length, $"len({name})");
 
@@ -1710,30 +1710,30 @@ internal static partial class LibraryConversion
             return true;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Add", "append", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Add", "append", 1))
         {
             // Check for the special index assignment case for use with collection initializer syntax.
-            if (start > 2 && LineScanner._g2017(line, start - 1) == '=')
+            if (start > 2 && LineScanner.PreviousNonSpaceChar(line, start - 1) == '=')
             {
                 int equalsIndex = line.LastIndexOf('=', start);
-                if (line[equalsIndex - 1] != '=' && line[equalsIndex - 1] != '!' && !BracketMatcher._g328(line, equalsIndex, BracketType.Round))
+                if (line[equalsIndex - 1] != '=' && line[equalsIndex - 1] != '!' && !BracketMatcher.IsInside(line, equalsIndex, BracketType.Round))
                 {
                     string indexAssignment = line.Substring(0, start) + $"len({name}) - 1";
-                    line = LineScanner.Copyright_LorriVik_g1971(line) + line.Substring(start) + "\r\n" + indexAssignment;
+                    line = LineScanner.Indentation(line) + line.Substring(start) + "\r\n" + indexAssignment;
                 }
             }
 
             return true;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".Contains(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".Contains(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string argument = BracketMatcher._g318(line, openParen, closeParen);
-                if (argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                string argument = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                if (argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1)
                 {
                     line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{argument} in {name}");
                 }
@@ -1747,15 +1747,15 @@ internal static partial class LibraryConversion
 
     public static void ConvertListMember(ref string line, string name, ref int start, ref int end)
     {
-        char nextChar = LineScanner._g2015(line, end);
+        char nextChar = LineScanner.NextNonSpaceChar(line, end);
         if (nextChar == '[')
         {
             // Special case for "var.Count - 1" as the last index.
             int openBracket = line.IndexOf('[', end);
-            int closeBracket = BracketMatcher.Copyright_LorriVik_g321(line, openBracket);
+            int closeBracket = BracketMatcher.FindClose(line, openBracket);
             if (closeBracket > -1)
             {
-                if (StringExtensions.RemoveSpaces(BracketMatcher._g318(line, openBracket, closeBracket)) == name + ".Count-1")
+                if (StringExtensions.RemoveSpaces(BracketMatcher.TrimmedContents(line, openBracket, closeBracket)) == name + ".Count-1")
                 {
                     line = StringExtensions.ReplaceRange(line, openBracket + 1, closeBracket - openBracket - 1, "-1");
                     return;
@@ -1775,39 +1775,39 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "AddRange", "extend", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "AddRange", "extend", 1))
         {
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Insert", "insert", 2))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Insert", "insert", 2))
         {
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "RemoveAt", "pop", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "RemoveAt", "pop", 1))
         {
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Sort", "sort", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Sort", "sort", 0))
         {
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Reverse", "reverse", 0))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Reverse", "reverse", 0))
         {
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".IndexOf(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".IndexOf(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string argument = BracketMatcher._g318(line, openParen, closeParen);
-                if (argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1)
+                string argument = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                if (argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1)
                 {
                     line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"({name}.index({argument}) if {argument} in {name} else -1)");
 
@@ -1822,7 +1822,7 @@ internal static partial class LibraryConversion
 
     public static void ConvertDictionaryMember(ref string line, string name, ref int start, ref int end, bool supportsIsEmpty, bool usesContains)
     {
-        if (DotNetMemberCalls._g1487(ref line, name, "Add"))
+        if (DotNetMemberCalls.ConvertAddToDictionaryAssignment(ref line, name, "Add"))
         {
             if (name == "base")
             {
@@ -1843,16 +1843,16 @@ internal static partial class LibraryConversion
             containsMethod = "ContainsKey";
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, "." + containsMethod + "(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, "." + containsMethod + "(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string key = BracketMatcher._g318(line, openParen, closeParen);
-                if (key.Length > 0 && LineScanner.Copyright_LorriVik_g1996(key, ',', false).Count == 1)
+                string key = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                if (key.Length > 0 && LineScanner.SplitOutsideLiterals(key, ',', false).Count == 1)
                 {
-                    if (start > 0 && LineScanner._g2017(line, start - 1) == '!')
+                    if (start > 0 && LineScanner.PreviousNonSpaceChar(line, start - 1) == '!')
                     {
                         int notIndex = line.LastIndexOf('!', start);
                         line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{key} not in {name}.keys()");
@@ -1871,14 +1871,14 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".ContainsValue(", false, true))
+        if (end < line.Length && LineScanner.OccursAt(line, end, ".ContainsValue(", false, true))
         {
             int openParen = line.IndexOf('(', end);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen > -1)
             {
-                string value = BracketMatcher._g318(line, openParen, closeParen);
-                if (value.Length > 0 && LineScanner.Copyright_LorriVik_g1996(value, ',', false).Count == 1)
+                string value = BracketMatcher.TrimmedContents(line, openParen, closeParen);
+                if (value.Length > 0 && LineScanner.SplitOutsideLiterals(value, ',', false).Count == 1)
                 {
                     line = StringExtensions.ReplaceRange(line, start, 1 + closeParen - start, $"{value} in {name}.values()");
                     start = StringExtensions._g843(line, name + ".values()", start);
@@ -1889,7 +1889,7 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (DotNetMemberCalls._g1474(ref line, end, "Remove", "pop", 1))
+        if (DotNetMemberCalls.RenameInstanceMethodCall(ref line, end, "Remove", "pop", 1))
         {
             return;
         }
@@ -1899,19 +1899,19 @@ internal static partial class LibraryConversion
             return;
         }
 
-        if (DotNetMemberCalls._g1473(ref line, end, "Values", "values()"))
+        if (DotNetMemberCalls.ConvertPropertyRead(ref line, end, "Values", "values()"))
         {
             return;
         }
 
-        if (DotNetMemberCalls._g1473(ref line, end, "Keys", "keys()"))
+        if (DotNetMemberCalls.ConvertPropertyRead(ref line, end, "Keys", "keys()"))
         {
             return;
         }
 
-        if (supportsIsEmpty && end < line.Length && line[end] == '.' && end < line.Length && LineScanner.Copyright_LorriVik_g1976(line, end, ".IsEmpty", false, true))
+        if (supportsIsEmpty && end < line.Length && line[end] == '.' && end < line.Length && LineScanner.OccursAt(line, end, ".IsEmpty", false, true))
         {
-            if (start > 0 && LineScanner._g2017(line, start - 1) == '!')
+            if (start > 0 && LineScanner.PreviousNonSpaceChar(line, start - 1) == '!')
             {
                 int notIndex = line.LastIndexOf('!', start);
                 line = StringExtensions.ReplaceRange(line, notIndex, end + ".IsEmpty".Length - notIndex, $"len({name}) > 0");

@@ -80,7 +80,7 @@ internal static class LiteralConverter
             return true;
 
         char previous = line[index - 1];
-        if (IdentifierScanning.Copyright_LorriVik_g1271(previous) || previous == '.')
+        if (IdentifierScanning.IsIdentifierChar(previous) || previous == '.')
             return false;
         return !startsWithPoint || (previous != ')' && previous != ']');
     }

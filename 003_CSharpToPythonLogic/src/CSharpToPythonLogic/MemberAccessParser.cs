@@ -110,7 +110,7 @@ internal static class MemberAccessParser
         int end = text.Length;
         while (end > 0 && (text[end - 1] == ')' || text[end - 1] == ']'))
         {
-            int open = BracketMatcher._g322(text, end - 1);
+            int open = BracketMatcher.FindOpen(text, end - 1);
             if (open < 0)
             {
                 access.IsWellFormed = false;
@@ -148,7 +148,7 @@ internal static class MemberAccessParser
         string head = text.Substring(0, end).TrimEnd();
         if (head.EndsWith('>'))
         {
-            int open = BracketMatcher._g322(head, head.Length - 1);
+            int open = BracketMatcher.FindOpen(head, head.Length - 1);
             if (open > 0)
             {
                 access.TypeArguments = head.Substring(open);
@@ -196,7 +196,7 @@ internal static class MemberAccessParser
             }
             else if (c == '<')
             {
-                int close = BracketMatcher.Copyright_LorriVik_g321(text, i);
+                int close = BracketMatcher.FindClose(text, i);
                 if (close > i)
                 {
                     i = close;

@@ -182,7 +182,7 @@ internal sealed class MemberDeclaration
         if (!IsAccessedThroughMethods)
             return;
         int index = -1;
-        while ((index = LineScanner._g2002(statement, qualifiedName, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(statement, qualifiedName, index + 1, true)) > -1)
         {
             int nameIndex = index + qualifiedName.Length - PythonName.Length;
             int startIndex = nameIndex;

@@ -35,7 +35,7 @@ internal static class MemberFinder
             string callTypeArguments = "";
             if (next < code.Length && code[next] == '<')
             {
-                int close = BracketMatcher.Copyright_LorriVik_g321(code, next);
+                int close = BracketMatcher.FindClose(code, next);
                 if (close < 0)
                 {
                     continue;
@@ -46,7 +46,7 @@ internal static class MemberFinder
             int end;
             if (next < code.Length && code[next] == '(')
             {
-                int close = BracketMatcher.Copyright_LorriVik_g321(code, next);
+                int close = BracketMatcher.FindClose(code, next);
                 if (close < 0)
                 {
                     continue;
@@ -93,7 +93,7 @@ internal static class MemberFinder
                 continue;
             }
             int next = SkipSpaces(code, match.NameEnd);
-            bool isCall = next < code.Length && (code[next] == '(' || (code[next] == '<' && BracketMatcher.Copyright_LorriVik_g321(code, next) > next));
+            bool isCall = next < code.Length && (code[next] == '(' || (code[next] == '<' && BracketMatcher.FindClose(code, next) > next));
             if (isCall && kind != MemberKind.Methods)
             {
                 continue;
@@ -127,7 +127,7 @@ internal static class MemberFinder
             return matches;
         }
         int position = backward ? 0 : Math.Max(0, index);
-        while ((position = LineScanner._g1999(code, memberName, position, caseSensitive)) > -1)
+        while ((position = LineScanner.IndexOf(code, memberName, position, caseSensitive)) > -1)
         {
             int end = position + memberName.Length;
             if (backward && index > -1 && position >= index)
@@ -176,7 +176,7 @@ internal static class MemberFinder
             }
             if (i >= 0 && (code[i] == ')' || code[i] == ']' || code[i] == '>'))
             {
-                int open = BracketMatcher._g322(code, i);
+                int open = BracketMatcher.FindOpen(code, i);
                 if (open < 0)
                 {
                     break;
@@ -277,7 +277,7 @@ internal static class MemberFinder
             }
             else
             {
-                typeBefore = (c == '>' && BracketMatcher._g322(code, i) >= 0) || c == ']'
+                typeBefore = (c == '>' && BracketMatcher.FindOpen(code, i) >= 0) || c == ']'
                     || (c == '?' && i > 0 && (IsIdentifierChar(code[i - 1]) || code[i - 1] == '>' || code[i - 1] == ']'));
             }
         }

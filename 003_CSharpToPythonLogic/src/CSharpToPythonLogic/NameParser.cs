@@ -2,7 +2,7 @@
 internal static class NameParser
 {
     /// <summary>The identifier that starts at <paramref name="index"/>.</summary>
-    public static string GetNameAt(string line, int index) => IdentifierScanning._g1278(line, index);
+    public static string GetNameAt(string line, int index) => IdentifierScanning.IdentifierAt(line, index);
 
     /// <summary>Whether the text is a type name.</summary>
     public static bool IsTypeName(string typeName) => TypeNameParser.IsTypeName(typeName);
@@ -21,12 +21,12 @@ internal static class NameParser
         int nameEnd = end;
         if (line[end] == '>')
         {
-            int open = BracketMatcher._g340(line, end);
+            int open = BracketMatcher.FindTypeArgumentsOpen(line, end);
             if (open < 1)
                 return "";
             nameEnd = open - 1;
         }
-        string name = IdentifierScanning.Copyright_LorriVik_g1276(line, nameEnd);
+        string name = IdentifierScanning.QualifiedIdentifierBefore(line, nameEnd);
         if (name.Length == 0)
             return "";
         int start = line.LastIndexOf(name, nameEnd, StringComparison.Ordinal);

@@ -1,4 +1,4 @@
 internal static class NameValidator
 {
-    public static bool IsValid(string name) => IdentifierScanning._g1274(name);
+    public static bool IsValid(string name) => IdentifierScanning.IsIdentifierOrDottedName(name);
 }

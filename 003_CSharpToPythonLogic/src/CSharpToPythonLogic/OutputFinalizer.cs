@@ -16,7 +16,7 @@ internal static class OutputFinalizer
     /// </summary>
     public static void Finish(ref string result)
     {
-        List<string> lines = LineScanner._g1975(result);
+        List<string> lines = LineScanner.SplitLines(result);
         AddGlobalImports(lines);
 
         bool[] endsInString = FindStringContinuations(lines);
@@ -33,7 +33,7 @@ internal static class OutputFinalizer
 
             if (!startsInString && !endsInString[i] && IsBlockHeader(line) && !HasBlockBody(lines, i))
             {
-                finished.Add(LineScanner.Copyright_LorriVik_g1971(line) + LineScanner.IndentUnit + "pass");
+                finished.Add(LineScanner.Indentation(line) + LineScanner.IndentUnit + "pass");
                 isText.Add(false);
             }
         }
@@ -82,13 +82,13 @@ internal static class OutputFinalizer
     /// <summary>Whether the next code line after the header at <paramref name="headerIndex"/> is indented deeper than it.</summary>
     private static bool HasBlockBody(List<string> lines, int headerIndex)
     {
-        int indentation = LineScanner.Copyright_LorriVik_g1971(lines[headerIndex]).Length;
+        int indentation = LineScanner.Indentation(lines[headerIndex]).Length;
         for (int i = headerIndex + 1; i < lines.Count; i++)
         {
             string text = lines[i].Trim();
             if (text.Length == 0 || text.StartsWith('#'))
                 continue;
-            return LineScanner.Copyright_LorriVik_g1971(lines[i]).Length > indentation;
+            return LineScanner.Indentation(lines[i]).Length > indentation;
         }
         return false;
     }
@@ -99,7 +99,7 @@ internal static class OutputFinalizer
         if (text.Length < 2 || !text.EndsWith(':'))
             return false;
 
-        if (!BlockKeywords.Contains(IdentifierScanning._g1278(text, 0)))
+        if (!BlockKeywords.Contains(IdentifierScanning.IdentifierAt(text, 0)))
             return false;
 
         int colonIndex = text.Length - 1;

@@ -8,7 +8,7 @@ internal static class OutputWriter
     {
         HelperFunctions.ClearAllHelperDetermination();
         ConversionNotes.Clear();
-        LineScanner._g1974 = "";
+        LineScanner.CurrentIndentation = "";
     }
 
     /// <summary>Releases the output state when the program ends, the cached converter and its output included.</summary>

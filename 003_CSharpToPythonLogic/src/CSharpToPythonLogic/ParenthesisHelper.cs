@@ -3,13 +3,13 @@
 /// </summary>
 internal static class ParenthesisHelper
 {
-    internal static int FindMatchingCloseBracket(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
+    internal static int FindMatchingCloseBracket(string text, int openIndex) => BracketMatcher.FindClose(text, openIndex);
 
-    internal static int FindMatchingOpenParenthesis(string text, int closeIndex) => BracketMatcher._g322(text, closeIndex);
+    internal static int FindMatchingOpenParenthesis(string text, int closeIndex) => BracketMatcher.FindOpen(text, closeIndex);
 
-    internal static string ContentsBetween(string text, int openIndex) => BracketMatcher._g317(text, openIndex);
+    internal static string ContentsBetween(string text, int openIndex) => BracketMatcher.Contents(text, openIndex);
 
-    internal static string ContentsBetween(string text, int openIndex, int closeIndex) => BracketMatcher._g317(text, openIndex, closeIndex);
+    internal static string ContentsBetween(string text, int openIndex, int closeIndex) => BracketMatcher.Contents(text, openIndex, closeIndex);
 
     /// <summary>
     /// The '(' that opens the argument list of the call whose (qualified) name starts at <paramref name="nameIndex"/>,
@@ -27,7 +27,7 @@ internal static class ParenthesisHelper
         index = SkipSpaces(text, index);
         if (index < text.Length && text[index] == '<')
         {
-            int closeAngle = BracketMatcher._g339(text, index);
+            int closeAngle = BracketMatcher.FindTypeArgumentsClose(text, index);
             if (closeAngle == -1)
                 return -1;
 
@@ -46,7 +46,7 @@ internal static class ParenthesisHelper
         if (openIndex == -1)
             openIndex = FindOpeningParenthesis(text, nameIndex);
 
-        return BracketMatcher._g318(text, openIndex);
+        return BracketMatcher.TrimmedContents(text, openIndex);
     }
 
     private static int SkipSpaces(string text, int index)

@@ -24,13 +24,13 @@ internal static class PropertyNames
         int i = 0;
         while (i < line.Length)
         {
-            bool startsWord = !literal[i] && (i == 0 || !IdentifierScanning.Copyright_LorriVik_g1271(line[i - 1]));
+            bool startsWord = !literal[i] && (i == 0 || !IdentifierScanning.IsIdentifierChar(line[i - 1]));
             if (startsWord && (string.CompareOrdinal(line, i, "get_", 0, 4) == 0 || string.CompareOrdinal(line, i, "set_", 0, 4) == 0))
             {
-                string word = IdentifierScanning._g1278(line, i);
+                string word = IdentifierScanning.IdentifierAt(line, i);
                 string propertyName = word.Substring(4);
                 int end = i + word.Length;
-                if (propertyName.Length > 0 && IdentifierScanning._g1270(propertyName[0]) && LineScanner._g2015(line, end) == '(')
+                if (propertyName.Length > 0 && IdentifierScanning.IsIdentifierStart(propertyName[0]) && LineScanner.NextNonSpaceChar(line, end) == '(')
                 {
                     bool isGetter = line[i] == 'g';
                     if (propertyName == "Item")

@@ -32,7 +32,7 @@ internal static class PythonNameHelpers
 
             if (c == ')' || c == ']' || c == '>')
             {
-                index = BracketMatcher._g322(line, index);
+                index = BracketMatcher.FindOpen(line, index);
                 if (index < 0)
                     return "";
                 index--;
@@ -99,7 +99,7 @@ internal static class PythonNameHelpers
                 continue;
             }
 
-            int open = text[end - 1] == ']' ? BracketMatcher._g322(text, end - 1) : -1;
+            int open = text[end - 1] == ']' ? BracketMatcher.FindOpen(text, end - 1) : -1;
             if (open < 0)
                 break;
             end = open;
@@ -110,7 +110,7 @@ internal static class PythonNameHelpers
 
         if (text.EndsWith('>'))
         {
-            int open = BracketMatcher._g322(text, text.Length - 1);
+            int open = BracketMatcher.FindOpen(text, text.Length - 1);
             if (open > 0)
             {
                 genericSuffix = text.Substring(open);

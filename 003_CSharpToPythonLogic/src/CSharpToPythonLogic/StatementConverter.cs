@@ -44,7 +44,7 @@ internal sealed class StatementConverter
     {
         LineConverter lineConverter = converter ?? new LineConverter();
         bool wasInBlock = lineConverter._g2339;
-        lineConverter._g2347(inBlock);
+        lineConverter.SetStartsInMethodBody(inBlock);
 
         StringBuilder output = new StringBuilder();
         string line = statement;
@@ -52,11 +52,11 @@ internal sealed class StatementConverter
         int lineIndex = 0;
         try
         {
-            lineConverter._g2348(ref line, lines, ref lineIndex, output, true, resetIndent, "");
+            lineConverter.ConvertLine(ref line, lines, ref lineIndex, output, true, resetIndent, "");
         }
         finally
         {
-            lineConverter._g2347(wasInBlock);
+            lineConverter.SetStartsInMethodBody(wasInBlock);
         }
 
         return output.ToString();
@@ -76,7 +76,7 @@ internal sealed class StatementConverter
     /// </summary>
     public static void ConvertControlStatements(ref string line)
     {
-        string indentation = LineScanner.Copyright_LorriVik_g1971(line);
+        string indentation = LineScanner.Indentation(line);
         string statement = line.Trim();
         if (statement.Length == 0)
             return;
@@ -84,7 +84,7 @@ internal sealed class StatementConverter
         if (StartsWithWord(statement, "else") && StartsWithWord(statement.Substring(4).TrimStart(), "if"))
             statement = "elif" + statement.Substring(4).TrimStart().Substring(2);
 
-        string keyword = IdentifierScanning._g1278(statement, 0);
+        string keyword = IdentifierScanning.IdentifierAt(statement, 0);
         switch (keyword)
         {
             case "else":
@@ -140,9 +140,9 @@ internal sealed class StatementConverter
 
         if (IsAssignable(operand))
         {
-            line = LineScanner.Copyright_LorriVik_g1971(line) + operand + " " + operation[0] + "= 1";
+            line = LineScanner.Indentation(line) + operand + " " + operation[0] + "= 1";
         }
-        else if (LineScanner._g1999(operand, operation, 0, true) == -1 && operand.Length > 0)
+        else if (LineScanner.IndexOf(operand, operation, 0, true) == -1 && operand.Length > 0)
         {
             ConversionNotes.Add(IssueID.AssignmentsWithinExpressionsNotConverted);
         }
@@ -186,9 +186,9 @@ internal sealed class StatementConverter
 
             if (!literal[i] && c == '!' && next != '=')
             {
-                char previous = LineScanner._g2017(line, i - 1);
+                char previous = LineScanner.PreviousNonSpaceChar(line, i - 1);
                 bool afterOperand = previous == ')' || previous == ']'
-                    || (IdentifierScanning.Copyright_LorriVik_g1271(previous) && !WordsBeforeOperand.Contains(IdentifierScanning._g1275(line, i - 1)));
+                    || (IdentifierScanning.IsIdentifierChar(previous) && !WordsBeforeOperand.Contains(IdentifierScanning.IdentifierBefore(line, i - 1)));
                 if (afterOperand)
                 {
                     ConversionNotes.Add(IssueID.NullForgivingOperator);
@@ -213,9 +213,9 @@ internal sealed class StatementConverter
             return;
 
         line = result.ToString();
-        LineScanner._g2003(ref line);
-        line = LineScanner._g1993(line, "( ", "(", true, true);
-        line = LineScanner._g1993(line, " )", ")", true, true);
+        LineScanner.CollapseWhiteSpace(ref line);
+        line = LineScanner.ReplaceOutsideLiterals(line, "( ", "(", true, true);
+        line = LineScanner.ReplaceOutsideLiterals(line, " )", ")", true, true);
     }
 
     /// <summary>
@@ -225,13 +225,13 @@ internal sealed class StatementConverter
     public static void ConvertObjectCreation(ref string line)
     {
         int newIndex = -1;
-        while ((newIndex = LineScanner._g2002(line, "new", newIndex + 1, true)) > -1)
+        while ((newIndex = LineScanner.IndexOfWord(line, "new", newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
 
             int afterNew = newIndex + "new".Length;
-            char next = LineScanner._g2015(line, afterNew);
+            char next = LineScanner.NextNonSpaceChar(line, afterNew);
             if (next == '[')
             {
                 ConvertImplicitArray(ref line, newIndex);
@@ -241,7 +241,7 @@ internal sealed class StatementConverter
             if (afterNew >= line.Length || !char.IsWhiteSpace(line[afterNew]))
                 continue;
 
-            string typeName = IdentifierScanning._g1279(line, afterNew);
+            string typeName = IdentifierScanning.QualifiedIdentifierAt(line, afterNew);
             if (typeName.Length == 0)
                 continue;
 
@@ -249,21 +249,21 @@ internal sealed class StatementConverter
             int position = typeStart + typeName.Length;
             int typeArgumentsStart = -1;
             int typeArgumentsEnd = -1;
-            if (LineScanner._g2015(line, position) == '<')
+            if (LineScanner.NextNonSpaceChar(line, position) == '<')
             {
                 typeArgumentsStart = line.IndexOf('<', position);
-                typeArgumentsEnd = BracketMatcher._g339(line, typeArgumentsStart);
+                typeArgumentsEnd = BracketMatcher.FindTypeArgumentsClose(line, typeArgumentsStart);
                 if (typeArgumentsEnd == -1)
                     continue;
                 position = typeArgumentsEnd + 1;
             }
 
-            char afterType = LineScanner._g2015(line, position);
+            char afterType = LineScanner.NextNonSpaceChar(line, position);
             if (afterType == '(')
             {
                 int openParen = line.IndexOf('(', position);
-                int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
-                if (closeParen == -1 || LineScanner._g2015(line, closeParen + 1) == '{')
+                int closeParen = BracketMatcher.FindClose(line, openParen);
+                if (closeParen == -1 || LineScanner.NextNonSpaceChar(line, closeParen + 1) == '{')
                     continue;
 
                 line = line.Substring(0, newIndex) + typeName + line.Substring(openParen);
@@ -278,8 +278,8 @@ internal sealed class StatementConverter
     private static void ConvertImplicitArray(ref string line, int newIndex)
     {
         int openBracket = line.IndexOf('[', newIndex);
-        int closeBracket = BracketMatcher.Copyright_LorriVik_g321(line, openBracket);
-        if (closeBracket == -1 || BracketMatcher._g317(line, openBracket, closeBracket).Trim(',', ' ').Length > 0)
+        int closeBracket = BracketMatcher.FindClose(line, openBracket);
+        if (closeBracket == -1 || BracketMatcher.Contents(line, openBracket, closeBracket).Trim(',', ' ').Length > 0)
             return;
 
         ReplaceInitializer(ref line, newIndex, closeBracket + 1);
@@ -287,36 +287,36 @@ internal sealed class StatementConverter
 
     private static void ConvertArrayCreation(ref string line, int newIndex, string typeName, int openBracket)
     {
-        int closeBracket = BracketMatcher.Copyright_LorriVik_g321(line, openBracket);
+        int closeBracket = BracketMatcher.FindClose(line, openBracket);
         if (closeBracket == -1)
             return;
 
-        string size = BracketMatcher._g318(line, openBracket, closeBracket);
-        if (LineScanner._g2015(line, closeBracket + 1) == '{')
+        string size = BracketMatcher.TrimmedContents(line, openBracket, closeBracket);
+        if (LineScanner.NextNonSpaceChar(line, closeBracket + 1) == '{')
         {
             ReplaceInitializer(ref line, newIndex, closeBracket + 1);
             return;
         }
 
-        if (size.Length == 0 || LineScanner.Copyright_LorriVik_g1996(size, ',', false).Count != 1 || LineScanner._g2015(line, closeBracket + 1) == '[')
+        if (size.Length == 0 || LineScanner.SplitOutsideLiterals(size, ',', false).Count != 1 || LineScanner.NextNonSpaceChar(line, closeBracket + 1) == '[')
             return;
 
-        string sizeOperand = IdentifierScanning._g1274(size) || int.TryParse(size, out _) ? size : "(" + size + ")";
+        string sizeOperand = IdentifierScanning.IsIdentifierOrDottedName(size) || int.TryParse(size, out _) ? size : "(" + size + ")";
         line = line.Substring(0, newIndex) + "[" + DefaultValue(typeName) + "] * " + sizeOperand + line.Substring(closeBracket + 1);
     }
 
     /// <summary>Replaces "new ...[] { a, b }" (from newIndex, the initializer's '{' at or after searchFrom) by "[a, b]".</summary>
     private static void ReplaceInitializer(ref string line, int newIndex, int searchFrom)
     {
-        if (LineScanner._g2015(line, searchFrom) != '{')
+        if (LineScanner.NextNonSpaceChar(line, searchFrom) != '{')
             return;
 
         int openBrace = line.IndexOf('{', searchFrom);
-        int closeBrace = BracketMatcher.Copyright_LorriVik_g321(line, openBrace);
+        int closeBrace = BracketMatcher.FindClose(line, openBrace);
         if (closeBrace == -1)
             return;
 
-        string elements = BracketMatcher._g318(line, openBrace, closeBrace);
+        string elements = BracketMatcher.TrimmedContents(line, openBrace, closeBrace);
         line = line.Substring(0, newIndex) + "[" + elements + "]" + line.Substring(closeBrace + 1);
     }
 
@@ -372,14 +372,14 @@ internal sealed class StatementConverter
         if (rest[0] != '(')
             return statement;
 
-        int closeParen = BracketMatcher.Copyright_LorriVik_g321(rest, 0);
+        int closeParen = BracketMatcher.FindClose(rest, 0);
         if (closeParen == -1)
             return statement;
 
         if (rest.Substring(closeParen + 1).Trim().Length > 0)
             ConversionNotes.Add(IssueID.CatchFilter);
 
-        string declaration = BracketMatcher._g318(rest, 0, closeParen);
+        string declaration = BracketMatcher.TrimmedContents(rest, 0, closeParen);
         int space = declaration.LastIndexOf(' ');
         if (space == -1)
             return "except " + declaration + ":";
@@ -391,12 +391,12 @@ internal sealed class StatementConverter
     {
         string header = statement.TrimEnd(':').TrimEnd();
         int openParen = header.IndexOf('(');
-        int closeParen = BracketMatcher.Copyright_LorriVik_g321(header, openParen);
+        int closeParen = BracketMatcher.FindClose(header, openParen);
         if (openParen == -1 || closeParen != header.Length - 1)
             return statement;
 
-        string loop = BracketMatcher._g318(header, openParen, closeParen);
-        int inIndex = LineScanner._g2002(loop, "in", 0, true);
+        string loop = BracketMatcher.TrimmedContents(header, openParen, closeParen);
+        int inIndex = LineScanner.IndexOfWord(loop, "in", 0, true);
         if (inIndex == -1)
             return statement;
 
@@ -447,7 +447,7 @@ internal sealed class StatementConverter
         if (condition.Length == 0)
             return statement;
 
-        if (condition[0] == '(' && BracketMatcher.Copyright_LorriVik_g321(condition, 0) == condition.Length - 1)
+        if (condition[0] == '(' && BracketMatcher.FindClose(condition, 0) == condition.Length - 1)
             condition = condition.Substring(1, condition.Length - 2).Trim();
         else if (!hasColon && condition.EndsWith(';'))
             return statement;
@@ -457,27 +457,27 @@ internal sealed class StatementConverter
 
     private static bool StartsWithWord(string text, string word)
     {
-        return text.StartsWith(word, StringComparison.Ordinal) && (text.Length == word.Length || !IdentifierScanning.Copyright_LorriVik_g1271(text[word.Length]));
+        return text.StartsWith(word, StringComparison.Ordinal) && (text.Length == word.Length || !IdentifierScanning.IsIdentifierChar(text[word.Length]));
     }
 
     /// <summary>True for a variable, member or element that can be assigned ("i", "this.count", "items[i]").</summary>
     private static bool IsAssignable(string operand)
     {
         string name = operand.TrimStart('@');
-        if (name.Length == 0 || !IdentifierScanning._g1270(name[0]))
+        if (name.Length == 0 || !IdentifierScanning.IsIdentifierStart(name[0]))
             return false;
 
         int i = 0;
         while (i < operand.Length)
         {
             char c = operand[i];
-            if (IdentifierScanning.Copyright_LorriVik_g1271(c) || c == '.' || c == '@')
+            if (IdentifierScanning.IsIdentifierChar(c) || c == '.' || c == '@')
             {
                 i++;
             }
             else if (c == '[' || c == '(')
             {
-                int close = BracketMatcher.Copyright_LorriVik_g321(operand, i);
+                int close = BracketMatcher.FindClose(operand, i);
                 if (close == -1)
                     return false;
                 i = close + 1;

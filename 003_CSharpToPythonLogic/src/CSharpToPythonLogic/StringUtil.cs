@@ -1,25 +1,25 @@
 /// <summary>Code-aware line scanning for the Python final pass (the scanning is done by <see cref="LineScanner"/>), plus line finishing.</summary>
 internal static class StringUtil
 {
-    public static List<string> SplitLines(string text) => LineScanner._g1975(text);
+    public static List<string> SplitLines(string text) => LineScanner.SplitLines(text);
 
-    public static bool StartsWithAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => LineScanner.Copyright_LorriVik_g1976(text, index, value, skipWhiteSpace, caseSensitive);
+    public static bool StartsWithAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => LineScanner.OccursAt(text, index, value, skipWhiteSpace, caseSensitive);
 
-    public static string ReplaceFirst(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => LineScanner._g1993(text, find, replacement, replaceAll, caseSensitive);
+    public static string ReplaceFirst(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => LineScanner.ReplaceOutsideLiterals(text, find, replacement, replaceAll, caseSensitive);
 
-    public static string ReplaceWord(string text, string word, string replacement, bool replaceAll, bool caseSensitive) => LineScanner._g1995(text, word, replacement, replaceAll, caseSensitive);
+    public static string ReplaceWord(string text, string word, string replacement, bool replaceAll, bool caseSensitive) => LineScanner.ReplaceWord(text, word, replacement, replaceAll, caseSensitive);
 
-    public static List<string> SplitNotInBrackets(string text, char separator, bool trimParts) => LineScanner.Copyright_LorriVik_g1996(text, separator, trimParts);
+    public static List<string> SplitNotInBrackets(string text, char separator, bool trimParts) => LineScanner.SplitOutsideLiterals(text, separator, trimParts);
 
-    public static int IndexOfNotInQuotes(string text, string value, int startIndex, bool caseSensitive) => LineScanner._g1999(text, value, startIndex, caseSensitive);
+    public static int IndexOfNotInQuotes(string text, string value, int startIndex, bool caseSensitive) => LineScanner.IndexOf(text, value, startIndex, caseSensitive);
 
-    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => LineScanner._g2002(text, word, startIndex, caseSensitive);
+    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => LineScanner.IndexOfWord(text, word, startIndex, caseSensitive);
 
-    public static char NextNonWhiteSpaceChar(string text, int index) => LineScanner._g2015(text, index);
+    public static char NextNonWhiteSpaceChar(string text, int index) => LineScanner.NextNonSpaceChar(text, index);
 
-    public static char PriorNonWhiteSpaceChar(string text, int index) => LineScanner._g2017(text, index);
+    public static char PriorNonWhiteSpaceChar(string text, int index) => LineScanner.PreviousNonSpaceChar(text, index);
 
-    public static string Repeat(int count, string text) => LineScanner.Copyright_LorriVik_g2021(count, text);
+    public static string Repeat(int count, string text) => LineScanner.Repeat(count, text);
 
     /// <summary>The line without its statement terminator: trailing ';' outside literals and trailing white space removed.</summary>
     public static string FinishLine(string line)

@@ -1,11 +1,11 @@
 /// <summary>Code-aware scanning of expressions (done by <see cref="LineScanner"/>) and plain ordinal string operations.</summary>
 internal static class StringUtilities
 {
-    public static List<string> SplitOutsideBrackets(string text, char separator, bool trimParts) => LineScanner.Copyright_LorriVik_g1996(text, separator, trimParts);
+    public static List<string> SplitOutsideBrackets(string text, char separator, bool trimParts) => LineScanner.SplitOutsideLiterals(text, separator, trimParts);
 
     public static int CountOutsideBrackets(string text, char value) => LineScanner.CountOutsideBrackets(text, value);
 
-    public static char NextNonWhitespace(string text, int index) => LineScanner._g2015(text, index);
+    public static char NextNonWhitespace(string text, int index) => LineScanner.NextNonSpaceChar(text, index);
 
     public static string RemoveSpaces(string text) => StringExtensions.RemoveSpaces(text);
 
@@ -26,7 +26,7 @@ internal static class StringUtilities
     public static int FindInvocationStart(string code, string name, int argumentCount)
     {
         int index = -1;
-        while ((index = LineScanner._g2002(code, name, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(code, name, index + 1, true)) > -1)
         {
             int next = index + name.Length;
             while (next < code.Length && char.IsWhiteSpace(code[next]))
@@ -34,7 +34,7 @@ internal static class StringUtilities
 
             if (next < code.Length && code[next] == '<')
             {
-                int closeAngle = BracketMatcher._g339(code, next);
+                int closeAngle = BracketMatcher.FindTypeArgumentsClose(code, next);
                 if (closeAngle < 0)
                     continue;
 
@@ -46,12 +46,12 @@ internal static class StringUtilities
             if (next >= code.Length || code[next] != '(')
                 continue;
 
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(code, next);
+            int closeParen = BracketMatcher.FindClose(code, next);
             if (closeParen < 0)
                 continue;
 
             string arguments = code.Substring(next + 1, closeParen - next - 1);
-            int count = arguments.Trim().Length == 0 ? 0 : LineScanner.Copyright_LorriVik_g1996(arguments, ',', false).Count;
+            int count = arguments.Trim().Length == 0 ? 0 : LineScanner.SplitOutsideLiterals(arguments, ',', false).Count;
             if (count == argumentCount)
                 return index;
         }

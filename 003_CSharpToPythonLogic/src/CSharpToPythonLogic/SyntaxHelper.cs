@@ -27,7 +27,7 @@ internal static class SyntaxHelper
         if (nameIndex == -1)
             return -1;
 
-        return LineExpressions._g1763(codeLine, nameIndex, memberName, out typeArguments);
+        return LineExpressions.CallArgumentsOpen(codeLine, nameIndex, memberName, out typeArguments);
     }
 
     public static int FindArgumentListStart(string codeLine, int index, string memberName) => FindArgumentListStart(codeLine, index, memberName, out _);
@@ -41,10 +41,10 @@ internal static class SyntaxHelper
     public static void ConvertDeclarations(ref string line)
     {
         string code = line.Trim();
-        if (code.Length == 0 || code.EndsWith(':') || StatementWords.Contains(IdentifierScanning._g1278(code, 0)))
+        if (code.Length == 0 || code.EndsWith(':') || StatementWords.Contains(IdentifierScanning.IdentifierAt(code, 0)))
             return;
 
-        if (!VariableDeclarations._g2592(code, false, out _, out string typeName, out string arraySuffix, out List<string> names, out List<string> values, out string typeArguments, out _))
+        if (!VariableDeclarations.TryParse(code, false, out _, out string typeName, out string arraySuffix, out List<string> names, out List<string> values, out string typeArguments, out _))
             return;
 
         if (StatementWords.Contains(typeName))
@@ -61,7 +61,7 @@ internal static class SyntaxHelper
                 assigned.Add(PythonTypeLookup.DefaultValueFor(typeName, typeArguments, false));
         }
 
-        line = LineScanner.Copyright_LorriVik_g1971(line) + string.Join(", ", names) + " = " + string.Join(", ", assigned);
+        line = LineScanner.Indentation(line) + string.Join(", ", names) + " = " + string.Join(", ", assigned);
     }
 
     /// <summary>
@@ -88,16 +88,16 @@ internal static class SyntaxHelper
         if (BracketMatcher.NestingDepth(code, code.Length) > 0)
             return false;
 
-        string joined = LineScanner.Copyright_LorriVik_g1971(line) + code + (nextCode.StartsWith('.') ? "" : " ") + nextCode;
+        string joined = LineScanner.Indentation(line) + code + (nextCode.StartsWith('.') ? "" : " ") + nextCode;
         if (comment.Length > 0)
         {
             if (CommentsConverter.IndexOfLineComment(nextCode) == -1)
             {
-                joined += " " + LineComments._g344 + comment;
+                joined += " " + LineComments.Marker + comment;
             }
             else
             {
-                lines.Insert(nextIndex, LineScanner.Copyright_LorriVik_g1971(line) + LineComments._g344 + comment);
+                lines.Insert(nextIndex, LineScanner.Indentation(line) + LineComments.Marker + comment);
                 nextIndex++;
             }
         }
@@ -113,11 +113,11 @@ internal static class SyntaxHelper
             return -1;
 
         int position = index - 1;
-        while ((position = LineScanner._g1999(codeLine, memberName, position + 1, true)) > -1)
+        while ((position = LineScanner.IndexOf(codeLine, memberName, position + 1, true)) > -1)
         {
             int end = position + memberName.Length;
-            bool startsWord = position == 0 || !IdentifierScanning.Copyright_LorriVik_g1271(codeLine[position - 1]);
-            bool endsWord = end >= codeLine.Length || !IdentifierScanning.Copyright_LorriVik_g1271(codeLine[end]);
+            bool startsWord = position == 0 || !IdentifierScanning.IsIdentifierChar(codeLine[position - 1]);
+            bool endsWord = end >= codeLine.Length || !IdentifierScanning.IsIdentifierChar(codeLine[end]);
             if (startsWord && endsWord)
                 return position;
         }
@@ -131,8 +131,8 @@ internal static class SyntaxHelper
         if (",.=+-*/%&|^<?".IndexOf(last) > -1)
             return !code.EndsWith("++", StringComparison.Ordinal) && !code.EndsWith("--", StringComparison.Ordinal) && !LineScanner.IsInsideLiteral(code, code.Length - 1);
 
-        string lastWord = IdentifierScanning._g1275(code, -1);
-        return (lastWord == "and" || lastWord == "or" || lastWord == "not") && code.Length > lastWord.Length && !IdentifierScanning.Copyright_LorriVik_g1271(code[code.Length - lastWord.Length - 1]);
+        string lastWord = IdentifierScanning.IdentifierBefore(code, -1);
+        return (lastWord == "and" || lastWord == "or" || lastWord == "not") && code.Length > lastWord.Length && !IdentifierScanning.IsIdentifierChar(code[code.Length - lastWord.Length - 1]);
     }
 
     private static bool StartsWithOperator(string code)

@@ -1,6 +1,6 @@
 internal static class TextHelpers
 {
-    public static char NextNonSpaceChar(string text, int index) => LineScanner._g2015(text, index);
+    public static char NextNonSpaceChar(string text, int index) => LineScanner.NextNonSpaceChar(text, index);
 
     public static bool StartsWith(string text, string value) => StringExtensions.StartsWithOrdinal(text, value);
 

@@ -33,7 +33,7 @@ internal static class TypeCheckConverter
         ConvertTypeOf(ref line);
 
         int isIndex = -1;
-        while ((isIndex = LineScanner._g2002(line, "is", isIndex + 1, true)) > -1)
+        while ((isIndex = LineScanner.IndexOfWord(line, "is", isIndex + 1, true)) > -1)
         {
             if (AppCore.CancelRequested)
                 return;
@@ -41,13 +41,13 @@ internal static class TypeCheckConverter
             int patternStart = isIndex + "is".Length;
             bool negated = false;
             string rest = line.Substring(patternStart).TrimStart();
-            if (LineScanner.Copyright_LorriVik_g1976(rest, 0, "not ", false, true))
+            if (LineScanner.OccursAt(rest, 0, "not ", false, true))
             {
                 negated = true;
                 rest = rest.Substring("not".Length).TrimStart();
             }
 
-            if (LineScanner.Copyright_LorriVik_g1976(rest, 0, "None", false, true) && (rest.Length == 4 || !IdentifierScanning.Copyright_LorriVik_g1271(rest[4])))
+            if (LineScanner.OccursAt(rest, 0, "None", false, true) && (rest.Length == 4 || !IdentifierScanning.IsIdentifierChar(rest[4])))
                 continue;
 
             string left = LogicalOperands.TraverseLeft(line, isIndex, Precedence.BitShifts);
@@ -75,7 +75,7 @@ internal static class TypeCheckConverter
 
         foreach (string relational in RelationalOperators)
         {
-            if (LineScanner.Copyright_LorriVik_g1976(line, patternIndex, relational, false, true))
+            if (LineScanner.OccursAt(line, patternIndex, relational, false, true))
             {
                 string value = LogicalOperands.TraverseRight(line, patternIndex + relational.Length - 1, Precedence.UnaryOps);
                 if (value.Trim().Length == 0)
@@ -91,7 +91,7 @@ internal static class TypeCheckConverter
             return false;
 
         char first = line[patternIndex];
-        if (first == '{' || first == '(' || first == '[' || LineScanner.Copyright_LorriVik_g1976(line, patternIndex, "var ", false, true))
+        if (first == '{' || first == '(' || first == '[' || LineScanner.OccursAt(line, patternIndex, "var ", false, true))
         {
             ConversionNotes.Add(IssueID.IsOperatorUnsupportedPattern);
             return false;
@@ -116,7 +116,7 @@ internal static class TypeCheckConverter
             return !EndsInCombinator(line, patternEnd);
         }
 
-        string designation = IdentifierScanning._g1278(line, patternEnd);
+        string designation = IdentifierScanning.IdentifierAt(line, patternEnd);
         if (designation.Length > 0 && designation != "and" && designation != "or" && designation != "if" && designation != "else")
         {
             if (negated)
@@ -157,14 +157,14 @@ internal static class TypeCheckConverter
     /// <summary>A pattern combined with "and"/"or" goes on past the converted part (C# 9 pattern combinators): not converted.</summary>
     private static bool EndsInCombinator(string line, int patternEnd)
     {
-        string nextWord = IdentifierScanning._g1278(line, patternEnd);
+        string nextWord = IdentifierScanning.IdentifierAt(line, patternEnd);
         if (nextWord != "and" && nextWord != "or")
             return false;
 
         int afterWord = line.IndexOf(nextWord, patternEnd, StringComparison.Ordinal) + nextWord.Length;
-        char next = LineScanner._g2015(line, afterWord);
-        bool isPattern = next == '<' || next == '>' || next == '{' || LineScanner.Copyright_LorriVik_g1976(line, afterWord, "not ", true, true)
-            || (next != '\0' && !IdentifierScanning.Copyright_LorriVik_g1271(next) && next != '(' && next != '"' && next != '\'');
+        char next = LineScanner.NextNonSpaceChar(line, afterWord);
+        bool isPattern = next == '<' || next == '>' || next == '{' || LineScanner.OccursAt(line, afterWord, "not ", true, true)
+            || (next != '\0' && !IdentifierScanning.IsIdentifierChar(next) && next != '(' && next != '"' && next != '\'');
         if (isPattern)
             ConversionNotes.Add(IssueID.IsOperatorUnsupportedPattern);
         return isPattern;
@@ -172,7 +172,7 @@ internal static class TypeCheckConverter
 
     private static bool IsConstantWord(string line, int index)
     {
-        string word = IdentifierScanning._g1278(line, index);
+        string word = IdentifierScanning.IdentifierAt(line, index);
         return word == "True" || word == "False" || word == "None";
     }
 
@@ -194,17 +194,17 @@ internal static class TypeCheckConverter
     private static void ConvertTypeOf(ref string line)
     {
         int index = -1;
-        while ((index = LineScanner._g2002(line, "typeof", index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(line, "typeof", index + 1, true)) > -1)
         {
-            if (LineScanner._g2015(line, index + "typeof".Length) != '(')
+            if (LineScanner.NextNonSpaceChar(line, index + "typeof".Length) != '(')
                 continue;
 
             int openParen = line.IndexOf('(', index + "typeof".Length);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             if (closeParen == -1)
                 return;
 
-            string type = BracketMatcher._g318(line, openParen, closeParen);
+            string type = BracketMatcher.TrimmedContents(line, openParen, closeParen);
             if (type.Length == 0)
                 continue;
 

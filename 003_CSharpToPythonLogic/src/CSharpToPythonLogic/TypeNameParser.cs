@@ -381,7 +381,7 @@ internal static class TypeNameParser
         return index;
     }
 
-    private static int MatchForward(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
+    private static int MatchForward(string text, int openIndex) => BracketMatcher.FindClose(text, openIndex);
 
-    private static int MatchBackward(string text, int closeIndex) => BracketMatcher._g322(text, closeIndex);
+    private static int MatchBackward(string text, int closeIndex) => BracketMatcher.FindOpen(text, closeIndex);
 }

@@ -10,9 +10,9 @@ internal static class TypeParameterParser
         List<string> names = TypeNameParser.SplitTypeArguments(typeParameters);
         for (int i = 0; i < names.Count; i++)
         {
-            if (LineScanner.Copyright_LorriVik_g1976(names[i], 0, "in ", false, true))
+            if (LineScanner.OccursAt(names[i], 0, "in ", false, true))
                 names[i] = names[i].Substring("in ".Length).Trim();
-            else if (LineScanner.Copyright_LorriVik_g1976(names[i], 0, "out ", false, true))
+            else if (LineScanner.OccursAt(names[i], 0, "out ", false, true))
                 names[i] = names[i].Substring("out ".Length).Trim();
         }
         return names;

@@ -157,9 +157,9 @@ internal sealed class VariableDeclaration
         if (Type.TypeName.Length == 0)
             return;
 
-        string className = IdentifierScanning._g1275(ShortName(DeclaringTypeName), -1);
+        string className = IdentifierScanning.IdentifierBefore(ShortName(DeclaringTypeName), -1);
         int index = -1;
-        while ((index = LineScanner.Copyright_LorriVik_g2001(statement, name, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfToken(statement, name, index + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;

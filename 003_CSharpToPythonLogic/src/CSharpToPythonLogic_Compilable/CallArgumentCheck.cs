@@ -18,7 +18,7 @@ internal static class CallArgumentCheck
     /// (a string for a number, a number for a string, null for a non-nullable value type...). Arguments past the last
     /// parameter go to a params array, whose element type they must fit.
     /// </summary>
-    public static bool Copyright_LorriVik_g791(List<string> arguments, ConvertedNameInfo method, IReadOnlyList<Parameter> parameters)
+    public static bool HasMismatchedArgument(List<string> arguments, ConvertedNameInfo method, IReadOnlyList<Parameter> parameters)
     {
         if (arguments == null || parameters == null || parameters.Count == 0)
             return false;
@@ -27,7 +27,7 @@ internal static class CallArgumentCheck
         {
             Parameter parameter = parameters[Math.Min(i, parameters.Count - 1)];
             if (i >= parameters.Count && !parameter.IsParamArray)
-                return !method._g380;
+                return !method.HasParamsArray;
 
             string argument = arguments[i].Trim();
             int colon = NamedArgumentColon(argument);
@@ -94,7 +94,7 @@ internal static class CallArgumentCheck
         if (argument.Length == 0)
             return "";
 
-        if (LineScanner.Copyright_LorriVik_g1991(argument, 0) == argument.Length - 1)
+        if (LineScanner.ClosingDelimiterIndex(argument, 0) == argument.Length - 1)
             return argument[0] == '\'' ? "char" : "string";
 
         if (argument == "true" || argument == "false")
@@ -124,7 +124,7 @@ internal static class CallArgumentCheck
     /// <summary>Index of the ':' of a named argument ("name: value"); -1 if the argument is not named.</summary>
     private static int NamedArgumentColon(string argument)
     {
-        string name = IdentifierScanning._g1278(argument, 0);
+        string name = IdentifierScanning.IdentifierAt(argument, 0);
         if (name.Length == 0)
             return -1;
 

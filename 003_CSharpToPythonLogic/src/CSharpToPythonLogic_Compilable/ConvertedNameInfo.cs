@@ -8,50 +8,50 @@ internal sealed class ConvertedNameInfo
         bool isPartial, bool convertMemberReferences)
     {
         _name = name ?? "";
-        _g373 = isMethod;
-        _g374 = isLocal;
-        _g375 = isClassLevel;
-        _g378 = maximumArguments;
-        _g379 = minimumArguments;
-        _g380 = hasParamArray;
+        IsMethod = isMethod;
+        IsLocal = isLocal;
+        IsTypeLevel = isClassLevel;
+        MaximumArgumentCount = maximumArguments;
+        MinimumArgumentCount = minimumArguments;
+        HasParamsArray = hasParamArray;
         IsPartial = isPartial;
-        Copyright_LorriVik_g381 = convertMemberReferences;
+        ConvertsMemberReferences = convertMemberReferences;
     }
 
     public string _name { get; private set; }
 
     /// <summary>The name is a method.</summary>
-    public bool _g373 { get; }
+    public bool IsMethod { get; }
 
     /// <summary>The name is local to a method body (not a member).</summary>
-    public bool _g374 { get; }
+    public bool IsLocal { get; }
 
     /// <summary>The name is declared at type level (a type or a member of the current type).</summary>
-    public bool _g375 { get; }
+    public bool IsTypeLevel { get; }
 
     /// <summary>The member is static.</summary>
     public bool Copyright_LorriVik_g376 { get; set; }
 
     /// <summary>The name may be followed by an argument list without being a call (a delegate or a callable value).</summary>
-    public bool _g377 { get; set; }
+    public bool MayBeCalledAsValue { get; set; }
 
     /// <summary>The most arguments a call takes.</summary>
-    public int _g378 { get; }
+    public int MaximumArgumentCount { get; }
 
     /// <summary>The fewest arguments a call takes.</summary>
-    public int _g379 { get; }
+    public int MinimumArgumentCount { get; }
 
     /// <summary>The method has a params array, so a call may pass more than the most arguments.</summary>
-    public bool _g380 { get; }
+    public bool HasParamsArray { get; }
 
     /// <summary>The references to the type's members are converted too.</summary>
-    public bool Copyright_LorriVik_g381 { get; }
+    public bool ConvertsMemberReferences { get; }
 
     /// <summary>The type is generic, so a reference must carry the same type arguments to match.</summary>
-    public bool _g382 { get; set; }
+    public bool IsGeneric { get; set; }
 
     /// <summary>The type argument list of the type, or "".</summary>
-    public string _g383 { get; set; } = "";
+    public string TypeArguments { get; set; } = "";
 
     public bool IsPartial { get; }
 
@@ -59,7 +59,7 @@ internal sealed class ConvertedNameInfo
     public string ParentName { get; private set; } = "";
 
     /// <summary>Records the parent the name is reached through and the member name it stands for there.</summary>
-    public void _g384(string parentName, string memberName)
+    public void SetParent(string parentName, string memberName)
     {
         ParentName = parentName ?? "";
         if (!string.IsNullOrEmpty(memberName))

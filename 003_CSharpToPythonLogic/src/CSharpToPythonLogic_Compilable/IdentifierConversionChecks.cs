@@ -16,7 +16,7 @@ internal static partial class IdentifierConversionChecks
     public static bool FindMethodCallToConvert(string code, string identifier, int identifierIndex, out string prefix, out int startIndex, out int endIndex, bool programOrFileIsVB, ConvertedNameInfo tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isHandledForm = false)
     {
         // Find if the code accesses the identifier from another object, where the object name is listed as the Prefix.
-        if (IdentifierScanning._g1277(code, identifierIndex))
+        if (IdentifierScanning.FollowsDot(code, identifierIndex))
         {
             prefix = GetPrefix(code, identifierIndex);
             if (prefix.Length > 0)
@@ -39,10 +39,10 @@ internal static partial class IdentifierConversionChecks
         // Find if it's a method call:
         int startBracketMethodCall;
         string endingOnly;
-        startBracketMethodCall = LineExpressions._g1763(code, identifierIndex, identifier, out endingOnly);
+        startBracketMethodCall = LineExpressions.CallArgumentsOpen(code, identifierIndex, identifier, out endingOnly);
         if (startBracketMethodCall > -1)
         {
-            endIndex = 1 + BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
+            endIndex = 1 + BracketMatcher.FindClose(code, startBracketMethodCall);
         }
         else
         {
@@ -69,7 +69,7 @@ internal static partial class IdentifierConversionChecks
         assignedValue = "";
         assignmentOperator = "";
 
-        LineExpressions.Copyright_LorriVik_g1786(code, identifierIndex + identifier.Length, Precedence.None);
+        LineExpressions.OperandBefore(code, identifierIndex + identifier.Length, Precedence.None);
         ReadOnlySpan<char> afterIdentifier = code.AsSpan(identifierIndex + identifier.Length).TrimStart();
         if (afterIdentifier.Length > 0)
         {
@@ -110,7 +110,7 @@ internal static partial class IdentifierConversionChecks
         if (assignmentOperator.Length > 0)
         {
             int AssignmentOperatorIndex = StringExtensions._g843(code, assignmentOperator, identifierIndex + identifier.Length);
-            if (assignmentOperator == "=" && BracketMatcher._g328(code, AssignmentOperatorIndex, BracketType.Curly))
+            if (assignmentOperator == "=" && BracketMatcher.IsInside(code, AssignmentOperatorIndex, BracketType.Curly))
             {
                 assignedValue = "";
             }
@@ -130,7 +130,7 @@ internal static partial class IdentifierConversionChecks
         assignedValue = "";
         assignmentOperator = "";
 
-        int afterIndex = BracketMatcher.Copyright_LorriVik_g321(code, openBracketIndex);
+        int afterIndex = BracketMatcher.FindClose(code, openBracketIndex);
         if (afterIndex > -1)
         {
             ReadOnlySpan<char> afterIdentifier = code.AsSpan(afterIndex + 1).TrimStart();
@@ -186,7 +186,7 @@ internal static partial class IdentifierConversionChecks
         {
             return ret;
         }
-        char pd = LineScanner._g2017(code, identifierIndex - 1);
+        char pd = LineScanner.PreviousNonSpaceChar(code, identifierIndex - 1);
         if (pd == '}' || pd == ',')
         {
             return "";
@@ -194,15 +194,15 @@ internal static partial class IdentifierConversionChecks
         string pre;
         if (identifierIndex - 2 > 0 && code[identifierIndex - 2] == '?')
         {
-            pre = LineExpressions.Copyright_LorriVik_g1786(code, identifierIndex - 2, Precedence.None).Trim();
+            pre = LineExpressions.OperandBefore(code, identifierIndex - 2, Precedence.None).Trim();
         }
         else
         {
-            pre = LineExpressions.Copyright_LorriVik_g1786(code, identifierIndex - 1, Precedence.None).Trim();
+            pre = LineExpressions.OperandBefore(code, identifierIndex - 1, Precedence.None).Trim();
         }
         if (pre.StartsWith('('))
         {
-            int Index = BracketMatcher.Copyright_LorriVik_g321(pre, 0);
+            int Index = BracketMatcher.FindClose(pre, 0);
             if (Index == pre.Length - 1)
             {
                 PrefixCache.TryAdd(code + identifierIndex.ToString(), pre);
@@ -251,7 +251,7 @@ internal static partial class IdentifierConversionChecks
             }
             identifierName = typeName.Substring(0, openBracketIndex).TrimEnd();
             generic_m_AfterIdentifierInLine = typeName.Substring(openBracketIndex);
-            bracketsCount = TypeArgumentLists._g1260(generic_m_AfterIdentifierInLine);
+            bracketsCount = TypeArgumentLists.Count(generic_m_AfterIdentifierInLine);
         }
         else
         {
@@ -316,7 +316,7 @@ internal static partial class IdentifierConversionChecks
                     return new TypeSplit(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, 0), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
                 }
             }
-            int numArrayBrackets = TypeArgumentLists._g1260(m_AfterIdentifierInLine);
+            int numArrayBrackets = TypeArgumentLists.Count(m_AfterIdentifierInLine);
             return new TypeSplit(ExpressionTypeInference.Copyright_LorriVik_g2136(m_AfterIdentifierInBrackets, numArrayBrackets), m_AfterIdentifierInLine, typenamesUpperBoundsStringWithBrackets);
         }
 
@@ -328,7 +328,7 @@ internal static partial class IdentifierConversionChecks
     public static bool FindIdentifierToConvert(string code, string identifier, int identifierIndex, NamespaceCategory scope, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, out string typenameScope, bool skipTypeCheck, string memberIdentifier, ConvertedNameInfo tType, bool programOrFileIsVB, SymbolOrigin cSType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
     {
         // Find if the code accesses the identifier with a prefix object:
-        if (IdentifierScanning._g1277(code, identifierIndex))
+        if (IdentifierScanning.FollowsDot(code, identifierIndex))
         {
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
@@ -357,17 +357,17 @@ internal static partial class IdentifierConversionChecks
 
         int startBracketMethodCall;
 
-        if (tType != null && tType._g375)
+        if (tType != null && tType.IsTypeLevel)
         {
             afterIdentifierEndIndex = identifierIndex + identifier.Length;
             typenameScope = "";
         }
         else
         {
-            startBracketMethodCall = LineExpressions._g1763(code, identifierIndex, identifier, out typenameScope);
+            startBracketMethodCall = LineExpressions.CallArgumentsOpen(code, identifierIndex, identifier, out typenameScope);
             if (startBracketMethodCall > -1)
             {
-                afterIdentifierEndIndex = 1 + BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
+                afterIdentifierEndIndex = 1 + BracketMatcher.FindClose(code, startBracketMethodCall);
             }
             else
             {
@@ -396,7 +396,7 @@ internal static partial class IdentifierConversionChecks
             // Find if the variable is a member of a parent class:
             if (bracketsBeforeIdentifier.Length > 0)
             {
-                if (tType == null || !tType._g374)
+                if (tType == null || !tType.IsLocal)
                 {
                     if (scope == NamespaceCategory.ClassLevel || scope == NamespaceCategory.Global)
                     {
@@ -426,7 +426,7 @@ internal static partial class IdentifierConversionChecks
     }
     public static bool FindMemberToConvert(string code, string identifier, int identifierIndex, NamespaceCategory scope, bool isStatic, string typeName, int numArrays, IReadOnlyList<string> typeNames, out string bracketsBeforeIdentifier, out int afterIdentifierStartIndex, out int afterIdentifierEndIndex, bool skipTypeCheck, string memberIdentifier, bool programOrFileIsVB, SymbolOrigin cSType, bool isHandledTypeDefinition = false)
     {
-        if (IdentifierScanning._g1277(code, identifierIndex))
+        if (IdentifierScanning.FollowsDot(code, identifierIndex))
         {
             bracketsBeforeIdentifier = GetPrefix(code, identifierIndex);
             if (bracketsBeforeIdentifier.Length > 0)
@@ -505,7 +505,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (wordBefore == AstConversionResources._g1377)
             {
-                if (tType == null || !tType._g374)
+                if (tType == null || !tType.IsLocal)
                 {
                     return true;
                 }
@@ -528,11 +528,11 @@ internal static partial class IdentifierConversionChecks
     {
         if (prefixEndIndex > 0) // Don't convert if it's a member of an object (eg - abc.index).
         {
-            if (!tType._g375)
+            if (!tType.IsTypeLevel)
             {
-                if (!tType._g373)
+                if (!tType.IsMethod)
                 {
-                    if (!tType._g374)
+                    if (!tType.IsLocal)
                     {
                         string statementPart = code.Substring(0, prefixEndIndex).Trim();
                         if (statementPart.Length > 0 && !StringExtensions.EndsWithOrdinal(statementPart, "->") && !StringExtensions.EndsWithOrdinal(statementPart, "=>"))
@@ -545,29 +545,29 @@ internal static partial class IdentifierConversionChecks
                     }
                 }
             }
-            if (!tType._g374 && LineScanner._g1977(code, prefixEndIndex - 1, AstConversionResources._g1377, true, true))
+            if (!tType.IsLocal && LineScanner.EndsAt(code, prefixEndIndex - 1, AstConversionResources._g1377, true, true))
             {
                 return true;
             }
         }
 
-        if (!tType._g377)
+        if (!tType.MayBeCalledAsValue)
         {
             if (charAfterIdentifier == '(')
             {
-                if (tType._g375)
+                if (tType.IsTypeLevel)
                 {
                     return true;
                 }
                 int startBracket = code.IndexOf('(', identifierBeginIndex);
-                if (BracketMatcher._g318(code, startBracket).Length > 0)
+                if (BracketMatcher.TrimmedContents(code, startBracket).Length > 0)
                 {
                     return true;
                 }
             }
             else
             {
-                if (!tType._g375)
+                if (!tType.IsTypeLevel)
                 {
                     return true;
                 }
@@ -594,18 +594,18 @@ internal static partial class IdentifierConversionChecks
             }
         }
 
-        if (!tType._g375)
+        if (!tType.IsTypeLevel)
         {
             if (code.Length > identifierEndIndex)
             {
                 int startBracketMethodCall;
                 string endingOnly;
-                startBracketMethodCall = LineExpressions._g1763(code, identifierBeginIndex, identifier, out endingOnly); // Search next brackets in the code to check if it's a method call.
+                startBracketMethodCall = LineExpressions.CallArgumentsOpen(code, identifierBeginIndex, identifier, out endingOnly); // Search next brackets in the code to check if it's a method call.
                 if (startBracketMethodCall > -1)
                 {
-                    if (tType._g378 > 0)
+                    if (tType.MaximumArgumentCount > 0)
                     {
-                        string paramsStr = BracketMatcher._g318(code, startBracketMethodCall);
+                        string paramsStr = BracketMatcher.TrimmedContents(code, startBracketMethodCall);
                         int numParams;
                         if (paramsStr.Length == 0)
                         {
@@ -613,38 +613,38 @@ internal static partial class IdentifierConversionChecks
                         }
                         else
                         {
-                            numParams = LineScanner.Copyright_LorriVik_g1996(paramsStr, ',', false).Count;
+                            numParams = LineScanner.SplitOutsideLiterals(paramsStr, ',', false).Count;
                         }
-                        if (numParams < tType._g379)
+                        if (numParams < tType.MinimumArgumentCount)
                         {
                             return true;
                         }
-                        if (numParams > tType._g378)
+                        if (numParams > tType.MaximumArgumentCount)
                         {
-                            if (!tType._g380)
+                            if (!tType.HasParamsArray)
                             {
                                 return true;
                             }
                         }
                         else if (argTypes != null)
                         {
-                            CSToPyLogic.ReorderNamedArguments(ref paramsStr, tType._g378, argTypes, out List<int> _, out bool inconclusive);
+                            CSToPyLogic.ReorderNamedArguments(ref paramsStr, tType.MaximumArgumentCount, argTypes, out List<int> _, out bool inconclusive);
                             if (inconclusive)
                             {
                                 return true;
                             }
                             if (isHandledScopedEnumDefinition || (isArrayOrIndexerMethod && string.IsNullOrEmpty(prefix)))
                             {
-                                if (paramsStr.Length > 0 && CallArgumentCheck.Copyright_LorriVik_g791(LineScanner.Copyright_LorriVik_g1996(paramsStr, ',', false), tType, argTypes))
+                                if (paramsStr.Length > 0 && CallArgumentCheck.HasMismatchedArgument(LineScanner.SplitOutsideLiterals(paramsStr, ',', false), tType, argTypes))
                                 {
                                     return true;
                                 }
                             }
                         }
                     }
-                    if (!tType._g373) // No chained method calls.
+                    if (!tType.IsMethod) // No chained method calls.
                     {
-                        int closeBracket = BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
+                        int closeBracket = BracketMatcher.FindClose(code, startBracketMethodCall);
                         if (closeBracket > -1 && (closeBracket + 1) < code.Length)
                         {
                             if (code[closeBracket + 1] == '.')
@@ -674,10 +674,10 @@ internal static partial class IdentifierConversionChecks
             if (isHandledTypeDefinition)
             {
                 int startBracketMethodCall = code.IndexOf('(', identifierIndex);
-                int startIndex_m_AfterIdentifierInLine = BracketMatcher.Copyright_LorriVik_g321(code, startBracketMethodCall);
-                if (startIndex_m_AfterIdentifierInLine > -1 && BracketMatcher._g318(code, startBracketMethodCall, startIndex_m_AfterIdentifierInLine).Length > 0)
+                int startIndex_m_AfterIdentifierInLine = BracketMatcher.FindClose(code, startBracketMethodCall);
+                if (startIndex_m_AfterIdentifierInLine > -1 && BracketMatcher.TrimmedContents(code, startBracketMethodCall, startIndex_m_AfterIdentifierInLine).Length > 0)
                 {
-                    int startIndex_m_AfterIdentifierInLine2 = BracketMatcher._g337(code, startBracketMethodCall);
+                    int startIndex_m_AfterIdentifierInLine2 = BracketMatcher.FindCloseAfterIndexGroups(code, startBracketMethodCall);
                     if (code.AsSpan(afterIdentifierStartIndex, (1 + startIndex_m_AfterIdentifierInLine2) - afterIdentifierStartIndex).Length == code.AsSpan().Trim().Length)
                     {
                         return true;
@@ -703,7 +703,7 @@ internal static partial class IdentifierConversionChecks
     {
         if (!isStatement)
         {
-            if (tType == null || !tType._g375)
+            if (tType == null || !tType.IsTypeLevel)
             {
                 return false;
             }
@@ -712,7 +712,7 @@ internal static partial class IdentifierConversionChecks
         // Don't convert if this has a SubType after it, like:  myEnum.Value
         if (charAfterIdentifier == '.' && UserSymbolTable._g2258._g1655(identifier, out ConvertedTypeDetails valueMatch))
         {
-            string afterIdent = IdentifierScanning._g1278(code, identifierEndIndex + 1);
+            string afterIdent = IdentifierScanning.IdentifierAt(code, identifierEndIndex + 1);
             if (afterIdent.Length > 0)
             {
                 if (valueMatch.Copyright_LorriVik_g821(afterIdent))
@@ -722,7 +722,7 @@ internal static partial class IdentifierConversionChecks
             }
         }
 
-        if (identifierIndex > 1 && ControlStatements._g1117(code, identifier, identifierIndex))
+        if (identifierIndex > 1 && ControlStatements.IsStatementLocal(code, identifier, identifierIndex))
         {
             return true;
         }
@@ -733,14 +733,14 @@ internal static partial class IdentifierConversionChecks
         if (identifierIndex > 0)
         {
             beforeLine = code.Substring(0, identifierIndex).TrimEnd();
-            charPriorToIdentifier = LineScanner._g2017(code, identifierIndex - 1);
+            charPriorToIdentifier = LineScanner.PreviousNonSpaceChar(code, identifierIndex - 1);
         }
         else
         {
             beforeLine = "";
         }
 
-        if (isStatement && charPriorToIdentifier == '(' && LineScanner._g1977(beforeLine, beforeLine.Length - 1, "foreach (", false, true))
+        if (isStatement && charPriorToIdentifier == '(' && LineScanner.EndsAt(beforeLine, beforeLine.Length - 1, "foreach (", false, true))
         {
             return true;
         }
@@ -749,14 +749,14 @@ internal static partial class IdentifierConversionChecks
         {
             if (charAfterIdentifier == '>')
             {
-                if (identifierIndex > 0 && BracketMatcher._g328(code, identifierIndex, BracketType.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
+                if (identifierIndex > 0 && BracketMatcher.IsInside(code, identifierIndex, BracketType.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
                 {
                     return true; // Don't convert.
                 }
             }
             else if (charAfterIdentifier == ',' || charAfterIdentifier == '<')
             {
-                if (identifierIndex > 0 && BracketMatcher._g328(code, identifierIndex, BracketType.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
+                if (identifierIndex > 0 && BracketMatcher.IsInside(code, identifierIndex, BracketType.Angle) && (charPriorToIdentifier == '<' || charPriorToIdentifier == ','))
                 {
                     return true; // Don't convert.
                 }
@@ -767,9 +767,9 @@ internal static partial class IdentifierConversionChecks
                 {
                     // Don't convert:  where T : class
                     int i_Close = code.IndexOf(')', identifierEndIndex);
-                    if (i_Close + 1 < code.Length && IdentifierScanning._g1270(LineScanner._g2015(code, i_Close + 1)))
+                    if (i_Close + 1 < code.Length && IdentifierScanning.IsIdentifierStart(LineScanner.NextNonSpaceChar(code, i_Close + 1)))
                     {
-                        string openwordLower = IdentifierScanning._g1279(code, i_Close + 1);
+                        string openwordLower = IdentifierScanning.QualifiedIdentifierAt(code, i_Close + 1);
                         if (!AstConversionResources._g1370(openwordLower) && !AstConversionResources._g1363(openwordLower))
                         {
                             return true; // Don't convert.
@@ -784,16 +784,16 @@ internal static partial class IdentifierConversionChecks
         {
             // Don't convert if it's a typeof().
 
-            if (LineScanner._g2017(code, identifierIndex - 1) == '(' && LineScanner._g1977(code, identifierIndex - 1, "typeof(", false, true) && !LineScanner._g1977(code, identifierIndex - 1, ".typeof(", false, true))
+            if (LineScanner.PreviousNonSpaceChar(code, identifierIndex - 1) == '(' && LineScanner.EndsAt(code, identifierIndex - 1, "typeof(", false, true) && !LineScanner.EndsAt(code, identifierIndex - 1, ".typeof(", false, true))
             {
                 return true;
             }
 
             // Don't convert if it's a C# operator.
-            if (string.IsNullOrEmpty(wordBefore) && IdentifierScanning._g1272(charAfterIdentifier))
+            if (string.IsNullOrEmpty(wordBefore) && IdentifierScanning.IsWhiteSpace(charAfterIdentifier))
             {
                 // Check for trailing keyword, like is/as.
-                string closeword = IdentifierScanning._g1279(code, identifierEndIndex);
+                string closeword = IdentifierScanning.QualifiedIdentifierAt(code, identifierEndIndex);
                 if (closeword.Length == 0)
                 {
                     return true;
@@ -825,7 +825,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (openword == AstConversionResources._g1379 || openword == AstConversionResources._g1380)
             {
-                if (!LineScanner.Copyright_LorriVik_g1976(code, 0, openword, true, true))
+                if (!LineScanner.OccursAt(code, 0, openword, true, true))
                 {
                     return true;
                 }
@@ -848,7 +848,7 @@ internal static partial class IdentifierConversionChecks
         {
             // Remove any generic arguments if they exist.
             int index_OfOpenAngle = code.IndexOf('<', identifierEndIndex);
-            int index_OfCloseAngle = BracketMatcher._g339(code, index_OfOpenAngle);
+            int index_OfCloseAngle = BracketMatcher.FindTypeArgumentsClose(code, index_OfOpenAngle);
             if (index_OfCloseAngle > -1)
             {
                 code = code.Remove(index_OfOpenAngle, (1 + index_OfCloseAngle) - index_OfOpenAngle);
@@ -861,18 +861,18 @@ internal static partial class IdentifierConversionChecks
     public static bool IsExcludedIdentifier(string code, int identifierIndex, string identifier, string prefix, bool isStatement, bool programOrFileIsVB, SymbolOrigin cSType, NamespaceCategory scope, ConvertedNameInfo tType, IReadOnlyList<Parameter> argTypes, bool isHandledScopedEnumDefinition, bool isArrayOrIndexerMethod, bool isHandledTypeListDefinition = false, bool isHandledTypeDefinition = false)
     {
         int idEndIndex = identifierIndex + identifier.Length;
-        char charAfterIdentifier = LineScanner._g2015(code, idEndIndex);
+        char charAfterIdentifier = LineScanner.NextNonSpaceChar(code, idEndIndex);
         if (!isStatement && RemoveGenericArguments(ref code, idEndIndex, charAfterIdentifier))
         {
-            if (tType == null || tType._g375)
+            if (tType == null || tType.IsTypeLevel)
             {
                 return true;
             }
-            if (!tType.Copyright_LorriVik_g381 && !tType._g374)
+            if (!tType.ConvertsMemberReferences && !tType.IsLocal)
             {
                 return true;
             }
-            charAfterIdentifier = LineScanner._g2015(code, idEndIndex);
+            charAfterIdentifier = LineScanner.NextNonSpaceChar(code, idEndIndex);
         }
 
         string wordBefore;
@@ -882,7 +882,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (isStatement)
             {
-                int equalsCharIndex = LineScanner._g1999(code, '=', 0);
+                int equalsCharIndex = LineScanner.IndexOf(code, '=', 0);
                 if (equalsCharIndex > -1)
                 {
                     if (!(identifierIndex >= equalsCharIndex || charAfterIdentifier == '=' || charAfterIdentifier == ','))
@@ -908,7 +908,7 @@ internal static partial class IdentifierConversionChecks
             }
             else
             {
-                int equalsCharIndex = LineScanner._g1999(code, '=', 0);
+                int equalsCharIndex = LineScanner.IndexOf(code, '=', 0);
                 if (equalsCharIndex == -1 || identifierIndex < equalsCharIndex)
                 {
                     return true;
@@ -938,9 +938,9 @@ internal static partial class IdentifierConversionChecks
             if (prefix.Length > 0)
             {
                 startIndex = StringExtensions.LastIndexOfOrdinal(code, prefix, identifierIndex - 1);
-                if (tType != null && tType._g374)
+                if (tType != null && tType.IsLocal)
                 {
-                    wordBefore = IdentifierScanning.Copyright_LorriVik_g1276(code, startIndex - 1);
+                    wordBefore = IdentifierScanning.QualifiedIdentifierBefore(code, startIndex - 1);
                 }
                 else
                 {
@@ -949,7 +949,7 @@ internal static partial class IdentifierConversionChecks
             }
             else
             {
-                wordBefore = IdentifierScanning.Copyright_LorriVik_g1276(code, identifierIndex - 1);
+                wordBefore = IdentifierScanning.QualifiedIdentifierBefore(code, identifierIndex - 1);
                 startIndex = identifierIndex;
             }
         }
@@ -982,7 +982,7 @@ internal static partial class IdentifierConversionChecks
         {
             if (tType != null)
             {
-                if (tType._g374)
+                if (tType.IsLocal)
                 {
                     if (IsExcludedOpenWord(code, wordBefore, identifier))
                     {
@@ -1015,7 +1015,7 @@ internal static partial class IdentifierConversionChecks
         // Get type and array string by seeing if it has any matching brackets.
         unusedFlag = false;
         char openChar = code[0];
-        if (!IdentifierScanning._g1270(openChar) && openChar != '(')
+        if (!IdentifierScanning.IsIdentifierStart(openChar) && openChar != '(')
         {
             return;
         }
@@ -1023,11 +1023,11 @@ internal static partial class IdentifierConversionChecks
         // Check for array types being passed to methods, such as 'methodCall((new int[3, 3]))'
         if (openChar == '(')
         {
-            int closeBracketIndex = BracketMatcher.Copyright_LorriVik_g321(code, 0);
+            int closeBracketIndex = BracketMatcher.FindClose(code, 0);
             if (closeBracketIndex > -1 && closeBracketIndex < code.Length - 1)
             {
                 // This means its like '(int)variable' and can be a cast.
-                if (IdentifierScanning._g1270(LineScanner._g2015(code, closeBracketIndex + 1)))
+                if (IdentifierScanning.IsIdentifierStart(LineScanner.NextNonSpaceChar(code, closeBracketIndex + 1)))
                 {
                     return;
                 }
@@ -1047,7 +1047,7 @@ internal static partial class IdentifierConversionChecks
 
             if (workStr.EndsWith(']'))
             {
-                int i_Open = BracketMatcher._g327(workStr, workStr.Length - 1);
+                int i_Open = BracketMatcher.FindOpenBeforeIndexGroups(workStr, workStr.Length - 1);
                 if (i_Open > 0)
                 {
                     workStr = workStr.Substring(0, i_Open).TrimEnd();
@@ -1061,7 +1061,7 @@ internal static partial class IdentifierConversionChecks
             // Remove all open parens - No need for checking casts.
             if (workStr.EndsWith(')'))
             {
-                int i_Open = BracketMatcher._g322(workStr, workStr.Length - 1);
+                int i_Open = BracketMatcher.FindOpen(workStr, workStr.Length - 1);
                 if (i_Open > 0)
                 {
                     workStr = workStr.Substring(0, i_Open).TrimEnd();
@@ -1075,7 +1075,7 @@ internal static partial class IdentifierConversionChecks
             // Remove generic arguments.
             if (workStr.Length > 0 && workStr.EndsWith('>'))
             {
-                int i_Open = BracketMatcher._g340(workStr, workStr.Length - 1);
+                int i_Open = BracketMatcher.FindTypeArgumentsOpen(workStr, workStr.Length - 1);
                 if (i_Open > -1)
                 {
                     workStr = workStr.Substring(0, i_Open).TrimEnd();
@@ -1083,7 +1083,7 @@ internal static partial class IdentifierConversionChecks
             }
 
             // Check for .Value field -------
-            int lastDotIndex = LineScanner._g2004(workStr, '.', -1);
+            int lastDotIndex = LineScanner.LastIndexOfWord(workStr, '.', -1);
             if (lastDotIndex > -1)
             {
                 if (UserSymbolTable._g2258.Copyright_LorriVik_g1671(workStr))
@@ -1093,11 +1093,11 @@ internal static partial class IdentifierConversionChecks
                     return;
                 }
                 string lastMember = workStr.Substring(lastDotIndex + 1);
-                if (LineExpressions._g1787(workStr, lastDotIndex, Precedence.None) == lastMember)
+                if (LineExpressions.OperandAfter(workStr, lastDotIndex, Precedence.None) == lastMember)
                 {
-                    typeName = IdentifierScanning._g1278(lastMember, 0);
+                    typeName = IdentifierScanning.IdentifierAt(lastMember, 0);
 
-                    numArrays = LineExpressions.Copyright_LorriVik_g1786(workStr, lastDotIndex, Precedence.None);
+                    numArrays = LineExpressions.OperandBefore(workStr, lastDotIndex, Precedence.None);
                     if (numArrays.Length > 0)
                     {
                         if (numArrays.Length < workStr.AsSpan().Slice(0, lastDotIndex).Length)
@@ -1107,9 +1107,9 @@ internal static partial class IdentifierConversionChecks
                             return;
                         }
                         isArray = true;
-                        if (numArrays[0] == '(' && LineScanner._g2015(numArrays, 0) != '(')
+                        if (numArrays[0] == '(' && LineScanner.NextNonSpaceChar(numArrays, 0) != '(')
                         {
-                            int leftClsBrkt = BracketMatcher.Copyright_LorriVik_g321(numArrays, 0);
+                            int leftClsBrkt = BracketMatcher.FindClose(numArrays, 0);
 
                             if (leftClsBrkt > -1 && leftClsBrkt != numArrays.Length - 1 && leftClsBrkt + 1 < numArrays.Length)
                             {
@@ -1119,9 +1119,9 @@ internal static partial class IdentifierConversionChecks
                     }
                 }
             }
-            else if (LineExpressions._g1787(workStr, -1, Precedence.None) == workStr)
+            else if (LineExpressions.OperandAfter(workStr, -1, Precedence.None) == workStr)
             {
-                typeName = IdentifierScanning._g1278(workStr, 0);
+                typeName = IdentifierScanning.IdentifierAt(workStr, 0);
             }
             TypeInfoCache.TryAdd(code, new CachedTypeInfo(numArrays, isArray, typeName));
         }
@@ -1137,7 +1137,7 @@ internal static partial class IdentifierConversionChecks
         }
         if (typeText.EndsWith(']'))
         {
-            int index_OfOpenBracket = BracketMatcher._g327(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher.FindOpenBeforeIndexGroups(typeText, typeText.Length - 1);
             if (index_OfOpenBracket > 0)
             {
                 typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
@@ -1146,13 +1146,13 @@ internal static partial class IdentifierConversionChecks
         }
         if (typeText.EndsWith(')'))
         {
-            int index_OfOpenBracket = BracketMatcher._g322(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher.FindOpen(typeText, typeText.Length - 1);
 
             if (index_OfOpenBracket == -1)
             {
                 return false; // Impossible type.
             }
-            string paramsStr = BracketMatcher._g318(typeText, index_OfOpenBracket);
+            string paramsStr = BracketMatcher.TrimmedContents(typeText, index_OfOpenBracket);
             if (paramsStr.Length == 0)
             {
                 if (maxArrayBrackets > 0)
@@ -1167,7 +1167,7 @@ internal static partial class IdentifierConversionChecks
                     return false; // No type info to check.
                 }
 
-                List<string> paramsListStr = LineScanner.Copyright_LorriVik_g1996(paramsStr, ',', false);
+                List<string> paramsListStr = LineScanner.SplitOutsideLiterals(paramsStr, ',', false);
                 if (paramsListStr.Count < maxArrayBrackets)
                 {
                     return false; // Too little params, different method call.
@@ -1197,7 +1197,7 @@ internal static partial class IdentifierConversionChecks
         }
         if (typeText.EndsWith(']'))
         {
-            int index_OfOpenBracket = BracketMatcher._g327(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher.FindOpenBeforeIndexGroups(typeText, typeText.Length - 1);
             if (index_OfOpenBracket > 0)
             {
                 typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
@@ -1224,7 +1224,7 @@ internal static partial class IdentifierConversionChecks
 
         if (typeText.EndsWith(']'))
         {
-            int index_OfOpenBracket = BracketMatcher._g327(typeText, typeText.Length - 1);
+            int index_OfOpenBracket = BracketMatcher.FindOpenBeforeIndexGroups(typeText, typeText.Length - 1);
             if (index_OfOpenBracket > 0)
             {
                 typeText = typeText.Substring(0, index_OfOpenBracket).TrimEnd();
@@ -1246,7 +1246,7 @@ internal static partial class IdentifierConversionChecks
         char chNext;
         if (identifierIndex + identifier.Length < code.Length)
         {
-            chNext = LineScanner._g2015(code, identifierIndex + identifier.Length);
+            chNext = LineScanner.NextNonSpaceChar(code, identifierIndex + identifier.Length);
         }
         else
         {
@@ -1315,7 +1315,7 @@ internal static partial class IdentifierConversionChecks
                     {
                         return true;
                     }
-                    int numUnhandArrays = unhandAfterIdentifier.Length > 0 ? TypeArgumentLists._g1260(unhandArrayBrackets) : 0;
+                    int numUnhandArrays = unhandAfterIdentifier.Length > 0 ? TypeArgumentLists.Count(unhandArrayBrackets) : 0;
                     if (UserSymbolTable._g2258.Copyright_LorriVik_g1661(unhandType, numUnhandArrays, memberIdentifier, numArrays))
                     {
                         return true;
@@ -1368,10 +1368,10 @@ internal static partial class IdentifierConversionChecks
         if (ExpressionTypeInference._g164(typeName, out string openWordType, out string m_AfterIdentifierInLine, out string m_AfterIdentifierInBrackets, false, false))
         {
             // Arrays are separate:
-            int numArrayBrackets = m_AfterIdentifierInLine.Length > 0 ? TypeArgumentLists._g1260(m_AfterIdentifierInLine) : 0;
+            int numArrayBrackets = m_AfterIdentifierInLine.Length > 0 ? TypeArgumentLists.Count(m_AfterIdentifierInLine) : 0;
             if (tType != null)
             {
-                if (m_AfterIdentifierInBrackets.Length > 0 && tType._g383.Length == 0)
+                if (m_AfterIdentifierInBrackets.Length > 0 && tType.TypeArguments.Length == 0)
                 {
                     if (typeToFind == "System.Array")
                     {
@@ -1379,17 +1379,17 @@ internal static partial class IdentifierConversionChecks
                     }
                     return false;
                 }
-                else if (m_AfterIdentifierInBrackets.Length == 0 && tType._g383.Length > 0)
+                else if (m_AfterIdentifierInBrackets.Length == 0 && tType.TypeArguments.Length > 0)
                 {
                     return false;
                 }
-                else if (tType._g382)
+                else if (tType.IsGeneric)
                 {
-                    if (m_AfterIdentifierInBrackets.Length == 0 && tType._g383.Length == 0)
+                    if (m_AfterIdentifierInBrackets.Length == 0 && tType.TypeArguments.Length == 0)
                     {
                         return true;
                     }
-                    else if (m_AfterIdentifierInBrackets.Length > 0 && tType._g383.Length > 0)
+                    else if (m_AfterIdentifierInBrackets.Length > 0 && tType.TypeArguments.Length > 0)
                     {
                         return true;
                     }

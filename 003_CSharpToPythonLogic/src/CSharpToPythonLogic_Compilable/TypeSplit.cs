@@ -4,7 +4,7 @@ internal sealed class TypeSplit
     public TypeSplit(string typeName, string typeArguments, string arraySuffix)
     {
         _g365 = typeName ?? "";
-        Copyright_LorriVik_g366 = typeArguments ?? "";
+        TypeArguments = typeArguments ?? "";
         Copyright_LorriVik_g386 = arraySuffix ?? "";
     }
 
@@ -12,10 +12,10 @@ internal sealed class TypeSplit
     public string _g365 { get; }
 
     /// <summary>The type argument list with its angle brackets, or "".</summary>
-    public string Copyright_LorriVik_g366 { get; }
+    public string TypeArguments { get; }
 
     /// <summary>The array suffix ("[]", "[,]"...), or "".</summary>
     public string Copyright_LorriVik_g386 { get; }
 
-    public override string ToString() => _g365 + Copyright_LorriVik_g366 + Copyright_LorriVik_g386;
+    public override string ToString() => _g365 + TypeArguments + Copyright_LorriVik_g386;
 }

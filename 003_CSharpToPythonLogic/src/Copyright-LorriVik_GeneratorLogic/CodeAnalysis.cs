@@ -13,12 +13,12 @@ internal static class CodeAnalysis
         for (int i = Math.Max(startIndex, 0); i < lines.Count; i++)
         {
             string line = lines[i].Trim();
-            if (line.Length == 0 || line == "ignore" || line.StartsWith(LineComments._g344, StringComparison.Ordinal))
+            if (line.Length == 0 || line == "ignore" || line.StartsWith(LineComments.Marker, StringComparison.Ordinal))
                 continue;
 
             if (line[0] == '#')
             {
-                string directive = IdentifierScanning._g1278(line.Substring(1), 0);
+                string directive = IdentifierScanning.IdentifierAt(line.Substring(1), 0);
                 if (directive == "if")
                     depth++;
                 else if (directive == "endif")

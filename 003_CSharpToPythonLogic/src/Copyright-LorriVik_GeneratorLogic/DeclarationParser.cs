@@ -34,7 +34,7 @@ internal static class DeclarationParser
     /// <summary>Whether <c>static</c> is one of the declaration's modifiers (not a word of its parameters, initializer or body).</summary>
     public static bool HasStaticModifier(string declaration)
     {
-        return LineScanner._g2002(GetDeclarationHead(declaration), "static", 0, true) > -1;
+        return LineScanner.IndexOfWord(GetDeclarationHead(declaration), "static", 0, true) > -1;
     }
 
     /// <summary>The declared type of a member ("" for <c>void</c>).</summary>
@@ -57,26 +57,26 @@ internal static class DeclarationParser
         primaryParameters = null;
         interfaces = null;
         string text = CommentParsing.SplitComments(header, out _).Trim();
-        int braceIndex = LineScanner._g1999(text, '{', 0);
+        int braceIndex = LineScanner.IndexOf(text, '{', 0);
         if (braceIndex > -1)
             text = text.Substring(0, braceIndex).TrimEnd();
         text = text.TrimEnd(';').TrimEnd();
 
         string typeName = kind == TypeKind.InterfaceType ? LogicHeaders.GetInterfaceName(text) : kind == TypeKind.DotNetStructType ? LogicHeaders.GetStructName(text) : LogicHeaders.GetClassName(text);
-        int nameIndex = typeName.Length > 0 ? LineScanner._g2002(text, typeName, 0, true) : -1;
+        int nameIndex = typeName.Length > 0 ? LineScanner.IndexOfWord(text, typeName, 0, true) : -1;
         if (nameIndex > -1)
         {
             int afterName = nameIndex + typeName.Length;
-            if (LineScanner._g2015(text, afterName) == '<')
-                afterName = BracketMatcher._g339(text, text.IndexOf('<', afterName)) + 1;
-            if (afterName > 0 && LineScanner._g2015(text, afterName) == '(')
+            if (LineScanner.NextNonSpaceChar(text, afterName) == '<')
+                afterName = BracketMatcher.FindTypeArgumentsClose(text, text.IndexOf('<', afterName)) + 1;
+            if (afterName > 0 && LineScanner.NextNonSpaceChar(text, afterName) == '(')
             {
                 int openParen = text.IndexOf('(', afterName);
-                int closeParen = BracketMatcher.Copyright_LorriVik_g321(text, openParen);
+                int closeParen = BracketMatcher.FindClose(text, openParen);
                 if (closeParen > -1)
                 {
-                    string parameters = BracketMatcher._g317(text, openParen, closeParen).Trim();
-                    primaryParameters = parameters.Length > 0 ? LineScanner.Copyright_LorriVik_g1996(parameters, ',', true) : new List<string>();
+                    string parameters = BracketMatcher.Contents(text, openParen, closeParen).Trim();
+                    primaryParameters = parameters.Length > 0 ? LineScanner.SplitOutsideLiterals(parameters, ',', true) : new List<string>();
                     text = text.Substring(0, openParen).TrimEnd() + text.Substring(closeParen + 1);
                 }
             }
@@ -107,14 +107,14 @@ internal static class DeclarationParser
         int keywordIndex = -1;
         foreach (string keyword in TypeKeywords)
         {
-            int index = LineScanner._g2002(text, keyword, 0, true);
+            int index = LineScanner.IndexOfWord(text, keyword, 0, true);
             if (index > -1 && (keywordIndex == -1 || index < keywordIndex))
                 keywordIndex = index;
         }
         if (keywordIndex > -1)
         {
             string modifiers = text.Substring(0, keywordIndex);
-            LineScanner._g2003(ref modifiers);
+            LineScanner.CollapseWhiteSpace(ref modifiers);
             return modifiers.Trim();
         }
         return "";
@@ -130,7 +130,7 @@ internal static class DeclarationParser
     public static string GetEnumName(string header)
     {
         string text = CommentParsing.SplitComments(header, out _);
-        int braceIndex = LineScanner._g1999(text, '{', 0);
+        int braceIndex = LineScanner.IndexOf(text, '{', 0);
         return LogicHeaders.GetNameBeforeColon(braceIndex > -1 ? text.Substring(0, braceIndex) : text);
     }
 
@@ -157,7 +157,7 @@ internal static class DeclarationParser
     /// <summary>Whether the declaration has a modifier the conversion does not support: <c>unsafe</c>, or an instance increment or compound assignment operator.</summary>
     public static bool IsUnsupportedModifier(string declaration)
     {
-        return LineScanner._g2002(declaration, "unsafe", 0, true) > -1 || LogicHeaders.IsIncrementOperatorDeclaration(declaration) || LogicHeaders.IsCompoundAssignmentOperatorDeclaration(declaration);
+        return LineScanner.IndexOfWord(declaration, "unsafe", 0, true) > -1 || LogicHeaders.IsIncrementOperatorDeclaration(declaration) || LogicHeaders.IsCompoundAssignmentOperatorDeclaration(declaration);
     }
 
     /// <summary>Whether the declaration's signature cannot be converted: a tuple return type or a ref return.</summary>
@@ -169,7 +169,7 @@ internal static class DeclarationParser
     /// <summary>Whether the operator declaration has a Python equivalent (an implicit conversion has none).</summary>
     public static bool IsSupportedOperator(string declaration)
     {
-        return LineScanner._g2002(declaration, "implicit", 0, true) == -1 && Operators.GetLogicalOperationType(declaration) != LogicalOperationType.OpNotConverted;
+        return LineScanner.IndexOfWord(declaration, "implicit", 0, true) == -1 && Operators.GetLogicalOperationType(declaration) != LogicalOperationType.OpNotConverted;
     }
 
     public static void ReportUnsupportedOperator(string declaration) => Copyright_LorriVik_g1416._g1438(IssueID.OperatorOverloadNotConverted, declaration.Trim());
@@ -180,7 +180,7 @@ internal static class DeclarationParser
         if (hasBlock)
             return false;
         string code = CommentParsing.SplitComments(line, out _);
-        int arrowIndex = LineScanner.Copyright_LorriVik_g2001(code, "=>", 0, true);
+        int arrowIndex = LineScanner.IndexOfToken(code, "=>", 0, true);
         int parenIndex = IndexOfParameterList(code);
         return arrowIndex > -1 && parenIndex > -1 && parenIndex < arrowIndex;
     }
@@ -188,7 +188,7 @@ internal static class DeclarationParser
     /// <summary>Whether the event declaration is followed by the block of a lambda ("=&gt;") on the next lines.</summary>
     public static bool IsExpressionBodiedEvent(string line, bool hasBlock)
     {
-        return hasBlock && LineScanner.Copyright_LorriVik_g2001(CommentParsing.SplitComments(line, out _), "=>", 0, true) > -1;
+        return hasBlock && LineScanner.IndexOfToken(CommentParsing.SplitComments(line, out _), "=>", 0, true) > -1;
     }
 
     /// <summary>
@@ -202,25 +202,25 @@ internal static class DeclarationParser
         string parameters = "";
         if (isIndexer)
         {
-            int thisIndex = LineScanner._g1999(declaration, "this[", 0, true);
+            int thisIndex = LineScanner.IndexOf(declaration, "this[", 0, true);
             if (thisIndex > -1)
-                parameters = BracketMatcher._g317(declaration, thisIndex + "this".Length);
+                parameters = BracketMatcher.Contents(declaration, thisIndex + "this".Length);
         }
         else
         {
             int parenIndex = IndexOfParameterList(declaration);
             if (parenIndex > -1)
-                parameters = BracketMatcher._g317(declaration, parenIndex);
+                parameters = BracketMatcher.Contents(declaration, parenIndex);
         }
         if (parameters.Trim().Length == 0)
             return;
-        foreach (string part in LineScanner.Copyright_LorriVik_g1996(parameters, ',', true))
+        foreach (string part in LineScanner.SplitOutsideLiterals(parameters, ',', true))
         {
             string parameter = part;
             if (parameter.StartsWith('['))
                 AttributeParsing.RemoveAttributes(ref parameter);
             count++;
-            if (LineScanner.Copyright_LorriVik_g2001(parameter, "=", 0, true) == -1 && LineScanner._g2002(parameter, "params", 0, true) == -1)
+            if (LineScanner.IndexOfToken(parameter, "=", 0, true) == -1 && LineScanner.IndexOfWord(parameter, "params", 0, true) == -1)
                 requiredCount++;
         }
     }
@@ -231,15 +231,15 @@ internal static class DeclarationParser
         string code = CommentParsing.SplitComments(line, out _).Trim();
         if (code.StartsWith('['))
             CSToPyLogic.RemoveAttributes(ref code, out _);
-        if (LineScanner.Copyright_LorriVik_g1976(code, 0, "namespace ", false, true))
+        if (LineScanner.OccursAt(code, 0, "namespace ", false, true))
             return true;
         if (LogicHeaders.IsClassHeader(code) || LogicHeaders.IsStructureHeader(code) || LogicHeaders.IsInterfaceHeader(code) || LogicHeaders.IsEnumHeader(code) || LogicHeaders.IsRecordHeader(code, !code.EndsWith(';')))
             return true;
-        int delegateIndex = LineScanner._g2002(code, "delegate", 0, true);
+        int delegateIndex = LineScanner.IndexOfWord(code, "delegate", 0, true);
         if (delegateIndex > -1)
         {
-            char next = LineScanner._g2015(code, delegateIndex + "delegate".Length);
-            return next != '(' && next != '{' && LineScanner._g2017(code, delegateIndex - 1) != '=';
+            char next = LineScanner.NextNonSpaceChar(code, delegateIndex + "delegate".Length);
+            return next != '(' && next != '{' && LineScanner.PreviousNonSpaceChar(code, delegateIndex - 1) != '=';
         }
         return false;
     }
@@ -248,11 +248,11 @@ internal static class DeclarationParser
     public static bool IsStatementStart(string line)
     {
         string code = line.Trim();
-        string firstWord = IdentifierScanning._g1278(code, 0);
+        string firstWord = IdentifierScanning.IdentifierAt(code, 0);
         if (StatementKeywords.Contains(firstWord))
             return true;
         if (firstWord == "using")
-            return LineScanner._g2015(code, "using".Length) == '(' || LineScanner.Copyright_LorriVik_g1976(code, "using".Length, "var ", true, true);
+            return LineScanner.NextNonSpaceChar(code, "using".Length) == '(' || LineScanner.OccursAt(code, "using".Length, "var ", true, true);
         return false;
     }
 
@@ -282,12 +282,12 @@ internal static class DeclarationParser
         {
             string code = CommentParsing.SplitComments(lines[i], out _);
             if (i == bodyLine)
-                code = code.Substring(LineScanner._g1999(code, '{', 0));
+                code = code.Substring(LineScanner.IndexOf(code, '{', 0));
             block.Append(' ').Append(code.Trim());
         }
         string accessors = block.ToString().Trim();
         string inner = accessors.Length > 1 ? accessors.Substring(1, accessors.LastIndexOf('}') - 1) : "";
-        if (LineScanner._g1999(inner, '{', 0) > -1 || LineScanner._g1999(inner, "=>", 0, true) > -1)
+        if (LineScanner.IndexOf(inner, '{', 0) > -1 || LineScanner.IndexOf(inner, "=>", 0, true) > -1)
             return false;
         GetAccessors(accessors, out bool hasGetter, out bool hasSetter);
         return hasGetter || hasSetter;
@@ -297,11 +297,11 @@ internal static class DeclarationParser
     public static bool IsSimpleIdentifier(string text)
     {
         string name = text.Trim();
-        return name.IndexOf('.') == -1 && IdentifierScanning._g1274(name);
+        return name.IndexOf('.') == -1 && IdentifierScanning.IsIdentifierOrDottedName(name);
     }
 
     /// <summary>The name that a declaration such as <c>int x</c> declares: the identifier that ends at <paramref name="endIndex"/> (-1: the end).</summary>
-    public static string GetDeclaredName(string declaration, int endIndex) => IdentifierScanning._g1275(declaration, endIndex);
+    public static string GetDeclaredName(string declaration, int endIndex) => IdentifierScanning.IdentifierBefore(declaration, endIndex);
 
     /// <summary>Whether the method is an extension method (its first parameter has the <c>this</c> modifier).</summary>
     public static bool IsExtensionMethod(string declaration)
@@ -309,19 +309,19 @@ internal static class DeclarationParser
         int parenIndex = IndexOfParameterList(declaration);
         if (parenIndex == -1)
             return false;
-        string parameters = BracketMatcher._g317(declaration, parenIndex).TrimStart();
+        string parameters = BracketMatcher.Contents(declaration, parenIndex).TrimStart();
         if (parameters.StartsWith('['))
             AttributeParsing.RemoveAttributes(ref parameters);
-        return LineScanner.Copyright_LorriVik_g1976(parameters, 0, "this ", true, true);
+        return LineScanner.OccursAt(parameters, 0, "this ", true, true);
     }
 
     /// <summary>The index of the '(' of the declaration's parameter list; -1 for a property (an expression body after "=&gt;" is not searched).</summary>
     public static int IndexOfParameterList(string declaration)
     {
         string code = CommentParsing.SplitComments(declaration, out _);
-        int arrowIndex = LineScanner.Copyright_LorriVik_g2001(code, "=>", 0, true);
+        int arrowIndex = LineScanner.IndexOfToken(code, "=>", 0, true);
         while (arrowIndex > -1 && BracketMatcher.NestingDepth(code, arrowIndex) > 0)
-            arrowIndex = LineScanner.Copyright_LorriVik_g2001(code, "=>", arrowIndex + 2, true);
+            arrowIndex = LineScanner.IndexOfToken(code, "=>", arrowIndex + 2, true);
         if (arrowIndex > -1)
             code = code.Substring(0, arrowIndex);
         return LogicHeaders.GetDeclarationParenIndex(code);
@@ -344,9 +344,9 @@ internal static class DeclarationParser
                 depth++;
             else if (c == '}' || c == ')' || c == ']')
                 depth--;
-            else if (depth == 1 && IdentifierScanning._g1270(c) && (i == 0 || !IdentifierScanning.Copyright_LorriVik_g1271(text[i - 1])))
+            else if (depth == 1 && IdentifierScanning.IsIdentifierStart(c) && (i == 0 || !IdentifierScanning.IsIdentifierChar(text[i - 1])))
             {
-                string word = IdentifierScanning._g1278(text, i);
+                string word = IdentifierScanning.IdentifierAt(text, i);
                 if (word == "get")
                     hasGetter = true;
                 else if (word == "set" || word == "init")
@@ -379,10 +379,10 @@ internal static class DeclarationParser
         int parenIndex = IndexOfParameterList(code);
         if (parenIndex > -1)
             end = parenIndex;
-        int braceIndex = LineScanner._g1999(code, '{', 0);
+        int braceIndex = LineScanner.IndexOf(code, '{', 0);
         if (braceIndex > -1 && braceIndex < end)
             end = braceIndex;
-        int equalsIndex = LineScanner.Copyright_LorriVik_g2001(code, "=", 0, true);
+        int equalsIndex = LineScanner.IndexOfToken(code, "=", 0, true);
         if (equalsIndex > -1 && equalsIndex < end)
             end = equalsIndex;
         return code.Substring(0, end);
@@ -393,13 +393,13 @@ internal static class DeclarationParser
         int colonIndex = LogicHeaders.GetInheritanceColonIndex(header);
         if (colonIndex == -1)
             return header;
-        int whereIndex = LineScanner._g2002(header, "where", colonIndex, true);
+        int whereIndex = LineScanner.IndexOfWord(header, "where", colonIndex, true);
         int end = whereIndex > -1 ? whereIndex : header.Length;
         string baseList = header.Substring(colonIndex + 1, end - colonIndex - 1);
         int openParen;
-        while ((openParen = LineScanner._g1999(baseList, '(', 0)) > -1)
+        while ((openParen = LineScanner.IndexOf(baseList, '(', 0)) > -1)
         {
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(baseList, openParen);
+            int closeParen = BracketMatcher.FindClose(baseList, openParen);
             if (closeParen == -1)
                 break;
             baseList = baseList.Remove(openParen, closeParen + 1 - openParen);

@@ -1,7 +1,7 @@
 /// <summary>Field declarations met by the analysis passes.</summary>
 internal static class FieldDeclarationParser
 {
-    /// <summary>Records the fields a declaration declares (see <see cref="VariableDeclarations.Copyright_LorriVik_g2591"/>).</summary>
+    /// <summary>Records the fields a declaration declares (see <see cref="VariableDeclarations.ReadFieldDeclaration"/>).</summary>
     public static void ParseFields(ref string line, bool recordOnly, List<string> lines, ref int lineIndex, LineConverter converter, out bool stopProcessing, out string typeHint)
-        => VariableDeclarations.Copyright_LorriVik_g2591(ref line, recordOnly, lines, ref lineIndex, converter, out stopProcessing, out typeHint);
+        => VariableDeclarations.ReadFieldDeclaration(ref line, recordOnly, lines, ref lineIndex, converter, out stopProcessing, out typeHint);
 }

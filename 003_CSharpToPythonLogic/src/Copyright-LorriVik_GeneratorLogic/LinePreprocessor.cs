@@ -12,18 +12,18 @@ internal static class LinePreprocessor
     /// </summary>
     public static void NormalizeKeywords(ref string line)
     {
-        LineScanner._g2003(ref line);
-        line = LineScanner._g1993(line, "init;", "set;", true, true);
-        line = LineScanner._g1993(line, "init =>", "set =>", true, true);
-        line = LineScanner._g1995(line, "volatile ", "", true, true);
-        int fileIndex = LineScanner._g2002(line, "file", 0, true);
+        LineScanner.CollapseWhiteSpace(ref line);
+        line = LineScanner.ReplaceOutsideLiterals(line, "init;", "set;", true, true);
+        line = LineScanner.ReplaceOutsideLiterals(line, "init =>", "set =>", true, true);
+        line = LineScanner.ReplaceWord(line, "volatile ", "", true, true);
+        int fileIndex = LineScanner.IndexOfWord(line, "file", 0, true);
         if (fileIndex > -1)
         {
-            string next = IdentifierScanning._g1278(line, fileIndex + "file".Length);
+            string next = IdentifierScanning.IdentifierAt(line, fileIndex + "file".Length);
             if (Array.IndexOf(TypeKeywords, next) > -1 || next == "sealed" || next == "static" || next == "abstract" || next == "partial" || next == "readonly")
             {
                 line = line.Remove(fileIndex, "file".Length);
-                LineScanner._g2003(ref line);
+                LineScanner.CollapseWhiteSpace(ref line);
             }
         }
     }
@@ -32,7 +32,7 @@ internal static class LinePreprocessor
     public static void ApplyUsingAliases(ref string line, Dictionary<string, string> aliases)
     {
         foreach (KeyValuePair<string, string> alias in aliases)
-            line = LineScanner._g1995(line, alias.Key, alias.Value, true, true);
+            line = LineScanner.ReplaceWord(line, alias.Key, alias.Value, true, true);
     }
 
     /// <summary>
@@ -65,13 +65,13 @@ internal static class LinePreprocessor
         }
         if (text.EndsWith(';'))
             text = text.Substring(0, text.Length - 1).TrimEnd();
-        if (text.EndsWith('}') && LineScanner._g2004(text, '{', text.Length - 1) == -1)
+        if (text.EndsWith('}') && LineScanner.LastIndexOfWord(text, '{', text.Length - 1) == -1)
         {
             text = text.Substring(0, text.Length - 1).TrimEnd();
             hadBrace = true;
         }
         if (hadBrace)
-            line = LineScanner.Copyright_LorriVik_g1971(line) + text;
+            line = LineScanner.Indentation(line) + text;
     }
 
     private static void JoinLines(ref string line, List<string> lines, int lineIndex, ref string comment, bool untilSemicolon)
@@ -91,7 +91,7 @@ internal static class LinePreprocessor
             bool continues = untilSemicolon
                 || BracketMatcher.NestingDepth(code, code.Length) > 0
                 || code.EndsWith(',') || code.EndsWith("=>", StringComparison.Ordinal) || code.EndsWith('=')
-                || nextCode.StartsWith(':') || LineScanner.Copyright_LorriVik_g1976(nextCode, 0, "where", false, true);
+                || nextCode.StartsWith(':') || LineScanner.OccursAt(nextCode, 0, "where", false, true);
             if (!continues)
                 break;
             code = code + " " + nextCode;

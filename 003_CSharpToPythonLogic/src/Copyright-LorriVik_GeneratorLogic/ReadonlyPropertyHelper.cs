@@ -24,12 +24,12 @@ internal static class ReadonlyPropertyHelper
         if (!inStructure)
             return false;
 
-        int openBrace = LineScanner._g1999(line, '{', 0);
-        int closeBrace = openBrace > -1 ? BracketMatcher.Copyright_LorriVik_g321(line, openBrace) : -1;
+        int openBrace = LineScanner.IndexOf(line, '{', 0);
+        int closeBrace = openBrace > -1 ? BracketMatcher.FindClose(line, openBrace) : -1;
         if (closeBrace == -1)
             return false;
 
-        string accessors = BracketMatcher._g317(line, openBrace, closeBrace).RemoveSpaces();
+        string accessors = BracketMatcher.Contents(line, openBrace, closeBrace).RemoveSpaces();
         if (accessors != "get;" && accessors != "get;init;" && accessors != "init;get;")
             return false;
 
@@ -38,14 +38,14 @@ internal static class ReadonlyPropertyHelper
         if (initializer.Length > 0 && initializer != ";" && !initializer.StartsWith('='))
             return false;
 
-        string indentation = LineScanner.Copyright_LorriVik_g1971(header);
+        string indentation = LineScanner.Indentation(header);
         string declaration = header.Trim();
         int typeIndex = IndexAfterModifiers(declaration);
         string typeAndName = declaration.Substring(typeIndex).Trim();
-        if (PropertyOnlyModifiers.Contains(IdentifierScanning._g1278(typeAndName, 0)))
+        if (PropertyOnlyModifiers.Contains(IdentifierScanning.IdentifierAt(typeAndName, 0)))
             return false;
 
-        string name = IdentifierScanning._g1275(typeAndName, -1);
+        string name = IdentifierScanning.IdentifierBefore(typeAndName, -1);
         string typeText = typeAndName.Substring(0, typeAndName.Length - name.Length).TrimEnd();
         if (name.Length == 0 || typeText.Length == 0 || typeText.EndsWith('.'))
             return false;
@@ -74,7 +74,7 @@ internal static class ReadonlyPropertyHelper
         int index = 0;
         while (index < declaration.Length)
         {
-            string word = IdentifierScanning._g1278(declaration, index);
+            string word = IdentifierScanning.IdentifierAt(declaration, index);
             if (word.Length == 0 || !FieldModifiers.Contains(word))
                 break;
 

@@ -20,7 +20,7 @@ internal static class SourcePreparer
                     continue;
                 }
                 inComment = false;
-                line = LineScanner.Copyright_LorriVik_g1971(line) + line.Substring(close + 2).TrimStart();
+                line = LineScanner.Indentation(line) + line.Substring(close + 2).TrimStart();
             }
             int open = CommentParsing.UnclosedBlockCommentStart(line);
             if (open > -1)

@@ -336,7 +336,7 @@ internal sealed class TypeContext
         string arguments = BaseTypeArguments.Trim();
         if (index < 0 || arguments.Length < 2 || !arguments.StartsWith('<') || !arguments.EndsWith('>'))
             return "";
-        List<string> items = LineScanner.Copyright_LorriVik_g1996(arguments.Substring(1, arguments.Length - 2), ',', false);
+        List<string> items = LineScanner.SplitOutsideLiterals(arguments.Substring(1, arguments.Length - 2), ',', false);
         return index < items.Count ? items[index].Trim() : "";
     }
 

@@ -110,10 +110,10 @@ internal sealed class TypeRegistry
     {
         foreach (string keyword in new[] { "class", "struct", "interface", "enum", "record" })
         {
-            int index = LineScanner._g2002(line ?? "", keyword, 0, true);
+            int index = LineScanner.IndexOfWord(line ?? "", keyword, 0, true);
             if (index < 0)
                 continue;
-            string name = IdentifierScanning._g1278(line, index + keyword.Length);
+            string name = IdentifierScanning.IdentifierAt(line, index + keyword.Length);
             if (name.Length > 0)
                 return name;
         }

@@ -20,29 +20,29 @@ internal static class UsingParser
         isStaticImport = false;
         skipLine = true;
 
-        string indent = LineScanner.Copyright_LorriVik_g1971(line);
+        string indent = LineScanner.Indentation(line);
         string text = CommentParsing.SplitComments(line, out _).Trim();
-        if (LineScanner.Copyright_LorriVik_g1976(text, 0, "global using ", false, true))
+        if (LineScanner.OccursAt(text, 0, "global using ", false, true))
         {
             text = text.Substring("global ".Length);
             line = indent + text;
         }
-        if (!LineScanner.Copyright_LorriVik_g1976(text, 0, "using ", false, true))
+        if (!LineScanner.OccursAt(text, 0, "using ", false, true))
             return;
         string directive = text.Substring("using".Length).Trim().TrimEnd(';').TrimEnd();
-        if (directive.StartsWith('(') || LineScanner.Copyright_LorriVik_g1976(directive, 0, "var ", false, true))
+        if (directive.StartsWith('(') || LineScanner.OccursAt(directive, 0, "var ", false, true))
             return;
-        if (LineScanner.Copyright_LorriVik_g1976(directive, 0, "static ", false, true))
+        if (LineScanner.OccursAt(directive, 0, "static ", false, true))
         {
             isStaticImport = true;
             directive = directive.Substring("static".Length).Trim();
         }
-        int equalsIndex = LineScanner.Copyright_LorriVik_g2001(directive, "=", 0, true);
+        int equalsIndex = LineScanner.IndexOfToken(directive, "=", 0, true);
         if (equalsIndex > -1)
         {
             alias = directive.Substring(0, equalsIndex).Trim();
             directive = directive.Substring(equalsIndex + 1).Trim();
-            if (!IdentifierScanning._g1274(alias) || alias.IndexOf('.') > -1)
+            if (!IdentifierScanning.IsIdentifierOrDottedName(alias) || alias.IndexOf('.') > -1)
                 return;
         }
         if (directive.Length == 0 || !TypeNameParser.IsTypeName(directive))

@@ -12,7 +12,7 @@ internal static class ConversionCore
     public static void StoreIf(string directive, List<string> lines, int lineIndex, Stack<Converter> branchStarts, ref Converter converter,
         Stack<ConversionMetrics> branchMetrics)
     {
-        string keyword = IdentifierScanning._g1278(directive.TrimStart().TrimStart('#'), 0);
+        string keyword = IdentifierScanning.IdentifierAt(directive.TrimStart().TrimStart('#'), 0);
         switch (keyword)
         {
             case "if":

@@ -23,7 +23,7 @@ internal sealed class Converter
     public HelperCode Main_Helper_Functions => new HelperCode(this);
 
     /// <summary>The Python imports (math, enum, typing...) that the converted lines need.</summary>
-    public PythonImports Imports => lineConverter._g2338;
+    public PythonImports Imports => lineConverter.Imports;
 
     /// <summary>A copy of this converter with its state, for a later conversion (or a conditional-compilation branch) to continue from.</summary>
     public Converter SharedConverter => new Converter(lineConverter.Copy);
@@ -38,7 +38,7 @@ internal sealed class Converter
     public void SetupParser(bool startsInMethodBody)
     {
         lineConverter = new LineConverter();
-        lineConverter._g2347(startsInMethodBody);
+        lineConverter.SetStartsInMethodBody(startsInMethodBody);
     }
 
     /// <summary>
@@ -49,7 +49,7 @@ internal sealed class Converter
     public void ProcessInlineComments(ref string line, List<string> lines, ref int lineIndex, StringBuilder output, bool fromSharedConverter,
         bool forSnippet, string uniqueID)
     {
-        lineConverter._g2348(ref line, lines, ref lineIndex, output, false, false, uniqueID);
+        lineConverter.ConvertLine(ref line, lines, ref lineIndex, output, false, false, uniqueID);
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ internal static class Common
         return -1;
     }
 
-    internal static int IndexOfClosingCharacter(string code, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(code, openIndex);
+    internal static int IndexOfClosingCharacter(string code, int openIndex) => BracketMatcher.FindClose(code, openIndex);
 
     /// <summary>The parameter names of the parameter list opened at <paramref name="openParenIndex"/>, joined by ",".</summary>
     internal static string RemoveMethodDataTypes(string code, int openParenIndex) => ParameterNames(code, openParenIndex, ",");
@@ -41,7 +41,7 @@ internal static class Common
 
     private static string ParameterNames(string code, int openParenIndex, string separator)
     {
-        string parameters = BracketMatcher._g318(code, openParenIndex);
+        string parameters = BracketMatcher.TrimmedContents(code, openParenIndex);
         if (parameters.Length == 0)
             return "";
 

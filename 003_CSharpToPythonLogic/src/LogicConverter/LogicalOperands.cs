@@ -121,7 +121,7 @@ internal static class LogicalOperands
         char c = code[i];
         if (LineScanner.IsLiteralStart(code, i))
         {
-            int close = LineScanner.Copyright_LorriVik_g1991(code, i);
+            int close = LineScanner.ClosingDelimiterIndex(code, i);
             if (close < 0)
                 return false;
             i = close + 1;
@@ -297,7 +297,7 @@ internal static class LogicalOperands
             char c = code[i];
             if (c == ')' || c == ']')
             {
-                int open = BracketMatcher._g322(code, i);
+                int open = BracketMatcher.FindOpen(code, i);
                 if (open < 0)
                     break;
                 i = open - 1;
@@ -433,7 +433,7 @@ internal static class LogicalOperands
             }
             else if (c == ')')
             {
-                int open = BracketMatcher._g322(code, k);
+                int open = BracketMatcher.FindOpen(code, k);
                 if (open < 0 || !IsCastAt(code, open, out _) || !IsUnaryPosition(code, open - 1))
                     return;
                 i = open - 1;
@@ -636,7 +636,7 @@ internal static class LogicalOperands
             char c = code[i];
             if (LineScanner.IsLiteralStart(code, i))
             {
-                int end = LineScanner.Copyright_LorriVik_g1991(code, i);
+                int end = LineScanner.ClosingDelimiterIndex(code, i);
                 if (end < 0)
                     return -1;
                 i = end;

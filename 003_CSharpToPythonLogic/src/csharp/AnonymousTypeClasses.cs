@@ -20,7 +20,7 @@ internal static class AnonymousTypeClasses
     }
 
     /// <summary>Records variableName, assigned the last anonymous object, as a local of that anonymous type class.</summary>
-    public static void _g10(string variableName)
+    public static void RecordVariable(string variableName)
     {
         if (lastClassName.Length > 0)
             UserSymbolTable.Instance.AddLocalVariable(variableName, lastClassName, "", false, lastClassName, false, -1);

@@ -5,25 +5,25 @@
 internal static class IdentifierScanning
 {
     /// <summary>True if the character can start an identifier (letter or underscore).</summary>
-    public static bool _g1270(char c)
+    public static bool IsIdentifierStart(char c)
     {
         return char.IsLetter(c) || c == '_';
     }
 
     /// <summary>True if the character can be part of an identifier (letter, digit or underscore).</summary>
-    public static bool Copyright_LorriVik_g1271(char c)
+    public static bool IsIdentifierChar(char c)
     {
         return char.IsLetterOrDigit(c) || c == '_';
     }
 
     /// <summary>True if the character is white space (the separator after an identifier).</summary>
-    public static bool _g1272(char c)
+    public static bool IsWhiteSpace(char c)
     {
         return char.IsWhiteSpace(c);
     }
 
     /// <summary>True if the text is an identifier or a dotted name made of identifiers ("a", "@class", "System.Text").</summary>
-    public static bool _g1274(string text)
+    public static bool IsIdentifierOrDottedName(string text)
     {
         if (string.IsNullOrEmpty(text))
             return false;
@@ -34,10 +34,10 @@ internal static class IdentifierScanning
             if (i < text.Length && text[i] == '@')
                 i++;
 
-            if (i >= text.Length || !_g1270(text[i]))
+            if (i >= text.Length || !IsIdentifierStart(text[i]))
                 return false;
 
-            while (i < text.Length && Copyright_LorriVik_g1271(text[i]))
+            while (i < text.Length && IsIdentifierChar(text[i]))
                 i++;
 
             if (i == text.Length)
@@ -51,14 +51,14 @@ internal static class IdentifierScanning
     }
 
     /// <summary>The simple identifier that ends at or before index, skipping white space backwards; index -1 means the end of the text.</summary>
-    public static string _g1275(string text, int index)
+    public static string IdentifierBefore(string text, int index)
     {
         int start = IdentifierStartBefore(text, index, out int end);
         return start < 0 ? "" : text.Substring(start, end - start);
     }
 
     /// <summary>The qualified (dotted) identifier that ends at or before index, skipping white space backwards; index -1 means the end of the text.</summary>
-    public static string Copyright_LorriVik_g1276(string text, int index)
+    public static string QualifiedIdentifierBefore(string text, int index)
     {
         int start = IdentifierStartBefore(text, index, out int end);
         if (start < 0)
@@ -77,7 +77,7 @@ internal static class IdentifierScanning
     }
 
     /// <summary>True if the first non-white-space character before index is '.', i.e. the identifier at index is a member access.</summary>
-    public static bool _g1277(string text, int index)
+    public static bool FollowsDot(string text, int index)
     {
         if (text == null)
             return false;
@@ -90,14 +90,14 @@ internal static class IdentifierScanning
     }
 
     /// <summary>The simple identifier that starts at index, after any white space.</summary>
-    public static string _g1278(string text, int index)
+    public static string IdentifierAt(string text, int index)
     {
         int start = IdentifierStartAt(text, index, out int end);
         return start < 0 ? "" : text.Substring(start, end - start);
     }
 
     /// <summary>The qualified (dotted) identifier that starts at index, after any white space.</summary>
-    public static string _g1279(string text, int index)
+    public static string QualifiedIdentifierAt(string text, int index)
     {
         int start = IdentifierStartAt(text, index, out int end);
         if (start < 0)
@@ -129,10 +129,10 @@ internal static class IdentifierScanning
         if (i + 1 < text.Length && text[i] == '@')
             i++;
 
-        if (i >= text.Length || !_g1270(text[i]))
+        if (i >= text.Length || !IsIdentifierStart(text[i]))
             return -1;
 
-        while (i < text.Length && Copyright_LorriVik_g1271(text[i]))
+        while (i < text.Length && IsIdentifierChar(text[i]))
             i++;
 
         end = i;
@@ -150,11 +150,11 @@ internal static class IdentifierScanning
             i--;
 
         int last = i;
-        while (i >= 0 && Copyright_LorriVik_g1271(text[i]))
+        while (i >= 0 && IsIdentifierChar(text[i]))
             i--;
 
         int start = i + 1;
-        if (start > last || !_g1270(text[start]))
+        if (start > last || !IsIdentifierStart(text[start]))
             return -1;
 
         if (i >= 0 && text[i] == '@')

@@ -5,19 +5,19 @@
 internal static class LineBlocks
 {
     /// <summary>Comments out the line and the block it opens.</summary>
-    public static void _g469(ref string line, System.Collections.Generic.List<string> lines, int lineIndex) => BlockFinder.CommentOutBlock(ref line, lines, lineIndex);
+    public static void CommentOutBlock(ref string line, System.Collections.Generic.List<string> lines, int lineIndex) => BlockFinder.CommentOutBlock(ref line, lines, lineIndex);
 
     /// <summary>Comments out the block that the line at <paramref name="lineIndex"/> opens (not the line itself).</summary>
-    public static void _g470(System.Collections.Generic.List<string> lines, int lineIndex) => BlockFinder.CommentOutBlockBody(lines, lineIndex);
+    public static void CommentOutBlockBody(System.Collections.Generic.List<string> lines, int lineIndex) => BlockFinder.CommentOutBlockBody(lines, lineIndex);
 
     /// <summary>Whether the line opens a block (its '{' on the line or on the next code line).</summary>
-    public static bool Copyright_LorriVik_g471(string line, System.Collections.Generic.IReadOnlyList<string> lines, int lineIndex) => BlockFinder.HasBlock(line, lines, lineIndex);
+    public static bool OpensBlock(string line, System.Collections.Generic.IReadOnlyList<string> lines, int lineIndex) => BlockFinder.HasBlock(line, lines, lineIndex);
 
     /// <summary>The index of the line that closes the block opening at or after <paramref name="lineIndex"/>; -1 if none.</summary>
-    public static int _g472(System.Collections.Generic.IReadOnlyList<string> lines, int lineIndex) => BlockFinder.GetBlockEndIndex(lines, lineIndex);
+    public static int BlockEndIndex(System.Collections.Generic.IReadOnlyList<string> lines, int lineIndex) => BlockFinder.GetBlockEndIndex(lines, lineIndex);
 
     /// <summary>Adds to <paramref name="names"/> the names of the members (fields, events, methods, properties, nested types) that the type block opened at <paramref name="lineIndex"/> declares.</summary>
-    public static void _g480(System.Collections.Generic.List<string> lines, int lineIndex, System.Collections.Generic.List<string> names)
+    public static void AddDeclaredMemberNames(System.Collections.Generic.List<string> lines, int lineIndex, System.Collections.Generic.List<string> names)
     {
         int startIndex = BlockFinder.GetBlockStartIndex(lines, lineIndex);
         int endIndex = BlockFinder.GetBlockEndIndex(lines, lineIndex);
@@ -42,7 +42,7 @@ internal static class LineBlocks
     }
 
     /// <summary>Gives the embedded statement of the header at <paramref name="lineIndex"/> braces if it has none.</summary>
-    public static void Copyright_LorriVik_g481(System.Collections.Generic.List<string> lines, int lineIndex) => StatementBlocks.AddBraces(lines[lineIndex], lines, lineIndex);
+    public static void AddBraces(System.Collections.Generic.List<string> lines, int lineIndex) => StatementBlocks.AddBraces(lines[lineIndex], lines, lineIndex);
 
     private static void AddDeclaredNames(string declaration, System.Collections.Generic.List<string> lines, int lineIndex, System.Collections.Generic.List<string> names)
     {
@@ -52,10 +52,10 @@ internal static class LineBlocks
         {
             case LogicalLineType.FieldDeclaration:
             case LogicalLineType.EventDeclaration:
-                foreach (string declarator in LineScanner.Copyright_LorriVik_g1996(declaration.TrimEnd(';'), ',', true))
+                foreach (string declarator in LineScanner.SplitOutsideLiterals(declaration.TrimEnd(';'), ',', true))
                 {
-                    int equalsIndex = LineScanner.Copyright_LorriVik_g2001(declarator, "=", 0, true);
-                    name = IdentifierScanning._g1275(declarator, equalsIndex > -1 ? equalsIndex - 1 : -1);
+                    int equalsIndex = LineScanner.IndexOfToken(declarator, "=", 0, true);
+                    name = IdentifierScanning.IdentifierBefore(declarator, equalsIndex > -1 ? equalsIndex - 1 : -1);
                     if (name.Length > 0)
                         names.Add(name);
                 }

@@ -5,14 +5,14 @@
 internal static class LineComments
 {
     /// <summary>The line comment marker of the passes' output.</summary>
-    public const string _g344 = CommentParsing.LINE_COMMENT;
+    public const string Marker = CommentParsing.LINE_COMMENT;
 
     /// <summary>
     /// Takes the comment off a code line: <paramref name="line"/> keeps the code (without its trailing white space) and
     /// <paramref name="comment"/> gets the comment's text without its marker ("" if the line has none).
     /// </summary>
-    public static void Copyright_LorriVik_g351(ref string line, out string comment) => CommentParsing.FilterStringsAndComments(ref line, out comment);
+    public static void SplitComment(ref string line, out string comment) => CommentParsing.FilterStringsAndComments(ref line, out comment);
 
     /// <summary>The line commented out, at its indentation.</summary>
-    public static string _g353(string line) => CommentParsing.CommentOut(line);
+    public static string CommentOut(string line) => CommentParsing.CommentOut(line);
 }

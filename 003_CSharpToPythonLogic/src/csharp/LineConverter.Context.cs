@@ -7,9 +7,9 @@ internal sealed partial class LineConverter : ConversionContext
 
     public override List<string> OutParameterNames => _g2345;
 
-    public override IReadOnlyCollection<object> Scopes => _g2337;
+    public override IReadOnlyCollection<object> Scopes => Blocks;
 
-    public override PythonImports Imports => _g2338;
+    public override PythonImports Imports => RequiredImports;
 
     public override IReadOnlyDictionary<string, string> UsingAliases => usingAliases;
 
@@ -19,7 +19,7 @@ internal sealed partial class LineConverter : ConversionContext
     /// </summary>
     public static implicit operator LocalMethodInfo(LineConverter converter)
     {
-        LocalMethodInfo info = LocalMethodInfo.FromBlocks(converter._g2337);
+        LocalMethodInfo info = LocalMethodInfo.FromBlocks(converter.Blocks);
         info.TypeVars.AddRange(converter.TypeVarNames);
         return info;
     }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 internal sealed partial class LineConverter
 {
     /// <summary>The open blocks; their count is the scope depth of a local variable declared now.</summary>
-    public IReadOnlyCollection<object> Locals => _g2337;
+    public IReadOnlyCollection<object> Locals => Blocks;
 
     /// <summary>How many temporaries were made for each argument passed by ref, for their unique names.</summary>
     public Dictionary<string, int> RefTempCounts => _g2342;

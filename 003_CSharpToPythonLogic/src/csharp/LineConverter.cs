@@ -7,14 +7,14 @@ internal sealed partial class LineConverter
     private System.Collections.Generic.Dictionary<string, string> usingAliases = new System.Collections.Generic.Dictionary<string, string>();
     private string currentReturnTypeName = "";
     private System.Collections.Generic.Dictionary<string, string> droppedUsingAliases = new System.Collections.Generic.Dictionary<string, string>();
-    public System.Collections.Generic.Stack<ConditionalBlock> _g2337 {get;private set;} = new System.Collections.Generic.Stack<ConditionalBlock>();
+    public System.Collections.Generic.Stack<ConditionalBlock> Blocks {get;private set;} = new System.Collections.Generic.Stack<ConditionalBlock>();
     private string currentEnumName = "";
     private int doWhileDepth = 0;
     private string lastEnumValue = "-1";
     private bool isInEnum = false;
     private bool isInInitializeComponent = false;
     private bool hasStaticInitializer = false;
-    public PythonImports _g2338 {get;private set;} = new PythonImports();
+    public PythonImports RequiredImports {get;private set;} = new PythonImports();
     public System.Collections.Generic.Stack<SwitchConversion> Switches {get;private set;} = new System.Collections.Generic.Stack<SwitchConversion>();
     public System.Collections.Generic.HashSet<string> Copyright_LorriVik_g2341 {get;private set;} = new System.Collections.Generic.HashSet<string>();
     public System.Collections.Generic.Dictionary<string, int> _g2342 {get;private set;} = new System.Collections.Generic.Dictionary<string, int>();
@@ -23,7 +23,7 @@ internal sealed partial class LineConverter
     public System.Collections.Generic.List<string> _g2345 {get;private set;} = new System.Collections.Generic.List<string>();
     public System.Collections.Generic.List<string> Copyright_LorriVik_g2346 {get;private set;} = new System.Collections.Generic.List<string>();
     
-    public void _g2347(bool value)
+    public void SetStartsInMethodBody(bool value)
     {
         _g2339 = value;
     }
@@ -33,7 +33,7 @@ internal sealed partial class LineConverter
     {
         var v = (LineConverter)MemberwiseClone();
         v.Copyright_LorriVik_g2346 = CloneExtensions.Clone<string>(Copyright_LorriVik_g2346, null);
-        v._g2337 = CloneExtensions.Clone(_g2337, (ConditionalBlock block) => block.Copy);
+        v.Blocks = CloneExtensions.Clone(Blocks, (ConditionalBlock block) => block.Copy);
         v.usingAliases = CloneExtensions.Clone(usingAliases);
         v._g2345 = CloneExtensions.Clone<string>(_g2345, null);
         v._g2344 = CloneExtensions.Clone<string>(_g2344, null);
@@ -45,7 +45,7 @@ internal sealed partial class LineConverter
         return v;
     }
 }
-    public void _g2348(ref string line, System.Collections.Generic.List<string> lines, ref int lineIndex, System.Text.StringBuilder output, bool isNested, bool resetIndent, string unusedArgument)
+    public void ConvertLine(ref string line, System.Collections.Generic.List<string> lines, ref int lineIndex, System.Text.StringBuilder output, bool isNested, bool resetIndent, string unusedArgument)
     {
         int currentIndex = lineIndex;
         
@@ -58,7 +58,7 @@ internal sealed partial class LineConverter
         
         if (! isNested || resetIndent)
         {
-            LineScanner._g1974 = LineScanner.Copyright_LorriVik_g1971(line);
+            LineScanner.CurrentIndentation = LineScanner.Indentation(line);
         }
         
         string trailingComment = "";
@@ -72,15 +72,15 @@ internal sealed partial class LineConverter
         
         try
         {
-            if (!isNested && ! string.IsNullOrWhiteSpace(line) && ! LineScanner.Copyright_LorriVik_g1976(line, 0, '#', true) && ! Copyright_LorriVik_g1416._g1425(line))
+            if (!isNested && ! string.IsNullOrWhiteSpace(line) && ! LineScanner.OccursAt(line, 0, '#', true) && ! Copyright_LorriVik_g1416._g1425(line))
             {
                 line = common.GetIndentationLevel(line, this) + line.TrimStart();
             }
             
-            if (line.TrimStart() == "pass" || LineScanner.Copyright_LorriVik_g1976(line, 0, LineComments._g344, true, true))
+            if (line.TrimStart() == "pass" || LineScanner.OccursAt(line, 0, LineComments.Marker, true, true))
             {
             }
-            else if (LineScanner.Copyright_LorriVik_g1976(line, 0, '#', true))
+            else if (LineScanner.OccursAt(line, 0, '#', true))
             {
                 ConvertPreprocessorDirective(ref line, out bool skipLine);
                 
@@ -96,10 +96,10 @@ internal sealed partial class LineConverter
                 {
                     _g2339 = true;
                     
-                    _g2337.Push(new ConditionalBlock(BlockType.FixedBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                    Blocks.Push(new ConditionalBlock(BlockType.FixedBlock, LineScanner.Indentation(line)));
                     Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToFixedBlocks);
                 }
-                else if (LineScanner.Copyright_LorriVik_g1976(line, 0, "extern alias", true, true))
+                else if (LineScanner.OccursAt(line, 0, "extern alias", true, true))
                 {
                     Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToExternAlias);
                 }
@@ -107,7 +107,7 @@ internal sealed partial class LineConverter
                 {
                     
                     GlobalState.BeginStatement();
-                    LineComments.Copyright_LorriVik_g351(ref line, out trailingComment);
+                    LineComments.SplitComment(ref line, out trailingComment);
                     
                     if (trailingComment.Length > 0 && Options.StatementOptions.Copyright_LorriVik_g1246 && StringExtensions._g839(trailingComment, "Dorbevo type hint: "))
                     {
@@ -118,23 +118,23 @@ internal sealed partial class LineConverter
                     CSToPyLogic._g1019(ref line, usingAliases);
                     CSToPyLogic._g1019(ref line, droppedUsingAliases);
                     
-                    if (!LineScanner.Copyright_LorriVik_g1976(line, 0, "using ", true, true) || line.IndexOf('(') != -1)
+                    if (!LineScanner.OccursAt(line, 0, "using ", true, true) || line.IndexOf('(') != -1)
                     {
                         MethodSignatureLookup.ApplyMemberSignatures(ref line, lines, lineIndex);
                         MethodSignatureLookup.ApplyTypeSignatures(ref line);
-                        TypeAndMemberReplacements.Copyright_LorriVik_g2166(ref line);
+                        TypeAndMemberReplacements.ReplaceTypes(ref line);
                     }
                     
                     CSToPyLogic.CollapseAutoProperty(ref line, lines, lineIndex, ref trailingComment);
                     
                     if (! _g2339)
                     {
-                        ControlStatements._g1123(ref line, out bool unusedConverted);
+                        ControlStatements.CompleteTargetTypedNew(ref line, out bool unusedConverted);
                     }
                     
                     ConvertAsOperator(ref line);
                     
-                    if (LineScanner.Copyright_LorriVik_g1976(line, 0, '[', true))
+                    if (LineScanner.OccursAt(line, 0, '[', true))
                     {
                         if (! isNested)
                         {
@@ -177,7 +177,7 @@ internal sealed partial class LineConverter
                         {
                             if (_g2339)
                             {
-                                line = LineScanner.Copyright_LorriVik_g1971(line) + "pass";
+                                line = LineScanner.Indentation(line) + "pass";
                             }
                             else
                             {
@@ -203,7 +203,7 @@ internal sealed partial class LineConverter
                             {
                                 line = line.TrimEnd();
                                 
-                                lineType = LogicHeaders._g1037(line, LineBlocks.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex), "", true, out bool isTupleField);
+                                lineType = LogicHeaders._g1037(line, LineBlocks.OpensBlock(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex), "", true, out bool isTupleField);
                                 
                                 if (lineType == LogicalLineKind.FieldDeclaration)
                                 {
@@ -215,7 +215,7 @@ internal sealed partial class LineConverter
                                     
                                     CSToPyLogic.ConvertConstantDeclaration(ref line);
                                     
-                                    VariableDeclarations.Copyright_LorriVik_g2591(ref line, false, lines, ref currentIndex, this, out bool stopInterfaceField, out typeHint);
+                                    VariableDeclarations.ReadFieldDeclaration(ref line, false, lines, ref currentIndex, this, out bool stopInterfaceField, out typeHint);
                                 }
                                 else
                                 {
@@ -225,14 +225,14 @@ internal sealed partial class LineConverter
                                         {
                                             if (LogicHeaders.IsUnsafe(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             else
                                             {
                                                 if (LogicHeaders.GetAccessModifier(line).Length == 0)
                                                 {
-                                                    line = LineScanner.Copyright_LorriVik_g1971(line) + AstConversionResources._g519 + " " + line.TrimStart();
+                                                    line = LineScanner.Indentation(line) + AstConversionResources._g519 + " " + line.TrimStart();
                                                 }
                                                 
                                                 ConvertMethodHeader(ref line, output, lines, lineIndex, out bool stopProcessing, out bool skipToOutput);
@@ -248,7 +248,7 @@ internal sealed partial class LineConverter
                                                 }
                                             }
                                             
-                                            line = LineScanner._g1995(line, AstConversionResources._g519 + " ", "", false, true);
+                                            line = LineScanner.ReplaceWord(line, AstConversionResources._g519 + " ", "", false, true);
                                             
                                             goto L1;
                                         }
@@ -256,12 +256,12 @@ internal sealed partial class LineConverter
                                     
                                     if (LogicHeaders.IsUnsafe(line))
                                     {
-                                        line = LineComments._g353(line);
+                                        line = LineComments.CommentOut(line);
                                         goto L14;
                                     }
                                     else if (LogicHeaders.IsEventDeclaration(line))
                                     {
-                                        line = LineComments._g353(line);
+                                        line = LineComments.CommentOut(line);
                                         Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
                                         goto L14;
                                     }
@@ -272,7 +272,7 @@ internal sealed partial class LineConverter
                                         {
                                             Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
                                             
-                                            line = LineComments._g353(line);
+                                            line = LineComments.CommentOut(line);
                                             goto L14;
                                         }
                                         
@@ -280,7 +280,7 @@ internal sealed partial class LineConverter
                                         {
                                             Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
                                             
-                                            line = LineComments._g353(line);
+                                            line = LineComments.CommentOut(line);
                                             goto L14;
                                         }
                                         
@@ -307,14 +307,14 @@ internal sealed partial class LineConverter
                                         
                                         if (UserSymbolTable._g2258._g1684(out string interfaceRenamed))
                                         {
-                                            line = LineScanner._g1995(line, interfaceMethodName + "(", interfaceRenamed + "(", false, true);
+                                            line = LineScanner.ReplaceWord(line, interfaceMethodName + "(", interfaceRenamed + "(", false, true);
                                         }
                                         
                                         int selfParenIndex = line.IndexOf('(');
                                         
                                         if (selfParenIndex > -1)
                                         {
-                                            if (LineScanner._g2015(line, selfParenIndex + 1) == ')')
+                                            if (LineScanner.NextNonSpaceChar(line, selfParenIndex + 1) == ')')
                                             {
                                                 line = line.Insert(selfParenIndex + 1, "self");
                                             }
@@ -352,7 +352,7 @@ internal sealed partial class LineConverter
                                 else
                                 {
                                     
-                                    bool hasBody = LineBlocks.Copyright_LorriVik_g471(line + (endsWithSemicolon ? ";" : ""), (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex);
+                                    bool hasBody = LineBlocks.OpensBlock(line + (endsWithSemicolon ? ";" : ""), (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex);
                                     
                                     lineType = LogicHeaders._g1037(line, hasBody, TypeContext._g2258._g1605(), false, out bool isTuple);
                                     
@@ -369,11 +369,11 @@ internal sealed partial class LineConverter
                                     {
                                     case LogicalLineKind.ExtensionBlock:
                                         line = LineState._g29;
-                                        LineBlocks._g469(ref line, lines, lineIndex);
+                                        LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                         Copyright_LorriVik_g1416._g1438(IssueID.ExtensionBlock);
                                         goto L14;
                                     case LogicalLineKind.APIDeclaration:
-                                        line = LineComments._g353(line);
+                                        line = LineComments.CommentOut(line);
                                         Copyright_LorriVik_g1416._g1438(IssueID.UnmanagedDLLAccess);
                                         goto L14;
                                     case LogicalLineKind.ClassHeader:
@@ -382,7 +382,7 @@ internal sealed partial class LineConverter
                                             
                                             if (LogicHeaders.IsUnsafe(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
@@ -394,11 +394,11 @@ internal sealed partial class LineConverter
                                             
                                             common.AddTypeHintsFromList(Copyright_LorriVik_g2341, classTypeParameters);
                                             
-                                            bool isStaticClass = LineScanner._g2002(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
+                                            bool isStaticClass = LineScanner.IndexOfWord(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
                                             
                                             SubstitutionRules.ConvertClassDeclaration(ref line, this, classTypeParameters, out string baseTypeText, out int extraCount, out bool extraFlag, out bool classFlag, out System.Collections.Generic.List<string> implementedTypes);
                                             
-                                            _g2337.Push(new ConditionalBlock(BlockType.ClassBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                            Blocks.Push(new ConditionalBlock(BlockType.ClassBlock, LineScanner.Indentation(line)));
                                             
                                             int typeParameterCount;
                                             
@@ -413,26 +413,26 @@ internal sealed partial class LineConverter
                                             
                                             string baseName;
                                             string baseTypeArguments;
-                                            LineExpressions._g1764(baseTypeText, out baseName, out baseTypeArguments);
+                                            LineExpressions.SplitGenericType(baseTypeText, out baseName, out baseTypeArguments);
                                             
                                             TypeContext._g2258._g2488(className, classTypeParameters, classConstraints, TypeCategory.ClassType, typeParameterCount, false, isStaticClass, classFlag, implementedTypes);
                                             
                                             TypeContext._g2258._g808(baseName, baseTypeArguments);
                                             
-                                            TypeContext._g2258._g817(baseName, TypeArgumentLists._g1260(baseTypeArguments));
+                                            TypeContext._g2258._g817(baseName, TypeArgumentLists.Count(baseTypeArguments));
                                             
                                             TypeContext._g2258._g815(implementedTypes);
                                             
-                                            TypeAndMemberReplacements._g2170(className, TypeArgumentLists._g1252(classTypeParameters));
+                                            TypeAndMemberReplacements.RecordBaseType(className, TypeArgumentLists.TypeParameterList(classTypeParameters));
                                             
                                             if (baseName.Length > 0)
                                             {
-                                                TypeAndMemberReplacements._g2170(baseName, baseTypeArguments);
+                                                TypeAndMemberReplacements.RecordBaseType(baseName, baseTypeArguments);
                                             }
                                             
                                             if (implementedTypes != null)
                                             {
-                                                TypeAndMemberReplacements._g2172(implementedTypes);
+                                                TypeAndMemberReplacements.RecordInterfaces(implementedTypes);
                                             }
                                             
                                             InsertDefaultConstructor(line, lines, lineIndex);
@@ -441,18 +441,18 @@ internal sealed partial class LineConverter
                                             
                                             if (NamingConventions._g1322(className, out string renamedClass))
                                             {
-                                                line = LineScanner._g1995(line, className, renamedClass, false, true);
+                                                line = LineScanner.ReplaceWord(line, className, renamedClass, false, true);
                                             }
                                             
                                             break;
                                         }
                                     case LogicalLineKind.PartialConstructorDefinition:
                                         Copyright_LorriVik_g1416._g1438(IssueID.PartialConstructors);
-                                        line = LineComments._g353(line);
+                                        line = LineComments.CommentOut(line);
                                         goto L14;
                                     case LogicalLineKind.ConstructorMethodHeader:
                                         {
-                                            int partialIndex = LineScanner._g2002(line, "partial ", 0, true);
+                                            int partialIndex = LineScanner.IndexOfWord(line, "partial ", 0, true);
                                             
                                             if (partialIndex > -1 && line.LastIndexOf('(', partialIndex) == -1)
                                             {
@@ -463,7 +463,7 @@ internal sealed partial class LineConverter
                                             
                                             if (LogicHeaders.IsUnsafe(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
@@ -480,42 +480,42 @@ internal sealed partial class LineConverter
                                         {
                                             if (LogicHeaders.IsCompoundAssignmentOperatorDeclaration(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(IssueID.CompoundAssignmentOperator);
                                                 goto L14;
                                             }
                                             
                                             if (LogicHeaders.IsIncrementOperatorDeclaration(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(IssueID.NonStaticIncrementOrDecrementOperator);
                                                 goto L14;
                                             }
                                             
                                             if (line.Contains("implicit operator"))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(IssueID.OperatorOverloadNotConverted);
                                                 goto L14;
                                             }
                                             
                                             if (LogicHeaders.IsParameterListAfterFirstParentheses(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
                                                 goto L14;
                                             }
                                             
                                             if (LogicHeaders.IsRefDeclaration(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
                                                 goto L14;
                                             }
                                             
                                             if (LogicHeaders.IsUnsafe(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
@@ -535,11 +535,11 @@ internal sealed partial class LineConverter
                                             {
                                                 if (hasBody)
                                                 {
-                                                    LineBlocks._g469(ref line, lines, lineIndex);
+                                                    LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                     goto L14;
                                                 }
                                                 
-                                                line = LineComments._g353(line);
+                                                line = LineComments.CommentOut(line);
                                                 goto L14;
                                             }
                                             
@@ -557,7 +557,7 @@ internal sealed partial class LineConverter
                                             {
                                                 Copyright_LorriVik_g1416._g1438(IssueID.PartialMethods);
                                                 
-                                                line = LineComments._g353(line);
+                                                line = LineComments.CommentOut(line);
                                                 goto L14;
                                             }
                                             
@@ -565,11 +565,11 @@ internal sealed partial class LineConverter
                                             {
                                                 if (hasBody)
                                                 {
-                                                    LineBlocks._g469(ref line, lines, lineIndex);
+                                                    LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 }
                                                 else
                                                 {
-                                                    line = LineComments._g353(line);
+                                                    line = LineComments.CommentOut(line);
                                                 }
                                                 
                                                 Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
@@ -580,11 +580,11 @@ internal sealed partial class LineConverter
                                             {
                                                 if (hasBody)
                                                 {
-                                                    LineBlocks._g469(ref line, lines, lineIndex);
+                                                    LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 }
                                                 else
                                                 {
-                                                    line = LineComments._g353(line);
+                                                    line = LineComments.CommentOut(line);
                                                 }
                                                 
                                                 Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
@@ -610,16 +610,16 @@ internal sealed partial class LineConverter
                                                 
                                                 if (UserSymbolTable._g2258._g1684(out string renamedMethod))
                                                 {
-                                                    line = LineScanner._g1995(line, abstractMethodName + "(", renamedMethod + "(", false, true);
+                                                    line = LineScanner.ReplaceWord(line, abstractMethodName + "(", renamedMethod + "(", false, true);
                                                 }
                                                 
-                                                line = LineScanner._g1995(line, "abstract ", "", false, true);
+                                                line = LineScanner.ReplaceWord(line, "abstract ", "", false, true);
                                                 
                                                 int abstractParenIndex = line.IndexOf('(');
                                                 
                                                 if (abstractParenIndex > -1)
                                                 {
-                                                    if (LineScanner._g2015(line, abstractParenIndex + 1) == ')')
+                                                    if (LineScanner.NextNonSpaceChar(line, abstractParenIndex + 1) == ')')
                                                     {
                                                         line = line.Insert(abstractParenIndex + 1, "self");
                                                     }
@@ -635,7 +635,7 @@ internal sealed partial class LineConverter
                                             {
                                                 if (lineType == LogicalLineKind.StandardMethodHeader)
                                                 {
-                                                    int methodPartialIndex = LineScanner._g2002(line, "partial ", 0, true);
+                                                    int methodPartialIndex = LineScanner.IndexOfWord(line, "partial ", 0, true);
                                                     
                                                     if (methodPartialIndex > -1 && line.LastIndexOf('(', methodPartialIndex) == -1)
                                                     {
@@ -665,7 +665,7 @@ internal sealed partial class LineConverter
                                     case LogicalLineKind.DelegateDeclaration:
                                         if (LogicHeaders.IsUnsafe(line))
                                         {
-                                            line = LineComments._g353(line);
+                                            line = LineComments.CommentOut(line);
                                             goto L14;
                                         }
                                         
@@ -673,22 +673,22 @@ internal sealed partial class LineConverter
                                         
                                         string delegateTypeParameters = LogicHeaders.GetTypeParametersBeforeLastParameterList(line);
                                         
-                                        DelegateSymbol delegateInfo = UserSymbolTable._g2258._g2534(delegateName, TypeArgumentLists._g1260(delegateTypeParameters));
+                                        DelegateSymbol delegateInfo = UserSymbolTable._g2258._g2534(delegateName, TypeArgumentLists.Count(delegateTypeParameters));
                                         
                                         if (delegateInfo == null)
                                         {
                                             goto L14;
                                         }
                                         
-                                        string delegateIndent = LineScanner.Copyright_LorriVik_g1971(line);
+                                        string delegateIndent = LineScanner.Indentation(line);
                                         
                                         output.Append("\r\n" + delegateIndent + "class " + delegateName + ":");
                                         
-                                        output.Append("\r\n" + delegateIndent + OutputText._g2194 + "def __init__(self, method, instance):");
+                                        output.Append("\r\n" + delegateIndent + OutputText.Indent + "def __init__(self, method, instance):");
                                         
-                                        output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + "self._method = method");
+                                        output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + "self._method = method");
                                         
-                                        output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + "self._instance = instance");
+                                        output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + "self._instance = instance");
                                         
                                         output.Append("\r\n");
                                         
@@ -698,27 +698,27 @@ internal sealed partial class LineConverter
                                         
                                         if (declaredParameters.Length > 0)
                                         {
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + "def invoke(self, " + declaredParameters + "):");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + "def invoke(self, " + declaredParameters + "):");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + "if self._instance is None:");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + "if self._instance is None:");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + OutputText._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(" + callArguments + ")");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + OutputText.Indent + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(" + callArguments + ")");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + "else:");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + "else:");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + OutputText._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(self._instance, " + callArguments + ")");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + OutputText.Indent + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(self._instance, " + callArguments + ")");
                                         }
                                         else
                                         {
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + "def invoke(self):");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + "def invoke(self):");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + "if self._instance is None:");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + "if self._instance is None:");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + OutputText._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method()");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + OutputText.Indent + (delegateInfo.HasReturnValue ? "return " : "") + "self._method()");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + "else:");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + "else:");
                                             
-                                            output.Append("\r\n" + delegateIndent + OutputText._g2194 + OutputText._g2194 + OutputText._g2194 + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(self._instance)");
+                                            output.Append("\r\n" + delegateIndent + OutputText.Indent + OutputText.Indent + OutputText.Indent + (delegateInfo.HasReturnValue ? "return " : "") + "self._method(self._instance)");
                                         }
                                         
                                         return;
@@ -730,7 +730,7 @@ internal sealed partial class LineConverter
                                             
                                             if (LogicHeaders.IsUnsafe(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
@@ -744,7 +744,7 @@ internal sealed partial class LineConverter
                                             
                                             SubstitutionRules.ConvertStructDeclaration(ref line, this, structTypeParameters, out bool structFlag, out System.Collections.Generic.List<string> structImplementedTypes);
                                             
-                                            _g2337.Push(new ConditionalBlock(BlockType.StructBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                            Blocks.Push(new ConditionalBlock(BlockType.StructBlock, LineScanner.Indentation(line)));
                                             
                                             int structCount = TypeContext._g2258.Copyright_LorriVik_g1596;
                                             
@@ -758,7 +758,7 @@ internal sealed partial class LineConverter
                                             
                                             if (NamingConventions._g1322(structName, out string renamedStruct))
                                             {
-                                                line = LineScanner._g1995(line, structName, renamedStruct, false, true);
+                                                line = LineScanner.ReplaceWord(line, structName, renamedStruct, false, true);
                                             }
                                             
                                             break;
@@ -767,7 +767,7 @@ internal sealed partial class LineConverter
                                         {
                                             if (LogicHeaders.IsUnsafe(line))
                                             {
-                                                LineBlocks._g469(ref line, lines, lineIndex);
+                                                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                                 goto L14;
                                             }
                                             
@@ -781,13 +781,13 @@ internal sealed partial class LineConverter
                                             
                                             TypeContext._g2258._g2488(interfaceName, interfaceTypeParameters, interfaceConstraints, TypeCategory.InterfaceType, 0, false, false, true, null);
                                             
-                                            _g2337.Push(new ConditionalBlock(BlockType.InterfaceBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                            Blocks.Push(new ConditionalBlock(BlockType.InterfaceBlock, LineScanner.Indentation(line)));
                                             
                                             common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                             
                                             if (NamingConventions._g1322(interfaceName, out string renamedInterface))
                                             {
-                                                line = LineScanner._g1995(line, interfaceName, renamedInterface, false, true);
+                                                line = LineScanner.ReplaceWord(line, interfaceName, renamedInterface, false, true);
                                             }
                                             
                                             break;
@@ -796,33 +796,33 @@ internal sealed partial class LineConverter
                                         Copyright_LorriVik_g1416._g1438(IssueID.RecordsNotConverted);
                                         if (hasBody)
                                         {
-                                            LineBlocks._g469(ref line, lines, lineIndex);
+                                            LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                             goto L14;
                                         }
-                                        line = LineComments._g353(line);
+                                        line = LineComments.CommentOut(line);
                                         goto L14;
                                     case LogicalLineKind.EnumHeader:
                                         isInEnum = true;
-                                        _g2338.RequireEnum();
+                                        RequiredImports.RequireEnum();
                                         ConvertEnumHeader(ref line);
                                         break;
                                     case LogicalLineKind.EventDeclaration:
-                                        line = LineComments._g353(line);
+                                        line = LineComments.CommentOut(line);
                                         Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
                                         goto L14;
                                     case LogicalLineKind.CustomEventHeader:
                                         Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
-                                        LineBlocks._g469(ref line, lines, lineIndex);
+                                        LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                         goto L14;
                                     case LogicalLineKind.FieldDeclaration:
                                         {
                                             if (LogicHeaders.IsUnsafe(line))
                                             {
-                                                line = LineComments._g353(line);
+                                                line = LineComments.CommentOut(line);
                                                 goto L14;
                                             }
                                             
-                                            if (LineScanner._g2002(line, "fixed", 0, true) > -1 && line.TrimEnd(new char[] {';',' '}).EndsWith(']'))
+                                            if (LineScanner.IndexOfWord(line, "fixed", 0, true) > -1 && line.TrimEnd(new char[] {';',' '}).EndsWith(']'))
                                             {
                                                 Copyright_LorriVik_g1416._g1438(IssueID.FixedSizeBuffers);
                                                 goto L14;
@@ -838,7 +838,7 @@ internal sealed partial class LineConverter
                                             
                                             isDeclaration = true;
                                             
-                                            VariableDeclarations.Copyright_LorriVik_g2591(ref line, false, lines, ref currentIndex, this, out bool stopField, out typeHint);
+                                            VariableDeclarations.ReadFieldDeclaration(ref line, false, lines, ref currentIndex, this, out bool stopField, out typeHint);
                                             
                                             if (stopField)
                                             {
@@ -847,7 +847,7 @@ internal sealed partial class LineConverter
                                             
                                             if (Options.StatementOptions.Copyright_LorriVik_g1246)
                                             {
-                                                _g2338.RequireClassVar();
+                                                RequiredImports.RequireClassVar();
                                             }
                                             
                                             break;
@@ -888,11 +888,11 @@ internal sealed partial class LineConverter
                                             
                                             if (namespaceName.IndexOf('.') > -1)
                                             {
-                                                int openIndex = LineExpressions._g1778(lines, lineIndex + 1, true);
+                                                int openIndex = LineExpressions.NextCodeLineIndex(lines, lineIndex + 1, true);
                                                 
-                                                if (openIndex > -1 && LineScanner.Copyright_LorriVik_g1976(lines[openIndex], 0, '{', true))
+                                                if (openIndex > -1 && LineScanner.OccursAt(lines[openIndex], 0, '{', true))
                                                 {
-                                                    int closeIndex = LineBlocks._g472(lines, openIndex);
+                                                    int closeIndex = LineBlocks.BlockEndIndex(lines, openIndex);
                                                     
                                                     if (closeIndex > -1)
                                                     {
@@ -939,11 +939,11 @@ internal sealed partial class LineConverter
                                                 
                                             }
                                             
-                                            _g2337.Push(new ConditionalBlock(BlockType.NamespaceBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                            Blocks.Push(new ConditionalBlock(BlockType.NamespaceBlock, LineScanner.Indentation(line)));
                                             
                                             TypeContext._g2258._g1602(namespaceName);
                                             
-                                            line = LineScanner.Copyright_LorriVik_g1971(line) + "class " + namespaceName + ":";
+                                            line = LineScanner.Indentation(line) + "class " + namespaceName + ":";
                                             
                                             common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                             
@@ -963,7 +963,7 @@ internal sealed partial class LineConverter
                                 
                                 int sizeofIndex = -1;
                                 
-                                while ((sizeofIndex = LineScanner._g2002(line, "sizeof(", sizeofIndex + 1, true)) > -1)
+                                while ((sizeofIndex = LineScanner.IndexOfWord(line, "sizeof(", sizeofIndex + 1, true)) > -1)
                                 {
                                     if (AppCore._g63)
                                     {
@@ -971,7 +971,7 @@ internal sealed partial class LineConverter
                                     }
                                 }
                                 
-                                if (LineScanner._g2002(line, "sizeof", 0, true) > -1)
+                                if (LineScanner.IndexOfWord(line, "sizeof", 0, true) > -1)
                                 {
                                     Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToSizeOf);
                                 }
@@ -984,17 +984,17 @@ internal sealed partial class LineConverter
                             {
                                 CSToPyLogic.RemoveRefKeywords(ref line);
                                 
-                                if (LineScanner._g2002(line, "with {", 0, true) > -1 || LineScanner._g2002(line, "with{", 0, true) > -1)
+                                if (LineScanner.IndexOfWord(line, "with {", 0, true) > -1 || LineScanner.IndexOfWord(line, "with{", 0, true) > -1)
                                 {
                                     Copyright_LorriVik_g1416._g1438(IssueID.WithExpressions);
                                     
-                                    line = LineComments._g353(line);
+                                    line = LineComments.CommentOut(line);
                                     goto L14;
                                 }
                                 
                                 bool isTupleVariable = false;
                                 
-                                bool isLocalDeclaration = _g2339 && LineExpressions._g1795(line, out isTupleVariable);
+                                bool isLocalDeclaration = _g2339 && LineExpressions.IsVariableDeclaration(line, out isTupleVariable);
                                 
                                 UserSymbolTable._g2258._g690(ref line, isLocalDeclaration);
                                 
@@ -1009,47 +1009,47 @@ internal sealed partial class LineConverter
                                         goto L14;
                                     }
                                     
-                                    VariableDeclarations._g2590(ref line, lines, ref currentIndex, this, out typeHint);
+                                    VariableDeclarations.ConvertLocalDeclaration(ref line, lines, ref currentIndex, this, out typeHint);
                                 }
-                                else if (ControlStatements._g1118(line))
+                                else if (ControlStatements.IsIfHeader(line))
                                 {
                                     _g2339 = true;
-                                    LineBlocks.Copyright_LorriVik_g481(lines, lineIndex);
+                                    LineBlocks.AddBraces(lines, lineIndex);
                                     common.RemoveExtraParen(ref line);
                                     line = line + ":";
                                     common.Copyright_LorriVik_g776(lines, lineIndex, false);
-                                    _g2337.Push(new ConditionalBlock(BlockType.IfBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                    Blocks.Push(new ConditionalBlock(BlockType.IfBlock, LineScanner.Indentation(line)));
                                 }
-                                else if (ControlStatements._g1119(line))
+                                else if (ControlStatements.IsElseIfHeader(line))
                                 {
                                     _g2339 = true;
-                                    line = LineScanner._g1993(line, "else if", "elif", false, true);
+                                    line = LineScanner.ReplaceOutsideLiterals(line, "else if", "elif", false, true);
                                     common.RemoveExtraParen(ref line);
                                     line = line + ":";
                                     common.Copyright_LorriVik_g776(lines, lineIndex, false);
-                                    _g2337.Push(new ConditionalBlock(BlockType.ElseIfBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                    Blocks.Push(new ConditionalBlock(BlockType.ElseIfBlock, LineScanner.Indentation(line)));
                                 }
-                                else if (ControlStatements._g1120(line))
+                                else if (ControlStatements.IsForHeader(line))
                                 {
                                     _g2339 = true;
-                                    LineBlocks.Copyright_LorriVik_g481(lines, lineIndex);
-                                    ControlStatements._g1113(line, out string loopInitializer, out string loopCondition, out string loopIterator);
+                                    LineBlocks.AddBraces(lines, lineIndex);
+                                    ControlStatements.SplitForHeader(line, out string loopInitializer, out string loopCondition, out string loopIterator);
                                     common.AnalyzeRangeLoop(loopInitializer, loopCondition, loopIterator, lines, lineIndex, out bool isWhileLoop, out string loopLimit, out string loopStep, out string loopVariable, out string loopStart, out string loopVariableType, out string loopCollection);
                                     
                                     if (isWhileLoop)
                                     {
                                         string loopSuffix;
                                         
-                                        common.ConvertForToWhile(ref line, output, _g2337.Count, out loopSuffix);
+                                        common.ConvertForToWhile(ref line, output, Blocks.Count, out loopSuffix);
                                         
-                                        ConditionalBlock whileBlock = new ConditionalBlock(BlockType.WhileBlock, LineScanner.Copyright_LorriVik_g1971(line), loopSuffix);
+                                        ConditionalBlock whileBlock = new ConditionalBlock(BlockType.WhileBlock, LineScanner.Indentation(line), loopSuffix);
                                         
                                         if (loopSuffix.Length == 0)
                                         {
                                             common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                         }
                                         
-                                        _g2337.Push(whileBlock);
+                                        Blocks.Push(whileBlock);
                                         
                                     }
                                     else
@@ -1070,20 +1070,20 @@ internal sealed partial class LineConverter
                                             }
                                             else
                                             {
-                                                LineExpressions._g1765(loopVariableType, out loopTypeName, out loopTypeArguments, out loopArraySuffix);
+                                                LineExpressions.SplitType(loopVariableType, out loopTypeName, out loopTypeArguments, out loopArraySuffix);
                                             }
                                             
-                                            UserSymbolTable._g2258._g2513(loopVariable, loopTypeArguments, loopArraySuffix, false, loopTypeName, false, _g2337.Count + 1);
+                                            UserSymbolTable._g2258._g2513(loopVariable, loopTypeArguments, loopArraySuffix, false, loopTypeName, false, Blocks.Count + 1);
                                         }
                                         
                                         
                                         if (loopCollection.Length > 0 && loopStep == "+1" && loopStart == "0" && StringExtensions.EndsWithOrdinal(loopLimit, ".Count"))
                                         {
-                                            line = LineScanner.Copyright_LorriVik_g1971(line) + "for " + loopVariable + ", _ in enumerate(" + loopCollection + "):";
+                                            line = LineScanner.Indentation(line) + "for " + loopVariable + ", _ in enumerate(" + loopCollection + "):";
                                         }
                                         else
                                         {
-                                            line = LineScanner.Copyright_LorriVik_g1971(line) + "for " + loopVariable + " in range(" + loopStart + ", " + loopLimit;
+                                            line = LineScanner.Indentation(line) + "for " + loopVariable + " in range(" + loopStart + ", " + loopLimit;
                                             
                                             if (loopStep != "+1")
                                             {
@@ -1095,30 +1095,30 @@ internal sealed partial class LineConverter
                                         
                                         common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                         
-                                        _g2337.Push(new ConditionalBlock(BlockType.ForBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                        Blocks.Push(new ConditionalBlock(BlockType.ForBlock, LineScanner.Indentation(line)));
                                     }
                                     
                                 }
                                 else if (LogicHeaders.IsForEachStatement(line, out bool isAwaitForEach))
                                 {
                                     _g2339 = true;
-                                    LineBlocks.Copyright_LorriVik_g481(lines, lineIndex);
+                                    LineBlocks.AddBraces(lines, lineIndex);
                                     
-                                    ConditionalBlock forEachBlock = new ConditionalBlock(BlockType.ForEachBlock, LineScanner.Copyright_LorriVik_g1971(line));
+                                    ConditionalBlock forEachBlock = new ConditionalBlock(BlockType.ForEachBlock, LineScanner.Indentation(line));
                                     
                                     ConvertForEachHeader(ref line);
                                     
-                                    _g2337.Push(forEachBlock);
+                                    Blocks.Push(forEachBlock);
                                     
                                     common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
                                     if (isAwaitForEach)
                                     {
-                                        line = LineScanner.Copyright_LorriVik_g1971(line) + "await " + line.TrimStart();
+                                        line = LineScanner.Indentation(line) + "await " + line.TrimStart();
                                     }
                                     
                                 }
-                                else if (ControlStatements.Copyright_LorriVik_g1121(line, out bool isWhileHeader, out isDoWhileTail))
+                                else if (ControlStatements.IsWhileHeaderOrDoWhileTail(line, out bool isWhileHeader, out isDoWhileTail))
                                 {
                                     _g2339 = true;
                                     
@@ -1127,14 +1127,14 @@ internal sealed partial class LineConverter
                                         if (line.EndsWith(';'))
                                         {
                                             //insert while condition after loop body
-                                            lines.Insert(lineIndex + 1, LineScanner.Copyright_LorriVik_g1971(line) + OutputText._g2194 + ";");
+                                            lines.Insert(lineIndex + 1, LineScanner.Indentation(line) + OutputText.Indent + ";");
                                             
                                             line = line.TrimEnd(';');
                                         }
                                         
-                                        LineBlocks.Copyright_LorriVik_g481(lines, lineIndex);
+                                        LineBlocks.AddBraces(lines, lineIndex);
                                         
-                                        _g2337.Push(new ConditionalBlock(BlockType.WhileBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                        Blocks.Push(new ConditionalBlock(BlockType.WhileBlock, LineScanner.Indentation(line)));
                                         
                                         common.RemoveExtraParen(ref line);
                                         
@@ -1142,7 +1142,7 @@ internal sealed partial class LineConverter
                                         
                                         common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     }
-                                    else if (isDoWhileTail && _g2337.Count > 0 && _g2337.Peek().Kind == BlockType.DoWhileBlock)
+                                    else if (isDoWhileTail && Blocks.Count > 0 && Blocks.Peek().Kind == BlockType.DoWhileBlock)
                                     {
                                         closeDoWhile = true;
                                         
@@ -1150,7 +1150,7 @@ internal sealed partial class LineConverter
                                         
                                         if (conditionParenIndex > -1)
                                         {
-                                            string condition = BracketMatcher._g318(line, conditionParenIndex);
+                                            string condition = BracketMatcher.TrimmedContents(line, conditionParenIndex);
                                             
                                             if (condition.Length > 0)
                                             {
@@ -1165,11 +1165,11 @@ internal sealed partial class LineConverter
                                                 
                                                 if (doWhileDepth > 1)
                                                 {
-                                                    line = LineScanner.Copyright_LorriVik_g1971(line) + "loop_condition" + doWhileDepth.ToString() + " = " + condition;
+                                                    line = LineScanner.Indentation(line) + "loop_condition" + doWhileDepth.ToString() + " = " + condition;
                                                 }
                                                 else
                                                 {
-                                                    line = LineScanner.Copyright_LorriVik_g1971(line) + "loop_condition = " + condition;
+                                                    line = LineScanner.Indentation(line) + "loop_condition = " + condition;
                                                 }
                                                 
                                             }
@@ -1180,7 +1180,7 @@ internal sealed partial class LineConverter
                                     }
                                     
                                 }
-                                else if (LineScanner.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g522, true, true))
+                                else if (LineScanner.OccursAt(line, 0, AstConversionResources._g522, true, true))
                                 {
                                     if (currentReturnType != null)
                                     {
@@ -1192,7 +1192,7 @@ internal sealed partial class LineConverter
                                             
                                             if (currentReturnType._g2465(ref returnValue, "", false, false))
                                             {
-                                                line = LineScanner.Copyright_LorriVik_g1971(line) + AstConversionResources._g522 + " " + returnValue + ";";
+                                                line = LineScanner.Indentation(line) + AstConversionResources._g522 + " " + returnValue + ";";
                                             }
                                             
                                         }
@@ -1200,42 +1200,42 @@ internal sealed partial class LineConverter
                                     }
                                     
                                 }
-                                else if (LineScanner.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g488, true, true))
+                                else if (LineScanner.OccursAt(line, 0, AstConversionResources._g488, true, true))
                                 {
                                     ConvertCatchHeader(ref line, lines, lineIndex);
                                     
                                     common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
-                                    _g2337.Push(new ConditionalBlock(BlockType.CatchBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                                    Blocks.Push(new ConditionalBlock(BlockType.CatchBlock, LineScanner.Indentation(line)));
                                 }
-                                else if (LineScanner.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g527, true, true))
+                                else if (LineScanner.OccursAt(line, 0, AstConversionResources._g527, true, true))
                                 {
                                     _g2339 = true;
                                     
                                     //switch statement
                                     int switchParenIndex = line.IndexOf('(');
                                     
-                                    string switchExpression = BracketMatcher._g318(line, switchParenIndex);
+                                    string switchExpression = BracketMatcher.TrimmedContents(line, switchParenIndex);
                                     
-                                    if (LineScanner.Copyright_LorriVik_g1996(switchExpression, ',', false).Count > 1)
+                                    if (LineScanner.SplitOutsideLiterals(switchExpression, ',', false).Count > 1)
                                     {
                                         //switching on tuple pattern
                                         Copyright_LorriVik_g1416._g1438(IssueID.SwitchOnTuplePattern);
                                         
-                                        line = LineComments._g353(LineState._g28);
+                                        line = LineComments.CommentOut(LineState._g28);
                                         
-                                        LineBlocks._g470(lines, lineIndex);
+                                        LineBlocks.CommentOutBlockBody(lines, lineIndex);
                                         
                                         goto L14;
                                     }
                                     
-                                    string switchIndent = LineScanner.Copyright_LorriVik_g1971(line);
+                                    string switchIndent = LineScanner.Indentation(line);
                                     
                                     if (! Options.StatementOptions._g1244)
                                     {
                                         if (StringExtensions.EndsWithOrdinal(switchExpression, "()") || UserSymbolTable._g2258.Copyright_LorriVik_g1701(switchExpression))
                                         {
-                                            string switchTempName = OutputText._g2207;
+                                            string switchTempName = OutputText.NewTempVariable;
                                             
                                             string switchAssignment = switchIndent + switchTempName + " = " + switchExpression;
                                             
@@ -1248,7 +1248,7 @@ internal sealed partial class LineConverter
                                     
                                     ConditionalBlock switchBlock = new ConditionalBlock(BlockType.SwitchBlock, switchIndent);
                                     
-                                    _g2337.Push(switchBlock);
+                                    Blocks.Push(switchBlock);
                                     
                                     SwitchConversion switchInfo = new SwitchConversion(line, lines, lineIndex);
                                     
@@ -1263,7 +1263,7 @@ internal sealed partial class LineConverter
                                         return;
                                     }
                                 }
-                                else if (LineScanner.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g487, true, true))
+                                else if (LineScanner.OccursAt(line, 0, AstConversionResources._g487, true, true))
                                 {
                                     _g2339 = true;
                                     
@@ -1277,7 +1277,7 @@ internal sealed partial class LineConverter
                                     {
                                         Copyright_LorriVik_g1416._g1438(IssueID.CasePositionalPattern);
                                     }
-                                    else if (LineScanner._g2002(line, "when", 0, true) > -1)
+                                    else if (LineScanner.IndexOfWord(line, "when", 0, true) > -1)
                                     {
                                         Copyright_LorriVik_g1416._g1438(IssueID.CaseWhenKeyword);
                                     }
@@ -1311,29 +1311,29 @@ internal sealed partial class LineConverter
                                     
                                     goto L14;
                                 }
-                                else if (LineScanner.Copyright_LorriVik_g1976(line, 0, "lock", true, true))
+                                else if (LineScanner.OccursAt(line, 0, "lock", true, true))
                                 {
                                     _g2339 = true;
                                     
-                                    LineBlocks.Copyright_LorriVik_g481(lines, lineIndex);
+                                    LineBlocks.AddBraces(lines, lineIndex);
                                     
                                     Copyright_LorriVik_g1416._g1438(IssueID.LockBlock);
                                     
                                     common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
-                                    ConditionalBlock lockBlock = new ConditionalBlock(BlockType.LockBlock, LineScanner.Copyright_LorriVik_g1971(line));
+                                    ConditionalBlock lockBlock = new ConditionalBlock(BlockType.LockBlock, LineScanner.Indentation(line));
                                     
-                                    _g2337.Push(lockBlock);
+                                    Blocks.Push(lockBlock);
                                 }
-                                else if (LineScanner.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g533, true, true))
+                                else if (LineScanner.OccursAt(line, 0, AstConversionResources._g533, true, true))
                                 {
                                     _g2339 = true;
                                     
                                     CSToPyLogic.ConvertUsingDeclaration(ref line, lines, lineIndex);
                                     
-                                    LineBlocks.Copyright_LorriVik_g481(lines, lineIndex);
+                                    LineBlocks.AddBraces(lines, lineIndex);
                                     
-                                    bool usingHasBody = LineBlocks.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex);
+                                    bool usingHasBody = LineBlocks.OpensBlock(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex);
                                     
                                     int usingOpenIndex;
                                     int usingCloseIndex;
@@ -1342,9 +1342,9 @@ internal sealed partial class LineConverter
                                     {
                                         if (usingHasBody)
                                         {
-                                            usingOpenIndex = LineExpressions._g1778(lines, lineIndex + 1, true);
+                                            usingOpenIndex = LineExpressions.NextCodeLineIndex(lines, lineIndex + 1, true);
                                             
-                                            usingCloseIndex = LineBlocks._g472(lines, usingOpenIndex);
+                                            usingCloseIndex = LineBlocks.BlockEndIndex(lines, usingOpenIndex);
                                             
                                             if (usingCloseIndex > -1)
                                             {
@@ -1363,15 +1363,15 @@ internal sealed partial class LineConverter
                                     
                                     common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
-                                    ConditionalBlock usingBlock = new ConditionalBlock(BlockType.UsingBlock, LineScanner.Copyright_LorriVik_g1971(line));
+                                    ConditionalBlock usingBlock = new ConditionalBlock(BlockType.UsingBlock, LineScanner.Indentation(line));
                                     
-                                    _g2337.Push(usingBlock);
+                                    Blocks.Push(usingBlock);
                                 }
-                                else if (_g2337.Count > 0 && _g2337.Peek().Kind != BlockType.None && LineBlocks.Copyright_LorriVik_g471(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex) && LogicHeaders.IsMethodHeader(line, "", out bool localFlag1, out bool localFlag2, out bool localFlag3))
+                                else if (Blocks.Count > 0 && Blocks.Peek().Kind != BlockType.None && LineBlocks.OpensBlock(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex) && LogicHeaders.IsMethodHeader(line, "", out bool localFlag1, out bool localFlag2, out bool localFlag3))
                                 {
                                     Copyright_LorriVik_g1416._g1438(IssueID.LocalFunction);
                                     
-                                    LineBlocks._g469(ref line, lines, lineIndex);
+                                    LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                     
                                     isLocalFunction = true;
                                     
@@ -1387,7 +1387,7 @@ internal sealed partial class LineConverter
                                 
                                 if (qualifierPrefix.Length > 0)
                                 {
-                                    NamespacePrefixes._g540(ref line, qualifierPrefix);
+                                    NamespacePrefixes.Remove(ref line, qualifierPrefix);
                                 }
                                 
                                 if (IsLinqQuery(line) || LibraryConversion.ContainsLinqQuery(line))
@@ -1395,7 +1395,7 @@ internal sealed partial class LineConverter
                                     Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToLINQQueries);
                                 }
                                 
-                                if (LineScanner._g2002(line, AstConversionResources._g505, 0, true) > -1)
+                                if (LineScanner.IndexOfWord(line, AstConversionResources._g505, 0, true) > -1)
                                 {
                                     //goto statement
                                     Copyright_LorriVik_g1416._g1438(IssueID.NoGoto);
@@ -1442,7 +1442,7 @@ internal sealed partial class LineConverter
                             {
                                 int defaultIndex = -1;
                                 
-                                while ((defaultIndex = LineScanner._g2002(line, AstConversionResources._g492 + "(", defaultIndex + 1, true)) > -1)
+                                while ((defaultIndex = LineScanner.IndexOfWord(line, AstConversionResources._g492 + "(", defaultIndex + 1, true)) > -1)
                                 {
                                     if (AppCore._g63)
                                     {
@@ -1451,13 +1451,13 @@ internal sealed partial class LineConverter
                                     
                                     int defaultOpenParen = line.IndexOf('(', defaultIndex);
                                     
-                                    int defaultCloseParen = BracketMatcher.Copyright_LorriVik_g321(line, defaultOpenParen);
+                                    int defaultCloseParen = BracketMatcher.FindClose(line, defaultOpenParen);
                                     
                                     if (defaultCloseParen > -1)
                                     {
-                                        string defaultTypeName = BracketMatcher._g318(line, defaultOpenParen, defaultCloseParen);
+                                        string defaultTypeName = BracketMatcher.TrimmedContents(line, defaultOpenParen, defaultCloseParen);
                                         
-                                        if (defaultTypeName.Length > 0 && LineScanner.Copyright_LorriVik_g1996(defaultTypeName, ',', false).Count == 1)
+                                        if (defaultTypeName.Length > 0 && LineScanner.SplitOutsideLiterals(defaultTypeName, ',', false).Count == 1)
                                         {
                                             string defaultValue = PythonTypeLookup.DefaultValueFor(defaultTypeName, "", false);
                                             
@@ -1489,7 +1489,7 @@ internal sealed partial class LineConverter
                                 
                                 UserSymbolTable._g2258._g2508(ref line, output, currentClassName, lines, ref currentIndex, isDeclaration, this);
                                 
-                                if (LineScanner._g2002(line, "stackalloc", 0, true) > -1)
+                                if (LineScanner.IndexOfWord(line, "stackalloc", 0, true) > -1)
                                 {
                                     Copyright_LorriVik_g1416._g1438(IssueID.StackAlloc);
                                 }
@@ -1599,11 +1599,11 @@ internal sealed partial class LineConverter
                                 
                                 int mathIndex = -1;
                                 
-                                while ((mathIndex = LineScanner._g2002(line, "math.", mathIndex + 1, true)) > -1)
+                                while ((mathIndex = LineScanner.IndexOfWord(line, "math.", mathIndex + 1, true)) > -1)
                                 {
-                                    if (! LineScanner.Copyright_LorriVik_g1976(line, mathIndex, "math.pow(", false, true))
+                                    if (! LineScanner.OccursAt(line, mathIndex, "math.pow(", false, true))
                                     {
-                                        _g2338.RequireMath();
+                                        RequiredImports.RequireMath();
                                         
                                         break;
                                     }
@@ -1645,7 +1645,7 @@ internal sealed partial class LineConverter
             
             if (isLocalFunction && attributes.Length > 0)
             {
-                output.Append("\r\n" + LineComments._g353(LineScanner.Copyright_LorriVik_g1971(LineState._g28) + attributes));
+                output.Append("\r\n" + LineComments.CommentOut(LineScanner.Indentation(LineState._g28) + attributes));
             }
             
             if (output.Length == 0)
@@ -1659,14 +1659,14 @@ internal sealed partial class LineConverter
             
             if (trailingComment.Length > 0)
             {
-                output.Append(" " + LineComments._g344 + trailingComment);
+                output.Append(" " + LineComments.Marker + trailingComment);
             }
             
             if (isDoWhileTail)
             {
                 if (deferredStatement.Length > 0)
                 {
-                    string deferredLine = LineScanner.Copyright_LorriVik_g1971(line) + Copyright_LorriVik_g2321._g2323(deferredStatement, true, null, false).TrimStart();
+                    string deferredLine = LineScanner.Indentation(line) + Copyright_LorriVik_g2321._g2323(deferredStatement, true, null, false).TrimStart();
                     
                     output.Append("\r\n" + deferredLine);
                 }
@@ -1681,10 +1681,10 @@ internal sealed partial class LineConverter
                 }
             }
             
-            if (closeDoWhile && _g2337.Count > 0)
+            if (closeDoWhile && Blocks.Count > 0)
             {
                 PopBlock(lines, lineIndex, false, out bool poppedClass, out bool poppedStruct, out bool poppedMethod, out bool poppedEnum, out bool poppedInterface, out bool poppedNamespace);
-                UserSymbolTable._g2258._g467(_g2337.Count + 1);
+                UserSymbolTable._g2258._g467(Blocks.Count + 1);
             }
             
         }
@@ -1699,11 +1699,11 @@ internal sealed partial class LineConverter
         stopProcessing = false;
         skipToOutput = false;
         
-        line = LineScanner._g1995(line, AstConversionResources._g498 + " ", "", false, true);
+        line = LineScanner.ReplaceWord(line, AstConversionResources._g498 + " ", "", false, true);
         
         _g2339 = true;
         
-        isStaticMethod = LineScanner._g2002(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
+        isStaticMethod = LineScanner.IndexOfWord(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
         
         BlockType blockType;
         
@@ -1715,12 +1715,12 @@ internal sealed partial class LineConverter
         System.Collections.Generic.List<Parameter> parameterInfos;
         UserSymbolTable._g2258._g2509(line, false, out parameterCount, out unusedCount, out unusedFlag, out parameterInfos);
         
-        if (LineScanner._g1999(line, '~', 0) > -1)
+        if (LineScanner.IndexOf(line, '~', 0) > -1)
         {
             blockType = BlockType.MethodBlock;
-            line = LineScanner.Copyright_LorriVik_g1971(line) + "def finalizer(self):";
+            line = LineScanner.Indentation(line) + "def finalizer(self):";
             
-            _g2337.Push(new ConditionalBlock(blockType, LineScanner.Copyright_LorriVik_g1971(line)));
+            Blocks.Push(new ConditionalBlock(blockType, LineScanner.Indentation(line)));
             
             common.Copyright_LorriVik_g776(lines, lineIndex, false);
             
@@ -1736,7 +1736,7 @@ internal sealed partial class LineConverter
         
         if (returnType != null)
         {
-            currentReturnTypeName = returnType._g365 + returnType.Copyright_LorriVik_g366 + returnType.Copyright_LorriVik_g386;
+            currentReturnTypeName = returnType._g365 + returnType.TypeArguments + returnType.Copyright_LorriVik_g386;
         }
         
         if (blockType != BlockType.PropertyBlock && methodName.Length > 0 && UserSymbolTable._g2258._g1687(methodName) > 1)
@@ -1744,8 +1744,8 @@ internal sealed partial class LineConverter
             Copyright_LorriVik_g1416._g1438(IssueID.MethodOverloads);
         }
         
-        line = LineScanner._g1995(line, "override ", "", false, true);
-        line = LineScanner._g1995(line, "sealed ", "", false, true);
+        line = LineScanner.ReplaceWord(line, "override ", "", false, true);
+        line = LineScanner.ReplaceWord(line, "sealed ", "", false, true);
         
         if (blockType == BlockType.PropertyBlock)
         {
@@ -1757,7 +1757,7 @@ internal sealed partial class LineConverter
         
         if (returnType != null && blockType == BlockType.MethodBlock)
         {
-            currentReturnType = new TypeCast(returnType._g365, returnType.Copyright_LorriVik_g366, returnType.Copyright_LorriVik_g386);
+            currentReturnType = new TypeCast(returnType._g365, returnType.TypeArguments, returnType.Copyright_LorriVik_g386);
         }
         else
         {
@@ -1770,17 +1770,17 @@ internal sealed partial class LineConverter
         {
             string originalLine = LineState._g28;
             
-            if (LineScanner._g2002(originalLine, "static void Main(", 0, true) > -1 || LineScanner._g2002(originalLine, "static int Main(", 0, true) > -1)
+            if (LineScanner.IndexOfWord(originalLine, "static void Main(", 0, true) > -1 || LineScanner.IndexOfWord(originalLine, "static int Main(", 0, true) > -1)
             {
                 int mainParenIndex = originalLine.IndexOf('(');
                 
-                if (BracketMatcher.Copyright_LorriVik_g321(originalLine, mainParenIndex) > -1)
+                if (BracketMatcher.FindClose(originalLine, mainParenIndex) > -1)
                 {
-                    string mainParameters = BracketMatcher._g318(originalLine, mainParenIndex);
+                    string mainParameters = BracketMatcher.TrimmedContents(originalLine, mainParenIndex);
                     
                     if (mainParameters.Length > 0)
                     {
-                        int mainParameterCount = LineScanner.Copyright_LorriVik_g1996(mainParameters, ',', false).Count;
+                        int mainParameterCount = LineScanner.SplitOutsideLiterals(mainParameters, ',', false).Count;
                         
                         if (mainParameterCount == 1 && mainParameters.Contains("[]"))
                         {
@@ -1820,7 +1820,7 @@ internal sealed partial class LineConverter
                 UserSymbolTable._g2258._g2530(methodName, renameKind);
             }
             
-            line = LineScanner._g1995(line, methodName, newName, false, true);
+            line = LineScanner.ReplaceWord(line, methodName, newName, false, true);
             
             methodName = newName;
         }
@@ -1835,18 +1835,18 @@ internal sealed partial class LineConverter
             _g2302._g2314(HelperNames.OutObject);
         }
         
-        _g2337.Push(new ConditionalBlock(blockType, LineScanner.Copyright_LorriVik_g1971(line)));
+        Blocks.Push(new ConditionalBlock(blockType, LineScanner.Indentation(line)));
         
-        if (LineScanner._g1977(line, line.Length - 1, "InitializeComponent()", true, true) && LineScanner._g2002(line.Trim(), AstConversionResources._g537, 0, true) > -1)
+        if (LineScanner.EndsAt(line, line.Length - 1, "InitializeComponent()", true, true) && LineScanner.IndexOfWord(line.Trim(), AstConversionResources._g537, 0, true) > -1)
         {
             isInInitializeComponent = true;
         }
         
         if (isStaticMethod)
         {
-            output.Append("\r\n" + LineScanner.Copyright_LorriVik_g1971(line) + "@staticmethod");
+            output.Append("\r\n" + LineScanner.Indentation(line) + "@staticmethod");
             
-            line = LineScanner._g1995(line, "static ", "", false, true);
+            line = LineScanner.ReplaceWord(line, "static ", "", false, true);
         }
         else
         {
@@ -1854,7 +1854,7 @@ internal sealed partial class LineConverter
             
             if (selfIndex > -1)
             {
-                if (LineScanner._g2015(line, selfIndex + 1) == ')')
+                if (LineScanner.NextNonSpaceChar(line, selfIndex + 1) == ')')
                 {
                     line = line.Insert(selfIndex + 1, "self");
                 }
@@ -1869,18 +1869,18 @@ internal sealed partial class LineConverter
         
         common.Copyright_LorriVik_g776(lines, lineIndex, false);
         
-        TypeAndMemberReplacements._g2173(ref line, ref methodName, parameterCount, ! isStaticMethod);
+        TypeAndMemberReplacements.RenameReplacedMethod(ref line, ref methodName, parameterCount, ! isStaticMethod);
         
     }
     private void ConvertConstructorHeader(ref string line, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, int lineIndex, out bool skipToOutput)
     {
         skipToOutput = false;
         
-        line = LineScanner._g1995(line, AstConversionResources._g498 + " ", "", false, true);
+        line = LineScanner.ReplaceWord(line, AstConversionResources._g498 + " ", "", false, true);
         
         _g2339 = true;
         
-        isStaticMethod = LineScanner._g2002(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
+        isStaticMethod = LineScanner.IndexOfWord(line, AstConversionResources.Copyright_LorriVik_g376, 0, true) > -1;
         
         currentReturnTypeName = null;
         
@@ -1912,15 +1912,15 @@ internal sealed partial class LineConverter
             _g2302._g2314(HelperNames.OutObject);
         }
         
-        _g2337.Push(new ConditionalBlock(blockType, LineScanner.Copyright_LorriVik_g1971(line)));
+        Blocks.Push(new ConditionalBlock(blockType, LineScanner.Indentation(line)));
         
         if (isStaticMethod)
         {
             hasStaticInitializer = true;
             
-            output.Append("\r\n" + LineScanner.Copyright_LorriVik_g1971(line) + "@staticmethod");
+            output.Append("\r\n" + LineScanner.Indentation(line) + "@staticmethod");
             
-            line = LineScanner.Copyright_LorriVik_g1971(line) + "def _static_initializer():";
+            line = LineScanner.Indentation(line) + "def _static_initializer():";
             
             common.Copyright_LorriVik_g776(lines, lineIndex, false);
             
@@ -1928,15 +1928,15 @@ internal sealed partial class LineConverter
             return;
         }
         
-        int braceIndex = LineExpressions.Copyright_LorriVik_g1776(lines, lineIndex + 1);
+        int braceIndex = LineExpressions.NextCodeLine(lines, lineIndex + 1);
         
-        if (braceIndex > -1 && LineScanner.Copyright_LorriVik_g1976(lines[braceIndex], 0, '{', true))
+        if (braceIndex > -1 && LineScanner.OccursAt(lines[braceIndex], 0, '{', true))
         {
-            string indent = LineScanner.Copyright_LorriVik_g1971(line);
+            string indent = LineScanner.Indentation(line);
             
-            if (TypeContext._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > OutputText._g2194.Length)
+            if (TypeContext._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > OutputText.Indent.Length)
             {
-                indent = indent.Substring(OutputText._g2194.Length);
+                indent = indent.Substring(OutputText.Indent.Length);
             }
             
             ConvertedTypeDetails constructors = UserSymbolTable._g2258.Copyright_LorriVik_g1651;
@@ -1950,7 +1950,7 @@ internal sealed partial class LineConverter
                 else if (constructors.ReferenceCount > 1)
                 {
                     braceIndex++;
-                    lines.Insert(braceIndex, indent + "this." + OutputText._g2199 + "();");
+                    lines.Insert(braceIndex, indent + "this." + OutputText.FieldInitializerMethod + "();");
                 }
                 
             }
@@ -1959,7 +1959,7 @@ internal sealed partial class LineConverter
         
         if (isStaticMethod)
         {
-            line = LineScanner._g1995(line, "static ", "", false, true);
+            line = LineScanner.ReplaceWord(line, "static ", "", false, true);
         }
         else
         {
@@ -1972,18 +1972,18 @@ internal sealed partial class LineConverter
                     Copyright_LorriVik_g1416._g1438(IssueID.MultipleConstructors);
                 }
                 
-                line = LineScanner._g1995(line, className, "__init__", false, true);
+                line = LineScanner.ReplaceWord(line, className, "__init__", false, true);
             }
             else
             {
-                line = LineScanner._g1995(line, constructorName, "__init__", false, true);
+                line = LineScanner.ReplaceWord(line, constructorName, "__init__", false, true);
             }
             
             int selfIndex = line.IndexOf('(');
             
             if (selfIndex > -1)
             {
-                if (LineScanner._g2015(line, selfIndex + 1) == ')')
+                if (LineScanner.NextNonSpaceChar(line, selfIndex + 1) == ')')
                 {
                     line = line.Insert(selfIndex + 1, "self");
                 }
@@ -2009,7 +2009,7 @@ internal sealed partial class LineConverter
         
         currentReturnType = null;
         
-        line = LineScanner._g1995(line, AstConversionResources._g498 + " ", "", false, true);
+        line = LineScanner.ReplaceWord(line, AstConversionResources._g498 + " ", "", false, true);
         
         string operatorName = LogicHeaders._g1079(line, out bool operatorFlag, out string unusedNameSuffix);
         
@@ -2033,10 +2033,10 @@ internal sealed partial class LineConverter
             _g2302._g2314(HelperNames.OutObject);
         }
         
-        _g2337.Push(new ConditionalBlock(BlockType.OperatorBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+        Blocks.Push(new ConditionalBlock(BlockType.OperatorBlock, LineScanner.Indentation(line)));
         
-        output.Append("\r\n" + LineScanner.Copyright_LorriVik_g1971(line) + "@staticmethod");
-        line = LineScanner._g1995(line, "static ", "", false, true);
+        output.Append("\r\n" + LineScanner.Indentation(line) + "@staticmethod");
+        line = LineScanner.ReplaceWord(line, "static ", "", false, true);
         
         common.Copyright_LorriVik_g776(lines, lineIndex, false);
         
@@ -2069,7 +2069,7 @@ internal sealed partial class LineConverter
             
         }
         
-        line = LineScanner.Copyright_LorriVik_g1971(line) + LineComments._g344 + line.Trim();
+        line = LineScanner.Indentation(line) + LineComments.Marker + line.Trim();
     }
     private void ConvertBlockStatement(ref string line, out bool isBlockStatement, out bool finished, bool isNested, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, int lineIndex, ref string trailingComment)
     {
@@ -2085,18 +2085,18 @@ internal sealed partial class LineConverter
             {
                 ConditionalBlock topBlock;
                 
-                if (_g2337.Count > 0)
+                if (Blocks.Count > 0)
                 {
-                    topBlock = _g2337.Peek();
+                    topBlock = Blocks.Peek();
                 }
                 else
                 {
                     topBlock = new ConditionalBlock(BlockType.UnknownBlock, "");
                 }
                 
-                if (_g2337.Count == 0 || topBlock.State != BlockState.WaitingForBlockType)
+                if (Blocks.Count == 0 || topBlock.State != BlockState.WaitingForBlockType)
                 {
-                    _g2337.Push(new ConditionalBlock(BlockType.UnknownBlock, BlockState.WaitingForClosingBrace, LineScanner.Copyright_LorriVik_g1971(line)));
+                    Blocks.Push(new ConditionalBlock(BlockType.UnknownBlock, BlockState.WaitingForClosingBrace, LineScanner.Indentation(line)));
                 }
                 else if (topBlock.State == BlockState.WaitingForBlockType)
                 {
@@ -2108,9 +2108,9 @@ internal sealed partial class LineConverter
             }
             else if (isClosingBrace)
             {
-                if (_g2337.Count > 0)
+                if (Blocks.Count > 0)
                 {
-                    if (_g2337.Peek().Kind == BlockType.SwitchBlock && Switches.Count > 0)
+                    if (Blocks.Peek().Kind == BlockType.SwitchBlock && Switches.Count > 0)
                     {
                         Switches.Pop();
                     }
@@ -2153,14 +2153,14 @@ internal sealed partial class LineConverter
                         closedBlock.AppendLine(line, output, _g2339, ref trailingComment);
                     }
                     
-                    UserSymbolTable._g2258._g467(_g2337.Count + 1);
+                    UserSymbolTable._g2258._g467(Blocks.Count + 1);
                     
                     
                     finished = true;
                     return;
                 }
                 
-                UserSymbolTable._g2258._g467(_g2337.Count + 1);
+                UserSymbolTable._g2258._g467(Blocks.Count + 1);
                 
                 return;
             }
@@ -2171,13 +2171,13 @@ internal sealed partial class LineConverter
                 
                 common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new ConditionalBlock(BlockType.ElseBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                Blocks.Push(new ConditionalBlock(BlockType.ElseBlock, LineScanner.Indentation(line)));
                 
                 return;
             }
             else if (isBreak)
             {
-                ConditionalBlock[] blocks = _g2337.ToArray();
+                ConditionalBlock[] blocks = Blocks.ToArray();
                 
                 bool isInSwitch;
                 
@@ -2207,7 +2207,7 @@ internal sealed partial class LineConverter
 
                 if (suffixBlock != null && suffixBlock.Prefix.Length > 0)
                 {
-                    output.Append("\r\n" + LineScanner.Copyright_LorriVik_g1971(line) + suffixBlock.Prefix.TrimStart());
+                    output.Append("\r\n" + LineScanner.Indentation(line) + suffixBlock.Prefix.TrimStart());
                     return;
                 }
                 
@@ -2219,17 +2219,17 @@ internal sealed partial class LineConverter
                 
                 common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new ConditionalBlock(BlockType.TryBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                Blocks.Push(new ConditionalBlock(BlockType.TryBlock, LineScanner.Indentation(line)));
                 
                 return;
             }
             else if (isCatchAll)
             {
-                line = LineScanner.Copyright_LorriVik_g1971(line) + "except:";
+                line = LineScanner.Indentation(line) + "except:";
                 
                 common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new ConditionalBlock(BlockType.CatchBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                Blocks.Push(new ConditionalBlock(BlockType.CatchBlock, LineScanner.Indentation(line)));
                 
                 return;
             }
@@ -2239,18 +2239,18 @@ internal sealed partial class LineConverter
                 
                 common.Copyright_LorriVik_g776(lines, lineIndex, false);
                 
-                _g2337.Push(new ConditionalBlock(BlockType.FinallyBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                Blocks.Push(new ConditionalBlock(BlockType.FinallyBlock, LineScanner.Indentation(line)));
                 
                 return;
             }
             else if (isDo)
             {
                 _g2339 = true;
-                LineBlocks.Copyright_LorriVik_g481(lines, lineIndex);
+                LineBlocks.AddBraces(lines, lineIndex);
                 
                 ++doWhileDepth;
                 
-                string indent = LineScanner.Copyright_LorriVik_g1971(line);
+                string indent = LineScanner.Indentation(line);
                 
                 if (doWhileDepth > 1)
                 {
@@ -2265,7 +2265,7 @@ internal sealed partial class LineConverter
                 
                 common.Copyright_LorriVik_g776(lines, lineIndex, true);
                 
-                _g2337.Push(new ConditionalBlock(BlockType.DoWhileBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                Blocks.Push(new ConditionalBlock(BlockType.DoWhileBlock, LineScanner.Indentation(line)));
                 
                 return;
             }
@@ -2273,7 +2273,7 @@ internal sealed partial class LineConverter
             {
                 _g2339 = true;
                 
-                _g2337.Push(new ConditionalBlock(BlockType.CheckedBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                Blocks.Push(new ConditionalBlock(BlockType.CheckedBlock, LineScanner.Indentation(line)));
                 
                 Copyright_LorriVik_g1416._g1438(IssueID.NoCheckedBlocks);
                 
@@ -2283,7 +2283,7 @@ internal sealed partial class LineConverter
             {
                 _g2339 = true;
                 
-                _g2337.Push(new ConditionalBlock(BlockType.UncheckedBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+                Blocks.Push(new ConditionalBlock(BlockType.UncheckedBlock, LineScanner.Indentation(line)));
                 
                 Copyright_LorriVik_g1416._g1438(IssueID.NoUncheckedBlocks);
                 
@@ -2295,7 +2295,7 @@ internal sealed partial class LineConverter
                 
                 Copyright_LorriVik_g1416._g1438(IssueID.CSharpUnsafeCode);
                 
-                LineBlocks._g469(ref line, lines, lineIndex);
+                LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
             }
             
         }
@@ -2305,22 +2305,22 @@ internal sealed partial class LineConverter
     {
         int arrowIndex = -1;
         
-        while ((arrowIndex = LineScanner._g1999(line, "=>", arrowIndex + 1, true)) > 0)
+        while ((arrowIndex = LineScanner.IndexOf(line, "=>", arrowIndex + 1, true)) > 0)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            if (LineScanner._g2017(line, arrowIndex - 1) == ')')
+            if (LineScanner.PreviousNonSpaceChar(line, arrowIndex - 1) == ')')
             {
                 int closeParen = line.LastIndexOf(')', arrowIndex - 1);
                 
-                int openParen = BracketMatcher._g322(line, closeParen);
+                int openParen = BracketMatcher.FindOpen(line, closeParen);
                 
                 if (openParen > -1)
                 {
-                    string parameters = BracketMatcher._g318(line, openParen, closeParen);
+                    string parameters = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                     
                     if (parameters.Length > 0 && ! StringExtensions.EndsWithOrdinal(line, "=>"))
                     {
@@ -2383,7 +2383,7 @@ internal sealed partial class LineConverter
         
         if (hasStaticInitializer)
         {
-            output.Append("\r\n\r\n" + LineScanner._g2027(LineScanner.Copyright_LorriVik_g1971(line), OutputText._g2194.Length) + "_static_initializer()");
+            output.Append("\r\n\r\n" + LineScanner.Outdent(LineScanner.Indentation(line), OutputText.Indent.Length) + "_static_initializer()");
             
             hasStaticInitializer = false;
         }
@@ -2392,7 +2392,7 @@ internal sealed partial class LineConverter
     }
     private bool IsLinqQuery(string line)
     {
-        int fromIndex = LineScanner._g2002(line, "from", 0, true);
+        int fromIndex = LineScanner.IndexOfWord(line, "from", 0, true);
         
         if (fromIndex > -1)
         {
@@ -2400,7 +2400,7 @@ internal sealed partial class LineConverter
             
             if (afterIndex < line.Length)
             {
-                char nextChar = LineScanner._g2015(line, afterIndex);
+                char nextChar = LineScanner.NextNonSpaceChar(line, afterIndex);
                 
                 if (nextChar == '(' || nextChar == '.' || nextChar == '{')
                 {
@@ -2424,15 +2424,15 @@ internal sealed partial class LineConverter
         
         if (constructors != null && constructors.HasInstanceFields)
         {
-            int braceIndex = LineExpressions.Copyright_LorriVik_g1776(lines, lineIndex + 1);
+            int braceIndex = LineExpressions.NextCodeLine(lines, lineIndex + 1);
             
-            if (braceIndex > -1 && LineScanner.Copyright_LorriVik_g1976(lines[braceIndex], 0, '{', true))
+            if (braceIndex > -1 && LineScanner.OccursAt(lines[braceIndex], 0, '{', true))
             {
-                string indent = LineScanner.Copyright_LorriVik_g1971(line) + OutputText._g2194;
+                string indent = LineScanner.Indentation(line) + OutputText.Indent;
                 
-                if (TypeContext._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > OutputText._g2194.Length)
+                if (TypeContext._g2258.Copyright_LorriVik_g1601 > 0 && indent.Length > OutputText.Indent.Length)
                 {
-                    indent = indent.Substring(OutputText._g2194.Length);
+                    indent = indent.Substring(OutputText.Indent.Length);
                 }
                 
                 if (constructors.ReferenceCount == 0)
@@ -2458,7 +2458,7 @@ internal sealed partial class LineConverter
                     lines.Insert(braceIndex, "");
                     
                     braceIndex++;
-                    lines.Insert(braceIndex, indent + "public void " + OutputText._g2199 + "()");
+                    lines.Insert(braceIndex, indent + "public void " + OutputText.FieldInitializerMethod + "()");
                     
                     braceIndex++;
                     lines.Insert(braceIndex, indent + "{");
@@ -2478,14 +2478,14 @@ internal sealed partial class LineConverter
     {
         int shiftIndex = -1;
         
-        while ((shiftIndex = LineScanner._g1999(line, ">>>", shiftIndex + 1, true)) > -1)
+        while ((shiftIndex = LineScanner.IndexOf(line, ">>>", shiftIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            if (BracketMatcher._g340(line, shiftIndex + 2) <= -1)
+            if (BracketMatcher.FindTypeArgumentsOpen(line, shiftIndex + 2) <= -1)
             {
                 Copyright_LorriVik_g1416._g1438(IssueID.UnsignedRightShift);
                 return;
@@ -2500,28 +2500,28 @@ internal sealed partial class LineConverter
         
         if (parenIndex > -1)
         {
-            string exceptionDeclaration = BracketMatcher._g318(line, parenIndex);
+            string exceptionDeclaration = BracketMatcher.TrimmedContents(line, parenIndex);
             
             if (exceptionDeclaration.Contains(' '))
             {
-                string variableName = IdentifierScanning._g1275(exceptionDeclaration, -1);
+                string variableName = IdentifierScanning.IdentifierBefore(exceptionDeclaration, -1);
                 
                 int spaceIndex = exceptionDeclaration.LastIndexOf(' ');
                 
                 string typeName;
                 string typeArguments;
                 string arraySuffix;
-                LineExpressions._g1765(exceptionDeclaration.Substring(0, spaceIndex).TrimEnd(), out typeName, out typeArguments, out arraySuffix);
+                LineExpressions.SplitType(exceptionDeclaration.Substring(0, spaceIndex).TrimEnd(), out typeName, out typeArguments, out arraySuffix);
                 
-                UserSymbolTable._g2258._g2513(variableName, typeArguments, arraySuffix, false, typeName, false, _g2337.Count);
+                UserSymbolTable._g2258._g2513(variableName, typeArguments, arraySuffix, false, typeName, false, Blocks.Count);
                 
-                int nextIndex = LineExpressions._g1778(lines, lineIndex + 1, true);
+                int nextIndex = LineExpressions.NextCodeLineIndex(lines, lineIndex + 1, true);
                 
                 if (nextIndex > -1)
                 {
                     string nextLine = lines[nextIndex].Trim();
                     
-                    if (LineScanner.Copyright_LorriVik_g1976(nextLine, 0, "when (", true, true) || LineScanner.Copyright_LorriVik_g1976(nextLine, 0, "when(", true, true) || ControlStatements._g1118(nextLine))
+                    if (LineScanner.OccursAt(nextLine, 0, "when (", true, true) || LineScanner.OccursAt(nextLine, 0, "when(", true, true) || ControlStatements.IsIfHeader(nextLine))
                     {
                         line = line + " " + nextLine;
                         
@@ -2533,11 +2533,11 @@ internal sealed partial class LineConverter
                     
                 }
                 
-                line = LineScanner.Copyright_LorriVik_g1971(line) + "except " + UserSymbolTable._g2258.PythonTypeReference(typeName) + " as " + variableName + ":";
+                line = LineScanner.Indentation(line) + "except " + UserSymbolTable._g2258.PythonTypeReference(typeName) + " as " + variableName + ":";
                 return;
             }
             
-            line = LineScanner.Copyright_LorriVik_g1971(line) + "except " + UserSymbolTable._g2258.PythonTypeReference(exceptionDeclaration) + ":";
+            line = LineScanner.Indentation(line) + "except " + UserSymbolTable._g2258.PythonTypeReference(exceptionDeclaration) + ":";
         }
         
     }
@@ -2551,38 +2551,38 @@ internal sealed partial class LineConverter
             
             int keywordIndex = -1;
             
-            while ((keywordIndex = LineScanner._g2002(line, keyword, keywordIndex + 1, true)) > -1)
+            while ((keywordIndex = LineScanner.IndexOfWord(line, keyword, keywordIndex + 1, true)) > -1)
             {
                 if (AppCore._g63)
                 {
                     return;
                 }
 
-                if (BracketMatcher._g328(line, keywordIndex, BracketType.Round))
+                if (BracketMatcher.IsInside(line, keywordIndex, BracketType.Round))
                 {
-                    char previousChar = LineScanner._g2017(line, keywordIndex - 1);
+                    char previousChar = LineScanner.PreviousNonSpaceChar(line, keywordIndex - 1);
                     
                     if (previousChar == '(' || previousChar == ',')
                     {
-                        int openParen = BracketMatcher._g320(line, keywordIndex, BracketType.Round);
+                        int openParen = BracketMatcher.EnclosingOpen(line, keywordIndex, BracketType.Round);
                         
                         if (openParen > -1)
                         {
-                            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                            int closeParen = BracketMatcher.FindClose(line, openParen);
                             
                             if (closeParen > -1)
                             {
-                                if (closeParen + 1 < line.Length && LineScanner.Copyright_LorriVik_g1976(line, closeParen + 1, "=>", true, true))
+                                if (closeParen + 1 < line.Length && LineScanner.OccursAt(line, closeParen + 1, "=>", true, true))
                                 {
                                     Copyright_LorriVik_g1416._g1438(IssueID.UnresolvedKeywordInLambda, keyword);
                                 }
                                 else
                                 {
-                                    string arguments = BracketMatcher._g318(line, openParen, closeParen);
+                                    string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
                                     
                                     if (arguments.Length > 0)
                                     {
-                                        System.Collections.Generic.List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                                        System.Collections.Generic.List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                                         
                                         string result = "";
                                         
@@ -2603,7 +2603,7 @@ internal sealed partial class LineConverter
                                             {
                                                 string expression = argument.Substring(4);
                                                 
-                                                string variable = IdentifierScanning._g1279(expression, 0);
+                                                string variable = IdentifierScanning.QualifiedIdentifierAt(expression, 0);
                                                 
                                                 if (isRef && StringExtensions.EndsWithOrdinal(variable, "." + HelperClasses.RefArgValueFieldName))
                                                 {
@@ -2626,14 +2626,14 @@ internal sealed partial class LineConverter
                                                     
                                                     if (linesInserted || lineChanged)
                                                     {
-                                                        openParen = BracketMatcher._g320(line, keywordIndex, BracketType.Round);
+                                                        openParen = BracketMatcher.EnclosingOpen(line, keywordIndex, BracketType.Round);
                                                         
                                                         if (openParen == -1)
                                                         {
                                                             return;
                                                         }
                                                         
-                                                        closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+                                                        closeParen = BracketMatcher.FindClose(line, openParen);
                                                     }
                                                     
                                                     result = result + converted;
@@ -2686,24 +2686,24 @@ internal sealed partial class LineConverter
     }
     private void AddImplicitArrayType(ref string line)
     {
-        line = LineScanner._g1995(line, AstConversionResources._g1377 + " [", AstConversionResources._g1377 + "[", true, true);
+        line = LineScanner.ReplaceWord(line, AstConversionResources._g1377 + " [", AstConversionResources._g1377 + "[", true, true);
         
         int newIndex = -1;
         
-        while ((newIndex = LineScanner._g2002(line, AstConversionResources._g1377 + "[", newIndex + 1, true)) > -1)
+        while ((newIndex = LineScanner.IndexOfWord(line, AstConversionResources._g1377 + "[", newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            int closeBracket = BracketMatcher._g337(line, newIndex + AstConversionResources.Copyright_LorriVik_g511.Length);
+            int closeBracket = BracketMatcher.FindCloseAfterIndexGroups(line, newIndex + AstConversionResources.Copyright_LorriVik_g511.Length);
             
-            if (closeBracket != -1 && LineScanner._g2015(line, closeBracket + 1) == '{')
+            if (closeBracket != -1 && LineScanner.NextNonSpaceChar(line, closeBracket + 1) == '{')
             {
                 int braceIndex;
                 
-                for (int position = (braceIndex = LineScanner._g1999(line, '{', closeBracket)) + 1; position < line.Length; ++position)
+                for (int position = (braceIndex = LineScanner.IndexOf(line, '{', closeBracket)) + 1; position < line.Length; ++position)
                 {
                     if (! char.IsWhiteSpace(line[position]))
                     {
@@ -2720,28 +2720,28 @@ internal sealed partial class LineConverter
                     
                 }
                 
-                string initializer = BracketMatcher._g318(line, braceIndex);
+                string initializer = BracketMatcher.TrimmedContents(line, braceIndex);
                 
                 if (initializer.Length > 0)
                 {
                     string typeName;
                     string typeArguments;
                     string arraySuffix;
-                    if (! ExpressionTypeInference._g164(LineScanner.Copyright_LorriVik_g1996(initializer, ',', false)[0].Trim(), out typeName, out typeArguments, out arraySuffix, false, false))
+                    if (! ExpressionTypeInference._g164(LineScanner.SplitOutsideLiterals(initializer, ',', false)[0].Trim(), out typeName, out typeArguments, out arraySuffix, false, false))
                     {
                         if (StringExtensions.EndsWithOrdinal(StringExtensions.RemoveSpaces(line.Substring(0, newIndex)), ">("))
                         {
                             int closeAngle = line.LastIndexOf('>', newIndex);
                             
-                            int openAngle = BracketMatcher._g322(line, closeAngle);
+                            int openAngle = BracketMatcher.FindOpen(line, closeAngle);
                             
                             if (openAngle > -1)
                             {
-                                string methodName = IdentifierScanning.Copyright_LorriVik_g1276(line, openAngle - 1);
+                                string methodName = IdentifierScanning.QualifiedIdentifierBefore(line, openAngle - 1);
                                 
-                                if (LineExpressions._g1748(methodName) || LineExpressions._g1750(methodName))
+                                if (LineExpressions.IsSequenceConstructedCollection(methodName) || LineExpressions.TakesSequenceOfTypeArgument(methodName))
                                 {
-                                    typeName = BracketMatcher._g318(line, openAngle, closeAngle);
+                                    typeName = BracketMatcher.TrimmedContents(line, openAngle, closeAngle);
                                 }
                                 
                             }
@@ -2767,27 +2767,27 @@ internal sealed partial class LineConverter
     {
         int openParen = -1;
         
-        while ((openParen = LineScanner._g1999(line, '(', openParen + 1)) > -1)
+        while ((openParen = LineScanner.IndexOf(line, '(', openParen + 1)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            int closeParen = BracketMatcher.FindClose(line, openParen);
             
             if (closeParen == -1)
             {
                 return;
             }
             
-            string arguments = BracketMatcher._g318(line, openParen, closeParen);
+            string arguments = BracketMatcher.TrimmedContents(line, openParen, closeParen);
             
             if (arguments.Length > 0)
             {
                 bool changed = false;
                 string result = "";
-                System.Collections.Generic.List<string> argumentList = LineScanner.Copyright_LorriVik_g1996(arguments, ',', false);
+                System.Collections.Generic.List<string> argumentList = LineScanner.SplitOutsideLiterals(arguments, ',', false);
                 
                 for (int argumentIndex = 0; argumentIndex < argumentList.Count; argumentIndex++)
                 {
@@ -2800,7 +2800,7 @@ internal sealed partial class LineConverter
                     
                     if (StringExtensions._g839(argument, AstConversionResources._g515 + " "))
                     {
-                        System.Collections.Generic.List<string> parts = LineScanner.Copyright_LorriVik_g1996(argument, ' ', false);
+                        System.Collections.Generic.List<string> parts = LineScanner.SplitOutsideLiterals(argument, ' ', false);
                         
                         if (parts.Count == 3)
                         {
@@ -2817,11 +2817,11 @@ internal sealed partial class LineConverter
                             
                             if (LogicHeaders.IsControlStatement(line))
                             {
-                                depth = _g2337.Count - 1;
+                                depth = Blocks.Count - 1;
                             }
                             else
                             {
-                                depth = _g2337.Count;
+                                depth = Blocks.Count;
                             }
                             
                             UserSymbolTable._g2258._g2513(variableName, "", "", false, typeName, false, depth);
@@ -2851,16 +2851,16 @@ internal sealed partial class LineConverter
     {
         int asIndex = -1;
         
-        while ((asIndex = LineScanner._g2002(line, "as", asIndex + 1, true)) > -1)
+        while ((asIndex = LineScanner.IndexOfWord(line, "as", asIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            string expression = LineExpressions.Copyright_LorriVik_g1786(line, asIndex, Precedence.None).Trim();
+            string expression = LineExpressions.OperandBefore(line, asIndex, Precedence.None).Trim();
             
-            string typeName = LineExpressions._g1787(line, asIndex + 2, Precedence.None).Trim();
+            string typeName = LineExpressions.OperandAfter(line, asIndex + 2, Precedence.None).Trim();
             
             int expressionStart = StringExtensions.LastIndexOfOrdinal(line, expression, asIndex);
             
@@ -2915,14 +2915,14 @@ internal sealed partial class LineConverter
         
         int castIndex = -1;
         
-        while ((castIndex = LineScanner._g1999(line, "((", castIndex + 1, true)) > -1)
+        while ((castIndex = LineScanner.IndexOf(line, "((", castIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, castIndex);
+            int closeParen = BracketMatcher.FindClose(line, castIndex);
             
             if (closeParen == -1)
             {
@@ -2932,16 +2932,16 @@ internal sealed partial class LineConverter
             int castEnd;
             string castType;
             string castExpression;
-            if (ControlStatements._g1130(ref line, castIndex + 1, out castEnd, out castType, out castExpression))
+            if (ControlStatements.IsCast(ref line, castIndex + 1, out castEnd, out castType, out castExpression))
             {
                 int afterIndex = closeParen + 1;
                 
                 string typeName;
                 string typeArguments;
                 string arraySuffix;
-                LineExpressions._g1765(castType, out typeName, out typeArguments, out arraySuffix);
+                LineExpressions.SplitType(castType, out typeName, out typeArguments, out arraySuffix);
                 
-                if (typeName.Length > 0 && IdentifierScanning._g1274(typeName))
+                if (typeName.Length > 0 && IdentifierScanning.IsIdentifierOrDottedName(typeName))
                 {
                     ExpressionTypeInfo._g2455(new ExpressionTypeInfo(typeName, typeArguments, arraySuffix, new TypeOptions(), false), ref line, false, ref castIndex, ref afterIndex, "", lines, ref lineIndex, this);
                 }
@@ -2959,7 +2959,7 @@ internal sealed partial class LineConverter
         {
             string resources = "";
             
-            System.Collections.Generic.List<string> declarations = LineScanner.Copyright_LorriVik_g1996(BracketMatcher._g318(line, parenIndex), ',', false);
+            System.Collections.Generic.List<string> declarations = LineScanner.SplitOutsideLiterals(BracketMatcher.TrimmedContents(line, parenIndex), ',', false);
             
             for (int declarationIndex = 0; declarationIndex < declarations.Count; declarationIndex++)
             {
@@ -2970,7 +2970,7 @@ internal sealed partial class LineConverter
                 
                 string declaration = declarations[declarationIndex].Trim();
                 
-                string identifier = IdentifierScanning._g1279(declaration, 0);
+                string identifier = IdentifierScanning.QualifiedIdentifierAt(declaration, 0);
                 
                 if (declaration == identifier)
                 {
@@ -2989,7 +2989,7 @@ internal sealed partial class LineConverter
                     resources = resources + value + " as " + name;
                     
                 }
-                else if (LineScanner.Copyright_LorriVik_g1976(declaration, 0, AstConversionResources.Copyright_LorriVik_g511, false, true))
+                else if (LineScanner.OccursAt(declaration, 0, AstConversionResources.Copyright_LorriVik_g511, false, true))
                 {
                     resources = resources + declaration;
                 }
@@ -3001,11 +3001,11 @@ internal sealed partial class LineConverter
                     {
                         int openAngle = declaration.IndexOf('<');
                         
-                        int closeAngle = BracketMatcher._g339(declaration, openAngle);
+                        int closeAngle = BracketMatcher.FindTypeArgumentsClose(declaration, openAngle);
                         
                         if (closeAngle > -1)
                         {
-                            variableName = IdentifierScanning._g1278(declaration.Substring(closeAngle + 1), 0);
+                            variableName = IdentifierScanning.IdentifierAt(declaration.Substring(closeAngle + 1), 0);
                             
                         }
                         else
@@ -3016,7 +3016,7 @@ internal sealed partial class LineConverter
                     }
                     else
                     {
-                        variableName = IdentifierScanning._g1278(declaration.Substring(identifier.Length), 0);
+                        variableName = IdentifierScanning.IdentifierAt(declaration.Substring(identifier.Length), 0);
                         
                     }
                     
@@ -3037,7 +3037,7 @@ internal sealed partial class LineConverter
                 
             }
             
-            line = LineScanner.Copyright_LorriVik_g1971(line) + "with " + resources + ":";
+            line = LineScanner.Indentation(line) + "with " + resources + ":";
         }
         
     }
@@ -3045,17 +3045,17 @@ internal sealed partial class LineConverter
     {
         int openParen = line.IndexOf('(');
         
-        int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+        int closeParen = BracketMatcher.FindClose(line, openParen);
         
         string declaration = LogicHeaders.GetForEachVariablePart(line, openParen, out int inIndex);
         
         if (LogicHeaders.IsDeconstruction(declaration + "=foo;"))
         {
             line = line.Substring(0, openParen + 1) + StatementConverter.DeconstructionTargets(declaration) + " " + line.Substring(inIndex);
-            closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
+            closeParen = BracketMatcher.FindClose(line, openParen);
             line = line.Remove(closeParen, 1);
             line = line.Remove(openParen, 1);
-            line = LineScanner._g1993(line, AstConversionResources._g503, AstConversionResources._g502, false, true);
+            line = LineScanner.ReplaceOutsideLiterals(line, AstConversionResources._g503, AstConversionResources._g502, false, true);
             line = line + ":";
             return;
         }
@@ -3071,7 +3071,7 @@ internal sealed partial class LineConverter
         System.Collections.Generic.List<string> unusedNames;
         string typeArguments;
         bool isVar;
-        if (VariableDeclarations._g2592(declaration, false, out unusedDeclaration, out typeName, out arraySuffix, out variableNames, out unusedNames, out typeArguments, out isVar))
+        if (VariableDeclarations.TryParse(declaration, false, out unusedDeclaration, out typeName, out arraySuffix, out variableNames, out unusedNames, out typeArguments, out isVar))
         {
             string inferredType;
             string inferredTypeArguments;
@@ -3084,21 +3084,21 @@ internal sealed partial class LineConverter
                     
                     typeArguments = inferredTypeArguments;
                     
-                    line = LineScanner._g1995(line, "var", typeName, false, true);
+                    line = LineScanner.ReplaceWord(line, "var", typeName, false, true);
                 }
                 else if (inferredTypeArguments.Length > 0 && (inferredType == "IEnumerable" || inferredType == "System.Collections.Generic.IEnumerable"))
                 {
                     string elementType;
                     string elementTypeArguments;
                     string elementArraySuffix;
-                    LineExpressions._g1765(TypeArgumentLists.Copyright_LorriVik_g1266(inferredTypeArguments), out elementType, out elementTypeArguments, out elementArraySuffix);
+                    LineExpressions.SplitType(TypeArgumentLists.WithoutBrackets(inferredTypeArguments), out elementType, out elementTypeArguments, out elementArraySuffix);
                     typeName = elementType;
                     
                     typeArguments = elementTypeArguments;
                     
                     arraySuffix = elementArraySuffix;
                     
-                    line = LineScanner._g1995(line, "var", elementType + elementTypeArguments + elementArraySuffix, false, true);
+                    line = LineScanner.ReplaceWord(line, "var", elementType + elementTypeArguments + elementArraySuffix, false, true);
                 }
                 else if (inferredTypeArguments.Length > 0 && HelperMethodsDeclAndRef.kDictionaryDecl.Contains(inferredType))
                 {
@@ -3106,13 +3106,13 @@ internal sealed partial class LineConverter
                     
                     typeArguments = inferredTypeArguments;
                     
-                    line = LineScanner._g1995(line, "var", typeName + inferredTypeArguments, false, true);
+                    line = LineScanner.ReplaceWord(line, "var", typeName + inferredTypeArguments, false, true);
                 }
                 else if (inferredTypeArguments.Length == 0 && ExpressionTypeInference.Copyright_LorriVik_g2101(inferredType) == DataType.String)
                 {
                     typeName = "char";
                     
-                    line = LineScanner._g1995(line, "var", typeName, false, true);
+                    line = LineScanner.ReplaceWord(line, "var", typeName, false, true);
                 }
                 else
                 {
@@ -3128,24 +3128,24 @@ internal sealed partial class LineConverter
                         
                         arraySuffix = itemArraySuffix;
                         
-                        line = LineScanner._g1995(line, "var", typeName + itemTypeArguments + itemArraySuffix, false, true);
+                        line = LineScanner.ReplaceWord(line, "var", typeName + itemTypeArguments + itemArraySuffix, false, true);
                     }
                     
                 }
                 
             }
             
-            UserSymbolTable._g2258._g2513(variableNames[0], typeArguments, arraySuffix, true, typeName, false, _g2337.Count + 1);
+            UserSymbolTable._g2258._g2513(variableNames[0], typeArguments, arraySuffix, true, typeName, false, Blocks.Count + 1);
         }
         
-        line = LineScanner.Copyright_LorriVik_g1971(line) + "for " + variableNames[0] + " in " + collection + ":";
+        line = LineScanner.Indentation(line) + "for " + variableNames[0] + " in " + collection + ":";
         
     }
     private void ReplaceRefParameters(ref string line, System.Collections.Generic.List<string> parameterNames)
     {
         foreach (string parameterName in parameterNames)
         {
-            line = LineScanner._g1995(line, parameterName, parameterName + "." + HelperClasses.RefArgValueFieldName, true, true);
+            line = LineScanner.ReplaceWord(line, parameterName, parameterName + "." + HelperClasses.RefArgValueFieldName, true, true);
         }
         
     }
@@ -3153,7 +3153,7 @@ internal sealed partial class LineConverter
     {
         foreach (string parameterName in parameterNames)
         {
-            line = LineScanner._g1995(line, parameterName, parameterName + "." + HelperClasses.OutArgValueFieldName, true, true);
+            line = LineScanner.ReplaceWord(line, parameterName, parameterName + "." + HelperClasses.OutArgValueFieldName, true, true);
         }
         
     }
@@ -3163,18 +3163,18 @@ internal sealed partial class LineConverter
         
         int operatorIndex = -2;
         
-        while ((operatorIndex = LineScanner.Copyright_LorriVik_g2001(line, "??", operatorIndex + 2, true)) > -1)
+        while ((operatorIndex = LineScanner.IndexOfToken(line, "??", operatorIndex + 2, true)) > -1)
         {
             if (AppCore._g63)
             {
                 return;
             }
 
-            string left = LineExpressions.Copyright_LorriVik_g1786(line, operatorIndex, Precedence.None).Trim();
+            string left = LineExpressions.OperandBefore(line, operatorIndex, Precedence.None).Trim();
             
             if (left.Length > 0)
             {
-                string right = LineExpressions._g1787(line, operatorIndex + 1, Precedence.None).Trim();
+                string right = LineExpressions.OperandAfter(line, operatorIndex + 1, Precedence.None).Trim();
                 
                 if (right.Length > 0)
                 {
@@ -3190,7 +3190,7 @@ internal sealed partial class LineConverter
                     
                     string leftExpression;
                     
-                    if (LineExpressions._g1798(left))
+                    if (LineExpressions.IsCompound(left))
                     {
                         leftExpression = "(" + left + ")";
                         
@@ -3202,43 +3202,43 @@ internal sealed partial class LineConverter
                     
                     int leftStart = StringExtensions.LastIndexOfOrdinal(line, left, operatorIndex);
                     
-                    BlockType enclosingBlock = LineExpressions._g1805(line);
+                    BlockType enclosingBlock = LineExpressions.StatementKind(line);
                     
                     string tempName = "";
                     
-                    if (_g2339 && enclosingBlock == BlockType.None && StringExtensions._g839(right, "throw ") && leftStart > 0 && LineScanner._g2017(line, leftStart - 1) == '=')
+                    if (_g2339 && enclosingBlock == BlockType.None && StringExtensions._g839(right, "throw ") && leftStart > 0 && LineScanner.PreviousNonSpaceChar(line, leftStart - 1) == '=')
                     {
                         int equalsIndex = line.LastIndexOf('=', leftStart - 1);
                         
-                        if (! LineExpressions.Copyright_LorriVik_g1811(LineScanner._g2017(line, equalsIndex - 1)))
+                        if (! LineExpressions.IsOperatorChar(LineScanner.PreviousNonSpaceChar(line, equalsIndex - 1)))
                         {
                             string target = line.Substring(0, equalsIndex).Trim();
                             
-                            string indent = LineScanner.Copyright_LorriVik_g1971(line);
+                            string indent = LineScanner.Indentation(line);
                             
                             if (left.EndsWith(')'))
                             {
-                                string tempVariable = OutputText._g2207;
+                                string tempVariable = OutputText.NewTempVariable;
                                 
                                 lines.Insert(lineIndex + 1, indent + "var " + tempVariable + " = " + left + ";");
                                 
                                 lines.Insert(lineIndex + 2, indent + "if (" + tempVariable + " != null)");
                                 
-                                lines.Insert(lineIndex + 3, indent + OutputText._g2194 + target + " = " + tempVariable + ";");
+                                lines.Insert(lineIndex + 3, indent + OutputText.Indent + target + " = " + tempVariable + ";");
                                 
                                 lines.Insert(lineIndex + 4, indent + "else");
                                 
-                                lines.Insert(lineIndex + 5, indent + OutputText._g2194 + right + ";");
+                                lines.Insert(lineIndex + 5, indent + OutputText.Indent + right + ";");
                             }
                             else
                             {
                                 lines.Insert(lineIndex + 1, indent + "if (" + left + " != null)");
                                 
-                                lines.Insert(lineIndex + 2, indent + OutputText._g2194 + target + " = " + left + ";");
+                                lines.Insert(lineIndex + 2, indent + OutputText.Indent + target + " = " + left + ";");
                                 
                                 lines.Insert(lineIndex + 3, indent + "else");
                                 
-                                lines.Insert(lineIndex + 4, indent + OutputText._g2194 + right + ";");
+                                lines.Insert(lineIndex + 4, indent + OutputText.Indent + right + ";");
                             }
                             
                             linesInserted = true;
@@ -3249,9 +3249,9 @@ internal sealed partial class LineConverter
                     
                     bool canHoist = enclosingBlock != BlockType.SwitchBlock && enclosingBlock != BlockType.DoWhileBlock && enclosingBlock != BlockType.OtherBlock;
                     
-                    if (left.EndsWith(')') && BracketMatcher._g322(left, left.Length - 1) != 0 && output != null && canHoist)
+                    if (left.EndsWith(')') && BracketMatcher.FindOpen(left, left.Length - 1) != 0 && output != null && canHoist)
                     {
-                        tempName = OutputText._g2207;
+                        tempName = OutputText.NewTempVariable;
                         
                         string assignment = tempName + " = " + left + ";";
                         
@@ -3272,14 +3272,14 @@ internal sealed partial class LineConverter
                         LineExpressions.Copyright_LorriVik_g1806(ref line, enclosingBlock, output, convertedDeclaration, lines, lineIndex, out bool unusedInserted, this, assignment, "");
                     }
                     
-                    bool needsParens = leftStart > 0 && LineScanner._g2017(line, leftStart - 1) == ':';
+                    bool needsParens = leftStart > 0 && LineScanner.PreviousNonSpaceChar(line, leftStart - 1) == ':';
                     
                     string replacement;
                     if (tempName.Length > 0)
                     {
                         replacement = tempName + " is not null ? " + tempName + " : " + right;
                     }
-                    else if (LineExpressions._g1798(leftExpression))
+                    else if (LineExpressions.IsCompound(leftExpression))
                     {
                         replacement = "(" + leftExpression + ") is not null ? " + left + " : " + right;
                     }
@@ -3293,7 +3293,7 @@ internal sealed partial class LineConverter
                         replacement = "(" + replacement + ")";
                     }
                     
-                    line = LineScanner._g1993(line, left + " ?? " + right, replacement, false, true);
+                    line = LineScanner.ReplaceOutsideLiterals(line, left + " ?? " + right, replacement, false, true);
                     
                     continue;
                 }
@@ -3309,11 +3309,11 @@ internal sealed partial class LineConverter
     {
         int newIndex = -1;
         
-        while ((newIndex = LineScanner._g2002(line, "new ", newIndex + 1, true)) > -1)
+        while ((newIndex = LineScanner.IndexOfWord(line, "new ", newIndex + 1, true)) > -1)
         {
             string rest = line.Substring(newIndex + "new ".Length);
             
-            string typeName = IdentifierScanning._g1279(rest, 0);
+            string typeName = IdentifierScanning.QualifiedIdentifierAt(rest, 0);
             
             if (typeName.Length != 0)
             {
@@ -3321,13 +3321,13 @@ internal sealed partial class LineConverter
                 
                 if (rest.StartsWith(typeName + "<") || rest.StartsWith(typeName + " <"))
                 {
-                    int openAngle = LineScanner._g1999(line, '<', newIndex);
+                    int openAngle = LineScanner.IndexOf(line, '<', newIndex);
                     
-                    int closeAngle = BracketMatcher._g339(line, openAngle);
+                    int closeAngle = BracketMatcher.FindTypeArgumentsClose(line, openAngle);
                     
                     if (closeAngle > -1)
                     {
-                        typeArguments = TypeArgumentLists.Copyright_LorriVik_g1266(line.Substring(openAngle, 1 + closeAngle - openAngle));
+                        typeArguments = TypeArgumentLists.WithoutBrackets(line.Substring(openAngle, 1 + closeAngle - openAngle));
                         
                         line = line.Substring(0, openAngle).TrimEnd() + line.Substring(closeAngle + 1).TrimStart();
                         
@@ -3340,29 +3340,29 @@ internal sealed partial class LineConverter
                 {
                     int openBracket = line.IndexOf('[', newIndex);
                     
-                    int closeBracket = BracketMatcher._g337(line, openBracket);
+                    int closeBracket = BracketMatcher.FindCloseAfterIndexGroups(line, openBracket);
                     
-                    if (LineScanner._g2015(line, closeBracket + 1) == '{')
+                    if (LineScanner.NextNonSpaceChar(line, closeBracket + 1) == '{')
                     {
-                        int openBrace = LineScanner._g1999(line, '{', closeBracket + 1);
+                        int openBrace = LineScanner.IndexOf(line, '{', closeBracket + 1);
                         
-                        int closeBrace = BracketMatcher.Copyright_LorriVik_g321(line, openBrace);
+                        int closeBrace = BracketMatcher.FindClose(line, openBrace);
                         
                         if (closeBrace > -1)
                         {
-                            string initializer = BracketMatcher._g318(line, openBrace, closeBrace);
+                            string initializer = BracketMatcher.TrimmedContents(line, openBrace, closeBrace);
                             
                             if (! string.IsNullOrWhiteSpace(initializer))
                             {
                                 int nestedBrace = -1;
                                 
-                                while ((nestedBrace = LineScanner._g1999(initializer, '{', nestedBrace + 1)) > -1)
+                                while ((nestedBrace = LineScanner.IndexOf(initializer, '{', nestedBrace + 1)) > -1)
                                 {
-                                    char previousChar = LineScanner._g2017(initializer, nestedBrace - 1);
+                                    char previousChar = LineScanner.PreviousNonSpaceChar(initializer, nestedBrace - 1);
                                     
-                                    if (previousChar != ']' && ! IdentifierScanning.Copyright_LorriVik_g1271(previousChar))
+                                    if (previousChar != ']' && ! IdentifierScanning.IsIdentifierChar(previousChar))
                                     {
-                                        int nestedClose = BracketMatcher.Copyright_LorriVik_g321(initializer, nestedBrace);
+                                        int nestedClose = BracketMatcher.FindClose(initializer, nestedBrace);
                                         
                                         if (nestedClose > -1)
                                         {
@@ -3394,11 +3394,11 @@ internal sealed partial class LineConverter
                         
                         line = line.Remove(newIndex, openBrace - newIndex);
                         
-                        if (LineScanner._g1977(line, newIndex - 1, "list(", true, true))
+                        if (LineScanner.EndsAt(line, newIndex - 1, "list(", true, true))
                         {
                             int listParen = line.LastIndexOf('(', newIndex);
                             
-                            int listClose = BracketMatcher.Copyright_LorriVik_g321(line, listParen);
+                            int listClose = BracketMatcher.FindClose(line, listParen);
                             
                             if (listClose > -1)
                             {
@@ -3411,9 +3411,9 @@ internal sealed partial class LineConverter
                             
                         }
                         
-                        LineScanner._g2003(ref line);
-                        line = LineScanner._g1993(line, "=[", "= [", true, true);
-                        line = LineScanner._g1993(line, "( [", "([", true, true);
+                        LineScanner.CollapseWhiteSpace(ref line);
+                        line = LineScanner.ReplaceOutsideLiterals(line, "=[", "= [", true, true);
+                        line = LineScanner.ReplaceOutsideLiterals(line, "( [", "([", true, true);
                         
                     }
                     else
@@ -3436,13 +3436,13 @@ internal sealed partial class LineConverter
                     
                     string constructedType;
                     
-                    string creation = LineExpressions._g1787(line, typeStart, Precedence.None);
+                    string creation = LineExpressions.OperandAfter(line, typeStart, Precedence.None);
                     
                     string initializerText;
                     
                     if (creation.EndsWith('}'))
                     {
-                        int initializerStart = BracketMatcher._g322(creation, creation.Length - 1);
+                        int initializerStart = BracketMatcher.FindOpen(creation, creation.Length - 1);
                         
                         initializerText = creation.Substring(initializerStart, creation.Length - initializerStart);
                         
@@ -3473,13 +3473,13 @@ internal sealed partial class LineConverter
                     
                     if (creation.EndsWith(')'))
                     {
-                        int argumentsOpen = BracketMatcher._g322(creation, creation.Length - 1);
+                        int argumentsOpen = BracketMatcher.FindOpen(creation, creation.Length - 1);
                         
                         if (argumentsOpen > -1)
                         {
                             constructedType = creation.Substring(0, argumentsOpen).TrimEnd();
                             
-                            int argumentsClose = BracketMatcher.Copyright_LorriVik_g321(creation, argumentsOpen);
+                            int argumentsClose = BracketMatcher.FindClose(creation, argumentsOpen);
                             
                             if (argumentsClose > -1)
                             {
@@ -3489,7 +3489,7 @@ internal sealed partial class LineConverter
                                 
                                 if (constructedType == "String" || constructedType == "string" || constructedType == "System.String")
                                 {
-                                    System.Collections.Generic.List<string> stringArguments = LineScanner.Copyright_LorriVik_g1996(BracketMatcher._g317(creation, argumentsOpen, argumentsClose), ',', false);
+                                    System.Collections.Generic.List<string> stringArguments = LineScanner.SplitOutsideLiterals(BracketMatcher.Contents(creation, argumentsOpen, argumentsClose), ',', false);
                                     
                                     if (stringArguments.Count == 2)
                                     {
@@ -3548,7 +3548,7 @@ internal sealed partial class LineConverter
                                             
                                             CSToPyLogic.ApplyStringConversionToVariableDeclaration(ref line, typeArguments, VariableType.DictionaryType, dictionaryBrace, ref dictionaryBraceEnd);
                                             
-                                            System.Collections.Generic.List<string> entries = LineScanner.Copyright_LorriVik_g1996(line.Substring(dictionaryBrace + 1, dictionaryBraceEnd - dictionaryBrace - 1).Trim(), ',', false);
+                                            System.Collections.Generic.List<string> entries = LineScanner.SplitOutsideLiterals(line.Substring(dictionaryBrace + 1, dictionaryBraceEnd - dictionaryBrace - 1).Trim(), ',', false);
                                             
                                             string dictionaryLiteral = "{ ";
                                             
@@ -3565,7 +3565,7 @@ internal sealed partial class LineConverter
                                                 {
                                                     entry = entry.Substring(1, entry.Length - 2);
                                                     
-                                                    System.Collections.Generic.List<string> pair = LineScanner.Copyright_LorriVik_g1996(entry, ',', false);
+                                                    System.Collections.Generic.List<string> pair = LineScanner.SplitOutsideLiterals(entry, ',', false);
                                                     
                                                     if (pair.Count == 2)
                                                     {
@@ -3615,7 +3615,7 @@ internal sealed partial class LineConverter
                             
                             if (genericOpen > -1)
                             {
-                                int genericClose = BracketMatcher._g339(line, genericOpen);
+                                int genericClose = BracketMatcher.FindTypeArgumentsClose(line, genericOpen);
                                 
                                 if (genericClose > -1)
                                 {
@@ -3626,7 +3626,7 @@ internal sealed partial class LineConverter
                             
                         }
                         
-                        if (LineScanner.Copyright_LorriVik_g1976(line, 0, "throw ", true, true))
+                        if (LineScanner.OccursAt(line, 0, "throw ", true, true))
                         {
                             int thrownTypeIndex = StringExtensions._g843(line, constructedType, typeStart);
                             
@@ -3649,7 +3649,7 @@ internal sealed partial class LineConverter
         
         int isIndex = line.Length;
         
-        while (isIndex > 0 && (isIndex = LineScanner._g2004(line, "is", isIndex - 1, true)) > -1)
+        while (isIndex > 0 && (isIndex = LineScanner.LastIndexOfWord(line, "is", isIndex - 1, true)) > -1)
         {
             if (AppCore._g63)
             {
@@ -3660,7 +3660,7 @@ internal sealed partial class LineConverter
             
             bool isNegated;
             
-            if (LineScanner.Copyright_LorriVik_g1976(line, afterIs, " not", false, true))
+            if (LineScanner.OccursAt(line, afterIs, " not", false, true))
             {
                 isNegated = true;
                 
@@ -3676,7 +3676,7 @@ internal sealed partial class LineConverter
                 line = line.Insert(afterIs, " ");
             }
             
-            string pattern = LineExpressions._g1787(line, afterIs, Precedence.None);
+            string pattern = LineExpressions.OperandAfter(line, afterIs, Precedence.None);
             
             if (pattern.Length == 0)
             {
@@ -3701,7 +3701,7 @@ internal sealed partial class LineConverter
                     
                     int typeIndex = StringExtensions._g843(line, typeName, afterIs);
                     
-                    string expression = LineExpressions.Copyright_LorriVik_g1786(line, isIndex, Precedence.None);
+                    string expression = LineExpressions.OperandBefore(line, isIndex, Precedence.None);
                     
                     if (expression.Trim() == AstConversionResources._g512)
                     {
@@ -3723,7 +3723,7 @@ internal sealed partial class LineConverter
                         
                         if (typeEnd < line.Length)
                         {
-                            string patternVariable = IdentifierScanning._g1279(line, typeEnd);
+                            string patternVariable = IdentifierScanning.QualifiedIdentifierAt(line, typeEnd);
                             
                             if (patternVariable.Length > 0 && ! AstConversionResources._g1370(patternVariable))
                             {
@@ -3731,17 +3731,17 @@ internal sealed partial class LineConverter
                                 
                                 if (lines != null && lineIndex > -1)
                                 {
-                                    string castSource = LineExpressions.Copyright_LorriVik_g1786(line, isIndex, Precedence.None).Trim();
+                                    string castSource = LineExpressions.OperandBefore(line, isIndex, Precedence.None).Trim();
                                     
-                                    if (castSource.Length > 0 && ! LineScanner.Copyright_LorriVik_g1976(line, 0, AstConversionResources._g538, true, true))
+                                    if (castSource.Length > 0 && ! LineScanner.OccursAt(line, 0, AstConversionResources._g538, true, true))
                                     {
-                                        BlockType enclosingBlock = LineExpressions._g1805(line);
+                                        BlockType enclosingBlock = LineExpressions.StatementKind(line);
                                         
                                         int variableIndex = StringExtensions._g843(line, patternVariable, typeEnd);
                                         
                                         int variableEnd = variableIndex + patternVariable.Length;
                                         
-                                        if (enclosingBlock == BlockType.None && LineScanner._g2002(line, patternVariable, variableEnd, true) == -1 && ! LineScanner.Copyright_LorriVik_g1976(line, 0, "return", true, true))
+                                        if (enclosingBlock == BlockType.None && LineScanner.IndexOfWord(line, patternVariable, variableEnd, true) == -1 && ! LineScanner.OccursAt(line, 0, "return", true, true))
                                         {
                                             line = line.Remove(variableIndex, patternVariable.Length);
                                             
@@ -3754,7 +3754,7 @@ internal sealed partial class LineConverter
                                         }
                                         else
                                         {
-                                            string tempName = OutputText._g2207;
+                                            string tempName = OutputText.NewTempVariable;
                                             
                                             string testDeclaration;
                                             if (isNegated)
@@ -3801,9 +3801,9 @@ internal sealed partial class LineConverter
                                             string variableType;
                                             string variableTypeArguments;
                                             string variableArraySuffix;
-                                            LineExpressions._g1765(typeName, out variableType, out variableTypeArguments, out variableArraySuffix);
+                                            LineExpressions.SplitType(typeName, out variableType, out variableTypeArguments, out variableArraySuffix);
                                             
-                                            UserSymbolTable._g2258._g2513(patternVariable, variableTypeArguments, variableArraySuffix, false, variableType, false, _g2337.Count);
+                                            UserSymbolTable._g2258._g2513(patternVariable, variableTypeArguments, variableArraySuffix, false, variableType, false, Blocks.Count);
                                             continue;
                                         }
                                         
@@ -3848,71 +3848,71 @@ internal sealed partial class LineConverter
     {
         string prefix = HelperClasses.TryParseHelperClassName + ".";
         
-        line = LineScanner._g1995(line, "bool.TryParse", prefix + "try_parse_bool", true, true);
+        line = LineScanner.ReplaceWord(line, "bool.TryParse", prefix + "try_parse_bool", true, true);
         
-        line = LineScanner._g1995(line, "Boolean.TryParse", prefix + "try_parse_bool", true, true);
+        line = LineScanner.ReplaceWord(line, "Boolean.TryParse", prefix + "try_parse_bool", true, true);
         
-        line = LineScanner._g1995(line, "System.Boolean.TryParse", prefix + "try_parse_bool", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Boolean.TryParse", prefix + "try_parse_bool", true, true);
         
-        line = LineScanner._g1995(line, "float.TryParse", prefix + "try_parse_float", true, true);
+        line = LineScanner.ReplaceWord(line, "float.TryParse", prefix + "try_parse_float", true, true);
         
-        line = LineScanner._g1995(line, "Single.TryParse", prefix + "try_parse_float", true, true);
+        line = LineScanner.ReplaceWord(line, "Single.TryParse", prefix + "try_parse_float", true, true);
         
-        line = LineScanner._g1995(line, "System.Single.TryParse", prefix + "try_parse_float", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Single.TryParse", prefix + "try_parse_float", true, true);
         
-        line = LineScanner._g1995(line, "double.TryParse", prefix + "try_parse_float", true, true);
+        line = LineScanner.ReplaceWord(line, "double.TryParse", prefix + "try_parse_float", true, true);
         
-        line = LineScanner._g1995(line, "Double.TryParse", prefix + "try_parse_float", true, true);
+        line = LineScanner.ReplaceWord(line, "Double.TryParse", prefix + "try_parse_float", true, true);
         
-        line = LineScanner._g1995(line, "System.Double.TryParse", prefix + "try_parse_float", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Double.TryParse", prefix + "try_parse_float", true, true);
         
-        line = LineScanner._g1995(line, "int.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "int.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "Int32.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "Int32.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.Int32.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Int32.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "uint.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "uint.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "UInt32.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "UInt32.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.UInt32.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.UInt32.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "byte.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "byte.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "Byte.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "Byte.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.Byte.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Byte.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "sbyte.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "sbyte.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "SByte.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "SByte.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.SByte.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.SByte.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "short.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "short.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "Int16.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "Int16.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.Int16.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Int16.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "ushort.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "ushort.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "UInt16.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "UInt16.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.UInt16.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.UInt16.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "long.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "long.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "Int64.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "Int64.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.Int64.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.Int64.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "ulong.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "ulong.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "UInt64.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "UInt64.TryParse", prefix + "try_parse_int", true, true);
         
-        line = LineScanner._g1995(line, "System.UInt64.TryParse", prefix + "try_parse_int", true, true);
+        line = LineScanner.ReplaceWord(line, "System.UInt64.TryParse", prefix + "try_parse_int", true, true);
         
         if (StringExtensions._g843(line, HelperClasses.TryParseHelperClassName) > -1)
         {
@@ -3926,7 +3926,7 @@ internal sealed partial class LineConverter
     {
         int newIndex = -1;
         
-        while ((newIndex = LineScanner._g2002(line, AstConversionResources.Copyright_LorriVik_g511, newIndex + 1, true)) > -1)
+        while ((newIndex = LineScanner.IndexOfWord(line, AstConversionResources.Copyright_LorriVik_g511, newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
@@ -3941,7 +3941,7 @@ internal sealed partial class LineConverter
             
             if (before.EndsWith('=') && before.IndexOf('(') == -1)
             {
-                targetName = IdentifierScanning.Copyright_LorriVik_g1276(before.TrimEnd(new char[] {'=',' '}), -1);
+                targetName = IdentifierScanning.QualifiedIdentifierBefore(before.TrimEnd(new char[] {'=',' '}), -1);
                 
                 isAssignment = targetName.Length > 0;
             }
@@ -3960,7 +3960,7 @@ internal sealed partial class LineConverter
             
             string constructorArguments = "";
             
-            int braceIndex = LineExpressions._g1758(line, newIndex);
+            int braceIndex = LineExpressions.InitializerOpenIndex(line, newIndex);
             
             int closeBrace = -1;
             
@@ -3972,7 +3972,7 @@ internal sealed partial class LineConverter
                 
                 if (creation.EndsWith(')'))
                 {
-                    int argumentsStart = BracketMatcher._g322(creation, creation.Length - 1);
+                    int argumentsStart = BracketMatcher.FindOpen(creation, creation.Length - 1);
                     
                     constructorArguments = creation.Substring(argumentsStart);
                 }
@@ -3983,13 +3983,13 @@ internal sealed partial class LineConverter
                     constructorArguments = "()";
                 }
                 
-                int argumentsOpen = BracketMatcher._g322(creation, creation.Length - 1);
+                int argumentsOpen = BracketMatcher.FindOpen(creation, creation.Length - 1);
                 
-                if (LineScanner._g1977(creation, argumentsOpen - 1, '>', true))
+                if (LineScanner.EndsAt(creation, argumentsOpen - 1, '>', true))
                 {
                     int closeAngle = creation.LastIndexOf('>', argumentsOpen);
                     
-                    int openAngle = BracketMatcher._g322(creation, closeAngle);
+                    int openAngle = BracketMatcher.FindOpen(creation, closeAngle);
                     
                     if (openAngle > -1)
                     {
@@ -4005,11 +4005,11 @@ internal sealed partial class LineConverter
                     
                 }
                 
-                closeBrace = BracketMatcher.Copyright_LorriVik_g321(line, braceIndex);
+                closeBrace = BracketMatcher.FindClose(line, braceIndex);
                 
                 if (closeBrace > -1)
                 {
-                    initializer = BracketMatcher._g318(line, braceIndex, closeBrace);
+                    initializer = BracketMatcher.TrimmedContents(line, braceIndex, closeBrace);
                     
                     if (initializer.Length == 0)
                     {
@@ -4037,7 +4037,7 @@ internal sealed partial class LineConverter
                     
                     bool isValid = true;
                     
-                    System.Collections.Generic.List<string> members = LineScanner.Copyright_LorriVik_g1996(initializer, ',', false);
+                    System.Collections.Generic.List<string> members = LineScanner.SplitOutsideLiterals(initializer, ',', false);
                     
                     for (int memberIndex = 0; memberIndex < members.Count; memberIndex++)
                     {
@@ -4049,9 +4049,9 @@ internal sealed partial class LineConverter
                         string memberValue;
                         if (equalsIndex == -1)
                         {
-                            if (IdentifierScanning._g1274(member))
+                            if (IdentifierScanning.IsIdentifierOrDottedName(member))
                             {
-                                memberName = IdentifierScanning._g1275(member, -1);
+                                memberName = IdentifierScanning.IdentifierBefore(member, -1);
                                 
                                 memberValue = member;
                                 
@@ -4086,7 +4086,7 @@ internal sealed partial class LineConverter
                     
                     string anonymousClassName = AnonymousTypeClasses.Copyright_LorriVik_g11;
                     
-                    string indent = LineScanner.Copyright_LorriVik_g1971(line);
+                    string indent = LineScanner.Indentation(line);
                     
                     output.Append("\r\n" + indent + "class " + anonymousClassName + ":");
                     
@@ -4108,18 +4108,18 @@ internal sealed partial class LineConverter
                         parameterList = parameterList + parameterNames[index];
                     }
                     
-                    output.Append("\r\n" + indent + OutputText._g2194 + "def __init__(self, " + parameterList + "):");
+                    output.Append("\r\n" + indent + OutputText.Indent + "def __init__(self, " + parameterList + "):");
                     
                     for (int index = 0; index < members.Count; index++)
                     {
-                        output.Append("\r\n" + indent + OutputText._g2194 + OutputText._g2194 + "self." + memberNames[index] + " = " + parameterNames[index]);
+                        output.Append("\r\n" + indent + OutputText.Indent + OutputText.Indent + "self." + memberNames[index] + " = " + parameterNames[index]);
                     }
                     
                     output.Append("\r\n");
                     
                     if (isAssignment && targetName.Length > 0)
                     {
-                        AnonymousTypeClasses._g10(targetName);
+                        AnonymousTypeClasses.RecordVariable(targetName);
                     }
                     
                     line = StringExtensions.ReplaceRange(line, newIndex, 1 + closeBrace - newIndex, anonymousClassName + "(" + argumentList + ")");
@@ -4137,7 +4137,7 @@ internal sealed partial class LineConverter
             
             System.Collections.Generic.List<string> assignments = new System.Collections.Generic.List<string>();
             
-            System.Collections.Generic.List<string> parts = LineScanner.Copyright_LorriVik_g1996(initializer, ',', false);
+            System.Collections.Generic.List<string> parts = LineScanner.SplitOutsideLiterals(initializer, ',', false);
             
             for (int partIndex = 0; partIndex < parts.Count; partIndex++)
             {
@@ -4145,7 +4145,7 @@ internal sealed partial class LineConverter
                 
                 int partEquals = part.IndexOf('=');
                 
-                if (partEquals > -1 && ! BracketMatcher._g328(part, partEquals, BracketType.Curly) && ! part.Contains("=>"))
+                if (partEquals > -1 && ! BracketMatcher.IsInside(part, partEquals, BracketType.Curly) && ! part.Contains("=>"))
                 {
                     assignments.Add(part);
                 }
@@ -4167,7 +4167,7 @@ internal sealed partial class LineConverter
                 int originalIndex = newIndex;
                 
                 string trailing;
-                if (closeBrace + 1 < line.Length && LineScanner._g2015(line, closeBrace + 1) == ',' && ! BracketMatcher._g328(line, closeBrace + 1, BracketType.Curly))
+                if (closeBrace + 1 < line.Length && LineScanner.NextNonSpaceChar(line, closeBrace + 1) == ',' && ! BracketMatcher.IsInside(line, closeBrace + 1, BracketType.Curly))
                 {
                     trailing = line.Substring(closeBrace + 1).TrimEnd(';');
                 }
@@ -4178,16 +4178,16 @@ internal sealed partial class LineConverter
                 
                 if (isAssignment)
                 {
-                    line = LineScanner.Copyright_LorriVik_g1971(line) + before + " new " + typeName + typeArguments + constructorArguments + trailing + ";";
+                    line = LineScanner.Indentation(line) + before + " new " + typeName + typeArguments + constructorArguments + trailing + ";";
                 }
                 else
                 {
-                    tempName = OutputText._g2207;
+                    tempName = OutputText.NewTempVariable;
                     
-                    line = LineScanner.Copyright_LorriVik_g1971(line) + typeName + typeArguments + " " + tempName + " = new " + typeName + typeArguments + constructorArguments + trailing + ";";
+                    line = LineScanner.Indentation(line) + typeName + typeArguments + " " + tempName + " = new " + typeName + typeArguments + constructorArguments + trailing + ";";
                 }
                 
-                newIndex = LineScanner._g2002(line, AstConversionResources.Copyright_LorriVik_g511, 0, true);
+                newIndex = LineScanner.IndexOfWord(line, AstConversionResources.Copyright_LorriVik_g511, 0, true);
                 
                 foreach (string assignment in assignments)
                 {
@@ -4203,11 +4203,11 @@ internal sealed partial class LineConverter
                         
                         if (isAssignment)
                         {
-                            lines.Insert(lineIndex, LineScanner._g1974 + targetName + "." + AstConversionResources._g524 + propertyName + "(" + value + ");");
+                            lines.Insert(lineIndex, LineScanner.CurrentIndentation + targetName + "." + AstConversionResources._g524 + propertyName + "(" + value + ");");
                         }
                         else
                         {
-                            lines.Insert(lineIndex, LineScanner._g1974 + tempName + "." + AstConversionResources._g524 + propertyName + "(" + value + ");");
+                            lines.Insert(lineIndex, LineScanner.CurrentIndentation + tempName + "." + AstConversionResources._g524 + propertyName + "(" + value + ");");
                         }
                         
                     }
@@ -4217,11 +4217,11 @@ internal sealed partial class LineConverter
                         
                         if (isAssignment)
                         {
-                            lines.Insert(lineIndex, LineScanner._g1974 + targetName + "." + assignment + ";");
+                            lines.Insert(lineIndex, LineScanner.CurrentIndentation + targetName + "." + assignment + ";");
                         }
                         else
                         {
-                            lines.Insert(lineIndex, LineScanner._g1974 + tempName + "." + assignment + ";");
+                            lines.Insert(lineIndex, LineScanner.CurrentIndentation + tempName + "." + assignment + ";");
                         }
                         
                     }
@@ -4240,7 +4240,7 @@ internal sealed partial class LineConverter
                     {
                         lineIndex = lineIndex + 1;
                         
-                        lines.Insert(lineIndex, LineScanner._g1974 + originalLine.TrimStart());
+                        lines.Insert(lineIndex, LineScanner.CurrentIndentation + originalLine.TrimStart());
                     }
                     
                 }
@@ -4259,7 +4259,7 @@ internal sealed partial class LineConverter
         
         int newIndex = -1;
         
-        while ((newIndex = LineScanner._g2002(line, AstConversionResources._g1377, newIndex + 1, true)) > -1)
+        while ((newIndex = LineScanner.IndexOfWord(line, AstConversionResources._g1377, newIndex + 1, true)) > -1)
         {
             if (AppCore._g63)
             {
@@ -4270,14 +4270,14 @@ internal sealed partial class LineConverter
             
             if (afterNew != line.Length)
             {
-                char nextChar = LineScanner._g2015(line, afterNew);
+                char nextChar = LineScanner.NextNonSpaceChar(line, afterNew);
                 
                 if (nextChar == '(' || nextChar == '=')
                 {
                     continue;
                 }
                 
-                string typeName = IdentifierScanning._g1279(line, afterNew + 1);
+                string typeName = IdentifierScanning.QualifiedIdentifierAt(line, afterNew + 1);
                 
                 if (typeName.Length != 0)
                 {
@@ -4291,15 +4291,15 @@ internal sealed partial class LineConverter
                         
                         int nameEnd = StringExtensions._g843(line, typeName, afterNew + 1) + typeName.Length;
                         
-                        char afterName = LineScanner._g2015(line, nameEnd);
+                        char afterName = LineScanner.NextNonSpaceChar(line, nameEnd);
                         
                         if (afterName == '<')
                         {
                             int openAngle = line.IndexOf('<', nameEnd);
                             
-                            int closeAngle = BracketMatcher._g339(line, openAngle);
+                            int closeAngle = BracketMatcher.FindTypeArgumentsClose(line, openAngle);
                             
-                            if (LineScanner._g2015(line, closeAngle + 1) != '(')
+                            if (LineScanner.NextNonSpaceChar(line, closeAngle + 1) != '(')
                             {
                                 continue;
                             }
@@ -4319,17 +4319,17 @@ internal sealed partial class LineConverter
                             continue;
                         }
                         
-                        if (LineExpressions.Copyright_LorriVik_g1781(ref line, ref newIndex, ref argumentsOpen, out int expressionStart, out int expressionEnd))
+                        if (LineExpressions.IsCreationFollowedByMemberAccess(ref line, ref newIndex, ref argumentsOpen, out int expressionStart, out int expressionEnd))
                         {
                             ExpressionTypeInfo typeInfo = new ExpressionTypeInfo(typeName, typeArguments, "", new TypeOptions(), false);
                             
                             int afterIndex = expressionEnd + 1;
                             
-                            string memberName = IdentifierScanning._g1279(line, afterIndex + 1);
+                            string memberName = IdentifierScanning.QualifiedIdentifierAt(line, afterIndex + 1);
                             
                             int memberEnd = afterIndex + 1 + memberName.Length;
                             
-                            bool isCall = memberEnd < line.Length && LineScanner._g2015(line, memberEnd) == '(';
+                            bool isCall = memberEnd < line.Length && LineScanner.NextNonSpaceChar(line, memberEnd) == '(';
                             
                             ExpressionTypeInfo._g2455(typeInfo, ref line, isCall, ref expressionStart, ref afterIndex, "", lines, ref lineIndex, this);
                         }
@@ -4362,13 +4362,13 @@ internal sealed partial class LineConverter
         
         _g2248._g2250(ref line);
         
-        line = LineScanner.Copyright_LorriVik_g1971(line) + "class " + currentEnumName + "(Enum):";
+        line = LineScanner.Indentation(line) + "class " + currentEnumName + "(Enum):";
         
-        _g2337.Push(new ConditionalBlock(BlockType.EnumBlock, LineScanner.Copyright_LorriVik_g1971(line)));
+        Blocks.Push(new ConditionalBlock(BlockType.EnumBlock, LineScanner.Indentation(line)));
         
         if (NamingConventions._g1322(currentEnumName, out string renamedEnum))
         {
-            line = LineScanner._g1995(line, currentEnumName, renamedEnum, false, true);
+            line = LineScanner.ReplaceWord(line, currentEnumName, renamedEnum, false, true);
         }
         
     }
@@ -4378,7 +4378,7 @@ internal sealed partial class LineConverter
         
         if (! string.IsNullOrWhiteSpace(line) && line.Trim() != "{" && line.Trim() != "}")
         {
-            string indent = LineScanner.Copyright_LorriVik_g1971(line);
+            string indent = LineScanner.Indentation(line);
             
             bool hasExplicitValues = line.IndexOf('=') > -1;
             
@@ -4408,7 +4408,7 @@ internal sealed partial class LineConverter
             
             common.ConvertCastsAndParentheses(ref line);
             
-            System.Collections.Generic.List<string> members = LineScanner.Copyright_LorriVik_g1996(line, ',', false);
+            System.Collections.Generic.List<string> members = LineScanner.SplitOutsideLiterals(line, ',', false);
             
             for (int memberIndex = 0; memberIndex < members.Count; memberIndex++)
             {
@@ -4425,7 +4425,7 @@ internal sealed partial class LineConverter
                     Visitor.ExtractComments(ref member, out unusedAttributes);
                 }
                 
-                string memberName = IdentifierScanning._g1278(member, 0);
+                string memberName = IdentifierScanning.IdentifierAt(member, 0);
                 
                 if (NamingConventions._g1332(memberName, out string renamedMember))
                 {
@@ -4443,13 +4443,13 @@ internal sealed partial class LineConverter
                 }
                 else if (hasExplicitValues)
                 {
-                    lastEnumValue = NumericLiterals.Copyright_LorriVik_g1531(lastEnumValue);
+                    lastEnumValue = NumericLiterals.NextEnumValue(lastEnumValue);
                     
                     memberLine = memberName + " = " + lastEnumValue;
                 }
                 else if (lastEnumValue.Length > 0)
                 {
-                    string nextValue = NumericLiterals.Copyright_LorriVik_g1531(lastEnumValue);
+                    string nextValue = NumericLiterals.NextEnumValue(lastEnumValue);
                     
                     memberLine = memberName + " = " + nextValue;
                     
@@ -4474,7 +4474,7 @@ internal sealed partial class LineConverter
             
             if (trailingComment.Length > 0)
             {
-                output.Append(" " + LineComments._g344 + trailingComment);
+                output.Append(" " + LineComments.Marker + trailingComment);
                 
                 trailingComment = "";
             }
@@ -4497,12 +4497,12 @@ internal sealed partial class LineConverter
         
         isNamespace = false;
         
-        if (_g2337.Count == 0)
+        if (Blocks.Count == 0)
         {
             return null;
         }
         
-        ConditionalBlock block = _g2337.Pop();
+        ConditionalBlock block = Blocks.Pop();
         
         if (requireClosingBrace && block.State != BlockState.WaitingForClosingBrace)
         {
@@ -4537,9 +4537,9 @@ internal sealed partial class LineConverter
     }
     private ConditionalBlock FindResourceBlock()
     {
-        if (_g2337 != null && _g2337.Count > 0)
+        if (Blocks != null && Blocks.Count > 0)
         {
-            ConditionalBlock[] blocks = _g2337.ToArray();
+            ConditionalBlock[] blocks = Blocks.ToArray();
             
             for (int index = 0; index < blocks.Length; index++)
             {

@@ -15,7 +15,7 @@ internal static class LineScanner
     private const string OperatorChars = "=<>!?&|+-*/%^:";
 
     /// <summary>Leading white space of a line.</summary>
-    public static string Copyright_LorriVik_g1971(string line)
+    public static string Indentation(string line)
     {
         if (string.IsNullOrEmpty(line))
             return "";
@@ -28,16 +28,16 @@ internal static class LineScanner
     }
 
     /// <summary>Leading white space of the line being converted, for statements inserted before or after it.</summary>
-    public static string _g1974 = "";
+    public static string CurrentIndentation = "";
 
     /// <summary>Splits text into lines at "\r\n", "\n" or "\r".</summary>
-    public static List<string> _g1975(string text)
+    public static List<string> SplitLines(string text)
     {
         return new List<string>(text.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None));
     }
 
     /// <summary>True if value occurs at index (after any white space there when skipWhiteSpace).</summary>
-    public static bool Copyright_LorriVik_g1976(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive)
+    public static bool OccursAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive)
     {
         if (index < 0)
             return false;
@@ -52,7 +52,7 @@ internal static class LineScanner
     }
 
     /// <summary>True if the character at index (after any white space there when skipWhiteSpace) is value.</summary>
-    public static bool Copyright_LorriVik_g1976(string text, int index, char value, bool skipWhiteSpace)
+    public static bool OccursAt(string text, int index, char value, bool skipWhiteSpace)
     {
         if (index < 0)
             return false;
@@ -67,7 +67,7 @@ internal static class LineScanner
     }
 
     /// <summary>True if value ends at index (before any white space there, going backwards, when skipWhiteSpace).</summary>
-    public static bool _g1977(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive)
+    public static bool EndsAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive)
     {
         if (index >= text.Length)
             index = text.Length - 1;
@@ -83,7 +83,7 @@ internal static class LineScanner
     }
 
     /// <summary>True if the character at index (before any white space there, going backwards, when skipWhiteSpace) is value.</summary>
-    public static bool _g1977(string text, int index, char value, bool skipWhiteSpace)
+    public static bool EndsAt(string text, int index, char value, bool skipWhiteSpace)
     {
         if (index >= text.Length)
             index = text.Length - 1;
@@ -101,7 +101,7 @@ internal static class LineScanner
     /// Index of the closing delimiter of the string or character literal that starts at index (its prefix or its
     /// opening quote); -1 if no literal starts there or it is not closed on this line.
     /// </summary>
-    public static int Copyright_LorriVik_g1991(string text, int index)
+    public static int ClosingDelimiterIndex(string text, int index)
     {
         if (index < 0 || index >= text.Length)
             return -1;
@@ -116,7 +116,7 @@ internal static class LineScanner
     /// Replaces find outside literals (the first occurrence, or all when replaceAll). Where find begins or ends
     /// with an identifier character, the match must not continue an identifier on that side.
     /// </summary>
-    public static string _g1993(string text, string find, string replacement, bool replaceAll, bool caseSensitive)
+    public static string ReplaceOutsideLiterals(string text, string find, string replacement, bool replaceAll, bool caseSensitive)
     {
         return Replace(text, find, replacement, replaceAll, caseSensitive, false);
     }
@@ -125,7 +125,7 @@ internal static class LineScanner
     /// Replaces find as a whole word outside literals (the first occurrence, or all when replaceAll); a match that
     /// follows a '.' is a member of something else and is left alone.
     /// </summary>
-    public static string _g1995(string text, string find, string replacement, bool replaceAll, bool caseSensitive)
+    public static string ReplaceWord(string text, string find, string replacement, bool replaceAll, bool caseSensitive)
     {
         return Replace(text, find, replacement, replaceAll, caseSensitive, true);
     }
@@ -134,7 +134,7 @@ internal static class LineScanner
     /// Splits text at each separator that is outside literals and not nested in (), [], {} or a generic
     /// argument list &lt;...&gt;.
     /// </summary>
-    public static List<string> Copyright_LorriVik_g1996(string text, char separator, bool trimParts)
+    public static List<string> SplitOutsideLiterals(string text, char separator, bool trimParts)
     {
         List<string> parts = new List<string>();
         int partStart = 0;
@@ -155,7 +155,7 @@ internal static class LineScanner
     }
 
     /// <summary>Index of value at or after startIndex, outside literals; -1 if absent.</summary>
-    public static int _g1999(string text, string value, int startIndex, bool caseSensitive)
+    public static int IndexOf(string text, string value, int startIndex, bool caseSensitive)
     {
         if (value.Length == 0)
             return -1;
@@ -164,7 +164,7 @@ internal static class LineScanner
     }
 
     /// <summary>Index of value at or after startIndex, outside literals; -1 if absent.</summary>
-    public static int _g1999(string text, char value, int startIndex)
+    public static int IndexOf(string text, char value, int startIndex)
     {
         return FirstCodeIndex(text, startIndex, false, i => text[i] == value);
     }
@@ -174,7 +174,7 @@ internal static class LineScanner
     /// must be a whole token: no identifier continues it, and an operator is not part of a longer one
     /// ("??" does not match "??=", "=" does not match "==" or "=>", ":" does not match "::").
     /// </summary>
-    public static int Copyright_LorriVik_g2001(string text, string value, int startIndex, bool caseSensitive)
+    public static int IndexOfToken(string text, string value, int startIndex, bool caseSensitive)
     {
         if (value.Length == 0)
             return -1;
@@ -183,7 +183,7 @@ internal static class LineScanner
     }
 
     /// <summary>Index of word at or after startIndex as a whole word outside literals (not after a '.'); -1 if absent.</summary>
-    public static int _g2002(string text, string word, int startIndex, bool caseSensitive)
+    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive)
     {
         if (word.Length == 0)
             return -1;
@@ -192,9 +192,9 @@ internal static class LineScanner
     }
 
     /// <summary>Collapses each run of white space outside literals to one space, keeping the indentation, and trims the end.</summary>
-    public static void _g2003(ref string line)
+    public static void CollapseWhiteSpace(ref string line)
     {
-        string indentation = Copyright_LorriVik_g1971(line);
+        string indentation = Indentation(line);
         bool[] code = CodeMask(line, false);
         StringBuilder result = new StringBuilder(line.Length);
         result.Append(indentation);
@@ -218,10 +218,10 @@ internal static class LineScanner
     }
 
     /// <summary>
-    /// Index of the last whole word (as in _g2002) starting at or before startIndex, outside literals; a negative
+    /// Index of the last whole word (as in IndexOfWord) starting at or before startIndex, outside literals; a negative
     /// startIndex searches from the end. -1 if absent.
     /// </summary>
-    public static int _g2004(string text, string word, int startIndex, bool caseSensitive)
+    public static int LastIndexOfWord(string text, string word, int startIndex, bool caseSensitive)
     {
         if (word.Length == 0)
             return -1;
@@ -230,13 +230,13 @@ internal static class LineScanner
     }
 
     /// <summary>Index of the last value at or before startIndex, outside literals; a negative startIndex searches from the end. -1 if absent.</summary>
-    public static int _g2004(string text, char value, int startIndex)
+    public static int LastIndexOfWord(string text, char value, int startIndex)
     {
         return LastCodeIndex(text, startIndex, i => text[i] == value);
     }
 
     /// <summary>The first non-white-space character at or after index; '\0' if there is none.</summary>
-    public static char _g2015(string text, int index)
+    public static char NextNonSpaceChar(string text, int index)
     {
         for (int i = Math.Max(index, 0); i < text.Length; i++)
         {
@@ -248,7 +248,7 @@ internal static class LineScanner
     }
 
     /// <summary>The last non-white-space character at or before index; '\0' if there is none.</summary>
-    public static char _g2017(string text, int index)
+    public static char PreviousNonSpaceChar(string text, int index)
     {
         for (int i = Math.Min(index, text.Length - 1); i >= 0; i--)
         {
@@ -260,7 +260,7 @@ internal static class LineScanner
     }
 
     /// <summary>text repeated count times.</summary>
-    public static string Copyright_LorriVik_g2021(int count, string text)
+    public static string Repeat(int count, string text)
     {
         if (count <= 0 || text.Length == 0)
             return "";
@@ -269,13 +269,13 @@ internal static class LineScanner
     }
 
     /// <summary>Indentation for the given nesting level (none for a level below 1).</summary>
-    public static string _g2023(int level)
+    public static string IndentationForLevel(int level)
     {
-        return Copyright_LorriVik_g2021(level, IndentUnit);
+        return Repeat(level, IndentUnit);
     }
 
     /// <summary>indentation shortened by count characters (outdented), never below none.</summary>
-    public static string _g2027(string indentation, int count)
+    public static string Outdent(string indentation, int count)
     {
         if (count <= 0)
             return indentation;

@@ -8,24 +8,24 @@ internal static class NamespacePrefixes
     /// names its type by its Python path already and is left as it is, as is the type of an isinstance() test that the
     /// "as" conversion wrote.
     /// </summary>
-    public static void _g540(ref string line, string namespacePrefix)
+    public static void Remove(ref string line, string namespacePrefix)
     {
         if (string.IsNullOrEmpty(line) || string.IsNullOrEmpty(namespacePrefix) || line.TrimStart().StartsWith("except ", System.StringComparison.Ordinal))
             return;
 
         string qualifier = namespacePrefix.TrimEnd('.') + ".";
         int index = -1;
-        while ((index = LineScanner._g2002(line, qualifier, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(line, qualifier, index + 1, true)) > -1)
         {
             int after = index + qualifier.Length;
-            if (after >= line.Length || !IdentifierScanning._g1270(line[after]) && line[after] != '@')
+            if (after >= line.Length || !IdentifierScanning.IsIdentifierStart(line[after]) && line[after] != '@')
                 continue;
 
             if (IsInstanceTestType(line, index))
                 continue;
 
             int start = index;
-            if (LineScanner._g1977(line, index - 1, "global::", false, true))
+            if (LineScanner.EndsAt(line, index - 1, "global::", false, true))
                 start = index - "global::".Length;
 
             line = line.Remove(start, after - start);
@@ -36,7 +36,7 @@ internal static class NamespacePrefixes
     /// <summary>True when the name at <paramref name="index"/> is the type argument of an isinstance() call.</summary>
     private static bool IsInstanceTestType(string line, int index)
     {
-        int open = BracketMatcher._g320(line, index, BracketType.Round);
-        return open > 0 && LineScanner._g1977(line, open - 1, "isinstance", false, true) && LineScanner._g2017(line, index - 1) == ',';
+        int open = BracketMatcher.EnclosingOpen(line, index, BracketType.Round);
+        return open > 0 && LineScanner.EndsAt(line, open - 1, "isinstance", false, true) && LineScanner.PreviousNonSpaceChar(line, index - 1) == ',';
     }
 }

@@ -43,7 +43,7 @@ internal static class NamingConventions
             char c = line[index];
             if (c == '"' || c == '\'')
             {
-                int close = LineScanner.Copyright_LorriVik_g1991(line, index);
+                int close = LineScanner.ClosingDelimiterIndex(line, index);
                 int end = close < 0 ? line.Length : close + 1;
                 result.Append(line, index, end - index);
                 index = end;

@@ -4,17 +4,17 @@ using System.Globalization;
 internal static class NumericLiterals
 {
     /// <summary>Whether the text is an integer literal (decimal, hexadecimal or binary).</summary>
-    public static bool _g1495(string text) => Conditional.IsIntegerLiteral(text);
+    public static bool IsIntegerLiteral(string text) => Conditional.IsIntegerLiteral(text);
 
     /// <summary>Whether the text is a literal; <paramref name="literalType"/> is its data type (<see cref="DataType.Empty"/> if it is none).</summary>
-    public static bool _g1497(string text, out DataType literalType)
+    public static bool IsLiteral(string text, out DataType literalType)
     {
         literalType = CSharpDeclarationAnalysis.LiteralType(text.Trim());
         return literalType != DataType.None;
     }
 
     /// <summary>The value of an integer literal (hexadecimal, binary, digit separators and suffixes allowed); 0 if the text is none.</summary>
-    public static int _g1519(string text)
+    public static int IntegerValue(string text)
     {
         long value = ParseInteger(text);
         return value > int.MaxValue || value < int.MinValue ? 0 : (int)value;
@@ -24,7 +24,7 @@ internal static class NumericLiterals
     /// The value of the enum member that follows a member with the given value: the next integer (in the same notation), or
     /// the value expression plus one.
     /// </summary>
-    public static string Copyright_LorriVik_g1531(string previousValue)
+    public static string NextEnumValue(string previousValue)
     {
         string text = previousValue.Trim();
         bool negative = text.StartsWith('-');
@@ -36,7 +36,7 @@ internal static class NumericLiterals
                 return "0x" + next.ToString("X", CultureInfo.InvariantCulture);
             return next.ToString(CultureInfo.InvariantCulture);
         }
-        return (LineExpressions._g1798(text) ? "(" + text + ")" : text) + " + 1";
+        return (LineExpressions.IsCompound(text) ? "(" + text + ")" : text) + " + 1";
     }
 
     private static long ParseInteger(string text)

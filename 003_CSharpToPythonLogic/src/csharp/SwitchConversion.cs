@@ -30,10 +30,10 @@ internal sealed class SwitchConversion
     /// <summary>Reads the switch header <paramref name="line"/> (at <paramref name="lineIndex"/>) and the labels of its block.</summary>
     public SwitchConversion(string line, List<string> lines, int lineIndex)
     {
-        switchIndent = LineScanner.Copyright_LorriVik_g1971(line);
-        int openParen = LineScanner._g1999(line, '(', 0);
-        int closeParen = openParen > -1 ? BracketMatcher.Copyright_LorriVik_g321(line, openParen) : -1;
-        switchExpression = closeParen > -1 ? BracketMatcher._g317(line, openParen, closeParen).Trim() : "";
+        switchIndent = LineScanner.Indentation(line);
+        int openParen = LineScanner.IndexOf(line, '(', 0);
+        int closeParen = openParen > -1 ? BracketMatcher.FindClose(line, openParen) : -1;
+        switchExpression = closeParen > -1 ? BracketMatcher.Contents(line, openParen, closeParen).Trim() : "";
         CanBeMatchStatement = switchExpression.Length > 0 && HasOnlyConstantLabels(lines, lineIndex);
     }
 
@@ -60,7 +60,7 @@ internal sealed class SwitchConversion
         List<string> labels = new List<string>(pendingLabels) { label };
         pendingLabels.Clear();
         if (IsMatchStatement)
-            line = LineScanner.Copyright_LorriVik_g1971(line) + "case " + string.Join(" | ", labels) + ":";
+            line = LineScanner.Indentation(line) + "case " + string.Join(" | ", labels) + ":";
         else if (pendingDefault)
             line = DefaultHeader(lines, lineIndex);
         else
@@ -102,7 +102,7 @@ internal sealed class SwitchConversion
             return;
         }
         if (IsMatchStatement)
-            line = LineScanner.Copyright_LorriVik_g1971(line) + "case _:";
+            line = LineScanner.Indentation(line) + "case _:";
         else
             line = DefaultHeader(lines, lineIndex);
         hasSection = true;
@@ -120,8 +120,8 @@ internal sealed class SwitchConversion
 
     private string Condition(string label)
     {
-        string subject = LineExpressions._g1798(switchExpression) ? "(" + switchExpression + ")" : switchExpression;
-        int whenIndex = LineScanner._g2002(label, "when", 0, true);
+        string subject = LineExpressions.IsCompound(switchExpression) ? "(" + switchExpression + ")" : switchExpression;
+        int whenIndex = LineScanner.IndexOfWord(label, "when", 0, true);
         if (whenIndex > -1)
             return "(" + subject + " == " + label.Substring(0, whenIndex).Trim() + " and " + label.Substring(whenIndex + "when".Length).Trim() + ")";
         return subject + " == " + label;
@@ -140,7 +140,7 @@ internal sealed class SwitchConversion
             string code = CommentParsing.SplitComments(lines[i], out _).Trim();
             if (depth == 1 && code == "default:")
                 seenDefault = true;
-            if (depth == 1 && LineScanner.Copyright_LorriVik_g1976(code, 0, "case", false, true))
+            if (depth == 1 && LineScanner.OccursAt(code, 0, "case", false, true))
             {
                 string label = GetLabel(code);
                 if (!IsConstantLabel(label) || seenDefault)
@@ -171,7 +171,7 @@ internal sealed class SwitchConversion
 
     private static bool IsConstantLabel(string label)
     {
-        if (label.Length == 0 || LineScanner._g2002(label, "when", 0, true) > -1)
+        if (label.Length == 0 || LineScanner.IndexOfWord(label, "when", 0, true) > -1)
             return false;
         return CSharpDeclarationAnalysis.LiteralType(label) != DataType.None || ConstantPatterns.IsConstant(label) || DeclarationParser.IsSimpleIdentifier(label);
     }
@@ -179,15 +179,15 @@ internal sealed class SwitchConversion
     private static bool IsLabelLine(string line)
     {
         string code = CommentParsing.SplitComments(line, out _).Trim();
-        return LineScanner.Copyright_LorriVik_g1976(code, 0, "case", false, true) && code.EndsWith(':') || code == "default:";
+        return LineScanner.OccursAt(code, 0, "case", false, true) && code.EndsWith(':') || code == "default:";
     }
 
     private static string GetLabel(string line)
     {
         string code = CommentParsing.SplitComments(line, out _).Trim();
-        if (!LineScanner.Copyright_LorriVik_g1976(code, 0, "case", false, true))
+        if (!LineScanner.OccursAt(code, 0, "case", false, true))
             return "";
-        int colonIndex = LineScanner._g2004(code, ':', code.Length - 1);
+        int colonIndex = LineScanner.LastIndexOfWord(code, ':', code.Length - 1);
         return colonIndex > "case".Length ? code.Substring("case".Length, colonIndex - "case".Length).Trim() : "";
     }
 }

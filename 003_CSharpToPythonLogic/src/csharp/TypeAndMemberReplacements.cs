@@ -12,9 +12,9 @@ internal static class TypeAndMemberReplacements
     /// Replaces each original type of the options' type replacements, as a whole word outside literals and before a
     /// trailing comment, by its replacement.
     /// </summary>
-    public static void Copyright_LorriVik_g2166(ref string line)
+    public static void ReplaceTypes(ref string line)
     {
-        int commentIndex = LineScanner._g1999(line, "//", 0, true);
+        int commentIndex = LineScanner.IndexOf(line, "//", 0, true);
         string comment = commentIndex > -1 ? line.Substring(commentIndex) : "";
         string code = commentIndex > -1 ? line.Substring(0, commentIndex) : line;
         foreach (KeyValuePair<string, string> replacement in ConverterOptions.TypeReplacements)
@@ -24,13 +24,13 @@ internal static class TypeAndMemberReplacements
             {
                 continue;
             }
-            code = LineScanner._g1995(code, replacement.Key, replacement.Value, true, true);
+            code = LineScanner.ReplaceWord(code, replacement.Key, replacement.Value, true, true);
         }
         line = code + comment;
     }
 
     /// <summary>The types of a comma-separated type list, with or without angle brackets; null for an empty list.</summary>
-    public static List<string> _g2167(string typeList)
+    public static List<string> SplitTypeList(string typeList)
     {
         string text = (typeList ?? "").Trim();
         if (text.StartsWith('<') && text.EndsWith('>'))
@@ -53,16 +53,16 @@ internal static class TypeAndMemberReplacements
     /// Splits a signature key ("Point(int, int)", "List&lt;int&gt;", "Drawing.Point") into the type name without its
     /// list ("Point"), the last segment of that name, and the types of its parameter or type argument list (null if none).
     /// </summary>
-    public static void _g2168(string key, out string baseName, out string memberName, out List<string> argumentTypes)
+    public static void SplitSignatureKey(string key, out string baseName, out string memberName, out List<string> argumentTypes)
     {
         string text = (key ?? "").Trim();
         argumentTypes = null;
         if (text.EndsWith(')') || text.EndsWith('>'))
         {
-            int open = BracketMatcher._g322(text, text.Length - 1);
+            int open = BracketMatcher.FindOpen(text, text.Length - 1);
             if (open > 0)
             {
-                argumentTypes = _g2167(text.Substring(open + 1, text.Length - open - 2));
+                argumentTypes = SplitTypeList(text.Substring(open + 1, text.Length - open - 2));
                 text = text.Substring(0, open).TrimEnd();
             }
         }
@@ -71,7 +71,7 @@ internal static class TypeAndMemberReplacements
     }
 
     /// <summary>Records a type (with its type arguments) that the type being declared is or extends.</summary>
-    public static void _g2170(string typeName, string typeArguments)
+    public static void RecordBaseType(string typeName, string typeArguments)
     {
         if (string.IsNullOrEmpty(typeName))
         {
@@ -86,7 +86,7 @@ internal static class TypeAndMemberReplacements
     }
 
     /// <summary>Records the interfaces that the type being declared implements.</summary>
-    public static void _g2172(List<string> implementedTypes)
+    public static void RecordInterfaces(List<string> implementedTypes)
     {
         string declaringType = TypeContext.Instance.QualifiedTypeName;
         foreach (string implementedType in implementedTypes)
@@ -102,7 +102,7 @@ internal static class TypeAndMemberReplacements
     /// Renames the method declared in the Python header line when a member replacement of the options renames a method
     /// of that name, argument count and kind (instance or static) in a type that the declaring type is, extends or implements.
     /// </summary>
-    public static void _g2173(ref string line, ref string methodName, int parameterCount, bool isInstance)
+    public static void RenameReplacedMethod(ref string line, ref string methodName, int parameterCount, bool isInstance)
     {
         if (string.IsNullOrEmpty(methodName) || !TypesByDeclaredType.TryGetValue(TypeContext.Instance.QualifiedTypeName, out List<string> types))
         {
@@ -115,7 +115,7 @@ internal static class TypeAndMemberReplacements
             {
                 continue;
             }
-            int nameIndex = LineScanner._g2002(line, methodName, 0, true);
+            int nameIndex = LineScanner.IndexOfWord(line, methodName, 0, true);
             if (nameIndex > -1)
             {
                 line = line.Substring(0, nameIndex) + replacement.ReplacementMemberName + line.Substring(nameIndex + methodName.Length);

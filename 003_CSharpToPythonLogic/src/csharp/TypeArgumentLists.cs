@@ -2,7 +2,7 @@
 internal static class TypeArgumentLists
 {
     /// <summary>The type parameter list <c>&lt;T, U&gt;</c> for the given type parameter names; "" for none.</summary>
-    public static string _g1252(System.Collections.Generic.IReadOnlyList<string> typeParameters)
+    public static string TypeParameterList(System.Collections.Generic.IReadOnlyList<string> typeParameters)
     {
         return typeParameters == null || typeParameters.Count == 0 ? "" : "<" + string.Join(", ", typeParameters) + ">";
     }
@@ -11,16 +11,16 @@ internal static class TypeArgumentLists
     /// The type argument list written after the type name that starts at <paramref name="index"/> in the code (<c>&lt;int&gt;</c> in
     /// <c>Derived&lt;int&gt;.Create()</c>); "" when there is none or its number of arguments differs from the type's type parameters.
     /// </summary>
-    public static string _g1254(string code, int index, int endIndex, System.Collections.Generic.IReadOnlyList<Parameter> typeParameterConstraints)
+    public static string TypeArgumentsAfter(string code, int index, int endIndex, System.Collections.Generic.IReadOnlyList<Parameter> typeParameterConstraints)
     {
-        string name = IdentifierScanning._g1278(code, index);
+        string name = IdentifierScanning.IdentifierAt(code, index);
         if (name.Length == 0)
             return "";
         int afterName = code.IndexOf(name, index, StringComparison.Ordinal) + name.Length;
-        if (LineScanner._g2015(code, afterName) != '<')
+        if (LineScanner.NextNonSpaceChar(code, afterName) != '<')
             return "";
         int open = code.IndexOf('<', afterName);
-        int close = BracketMatcher._g339(code, open);
+        int close = BracketMatcher.FindTypeArgumentsClose(code, open);
         if (close == -1)
             return "";
         string typeArguments = code.Substring(open, 1 + close - open);
@@ -35,7 +35,7 @@ internal static class TypeArgumentLists
     /// arguments become the parent's. With <paramref name="replaceConcreteArguments"/> concrete type arguments are replaced too.
     /// True if the base type changed.
     /// </summary>
-    public static bool _g1255(string parent, TypeOptions options, string qualifier, ref string typeName, ref string typeArguments, ref string arraySuffix, bool replaceConcreteArguments)
+    public static bool PassTypeArgumentsToBase(string parent, TypeOptions options, string qualifier, ref string typeName, ref string typeArguments, ref string arraySuffix, bool replaceConcreteArguments)
     {
         System.Collections.Generic.List<string> parentArguments = TypeNameParser.SplitTypeArguments(parent);
         System.Collections.Generic.List<string> baseArguments = TypeNameParser.SplitTypeArguments(typeArguments);
@@ -56,10 +56,10 @@ internal static class TypeArgumentLists
         return true;
     }
 
-    public static int _g1260(string typeArguments) => TypeNameParser.CountTypeArguments(typeArguments);
+    public static int Count(string typeArguments) => TypeNameParser.CountTypeArguments(typeArguments);
 
     /// <summary>The type arguments without their angle brackets: <c>int, string</c> for <c>&lt;int, string&gt;</c>.</summary>
-    public static string Copyright_LorriVik_g1266(string typeArguments) => TypeNameParser.RemoveArgumentListBrackets(typeArguments);
+    public static string WithoutBrackets(string typeArguments) => TypeNameParser.RemoveArgumentListBrackets(typeArguments);
 
-    public static System.Collections.Generic.List<string> _g1268(string typeArguments) => TypeNameParser.SplitTypeArguments(typeArguments);
+    public static System.Collections.Generic.List<string> Split(string typeArguments) => TypeNameParser.SplitTypeArguments(typeArguments);
 }

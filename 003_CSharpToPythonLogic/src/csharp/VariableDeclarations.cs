@@ -14,11 +14,11 @@ internal static class VariableDeclarations
     /// without a value gets the type's default value) and records the variable. The other declarators of the line become
     /// declarations of their own on the next lines. <paramref name="typeHint"/> is the Python type hint when hints are written.
     /// </summary>
-    public static void _g2590(ref string line, System.Collections.Generic.List<string> lines, ref int lineIndex, LineConverter converter, out string typeHint)
+    public static void ConvertLocalDeclaration(ref string line, System.Collections.Generic.List<string> lines, ref int lineIndex, LineConverter converter, out string typeHint)
     {
         typeHint = "";
-        string indent = LineScanner.Copyright_LorriVik_g1971(line);
-        if (!_g2592(line, false, out string modifiers, out string typeName, out string arraySuffix, out System.Collections.Generic.List<string> names, out System.Collections.Generic.List<string> values, out string typeArguments, out bool isVar))
+        string indent = LineScanner.Indentation(line);
+        if (!TryParse(line, false, out string modifiers, out string typeName, out string arraySuffix, out System.Collections.Generic.List<string> names, out System.Collections.Generic.List<string> values, out string typeArguments, out bool isVar))
             return;
         string declaredType = typeName + typeArguments + arraySuffix;
         InsertOtherDeclarators(lines, lineIndex, indent, modifiers, declaredType, names, values);
@@ -28,8 +28,8 @@ internal static class VariableDeclarations
             typeArguments = inferredTypeArguments;
             arraySuffix = inferredArraySuffix;
         }
-        bool isConstant = LineScanner._g2002(modifiers, "const", 0, true) > -1;
-        UserSymbolTable._g2258._g2513(names[0], typeArguments, arraySuffix, false, typeName, isConstant, converter == null ? 0 : converter._g2337.Count);
+        bool isConstant = LineScanner.IndexOfWord(modifiers, "const", 0, true) > -1;
+        UserSymbolTable._g2258._g2513(names[0], typeArguments, arraySuffix, false, typeName, isConstant, converter == null ? 0 : converter.Blocks.Count);
         line = indent + names[0] + " = " + ValueOf(values[0], typeName, typeArguments, arraySuffix);
         typeHint = TypeHint(typeName, typeArguments, arraySuffix, isVar);
     }
@@ -41,21 +41,21 @@ internal static class VariableDeclarations
     /// a static field or constant becomes a class attribute (<c>x = 1</c>, one declarator a line); the line of an instance field of a
     /// recorded type is dropped (<paramref name="stopProcessing"/>).
     /// </summary>
-    public static void Copyright_LorriVik_g2591(ref string line, bool recordOnly, System.Collections.Generic.List<string> lines, ref int lineIndex, LineConverter converter, out bool stopProcessing, out string typeHint)
+    public static void ReadFieldDeclaration(ref string line, bool recordOnly, System.Collections.Generic.List<string> lines, ref int lineIndex, LineConverter converter, out bool stopProcessing, out string typeHint)
     {
         stopProcessing = false;
         typeHint = "";
-        string indent = LineScanner.Copyright_LorriVik_g1971(line);
-        if (!_g2592(line, true, out string modifiers, out string typeName, out string arraySuffix, out System.Collections.Generic.List<string> names, out System.Collections.Generic.List<string> values, out string typeArguments, out bool isVar))
+        string indent = LineScanner.Indentation(line);
+        if (!TryParse(line, true, out string modifiers, out string typeName, out string arraySuffix, out System.Collections.Generic.List<string> names, out System.Collections.Generic.List<string> values, out string typeArguments, out bool isVar))
             return;
-        bool isConstant = LineScanner._g2002(modifiers, "const", 0, true) > -1;
-        bool isStatic = isConstant || LineScanner._g2002(modifiers, "static", 0, true) > -1;
+        bool isConstant = LineScanner.IndexOfWord(modifiers, "const", 0, true) > -1;
+        bool isStatic = isConstant || LineScanner.IndexOfWord(modifiers, "static", 0, true) > -1;
         string declaredType = typeName + typeArguments + arraySuffix;
 
         if (recordOnly)
         {
             string accessModifier = CSharpToPythonConvert.LogicHeaders.GetAccessModifier(modifiers);
-            bool isReadOnly = LineScanner._g2002(modifiers, "readonly", 0, true) > -1;
+            bool isReadOnly = LineScanner.IndexOfWord(modifiers, "readonly", 0, true) > -1;
             foreach (string name in names)
                 UserSymbolTable.Instance.AddField(name, accessModifier.Length > 0 ? accessModifier : "private", isStatic ? Keywords.Static : "", typeName + arraySuffix, isReadOnly, typeArguments, arraySuffix.IndexOf('?') > -1, declaredType, isConstant);
             bool isDeclaredStatic = isStatic || (lines != null && lineIndex >= 0 && lineIndex < lines.Count && DeclarationParser.HasStaticModifier(lines[lineIndex]));
@@ -87,7 +87,7 @@ internal static class VariableDeclarations
     /// type arguments, array suffix, declared names and their values ("" where none). Member modifiers (access, <c>static</c>...) are
     /// accepted with <paramref name="allowMemberModifiers"/> only. False when the text is no declaration.
     /// </summary>
-    public static bool _g2592(string declaration, bool allowMemberModifiers, out string modifiers, out string typeName, out string arraySuffix, out System.Collections.Generic.List<string> names, out System.Collections.Generic.List<string> values, out string typeArguments, out bool isVar)
+    public static bool TryParse(string declaration, bool allowMemberModifiers, out string modifiers, out string typeName, out string arraySuffix, out System.Collections.Generic.List<string> names, out System.Collections.Generic.List<string> values, out string typeArguments, out bool isVar)
     {
         modifiers = "";
         typeName = "";
@@ -101,7 +101,7 @@ internal static class VariableDeclarations
         int position = 0;
         while (true)
         {
-            string word = IdentifierScanning._g1278(text, position);
+            string word = IdentifierScanning.IdentifierAt(text, position);
             bool isMemberModifier = MemberModifiers.Contains(word);
             if (!isMemberModifier && !LocalModifiers.Contains(word))
                 break;
@@ -125,11 +125,11 @@ internal static class VariableDeclarations
         string declarators = text.Substring(typeEnd).Trim();
         if (declarators.Length == 0)
             return false;
-        foreach (string declarator in LineScanner.Copyright_LorriVik_g1996(declarators, ',', true))
+        foreach (string declarator in LineScanner.SplitOutsideLiterals(declarators, ',', true))
         {
-            int equalsIndex = LineScanner.Copyright_LorriVik_g2001(declarator, "=", 0, true);
+            int equalsIndex = LineScanner.IndexOfToken(declarator, "=", 0, true);
             string name = equalsIndex > -1 ? declarator.Substring(0, equalsIndex).Trim() : declarator;
-            if (!IdentifierScanning._g1274(name) || name.IndexOf('.') > -1)
+            if (!IdentifierScanning.IsIdentifierOrDottedName(name) || name.IndexOf('.') > -1)
                 return false;
             names.Add(name);
             values.Add(equalsIndex > -1 ? declarator.Substring(equalsIndex + 1).Trim() : "");
@@ -148,8 +148,8 @@ internal static class VariableDeclarations
         if (!DeclarationParser.TryGetAutoPropertyBounds(lines, lineIndex, out _, out int endLine, out int bodyLine))
             return "";
         string text = CommentParsing.SplitComments(lines[endLine], out _);
-        int openBrace = endLine == bodyLine ? LineScanner._g1999(text, '{', 0) : -1;
-        int closeBrace = openBrace > -1 ? BracketMatcher.Copyright_LorriVik_g321(text, openBrace) : LineScanner._g1999(text, '}', 0);
+        int openBrace = endLine == bodyLine ? LineScanner.IndexOf(text, '{', 0) : -1;
+        int closeBrace = openBrace > -1 ? BracketMatcher.FindClose(text, openBrace) : LineScanner.IndexOf(text, '}', 0);
         if (closeBrace < 0)
             return "";
         string initializer = text.Substring(closeBrace + 1).Trim().TrimEnd(';').TrimEnd();

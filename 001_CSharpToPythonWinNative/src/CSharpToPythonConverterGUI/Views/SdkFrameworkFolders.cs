@@ -6,6 +6,6 @@ namespace CSharpToPythonCodeConverter
     internal static class SdkFrameworkFolders
     {
         /// <summary>The .NET "shared" folder the options found at start (ApplicationOptions.InitializeOptions); "" when there is none.</summary>
-        public static string _g1844 => ConverterOptions.UserDotNetSdkFolderPath;
+        public static string UserSdkSharedFolder => ConverterOptions.UserDotNetSdkFolderPath;
     }
 }

@@ -23,9 +23,9 @@ namespace Dorbevo
         {
             lblSDKFolder.Content = "SDK folder (in Program Files\\dotnet\\shared)";
 
-            if (SdkFrameworkFolders._g1844.Length > 0)
+            if (SdkFrameworkFolders.UserSdkSharedFolder.Length > 0)
             {
-                foreach (var folder in System.IO.Directory.GetDirectories(SdkFrameworkFolders._g1844))
+                foreach (var folder in System.IO.Directory.GetDirectories(SdkFrameworkFolders.UserSdkSharedFolder))
                 {
                     cboSDKFolders.Items.Add(folder);
                 }

@@ -47,7 +47,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, IDial
             _lastSelectedOptionalNetCoreSDKName = ConverterOptions.OptionalSdk.Copyright_LorriVik_g1816;
         else
             _lastSelectedOptionalNetCoreSDKName = "";
-        if (SdkFrameworkFolders._g1844.Length > 0)
+        if (SdkFrameworkFolders.UserSdkSharedFolder.Length > 0)
             PopulateDotNetCoreSDKBoxes();
         else
             cmdAddDotNetCoreProjectSDK.IsEnabled = false;
@@ -56,7 +56,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, IDial
     protected override async void OnLoaded(RoutedEventArgs e)
       {
         base.OnLoaded(e);
-        if (SdkFrameworkFolders._g1844.Length == 0)
+        if (SdkFrameworkFolders.UserSdkSharedFolder.Length == 0)
             await DesktopDialogs._g2603("The .NET Core shared assembly folder is not found");
       }
 
@@ -142,7 +142,7 @@ internal partial class winDotNetSourceSnippetAndFolderAssemblies : Window, IDial
             int ndx2 = newSDKName.IndexOf('/');
             if (ndx2 > -1)
                 newSDKName = newSDKName[..ndx2];
-            if (IdentifierScanning._g1274(newSDKName) || await DesktopDialogs.Copyright_LorriVik_g2606(this, $"{newSDKName} does not look like a typical shared .NET Core SDK (e.g., Microsoft.NET.Sdk). Continue?"))
+            if (IdentifierScanning.IsIdentifierOrDottedName(newSDKName) || await DesktopDialogs.Copyright_LorriVik_g2606(this, $"{newSDKName} does not look like a typical shared .NET Core SDK (e.g., Microsoft.NET.Sdk). Continue?"))
               {
                 if (!_sdks.ContainsKey(newSDKName))
                     _sdks.Add(newSDKName, new DotnetCoreSdkData(newSDKName, newSDKFolder));

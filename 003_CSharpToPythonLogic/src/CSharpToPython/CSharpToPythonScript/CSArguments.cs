@@ -8,7 +8,7 @@ internal static class CSArguments
         bool leadingComma = text.StartsWith(',');
         if (leadingComma)
             text = text.Substring(1);
-        List<string> parts = LineScanner.Copyright_LorriVik_g1996(text, ',', true);
+        List<string> parts = LineScanner.SplitOutsideLiterals(text, ',', true);
         if (parts.Count == 1 && parts[0].Length == 0)
             parts.Clear();
         parts.RemoveRange(0, Math.Min(count, parts.Count));

@@ -36,7 +36,7 @@ internal static class CSDeclarations
     {
         System.Text.StringBuilder result = new System.Text.StringBuilder(name.Length);
         foreach (char c in name.Trim())
-            result.Append(IdentifierScanning.Copyright_LorriVik_g1271(c) || c == '@' ? c : '_');
+            result.Append(IdentifierScanning.IsIdentifierChar(c) || c == '@' ? c : '_');
         string escaped = result.ToString();
         return Keywords.IsReserved(escaped) ? "@" + escaped : escaped;
     }

@@ -7,8 +7,8 @@ internal static class CSIdentifier
     /// </summary>
     public static bool IsQualifiedName(string code, int index, string name, bool qualifierCounts)
     {
-        if (IdentifierScanning._g1277(code, index) || LineScanner._g2017(code, index - 1) == ':' && index > 1 && LineScanner._g1977(code, index - 1, "::", true, true))
+        if (IdentifierScanning.FollowsDot(code, index) || LineScanner.PreviousNonSpaceChar(code, index - 1) == ':' && index > 1 && LineScanner.EndsAt(code, index - 1, "::", true, true))
             return true;
-        return qualifierCounts && LineScanner._g2015(code, index + name.Length) == '.';
+        return qualifierCounts && LineScanner.NextNonSpaceChar(code, index + name.Length) == '.';
     }
 }

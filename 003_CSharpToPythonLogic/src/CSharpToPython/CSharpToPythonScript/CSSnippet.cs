@@ -18,10 +18,10 @@ internal static class CSSnippet
         string text = expression.Trim();
         if (text.EndsWith('>'))
         {
-            int open = BracketMatcher._g340(text, text.Length - 1);
+            int open = BracketMatcher.FindTypeArgumentsOpen(text, text.Length - 1);
             if (open > 0)
                 text = text.Substring(0, open);
         }
-        return IdentifierScanning._g1275(text, -1);
+        return IdentifierScanning.IdentifierBefore(text, -1);
     }
 }

@@ -9,9 +9,9 @@ internal static class CSUsing
     {
         blockStart = -1;
         string text = CommentParsing.SplitComments(code, out _).Trim();
-        if (LineScanner.Copyright_LorriVik_g1976(text, 0, "await ", false, true))
+        if (LineScanner.OccursAt(text, 0, "await ", false, true))
             text = text.Substring("await".Length).TrimStart();
-        if (LineScanner.Copyright_LorriVik_g1976(text, 0, "using", false, true) && LineScanner._g2015(text, "using".Length) == '(')
+        if (LineScanner.OccursAt(text, 0, "using", false, true) && LineScanner.NextNonSpaceChar(text, "using".Length) == '(')
         {
             BlockFinder.NextLineStartsBlock(code, lines, lineIndex, out blockStart);
             return true;

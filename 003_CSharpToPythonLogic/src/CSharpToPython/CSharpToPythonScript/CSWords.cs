@@ -1,8 +1,8 @@
 internal static class CSWords
 {
-    public static string GetWordEndingAtIndex(string text, int index) => IdentifierScanning._g1275(text, index);
+    public static string GetWordEndingAtIndex(string text, int index) => IdentifierScanning.IdentifierBefore(text, index);
 
-    public static string GetWordAfterIndex(string text, int index) => IdentifierScanning._g1278(text, index);
+    public static string GetWordAfterIndex(string text, int index) => IdentifierScanning.IdentifierAt(text, index);
 
     /// <summary>
     /// The type name that ends at or before index (after any white space), with its type arguments, array ranks and
@@ -34,7 +34,7 @@ internal static class CSWords
             }
             else if (c == '>')
             {
-                int open = BracketMatcher._g340(text, i);
+                int open = BracketMatcher.FindTypeArgumentsOpen(text, i);
                 if (open < 1)
                     break;
                 i = open - 1;
@@ -49,7 +49,7 @@ internal static class CSWords
         if (i < 0)
             return "";
 
-        string name = IdentifierScanning.Copyright_LorriVik_g1276(text, i);
+        string name = IdentifierScanning.QualifiedIdentifierBefore(text, i);
         if (name.Length == 0)
             return "";
 

@@ -68,10 +68,10 @@ internal sealed class ClassMembers
             return false;
         string header = position.OpenScopes[position.OpenScopes.Count - 1];
         int open = header.IndexOf('(');
-        int close = open > -1 ? BracketMatcher.Copyright_LorriVik_g321(header, open) : -1;
+        int close = open > -1 ? BracketMatcher.FindClose(header, open) : -1;
         if (close < 0)
             return false;
-        foreach (string parameter in LineScanner.Copyright_LorriVik_g1996(header.Substring(open + 1, close - open - 1), ',', true))
+        foreach (string parameter in LineScanner.SplitOutsideLiterals(header.Substring(open + 1, close - open - 1), ',', true))
         {
             string declaration = parameter;
             int equals = declaration.IndexOf('=');

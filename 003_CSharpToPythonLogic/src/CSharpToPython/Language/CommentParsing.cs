@@ -51,7 +51,7 @@ internal static class CommentParsing
         while (i < line.Length)
         {
             char c = line[i];
-            int literalEnd = LineScanner.Copyright_LorriVik_g1991(line, i);
+            int literalEnd = LineScanner.ClosingDelimiterIndex(line, i);
             if (literalEnd > -1)
             {
                 code.Append(line, i, literalEnd + 1 - i);

@@ -12,6 +12,6 @@ internal static class ConstantPatterns
             return true;
         if (text.Length > 1 && (text[0] == '-' || text[0] == '+'))
             return CSNumber.IsNumericType(text.Substring(1).Trim());
-        return text.IndexOf('.') > 0 && !char.IsDigit(text[0]) && IdentifierScanning._g1274(text);
+        return text.IndexOf('.') > 0 && !char.IsDigit(text[0]) && IdentifierScanning.IsIdentifierOrDottedName(text);
     }
 }

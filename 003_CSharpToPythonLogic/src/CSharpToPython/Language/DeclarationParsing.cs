@@ -27,9 +27,9 @@ internal static class DeclarationParsing
     {
         hasTupleType = false;
         string text = statement.Trim().TrimEnd(';').TrimEnd();
-        int equalsIndex = LineScanner.Copyright_LorriVik_g2001(text, "=", 0, true);
+        int equalsIndex = LineScanner.IndexOfToken(text, "=", 0, true);
         while (equalsIndex > -1 && BracketMatcher.NestingDepth(text, equalsIndex) > 0)
-            equalsIndex = LineScanner.Copyright_LorriVik_g2001(text, "=", equalsIndex + 1, true);
+            equalsIndex = LineScanner.IndexOfToken(text, "=", equalsIndex + 1, true);
         string declaration = equalsIndex > -1 ? text.Substring(0, equalsIndex).TrimEnd() : text;
 
         bool removedModifier = true;
@@ -38,7 +38,7 @@ internal static class DeclarationParsing
             removedModifier = false;
             foreach (string modifier in LocalModifiers)
             {
-                if (LineScanner.Copyright_LorriVik_g1976(declaration, 0, modifier + " ", false, true))
+                if (LineScanner.OccursAt(declaration, 0, modifier + " ", false, true))
                 {
                     declaration = declaration.Substring(modifier.Length).TrimStart();
                     removedModifier = true;
@@ -55,8 +55,8 @@ internal static class DeclarationParsing
         string names = declaration.Substring(typeEnd).Trim();
         if (names.Length == 0)
             return false;
-        string firstName = LineScanner.Copyright_LorriVik_g1996(names, ',', true)[0];
-        if (!IdentifierScanning._g1274(firstName) || firstName.IndexOf('.') > -1)
+        string firstName = LineScanner.SplitOutsideLiterals(names, ',', true)[0];
+        if (!IdentifierScanning.IsIdentifierOrDottedName(firstName) || firstName.IndexOf('.') > -1)
             return false;
         hasTupleType = type.StartsWith('(');
         return true;

@@ -4,19 +4,19 @@
 /// </summary>
 internal static class MethodBodyLogicalLineParsing
 {
-    public static bool IsIdentifierCharacter(char c) => IdentifierScanning.Copyright_LorriVik_g1271(c);
+    public static bool IsIdentifierCharacter(char c) => IdentifierScanning.IsIdentifierChar(c);
 
     /// <summary>Whether the text is an identifier or a dotted name of identifiers.</summary>
-    public static bool IsValidIdentifier(string text) => IdentifierScanning._g1274(text);
+    public static bool IsValidIdentifier(string text) => IdentifierScanning.IsIdentifierOrDottedName(text);
 
-    public static string GetIdentifierAt(string text, int index) => IdentifierScanning._g1278(text, index);
+    public static string GetIdentifierAt(string text, int index) => IdentifierScanning.IdentifierAt(text, index);
 
-    public static string GetNextPhrase(string text, int index) => IdentifierScanning._g1279(text, index);
+    public static string GetNextPhrase(string text, int index) => IdentifierScanning.QualifiedIdentifierAt(text, index);
 
     /// <summary>The name that ends at a position; a type-argument list ending there is passed over ("First" in "First&lt;T&gt;").</summary>
-    public static string GetTerminalPhrase(string text, int endIndex) => IdentifierScanning._g1275(text, IndexBeforeTypeArguments(text, endIndex));
+    public static string GetTerminalPhrase(string text, int endIndex) => IdentifierScanning.IdentifierBefore(text, IndexBeforeTypeArguments(text, endIndex));
 
-    public static string GetQualifiedTerminalPhrase(string text, int endIndex) => IdentifierScanning.Copyright_LorriVik_g1276(text, IndexBeforeTypeArguments(text, endIndex));
+    public static string GetQualifiedTerminalPhrase(string text, int endIndex) => IdentifierScanning.QualifiedIdentifierBefore(text, IndexBeforeTypeArguments(text, endIndex));
 
     private static int IndexBeforeTypeArguments(string text, int endIndex)
     {

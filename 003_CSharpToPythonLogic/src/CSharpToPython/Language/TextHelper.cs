@@ -29,25 +29,25 @@ internal static class TextHelper
 
     public static int CountOf(string text, char value) => LineScanner.CountOccurrences(text, value.ToString());
 
-    public static string Repeat(int count, string text) => LineScanner.Copyright_LorriVik_g2021(count, text);
+    public static string Repeat(int count, string text) => LineScanner.Repeat(count, text);
 
-    public static bool IsWordAt(string text, int index, string word, bool skipWhiteSpace, bool caseSensitive) => LineScanner.Copyright_LorriVik_g1976(text, index, word, skipWhiteSpace, caseSensitive);
+    public static bool IsWordAt(string text, int index, string word, bool skipWhiteSpace, bool caseSensitive) => LineScanner.OccursAt(text, index, word, skipWhiteSpace, caseSensitive);
 
-    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => LineScanner._g2002(text, word, startIndex, caseSensitive);
+    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => LineScanner.IndexOfWord(text, word, startIndex, caseSensitive);
 
-    public static int IndexOfWord(string text, int startIndex, string word) => LineScanner._g2002(text, word, startIndex, true);
+    public static int IndexOfWord(string text, int startIndex, string word) => LineScanner.IndexOfWord(text, word, startIndex, true);
 
-    public static int IndexOfIdentifier(string text, string identifier, int startIndex) => LineScanner._g2002(text, identifier, startIndex, true);
+    public static int IndexOfIdentifier(string text, string identifier, int startIndex) => LineScanner.IndexOfWord(text, identifier, startIndex, true);
 
-    public static char GetCharBefore(string text, int index) => LineScanner._g2017(text, index);
+    public static char GetCharBefore(string text, int index) => LineScanner.PreviousNonSpaceChar(text, index);
 
     /// <summary>The first non-white-space character after index; '\0' if there is none.</summary>
-    public static char GetCharAfter(string text, int index) => LineScanner._g2015(text, index + 1);
+    public static char GetCharAfter(string text, int index) => LineScanner.NextNonSpaceChar(text, index + 1);
 
     /// <summary>The statement on a line: without indentation, trailing white space or a trailing // comment.</summary>
     public static string GetStatement(string line)
     {
-        int comment = LineScanner._g1999(line, "//", 0, true);
+        int comment = LineScanner.IndexOf(line, "//", 0, true);
         if (comment > -1)
             line = line.Substring(0, comment);
 
@@ -64,7 +64,7 @@ internal static class TextHelper
             char c = text[i];
             if (c == '"' || c == '\'' || c == '@' || c == '$')
             {
-                int end = LineScanner.Copyright_LorriVik_g1991(text, i);
+                int end = LineScanner.ClosingDelimiterIndex(text, i);
                 if (end > -1)
                 {
                     result.Append(text, i, end - i + 1);
@@ -93,7 +93,7 @@ internal static class TextHelper
     /// </summary>
     public static void SplitQualifiedName(string qualifiedName, out string typeName, out string assemblyName, out string namespaceName)
     {
-        List<string> parts = LineScanner.Copyright_LorriVik_g1996(qualifiedName, ',', true);
+        List<string> parts = LineScanner.SplitOutsideLiterals(qualifiedName, ',', true);
         string fullName = parts[0];
         assemblyName = parts.Count > 1 ? parts[1] : "";
 

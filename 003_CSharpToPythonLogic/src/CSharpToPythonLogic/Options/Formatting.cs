@@ -46,7 +46,7 @@ internal static class Formatting
             tabs++;
 
         if (tabs > 0)
-            line = LineScanner.Copyright_LorriVik_g2021(tabs, INDENT) + line.Substring(tabs);
+            line = LineScanner.Repeat(tabs, INDENT) + line.Substring(tabs);
 
         line = line.TrimEnd();
     }

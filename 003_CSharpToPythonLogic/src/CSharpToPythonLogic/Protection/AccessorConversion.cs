@@ -9,23 +9,23 @@ internal static class AccessorConversion
     /// <summary>True if <paramref name="name"/> at <paramref name="index"/> of <paramref name="code"/> is declared there as a converted accessor.</summary>
     public static bool IsConvertedAccessor(string code, int index, string name, bool caseSensitive)
     {
-        if (index < 0 || !LineScanner.Copyright_LorriVik_g1976(code, index, name, false, caseSensitive))
+        if (index < 0 || !LineScanner.OccursAt(code, index, name, false, caseSensitive))
             return false;
 
         int after = index + name.Length;
-        char previous = LineScanner._g2017(code, index - 1);
+        char previous = LineScanner.PreviousNonSpaceChar(code, index - 1);
         if (previous == '@')
         {
             foreach (string suffix in DecoratorSuffixes)
             {
-                if (LineScanner.Copyright_LorriVik_g1976(code, after, suffix, false, true))
+                if (LineScanner.OccursAt(code, after, suffix, false, true))
                     return true;
             }
         }
 
-        if (IdentifierScanning._g1275(code, index - 1) == "def" && LineScanner._g2015(code, after) == '(')
+        if (IdentifierScanning.IdentifierBefore(code, index - 1) == "def" && LineScanner.NextNonSpaceChar(code, after) == '(')
             return true;
 
-        return index == LineScanner.Copyright_LorriVik_g1971(code).Length && LineScanner.Copyright_LorriVik_g1976(code, after, "= property(", true, true);
+        return index == LineScanner.Indentation(code).Length && LineScanner.OccursAt(code, after, "= property(", true, true);
     }
 }

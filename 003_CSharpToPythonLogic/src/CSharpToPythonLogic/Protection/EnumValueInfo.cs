@@ -21,7 +21,7 @@ internal sealed class EnumValueInfo
     {
         string qualified = typeName + typeSuffix.TrimEnd('?') + "." + Name;
         int index = -1;
-        while ((index = LineScanner._g2002(code, Name, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(code, Name, index + 1, true)) > -1)
         {
             if (SymbolReferences.IsCallAt(code, index + Name.Length))
                 continue;
@@ -37,7 +37,7 @@ internal sealed class EnumValueInfo
     {
         string qualified = typeName + typeSuffix.TrimEnd('?') + "." + Name;
         int index = -1;
-        while ((index = LineScanner._g2002(code, qualified, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(code, qualified, index + 1, true)) > -1)
             code = code.Substring(0, index) + Name + code.Substring(index + qualified.Length);
     }
 

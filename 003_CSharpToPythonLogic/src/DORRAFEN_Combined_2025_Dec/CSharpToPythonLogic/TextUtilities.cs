@@ -1,20 +1,20 @@
 internal static class TextUtilities
 {
-    public static bool MatchesAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => LineScanner._g1977(text, index, value, skipWhiteSpace, caseSensitive);
+    public static bool MatchesAt(string text, int index, string value, bool skipWhiteSpace, bool caseSensitive) => LineScanner.EndsAt(text, index, value, skipWhiteSpace, caseSensitive);
 
-    public static string Repeat(int count, string text) => LineScanner.Copyright_LorriVik_g2021(count, text);
+    public static string Repeat(int count, string text) => LineScanner.Repeat(count, text);
 
     /// <summary>The path with its first occurrence of sourceRoot replaced by outputRoot (the same file in the mirrored folder), as the project reading's StringTools does it.</summary>
     public static string GetMirroredPath(string path, string sourceRoot, string outputRoot, bool replaceAll, bool caseSensitive) => CSharpToPythonLogic.ConvertProject.StringTools.GetCaseInsensitiveReplacement(path, sourceRoot, outputRoot, replaceAll, caseSensitive);
 
     /// <summary>
     /// Index of word at or after startIndex as a whole word (where word begins or ends with a letter, digit or '_', no
-    /// such character next to it); with codeOnly, outside string literals as LineScanner._g2002 finds it. -1 if absent.
+    /// such character next to it); with codeOnly, outside string literals as LineScanner.IndexOfWord finds it. -1 if absent.
     /// </summary>
     public static int IndexOfWholeWord(string text, string word, int startIndex, bool codeOnly, bool caseSensitive)
     {
         if (codeOnly)
-            return LineScanner._g2002(text, word, startIndex, caseSensitive);
+            return LineScanner.IndexOfWord(text, word, startIndex, caseSensitive);
         if (word.Length == 0)
             return -1;
 

@@ -1,7 +1,7 @@
 internal static class Utilities
 {
     /// <summary>The identifier that starts at index (after any white space); "" if none.</summary>
-    public static string GetFirstIdentifierToken(string text, int index) => IdentifierScanning._g1278(text, index);
+    public static string GetFirstIdentifierToken(string text, int index) => IdentifierScanning.IdentifierAt(text, index);
 
     /// <summary>
     /// Resets what the main pass sets up for the file it converts (run flags, name mappers, import answers, helper

@@ -3,15 +3,15 @@ internal sealed class GenericCallTarget
 {
     public GenericCallTarget(string baseName, string typeArguments)
     {
-        _g390 = baseName ?? "";
-        Copyright_LorriVik_g391 = typeArguments ?? "";
+        BaseName = baseName ?? "";
+        TypeArguments = typeArguments ?? "";
     }
 
     /// <summary>The base name of the object's type, without type arguments.</summary>
-    public string _g390 { get; }
+    public string BaseName { get; }
 
     /// <summary>The type argument list the object's type was given ("&lt;int, string&gt;").</summary>
-    public string Copyright_LorriVik_g391 { get; }
+    public string TypeArguments { get; }
 
-    public override string ToString() => _g390 + Copyright_LorriVik_g391;
+    public override string ToString() => BaseName + TypeArguments;
 }

@@ -56,11 +56,11 @@ namespace CSharpToPythonLogic
         }
         internal static IReadOnlyList<MemberReplacement> FindSignaturesForObject(string typeName, string argumentTypes, GenericCallTarget genericObject)
         {
-            List<string> cSkeleton_callArgTypes = TypeAndMemberReplacements._g2167(argumentTypes);
+            List<string> cSkeleton_callArgTypes = TypeAndMemberReplacements.SplitTypeList(argumentTypes);
             List<string> cSkeleton_callTypeArgs;
             if (genericObject != null)
             {
-                cSkeleton_callTypeArgs = TypeAndMemberReplacements._g2167(genericObject.Copyright_LorriVik_g391);
+                cSkeleton_callTypeArgs = TypeAndMemberReplacements.SplitTypeList(genericObject.TypeArguments);
             }
             else
             {
@@ -70,7 +70,7 @@ namespace CSharpToPythonLogic
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
-                TypeAndMemberReplacements._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
+                TypeAndMemberReplacements.SplitSignatureKey(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
                 if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
                 {
                     // 1. Method call arguments match the signature
@@ -116,7 +116,7 @@ namespace CSharpToPythonLogic
                 }
                 
                 // 2. Generic type parameters (TypeArgs) match the signature
-                if (genericObject != null && genericObject._g390 == cSkeleton_base)
+                if (genericObject != null && genericObject.BaseName == cSkeleton_base)
                 {
                     bool cSkeleton_mismatchTypeArgs = false;
                     if (cSkeleton_sigArgTypes == null && cSkeleton_callTypeArgs != null)
@@ -164,12 +164,12 @@ namespace CSharpToPythonLogic
 
         internal static IReadOnlyList<MemberReplacement> FindSignaturesForObjects(string typeName, string argumentTypes, IReadOnlyList<GenericCallTarget> genericObjects)
         {
-            List<string> cSkeleton_callArgTypes = TypeAndMemberReplacements._g2167(argumentTypes);
+            List<string> cSkeleton_callArgTypes = TypeAndMemberReplacements.SplitTypeList(argumentTypes);
             foreach (string cSkeleton_typeName in ConverterOptions.MemberReplacements.Keys)
             {
                 string cSkeleton_base, cSkeleton_mName;
                 List<string> cSkeleton_sigArgTypes;
-                TypeAndMemberReplacements._g2168(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
+                TypeAndMemberReplacements.SplitSignatureKey(cSkeleton_typeName, out cSkeleton_base, out cSkeleton_mName, out cSkeleton_sigArgTypes);
                 if (ExpressionTypeInference.Copyright_LorriVik_g2141(typeName, cSkeleton_base))
                 {
                     // 1. Method call arguments match the signature
@@ -219,9 +219,9 @@ namespace CSharpToPythonLogic
                 {
                     foreach (GenericCallTarget cSkeleton_obj in genericObjects)
                     {
-                        if (cSkeleton_obj != null && cSkeleton_obj._g390 == cSkeleton_base)
+                        if (cSkeleton_obj != null && cSkeleton_obj.BaseName == cSkeleton_base)
                         {
-                            List<string> cSkeleton_callTypeArgs = TypeAndMemberReplacements._g2167(cSkeleton_obj.Copyright_LorriVik_g391);
+                            List<string> cSkeleton_callTypeArgs = TypeAndMemberReplacements.SplitTypeList(cSkeleton_obj.TypeArguments);
                             bool cSkeleton_mismatchTypeArgs = false;
                             if (cSkeleton_sigArgTypes == null && cSkeleton_callTypeArgs != null)
                             {

@@ -9,7 +9,7 @@ namespace CSharpToPythonLogic
             int cSkeleton_index1 = line.IndexOf('{');
             if (cSkeleton_index1 > -1)
             {
-                string cSkeleton_propName = IdentifierScanning.Copyright_LorriVik_g1276(line.Substring(0, cSkeleton_index1).TrimEnd(), -1);
+                string cSkeleton_propName = IdentifierScanning.QualifiedIdentifierBefore(line.Substring(0, cSkeleton_index1).TrimEnd(), -1);
                 if (cSkeleton_propName.IndexOf('.') > -1)
                     return false;
                 else
@@ -19,8 +19,8 @@ namespace CSharpToPythonLogic
                         foreach (string cSkeleton_usingEntry in usings)
                         {
                             string cSkeleton_neSpace, cSkeleton_className;
-                            LineExpressions._g1764(cSkeleton_usingEntry, out cSkeleton_neSpace, out cSkeleton_className);
-                            IReadOnlyList<TypeReferenceContext> cSkeleton_refTypeMembers = UserSymbolTable._g2258._g2529(cSkeleton_neSpace, TypeArgumentLists._g1260(cSkeleton_className));
+                            LineExpressions.SplitGenericType(cSkeleton_usingEntry, out cSkeleton_neSpace, out cSkeleton_className);
+                            IReadOnlyList<TypeReferenceContext> cSkeleton_refTypeMembers = UserSymbolTable._g2258._g2529(cSkeleton_neSpace, TypeArgumentLists.Count(cSkeleton_className));
                             if (cSkeleton_refTypeMembers != null)
                             {
                                 foreach (TypeReferenceContext cSkeleton_refTypeMember in cSkeleton_refTypeMembers)
@@ -34,7 +34,7 @@ namespace CSharpToPythonLogic
 
                     bool cSkeleton_readOnlyProp = StringExtensions._g843(line, "set;") == -1;
 
-                    int cSkeleton_index2 = BracketMatcher.Copyright_LorriVik_g321(line, cSkeleton_index1);
+                    int cSkeleton_index2 = BracketMatcher.FindClose(line, cSkeleton_index1);
                     string cSkeleton_remainingAfterPropGetter;
                     if (cSkeleton_index2 > -1)
                     {
@@ -53,16 +53,16 @@ namespace CSharpToPythonLogic
 
                     cSkeleton_keepCSText = LogicalLineKind.FieldDeclaration;
                     
-                    int m  = LineScanner._g2002(line, "override ", 0, true);
+                    int m  = LineScanner.IndexOfWord(line, "override ", 0, true);
                     if (m > -1)
                         line = line.Remove(m, "override ".Length);
                     if (cSkeleton_readOnlyProp && StringExtensions._g843(line, "readonly") == -1)
                     {
                         string cSkeleton_keyword = LogicHeaders.GetAccessModifier(line);
                         if (cSkeleton_keyword.Length > 0)
-                            line = LineScanner._g1995(line, cSkeleton_keyword, cSkeleton_keyword + " readonly", false, true);
+                            line = LineScanner.ReplaceWord(line, cSkeleton_keyword, cSkeleton_keyword + " readonly", false, true);
                         else
-                            line = LineScanner.Copyright_LorriVik_g1971(line) + "private readonly " + line.TrimStart();
+                            line = LineScanner.Indentation(line) + "private readonly " + line.TrimStart();
                     }
                     return true;
                 }
@@ -73,31 +73,31 @@ namespace CSharpToPythonLogic
 
         public static bool TrySplitDeclarationAssignment(ref string line, List<string> lines, int cSkeleton_i, ref int cSkeleton_i2, bool cSkeleton_isInterface)
         {
-            if (!cSkeleton_isInterface && line.IndexOf('=') > -1 && !LineBlocks.Copyright_LorriVik_g471(line, (IReadOnlyList<string>)lines, cSkeleton_i))
+            if (!cSkeleton_isInterface && line.IndexOf('=') > -1 && !LineBlocks.OpensBlock(line, (IReadOnlyList<string>)lines, cSkeleton_i))
             {
-                int cSkeleton_index1 = LineScanner._g2004(line, '=', -1);
+                int cSkeleton_index1 = LineScanner.LastIndexOfWord(line, '=', -1);
                 if (cSkeleton_index1 > -1)
                 {
-                    if (!BracketMatcher._g328(line, cSkeleton_index1, BracketType.Curly))
+                    if (!BracketMatcher.IsInside(line, cSkeleton_index1, BracketType.Curly))
                     {
                         char c = line[cSkeleton_index1 - 1];
                         if (c != '=' && c != '!' && c != '<' && c != '>')
                         {
-                            int eqIndex = LineScanner._g2004(line, '=', cSkeleton_index1 - 1);
+                            int eqIndex = LineScanner.LastIndexOfWord(line, '=', cSkeleton_index1 - 1);
                             if (eqIndex > -1)
                             {
-                                if (!BracketMatcher._g328(line, eqIndex, BracketType.Curly))
+                                if (!BracketMatcher.IsInside(line, eqIndex, BracketType.Curly))
                                 {
                                     char c2 = line[eqIndex - 1];
                                     if (c2 != '=' && c2 != '!' && c2 != '<' && c2 != '>')
                                     {
-                                        string dtString = LineExpressions.Copyright_LorriVik_g1786(line, cSkeleton_index1, Precedence.None).Trim();
+                                        string dtString = LineExpressions.OperandBefore(line, cSkeleton_index1, Precedence.None).Trim();
                                         if (dtString.Length > 0)
                                         {
                                             bool typeFound = false;
                                             if (dtString.EndsWith(']'))
                                             {
-                                                int cSkeleton_bracketIndex = BracketMatcher._g327(dtString, dtString.Length - 1);
+                                                int cSkeleton_bracketIndex = BracketMatcher.FindOpenBeforeIndexGroups(dtString, dtString.Length - 1);
                                                 string cSkeleton_arrBaseType;
                                                 if (cSkeleton_bracketIndex > -1)
                                                     cSkeleton_arrBaseType = dtString.Substring(0, cSkeleton_bracketIndex).TrimEnd();
@@ -113,8 +113,8 @@ namespace CSharpToPythonLogic
                                             if (typeFound)
                                             {
                                                 cSkeleton_i2++;
-                                                lines.Insert(cSkeleton_i2, LineScanner._g1974 + line.Substring(0, cSkeleton_index1).Trim() + ";");
-                                                line = LineScanner.Copyright_LorriVik_g1971(line) + line.Substring(eqIndex + 1).TrimStart();
+                                                lines.Insert(cSkeleton_i2, LineScanner.CurrentIndentation + line.Substring(0, cSkeleton_index1).Trim() + ";");
+                                                line = LineScanner.Indentation(line) + line.Substring(eqIndex + 1).TrimStart();
                                                 return true;
                                             }
                                         } 

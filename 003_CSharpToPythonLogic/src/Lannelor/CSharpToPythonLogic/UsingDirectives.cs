@@ -80,10 +80,10 @@ namespace CSharpToPythonLogic
                 if (neSpace != "System" && !StringExtensions._g839(neSpace, "System."))
                 {
                     int index1 = -1;
-                    while ((index1 = LineScanner._g2002(text, neSpace + ".", index1 + 1, true)) > -1)
+                    while ((index1 = LineScanner.IndexOfWord(text, neSpace + ".", index1 + 1, true)) > -1)
                     {
-                        string staticMember = IdentifierScanning._g1278(text, index1 + (neSpace + ".").Length);
-                        if (!LineScanner._g1977(text, index1 - 1, staticMember + " =", true, true) && !LineScanner._g1977(text, index1 - 1, staticMember + "=", true, true) && staticMember.Length > 0)
+                        string staticMember = IdentifierScanning.IdentifierAt(text, index1 + (neSpace + ".").Length);
+                        if (!LineScanner.EndsAt(text, index1 - 1, staticMember + " =", true, true) && !LineScanner.EndsAt(text, index1 - 1, staticMember + "=", true, true) && staticMember.Length > 0)
                         {
                             if (namespaceMembers.ContainsKey(neSpace) && namespaceMembers[neSpace].Contains(staticMember))
                                 text = text.Remove(index1, (neSpace + ".").Length);
@@ -108,7 +108,7 @@ namespace CSharpToPythonLogic
         private static bool TryAddTypeUsing(string usingTarget, bool checkOnly, out string namespaceName)
         {
             namespaceName = "";
-            LineExpressions._g1764(usingTarget, out string longClass, out string complexLongList);
+            LineExpressions.SplitGenericType(usingTarget, out string longClass, out string complexLongList);
 
             bool neSpaceProcessed = false;
             int lastDotIndex = longClass.LastIndexOf('.');
@@ -122,7 +122,7 @@ namespace CSharpToPythonLogic
                     string classShortForm = longClass.Substring(lastDotIndex + 1);
                     if (namespaceMembers[neSpace].Contains(classShortForm))
                     {
-                        int cSkeleton_count = complexLongList.Length > 0 ? TypeArgumentLists._g1260(complexLongList) : 0;
+                        int cSkeleton_count = complexLongList.Length > 0 ? TypeArgumentLists.Count(complexLongList) : 0;
                         IdentifierInfo cSkeleton_newUsingMetadata = new IdentifierInfo(classShortForm, complexLongList, HelperMethodsDeclAndRef.GetLocalUCObjInitConverters(neSpace, cSkeleton_count, classShortForm), GetTypeArguments(neSpace, cSkeleton_count, classShortForm), neSpace, checkOnly);
                         
                         // Only valid using metadata is kept.
@@ -137,7 +137,7 @@ namespace CSharpToPythonLogic
             // Otherwise check whether the using statement names a known reference type outside the System namespace.
             if (!neSpaceProcessed && !StringExtensions._g839(longClass, "System"))
             {
-                int cSkeleton_count = complexLongList.Length > 0 ? TypeArgumentLists._g1260(complexLongList) : 0;
+                int cSkeleton_count = complexLongList.Length > 0 ? TypeArgumentLists.Count(complexLongList) : 0;
                 if (UserSymbolTable._g2258._g1655(longClass, cSkeleton_count) || (cSkeleton_count == 0 && ExpressionTypeInference._g2099(longClass)))
                 {
                     IdentifierInfo cSkeleton_newUsingMetadata = new IdentifierInfo(longClass, complexLongList, HelperMethodsDeclAndRef.GetLocalUCObjInitConverters("", cSkeleton_count, longClass), GetTypeArguments("", cSkeleton_count, longClass), "", checkOnly);
@@ -268,7 +268,7 @@ namespace CSharpToPythonLogic
             System.Text.StringBuilder cSkeleton_sBind = new System.Text.StringBuilder(text.Length);
             string cSkeleton_commentString = "";
 
-            List<string> cSkeleton_linesAL = LineScanner._g1975(text);
+            List<string> cSkeleton_linesAL = LineScanner.SplitLines(text);
 
             List<string> cSkeleton_attributes = new List<string>();
             List<string> cSkeleton_modifiers = new List<string>();
@@ -289,7 +289,7 @@ namespace CSharpToPythonLogic
                 bool cSkeleton_processLine = true;
                 if (cSkeleton_collectModifiers)
                 {
-                    if (LineScanner.Copyright_LorriVik_g1976(cSkeleton_line2, 0, LineComments._g344, true, true))
+                    if (LineScanner.OccursAt(cSkeleton_line2, 0, LineComments.Marker, true, true))
                     {
                         cSkeleton_modifiers.Add(cSkeleton_line2);
                         cSkeleton_processLine = false;
@@ -301,12 +301,12 @@ namespace CSharpToPythonLogic
                         cSkeleton_processLine = false;
                     }
                 }
-                else if (LineScanner.Copyright_LorriVik_g1976(cSkeleton_line2, 0, AstConversionResources._g533 + " ", true, true))
+                else if (LineScanner.OccursAt(cSkeleton_line2, 0, AstConversionResources._g533 + " ", true, true))
                 {
                     cSkeleton_attributes.Add(cSkeleton_line2);
                     cSkeleton_processLine = false;
                 }
-                else if (LineScanner.Copyright_LorriVik_g1976(cSkeleton_line2, 0, LineComments._g344, true, true))
+                else if (LineScanner.OccursAt(cSkeleton_line2, 0, LineComments.Marker, true, true))
                 {
                     cSkeleton_attributes.Add(cSkeleton_line2);
                     cSkeleton_processLine = false;
@@ -319,7 +319,7 @@ namespace CSharpToPythonLogic
 
                 if (cSkeleton_processLine)
                 {
-                    LineComments.Copyright_LorriVik_g351(ref cSkeleton_line2, out cSkeleton_commentString);
+                    LineComments.SplitComment(ref cSkeleton_line2, out cSkeleton_commentString);
                     if (cSkeleton_line2.Trim() == "{")
                         cSkeleton_brackets.LastStarSlashFound();
                     else if (cSkeleton_line2.TrimStart().StartsWith('}'))
@@ -339,9 +339,9 @@ namespace CSharpToPythonLogic
                         cSkeleton_isMatch = true;
                         cSkeleton_collectModifiers = true;
                     }
-                    else if (LineBlocks.Copyright_LorriVik_g471(cSkeleton_line2, cSkeleton_linesAL, cSkeleton_index1))
+                    else if (LineBlocks.OpensBlock(cSkeleton_line2, cSkeleton_linesAL, cSkeleton_index1))
                     {
-                        if (LineScanner.Copyright_LorriVik_g1976(cSkeleton_line2, 0, AstConversionResources._g510 + " ", true, true))
+                        if (LineScanner.OccursAt(cSkeleton_line2, 0, AstConversionResources._g510 + " ", true, true))
                         {
                             cSkeleton_currentTypes.Push(LogicHeaders.GetNamespaceName(cSkeleton_line2));
                             cSkeleton_brackets.Push();
@@ -364,11 +364,11 @@ namespace CSharpToPythonLogic
                             {
                                 cSkeleton_collectModifiers = true;
 
-                                if (LineScanner._g2002(cSkeleton_line2, "partial", 0, true) == -1)
+                                if (LineScanner.IndexOfWord(cSkeleton_line2, "partial", 0, true) == -1)
                                     cSkeleton_isMatch = true;
                                 else
                                 {
-                                    string cSkeleton_neSpacePrefix = LineExpressions._g1808(cSkeleton_currentTypes);
+                                    string cSkeleton_neSpacePrefix = LineExpressions.DottedName(cSkeleton_currentTypes);
                                     string cSkeleton_typeName;
                                     TypeCategory cSkeleton_typeType;
                                     if (cSkeleton_isClass)
@@ -398,16 +398,16 @@ namespace CSharpToPythonLogic
                                     if (complexGenericList.Length > 0)
                                     {
                                         // The key tells generic types with the same name apart by their number of type parameters.
-                                        int cSkeleton_count = LineScanner.Copyright_LorriVik_g1996(BracketMatcher._g317(complexGenericList, 0), ',', false).Count;
+                                        int cSkeleton_count = LineScanner.SplitOutsideLiterals(BracketMatcher.Contents(complexGenericList, 0), ',', false).Count;
                                         if (cSkeleton_count == 1)
                                             cSkeleton_typeKey = cSkeleton_typeKey + " - generic";
                                         else
                                             cSkeleton_typeKey = cSkeleton_typeKey + " - generic " + cSkeleton_count.ToString();
                                     }
 
-                                    int cSkeleton_lineIndex = LineBlocks._g472(cSkeleton_linesAL, cSkeleton_index1 + 1);
+                                    int cSkeleton_lineIndex = LineBlocks.BlockEndIndex(cSkeleton_linesAL, cSkeleton_index1 + 1);
                                     List<string> cSkeleton_declaredMemberNames = new List<string>();
-                                    LineBlocks._g480(cSkeleton_linesAL, cSkeleton_index1, cSkeleton_declaredMemberNames);
+                                    LineBlocks.AddDeclaredMemberNames(cSkeleton_linesAL, cSkeleton_index1, cSkeleton_declaredMemberNames);
 
                                     if (partialTypes.ContainsKey(cSkeleton_typeKey))
                                         partialTypes[cSkeleton_typeKey].Merge(attributes, complexGenericList, genericContraints, cSkeleton_attributes, cSkeleton_modifiers, typesImplemented, cSkeleton_declaredMemberNames);
@@ -431,7 +431,7 @@ namespace CSharpToPythonLogic
 
                 if (cSkeleton_commentString.Length > 0)
                 {
-                    cSkeleton_sBind.Append(" " + LineComments._g344 + cSkeleton_commentString);
+                    cSkeleton_sBind.Append(" " + LineComments.Marker + cSkeleton_commentString);
                     cSkeleton_commentString = "";
                 }
             }

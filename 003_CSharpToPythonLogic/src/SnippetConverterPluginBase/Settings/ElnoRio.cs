@@ -21,7 +21,7 @@ static partial class ElnoRio
     const string RecordLastLinesParsedKey = "record_last_lines_parsed";
     static ElnoRio()
     {
-        ProgramLog._g1153("+ ElnoRio constructor");   
+        ProgramLog.Write("+ ElnoRio constructor");   
         userSettingsFilePath = ApplicationConsoleCommon.ProductFolder + Path.DirectorySeparatorChar + AppCore.CurrentProductName.Replace('/',' ') + UserSettingsFileExtension;
         if (File.Exists(userSettingsFilePath))
         {
@@ -30,8 +30,8 @@ static partial class ElnoRio
             ApplicationConsoleCommon.ReadFileAsUtf8(userSettingsFilePath, out contents);
             ImportFromXml(contents);
         }
-        ProgramLog._g1150(RecordConversionProcess, RecordLastLinesParsed);
-        ProgramLog._g1153("- ElnoRio constructor");      
+        ProgramLog.Configure(RecordConversionProcess, RecordLastLinesParsed);
+        ProgramLog.Write("- ElnoRio constructor");      
     }
     public static void Save()
     {
@@ -39,7 +39,7 @@ static partial class ElnoRio
     }
     static void ImportFromXml(string content)
     {
-        ProgramLog._g1153("+ ElnoRio.ImportFromXml");
+        ProgramLog.Write("+ ElnoRio.ImportFromXml");
         try
         {
             if (content.Contains("<user_settings>"))
@@ -50,11 +50,11 @@ static partial class ElnoRio
                 ImportRecentProjects(content);
                 ImportResolvedAssemblies(content);
             }
-            ProgramLog._g1153("- ElnoRio.ImportFromXml");
+            ProgramLog.Write("- ElnoRio.ImportFromXml");
         }
         catch (Exception e)
         {
-            ProgramLog._g1153("- ElnoRio.ImportFromXml - exception: " + e.Message);
+            ProgramLog.Write("- ElnoRio.ImportFromXml - exception: " + e.Message);
         }
     }
     static string UserSettingsXml =>
@@ -66,13 +66,13 @@ static partial class ElnoRio
         "</user_settings>";
     static void MakeUserSettingsBackup()
     {
-        ProgramLog._g1153("+ MakeUserSettingsBackup");
+        ProgramLog.Write("+ MakeUserSettingsBackup");
         if (File.Exists(userSettingsFilePath))
         {
             string backupFileName = userSettingsFilePath.Replace(UserSettingsFileExtension, " - Bak" + UserSettingsFileExtension);
             File.Copy(userSettingsFilePath, backupFileName, true);
         }
-        ProgramLog._g1153("- MakeUserSettingsBackup");
+        ProgramLog.Write("- MakeUserSettingsBackup");
     }
     public static bool BypassUpgradeNotification
     {
@@ -181,7 +181,7 @@ static partial class ElnoRio
                 keysList.Sort();
                 foreach (var key in keysList)
                 {
-                    var normalizedKeyName = OutputText._g2187(key);
+                    var normalizedKeyName = OutputText.ValidXmlElementName(key);
                     userSettings.Append("\r\n" + "    <" + normalizedKeyName + ">" + settings.SimpleSettings[key] +
                         "</" + normalizedKeyName + ">");
                 }
@@ -278,7 +278,7 @@ static partial class ElnoRio
                 {
                     sourceEndIndex = StringExtensions._g843(content, "</source>", sourceStartIndex);
                     if (sourceEndIndex == -1) break;
-                    var sourcePlatformName = OutputText.Copyright_LorriVik_g2186(content, "source_name", sourceStartIndex, sourceEndIndex);
+                    var sourcePlatformName = OutputText.XmlElementValue(content, "source_name", sourceStartIndex, sourceEndIndex);
                     settings.ResolvedAssemblies.Add(sourcePlatformName, []);
                     var assemblyStartIndex = StringExtensions._g843(content, "<assembly_info>", sourceStartIndex + 1);
                     int assemblyEndIndex;
@@ -286,8 +286,8 @@ static partial class ElnoRio
                     {
                         assemblyEndIndex = StringExtensions._g843(content, "</assembly_info>", assemblyStartIndex);
                         if (assemblyEndIndex == -1) break;
-                        var name = OutputText.Copyright_LorriVik_g2186(content, "assembly_name", assemblyStartIndex, assemblyEndIndex);
-                        var path = OutputText.Copyright_LorriVik_g2186(content, "assembly_path", assemblyStartIndex, assemblyEndIndex);
+                        var name = OutputText.XmlElementValue(content, "assembly_name", assemblyStartIndex, assemblyEndIndex);
+                        var path = OutputText.XmlElementValue(content, "assembly_path", assemblyStartIndex, assemblyEndIndex);
                         settings.ResolvedAssemblies[sourcePlatformName].Add(new AssemblyInfo(name, path));
                         assemblyStartIndex = assemblyEndIndex;
                         assemblyStartIndex = StringExtensions._g843(content, "<assembly_info>", assemblyStartIndex + 1);
@@ -420,13 +420,13 @@ static partial class ElnoRio
                 {
                     itemEndIndex = StringExtensions._g843(content, "</item>", itemStartIndex);
                     if (itemEndIndex == -1) break;
-                    if (long.TryParse(OutputText.Copyright_LorriVik_g2186(content, "conversion_date_ticks", itemStartIndex, itemEndIndex),
+                    if (long.TryParse(OutputText.XmlElementValue(content, "conversion_date_ticks", itemStartIndex, itemEndIndex),
                         out long date_ticks))
                     {
-                        var source = OutputText.Copyright_LorriVik_g2186(content, "source", itemStartIndex, itemEndIndex);
+                        var source = OutputText.XmlElementValue(content, "source", itemStartIndex, itemEndIndex);
                         if (source.Length > 0)
                         {
-                            var target = OutputText.Copyright_LorriVik_g2186(content, "target", itemStartIndex, itemEndIndex);
+                            var target = OutputText.XmlElementValue(content, "target", itemStartIndex, itemEndIndex);
                             if (target.Length > 0)
                                 settings.RecentProjects.Add(new(source, target, new DateTime(date_ticks)));
                         }
@@ -522,13 +522,13 @@ static partial class ElnoRio
                 {
                     itemEndIndex = StringExtensions._g843(content, "</item>", itemStartIndex);
                     if (itemEndIndex == -1) break;
-                    if (long.TryParse(OutputText.Copyright_LorriVik_g2186(content, "conversion_date_ticks", itemStartIndex, itemEndIndex),
+                    if (long.TryParse(OutputText.XmlElementValue(content, "conversion_date_ticks", itemStartIndex, itemEndIndex),
                         out long date_ticks))
                     {
-                        var source = OutputText.Copyright_LorriVik_g2186(content, "source", itemStartIndex, itemEndIndex);
+                        var source = OutputText.XmlElementValue(content, "source", itemStartIndex, itemEndIndex);
                         if (source.Length > 0)
                         {
-                            var target = OutputText.Copyright_LorriVik_g2186(content, "target", itemStartIndex, itemEndIndex);
+                            var target = OutputText.XmlElementValue(content, "target", itemStartIndex, itemEndIndex);
                             if (target.Length > 0)
                                 settings.RecentFolders.Add(new(source, target, new DateTime(date_ticks)));
                         }
@@ -621,7 +621,7 @@ static partial class ElnoRio
                 {
                     itemEndIndex = StringExtensions._g843(content, "</item>", itemStartIndex);
                     if (itemEndIndex == -1) break;
-                    var sourceName = OutputText.Copyright_LorriVik_g2186(content, "source_name", itemStartIndex, itemEndIndex);
+                    var sourceName = OutputText.XmlElementValue(content, "source_name", itemStartIndex, itemEndIndex);
                     settings.History.Add(sourceName, []);
                     var targetStartIndex = StringExtensions._g843(content, "<target_and_stats>", itemStartIndex + 1);
                     int targetEndIndex;
@@ -629,14 +629,14 @@ static partial class ElnoRio
                     {
                         targetEndIndex = StringExtensions._g843(content, "</target_and_stats>", targetStartIndex);
                         if (targetEndIndex == -1) break;
-                        var name = OutputText.Copyright_LorriVik_g2186(content, "target", targetStartIndex, targetEndIndex);
-                        var noteText = OutputText.Copyright_LorriVik_g2186(content, "note_count", targetStartIndex, targetEndIndex);
-                        int notes = NumericLiterals._g1519(noteText);
-                        var warningText = OutputText.Copyright_LorriVik_g2186(content, "warning_count", targetStartIndex, targetEndIndex);
-                        int warnings = NumericLiterals._g1519(warningText);
-                        var tasksText = OutputText.Copyright_LorriVik_g2186(content, "task_count", targetStartIndex, targetEndIndex);
-                        int tasks = NumericLiterals._g1519(tasksText);
-                        var conversionDate = OutputText.Copyright_LorriVik_g2186(content, "conversion_date", targetStartIndex, targetEndIndex);
+                        var name = OutputText.XmlElementValue(content, "target", targetStartIndex, targetEndIndex);
+                        var noteText = OutputText.XmlElementValue(content, "note_count", targetStartIndex, targetEndIndex);
+                        int notes = NumericLiterals.IntegerValue(noteText);
+                        var warningText = OutputText.XmlElementValue(content, "warning_count", targetStartIndex, targetEndIndex);
+                        int warnings = NumericLiterals.IntegerValue(warningText);
+                        var tasksText = OutputText.XmlElementValue(content, "task_count", targetStartIndex, targetEndIndex);
+                        int tasks = NumericLiterals.IntegerValue(tasksText);
+                        var conversionDate = OutputText.XmlElementValue(content, "conversion_date", targetStartIndex, targetEndIndex);
                         settings.History[sourceName].Add(new(name, notes, warnings, tasks, conversionDate));
                         targetStartIndex = targetEndIndex;
                         targetStartIndex = StringExtensions._g843(content, "<target_and_stats>", targetStartIndex + 1);

@@ -63,7 +63,7 @@ public sealed class MemberReplacement
         if (!OriginalMemberIsConstructorCall || string.IsNullOrEmpty(typeName))
             return;
         int index = -1;
-        while ((index = LineScanner._g2002(text, "new", index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(text, "new", index + 1, true)) > -1)
         {
             int nameStart = index + 3;
             while (nameStart < text.Length && char.IsWhiteSpace(text[nameStart]))
@@ -94,7 +94,7 @@ public sealed class MemberReplacement
         if (appliesTo == SymbolOrigin.DotNet && shortTypeName != typeName)
             ReplaceStaticMemberUses(ref text, shortTypeName);
         if (IncludeCommentedOriginalStatement && text != original && lines != null && lineIndex >= 0 && lineIndex < lines.Count)
-            lines.Insert(lineIndex + 1, LineComments._g353(original));
+            lines.Insert(lineIndex + 1, LineComments.CommentOut(original));
     }
 
     /// <summary>Replaces the use of the instance member that spans [start, end) in the text; end moves to the end of the replacement.</summary>
@@ -121,7 +121,7 @@ public sealed class MemberReplacement
     {
         string qualifiedName = typeName + "." + OriginalMemberName;
         int index = -1;
-        while ((index = LineScanner._g2002(text, qualifiedName, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(text, qualifiedName, index + 1, true)) > -1)
         {
             List<string> arguments = new List<string>();
             int end = index + qualifiedName.Length;
@@ -148,7 +148,7 @@ public sealed class MemberReplacement
             return false;
         string argumentText = text.Substring(open + 1, close - open - 1);
         if (argumentText.Trim().Length > 0)
-            arguments = LineScanner.Copyright_LorriVik_g1996(argumentText, ',', true);
+            arguments = LineScanner.SplitOutsideLiterals(argumentText, ',', true);
         callEnd = close + 1;
         return arguments.Count == OriginalArgumentCount;
     }
@@ -169,7 +169,7 @@ public sealed class MemberReplacement
         {
             argumentList = Regex.Replace(ReplacementArgumentList.Trim(), @"\{(\d+)\}",
                 match => int.TryParse(match.Groups[1].Value, out int i) && i < arguments.Count ? arguments[i] : match.Value);
-            argumentList = LineScanner._g1995(argumentList, MethodSignatureLookup.InstanceKeyword, instance, true, true);
+            argumentList = LineScanner.ReplaceWord(argumentList, MethodSignatureLookup.InstanceKeyword, instance, true, true);
         }
 
         string className = ReplacementClass.Trim().Length > 0 ? ReplacementClass.Trim() : typeName;

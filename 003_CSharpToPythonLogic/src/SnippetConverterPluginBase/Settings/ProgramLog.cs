@@ -11,7 +11,7 @@ internal static class ProgramLog
     private const string LogFileExtension = ".log";
     private static TextWriterTraceListener logFileListener;
 
-    internal static void _g1150(bool recordConversionProcess, bool recordLastLinesParsed)
+    internal static void Configure(bool recordConversionProcess, bool recordLastLinesParsed)
     {
         if (recordConversionProcess && logFileListener == null)
         {
@@ -23,7 +23,7 @@ internal static class ProgramLog
         Diagnostics.TracingEnabled = Diagnostics.TracingEnabled || recordLastLinesParsed;
     }
 
-    internal static void _g1153(string message)
+    internal static void Write(string message)
     {
         Logger.Write(message);
     }

@@ -21,13 +21,13 @@ internal static class Strings
 
     public static bool EqualsIgnoreCase(string text, string value) => StringExtensions.EqualsIgnoreCase(text, value);
 
-    public static string Replace(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => LineScanner._g1993(text, find, replacement, replaceAll, caseSensitive);
+    public static string Replace(string text, string find, string replacement, bool replaceAll, bool caseSensitive) => LineScanner.ReplaceOutsideLiterals(text, find, replacement, replaceAll, caseSensitive);
 
-    public static List<string> Split(string text, char separator, bool trimParts) => LineScanner.Copyright_LorriVik_g1996(text, separator, trimParts);
+    public static List<string> Split(string text, char separator, bool trimParts) => LineScanner.SplitOutsideLiterals(text, separator, trimParts);
 
-    public static int IndexOfToken(string text, string value, int startIndex, bool caseSensitive) => LineScanner.Copyright_LorriVik_g2001(text, value, startIndex, caseSensitive);
+    public static int IndexOfToken(string text, string value, int startIndex, bool caseSensitive) => LineScanner.IndexOfToken(text, value, startIndex, caseSensitive);
 
-    public static char GetChar(string text, int index) => LineScanner._g2017(text, index);
+    public static char GetChar(string text, int index) => LineScanner.PreviousNonSpaceChar(text, index);
 
     /// <summary>A type name without its generic argument list ("List&lt;int&gt;" gives "List").</summary>
     public static string NonGeneric(string typeName)

@@ -18,7 +18,7 @@ internal static class DeclarationHelpers
         string text = typeText.Trim();
         while (true)
         {
-            string word = IdentifierScanning._g1278(text, 0);
+            string word = IdentifierScanning.IdentifierAt(text, 0);
             if (word.Length == 0 || word.Length == text.Length || !ParameterModifiers.Contains(word) || !char.IsWhiteSpace(text[word.Length]))
                 return text;
 

@@ -1,18 +1,18 @@
 internal static class Identifiers
 {
-    public static bool IsIdentifier(string text) => IdentifierScanning._g1274(text);
+    public static bool IsIdentifier(string text) => IdentifierScanning.IsIdentifierOrDottedName(text);
 
     public static bool IsLetter(char c) => char.IsLetter(c);
 
-    public static string GetIdentifierAt(string text, int index) => IdentifierScanning._g1278(text, index);
+    public static string GetIdentifierAt(string text, int index) => IdentifierScanning.IdentifierAt(text, index);
 
-    public static string GetWordAt(string text, int index) => IdentifierScanning._g1279(text, index);
+    public static string GetWordAt(string text, int index) => IdentifierScanning.QualifiedIdentifierAt(text, index);
 
-    public static string GetQualifiedNameAt(string text, int index) => IdentifierScanning._g1279(text, index);
+    public static string GetQualifiedNameAt(string text, int index) => IdentifierScanning.QualifiedIdentifierAt(text, index);
 
-    public static string GetLastWord(string text, int index) => IdentifierScanning._g1275(text, index);
+    public static string GetLastWord(string text, int index) => IdentifierScanning.IdentifierBefore(text, index);
 
-    public static string GetLastIdentifier(string text, int index) => IdentifierScanning._g1275(text, index);
+    public static string GetLastIdentifier(string text, int index) => IdentifierScanning.IdentifierBefore(text, index);
 
     public static string FirstCharToUpper(string text)
     {
@@ -28,7 +28,7 @@ internal static class Identifiers
     /// </summary>
     public static string ToPythonName(string text, int index)
     {
-        string name = IdentifierScanning._g1275(text, index).TrimStart('@');
+        string name = IdentifierScanning.IdentifierBefore(text, index).TrimStart('@');
         if (PythonKeywords.IsReserved(name))
             return name + "_";
 

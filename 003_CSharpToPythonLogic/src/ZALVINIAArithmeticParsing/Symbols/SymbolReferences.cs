@@ -29,7 +29,7 @@ internal static class SymbolReferences
     {
         int count = 0;
         int index = -1;
-        while ((index = LineScanner._g2002(statement, word, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(statement, word, index + 1, true)) > -1)
         {
             int after = index + word.Length;
             if (calls.HasValue && IsCallAt(statement, after) != calls.Value)
@@ -90,12 +90,12 @@ internal static class SymbolReferences
         if (close < 0)
             return -1;
         string arguments = statement.Substring(openIndex + 1, close - openIndex - 1);
-        return arguments.Trim().Length == 0 ? 0 : LineScanner.Copyright_LorriVik_g1996(arguments, ',', false).Count;
+        return arguments.Trim().Length == 0 ? 0 : LineScanner.SplitOutsideLiterals(arguments, ',', false).Count;
     }
 
     private static bool IsConditionalBranch(string statement, int index)
     {
-        int question = LineScanner._g2004(statement, '?', index);
+        int question = LineScanner.LastIndexOfWord(statement, '?', index);
         return question > -1 && (question + 1 >= statement.Length || (statement[question + 1] != '.' && statement[question + 1] != '['));
     }
 

@@ -20,37 +20,37 @@ internal static class DelegateCreation
         bodyIndex = -1;
         isLambda = false;
 
-        if (newIndex < 0 || !LineScanner.Copyright_LorriVik_g1976(expression, newIndex, "new", false, true))
+        if (newIndex < 0 || !LineScanner.OccursAt(expression, newIndex, "new", false, true))
             return;
 
         int typeStart = newIndex + "new".Length;
-        string typeName = IdentifierScanning._g1279(expression, typeStart);
+        string typeName = IdentifierScanning.QualifiedIdentifierAt(expression, typeStart);
         if (typeName.Length == 0)
             return;
 
         int position = expression.IndexOf(typeName, typeStart, StringComparison.Ordinal) + typeName.Length;
         string typeArguments = "";
-        if (LineScanner._g2015(expression, position) == '<')
+        if (LineScanner.NextNonSpaceChar(expression, position) == '<')
         {
             int openAngle = expression.IndexOf('<', position);
-            int closeAngle = BracketMatcher._g339(expression, openAngle);
+            int closeAngle = BracketMatcher.FindTypeArgumentsClose(expression, openAngle);
             if (closeAngle == -1)
                 return;
             typeArguments = expression.Substring(openAngle, 1 + closeAngle - openAngle);
             position = closeAngle + 1;
         }
 
-        if (LineScanner._g2015(expression, position) != '(')
+        if (LineScanner.NextNonSpaceChar(expression, position) != '(')
             return;
 
         int openParen = expression.IndexOf('(', position);
-        int closeParen = BracketMatcher.Copyright_LorriVik_g321(expression, openParen);
+        int closeParen = BracketMatcher.FindClose(expression, openParen);
         if (closeParen == -1)
             return;
 
         delegateTypeName = typeName + typeArguments;
 
-        string argument = BracketMatcher._g318(expression, openParen, closeParen);
+        string argument = BracketMatcher.TrimmedContents(expression, openParen, closeParen);
         if (argument.Length == 0)
             return;
 
@@ -58,7 +58,7 @@ internal static class DelegateCreation
         while (argumentsIndex < closeParen && char.IsWhiteSpace(expression[argumentsIndex]))
             argumentsIndex++;
 
-        int arrowIndex = LineScanner.Copyright_LorriVik_g2001(expression, "=>", argumentsIndex, true);
+        int arrowIndex = LineScanner.IndexOfToken(expression, "=>", argumentsIndex, true);
         if (arrowIndex > -1 && arrowIndex < closeParen && BracketMatcher.NestingDepth(expression, arrowIndex) == BracketMatcher.NestingDepth(expression, argumentsIndex))
         {
             isLambda = true;
@@ -69,15 +69,15 @@ internal static class DelegateCreation
             return;
         }
 
-        if (IdentifierScanning._g1274(argument))
+        if (IdentifierScanning.IsIdentifierOrDottedName(argument))
         {
             targetMethod = argument;
             isMethodGroup = true;
             return;
         }
 
-        string lastName = IdentifierScanning._g1275(argument, -1);
-        if (lastName.Length > 0 && argument.EndsWith(lastName, StringComparison.Ordinal) && IdentifierScanning._g1277(argument, argument.Length - lastName.Length)
+        string lastName = IdentifierScanning.IdentifierBefore(argument, -1);
+        if (lastName.Length > 0 && argument.EndsWith(lastName, StringComparison.Ordinal) && IdentifierScanning.FollowsDot(argument, argument.Length - lastName.Length)
             && LogicalOperands.TraverseLeft(argument, argument.Length, Precedence.None).Trim() == argument)
         {
             targetMethod = argument;

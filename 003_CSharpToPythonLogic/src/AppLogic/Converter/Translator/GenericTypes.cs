@@ -29,6 +29,6 @@ internal static class GenericTypes
         {
             return false;
         }
-        return BracketMatcher.Copyright_LorriVik_g321(expression, start - 1) == end;
+        return BracketMatcher.FindClose(expression, start - 1) == end;
     }
 }

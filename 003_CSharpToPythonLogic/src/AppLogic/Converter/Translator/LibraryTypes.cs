@@ -306,7 +306,7 @@ internal sealed class LibraryTypes
     public void ConvertDelegateInvocations(ref string line)
     {
         int index = -1;
-        while ((index = LineScanner._g1999(line, ".Invoke(", index + 1, true)) > 0)
+        while ((index = LineScanner.IndexOf(line, ".Invoke(", index + 1, true)) > 0)
         {
             if (AppCore.CancelRequested)
                 return;
@@ -321,11 +321,11 @@ internal sealed class LibraryTypes
     public void ConvertIndexerCalls(ref string line)
     {
         int index = -1;
-        while ((index = LineScanner._g1999(line, '.', index + 1)) > 0)
+        while ((index = LineScanner.IndexOf(line, '.', index + 1)) > 0)
         {
             if (AppCore.CancelRequested)
                 return;
-            string member = IdentifierScanning._g1278(line, index + 1);
+            string member = IdentifierScanning.IdentifierAt(line, index + 1);
             string indexerName = member.StartsWith("get_", System.StringComparison.Ordinal) ? member.Substring(4) : member;
             if (indexerName.Length == 0)
                 continue;
@@ -343,7 +343,7 @@ internal sealed class LibraryTypes
                 int open = index + 1 + member.Length;
                 if (open >= line.Length || line[open] != '(' && line[open] != '[')
                     break;
-                int end = BracketMatcher.Copyright_LorriVik_g321(line, open) + 1;
+                int end = BracketMatcher.FindClose(line, open) + 1;
                 if (end <= 0)
                     break;
                 indexer.Convert(ref line, line.Substring(start, end - start), ref start, ref end);
@@ -357,11 +357,11 @@ internal sealed class LibraryTypes
     public void ConvertConstantReferences(ref string line)
     {
         int index = -1;
-        while ((index = LineScanner._g1999(line, '.', index + 1)) > 0)
+        while ((index = LineScanner.IndexOf(line, '.', index + 1)) > 0)
         {
             if (AppCore.CancelRequested)
                 return;
-            string member = IdentifierScanning._g1278(line, index + 1);
+            string member = IdentifierScanning.IdentifierAt(line, index + 1);
             if (member.Length == 0)
                 continue;
             int after = index + 1 + member.Length;

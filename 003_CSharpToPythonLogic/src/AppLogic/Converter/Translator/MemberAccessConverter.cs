@@ -18,11 +18,11 @@ internal static class MemberAccessConverter
     {
         member = null;
 
-        if (members == null || end < 0 || end >= expression.Length || LineScanner._g2015(expression, end) != '.')
+        if (members == null || end < 0 || end >= expression.Length || LineScanner.NextNonSpaceChar(expression, end) != '.')
             return false;
 
         int dotIndex = expression.IndexOf('.', end);
-        string memberName = IdentifierScanning._g1278(expression, dotIndex + 1);
+        string memberName = IdentifierScanning.IdentifierAt(expression, dotIndex + 1);
         if (memberName.Length == 0)
             return false;
 
@@ -41,26 +41,26 @@ internal static class MemberAccessConverter
         if (member == null || !(member.IsField || member.IsProperty) || ExtensionMethodNames.Contains(memberName))
             return false;
 
-        char next = LineScanner._g2015(expression, afterName);
+        char next = LineScanner.NextNonSpaceChar(expression, afterName);
         if (next == '(')
         {
             expression = expression.Insert(afterName, ".invoke");
             int openParen = expression.IndexOf('(', afterName);
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(expression, openParen);
+            int closeParen = BracketMatcher.FindClose(expression, openParen);
             end = closeParen > -1 ? closeParen + 1 : afterName + ".invoke".Length;
             return true;
         }
 
-        if (next == '.' && LineScanner.Copyright_LorriVik_g1976(expression, expression.IndexOf('.', afterName), ".Invoke", false, true))
+        if (next == '.' && LineScanner.OccursAt(expression, expression.IndexOf('.', afterName), ".Invoke", false, true))
         {
             int invokeIndex = expression.IndexOf(".Invoke", afterName, StringComparison.Ordinal);
             int afterInvoke = invokeIndex + ".Invoke".Length;
-            if (afterInvoke < expression.Length && IdentifierScanning.Copyright_LorriVik_g1271(expression[afterInvoke]))
+            if (afterInvoke < expression.Length && IdentifierScanning.IsIdentifierChar(expression[afterInvoke]))
                 return false;
 
             expression = expression.Substring(0, invokeIndex) + ".invoke" + expression.Substring(afterInvoke);
-            int openParen = LineScanner._g2015(expression, afterInvoke) == '(' ? expression.IndexOf('(', afterInvoke) : -1;
-            int closeParen = openParen > -1 ? BracketMatcher.Copyright_LorriVik_g321(expression, openParen) : -1;
+            int openParen = LineScanner.NextNonSpaceChar(expression, afterInvoke) == '(' ? expression.IndexOf('(', afterInvoke) : -1;
+            int closeParen = openParen > -1 ? BracketMatcher.FindClose(expression, openParen) : -1;
             end = closeParen > -1 ? closeParen + 1 : afterInvoke;
             return true;
         }

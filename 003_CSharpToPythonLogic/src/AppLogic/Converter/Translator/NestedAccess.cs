@@ -22,7 +22,7 @@ internal static class NestedAccess
         int last = end - 1;
         Trim(expression, ref first, ref last);
 
-        while (first < last && expression[first] == '(' && BracketMatcher.Copyright_LorriVik_g321(expression, first) == last)
+        while (first < last && expression[first] == '(' && BracketMatcher.FindClose(expression, first) == last)
         {
             first++;
             last--;
@@ -37,7 +37,7 @@ internal static class NestedAccess
 
         if (expression[first] == '(')
         {
-            int closeParen = BracketMatcher.Copyright_LorriVik_g321(expression, first);
+            int closeParen = BracketMatcher.FindClose(expression, first);
             if (closeParen > first && closeParen < last && TypeNameParser.IsTypeName(expression.Substring(first + 1, closeParen - first - 1)))
             {
                 operandFirst = closeParen + 1;
@@ -48,7 +48,7 @@ internal static class NestedAccess
         if (operandFirst == -1)
         {
             string text = expression.Substring(first, 1 + last - first);
-            int asIndex = LineScanner._g2002(text, "as", 0, true);
+            int asIndex = LineScanner.IndexOfWord(text, "as", 0, true);
             if (asIndex > 0 && BracketMatcher.NestingDepth(text, asIndex) == 0 && TypeNameParser.IsTypeName(text.Substring(asIndex + "as".Length)))
             {
                 operandFirst = first;

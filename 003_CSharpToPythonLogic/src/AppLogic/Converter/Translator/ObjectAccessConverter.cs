@@ -12,21 +12,21 @@ internal static class ObjectAccessConverter
     /// </summary>
     public static void Convert(ref string expression, string accessText, ref int start, ref int end)
     {
-        if (end >= expression.Length || LineScanner._g2015(expression, end) != '.')
+        if (end >= expression.Length || LineScanner.NextNonSpaceChar(expression, end) != '.')
             return;
 
         int dotIndex = expression.IndexOf('.', end);
-        string memberName = IdentifierScanning._g1278(expression, dotIndex + 1);
+        string memberName = IdentifierScanning.IdentifierAt(expression, dotIndex + 1);
         int nameIndex = memberName.Length == 0 ? -1 : expression.IndexOf(memberName, dotIndex + 1, StringComparison.Ordinal);
-        if (nameIndex == -1 || LineScanner._g2015(expression, nameIndex + memberName.Length) != '(')
+        if (nameIndex == -1 || LineScanner.NextNonSpaceChar(expression, nameIndex + memberName.Length) != '(')
             return;
 
         int openParen = expression.IndexOf('(', nameIndex + memberName.Length);
-        int closeParen = BracketMatcher.Copyright_LorriVik_g321(expression, openParen);
+        int closeParen = BracketMatcher.FindClose(expression, openParen);
         if (closeParen == -1)
             return;
 
-        string argument = BracketMatcher._g318(expression, openParen, closeParen);
+        string argument = BracketMatcher.TrimmedContents(expression, openParen, closeParen);
         string instance = start >= 0 && start < end ? expression.Substring(start, end - start).Trim() : "";
         if (instance.Length == 0)
             instance = accessText.Trim();
@@ -49,15 +49,15 @@ internal static class ObjectAccessConverter
                 replacement = "type(" + instance + ")";
                 break;
 
-            case "Equals" when argument.Length > 0 && LineScanner.Copyright_LorriVik_g1996(argument, ',', false).Count == 1:
+            case "Equals" when argument.Length > 0 && LineScanner.SplitOutsideLiterals(argument, ',', false).Count == 1:
                 string comparison = " == ";
-                if (start > 0 && LineScanner._g1977(expression, start - 1, '!', true))
+                if (start > 0 && LineScanner.EndsAt(expression, start - 1, '!', true))
                 {
                     replaceStart = expression.LastIndexOf('!', start - 1);
                     comparison = " != ";
                 }
                 replacement = instance + comparison + argument;
-                if (LineScanner._g2015(expression, closeParen + 1) == '.')
+                if (LineScanner.NextNonSpaceChar(expression, closeParen + 1) == '.')
                     replacement = "(" + replacement + ")";
                 break;
 

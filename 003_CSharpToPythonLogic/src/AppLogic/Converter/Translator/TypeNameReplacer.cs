@@ -26,7 +26,7 @@ internal sealed class TypeNameReplacer
         {
             return;
         }
-        if (!LineScanner.Copyright_LorriVik_g1976(expression, start, _name, false, true))
+        if (!LineScanner.OccursAt(expression, start, _name, false, true))
         {
             return;
         }
@@ -65,7 +65,7 @@ internal sealed class TypeNameReplacer
         {
             return false;
         }
-        string replaced = LineScanner._g1995(argument, _name, pythonName, true, true);
+        string replaced = LineScanner.ReplaceWord(argument, _name, pythonName, true, true);
         if (replaced == argument)
         {
             return false;

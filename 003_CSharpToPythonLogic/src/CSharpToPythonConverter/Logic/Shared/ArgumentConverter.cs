@@ -34,7 +34,7 @@ internal static class ArgumentConverter
         if (processedState != null && !processedState.MarkProcessed(calledName + "(" + argumentText + ")", argumentsStart))
             return "";
 
-        List<string> arguments = LineScanner.Copyright_LorriVik_g1996(argumentText, ',', true);
+        List<string> arguments = LineScanner.SplitOutsideLiterals(argumentText, ',', true);
         for (int i = 0; i < arguments.Count; i++)
         {
             string argument = arguments[i];
@@ -51,8 +51,8 @@ internal static class ArgumentConverter
             if (StringExtensions.StartsWithOrdinal(argument, "out "))
             {
                 string declaration = argument.Substring("out ".Length).Trim();
-                List<string> parts = LineScanner.Copyright_LorriVik_g1996(declaration, ' ', true);
-                if (parts.Count == 2 && IdentifierScanning._g1274(parts[1]))
+                List<string> parts = LineScanner.SplitOutsideLiterals(declaration, ' ', true);
+                if (parts.Count == 2 && IdentifierScanning.IsIdentifierOrDottedName(parts[1]))
                 {
                     variableTypes?.Add(parts[0] == "var" && cache != null ? cache._typeName + cache._genericName + cache._arrayLevels : parts[0]);
                     declaredVariables = true;
@@ -75,7 +75,7 @@ internal static class ArgumentConverter
         if (argumentsStart > -1)
         {
             int closeParen = argumentsStart + argumentText.Length;
-            continuesWithMember = closeParen < statement.Length && LineScanner._g2015(statement, closeParen + 1) == '.';
+            continuesWithMember = closeParen < statement.Length && LineScanner.NextNonSpaceChar(statement, closeParen + 1) == '.';
             if (index > argumentsStart)
                 index += converted.Length - argumentText.Length;
         }
@@ -111,7 +111,7 @@ internal static class ArgumentConverter
     /// <summary>Splits a named argument ("name: value") into its name and value; false for any other argument.</summary>
     internal static bool TrySplitNamedArgument(string argument, out string name, out string value)
     {
-        name = IdentifierScanning._g1278(argument, 0);
+        name = IdentifierScanning.IdentifierAt(argument, 0);
         value = "";
         if (name.Length == 0 || !argument.StartsWith(name, StringComparison.Ordinal))
             return false;

@@ -5,7 +5,7 @@ namespace CSharpToPythonLogic;
 /// </summary>
 internal static class ParenthesesHelper
 {
-    internal static int FindClosingParenthesis(string text, int openIndex) => BracketMatcher.Copyright_LorriVik_g321(text, openIndex);
+    internal static int FindClosingParenthesis(string text, int openIndex) => BracketMatcher.FindClose(text, openIndex);
 
-    internal static string GetTextBetween(string text, int openIndex, int closeIndex) => BracketMatcher._g317(text, openIndex, closeIndex);
+    internal static string GetTextBetween(string text, int openIndex, int closeIndex) => BracketMatcher.Contents(text, openIndex, closeIndex);
 }

@@ -42,7 +42,7 @@ internal static class StatementHelper
         whenFalse = "";
 
         int questionIndex = -1;
-        while ((questionIndex = LineScanner._g1999(statement, '?', questionIndex + 1)) > -1)
+        while ((questionIndex = LineScanner.IndexOf(statement, '?', questionIndex + 1)) > -1)
         {
             if (global::BracketMatcher.NestingDepth(statement, questionIndex) > 0)
                 continue;
@@ -71,7 +71,7 @@ internal static class StatementHelper
         int start = SkipSpaces(statement, index + 1);
         foreach (string op in Operators)
         {
-            if (LineScanner.Copyright_LorriVik_g1976(statement, start, op, false, true) && !LineScanner.IsInsideLiteral(statement, start))
+            if (LineScanner.OccursAt(statement, start, op, false, true) && !LineScanner.IsInsideLiteral(statement, start))
             {
                 found = op;
                 break;
@@ -97,7 +97,7 @@ internal static class StatementHelper
 
         foreach (string op in Operators)
         {
-            if (LineScanner._g1977(statement, end, op, false, true))
+            if (LineScanner.EndsAt(statement, end, op, false, true))
             {
                 if (op == ">" && end > 0 && statement[end - 1] == '=')
                     return "";
@@ -119,10 +119,10 @@ internal static class StatementHelper
         int nameIndex = keyIndex;
         string name = key;
         int afterKey = keyIndex + key.Length;
-        if (LineScanner._g2015(statement, afterKey) == '.')
+        if (LineScanner.NextNonSpaceChar(statement, afterKey) == '.')
         {
             int dot = statement.IndexOf('.', afterKey);
-            memberName = global::IdentifierScanning._g1278(statement, dot + 1);
+            memberName = global::IdentifierScanning.IdentifierAt(statement, dot + 1);
             if (memberName.Length == 0)
                 return -1;
 
@@ -130,7 +130,7 @@ internal static class StatementHelper
             name = memberName;
         }
 
-        return global::LineExpressions._g1763(statement, nameIndex, name, out _);
+        return global::LineExpressions.CallArgumentsOpen(statement, nameIndex, name, out _);
     }
 
     private static int SkipSpaces(string text, int index)

@@ -20,14 +20,14 @@ internal static class TextConversionHelpers
         if (caches == null || caches.Count == 0 || index < 0 || index >= statement.Length || key.Length == 0)
             return false;
 
-        if (!LineScanner.Copyright_LorriVik_g1976(statement, index, key, false, true) || LineScanner.IsInsideLiteral(statement, index))
+        if (!LineScanner.OccursAt(statement, index, key, false, true) || LineScanner.IsInsideLiteral(statement, index))
             return false;
 
         int afterKey = index + key.Length;
-        if ((index > 0 && global::IdentifierScanning.Copyright_LorriVik_g1271(statement[index - 1])) || (afterKey < statement.Length && global::IdentifierScanning.Copyright_LorriVik_g1271(statement[afterKey])))
+        if ((index > 0 && global::IdentifierScanning.IsIdentifierChar(statement[index - 1])) || (afterKey < statement.Length && global::IdentifierScanning.IsIdentifierChar(statement[afterKey])))
             return false;
 
-        if (!afterPeriod && global::IdentifierScanning._g1277(statement, index))
+        if (!afterPeriod && global::IdentifierScanning.FollowsDot(statement, index))
             return false;
 
         int openParen = StatementHelper.FindOpenParenthesis(statement, index, key, out string memberName);

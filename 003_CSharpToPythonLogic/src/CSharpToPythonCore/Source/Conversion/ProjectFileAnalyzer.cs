@@ -31,7 +31,7 @@ public abstract class ProjectFileAnalyzer
     public string GetAttributeValue(string text, string tag, int tagLocation)
     {
         int valueStartLocaion = text.IndexOf('=', tagLocation + tag.Length, 2);
-        if (valueStartLocaion > -1 && LineScanner._g2015(text, valueStartLocaion + 1) == '"')
+        if (valueStartLocaion > -1 && LineScanner.NextNonSpaceChar(text, valueStartLocaion + 1) == '"')
         {
             int open = text.IndexOf('"', valueStartLocaion + 1);
             int close = text.IndexOf('"', open + 1);

@@ -33,11 +33,11 @@ internal static class BlockFinder
     internal static bool HasBlock(string line, IReadOnlyList<string> lines, int lineIndex)
     {
         string code = CommentParsing.SplitComments(line, out _);
-        int equalsIndex = LineScanner.Copyright_LorriVik_g2001(code, "=", 0, true);
+        int equalsIndex = LineScanner.IndexOfToken(code, "=", 0, true);
         while (equalsIndex > -1 && BracketMatcher.NestingDepth(code, equalsIndex) > 0)
-            equalsIndex = LineScanner.Copyright_LorriVik_g2001(code, "=", equalsIndex + 1, true);
+            equalsIndex = LineScanner.IndexOfToken(code, "=", equalsIndex + 1, true);
         string declaration = equalsIndex > -1 ? code.Substring(0, equalsIndex) : code;
-        if (LineScanner._g1999(declaration, '{', 0) > -1)
+        if (LineScanner.IndexOf(declaration, '{', 0) > -1)
             return true;
         if (code.EndsWith(';'))
             return false;
@@ -51,7 +51,7 @@ internal static class BlockFinder
     {
         if (lineIndex < 0 || lineIndex >= lines.Count)
             return -1;
-        if (LineScanner._g1999(CommentParsing.SplitComments(lines[lineIndex], out _), '{', 0) > -1)
+        if (LineScanner.IndexOf(CommentParsing.SplitComments(lines[lineIndex], out _), '{', 0) > -1)
             return lineIndex;
         NextLineStartsBlock(lines[lineIndex], lines, lineIndex, out int blockStart);
         return blockStart;
@@ -139,11 +139,11 @@ internal static class BlockFinder
             string code = CommentParsing.SplitComments(line, out _).Trim();
             if (!opened && code.StartsWith('#'))
                 continue;
-            if (stopText.Length > 0 && LineScanner._g1999(code, stopText, 0, !ignoreCase) > -1)
+            if (stopText.Length > 0 && LineScanner.IndexOf(code, stopText, 0, !ignoreCase) > -1)
                 return false;
             if (depth <= 1 || searchNestedBlocks)
             {
-                bool matches = atLineStart ? LineScanner.Copyright_LorriVik_g1976(code, 0, text, false, !ignoreCase) : ContainsText(code, text, ignoreCase);
+                bool matches = atLineStart ? LineScanner.OccursAt(code, 0, text, false, !ignoreCase) : ContainsText(code, text, ignoreCase);
                 if (matches)
                 {
                     foundIndex = i;
@@ -223,7 +223,7 @@ internal static class BlockFinder
 
     private static bool ContainsText(string code, string text, bool ignoreCase)
     {
-        bool isWord = text.Length > 0 && IdentifierScanning.Copyright_LorriVik_g1271(text[0]) && IdentifierScanning.Copyright_LorriVik_g1271(text[text.Length - 1]);
-        return isWord ? LineScanner._g2002(code, text, 0, !ignoreCase) > -1 : LineScanner._g1999(code, text, 0, !ignoreCase) > -1;
+        bool isWord = text.Length > 0 && IdentifierScanning.IsIdentifierChar(text[0]) && IdentifierScanning.IsIdentifierChar(text[text.Length - 1]);
+        return isWord ? LineScanner.IndexOfWord(code, text, 0, !ignoreCase) > -1 : LineScanner.IndexOf(code, text, 0, !ignoreCase) > -1;
     }
 }

@@ -5,14 +5,14 @@
 internal static class CommentsConverter
 {
     /// <summary>The line comment marker of the source code.</summary>
-    public const string SourceCommentMarker = LineComments._g344;
+    public const string SourceCommentMarker = LineComments.Marker;
 
     /// <summary>The line comment marker of the pass's output.</summary>
-    public const string CommentMarker = LineComments._g344;
+    public const string CommentMarker = LineComments.Marker;
 
-    public static void ExtractComment(ref string line, out string comment) => LineComments.Copyright_LorriVik_g351(ref line, out comment);
+    public static void ExtractComment(ref string line, out string comment) => LineComments.SplitComment(ref line, out comment);
 
-    public static string CommentOut(string line) => LineComments._g353(line);
+    public static string CommentOut(string line) => LineComments.CommentOut(line);
 
     /// <summary>
     /// The line commented out with the marker in the first column, so that the line keeps its text (and indentation)
@@ -32,7 +32,7 @@ internal static class CommentsConverter
         int i = 0;
         while (i + 1 < line.Length)
         {
-            int literalEnd = LineScanner.Copyright_LorriVik_g1991(line, i);
+            int literalEnd = LineScanner.ClosingDelimiterIndex(line, i);
             if (literalEnd > -1)
             {
                 i = literalEnd + 1;

@@ -43,7 +43,7 @@ internal static class ConvertToDestinationLanguage
             if (text.StartsWith('#'))
             {
                 string compact = StringExtensions.RemoveSpaces(text);
-                if (StringExtensions.StartsWithOrdinal(compact, directive) && (compact.Length == directive.Length || !IdentifierScanning.Copyright_LorriVik_g1271(compact[directive.Length])))
+                if (StringExtensions.StartsWithOrdinal(compact, directive) && (compact.Length == directive.Length || !IdentifierScanning.IsIdentifierChar(compact[directive.Length])))
                 {
                     index = i;
                     if (!lastOccurrence)
@@ -71,7 +71,7 @@ internal static class ConvertToDestinationLanguage
         if (questionIndex < 0 || questionIndex >= line.Length || line[questionIndex] != '?')
             return -1;
 
-        char next = LineScanner._g2015(line, questionIndex + 1);
+        char next = LineScanner.NextNonSpaceChar(line, questionIndex + 1);
         if (next == '\0' || next == ')' || next == ']' || next == '>' || next == ',' || next == ';' || next == ':' || next == '.' || next == '?')
             return -1;
 
@@ -143,7 +143,7 @@ internal static class ConvertToDestinationLanguage
     {
         const string Keyword = "delegate";
         int index = -1;
-        while ((index = LineScanner._g2002(line, Keyword, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOfWord(line, Keyword, index + 1, true)) > -1)
         {
             if (AppCore.IsCancelled)
                 return;
@@ -152,7 +152,7 @@ internal static class ConvertToDestinationLanguage
                 continue;
 
             int afterKeyword = index + Keyword.Length;
-            char next = LineScanner._g2015(line, afterKeyword);
+            char next = LineScanner.NextNonSpaceChar(line, afterKeyword);
             if (next == '{')
             {
                 line = StringExtensions.ReplaceRange(line, index, Keyword.Length, "() =>");
@@ -160,8 +160,8 @@ internal static class ConvertToDestinationLanguage
             else if (next == '(')
             {
                 int openParen = line.IndexOf('(', afterKeyword);
-                int closeParen = BracketMatcher.Copyright_LorriVik_g321(line, openParen);
-                if (closeParen == -1 || LineScanner._g2015(line, closeParen + 1) != '{')
+                int closeParen = BracketMatcher.FindClose(line, openParen);
+                if (closeParen == -1 || LineScanner.NextNonSpaceChar(line, closeParen + 1) != '{')
                     continue;
 
                 string parameters = line.Substring(openParen, closeParen + 1 - openParen);
@@ -177,7 +177,7 @@ internal static class ConvertToDestinationLanguage
     public static bool ConvertLambdaStatement(ref string line)
     {
         string code = line.Trim();
-        int arrow = LineScanner.Copyright_LorriVik_g2001(code, "=>", 0, true);
+        int arrow = LineScanner.IndexOfToken(code, "=>", 0, true);
         if (arrow < 1)
             return false;
 
@@ -188,8 +188,8 @@ internal static class ConvertToDestinationLanguage
                 parameters = parameters.Substring(modifier.Length).TrimStart();
         }
 
-        bool isParameterList = IdentifierScanning._g1274(parameters) && parameters.IndexOf('.') == -1 && !AccessorWords.Contains(parameters)
-            || parameters.StartsWith('(') && BracketMatcher.Copyright_LorriVik_g321(parameters, 0) == parameters.Length - 1;
+        bool isParameterList = IdentifierScanning.IsIdentifierOrDottedName(parameters) && parameters.IndexOf('.') == -1 && !AccessorWords.Contains(parameters)
+            || parameters.StartsWith('(') && BracketMatcher.FindClose(parameters, 0) == parameters.Length - 1;
         if (!isParameterList)
             return false;
 
@@ -214,13 +214,13 @@ internal static class ConvertToDestinationLanguage
             return;
 
         int equalsIndex = -1;
-        while ((equalsIndex = LineScanner.Copyright_LorriVik_g2001(line, "=", equalsIndex + 1, true)) > -1)
+        while ((equalsIndex = LineScanner.IndexOfToken(line, "=", equalsIndex + 1, true)) > -1)
         {
             if (AppCore.IsCancelled)
                 return;
 
             int valueStart = SkipSpaces(line, equalsIndex + 1);
-            bool isNew = IsWordAt(line, valueStart, "new") && LineScanner._g2015(line, valueStart + "new".Length) == '(';
+            bool isNew = IsWordAt(line, valueStart, "new") && LineScanner.NextNonSpaceChar(line, valueStart + "new".Length) == '(';
             bool isDefault = !isNew && IsWordAt(line, valueStart, "default") && IsValueEnd(line, valueStart + "default".Length);
             if (!isNew && !isDefault)
                 continue;
@@ -254,7 +254,7 @@ internal static class ConvertToDestinationLanguage
         int i = 0;
         while (i < line.Length)
         {
-            int literalEnd = LineScanner.Copyright_LorriVik_g1991(line, i);
+            int literalEnd = LineScanner.ClosingDelimiterIndex(line, i);
             if (literalEnd > -1)
             {
                 string literal = line.Substring(i, literalEnd + 1 - i);
@@ -264,7 +264,7 @@ internal static class ConvertToDestinationLanguage
             }
 
             char c = line[i];
-            if (char.IsAsciiDigit(c) && (i == 0 || !IdentifierScanning.Copyright_LorriVik_g1271(line[i - 1]) && line[i - 1] != '.'))
+            if (char.IsAsciiDigit(c) && (i == 0 || !IdentifierScanning.IsIdentifierChar(line[i - 1]) && line[i - 1] != '.'))
             {
                 int end = NumberEnd(line, i);
                 result.Append(line, i, end - i);
@@ -296,16 +296,16 @@ internal static class ConvertToDestinationLanguage
 
     private static bool IsWordAt(string text, int index, string word)
     {
-        if (!LineScanner.Copyright_LorriVik_g1976(text, index, word, false, true))
+        if (!LineScanner.OccursAt(text, index, word, false, true))
             return false;
 
         int after = index + word.Length;
-        return after >= text.Length || !IdentifierScanning.Copyright_LorriVik_g1271(text[after]);
+        return after >= text.Length || !IdentifierScanning.IsIdentifierChar(text[after]);
     }
 
     private static bool IsValueEnd(string text, int index)
     {
-        char next = LineScanner._g2015(text, index);
+        char next = LineScanner.NextNonSpaceChar(text, index);
         return next == '\0' || next == ';' || next == ',' || next == ')';
     }
 
@@ -321,7 +321,7 @@ internal static class ConvertToDestinationLanguage
 
         if (nameEnd >= 0 && line[nameEnd] == '}')
         {
-            int openBrace = BracketMatcher._g322(line, nameEnd);
+            int openBrace = BracketMatcher.FindOpen(line, nameEnd);
             if (openBrace < 1)
                 return "";
 
@@ -331,7 +331,7 @@ internal static class ConvertToDestinationLanguage
         }
 
         int nameStart = nameEnd;
-        while (nameStart >= 0 && IdentifierScanning.Copyright_LorriVik_g1271(line[nameStart]))
+        while (nameStart >= 0 && IdentifierScanning.IsIdentifierChar(line[nameStart]))
             nameStart--;
 
         if (nameStart == nameEnd)
@@ -348,13 +348,13 @@ internal static class ConvertToDestinationLanguage
         while (typeStart >= 0)
         {
             char c = line[typeStart];
-            if (IdentifierScanning.Copyright_LorriVik_g1271(c) || c == '.' || c == '?')
+            if (IdentifierScanning.IsIdentifierChar(c) || c == '.' || c == '?')
             {
                 typeStart--;
             }
             else if (c == '>' || c == ']' || c == ')')
             {
-                int open = c == '>' ? BracketMatcher._g340(line, typeStart) : BracketMatcher._g322(line, typeStart);
+                int open = c == '>' ? BracketMatcher.FindTypeArgumentsOpen(line, typeStart) : BracketMatcher.FindOpen(line, typeStart);
                 if (open < 0)
                     return "";
 
@@ -367,7 +367,7 @@ internal static class ConvertToDestinationLanguage
         }
 
         string typeName = line.Substring(typeStart + 1, typeEnd - typeStart).Trim();
-        if (typeName.Length == 0 || !(IdentifierScanning._g1270(typeName[0]) || typeName[0] == '(') || NonTypeWords.Contains(typeName))
+        if (typeName.Length == 0 || !(IdentifierScanning.IsIdentifierStart(typeName[0]) || typeName[0] == '(') || NonTypeWords.Contains(typeName))
             return "";
 
         return typeName;
@@ -435,7 +435,7 @@ internal static class ConvertToDestinationLanguage
         while (i < line.Length)
         {
             char c = line[i];
-            if (IdentifierScanning.Copyright_LorriVik_g1271(c))
+            if (IdentifierScanning.IsIdentifierChar(c))
                 i++;
             else if (c == '.' && i + 1 < line.Length && char.IsAsciiDigit(line[i + 1]))
                 i++;

@@ -7,7 +7,7 @@ internal static class IndentingCSharp
     public static string Indent => Options.Formatting.INDENT;
 
     /// <summary>A new temporary variable name, unique within the conversion (as the main pass names its temporaries).</summary>
-    public static string TempVariableName => OutputText._g2207;
+    public static string TempVariableName => OutputText.NewTempVariable;
 
     /// <summary>
     /// Makes the indentation of a source line plain: a byte order mark is dropped, and white space other than spaces and

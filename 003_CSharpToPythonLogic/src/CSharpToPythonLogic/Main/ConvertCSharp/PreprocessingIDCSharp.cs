@@ -14,10 +14,10 @@ internal static class PreprocessingIDCSharp
     {
         handledLine = false;
         string directive = CommentParsing.SplitComments(line, out _).Trim();
-        bool isDefine = LineScanner.Copyright_LorriVik_g1976(directive, 0, "#define", false, true);
-        if (!isDefine && !LineScanner.Copyright_LorriVik_g1976(directive, 0, "#undef", false, true))
+        bool isDefine = LineScanner.OccursAt(directive, 0, "#define", false, true);
+        if (!isDefine && !LineScanner.OccursAt(directive, 0, "#undef", false, true))
             return;
-        string symbol = IdentifierScanning._g1278(directive, directive.IndexOf(' ') > -1 ? directive.IndexOf(' ') : directive.Length);
+        string symbol = IdentifierScanning.IdentifierAt(directive, directive.IndexOf(' ') > -1 ? directive.IndexOf(' ') : directive.Length);
         if (symbol.Length == 0)
             return;
         SymbolsByFile.GetOrCreateValue(lines)[symbol] = isDefine;
@@ -93,7 +93,7 @@ internal static class PreprocessingIDCSharp
         if (!text.StartsWith('#'))
             return false;
         string compact = "#" + text.Substring(1).TrimStart();
-        return compact.StartsWith(directive, StringComparison.Ordinal) && (compact.Length == directive.Length || !IdentifierScanning.Copyright_LorriVik_g1271(compact[directive.Length]));
+        return compact.StartsWith(directive, StringComparison.Ordinal) && (compact.Length == directive.Length || !IdentifierScanning.IsIdentifierChar(compact[directive.Length]));
     }
 
     /// <summary>The value of a directive condition; null when it uses a symbol the file does not define or undefine.</summary>
@@ -152,7 +152,7 @@ internal static class PreprocessingIDCSharp
             return Accept(text, ref position, ")") ? inner : null;
         }
         SkipSpaces(text, ref position);
-        string symbol = IdentifierScanning._g1278(text, position);
+        string symbol = IdentifierScanning.IdentifierAt(text, position);
         if (symbol.Length == 0)
         {
             position = text.Length + 1;

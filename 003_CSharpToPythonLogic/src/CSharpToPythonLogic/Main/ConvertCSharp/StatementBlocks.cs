@@ -36,7 +36,7 @@ internal static class StatementBlocks
         if (rest.Length == 0)
             return;
 
-        string indent = LineScanner.Copyright_LorriVik_g1971(line);
+        string indent = LineScanner.Indentation(line);
         string restIndent;
         string firstCode = first.Trim();
         if (rest.StartsWith('}'))
@@ -115,7 +115,7 @@ internal static class StatementBlocks
         int statementIndex = BlockFinder.NextCodeLineIndex(lines, headerIndex + 1, false);
         if (statementIndex == -1 || lines[statementIndex].TrimStart().StartsWith('{'))
             return;
-        string indent = LineScanner.Copyright_LorriVik_g1971(header);
+        string indent = LineScanner.Indentation(header);
         SplitAfterFirstStatement(lines, statementIndex, indent);
         int endIndex = GetStatementEnd(lines, statementIndex);
         lines.Insert(endIndex + 1, indent + "}");
@@ -219,14 +219,14 @@ internal static class StatementBlocks
             int openParen = code.IndexOf('(', keyword.Length);
             if (openParen == -1 || code.Substring(keyword.Length, openParen - keyword.Length).Trim().Length > 0)
                 return false;
-            return BracketMatcher.Copyright_LorriVik_g321(code, openParen) == code.Length - 1;
+            return BracketMatcher.FindClose(code, openParen) == code.Length - 1;
         }
         return false;
     }
 
     private static bool StartsWithWord(string code, string word)
     {
-        return code.StartsWith(word, StringComparison.Ordinal) && (code.Length == word.Length || !IdentifierScanning.Copyright_LorriVik_g1271(code[word.Length]));
+        return code.StartsWith(word, StringComparison.Ordinal) && (code.Length == word.Length || !IdentifierScanning.IsIdentifierChar(code[word.Length]));
     }
 
     private static bool StartsContinuation(string trimmed)

@@ -41,7 +41,7 @@ internal static class StatementInfo
     public static bool IsMethodDeclaration(string line)
     {
         string code = CommentParsing.SplitComments(line, out _);
-        int arrowIndex = LineScanner.Copyright_LorriVik_g2001(code, "=>", 0, true);
+        int arrowIndex = LineScanner.IndexOfToken(code, "=>", 0, true);
         string declaration = arrowIndex > -1 ? code.Substring(0, arrowIndex).TrimEnd() : code;
         if (!LogicHeaders.IsMethodHeader(declaration, "", out _, out _, out bool isProperty))
             return false;
@@ -58,14 +58,14 @@ internal static class StatementInfo
         string code = CommentParsing.SplitComments(line, out _).Trim();
         while (code.StartsWith('['))
         {
-            int close = BracketMatcher.Copyright_LorriVik_g321(code, 0);
+            int close = BracketMatcher.FindClose(code, 0);
             if (close == -1)
                 return false;
             string contents = code.Substring(1, close - 1).Trim();
-            int colonIndex = LineScanner.Copyright_LorriVik_g2001(contents, ":", 0, true);
-            if (colonIndex > -1 && IdentifierScanning._g1274(contents.Substring(0, colonIndex).Trim()))
+            int colonIndex = LineScanner.IndexOfToken(contents, ":", 0, true);
+            if (colonIndex > -1 && IdentifierScanning.IsIdentifierOrDottedName(contents.Substring(0, colonIndex).Trim()))
                 contents = contents.Substring(colonIndex + 1).Trim();
-            if (!IdentifierScanning._g1270(contents.Length > 0 ? contents[0] : ' ') && !contents.StartsWith('@'))
+            if (!IdentifierScanning.IsIdentifierStart(contents.Length > 0 ? contents[0] : ' ') && !contents.StartsWith('@'))
                 return false;
             code = code.Substring(close + 1).TrimStart();
         }

@@ -84,7 +84,7 @@ internal static class CSharpDeclarationAnalysis
     {
         if (Conditional.IsCharacterLiteral(text))
             return DataType.Char;
-        if (text.EndsWith('"') && (text.StartsWith('"') || text.StartsWith('@') || text.StartsWith('$')) && LineScanner.Copyright_LorriVik_g1991(text, 0) == text.Length - 1)
+        if (text.EndsWith('"') && (text.StartsWith('"') || text.StartsWith('@') || text.StartsWith('$')) && LineScanner.ClosingDelimiterIndex(text, 0) == text.Length - 1)
             return DataType.String;
         if (!CSNumber.IsNumericLiteral(text))
             return DataType.None;
@@ -181,7 +181,7 @@ internal static class CSharpDeclarationAnalysis
             }
         }
 
-        int asIndex = LineScanner._g2004(text, "as", text.Length - 1, true);
+        int asIndex = LineScanner.LastIndexOfWord(text, "as", text.Length - 1, true);
         if (asIndex > 0 && LogicalOperands.TraverseLeft(text, asIndex, Precedence.None).Trim() == text.Substring(0, asIndex).Trim())
         {
             string asType = text.Substring(asIndex + 2).Trim();

@@ -47,7 +47,7 @@ internal static class ExpressionInfo
                 break;
             else if (LineScanner.IsLiteralStart(code, rightEnd))
             {
-                int close = LineScanner.Copyright_LorriVik_g1991(code, rightEnd);
+                int close = LineScanner.ClosingDelimiterIndex(code, rightEnd);
                 if (close < 0)
                     break;
                 rightEnd = close + 1;

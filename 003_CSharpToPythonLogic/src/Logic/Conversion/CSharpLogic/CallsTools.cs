@@ -160,7 +160,7 @@ internal static class CallsTools
             }
             else if (character == ')' || character == ']' || character == '>')
             {
-                position = BracketMatcher._g322(code, position) - 1;
+                position = BracketMatcher.FindOpen(code, position) - 1;
                 if (position < -1)
                 {
                     return "";
@@ -227,7 +227,7 @@ internal static class CallsTools
         char character = code[previous];
         if (character == '>' || character == ']')
         {
-            int open = BracketMatcher._g322(code, previous);
+            int open = BracketMatcher.FindOpen(code, previous);
             if (open < 1 || (character == '>' && !IsIdentifierChar(code[open - 1])))
             {
                 return false;

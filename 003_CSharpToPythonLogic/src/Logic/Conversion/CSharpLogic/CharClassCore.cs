@@ -16,9 +16,9 @@ internal static class CharClassCore
     /// <summary>Collapses white space left by removed words, and removes spaces before '(', ')', ',' and ':' and after '('.</summary>
     public static void CleanUp(ref string declaration)
     {
-        LineScanner._g2003(ref declaration);
+        LineScanner.CollapseWhiteSpace(ref declaration);
 
-        string indentation = LineScanner.Copyright_LorriVik_g1971(declaration);
+        string indentation = LineScanner.Indentation(declaration);
         string header = declaration.Substring(indentation.Length);
         bool[] literal = LineScanner.LiteralMask(header);
         StringBuilder result = new StringBuilder(header.Length);
@@ -45,12 +45,12 @@ internal static class CharClassCore
     /// </summary>
     public static void RemoveModifiers(ref string declaration, bool keepStatic)
     {
-        string indentation = LineScanner.Copyright_LorriVik_g1971(declaration);
+        string indentation = LineScanner.Indentation(declaration);
         int i = indentation.Length;
         StringBuilder kept = new StringBuilder();
         while (i < declaration.Length)
         {
-            string word = IdentifierScanning._g1278(declaration, i);
+            string word = IdentifierScanning.IdentifierAt(declaration, i);
             if (word.Length == 0 || TypeKeywords.Contains(word))
                 break;
 

@@ -7,13 +7,13 @@ internal static class DeclarationCleaner
     /// </summary>
     public static void Clean(ref string declaration)
     {
-        string indentation = LineScanner.Copyright_LorriVik_g1971(declaration);
+        string indentation = LineScanner.Indentation(declaration);
         string text = declaration.Trim();
 
         if (text.StartsWith('['))
             AttributeRemover.RemoveAttributes(ref text);
 
-        LineComments.Copyright_LorriVik_g351(ref text, out _);
+        LineComments.SplitComment(ref text, out _);
 
         bool changed = true;
         while (changed)
@@ -31,6 +31,6 @@ internal static class DeclarationCleaner
         }
 
         declaration = indentation + text.Trim();
-        LineScanner._g2003(ref declaration);
+        LineScanner.CollapseWhiteSpace(ref declaration);
     }
 }

@@ -19,8 +19,8 @@ internal sealed class ReferenceConverter
     public void ConvertMemberCall(ref string code, int index, string scope, bool inPropertySetter, StringBuilder output, List<string> lines,
         int lineIndex, ref int lineOffset, bool isStaticContext, ResourcesState resources)
     {
-        string name = IdentifierScanning._g1278(code, index);
-        if (name.Length == 0 || IdentifierScanning._g1277(code, index))
+        string name = IdentifierScanning.IdentifierAt(code, index);
+        if (name.Length == 0 || IdentifierScanning.FollowsDot(code, index))
             return;
 
         if (inPropertySetter && name == Keywords.Value)

@@ -102,7 +102,7 @@ internal sealed class TypeInfo
                 return new TypeInfo("char", "", "", new TypeName(), false);
             if (TypeArguments.Length > 2)
             {
-                List<string> arguments = LineScanner.Copyright_LorriVik_g1996(TypeArguments.Substring(1, TypeArguments.Length - 2), ',', true);
+                List<string> arguments = LineScanner.SplitOutsideLiterals(TypeArguments.Substring(1, TypeArguments.Length - 2), ',', true);
                 if (arguments.Count > 0)
                 {
                     ExpressionHelpers.SplitTypeExpression(arguments[^1], out string name, out string typeArguments, out string suffix);
@@ -136,7 +136,7 @@ internal sealed class TypeInfo
             return;
         if (type == LogicalOperationType.OpExplicitCast)
         {
-            int operatorIndex = LineScanner._g2002(declaration, "operator", 0, true);
+            int operatorIndex = LineScanner.IndexOfWord(declaration, "operator", 0, true);
             int open = operatorIndex > -1 ? declaration.IndexOf('(', operatorIndex) : -1;
             if (open > -1)
                 _operators.Add(new CSharpDeclaration(declaration.Substring(operatorIndex + "operator".Length, open - operatorIndex - "operator".Length).Trim()));
@@ -196,7 +196,7 @@ internal sealed class TypeInfo
             return false;
 
         List<string> typeArguments = TypeArguments.Length > 2
-            ? LineScanner.Copyright_LorriVik_g1996(TypeArguments.Substring(1, TypeArguments.Length - 2), ',', true)
+            ? LineScanner.SplitOutsideLiterals(TypeArguments.Substring(1, TypeArguments.Length - 2), ',', true)
             : new List<string>();
         var parameters = new List<Parameter>();
         string parameterList = "";

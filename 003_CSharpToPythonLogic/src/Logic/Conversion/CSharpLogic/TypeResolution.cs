@@ -23,7 +23,7 @@ internal static class TypeResolution
         }
 
         constraints = "";
-        int whereIndex = LineScanner._g2002(text, "where", 0, true);
+        int whereIndex = LineScanner.IndexOfWord(text, "where", 0, true);
         if (whereIndex > 0)
         {
             constraints = text.Substring(whereIndex).Trim();
@@ -41,7 +41,7 @@ internal static class TypeResolution
         string primaryParameters = "";
         if (text.EndsWith(')'))
         {
-            int open = BracketMatcher._g322(text, text.Length - 1);
+            int open = BracketMatcher.FindOpen(text, text.Length - 1);
             if (open > 0)
             {
                 primaryParameters = text.Substring(open);
@@ -52,7 +52,7 @@ internal static class TypeResolution
         typeParameterList = "";
         if (text.EndsWith('>'))
         {
-            int open = BracketMatcher._g322(text, text.Length - 1);
+            int open = BracketMatcher.FindOpen(text, text.Length - 1);
             if (open > 0)
             {
                 typeParameterList = text.Substring(open);

@@ -28,7 +28,7 @@ internal sealed class FunctionVariable
         string type = TypeName;
         if (_typeArgIndex > -1 && typeArgs.Length > 0)
         {
-            var params_list = TypeArgumentLists._g1268(typeArgs);
+            var params_list = TypeArgumentLists.Split(typeArgs);
             if (params_list.Count > _typeArgIndex)
                 type = params_list[_typeArgIndex];
         }
@@ -47,6 +47,6 @@ internal sealed class FunctionVariable
 
     public void ReplaceAccessors(ref string code, string name, ref int startIndex, ref int endIndex)
     {
-        DotNetMemberCalls._g1475(ref code, endIndex, _startIndex, "get", "set");
+        DotNetMemberCalls.ConvertIndexerToAccessorCalls(ref code, endIndex, _startIndex, "get", "set");
     }
 }

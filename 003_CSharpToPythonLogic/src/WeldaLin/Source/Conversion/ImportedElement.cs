@@ -26,13 +26,13 @@ internal sealed class ImportedElement
     public bool _g518 { get; }
 
     /// <summary>Marked as imported into the current code file.</summary>
-    public bool _g2575 { get; private set; }
+    public bool IsImported { get; private set; }
 
     /// <summary>Marks the entry as imported into the current code file.</summary>
-    public void _g2557() => _g2575 = true;
+    public void _g2557() => IsImported = true;
 
     /// <summary>A copy of the entry for the file that imports it: its name, location, full name and key in that file.</summary>
-    public static ImportedElement _g2578(ImportedElement source, string name, int location, string fullName, string key)
+    public static ImportedElement CopyForImport(ImportedElement source, string name, int location, string fullName, string key)
         => new ImportedElement(name, fullName, location, key, source._g2399, source._g518);
 
     public override bool Equals(object obj)

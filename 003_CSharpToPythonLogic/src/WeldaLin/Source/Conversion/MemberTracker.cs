@@ -24,7 +24,7 @@ internal abstract class MemberTracker : SymbolTableBase
 
     public bool IsStructType(string typeName)
     {
-        if (IdentifierScanning._g1274(typeName))
+        if (IdentifierScanning.IsIdentifierOrDottedName(typeName))
         {
             ConvertedTypeDetails typeData;
             return _g1655(typeName, out typeData) && typeData._g294 == TypeCategory.DotNetStructType;
@@ -37,18 +37,18 @@ internal abstract class MemberTracker : SymbolTableBase
         ImportedElement typeData = _g1720(name, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
-        return typeData != null && typeData._g2575;
+        return typeData != null && typeData.IsImported;
     }
 
     public bool IsFlaggedMember(string name)
     {
         TypeReferenceContext member = _g1688(name);
-        return member != null && member._g279._g375;
+        return member != null && member._g279.IsTypeLevel;
     }
 
     public bool IsFlaggedMember(string name, out TypeReferenceContext foundMember)
     {
-        if (_g1688(name) is TypeReferenceContext member && member._g279._g375)
+        if (_g1688(name) is TypeReferenceContext member && member._g279.IsTypeLevel)
         {
             foundMember = member;
             return true;
@@ -62,7 +62,7 @@ internal abstract class MemberTracker : SymbolTableBase
         TypeReferenceContext member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
-        return member != null && member._g279._g375;
+        return member != null && member._g279.IsTypeLevel;
     }
 
     public bool IsFlaggedMemberInScope(string name, out bool memberFlag)
@@ -71,7 +71,7 @@ internal abstract class MemberTracker : SymbolTableBase
         TypeReferenceContext member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
-        if (member != null && member._g279._g375)
+        if (member != null && member._g279.IsTypeLevel)
         {
             memberFlag = member.HasClassMembers;
             return true;
@@ -86,7 +86,7 @@ internal abstract class MemberTracker : SymbolTableBase
         TypeReferenceContext member = _g1719(name, true, out bool isAmbiguous, out bool isHidden);
         if (isAmbiguous | isHidden)
             return false;
-        if (member != null && member._g279._g375)
+        if (member != null && member._g279.IsTypeLevel)
         {
             memberFlag = member.HasClassMembers;
             memberType = member.BaseType._g365;
@@ -152,7 +152,7 @@ internal abstract class MemberTracker : SymbolTableBase
         if (HelperMethodsDeclAndRef.CanReturnTempDictionaryReplacement)
             return null;
 
-        string currentFuncName = IdentifierScanning._g1275(code, -1);
+        string currentFuncName = IdentifierScanning.IdentifierBefore(code, -1);
         if (_funcVariables.TryGetValue(currentFuncName, out List<ElementGroup> varList) && ExpressionTypeInference._g2137(code, location, varList) is ElementGroup funcVariables)
             return funcVariables.Elements;
 
@@ -173,7 +173,7 @@ internal abstract class MemberTracker : SymbolTableBase
             foreach (var member in members)
             {
                 string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + (containerName.Length > 0 ? containerName + "." : "") + name;
-                ImportedElement member2 = ImportedElement._g2578(member, name, location, fullName, key);
+                ImportedElement member2 = ImportedElement.CopyForImport(member, name, location, fullName, key);
                 if (member._g2399)
                 {
                     member2._g2557();
@@ -204,7 +204,7 @@ internal abstract class MemberTracker : SymbolTableBase
             //Copy members with local modifiers from any other import file into current (code) file.
             foreach (var member in members3)
             {
-                if (!member._g279._g374 && !member._g518 && !member._g278)
+                if (!member._g279.IsLocal && !member._g518 && !member._g278)
                 {
                     if (dictMembers != null)
                     {
@@ -264,12 +264,12 @@ internal abstract class MemberTracker : SymbolTableBase
             return;
 
         int dotLocation = -1;
-        while ((dotLocation = LineScanner._g1999(code, '.', dotLocation + 1)) > -1)
+        while ((dotLocation = LineScanner.IndexOf(code, '.', dotLocation + 1)) > -1)
         {
             if (AppCore._g63) { return; }
 
             int startLocaion = dotLocation + 1;
-            string memberName = IdentifierScanning._g1278(code, startLocaion);
+            string memberName = IdentifierScanning.IdentifierAt(code, startLocaion);
             if (memberName.Length > 0 && _globalMembers.TryGetValue(memberName, out List<TypeReferenceContext> members))
             {
                 foreach (var member in members)
@@ -286,7 +286,7 @@ internal abstract class MemberTracker : SymbolTableBase
                         int parenLocation2 = code.IndexOf('(', startLocaion);
                         if (parenLocation2 > -1)
                         {
-                            string argsText = BracketMatcher._g318(code, parenLocation2);
+                            string argsText = BracketMatcher.TrimmedContents(code, parenLocation2);
                             if (argsText.Length > 0)
                                 code = code.Insert(parenLocation2 + 1, newInvocation + ", ");
                             else

@@ -32,7 +32,7 @@ public sealed partial class CombinedSourceFile
         _baseTypes = new List<string>();
         if (baseTypes.Length > 0)
         {
-            foreach (string baseType in LineScanner.Copyright_LorriVik_g1996(baseTypes, ',', false))
+            foreach (string baseType in LineScanner.SplitOutsideLiterals(baseTypes, ',', false))
                 _baseTypes.Add(baseType.Trim());
         }
     }
@@ -51,7 +51,7 @@ public sealed partial class CombinedSourceFile
         foreach (string s in importLines)
         {
             // this check is for whitespace lines added when combining lines of code post member removal.
-            if (s.Length == 0 || LineScanner.Copyright_LorriVik_g1976(s, 0, LineComments._g344,
+            if (s.Length == 0 || LineScanner.OccursAt(s, 0, LineComments.Marker,
                 true, true) || !_importLines.Contains(s))
             {
                 _importLines.Add(s);
@@ -61,7 +61,7 @@ public sealed partial class CombinedSourceFile
         foreach (string s in innerImportLines)
         {
             //this check is for whitespace lines added when combining lines of code post member removal.
-            if (s.Length == 0 || LineScanner.Copyright_LorriVik_g1976(s, 0, LineComments._g344,
+            if (s.Length == 0 || LineScanner.OccursAt(s, 0, LineComments.Marker,
                 true, true) || !_innerImportLines.Contains(s))
             {
                 _innerImportLines.Add(s);
@@ -70,19 +70,19 @@ public sealed partial class CombinedSourceFile
 
         if (baseTypes.Length > 0)
         {
-            foreach (string baseType in LineScanner.Copyright_LorriVik_g1996(baseTypes, ',', false))
+            foreach (string baseType in LineScanner.SplitOutsideLiterals(baseTypes, ',', false))
             {
                 if (!_baseTypes.Contains(baseType.Trim()))
                 {
                     if (!_baseTypeMoved && _baseTypes.Count > 0)
                     {
                         int numChars;
-                        if (LineScanner._g1977(baseType, baseType.Length - 1, '>', true))
+                        if (LineScanner.EndsAt(baseType, baseType.Length - 1, '>', true))
                         {
                             int startLocation = baseType.LastIndexOf('>');
-                            int typeParamStartLocation = BracketMatcher._g340(baseType, startLocation);
+                            int typeParamStartLocation = BracketMatcher.FindTypeArgumentsOpen(baseType, startLocation);
                             if (typeParamStartLocation > -1)
-                                numChars = TypeArgumentLists._g1260(baseType.Substring(typeParamStartLocation).TrimEnd());
+                                numChars = TypeArgumentLists.Count(baseType.Substring(typeParamStartLocation).TrimEnd());
                             else
                                 numChars = 0;
                         }
@@ -124,7 +124,7 @@ public sealed partial class CombinedSourceFile
             if (i == 1)
                 indentationStr = "";
             else
-                indentationStr = LineScanner._g2023(i - 1);
+                indentationStr = LineScanner.IndentationForLevel(i - 1);
             converted_code.Append("\r\n" + indentationStr + "namespace " + namespaceName);
             converted_code.Append("\r\n" + indentationStr + "{");
         }
@@ -139,7 +139,7 @@ public sealed partial class CombinedSourceFile
 
         converted_code.Append("\r\n" + _typeHeader);
         converted_code.Append(_typeName);
-        string indentation = LineScanner.Copyright_LorriVik_g1971(_typeHeader);
+        string indentation = LineScanner.Indentation(_typeHeader);
         if (_baseTypes.Count > 0)
         {
             converted_code.Append(": ");
@@ -164,7 +164,7 @@ public sealed partial class CombinedSourceFile
             if (j == originalCount)
                 indentationStr = "";
             else
-                indentationStr = LineScanner._g2023(originalCount - j);
+                indentationStr = LineScanner.IndentationForLevel(originalCount - j);
             converted_code.Append("\r\n" + indentationStr + "}");
         }
 

@@ -3,9 +3,9 @@
 /// </summary>
 internal static class BracketUtility
 {
-    internal static int FindMatchingOpen(string text, int closeIndex) => BracketMatcher._g322(text, closeIndex);
+    internal static int FindMatchingOpen(string text, int closeIndex) => BracketMatcher.FindOpen(text, closeIndex);
 
-    internal static int FindStartOfTrailingBrackets(string text, int closeIndex) => BracketMatcher._g327(text, closeIndex);
+    internal static int FindStartOfTrailingBrackets(string text, int closeIndex) => BracketMatcher.FindOpenBeforeIndexGroups(text, closeIndex);
 
-    internal static string GetTextBetween(string text, int openIndex, int closeIndex) => BracketMatcher._g317(text, openIndex, closeIndex);
+    internal static string GetTextBetween(string text, int openIndex, int closeIndex) => BracketMatcher.Contents(text, openIndex, closeIndex);
 }

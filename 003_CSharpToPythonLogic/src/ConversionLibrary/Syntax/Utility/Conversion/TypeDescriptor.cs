@@ -64,7 +64,7 @@ internal sealed class TypeDescriptor
         }
         if (GenericPart.Length > 2)
         {
-            List<string> arguments = LineScanner.Copyright_LorriVik_g1996(GenericPart.Substring(1, GenericPart.Length - 2), ',', true);
+            List<string> arguments = LineScanner.SplitOutsideLiterals(GenericPart.Substring(1, GenericPart.Length - 2), ',', true);
             if (arguments.Count > 0)
             {
                 ExpressionHelpers.SplitTypeExpression(arguments[^1], out typeName, out genericPart, out arraySuffix);

@@ -73,7 +73,7 @@ internal sealed class Parameter
 
     /// <summary>The names in the parameter's type argument list ("&lt;K, List&lt;V&gt;&gt;" gives K and List&lt;V&gt;).</summary>
     public IReadOnlyList<string> GenericParameters
-        => TypeArguments.Length > 2 ? LineScanner.Copyright_LorriVik_g1996(TypeArguments.Substring(1, TypeArguments.Length - 2), ',', true) : Array.Empty<string>();
+        => TypeArguments.Length > 2 ? LineScanner.SplitOutsideLiterals(TypeArguments.Substring(1, TypeArguments.Length - 2), ',', true) : Array.Empty<string>();
 
     public TypeInfo TypeInfo => new TypeInfo(TypeName, TypeArguments, ArraySuffix, new global::TypeName(TypeName, TypeArguments), ArraySuffix.EndsWith('?'));
 

@@ -18,10 +18,10 @@ internal static class CodeHelper
     /// </summary>
     public static string NormalizeStatement(string line)
     {
-        LineScanner._g2003(ref line);
+        LineScanner.CollapseWhiteSpace(ref line);
 
         foreach (string[] pair in new[] { new[] { "( ", "(" }, new[] { " )", ")" }, new[] { "[ ", "[" }, new[] { " ]", "]" }, new[] { " ;", ";" }, new[] { " ,", "," } })
-            line = LineScanner._g1993(line, pair[0], pair[1], true, true);
+            line = LineScanner.ReplaceOutsideLiterals(line, pair[0], pair[1], true, true);
 
         return line;
     }

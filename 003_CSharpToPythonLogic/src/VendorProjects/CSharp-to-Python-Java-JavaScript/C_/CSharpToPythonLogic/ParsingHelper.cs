@@ -13,7 +13,7 @@ internal static class ParsingHelper
         conversionFailed = false;
         if (arguments.Trim().Length == 0)
             return;
-        List<string> parts = LineScanner.Copyright_LorriVik_g1996(arguments, ',', true);
+        List<string> parts = LineScanner.SplitOutsideLiterals(arguments, ',', true);
         bool hasNamedArgument = false;
         foreach (string part in parts)
             hasNamedArgument |= ArgumentConverter.TrySplitNamedArgument(part, out _, out _);

@@ -10,5 +10,5 @@ internal static partial class Visitor
 
     /// <summary>The argument conversion of a call: the fewest arguments it takes and, with a params array, that array's index (the last parameter).</summary>
     private static StatementConverter ArgumentShape(ConvertedNameInfo callee)
-        => new StatementConverter(callee._name, false, !callee._g373, false, callee._g379, callee._g380 ? callee._g378 - 1 : -1, callee._g380, callee.Copyright_LorriVik_g376, false);
+        => new StatementConverter(callee._name, false, !callee.IsMethod, false, callee.MinimumArgumentCount, callee.HasParamsArray ? callee.MaximumArgumentCount - 1 : -1, callee.HasParamsArray, callee.Copyright_LorriVik_g376, false);
 }

@@ -13,8 +13,8 @@ internal sealed partial class ConvertedTypeDetails
     public void InsertConstructorInstanceFields(List<string> lines, ref int lineIndex, string indent)
     {
         int bodyIndex = lineIndex + 1;
-        bool callsConstructor = bodyIndex < lines.Count && (LineScanner.Copyright_LorriVik_g1976(lines[bodyIndex], 0, "base(", true, true) || LineScanner.Copyright_LorriVik_g1976(lines[bodyIndex], 0, "this(", true, true));
-        bool isConstructor = lineIndex > 0 && LineScanner._g2002(lines[lineIndex - 1], "void", 0, true) == -1;
+        bool callsConstructor = bodyIndex < lines.Count && (LineScanner.OccursAt(lines[bodyIndex], 0, "base(", true, true) || LineScanner.OccursAt(lines[bodyIndex], 0, "this(", true, true));
+        bool isConstructor = lineIndex > 0 && LineScanner.IndexOfWord(lines[lineIndex - 1], "void", 0, true) == -1;
         InsertInstanceFields(lines, ref lineIndex, indent);
         if (isConstructor && !callsConstructor && TypeContext.Instance.BaseClassName.Length > 0)
         {

@@ -7,12 +7,12 @@ internal sealed class DeclaredElement
     public DeclaredElement(string name, string parentName, bool isPartial, bool nestedGlobalSearch, bool hasClassMembers, bool hasStructMembers,
         ConvertedNameInfo scopeInfo, List<Parameter> typeParameterConstraints, string baseTypeName, bool skipBaseMembers)
     {
-        Copyright_LorriVik_g271 = name ?? "";
+        Name = name ?? "";
         _g274 = parentName ?? "";
-        _g272 = isPartial;
-        Copyright_LorriVik_g276 = nestedGlobalSearch;
-        Copyright_LorriVik_g281 = hasClassMembers;
-        _g282 = hasStructMembers;
+        IsPartial = isPartial;
+        SearchesNestedTypes = nestedGlobalSearch;
+        HasClassInstanceMembers = hasClassMembers;
+        HasStructMembers = hasStructMembers;
         _g279 = scopeInfo;
         _g280 = typeParameterConstraints;
         BaseTypeName = baseTypeName ?? "";
@@ -20,16 +20,16 @@ internal sealed class DeclaredElement
     }
 
     /// <summary>The name of the type or member.</summary>
-    public string Copyright_LorriVik_g271 { get; }
+    public string Name { get; }
 
     /// <summary>The type is partial.</summary>
-    public bool _g272 { get; }
+    public bool IsPartial { get; }
 
     /// <summary>The name of the parent (containing type) it is reached through.</summary>
     public string _g274 { get; }
 
     /// <summary>References are searched in nested types too, in global mode.</summary>
-    public bool Copyright_LorriVik_g276 { get; }
+    public bool SearchesNestedTypes { get; }
 
     /// <summary>The scope information of the name.</summary>
     public ConvertedNameInfo _g279 { get; }
@@ -38,10 +38,10 @@ internal sealed class DeclaredElement
     public List<Parameter> _g280 { get; }
 
     /// <summary>The type has instance members of a class.</summary>
-    public bool Copyright_LorriVik_g281 { get; }
+    public bool HasClassInstanceMembers { get; }
 
     /// <summary>The type has members of a struct.</summary>
-    public bool _g282 { get; }
+    public bool HasStructMembers { get; }
 
     /// <summary>The base type as written (name, type arguments, array suffix), or "".</summary>
     public string BaseTypeName { get; }
@@ -50,11 +50,11 @@ internal sealed class DeclaredElement
     public bool SkipBaseMembers { get; }
 
     /// <summary>Splits the base type into its name, type argument list and array suffix.</summary>
-    public void _g288(out string baseName, out string baseTypeArguments, out string baseArraySuffix, out bool skipBaseMembers)
+    public void SplitBaseType(out string baseName, out string baseTypeArguments, out string baseArraySuffix, out bool skipBaseMembers)
     {
         ExpressionHelpers.SplitTypeExpression(BaseTypeName, out baseName, out baseTypeArguments, out baseArraySuffix);
         skipBaseMembers = SkipBaseMembers || baseName.Length == 0;
     }
 
-    public override string ToString() => Copyright_LorriVik_g271;
+    public override string ToString() => Name;
 }

@@ -14,7 +14,7 @@ internal sealed partial class TypeReferenceContext
     public IReadOnlyList<Parameter> _g280 => TypeParameterConstraints;
 
     /// <summary>The declaration is private (its declaration line has the private modifier).</summary>
-    public bool _g518 => LineScanner._g2002(Modifiers, AstConversionResources.Private, 0, true) > -1;
+    public bool _g518 => LineScanner.IndexOfWord(Modifiers, AstConversionResources.Private, 0, true) > -1;
 
     public bool _g2399 => GlobalSearch;
 

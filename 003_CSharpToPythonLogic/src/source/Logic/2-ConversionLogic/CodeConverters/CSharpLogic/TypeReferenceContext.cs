@@ -94,21 +94,21 @@ internal sealed partial class TypeReferenceContext
 
     public static TypeReferenceContext FromClass(DeclaredElement type, string parentNamespace, bool includeBaseInstanceMembers)
     {
-        type._g288(out string baseUpper, out string baseLower, out string baseType, out bool skipBaseMembers);
+        type.SplitBaseType(out string baseUpper, out string baseLower, out string baseType, out bool skipBaseMembers);
         if (skipBaseMembers)
             includeBaseInstanceMembers = false;
 
-        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, TypeContext._g2258._g1614, baseUpper, baseLower, baseType, false, false,
-            type.Copyright_LorriVik_g276, true, false, type._g272, type.Copyright_LorriVik_g281, type._g282, 0, 0, null, false, "", RenameReason.None, false,
+        return new TypeReferenceContext(type.Name, parentNamespace, TypeContext._g2258._g1614, baseUpper, baseLower, baseType, false, false,
+            type.SearchesNestedTypes, true, false, type.IsPartial, type.HasClassInstanceMembers, type.HasStructMembers, 0, 0, null, false, "", RenameReason.None, false,
             false, true, includeBaseInstanceMembers, false) { ParentNames = { type._g274 } };
     }
 
     public static TypeReferenceContext FromMember(DeclaredElement type, string parentNamespace, bool includeBaseInstanceMembers)
     {
         string baseUpper; string baseLower; string baseType; List<Parameter> constraints;
-        if (type._g279._g373)
+        if (type._g279.IsMethod)
         {
-            type._g288(out baseUpper, out baseLower, out baseType, out var skipBaseMembers);
+            type.SplitBaseType(out baseUpper, out baseLower, out baseType, out var skipBaseMembers);
             if (skipBaseMembers)
                 includeBaseInstanceMembers = false;
         }
@@ -132,9 +132,9 @@ internal sealed partial class TypeReferenceContext
                 copy._g2479();
             }
         }
-        return new TypeReferenceContext(type.Copyright_LorriVik_g271, parentNamespace, TypeContext._g2258._g1614, baseUpper, baseLower, baseType, false, false,
-            type.Copyright_LorriVik_g276, false, type._g279._g373, type._g272, false, false, type._g279._g378, type._g279._g379, constraints, false, "", RenameReason.None, false,
-            false, true, includeBaseInstanceMembers, type._g279.Copyright_LorriVik_g381)
+        return new TypeReferenceContext(type.Name, parentNamespace, TypeContext._g2258._g1614, baseUpper, baseLower, baseType, false, false,
+            type.SearchesNestedTypes, false, type._g279.IsMethod, type.IsPartial, false, false, type._g279.MaximumArgumentCount, type._g279.MinimumArgumentCount, constraints, false, "", RenameReason.None, false,
+            false, true, includeBaseInstanceMembers, type._g279.ConvertsMemberReferences)
         { ParentNames = { type._g274 } };
     }
 
@@ -142,8 +142,8 @@ internal sealed partial class TypeReferenceContext
     {
         PreviousParentName = ParentName;
         ParentName = parentName;
-        ParentLevel = TypeArgumentLists._g1260(parentText);
-        TypeInfo._g384(parentName, memberName);
+        ParentLevel = TypeArgumentLists.Count(parentText);
+        TypeInfo.SetParent(parentName, memberName);
     }
 
     public void ConvertReferences(ref string code, string name, NamespaceCategory scope, string parent,
@@ -156,7 +156,7 @@ internal sealed partial class TypeReferenceContext
             return;
 
         int index = -1;
-        while ((index = LineScanner._g1999(code, name, index + 1, true)) > -1)
+        while ((index = LineScanner.IndexOf(code, name, index + 1, true)) > -1)
         {
             if (AppCore._g63)
                 return;
@@ -166,7 +166,7 @@ internal sealed partial class TypeReferenceContext
             {
                 ConvertReference(ref code, name, ref qualifier,
                     foundParent, sb, lines, ref lineIndex, ref startIndex, ref index, ref endIndex, isDelegate, options);
-                if (qualifier.Length == 0 && scope == NamespaceCategory.ClassLevel && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
+                if (qualifier.Length == 0 && scope == NamespaceCategory.ClassLevel && index < code.Length && LineScanner.OccursAt(code, index, name, false, true))
                     UserSymbolTable._g2258._g2520(ref code, index, parent, classNameExistsInGlobalMode, sb, lines, indentation, ref lineIndex, isMethodBody,
                         options);
             }
@@ -186,16 +186,16 @@ internal sealed partial class TypeReferenceContext
             endIndex += newText.Length;
         }
 
-        if (TypeParameterConstraints is not null && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
+        if (TypeParameterConstraints is not null && index < code.Length && LineScanner.OccursAt(code, index, name, false, true))
         {
-            var listStart = LineExpressions._g1763(code, index, name, out string typeArguments);
+            var listStart = LineExpressions.CallArgumentsOpen(code, index, name, out string typeArguments);
             if (listStart == -1)
                 return false;
-            var listEnd = BracketMatcher.Copyright_LorriVik_g321(code, listStart);
+            var listEnd = BracketMatcher.FindClose(code, listStart);
             if (listEnd == -1)
                 return false;
 
-            var list = BracketMatcher._g317(code, listStart, listEnd);
+            var list = BracketMatcher.Contents(code, listStart, listEnd);
             if (list.Length > 0)
             {
                 var listLength = list.Length;
@@ -207,11 +207,11 @@ internal sealed partial class TypeReferenceContext
                     return false;
                 if (doConvertMemberReference || doConvertAttributes)
                 {
-                    index = LineScanner._g1999(code, name, 0, true);
+                    index = LineScanner.IndexOf(code, name, 0, true);
                     if (index == -1)
                         return false;
-                    listStart = LineExpressions._g1763(code, index, name, out typeArguments);
-                    endIndex = BracketMatcher.Copyright_LorriVik_g321(code, listStart) + 1;
+                    listStart = LineExpressions.CallArgumentsOpen(code, index, name, out typeArguments);
+                    endIndex = BracketMatcher.FindClose(code, listStart) + 1;
                 }
                 code = StringExtensions.ReplaceRange(code, listStart + 1, listLength, convertedList);
                 endIndex += convertedList.Length - listLength;
@@ -220,19 +220,19 @@ internal sealed partial class TypeReferenceContext
 
         if (BaseType is not null)
         {
-            if (TypeInfo._g373 || TypeInfo._g375 && HasClassMembers)
+            if (TypeInfo.IsMethod || TypeInfo.IsTypeLevel && HasClassMembers)
             {
-                if (index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
+                if (index < code.Length && LineScanner.OccursAt(code, index, name, false, true))
                 {
-                    if (TypeInfo._g373 && parent.Length == 0 && TypeInfo._g378 > 0)
-                        parent = TypeArgumentLists._g1254(code, index, endIndex, TypeParameterConstraints);
+                    if (TypeInfo.IsMethod && parent.Length == 0 && TypeInfo.MaximumArgumentCount > 0)
+                        parent = TypeArgumentLists.TypeArgumentsAfter(code, index, endIndex, TypeParameterConstraints);
 
                     var coFullUpper = BaseType._g365;
                     var coFullLower = BaseType.TypeArguments;
                     var coType = BaseType.Copyright_LorriVik_g386;
 
                     ExpressionTypeInfo coTypeActual;
-                    if (TypeArgumentLists._g1255(parent, BaseType.Options, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
+                    if (TypeArgumentLists.PassTypeArgumentsToBase(parent, BaseType.Options, qualifier, ref coFullUpper, ref coFullLower, ref coType, false))
                     {
                         coTypeActual = new ExpressionTypeInfo(coFullUpper, coFullLower, coType, new TypeOptions(),
                             false);
@@ -243,20 +243,20 @@ internal sealed partial class TypeReferenceContext
                     }
 
                     var start = startIndex;
-                    ExpressionTypeInfo._g2455(coTypeActual, ref code, TypeInfo._g373, ref startIndex, ref endIndex, parent,
+                    ExpressionTypeInfo._g2455(coTypeActual, ref code, TypeInfo.IsMethod, ref startIndex, ref endIndex, parent,
                         lines, ref lineIndex, options);
 
                     index += startIndex - start;
 
                     if (index < code.Length
-                        && !LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
+                        && !LineScanner.OccursAt(code, index, name, false, true))
                     {
                         return true;
                     }
                 }
             }
         }
-        if (TypeInfo._g375 && !_isNested)
+        if (TypeInfo.IsTypeLevel && !_isNested)
         {
             if (HasStructMembers)
             {
@@ -273,11 +273,11 @@ internal sealed partial class TypeReferenceContext
                     var classMemberUpper = HasClassMembers ? NamingConventions._g1300(name) : "";
                     var structMemberUpper = HasStructMembers ? NamingConventions._g1303(name) :
  "";
-                    DotNetMemberCalls._g1478(ref code, name, structMemberUpper, classMemberUpper, index);
+                    DotNetMemberCalls.RenameMemberReference(ref code, name, structMemberUpper, classMemberUpper, index);
                     if (!TypeInfo.Copyright_LorriVik_g376 && qualifier.Length == 0 &&
-                       ((HasClassMembers && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, classMemberUpper, false, true))
+                       ((HasClassMembers && index < code.Length && LineScanner.OccursAt(code, index, classMemberUpper, false, true))
                            ||
-                       (HasStructMembers && index < code.Length && LineScanner.Copyright_LorriVik_g1976(code, index, structMemberUpper, false, true))))
+                       (HasStructMembers && index < code.Length && LineScanner.OccursAt(code, index, structMemberUpper, false, true))))
                     {
                         qualifier = "this";
                         var newText = "this.";
@@ -300,8 +300,8 @@ internal sealed partial class TypeReferenceContext
                 code = code.Insert(index + name.Length, ".invoke");
             }
         }
-        if (!TypeInfo._g375 && index < code.Length &&
-            LineScanner.Copyright_LorriVik_g1976(code, index, name, false, true))
+        if (!TypeInfo.IsTypeLevel && index < code.Length &&
+            LineScanner.OccursAt(code, index, name, false, true))
         {
             var newParent = "";
             if (Replacement.Length > 0)
@@ -331,7 +331,7 @@ internal sealed partial class TypeReferenceContext
     public bool ConvertTypeNameReference(ref string code, ref int index, System.Text.StringBuilder sb, string parent,
          List<string> lines, ref int lineIndex, bool isMethodBody, LineConverter options)
     {
-        if (TypeInfo._g374)
+        if (TypeInfo.IsLocal)
             return false;
 
         // convert the class name as a member reference.
@@ -351,9 +351,9 @@ internal sealed partial class TypeReferenceContext
     public void ConvertClassLevelReferences(ref string code, System.Text.StringBuilder sb, string parent, bool classNameExistsInGlobalMode,
          List<string> lines, int indentation, ref int lineIndex, bool isMethodBody, LineConverter options)
     {
-        if (TypeInfo._g374)
+        if (TypeInfo.IsLocal)
             return;
-        if (LineScanner._g1999(code, TypeInfo._name, 0, true) > -1)
+        if (LineScanner.IndexOf(code, TypeInfo._name, 0, true) > -1)
         {
             ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.ClassLevel, parent, classNameExistsInGlobalMode, isMethodBody,
                 sb, lines, indentation, ref lineIndex, false,
@@ -365,11 +365,11 @@ internal sealed partial class TypeReferenceContext
          string globalParent, bool classNameExistsInGlobalMode, List<string> lines, int indentation, ref int lineIndex,
         bool isMethodBody, LineConverter options)
     {
-        if (TypeInfo._g374)
+        if (TypeInfo.IsLocal)
             return;
         if (TypeInfo.Copyright_LorriVik_g376)
         {
-            if (LineScanner._g1999(code, TypeInfo._name, 0, true) > -1)
+            if (LineScanner.IndexOf(code, TypeInfo._name, 0, true) > -1)
             {
                 ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.ClassLevel, classParent, classNameExistsInGlobalMode, isMethodBody,
                     sb, lines, indentation, ref lineIndex,
@@ -378,7 +378,7 @@ internal sealed partial class TypeReferenceContext
         }
         else if (GlobalSearch || NestedGlobalSearch)
         {
-            if (LineScanner._g1999(code, TypeInfo._name, 0, true) > -1)
+            if (LineScanner.IndexOf(code, TypeInfo._name, 0, true) > -1)
             {
                 ConvertReferences(ref code, TypeInfo._name, NamespaceCategory.Global, globalParent, classNameExistsInGlobalMode,
                     isMethodBody, sb, lines, indentation, ref lineIndex,
@@ -404,7 +404,7 @@ internal sealed partial class TypeReferenceContext
             var newName = TypeContext._g2258._g814(BaseType.Options._g692);
             if (newName.Length > 0)
             {
-                LineExpressions._g1765(newName, out var coFullUpper, out var coFullLower, out var coType);
+                LineExpressions.SplitType(newName, out var coFullUpper, out var coFullLower, out var coType);
                 BaseType = new ExpressionTypeInfo(coFullUpper, coFullLower, coType, new TypeOptions(),
                     false);
             }
