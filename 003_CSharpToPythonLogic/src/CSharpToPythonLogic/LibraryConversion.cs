@@ -548,12 +548,12 @@ internal static partial class LibraryConversion
 
             if (LineScanner.IndexOfWord(line, ".isalpha()", 0, true) > -1)
             {
-                Copyright_LorriVik_g1416._g1438(IssueID.DotNetIsLetterVsPythonIsAlpha);
+                ConversionNotes.Add(IssueID.DotNetIsLetterVsPythonIsAlpha);
             }
 
             if (LineScanner.IndexOfWord(line, ".isalnum()", 0, true) > -1)
             {
-                Copyright_LorriVik_g1416._g1438(IssueID.DotNetIsLetterOrDigitVsPythonIsAlnum);
+                ConversionNotes.Add(IssueID.DotNetIsLetterOrDigitVsPythonIsAlnum);
             }
         }
     }
@@ -1617,7 +1617,7 @@ internal static partial class LibraryConversion
 
                 if (unsupported)
                 {
-                    Copyright_LorriVik_g1416._g1438(IssueID.FormatSpecifierIsNotConverted, originalSpecifier);
+                    ConversionNotes.Add(IssueID.FormatSpecifierIsNotConverted, originalSpecifier);
                 }
                 else
                 {

@@ -172,7 +172,7 @@ internal static class DeclarationParser
         return LineScanner.IndexOfWord(declaration, "implicit", 0, true) == -1 && Operators.GetLogicalOperationType(declaration) != LogicalOperationType.OpNotConverted;
     }
 
-    public static void ReportUnsupportedOperator(string declaration) => Copyright_LorriVik_g1416._g1438(IssueID.OperatorOverloadNotConverted, declaration.Trim());
+    public static void ReportUnsupportedOperator(string declaration) => ConversionNotes.Add(IssueID.OperatorOverloadNotConverted, declaration.Trim());
 
     /// <summary>Whether the method's body is an expression after "=&gt;" on the line (and no block follows the line).</summary>
     public static bool IsExpressionBodiedMethod(string line, bool hasBlock)

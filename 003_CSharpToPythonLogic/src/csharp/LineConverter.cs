@@ -51,7 +51,7 @@ internal sealed partial class LineConverter
         
         if (! isNested)
         {
-            Copyright_LorriVik_g1416._g1430();
+            ConversionNotes.Clear();
             LineState._g28 = line;
             LineState._g29 = line;
         }
@@ -72,7 +72,7 @@ internal sealed partial class LineConverter
         
         try
         {
-            if (!isNested && ! string.IsNullOrWhiteSpace(line) && ! LineScanner.OccursAt(line, 0, '#', true) && ! Copyright_LorriVik_g1416._g1425(line))
+            if (!isNested && ! string.IsNullOrWhiteSpace(line) && ! LineScanner.OccursAt(line, 0, '#', true) && ! ConversionNotes.IsNoteLine(line))
             {
                 line = common.GetIndentationLevel(line, this) + line.TrimStart();
             }
@@ -97,11 +97,11 @@ internal sealed partial class LineConverter
                     _g2339 = true;
                     
                     Blocks.Push(new ConditionalBlock(BlockType.FixedBlock, LineScanner.Indentation(line)));
-                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToFixedBlocks);
+                    ConversionNotes.Add(IssueID.NoEquivalentToFixedBlocks);
                 }
                 else if (LineScanner.OccursAt(line, 0, "extern alias", true, true))
                 {
-                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToExternAlias);
+                    ConversionNotes.Add(IssueID.NoEquivalentToExternAlias);
                 }
                 else
                 {
@@ -145,9 +145,9 @@ internal sealed partial class LineConverter
                         
                         if (attributes.Length > 0)
                         {
-                            Copyright_LorriVik_g1416._g1438(IssueID.Attributes);
-                            Copyright_LorriVik_g1416.Copyright_LorriVik_g1431(output);
-                            Copyright_LorriVik_g1416._g1430();
+                            ConversionNotes.Add(IssueID.Attributes);
+                            ConversionNotes.AppendTo(output);
+                            ConversionNotes.Clear();
                         }
                         
                         if (string.IsNullOrWhiteSpace(line))
@@ -209,7 +209,7 @@ internal sealed partial class LineConverter
                                 {
                                     if (isTupleField)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(IssueID.TupleField);
+                                        ConversionNotes.Add(IssueID.TupleField);
                                         goto L14;
                                     }
                                     
@@ -262,7 +262,7 @@ internal sealed partial class LineConverter
                                     else if (LogicHeaders.IsEventDeclaration(line))
                                     {
                                         line = LineComments.CommentOut(line);
-                                        Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
+                                        ConversionNotes.Add(IssueID.EventCannotBeConvertedToPython);
                                         goto L14;
                                     }
                                     else if (!LogicHeaders._g1038(lineType))
@@ -270,7 +270,7 @@ internal sealed partial class LineConverter
                                         
                                         if (LogicHeaders.IsParameterListAfterFirstParentheses(line))
                                         {
-                                            Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
+                                            ConversionNotes.Add(IssueID.TupleReturningMethod);
                                             
                                             line = LineComments.CommentOut(line);
                                             goto L14;
@@ -278,7 +278,7 @@ internal sealed partial class LineConverter
                                         
                                         if (LogicHeaders.IsRefDeclaration(line))
                                         {
-                                            Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
+                                            ConversionNotes.Add(IssueID.IsRefDeclaration);
                                             
                                             line = LineComments.CommentOut(line);
                                             goto L14;
@@ -370,11 +370,11 @@ internal sealed partial class LineConverter
                                     case LogicalLineKind.ExtensionBlock:
                                         line = LineState._g29;
                                         LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
-                                        Copyright_LorriVik_g1416._g1438(IssueID.ExtensionBlock);
+                                        ConversionNotes.Add(IssueID.ExtensionBlock);
                                         goto L14;
                                     case LogicalLineKind.APIDeclaration:
                                         line = LineComments.CommentOut(line);
-                                        Copyright_LorriVik_g1416._g1438(IssueID.UnmanagedDLLAccess);
+                                        ConversionNotes.Add(IssueID.UnmanagedDLLAccess);
                                         goto L14;
                                     case LogicalLineKind.ClassHeader:
                                         {
@@ -447,7 +447,7 @@ internal sealed partial class LineConverter
                                             break;
                                         }
                                     case LogicalLineKind.PartialConstructorDefinition:
-                                        Copyright_LorriVik_g1416._g1438(IssueID.PartialConstructors);
+                                        ConversionNotes.Add(IssueID.PartialConstructors);
                                         line = LineComments.CommentOut(line);
                                         goto L14;
                                     case LogicalLineKind.ConstructorMethodHeader:
@@ -458,7 +458,7 @@ internal sealed partial class LineConverter
                                             {
                                                 line = line.Remove(partialIndex, "partial ".Length);
                                                 
-                                                Copyright_LorriVik_g1416._g1438(IssueID.PartialConstructors);
+                                                ConversionNotes.Add(IssueID.PartialConstructors);
                                             }
                                             
                                             if (LogicHeaders.IsUnsafe(line))
@@ -481,35 +481,35 @@ internal sealed partial class LineConverter
                                             if (LogicHeaders.IsCompoundAssignmentOperatorDeclaration(line))
                                             {
                                                 LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(IssueID.CompoundAssignmentOperator);
+                                                ConversionNotes.Add(IssueID.CompoundAssignmentOperator);
                                                 goto L14;
                                             }
                                             
                                             if (LogicHeaders.IsIncrementOperatorDeclaration(line))
                                             {
                                                 LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(IssueID.NonStaticIncrementOrDecrementOperator);
+                                                ConversionNotes.Add(IssueID.NonStaticIncrementOrDecrementOperator);
                                                 goto L14;
                                             }
                                             
                                             if (line.Contains("implicit operator"))
                                             {
                                                 LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(IssueID.OperatorOverloadNotConverted);
+                                                ConversionNotes.Add(IssueID.OperatorOverloadNotConverted);
                                                 goto L14;
                                             }
                                             
                                             if (LogicHeaders.IsParameterListAfterFirstParentheses(line))
                                             {
                                                 LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
+                                                ConversionNotes.Add(IssueID.TupleReturningMethod);
                                                 goto L14;
                                             }
                                             
                                             if (LogicHeaders.IsRefDeclaration(line))
                                             {
                                                 LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
-                                                Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
+                                                ConversionNotes.Add(IssueID.IsRefDeclaration);
                                                 goto L14;
                                             }
                                             
@@ -549,13 +549,13 @@ internal sealed partial class LineConverter
                                                 
                                                 MemberHeaderConverter.ConvertHeader(ref line, propertyName, TypeContext._g2258._g1605(), false, false, false, true, false, out BlockType propertyBlockType, output, lines, lineIndex, false, out TypeSplit propertyReturnType, false, this, false);
                                                 
-                                                Copyright_LorriVik_g1416.Copyright_LorriVik_g1431(output);
+                                                ConversionNotes.AppendTo(output);
                                                 return;
                                             }
                                             
                                             if (LogicHeaders.IsPartialMethodDefinition(line, hasBody))
                                             {
-                                                Copyright_LorriVik_g1416._g1438(IssueID.PartialMethods);
+                                                ConversionNotes.Add(IssueID.PartialMethods);
                                                 
                                                 line = LineComments.CommentOut(line);
                                                 goto L14;
@@ -572,7 +572,7 @@ internal sealed partial class LineConverter
                                                     line = LineComments.CommentOut(line);
                                                 }
                                                 
-                                                Copyright_LorriVik_g1416._g1438(IssueID.TupleReturningMethod);
+                                                ConversionNotes.Add(IssueID.TupleReturningMethod);
                                                 goto L14;
                                             }
                                             
@@ -587,7 +587,7 @@ internal sealed partial class LineConverter
                                                     line = LineComments.CommentOut(line);
                                                 }
                                                 
-                                                Copyright_LorriVik_g1416._g1438(IssueID.IsRefDeclaration);
+                                                ConversionNotes.Add(IssueID.IsRefDeclaration);
                                                 goto L14;
                                             }
                                             
@@ -639,7 +639,7 @@ internal sealed partial class LineConverter
                                                     
                                                     if (methodPartialIndex > -1 && line.LastIndexOf('(', methodPartialIndex) == -1)
                                                     {
-                                                        Copyright_LorriVik_g1416._g1438(IssueID.PartialMethods);
+                                                        ConversionNotes.Add(IssueID.PartialMethods);
                                                         
                                                         line = line.Remove(methodPartialIndex, "partial ".Length);
                                                     }
@@ -793,7 +793,7 @@ internal sealed partial class LineConverter
                                             break;
                                         }
                                     case LogicalLineKind.RecordHeader:
-                                        Copyright_LorriVik_g1416._g1438(IssueID.RecordsNotConverted);
+                                        ConversionNotes.Add(IssueID.RecordsNotConverted);
                                         if (hasBody)
                                         {
                                             LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
@@ -808,10 +808,10 @@ internal sealed partial class LineConverter
                                         break;
                                     case LogicalLineKind.EventDeclaration:
                                         line = LineComments.CommentOut(line);
-                                        Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
+                                        ConversionNotes.Add(IssueID.EventCannotBeConvertedToPython);
                                         goto L14;
                                     case LogicalLineKind.CustomEventHeader:
-                                        Copyright_LorriVik_g1416._g1438(IssueID.EventCannotBeConvertedToPython);
+                                        ConversionNotes.Add(IssueID.EventCannotBeConvertedToPython);
                                         LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                         goto L14;
                                     case LogicalLineKind.FieldDeclaration:
@@ -824,13 +824,13 @@ internal sealed partial class LineConverter
                                             
                                             if (LineScanner.IndexOfWord(line, "fixed", 0, true) > -1 && line.TrimEnd(new char[] {';',' '}).EndsWith(']'))
                                             {
-                                                Copyright_LorriVik_g1416._g1438(IssueID.FixedSizeBuffers);
+                                                ConversionNotes.Add(IssueID.FixedSizeBuffers);
                                                 goto L14;
                                             }
                                             
                                             if (isTuple)
                                             {
-                                                Copyright_LorriVik_g1416._g1438(IssueID.TupleField);
+                                                ConversionNotes.Add(IssueID.TupleField);
                                                 goto L14;
                                             }
                                             
@@ -973,7 +973,7 @@ internal sealed partial class LineConverter
                                 
                                 if (LineScanner.IndexOfWord(line, "sizeof", 0, true) > -1)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToSizeOf);
+                                    ConversionNotes.Add(IssueID.NoEquivalentToSizeOf);
                                 }
                                 
                                 common.ConvertIdentityComparisons(ref line);
@@ -986,7 +986,7 @@ internal sealed partial class LineConverter
                                 
                                 if (LineScanner.IndexOfWord(line, "with {", 0, true) > -1 || LineScanner.IndexOfWord(line, "with{", 0, true) > -1)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.WithExpressions);
+                                    ConversionNotes.Add(IssueID.WithExpressions);
                                     
                                     line = LineComments.CommentOut(line);
                                     goto L14;
@@ -1005,7 +1005,7 @@ internal sealed partial class LineConverter
                                     isDeclaration = true;
                                     if (isTupleVariable)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(IssueID.TupleVariable);
+                                        ConversionNotes.Add(IssueID.TupleVariable);
                                         goto L14;
                                     }
                                     
@@ -1220,7 +1220,7 @@ internal sealed partial class LineConverter
                                     if (LineScanner.SplitOutsideLiterals(switchExpression, ',', false).Count > 1)
                                     {
                                         //switching on tuple pattern
-                                        Copyright_LorriVik_g1416._g1438(IssueID.SwitchOnTuplePattern);
+                                        ConversionNotes.Add(IssueID.SwitchOnTuplePattern);
                                         
                                         line = LineComments.CommentOut(LineState._g28);
                                         
@@ -1239,7 +1239,7 @@ internal sealed partial class LineConverter
                                             
                                             string switchAssignment = switchIndent + switchTempName + " = " + switchExpression;
                                             
-                                            output.Append("\r\n" + Copyright_LorriVik_g2321._g2323(switchAssignment, true, null, false));
+                                            output.Append("\r\n" + StatementConverter.Convert(switchAssignment, true, null, false));
                                             
                                             line = switchIndent + "switch (" + switchTempName + ")";
                                         }
@@ -1271,15 +1271,15 @@ internal sealed partial class LineConverter
                                     
                                     if (isPatternVariable)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(IssueID.CasePatternVariable);
+                                        ConversionNotes.Add(IssueID.CasePatternVariable);
                                     }
                                     else if (isPositionalPattern)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(IssueID.CasePositionalPattern);
+                                        ConversionNotes.Add(IssueID.CasePositionalPattern);
                                     }
                                     else if (LineScanner.IndexOfWord(line, "when", 0, true) > -1)
                                     {
-                                        Copyright_LorriVik_g1416._g1438(IssueID.CaseWhenKeyword);
+                                        ConversionNotes.Add(IssueID.CaseWhenKeyword);
                                     }
                                     
                                     if (line.EndsWith(':') && Switches.Count > 0)
@@ -1317,7 +1317,7 @@ internal sealed partial class LineConverter
                                     
                                     LineBlocks.AddBraces(lines, lineIndex);
                                     
-                                    Copyright_LorriVik_g1416._g1438(IssueID.LockBlock);
+                                    ConversionNotes.Add(IssueID.LockBlock);
                                     
                                     common.Copyright_LorriVik_g776(lines, lineIndex, false);
                                     
@@ -1369,7 +1369,7 @@ internal sealed partial class LineConverter
                                 }
                                 else if (Blocks.Count > 0 && Blocks.Peek().Kind != BlockType.None && LineBlocks.OpensBlock(line, (System.Collections.Generic.IReadOnlyList<string>)lines, lineIndex) && LogicHeaders.IsMethodHeader(line, "", out bool localFlag1, out bool localFlag2, out bool localFlag3))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.LocalFunction);
+                                    ConversionNotes.Add(IssueID.LocalFunction);
                                     
                                     LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
                                     
@@ -1392,19 +1392,19 @@ internal sealed partial class LineConverter
                                 
                                 if (IsLinqQuery(line) || LibraryConversion.ContainsLinqQuery(line))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.NoEquivalentToLINQQueries);
+                                    ConversionNotes.Add(IssueID.NoEquivalentToLINQQueries);
                                 }
                                 
                                 if (LineScanner.IndexOfWord(line, AstConversionResources._g505, 0, true) > -1)
                                 {
                                     //goto statement
-                                    Copyright_LorriVik_g1416._g1438(IssueID.NoGoto);
+                                    ConversionNotes.Add(IssueID.NoGoto);
                                     goto L14;
                                 }
                                 
                                 if (LogicHeaders.IsEventSubscription(line, EventSubscriptionKind.AddHandlerStatement, isInInitializeComponent) || LogicHeaders.IsEventSubscription(line, EventSubscriptionKind.RemoveHandlerStatement, isInInitializeComponent))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.EventWireups);
+                                    ConversionNotes.Add(IssueID.EventWireups);
                                     goto L14;
                                 }
                                 
@@ -1491,7 +1491,7 @@ internal sealed partial class LineConverter
                                 
                                 if (LineScanner.IndexOfWord(line, "stackalloc", 0, true) > -1)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.StackAlloc);
+                                    ConversionNotes.Add(IssueID.StackAlloc);
                                 }
                                 
                                 CSToPyLogic.ConvertNamedArguments(ref line, out bool skipMemberCalls);
@@ -1640,7 +1640,7 @@ internal sealed partial class LineConverter
             
             if (! isNested)
             {
-                Copyright_LorriVik_g1416.Copyright_LorriVik_g1431(output);
+                ConversionNotes.AppendTo(output);
             }
             
             if (isLocalFunction && attributes.Length > 0)
@@ -1666,7 +1666,7 @@ internal sealed partial class LineConverter
             {
                 if (deferredStatement.Length > 0)
                 {
-                    string deferredLine = LineScanner.Indentation(line) + Copyright_LorriVik_g2321._g2323(deferredStatement, true, null, false).TrimStart();
+                    string deferredLine = LineScanner.Indentation(line) + StatementConverter.Convert(deferredStatement, true, null, false).TrimStart();
                     
                     output.Append("\r\n" + deferredLine);
                 }
@@ -1690,7 +1690,7 @@ internal sealed partial class LineConverter
         }
         catch (System.Exception ex)
         {
-            Copyright_LorriVik_g1416._g1447(output, isNested, ex);
+            ConversionNotes.AppendException(output, isNested, ex);
         }
         
     }
@@ -1741,7 +1741,7 @@ internal sealed partial class LineConverter
         
         if (blockType != BlockType.PropertyBlock && methodName.Length > 0 && UserSymbolTable._g2258._g1687(methodName) > 1)
         {
-            Copyright_LorriVik_g1416._g1438(IssueID.MethodOverloads);
+            ConversionNotes.Add(IssueID.MethodOverloads);
         }
         
         line = LineScanner.ReplaceWord(line, "override ", "", false, true);
@@ -1788,7 +1788,7 @@ internal sealed partial class LineConverter
                             
                             if (Options._g2469._g2474)
                             {
-                                _g2302._g2320(mainParameterCount);
+                                HelperFunctions.AddMainFunctionText(mainParameterCount);
                             }
                             
                         }
@@ -1800,7 +1800,7 @@ internal sealed partial class LineConverter
                         
                         if (Options._g2469._g2474)
                         {
-                            _g2302._g2320(0);
+                            HelperFunctions.AddMainFunctionText(0);
                         }
                         
                     }
@@ -1827,12 +1827,12 @@ internal sealed partial class LineConverter
         
         if (_g2344.Count > 0)
         {
-            _g2302._g2314(HelperNames.RefObject);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.RefObject);
         }
         
         if (_g2345.Count > 0)
         {
-            _g2302._g2314(HelperNames.OutObject);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.OutObject);
         }
         
         Blocks.Push(new ConditionalBlock(blockType, LineScanner.Indentation(line)));
@@ -1904,12 +1904,12 @@ internal sealed partial class LineConverter
         
         if (_g2344.Count > 0)
         {
-            _g2302._g2314(HelperNames.RefObject);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.RefObject);
         }
         
         if (_g2345.Count > 0)
         {
-            _g2302._g2314(HelperNames.OutObject);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.OutObject);
         }
         
         Blocks.Push(new ConditionalBlock(blockType, LineScanner.Indentation(line)));
@@ -1969,7 +1969,7 @@ internal sealed partial class LineConverter
                 
                 if (classConstructors != null && classConstructors.ReferenceCount > 1)
                 {
-                    Copyright_LorriVik_g1416._g1438(IssueID.MultipleConstructors);
+                    ConversionNotes.Add(IssueID.MultipleConstructors);
                 }
                 
                 line = LineScanner.ReplaceWord(line, className, "__init__", false, true);
@@ -2025,12 +2025,12 @@ internal sealed partial class LineConverter
         
         if (_g2344.Count > 0)
         {
-            _g2302._g2314(HelperNames.RefObject);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.RefObject);
         }
         
         if (_g2345.Count > 0)
         {
-            _g2302._g2314(HelperNames.OutObject);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.OutObject);
         }
         
         Blocks.Push(new ConditionalBlock(BlockType.OperatorBlock, LineScanner.Indentation(line)));
@@ -2058,13 +2058,13 @@ internal sealed partial class LineConverter
                 }
                 else if (Options._g2469._g2472 == RegionConversionMode.Default)
                 {
-                    Copyright_LorriVik_g1416._g1438(IssueID.NoPreprocessor);
+                    ConversionNotes.Add(IssueID.NoPreprocessor);
                 }
                 
             }
             else
             {
-                Copyright_LorriVik_g1416._g1438(IssueID.NoPreprocessor);
+                ConversionNotes.Add(IssueID.NoPreprocessor);
             }
             
         }
@@ -2145,7 +2145,7 @@ internal sealed partial class LineConverter
                     
                     if (! isNested)
                     {
-                        Copyright_LorriVik_g1416.Copyright_LorriVik_g1431(output);
+                        ConversionNotes.AppendTo(output);
                     }
                     
                     if (closedBlock != null)
@@ -2275,7 +2275,7 @@ internal sealed partial class LineConverter
                 
                 Blocks.Push(new ConditionalBlock(BlockType.CheckedBlock, LineScanner.Indentation(line)));
                 
-                Copyright_LorriVik_g1416._g1438(IssueID.NoCheckedBlocks);
+                ConversionNotes.Add(IssueID.NoCheckedBlocks);
                 
                 return;
             }
@@ -2285,7 +2285,7 @@ internal sealed partial class LineConverter
                 
                 Blocks.Push(new ConditionalBlock(BlockType.UncheckedBlock, LineScanner.Indentation(line)));
                 
-                Copyright_LorriVik_g1416._g1438(IssueID.NoUncheckedBlocks);
+                ConversionNotes.Add(IssueID.NoUncheckedBlocks);
                 
                 return;
             }
@@ -2293,7 +2293,7 @@ internal sealed partial class LineConverter
             {
                 _g2339 = true;
                 
-                Copyright_LorriVik_g1416._g1438(IssueID.CSharpUnsafeCode);
+                ConversionNotes.Add(IssueID.CSharpUnsafeCode);
                 
                 LineBlocks.CommentOutBlock(ref line, lines, lineIndex);
             }
@@ -2487,7 +2487,7 @@ internal sealed partial class LineConverter
 
             if (BracketMatcher.FindTypeArgumentsOpen(line, shiftIndex + 2) <= -1)
             {
-                Copyright_LorriVik_g1416._g1438(IssueID.UnsignedRightShift);
+                ConversionNotes.Add(IssueID.UnsignedRightShift);
                 return;
             }
             
@@ -2525,7 +2525,7 @@ internal sealed partial class LineConverter
                     {
                         line = line + " " + nextLine;
                         
-                        Copyright_LorriVik_g1416._g1438(IssueID.CatchFilter);
+                        ConversionNotes.Add(IssueID.CatchFilter);
                         
                         lines[nextIndex] = "ignore";
                         return;
@@ -2574,7 +2574,7 @@ internal sealed partial class LineConverter
                             {
                                 if (closeParen + 1 < line.Length && LineScanner.OccursAt(line, closeParen + 1, "=>", true, true))
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.UnresolvedKeywordInLambda, keyword);
+                                    ConversionNotes.Add(IssueID.UnresolvedKeywordInLambda, keyword);
                                 }
                                 else
                                 {
@@ -2672,11 +2672,11 @@ internal sealed partial class LineConverter
             {
                 if (keyword == "ref")
                 {
-                    Copyright_LorriVik_g1416._g1438(IssueID.UnresolvedRefKeyword);
+                    ConversionNotes.Add(IssueID.UnresolvedRefKeyword);
                 }
                 else if (keyword == "out")
                 {
-                    Copyright_LorriVik_g1416._g1438(IssueID.UnresolvedOutKeyword);
+                    ConversionNotes.Add(IssueID.UnresolvedOutKeyword);
                 }
                 
             }
@@ -3267,7 +3267,7 @@ internal sealed partial class LineConverter
                             declaration = "var " + tempName + " = " + left + ";";
                         }
                         
-                        string convertedDeclaration = Copyright_LorriVik_g2321._g2323(declaration, _g2339, this, false);
+                        string convertedDeclaration = StatementConverter.Convert(declaration, _g2339, this, false);
                         
                         LineExpressions.Copyright_LorriVik_g1806(ref line, enclosingBlock, output, convertedDeclaration, lines, lineIndex, out bool unusedInserted, this, assignment, "");
                     }
@@ -3300,7 +3300,7 @@ internal sealed partial class LineConverter
                 
             }
             
-            Copyright_LorriVik_g1416._g1438(IssueID.CoalesceOperator);
+            ConversionNotes.Add(IssueID.CoalesceOperator);
             return;
         }
         
@@ -3766,7 +3766,7 @@ internal sealed partial class LineConverter
                                                 testDeclaration = "bool " + tempName + " = " + expression.Trim() + " is " + typeName + ";";
                                             }
                                             
-                                            string convertedTest = Copyright_LorriVik_g2321._g2323(testDeclaration, true, null, false);
+                                            string convertedTest = StatementConverter.Convert(testDeclaration, true, null, false);
                                             
                                             LineExpressions.Copyright_LorriVik_g1806(ref line, enclosingBlock, output, convertedTest, lines, lineIndex, out bool inserted, this, "", "");
                                             
@@ -3786,7 +3786,7 @@ internal sealed partial class LineConverter
                                                 assignment = typeName + " " + patternVariable + " = " + tempName + " ? (" + typeName.Trim() + ")" + castSource + " : null;";
                                             }
                                             
-                                            assignment = Copyright_LorriVik_g2321._g2323(assignment, true, null, false);
+                                            assignment = StatementConverter.Convert(assignment, true, null, false);
                                             
                                             LineExpressions.Copyright_LorriVik_g1806(ref line, enclosingBlock, output, assignment, lines, lineIndex, out inserted, this, "", "");
                                             
@@ -3813,7 +3813,7 @@ internal sealed partial class LineConverter
                                 
                                 if (! declared)
                                 {
-                                    Copyright_LorriVik_g1416._g1438(IssueID.IsOperatorPatternVariable);
+                                    ConversionNotes.Add(IssueID.IsOperatorPatternVariable);
                                 }
                                 
                             }
@@ -3916,9 +3916,9 @@ internal sealed partial class LineConverter
         
         if (StringExtensions._g843(line, HelperClasses.TryParseHelperClassName) > -1)
         {
-            _g2302._g2314(HelperNames.TryParseHelper);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.TryParseHelper);
             
-            _g2302._g2314(HelperNames.OutObject);
+            HelperFunctions.DetermineIfHelperTextNeeded(HelperNames.OutObject);
         }
         
     }
@@ -4349,7 +4349,7 @@ internal sealed partial class LineConverter
         
         lastEnumValue = "-1";
         
-        _g2248._g2249(ref line, TypeContext._g2258._g1617);
+        CharClassCore.RemoveModifiers(ref line, TypeContext._g2258._g1617);
         
         int colonIndex = line.IndexOf(':');
         
@@ -4360,7 +4360,7 @@ internal sealed partial class LineConverter
         
         Visitor.RemoveNewModifier(ref line);
         
-        _g2248._g2250(ref line);
+        CharClassCore.CleanUp(ref line);
         
         line = LineScanner.Indentation(line) + "class " + currentEnumName + "(Enum):";
         
