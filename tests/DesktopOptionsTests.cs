@@ -23,6 +23,9 @@ public class DesktopOptionsTests
         string target = Path.Combine(folder, "Shop.Python");
         Directory.CreateDirectory(Path.GetDirectoryName(project)!);
         File.WriteAllText(project, "<Project Sdk=\"Microsoft.NET.Sdk\" />");
+        string other = Path.Combine(folder, "Other", "Other.csproj");
+        Directory.CreateDirectory(Path.GetDirectoryName(other)!);
+        File.WriteAllText(other, "<Project Sdk=\"Microsoft.NET.Sdk\" />");
 
         var groups = await OpenFromOptionsMenu<winDotNetSourceProjectGroups>(main, "Project Conversion Groups");
         Click(groups.cmdAdd);
@@ -42,6 +45,15 @@ public class DesktopOptionsTests
         item = await OwnedWindow<winDotNetSourceProjectGroupItem>(groups);
         Assert.Equal(1, item.lsbProjects.ItemCount);
         item.txtGroup.Text = "Shop services";
+        Click(item.cmdAdd);
+        addProject = await OwnedWindow<winDotNetSourceProjectGroupAddProject>(item);
+        addProject.txtSourceProjectFile.Text = other;
+        addProject.txtTargetProjectDirectory.Text = target;
+        Click(addProject.cmdOK);
+        await Until(() => !addProject.IsVisible && item.lsbProjects.ItemCount == 2);
+        item.lsbProjects.SelectedIndex = 1;
+        Click(item.cmdDelete);
+        await Until(() => item.lsbProjects.ItemCount == 1);
         Click(item.cmdOK);
         await Until(() => !item.IsVisible);
         await CloseAndAwaitSave(groups.cmdClose, "Shop services");
