@@ -155,6 +155,23 @@ public class ConsoleTests
         Assert.Contains("class Person:", File.ReadAllText(Path.Combine(target, "Models", "Person.py")));
     }
 
+    [Fact]
+    public void AProjectWhoseConversionStopsEarlyEndsInAFailureWithoutASummary()
+    {
+        string folder = TestSetup.NewFolder("linked");
+        Directory.CreateDirectory(Path.Combine(folder, "App"));
+        Directory.CreateDirectory(Path.Combine(folder, "Shared"));
+        File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+            "<Project Sdk=\"Microsoft.NET.Sdk\">\n  <ItemGroup><Compile Include=\"../Shared/Greeter.cs\" Link=\"Greeter.cs\" /></ItemGroup>\n</Project>\n");
+        File.WriteAllText(Path.Combine(folder, "Shared", "Greeter.cs"), Greeter);
+
+        var (exitCode, output) = Run("", Path.Combine(folder, "App", "App.csproj"), Path.Combine(folder, "out"));
+
+        Assert.Equal(1, exitCode);
+        Assert.Contains("cannot have any path in common", output);
+        Assert.DoesNotContain("files were converted", output);
+    }
+
     private static string Project(string folder, string name)
     {
         Directory.CreateDirectory(folder);
