@@ -413,26 +413,9 @@ internal sealed class StatementConverter
     internal static string DeconstructionTargets(string variable)
     {
         int open = variable.IndexOf('(');
-        string inner = variable.Substring(open + 1, variable.Length - open - 2);
         List<string> names = new List<string>();
-        int depth = 0;
-        int start = 0;
-        for (int i = 0; i <= inner.Length; i++)
-        {
-            char c = i < inner.Length ? inner[i] : ',';
-            if (c == '(' || c == '<')
-                depth++;
-            else if (c == ')' || c == '>')
-                depth--;
-            else if (c == ',' && depth <= 0)
-            {
-                string element = inner.Substring(start, i - start).Trim();
-                names.Add(element.EndsWith(")") && element.IndexOf('(') > -1
-                    ? DeconstructionTargets(element)
-                    : element.Substring(element.LastIndexOf(' ') + 1));
-                start = i + 1;
-            }
-        }
+        foreach (string element in LineScanner.SplitOutsideLiterals(variable.Substring(open + 1, variable.Length - open - 2), ',', true))
+            names.Add(element.EndsWith(")") && element.IndexOf('(') > -1 ? DeconstructionTargets(element) : element.Substring(element.LastIndexOf(' ') + 1));
 
         return "(" + string.Join(", ", names) + ")";
     }
