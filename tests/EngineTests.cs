@@ -167,6 +167,9 @@ public class EngineTests
                     {
                         int k;
                         int.TryParse(text, out k);
+                        bool b;
+                        bool.TryParse(text, out b);
+                        b = b && bool.Parse(text);
                         Zoo z = new Zoo();
                         return k + z.Size();
                     }
@@ -176,6 +179,8 @@ public class EngineTests
 
         Assert.Contains("Demo.Zoo.Made += 1", python);
         Assert.Contains("TryParseHelper.try_parse_int(text, temp_out_k)\n            k = temp_out_k.arg_value", python.Replace("\r\n", "\n"));
+        Assert.Contains("result.arg_value = {\"true\": True, \"false\": False}[s.strip().lower()]", python);
+        Assert.Contains("b = b and (lambda value: [\"false\", \"true\"].index(value.strip().lower()) == 1)(text)", python);
         Assert.Contains("z: Optional[Zoo] = Demo.Zoo()", python);
         Assert.Contains("class OutObject:", python);
     }
@@ -423,7 +428,7 @@ public class EngineTests
     }
 
     [Fact]
-    public void ALaterCaseADeconstructingLoopBoundsSignsAlignmentAndAnOpenHoleAtALineEndConvert()
+    public void ALaterCaseADeconstructingLoopBoundsSignsRemaindersAlignmentAndAnOpenHoleAtALineEndConvert()
     {
         string python = Convert("""
             class Flow
@@ -448,6 +453,7 @@ public class EngineTests
                     for (int j = 0; j <= grid.GetUpperBound(1); j++)
                         Console.WriteLine(j);
                     Console.WriteLine(Math.Sign(d));
+                    Console.WriteLine(d % 2 + @is % 3);
                     Console.WriteLine($"[{d,8:F2}]");
                     string text = $@"Value: {
             d} end";
@@ -460,6 +466,7 @@ public class EngineTests
         Assert.Contains("for (n, s) in pairs:", python);
         Assert.Contains("while j <= (-1 if len(grid) == 0 else len(grid[0]) - 1):", python);
         Assert.Contains("print((lambda value: (value > 0) - (value < 0))(d))", python);
+        Assert.Contains("print(math.fmod(d, 2) + int(math.fmod(is_, 3)))", python);
         Assert.Contains("print(\"[{0:>8.2F}]\".format(d))", python);
         Assert.Contains("z: int = is_", python);
     }

@@ -576,7 +576,9 @@ internal static partial class common
             {
                 int historyStart = Edit.LastIndexOf(result, beforePercent, idx);
                 int mathEnd = Edit.IndexOf(result, afterPercent, idx) + afterPercent.Length;
-                result = Edit.Replace(result, historyStart, mathEnd - historyStart, "int(math.fmod(" + beforePercent.Trim() + ", " + afterPercent.Trim() + "))");
+                string remainder = "math.fmod(" + beforePercent.Trim() + ", " + afterPercent.Trim() + ")";
+                bool floatingPoint = ExpressionTypeInference.ExpressionDataType(beforePercent) is DataType.Float or DataType.Double or DataType.Decimal || ExpressionTypeInference.ExpressionDataType(afterPercent) is DataType.Float or DataType.Double or DataType.Decimal;
+                result = Edit.Replace(result, historyStart, mathEnd - historyStart, floatingPoint ? remainder : "int(" + remainder + ")");
             }
         }
     }

@@ -878,9 +878,10 @@ internal static partial class LibraryConversion
             return;
         }
 
-        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Boolean.Parse", "bool", 1);
-        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Boolean.Parse", "bool", 1);
-        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "bool.Parse", "bool", 1);
+        string parseBool = "(lambda value: [\"false\", \"true\"].index(value.strip().lower()) == 1)";
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "Boolean.Parse", parseBool, 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Boolean.Parse", parseBool, 1);
+        DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "bool.Parse", parseBool, 1);
 
         DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "BigInteger.Parse", "int", 1);
         DotNetMemberCalls.ConvertStaticCallToFunction(ref line, "System.Numerics.BigInteger.Parse", "int", 1);
